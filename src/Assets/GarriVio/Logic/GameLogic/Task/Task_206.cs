@@ -1,0 +1,50 @@
+using System;
+using System.Collections;
+
+public class Task_206 : Task
+{
+    private int finishIndex = 0;
+
+    protected override void BeginTask()
+    {
+    }
+
+    protected override void onChangeState()
+    {
+    }
+
+    protected override void onRefreshTask()
+    {
+        finishIndex		= this.getByte(0);
+		CheckSubmit();
+    }
+
+    protected override void onTickTask()
+    {
+    }
+
+    protected override void EndTask()
+    {
+    }
+
+    public override bool IsTaskFinish()
+    {
+        return finishIndex >= 3;
+    }
+
+	public override string GetNotice ()
+	{
+		string ret = string.Empty ;
+		ret = notice.Replace("[T0]", "[FFFF00]" + finishIndex.ToString() + "/3[-]") ;
+		return ret ;
+	}
+	
+	public override void GoOn ()
+	{
+		GameData.Invade.battleMode			= 4 ;
+		ArrayList list = new System.Collections.ArrayList();
+		list.Add(21);
+		list.Add(2);
+		GameData.SceneSkip.Skip("GUICopy",list) ;
+	}
+}

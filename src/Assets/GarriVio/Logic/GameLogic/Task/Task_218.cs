@@ -1,0 +1,47 @@
+using System.Collections;
+
+public class Task_218 : Task
+{
+    private bool finish = false;
+
+    protected override void BeginTask()
+    {
+    }
+
+    protected override void onChangeState()
+    {
+    }
+
+    protected override void onRefreshTask()
+    {
+        finish			= this.getBool(0);
+		CheckSubmit();
+    }
+
+    protected override void onTickTask()
+    {
+    }
+
+    protected override void EndTask()
+    {
+    }
+
+    public override bool IsTaskFinish()
+    {
+        return finish;
+    }
+
+	public override string GetNotice ()
+	{
+		return this.notice ;
+	}
+	
+	public override void GoOn ()
+	{
+		GameData.Invade.battleMode			= 4 ;
+		ArrayList list = new System.Collections.ArrayList();
+		list.Add(22);
+		list.Add(0);
+		GameData.SceneSkip.Skip("GUICopy",list) ;
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Game window
+/// </summary>
+//-----------------------------------------------------------------
+// GUIGame 
+//-----------------------------------------------------------------
+public abstract class GUIGame : MonoBehaviour
+{
+}

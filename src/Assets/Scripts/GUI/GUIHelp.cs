@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class GUIHelp : GUIBase
+{
+    public UILabel m_HelpText;
+
+    void Awake()
+    {
+        m_HelpText.text = Dic.get("help_text").Replace("\\n", "\n");
+    }
+}

@@ -1,0 +1,46 @@
+using UnityEngine;
+using System.Collections;
+
+public class Task_180 : Task {
+	int killSize;
+	public Task_180 ():base(){
+	
+	}
+
+	protected override void BeginTask( ) {
+	}
+
+	protected override void onChangeState( ) {
+	}
+
+	protected override void onRefreshTask( ) {
+		killSize = getByte(0);		
+		CheckSubmit();
+	}
+
+	protected override void onTickTask( ) {
+	}
+
+	protected override void EndTask( ) {
+	}
+
+	public override bool IsTaskFinish( ) {
+		if (killSize >= 5) {
+			return true;
+		}			
+		return false;
+	}
+
+	public override string GetNotice( ){
+		string notices = string.Empty;
+		notices = notice.Replace("[T0]","[FFFF00]"+ killSize + "/" + 5 + "[-]");
+		return notices;
+	}
+
+	public override void GoOn( ){
+		GameData.Invade.battleMode = (int)EBattleMode.Normal;
+		ArrayList data = new ArrayList(){(int)ECity.ThirdLevel,(int)ELevel.Hard};
+		GameData.SceneSkip.Skip("GUICopy",data);
+		
+	}
+}

@@ -1,0 +1,46 @@
+using UnityEngine;
+using System.Collections;
+
+public class Task_190 : Task {
+	int city2;
+	public Task_190 ():base(){
+	
+	}
+
+	protected override void BeginTask( ) {
+	}
+
+	protected override void onChangeState( ) {
+	}
+
+	protected override void onRefreshTask( ) {
+		city2 = (byte)(getBool(0)?1:0);		
+		CheckSubmit();
+	}
+
+	protected override void onTickTask( ) {
+	}
+
+	protected override void EndTask( ) {
+	}
+
+	public override bool IsTaskFinish( ) {
+		if (city2 >= 1) {
+			return true;
+		}			
+		return false;
+	}
+
+	public override string GetNotice( ){
+		string notices = string.Empty;
+		notices = notice.Replace("[T0]","[FFFF00]"+ city2.ToString() + "/" + "1" + "[-]");
+		return notices;
+	}
+
+	public override void GoOn( ){
+		GameData.Invade.battleMode = (int)EBattleMode.Normal;
+		ArrayList data = new ArrayList(){(int)ECity.Two,(int)ELevel.Hard};
+		GameData.SceneSkip.Skip("GUICopy",data);
+		
+	}
+}

@@ -1,0 +1,41 @@
+using UnityEngine;
+using System.Collections;
+
+public class Task_196 : Task {
+	bool finish;
+	public Task_196 ():base(){
+	
+	}
+
+	protected override void BeginTask( ) {
+	}
+
+	protected override void onChangeState( ) {
+	}
+
+	protected override void onRefreshTask( ) {
+		finish = getBool(0);		
+		CheckSubmit();
+	}
+
+	protected override void onTickTask( ) {
+	}
+
+	protected override void EndTask( ) {
+	}
+
+	public override bool IsTaskFinish( ) {
+		return finish;
+	}
+
+	public override string GetNotice( ){
+		return notice;
+	}
+
+	public override void GoOn( ){
+		GameData.Invade.battleMode = (int)EBattleMode.Normal;
+		ArrayList data = new ArrayList(){(int)ECity.Two,(int)ELevel.Easy};
+		GameData.SceneSkip.Skip("GUICopy",data);
+		
+	}
+}

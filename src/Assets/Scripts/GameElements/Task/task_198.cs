@@ -1,0 +1,41 @@
+using UnityEngine;
+using System.Collections;
+
+public class Task_198 : Task {
+	bool finish;
+	public Task_198 ():base(){
+	
+	}
+
+	protected override void BeginTask( ) {
+	}
+
+	protected override void onChangeState( ) {
+	}
+
+	protected override void onRefreshTask( ) {
+		finish = getBool(0);		
+		CheckSubmit();
+	}
+
+	protected override void onTickTask( ) {
+	}
+
+	protected override void EndTask( ) {
+	}
+
+	public override bool IsTaskFinish( ) {
+		return finish;
+	}
+
+	public override string GetNotice( ){
+		return notice;
+	}
+
+	public override void GoOn( ){
+		GameData.Invade.battleMode = (int)EBattleMode.Normal;
+		ArrayList data = new ArrayList(){(int)ECity.Two,(int)ELevel.Hard};
+		GameData.SceneSkip.Skip("GUICopy",data);
+		
+	}
+}

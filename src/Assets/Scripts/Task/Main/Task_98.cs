@@ -1,0 +1,72 @@
+using UnityEngine;
+using System.Collections;
+
+
+public class Task_98 :  Task
+{
+	
+	/*
+	 * Values
+	 */
+
+	private bool isfinish = false;
+	
+	/*
+	 * Constructor/Destructor
+	 */	
+
+	public Task_98 ()
+	{
+	}
+	
+	/*
+	 * Methods
+	 */
+
+	protected override void BeginTask ()
+	{
+	}
+	
+	protected override void onChangeState()
+	{
+	}
+	
+	protected override void onRefreshTask ()
+	{			
+		isfinish = getBool(0);							
+		CheckSubmit ();
+	}
+	
+	protected override void onTickTask ()
+	{
+	}
+	
+	protected override void EndTask ()
+	{
+	}
+	
+	public override bool IsTaskFinish()
+	{
+		return isfinish;
+	}
+	
+
+	public override string GetNotice()
+	{
+		return notice;
+	}
+
+	// Jump
+	public override void GoOn ()
+	{
+		
+		ArrayList list;
+		ArrayList temp = new ArrayList();
+		temp.Add((int)0);
+		temp.Add(4);
+		list = temp;
+		GameData.SceneSkip.Skip("GUIHero",list);		
+	}
+	
+	
+}

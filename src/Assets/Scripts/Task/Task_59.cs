@@ -1,0 +1,50 @@
+using System.Collections;
+
+public class Task_59 : Task
+{
+	private int city2;
+
+	public Task_59()
+	{
+	}
+
+	protected override void BeginTask()
+	{
+	}
+
+	protected override void onChangeState()
+	{
+	}
+
+	protected override void onRefreshTask()
+	{
+		city2 = getBool(0) ? 1 : 0;
+		CheckSubmit();
+	}
+
+	protected override void onTickTask()
+	{
+	}
+
+	protected override void EndTask()
+	{
+	}
+
+	public override bool IsTaskFinish()
+	{
+		return city2 >= 1;
+	}
+
+	public override string GetNotice()
+	{
+		string text = notice.Replace("[T0]", "[FFFF00]" + city2.ToString() + "/1[-]");
+		return text;
+	}
+
+	public override void GoOn()
+	{
+		GameData.Invade.battleMode = 4;
+		ArrayList param = new ArrayList { 8, 0 };
+		GameData.SceneSkip.Skip("GUICopy", param);		
+	}
+}

@@ -1,0 +1,28 @@
+using UnityEngine;
+
+public class Monster : Charactor {
+    void Awake(){
+        ObjTag = "Monster";
+    }
+    
+    // Use this for initialization
+    void Start ()
+    {
+		onCreate();
+	}
+	
+	// Update is called once per frame
+	void Update ()
+    {
+		onUpdate();
+	}
+
+	public void onCreate()
+	{
+		base.onCreate();
+	}
+	
+	public void onUpdate (){
+		base.onUpdate();
+	}
+}

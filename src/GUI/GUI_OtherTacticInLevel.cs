@@ -1,0 +1,11 @@
+using UnityEngine;
+public class GUIOtherTacticInLevel : GUIGame
+{
+    void Start()
+    {
+        EventSystem.PushEvent("GameLevel_UI_LoadFinish");
+    }
+	void Update () 
+    {
+	}
+}

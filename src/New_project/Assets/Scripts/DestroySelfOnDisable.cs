@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class DestroySelfOnDisable : MonoBehaviour
+{
+    void OnDisable()
+    {
+        GameObject.Destroy(this.gameObject);
+    }
+}

@@ -1,0 +1,54 @@
+using System;
+using UnityEngine;
+using System.Collections;
+
+public class Task_35:Task{
+
+	private int killSize;
+
+	public Task_35()
+	{
+	}
+
+	protected override void BeginTask()
+	{
+	}
+
+	protected override void onChangeState()
+	{
+	}
+
+	protected override void onRefreshTask()
+	{
+		killSize = (int)getByte(0);
+		this.CheckSubmit();
+	}
+
+	protected override void onTickTask()
+	{
+	}
+
+	protected override void EndTask()
+	{
+	}
+	
+	
+	public override bool IsTaskFinish()
+	{
+		return killSize >= 3;
+	}
+	
+	public override string GetNotice()
+	{
+		string name = string.Empty;
+		name = notice.Replace("[T0]","[FFFF00]" + killSize + "/3[-]");
+		return name;
+	}
+	
+	public override void GoOn()
+	{
+		GameData.Invade.battleMode = 4;
+		ArrayList argv = new ArrayList(){4,2};
+		GameData.SceneSkip.Skip("GUICopy",argv);
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public abstract class BuffObejct : ImpactObject
+{
+	public AIObject own;
+
+	protected BuffObejct()
+	{
+	}
+}

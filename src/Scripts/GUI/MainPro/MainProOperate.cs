@@ -1,0 +1,63 @@
+using UnityEngine;
+using System.Collections;
+
+// ========================================================================
+public class MainProOperate : MonoBehaviour {
+
+	// ----------------------------------------------------------------------
+	void Start() {
+		EventSystem.NotifyEvent("GUI_GUISWITCH_REFRESH", OnEvent);
+		Refresh();
+	}
+	void OnDestroy() {
+		EventSystem.RemoveEvent("GUI_GUISWITCH_REFRESH", OnEvent);
+	}
+	void OnEvent(string evtStr, ArrayList args) {
+		switch (evtStr) {
+		case "GUI_GUISWITCH_REFRESH":
+			break;
+		}
+	}
+
+	// ----------------------------------------------------------------------
+	public void hitProOperate(Camera cam) {
+		if (cam == null)
+			return;
+
+		Vector3 mousePosition = Input.mousePosition;
+		Ray ray = cam.ScreenPointToRay(mousePosition);
+		LayerMask mask = 1 << 17;
+		RaycastHit hit = new RaycastHit();
+		if (Physics.Raycast(ray.origin, ray.direction, out hit, 100f, mask.value)) {
+			GameObject go = hit.collider.gameObject;
+			switch (go.name) {
+			case "ActivityPro":		GUISystem.Open("GUIEvent");			break;
+			case "ArmPro":			GUISystem.Open("GUIArmy");			break;
+			case "RankPro":			GUISystem.Open("GUIRank");			break;
+			case "RewardPro":		GUISystem.Open("GUIReward");		break;
+			case "BattlePro":		EventSystem.PushEvent("GUI_TOGGLEBATTLE");break;
+			case "SoulPro":															break;
+			case "ChallengePro":													break;
+			case "CombinePro":		GUISystem.Open("GUICombine");		break;
+			case "GachaPro":		GUISystem.Open("GUIGacha");			break;
+			case "ResourcePro":		GUISystem.Open("GUIResource");		break;
+			}
+
+			return;
+		}
+	}
+	void Refresh() {
+		if (GameData.GUISwitch.CheckSwitch(18))		{transform.FindChild("ActivityPro").gameObject.SetActive(true);}			else	{transform.FindChild("ActivityPro").gameObject.SetActive(false);}
+		if (GameData.GUISwitch.CheckSwitch(20))		{transform.FindChild("ArmPro").gameObject.SetActive(true);}					else	{transform.FindChild("ArmPro").gameObject.SetActive(false);}
+		if (GameData.GUISwitch.CheckSwitch(15))		{transform.FindChild("RankPro").gameObject.SetActive(true);}				else	{transform.FindChild("RankPro").gameObject.SetActive(false);}				
+		if (GameData.GUISwitch.CheckSwitch(16))		{transform.FindChild("RewardPro").gameObject.SetActive(true);}				else	{transform.FindChild("RewardPro").gameObject.SetActive(false);}				
+		if (GameData.GUISwitch.CheckSwitch(19))		{transform.FindChild("BattlePro").gameObject.SetActive(true);}				else	{transform.FindChild("BattlePro").gameObject.SetActive(false);}				
+		if (GameData.GUISwitch.CheckSwitch(4))		{transform.FindChild("SoulPro").gameObject.SetActive(true);}				else	{transform.FindChild("SoulPro").gameObject.SetActive(false);}				
+																						
+		transform.FindChild("ChallengePro").gameObject.SetActive(false);
+																						
+		if (GameData.GUISwitch.CheckSwitch(6))		{transform.FindChild("CombinePro").gameObject.SetActive(true);}				else	{transform.FindChild("CombinePro").gameObject.SetActive(false);}				
+		if (GameData.GUISwitch.CheckSwitch(13))		{transform.FindChild("GachaPro").gameObject.SetActive(true);}				else	{transform.FindChild("GachaPro").gameObject.SetActive(false);}				
+		if (GameData.GUISwitch.CheckSwitch(10))		{transform.FindChild("ResourcePro").gameObject.SetActive(true);}			else	{transform.FindChild("ResourcePro").gameObject.SetActive(false);}				
+	}
+}

@@ -1,0 +1,83 @@
+using UnityEngine;
+using System.Collections;
+
+public class Task_126 : Task {
+
+	//第三个城镇击杀NPC(指点霸王:三楼左二)
+	//<id>126</id>
+	//<notice>第三个城镇击杀[ffff00]500[-]个NPC(指点霸王:三楼左二)</notice>
+	//<startText></startText>
+	//<icontext>独霸一方</icontext>
+	//<mapnpcid type="int">0</mapnpcid>
+	//<iconpanel type="int">3</iconpanel>
+	//<solvejump>第三个城镇击杀NPC</solvejump>
+	//<problem>独霸一方</problem>
+	//<solve></solve>
+	//<level></level>
+	//<icon type="int">13</icon>
+	//<page type="int">8</page>
+	//<leixing type="int">0</leixing>
+	//<parameterCode type="int">0</parameterCode>
+	//<expiration>3600</expiration>
+	//<teacher>36</teacher>
+	//<teacher2>250</teacher2>
+	//<client_finishscript></client_finishscript>
+
+	int finishIndex = 0;
+	
+	public Task_126 () : base ()
+	{
+	}
+	
+	protected override void BeginTask ()
+	{
+	}
+	
+	protected override void onChangeState ()
+	{
+	}
+	
+	protected override void onRefreshTask ()
+	{
+		
+		finishIndex = getShort(0);
+		
+		CheckSubmit ();
+	}
+	
+	protected override void onTickTask ()
+	{
+	}
+	
+	protected override void EndTask ()
+	{
+	}
+
+	public override bool IsTaskFinish () {
+
+		return finishIndex >= 500;
+	}
+
+	public override string GetNotice () {
+		
+		string str = string.Empty;
+
+		str = notice.Replace("[T0]","[FFFF00]" + finishIndex.ToString () + "/500[-]");
+		
+		return str;
+	}
+
+	public override void GoOn ()
+	{
+		GameData.Invade.battleMode = 4;
+		ArrayList parameters;
+		
+		parameters = new ArrayList ();
+		
+		parameters.Add (14);
+		
+		parameters.Add (0);
+		
+		GameData.SceneSkip.Skip ("GUICopy", parameters);
+	}
+}

@@ -1,0 +1,50 @@
+using System.Collections;
+
+public class Task_163 : Task {
+	bool finish = false;
+	
+	public Task_163 () : base() {}
+
+	protected override void BeginTask()
+	{
+		
+	}
+
+	protected override void onChangeState ()
+	{
+		
+	}
+
+	protected override void onRefreshTask ()
+	{
+		finish = getBool(0);
+		CheckSubmit();
+	}
+
+	protected override void onTickTask ()
+	{
+		
+	}
+
+	protected override void EndTask()
+	{
+		
+	}
+
+	public override bool IsTaskFinish ()
+	{
+		return finish;
+	} 
+
+	public override string GetNotice ()
+	{
+		return notice;
+	}
+
+	public override void GoOn ()
+	{
+		GameData.Invade.battleMode = BattleMode.CooperativeArena;
+		ArrayList list = new ArrayList(){17, 0};
+		GameData.SceneSkip.Skip("GUICopy", list);
+	}
+}

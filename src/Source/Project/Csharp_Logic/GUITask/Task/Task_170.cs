@@ -1,0 +1,53 @@
+using System;
+using System.Collections;
+
+public class Task_170 : Task {
+	int finishIndex = 0;
+	
+	public Task_170 () : base() {}
+
+	protected override void BeginTask()
+	{
+		
+	}
+
+	protected override void onChangeState ()
+	{
+		
+	}
+
+	protected override void onRefreshTask ()
+	{
+		finishIndex = getShort(0);
+		CheckSubmit();
+	}
+
+	protected override void onTickTask ()
+	{
+		
+	}
+
+	protected override void EndTask()
+	{
+		
+	}
+
+	public override bool IsTaskFinish ()
+	{
+		return finishIndex >= 500;
+	} 
+
+	public override string GetNotice ()
+	{
+		string _str = string.Empty;
+		_str = notice.Replace("[T0]", "[FFFF00]" + finishIndex + "/500[-]");
+		return _str;
+	}
+
+	public override void GoOn ()
+	{
+		GameData.Invade.battleMode = BattleMode.CooperativeArena;
+		ArrayList list = new ArrayList(){18, 0};
+		GameData.SceneSkip.Skip("GUICopy", list);
+	}
+}

@@ -1,0 +1,22 @@
+using GameCmd;
+using Networks;
+using Geometry;
+using UnityEngine;
+/// <summary>
+/// 近战兵种Ai
+/// </summary>
+public class AI_0003 : AtkNormalAi
+{
+    public override int getType()
+    {
+        return 2;
+    }
+
+    public override int getTargetLevel(int type)
+    {
+
+        if (type == (int)ObjectType.SCE_BUILDING)
+            return (-1);
+        return 0;
+    }
+}

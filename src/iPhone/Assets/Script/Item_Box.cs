@@ -1,0 +1,6 @@
+public class Item_Box : Item
+{
+	public override void initiliaze()
+	{
+	}
+}

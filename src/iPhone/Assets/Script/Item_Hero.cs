@@ -1,0 +1,6 @@
+public class Item_Hero : Item
+{
+	public override void initiliaze()
+	{
+	}
+}

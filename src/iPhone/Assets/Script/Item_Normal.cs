@@ -1,0 +1,6 @@
+public class Item_Normal : Item
+{
+	public override void initiliaze()
+	{
+	}
+}
