@@ -379,7 +379,7 @@ public class GDInvade : GDBase
 	public void RequestRevoltSorce()
 	{
 		NetEvent evt = new NetEvent (Protocol.CW_PVP);
-		evt.putInt(OP_REVOLT_MATCH, NetEvent.Int_F8);
+		evt.putInt(OP_REVOLT_SCORE, NetEvent.Int_F8);
 		evt.flip();
 		NetWork.sendWorldEvent(evt);
 	}

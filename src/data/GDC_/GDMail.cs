@@ -109,12 +109,12 @@ public class GDMail : GDBase
         DefReport.Clear();
 
         NetEvent evt = new NetEvent(Protocol.CW_REPORT);
-        evt.putInt(GDMail.OP_LIST_ATTACK, Global.NUM_UNUM32_BITS);
+        evt.putInt(GDMail.OP_LIST_ATTACK, Global.NUM_NORMAL8_BITS);
         evt.flip();
         NetWork.sendWorldEvent(evt);
 
         NetEvent evt2 = new NetEvent(Protocol.CW_REPORT);
-        evt2.putInt(GDMail.OP_LIST_DEFENCE, Global.NUM_UNUM32_BITS);
+        evt2.putInt(GDMail.OP_LIST_DEFENCE, Global.NUM_NORMAL8_BITS);
         evt2.flip();
         NetWork.sendWorldEvent(evt2);
 

@@ -205,7 +205,7 @@ public class GDTactic : GDBase
     public void RequestOtherTactic(int id)
     {
         NetEvent evt = new NetEvent(Protocol.CW_VIEW);
-        evt.putInt((int)ArenaManagerNetPackageType.CS_ARENA_SCOUT_ARRAY_SEND, 8);
+        evt.putInt(ActionViewRes.OP_VIEW_TACTIC, 8);
         evt.putInt(id, 32);
         evt.flip();
 
