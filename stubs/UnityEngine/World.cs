@@ -39,6 +39,16 @@ namespace UnityEngine
 					yield return g;
 		}
 
+		// The object and those below it whose own activeSelf is set: the ones whose activeInHierarchy follows it.
+		static IEnumerable<GameObject> Below(GameObject go)
+		{
+			yield return go;
+			foreach (Transform c in go.transform.m_Children.ToArray())
+				if (c.m_GameObject.m_ActiveSelf && !c.m_Destroyed)
+					foreach (GameObject g in Below(c.m_GameObject))
+						yield return g;
+		}
+
 		internal static void Collect(GameObject go, Type type, bool includeInactive, List<Object> found)
 		{
 			if (type == typeof(GameObject))
@@ -154,7 +164,7 @@ namespace UnityEngine
 			bool now = go.activeInHierarchy;
 			if (was == now || !go.m_InScene || go.m_Destroyed)
 				return;
-			foreach (GameObject g in Subtree(go, false))
+			foreach (GameObject g in Below(go))
 				foreach (Component c in g.m_Components.ToArray())
 				{
 					MonoBehaviour b = c as MonoBehaviour;
