@@ -81,14 +81,21 @@ namespace UnityEngine
 
 		internal static Component AddComponent(GameObject go, Type type, bool run)
 		{
+			return AddComponent(go, type, run, true);
+		}
+
+		// With 'required', the components named by [RequireComponent] come first when missing.
+		static Component AddComponent(GameObject go, Type type, bool run, bool required)
+		{
 			if (go.m_Destroyed)
 				return null;
 			if (type == typeof(Transform))
 				return go.transform;
-			foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type req in new Type[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-					if (req != null && !req.IsAbstract && !Has(go, req))
-						AddComponent(go, req, run);
+			if (required)
+				foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
+					foreach (Type req in new Type[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
+						if (req != null && !req.IsAbstract && !Has(go, req))
+							AddComponent(go, req, run, true);
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.m_GameObject = go;
 			go.m_Components.Add(c);
@@ -249,33 +256,35 @@ namespace UnityEngine
 
 		// ---- reflection: life-cycle methods and messages ----
 
-		static readonly Dictionary<string, MethodInfo> s_Methods = new Dictionary<string, MethodInfo>();
+		static readonly Dictionary<KeyValuePair<Type, string>, MethodInfo> s_Methods = new Dictionary<KeyValuePair<Type, string>, MethodInfo>();
 
-		// A method of that name with no parameter (or, with a value, one parameter that takes it), any visibility.
+		// A method of that name, any visibility: with a value, one parameter that takes it, else none; without a value,
+		// none, else one parameter that takes null.
 		internal static MethodInfo FindMethod(Type type, string name, object value)
 		{
 			for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 			{
-				MethodInfo zero = null;
+				MethodInfo zero = null, one = null;
 				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					if (m.Name != name)
 						continue;
 					ParameterInfo[] ps = m.GetParameters();
 					if (ps.Length == 1 && (value == null ? !ps[0].ParameterType.IsValueType : ps[0].ParameterType.IsInstanceOfType(value)))
-						return m;
-					if (ps.Length == 0)
+						one = m;
+					else if (ps.Length == 0)
 						zero = m;
 				}
-				if (zero != null)
-					return zero;
+				MethodInfo found = value != null ? one ?? zero : zero ?? one;
+				if (found != null)
+					return found;
 			}
 			return null;
 		}
 
 		static MethodInfo LifeCycleMethod(Type type, string name)
 		{
-			string key = type.AssemblyQualifiedName + ":" + name;
+			KeyValuePair<Type, string> key = new KeyValuePair<Type, string>(type, name);
 			MethodInfo m;
 			if (!s_Methods.TryGetValue(key, out m))
 			{
@@ -405,7 +414,7 @@ namespace UnityEngine
 				Reparent(go.transform, parent);
 			foreach (Component c in src.m_Components)
 				if (!(c is Transform) && !c.m_Destroyed)
-					map[c] = AddComponent(go, c.GetType(), false);
+					map[c] = AddComponent(go, c.GetType(), false, false);
 			foreach (Transform child in src.transform.m_Children)
 				if (!child.m_Destroyed)
 					CloneTree(child.m_GameObject, go.transform, map);
@@ -431,6 +440,8 @@ namespace UnityEngine
 				}
 			}
 		}
+
+		static readonly MethodInfo s_MemberwiseClone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
 
 		static bool IsCopyable(Type t)
 		{
@@ -466,6 +477,8 @@ namespace UnityEngine
 					l.Add(Remap(e, map));
 				return l;
 			}
+			if (!v.GetType().IsValueType && !(v is string))
+				return s_MemberwiseClone.Invoke(v, null);
 			return v;
 		}
 	}
