@@ -1,6 +1,5 @@
 using System;
 using System.Net.Sockets;
-using System.Threading.Tasks;
 
 //-----------------------------------------------------------------
 // NetClient: one TCP connection. It connects in the background; its
@@ -10,7 +9,7 @@ public class NetClient
 {
 	protected NetHandler _handler;
 	protected Socket _socket;
-	protected Task _connect;
+	protected System.Threading.Tasks.Task _connect;	// the game's Task hides the framework's
 	protected byte[] _buffer = new byte[8192];
 
 	public NetClient(NetHandler handler)
@@ -60,7 +59,7 @@ public class NetClient
 			{
 				return;
 			}
-			Task task = _connect;
+			System.Threading.Tasks.Task task = _connect;
 			_connect = null;
 			if (task.IsFaulted || task.IsCanceled)
 			{
