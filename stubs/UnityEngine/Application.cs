@@ -103,7 +103,7 @@ namespace UnityEngine
 	public static class Resources
 	{
 		static readonly Dictionary<string, Object> s_Loaded = new Dictionary<string, Object>();
-		static readonly string[] s_TextExtensions = { ".txt", ".xml", ".bytes", ".json", ".csv" };
+		internal static readonly string[] TextExtensions = { ".txt", ".xml", ".bytes", ".json", ".csv" };
 
 		// A text asset when <output>/Resources/<path>.txt (.xml, .bytes...) exists; otherwise a blank placeholder of
 		// the type asked for (a GameObject, a prefab placeholder, when no type is given); null for a missing text.
@@ -145,7 +145,7 @@ namespace UnityEngine
 		static string TextFile(string path)
 		{
 			string b = Path.Combine(AppContext.BaseDirectory, "Resources", path.Replace('\\', '/'));
-			foreach (string ext in s_TextExtensions)
+			foreach (string ext in TextExtensions)
 				if (File.Exists(b + ext))
 					return b + ext;
 			return null;
@@ -162,11 +162,25 @@ namespace UnityEngine
 		internal static void Reset() { s_Loaded.Clear(); }
 	}
 
-	// A bundle downloaded with WWW: its assets are looked up like Resources.Load (the stand-in has no bundle format).
+	// A bundle downloaded with WWW. The stand-in has no bundle format: a bundle holds the game's Resources by file name
+	// (a text asset is the first <name>.txt/.xml/.bytes... found under <output>/Resources), the rest are placeholders.
 	public class AssetBundle : Object
 	{
-		public Object Load(string name, Type type) { return Resources.Load(name, type); }
-		public Object Load(string name) { return Resources.Load(name); }
+		public Object Load(string name) { return Load(name, null); }
+		public Object Load(string name, Type type)
+		{
+			if (type == null || type == typeof(Object) || type == typeof(TextAsset))
+			{
+				string dir = Path.Combine(AppContext.BaseDirectory, "Resources");
+				if (Directory.Exists(dir))
+					foreach (string ext in Resources.TextExtensions)
+						foreach (string file in Directory.EnumerateFiles(dir, name + ext, SearchOption.AllDirectories))
+							return Resources.Load(Path.ChangeExtension(Path.GetRelativePath(dir, file), null).Replace('\\', '/'), typeof(TextAsset));
+				if (type == typeof(TextAsset))
+					return null;
+			}
+			return Resources.Load(name, type);
+		}
 	}
 
 	// Reads an http:// (loopback) or file:// URL in the background; isDone once finished, then text/bytes or error.

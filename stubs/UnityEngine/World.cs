@@ -96,7 +96,16 @@ namespace UnityEngine
 					foreach (Type req in new Type[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
 						if (req != null && !req.IsAbstract && !Has(go, req))
 							AddComponent(go, req, run, true);
-			Component c = (Component)Activator.CreateInstance(type, true);
+			Component c;
+			try
+			{
+				c = (Component)Activator.CreateInstance(type, true);
+			}
+			catch (TargetInvocationException e)
+			{
+				Debug.LogException(e.InnerException ?? e);
+				return null;
+			}
 			c.m_GameObject = go;
 			go.m_Components.Add(c);
 			if (c is MonoBehaviour && go.m_InScene)
@@ -395,7 +404,7 @@ namespace UnityEngine
 			GameObject root = CloneTree(src, null, map);
 			root.name = src.name + "(Clone)";
 			foreach (KeyValuePair<Object, Object> p in map)
-				if (p.Key is Component)
+				if (p.Key is Component && p.Value != null)
 					CopyFields(p.Key, p.Value, map);
 			root.m_ActiveSelf = src.m_ActiveSelf;
 			ActiveChanged(root, false);
