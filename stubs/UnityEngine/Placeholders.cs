@@ -83,13 +83,15 @@ namespace UnityEngine
 					if (!IsSerialized(f) || f.GetValue(b) != null)
 						continue;
 					Type ft = f.FieldType;
+					// A blank of the owner's own type gets no fields of its own (no endless nesting).
 					if (IsReference(ft))
-						f.SetValue(b, Blank(b.m_GameObject, f.Name, ft, depth + 1));
+						f.SetValue(b, Blank(b.m_GameObject, f.Name, ft, ft == b.GetType() ? MaxDepth : depth + 1));
 					else if (ft.IsArray && ft.GetArrayRank() == 1 && IsReference(ft.GetElementType()))
 					{
-						Array a = Array.CreateInstance(ft.GetElementType(), ArrayLength);
+						Type et = ft.GetElementType();
+						Array a = Array.CreateInstance(et, ArrayLength);
 						for (int i = 0; i < ArrayLength; i++)
-							a.SetValue(Blank(b.m_GameObject, f.Name + "_" + i, ft.GetElementType(), depth + 1), i);
+							a.SetValue(Blank(b.m_GameObject, f.Name + "_" + i, et, et == b.GetType() ? MaxDepth : depth + 1), i);
 						f.SetValue(b, a);
 					}
 				}

@@ -122,6 +122,10 @@ namespace UnityEngine
 				return;
 			}
 			s_Coroutines.Remove(co);
+			// Whoever waits for this one goes on at once.
+			foreach (Coroutine w in s_Coroutines.ToArray())
+				if (w.m_Wait == (object)co && !w.m_Done)
+					Step(w);
 		}
 
 		static bool Ready(Coroutine co)
