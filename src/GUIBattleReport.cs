@@ -39,19 +39,19 @@ public class GUIBattleReport : GUIBase
 
     void OnEnable()
     {
-        EventSystem.NotifyEvent(GameEvent.GUI_BATTLEREPORT_END, OnEvent);
+        EventSystem.NotifyEvent("GUI_BATTLEREPORT_END", OnEvent);
     }
 
     void OnDisable()
     {
-        EventSystem.RemoveEvent(GameEvent.GUI_BATTLEREPORT_END, OnEvent);
+        EventSystem.RemoveEvent("GUI_BATTLEREPORT_END", OnEvent);
     }
 
     void OnEvent(string evt, ArrayList arg)
     {
         switch (evt)
         {
-            case GameEvent.GUI_BATTLEREPORT_END:
+            case "GUI_BATTLEREPORT_END":
                 ReturnReport(0);
                 break;
         }

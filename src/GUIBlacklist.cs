@@ -57,19 +57,19 @@ public class GUIBlacklist : MonoBehaviour
 		m_AddBlackList.onClick = AddBlackList;
 		m_Suppress.onClick = Suppress;
 		m_Close.onClick = Close;
-		EventSystem.NotifyEvent(GameEvent.GUI_FRIEND_REFRESHBLACKLIST, OnEvent);
+		EventSystem.NotifyEvent("GUI_FRIEND_REFRESHBLACKLIST", OnEvent);
 	}
 
 	void OnDestroy()
 	{
-		EventSystem.RemoveEvent(GameEvent.GUI_FRIEND_REFRESHBLACKLIST, OnEvent);
+		EventSystem.RemoveEvent("GUI_FRIEND_REFRESHBLACKLIST", OnEvent);
 	}
 
 	void OnEvent(string evtStr, ArrayList args)
 	{
 		switch (evtStr)
 		{
-			case GameEvent.GUI_FRIEND_REFRESHBLACKLIST:
+			case "GUI_FRIEND_REFRESHBLACKLIST":
 				Refresh();
 				if (GameData.Friend.blacklistList.Count >= 5 && !_FirstRequest)
 				{
@@ -151,7 +151,7 @@ public class GUIBlacklist : MonoBehaviour
 		ArrayList arr = new ArrayList();
 		arr.Add(0);
 		arr.Add(m_Input.text);
-		EventSystem.PushEvent(GameEvent.GUI_BATTLE_TOSUPPRESS, arr);
+		EventSystem.PushEvent("GUI_BATTLE_TOSUPPRESS", arr);
 		m_Input.text = string.Empty;
 		Close(0);
 	}
@@ -183,7 +183,7 @@ public class GUIBlacklist : MonoBehaviour
 		ArrayList arr = new ArrayList();
 		arr.Add(((_BlacklistInfo)arg).info.uid);
 		arr.Add(((_BlacklistInfo)arg).info.name);
-		EventSystem.PushEvent(GameEvent.GUI_BATTLE_TOSUPPRESS, arr);
+		EventSystem.PushEvent("GUI_BATTLE_TOSUPPRESS", arr);
 		Close(0);
 	}
 }

@@ -29,25 +29,25 @@ public class GUIBuff : MonoBehaviour
 	
     void OnEnable()
     {
-        EventSystem.NotifyEvent(GameEvent.GUI_BUFF_REFRESH, OnEvent);
-        EventSystem.NotifyEvent(GameEvent.GUI_USERINFO_REFRESH, OnEvent);
+        EventSystem.NotifyEvent("GUI_BUFF_REFRESH", OnEvent);
+        EventSystem.NotifyEvent("GUI_USERINFO_REFRESH", OnEvent);
         CheckBuffs();
     }
 
     void OnDisable()
     {
-        EventSystem.RemoveEvent(GameEvent.GUI_BUFF_REFRESH, OnEvent);
-        EventSystem.RemoveEvent(GameEvent.GUI_USERINFO_REFRESH, OnEvent);
+        EventSystem.RemoveEvent("GUI_BUFF_REFRESH", OnEvent);
+        EventSystem.RemoveEvent("GUI_USERINFO_REFRESH", OnEvent);
     }
 
     void OnEvent(string evtStr, ArrayList args)
     {
         switch (evtStr)
         {
-            case GameEvent.GUI_BUFF_REFRESH:
+            case "GUI_BUFF_REFRESH":
                 CheckBuffs();
                 break;
-            case GameEvent.GUI_USERINFO_REFRESH:
+            case "GUI_USERINFO_REFRESH":
                 CheckBuffs();
                 break;
         }

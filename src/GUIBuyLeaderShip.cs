@@ -28,7 +28,7 @@ public class GUIBuyLeaderShip : MonoBehaviour
 	// Use this for initialization
 	void Start () 
     {
-        _Price = DBCManager.getDBC("UserLevel").getRecord(GameData.UserInfo.getInt(GameData.UserInfoType.Level)).get("leadership_price").intVal();
+        _Price = DBCManager.getDBC("UserLevel").getRecord(GameData.UserInfo.getInt(GDUserInfo.IDX_level)).get("leadership_price").intVal();
         m_Price.text = _Price.ToString();
 
         m_Confirm.onClick = Confirm;
@@ -39,8 +39,8 @@ public class GUIBuyLeaderShip : MonoBehaviour
 
     void OnEnable()
     {
-        int maxLeaderShip = DBCManager.getDBC("UserLevel").findValue("max_leadership", "level", "" + GameData.UserInfo.getInt(GameData.UserInfoType.Level)).intVal();
-        _CurrentToken = maxLeaderShip - GameData.UserInfo.getInt(GameData.UserInfoType.MaxSoldier);
+        int maxLeaderShip = DBCManager.getDBC("UserLevel").findValue("max_leadership", "level", "" + GameData.UserInfo.getInt(GDUserInfo.IDX_level)).intVal();
+        _CurrentToken = maxLeaderShip - GameData.UserInfo.getInt(GDUserInfo.IDX_leadership);
         m_Slider.numberOfSteps = (_CurrentToken + 1);
         m_Slider.sliderValue = 1;
         m_TokenValue.text = _CurrentToken.ToString();
@@ -70,7 +70,7 @@ public class GUIBuyLeaderShip : MonoBehaviour
 
     void Confirm(object arg)
     {
-		if (_CurrentCost > GameData.UserInfo.getInt(GameData.UserInfoType.CrystalValue))
+		if (_CurrentCost > GameData.UserInfo.getInt(GDUserInfo.IDX_rmb))
 		{
 			GameData.Message.OpenMessage(302);
 			return;

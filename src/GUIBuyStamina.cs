@@ -23,16 +23,16 @@ public class GUIBuyStamina : MonoBehaviour {
         m_Buy.onClick = Buy;
         m_Close.onClick = Close;
 
-        int curBuyTimes = GameData.UserInfo.getByteNum(GameData.UserInfoType.BuyStaminaTimes);
+        int curBuyTimes = GameData.UserInfo.getByteNum(GDUserInfo.DAILY_BUYSTAMINA_TIME);
         int baseTimes = DBCManager.getDBC("Conf").findValue("value", "name", "num_buy_energy").intVal();
         DBCItem vipDBC = DBCManager.getDBC("VIP");
-        int vipStaminaBuy = vipDBC.getRecord(GameData.UserInfo.getInt(GameData.UserInfoType.VipLevel)).get("buy_energy").intVal();
+        int vipStaminaBuy = vipDBC.getRecord(GameData.UserInfo.getInt(GDUserInfo.IDX_vip)).get("buy_energy").intVal();
         int realLeftTimes = baseTimes + vipStaminaBuy - curBuyTimes;
 
         // Init Information
         DBCItem buyStaminaDBC = DBCManager.getDBC("Mall_Energy");
         m_Cost.text = buyStaminaDBC.findValue("money", "tid", "" + curBuyTimes).strVal();
-        m_CurrentStamina.text = Dic.get("energy_current") + "  " + GameData.UserInfo.getInt(GameData.UserInfoType.StaminaCurrentValue) + "/" + GameData.UserInfo.getInt(GameData.UserInfoType.StaminaMaxValue);
+        m_CurrentStamina.text = Dic.get("energy_current") + "  " + GameData.UserInfo.getInt(GDUserInfo.IDX_energy) + "/" + GameData.UserInfo.getInt(GDUserInfo.IDX_maxenergy);
         m_LeftChance.text = Dic.get("energy_left") + (realLeftTimes > 0 ? realLeftTimes.ToString() : "[FF0000]" + realLeftTimes + "[-]");
 
         GameObject popup = GUISystem.getPopupPanel();

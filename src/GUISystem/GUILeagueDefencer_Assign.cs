@@ -147,11 +147,11 @@ public class GUILeagueDefencer_Assign : GUIBase
     {
         if (direction.y > 32)
         {
-            GameData.League.Manager.RequestMemberListUpper(GameData.UserInfo.getInt(NtfUserInfoType.NtfUIType_LeagueID), 2);
+            GameData.League.Manager.RequestMemberListUpper(GameData.UserInfo.getInt(GDUserInfo.IDX_leagueID), 2);
         }
         else if(direction.y < -32)
         {
-            GameData.League.Manager.RequestMemberListDowner(GameData.UserInfo.getInt(NtfUserInfoType.NtfUIType_LeagueID), 2);
+            GameData.League.Manager.RequestMemberListDowner(GameData.UserInfo.getInt(GDUserInfo.IDX_leagueID), 2);
         }
     }
 }

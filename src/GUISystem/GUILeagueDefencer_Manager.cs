@@ -116,6 +116,6 @@ public class GUILeagueDefencer_Manager : GUIBase
     void ToSet(object arg)
     {
         GameData.League.Kingdom.setDefencerTownID = GameData.League.Kingdom.kingdomInfo.townRecords[(int)arg].get("tid").intVal();
-        GameData.League.Manager.RequestMemberList(GameData.UserInfo.getInt(NtfUserInfoType.NtfUIType_LeagueID), 2, 0);
+        GameData.League.Manager.RequestMemberList(GameData.UserInfo.getInt(GDUserInfo.IDX_leagueID), 2, 0);
     }
 }

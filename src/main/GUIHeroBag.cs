@@ -130,8 +130,8 @@ public class GUIHeroBag : GUIEquipBag
         _NewPageOffset = 418f;
         _PagePointOffsetY = -12;
         _BagClass = "GUIBagHero";
-        _ActivedNum = GameData.UserInfo.getInt((int)Define.USERINFO.USERINFO_ACTIVED);
-        _OpenBag = GameData.UserInfo.getInt((int)Define.USERINFO.USERINFO_GET_SLOT);
+        _ActivedNum = GameData.UserInfo.getInt(GDUserInfo.IDX_nHeroActived);
+        _OpenBag = GameData.UserInfo.getInt(GDUserInfo.IDX_nHeroCard);
         base.Initialize();
         m_SlotBK.onDrop = Equip;
         _Slots = new _HeroItem[m_Slots.Length];
@@ -311,7 +311,7 @@ public class GUIHeroBag : GUIEquipBag
     protected override void ResetBagNum()
     {
         int heroNum = GameData.Unit.GetSelfCardHeroCount();
-        m_BagNum.text = heroNum.ToString() + "/" + GameData.UserInfo.getInt((int)Define.USERINFO.USERINFO_GET_SLOT);
+        m_BagNum.text = heroNum.ToString() + "/" + GameData.UserInfo.getInt(GDUserInfo.IDX_nHeroCard);
     }
 
     protected override void AddPage(int page)
@@ -379,7 +379,7 @@ public class GUIHeroBag : GUIEquipBag
     {
         for (int i = 0; i < m_Slots.Length; i++)
         {
-            if (i < GameData.UserInfo.getInt((int)Define.USERINFO.USERINFO_ACTIVED))
+            if (i < GameData.UserInfo.getInt(GDUserInfo.IDX_nHeroActived))
             {
                 HeroInfo heroInfo = GameData.Unit.GetSelfHeroInfoBySlot(i);
                 _Slots[i].reset(heroInfo);
@@ -396,7 +396,7 @@ public class GUIHeroBag : GUIEquipBag
     {
         if ((bool)arg)
         {
-            _OpenNumOP = (int)Define.USERINFO.USERINFO_GET_SLOT;
+            _OpenNumOP = GDUserInfo.IDX_nHeroCard;
             _OpenBagOP = 5;
             _OpenTime = (_OpenBag - PageSize) / 5 + 1;
             _BagLimitData = DBCManager.getDBC("Limit_Hero_Card");
@@ -405,7 +405,7 @@ public class GUIHeroBag : GUIEquipBag
         else
         {
             _OpenBagOP = 4;
-            _OpenNumOP = (int)Define.USERINFO.USERINFO_ACTIVED;
+            _OpenNumOP = GDUserInfo.IDX_nHeroActived;
             _OpenTime = GameData.UserInfo.getInt(_OpenNumOP);
             _BagLimitData = DBCManager.getDBC("Limit_Hero_Actived");
             base.OpenBag(arg);
@@ -421,11 +421,11 @@ public class GUIHeroBag : GUIEquipBag
 
     private void RefreshActived()
     {
-        if (!_OpenBagOperation || _ActivedNum == GameData.UserInfo.getInt((int)Define.USERINFO.USERINFO_ACTIVED))
+        if (!_OpenBagOperation || _ActivedNum == GameData.UserInfo.getInt(GDUserInfo.IDX_nHeroActived))
             return;
         ChangeButtonStatus(_Slots[_ActivedNum], true);
         _Slots[_ActivedNum].reset(null);
-        _ActivedNum = GameData.UserInfo.getInt((int)Define.USERINFO.USERINFO_ACTIVED);
+        _ActivedNum = GameData.UserInfo.getInt(GDUserInfo.IDX_nHeroActived);
     }
 
     protected override void Equip(object arg, GameObject obj)
@@ -463,7 +463,7 @@ public class GUIHeroBag : GUIEquipBag
                 return;
             }
         }
-        if (heroMax == GameData.UserInfo.getInt((int)Define.USERINFO.USERINFO_ACTIVED))
+        if (heroMax == GameData.UserInfo.getInt(GDUserInfo.IDX_nHeroActived))
         {
             _DragSucceed = false;
             return;

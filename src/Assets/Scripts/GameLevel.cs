@@ -740,8 +740,8 @@ public abstract class GameLevel : MonoBehaviour {
         switch (CurrentGameSpeed)
         {
             case (int)SPEED.NORMAL:
-                if (GameData.UserInfo.getInt((int)UserData.VIP) >= (int)SPEED.NEEDVIP ||
-                    GameData.UserInfo.getInt((int)UserData.SPEED) >= (int)SPEED.NEEDITEM)
+                if (GameData.UserInfo.getInt(GDUserInfo.IDX_vip) >= (int)SPEED.NEEDVIP ||
+                    GameData.UserInfo.getInt(GDUserInfo.IDX_level) >= (int)SPEED.NEEDITEM)
                 {
                     CurrentGameSpeed = (int)SPEED.FAST;
                     MainProcedure.SetTimeSpeed(1.4f);
@@ -751,8 +751,8 @@ public abstract class GameLevel : MonoBehaviour {
                 break;
 
             case (int)SPEED.FAST:
-                if (GameData.UserInfo.getInt((int)UserData.SPEED) >= (int)SPEED.NEEDITEM &&
-                    GameData.UserInfo.getInt((int)UserData.VIP) >= (int)SPEED.NEEDVIP)
+                if (GameData.UserInfo.getInt(GDUserInfo.IDX_level) >= (int)SPEED.NEEDITEM &&
+                    GameData.UserInfo.getInt(GDUserInfo.IDX_vip) >= (int)SPEED.NEEDVIP)
                 {
                     CurrentGameSpeed = (int)SPEED.SUPERFAST;
                     MainProcedure.SetTimeSpeed(1.8f);

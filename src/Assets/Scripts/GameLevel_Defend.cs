@@ -111,11 +111,11 @@ public class GameLevel_Defend : GameLevel
         for (int i = 0; i < 3; i++)
         {
 
-            int num = GameData.UserInfo.getIntNum((int)enBaseAttr.CITY_ATTA_SKILL_LVL + i);
+            int num = GameData.UserInfo.getIntNum(GDUserInfo.TOWER_LEVEL_START + i);
             city.addSkill((int)enSkillType.TYPE_ANTI_ARM + i, num);
         }
 
-        int num4 = GameData.UserInfo.getIntNum((int)enBaseAttr.CITY_DEFEND_SKILL_LVL);
+        int num4 = GameData.UserInfo.getIntNum(GDUserInfo.TOWER_LEVEL_END);
         city.addSkill((int)enSkillType.TYPE_DEFEND, num4);
     }
 

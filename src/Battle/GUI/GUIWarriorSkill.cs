@@ -129,7 +129,7 @@ public class GUIWarriorSkill : GUIEquipBag
     {
         _BagType = (int)Item.eTYPE.EQUIP;
         _BagClass = "GUIBag";
-        _OpenBag = GameData.UserInfo.getInt((int)UserInfo.eKEY.USERINFO_BAGSLOTSKILL);
+        _OpenBag = GameData.UserInfo.getInt(GDUserInfo.IDX_nItemEquip);
 
         base.Initialize();
         m_DragHeroList.onMove += CancelPress;
@@ -149,7 +149,7 @@ public class GUIWarriorSkill : GUIEquipBag
         _OpenNumOP = 19;
         _MaxPage = 90 / PageSize;
         _BagLimitData = DBCManager.getDBC("Limit_Item_Skill");
-        _OpenBag = GameData.UserInfo.getInt((int)UserInfo.eKEY.USERINFO_BAGSLOTSKILL);
+        _OpenBag = GameData.UserInfo.getInt(GDUserInfo.IDX_nItemEquip);
     }
 
     protected override void OnEnable()
@@ -191,17 +191,17 @@ public class GUIWarriorSkill : GUIEquipBag
             }
         }
 
-        EventSystem.NotifyEvent(EventSystem.EVT_BAG_REFRESHEQUIP, OnEvent);
-        EventSystem.NotifyEvent(EventSystem.EVT_WARRIORSKILL_REFRESHSLOT, OnEvent);
-        EventSystem.NotifyEvent(EventSystem.EVT_BAG_SALEEQUIP, OnEvent);
+        EventSystem.NotifyEvent("GUI_BAG_REFRESHEQUIP", OnEvent);
+        EventSystem.NotifyEvent("GUI_WARRIORSKILL_REFRESHSLOT", OnEvent);
+        EventSystem.NotifyEvent("GUI_BAG_SALEEQUIP", OnEvent);
     }
 
     protected override void OnDisable()
     {
         base.OnDisable();
-        EventSystem.RemoveEvent(EventSystem.EVT_BAG_REFRESHEQUIP, OnEvent);
-        EventSystem.RemoveEvent(EventSystem.EVT_WARRIORSKILL_REFRESHSLOT, OnEvent);
-        EventSystem.RemoveEvent(EventSystem.EVT_BAG_SALEEQUIP, OnEvent);
+        EventSystem.RemoveEvent("GUI_BAG_REFRESHEQUIP", OnEvent);
+        EventSystem.RemoveEvent("GUI_WARRIORSKILL_REFRESHSLOT", OnEvent);
+        EventSystem.RemoveEvent("GUI_BAG_SALEEQUIP", OnEvent);
         GameData.NewEvent.CloseNewEvent(4);
     }
 
@@ -210,18 +210,18 @@ public class GUIWarriorSkill : GUIEquipBag
         base.OnEvent(evtStr, args);
         switch (evtStr)
         {
-            case EventSystem.EVT_BAG_REFRESHEQUIP:
+            case "GUI_BAG_REFRESHEQUIP":
                 RefreshBag((int)args[0]);
                 break;
-            case EventSystem.EVT_WARRIORSKILL_REFRESHSLOT:
+            case "GUI_WARRIORSKILL_REFRESHSLOT":
                 RefreshSlot((int)args[0], (int)args[1]);
                 NGUITools.PlaySound(m_AudioLevelUp, GameData.Config.getUIVolume());
                 RefreshValueNeed(true);
                 break;
-            case EventSystem.EVT_USERINFO_REFRESH:
+            case "GUI_USERINFO_REFRESH":
                 RefreshTotalChip();
                 break;
-            case EventSystem.EVT_BAG_SALEEQUIP:
+            case "GUI_BAG_SALEEQUIP":
                 CreateFly((int)args[0], (int)args[1]);
                 NGUITools.PlaySound(m_AudioDecompose, GameData.Config.getUIVolume());
                 break;
@@ -239,7 +239,7 @@ public class GUIWarriorSkill : GUIEquipBag
 
     private void RefreshTotalChip()
     {
-        m_Chip.text = Dic.get("soul_totalvalue") + "   " + GameData.UserInfo.getInt((int)UserInfo.eKEY.USERINFO_SKILLJADE).ToString();
+        m_Chip.text = Dic.get("soul_totalvalue") + "   " + GameData.UserInfo.getInt(GDUserInfo.IDX_debris).ToString();
     }
 
     private void RefreshValueNeed(bool show)
@@ -281,7 +281,7 @@ public class GUIWarriorSkill : GUIEquipBag
     protected override void ResetBagNum()
     {
         int bagcount = GameData.Bag.getEquipCount();
-        m_BagNum.text = bagcount.ToString() + " / " + GameData.UserInfo.getInt((int)UserInfo.eKEY.USERINFO_BAGSLOTSKILL);
+        m_BagNum.text = bagcount.ToString() + " / " + GameData.UserInfo.getInt(GDUserInfo.IDX_nItemEquip);
     }
 
     private void RefreshBag(int pos)
@@ -501,7 +501,7 @@ public class GUIWarriorSkill : GUIEquipBag
         if (item == null)
             return;
         int pos = GameData.Bag.getEquipPos(item);
-        if (pos < 0 || pos >= (int)UserInfo.eSIZE.BAGSLOTSKILL_MAX)
+        if (pos < 0 || pos >= GDBag.MaxEquipBagNum)
             return;
         if (_CurrentHero == null)
             return;

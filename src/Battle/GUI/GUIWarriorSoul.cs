@@ -37,7 +37,7 @@ public class GUIWarriorSoul : GUIEquipBag
         m_FuseOneKey.onClick = FuseOneKey;
         m_ToAlche.onClick = ToAlche;
 
-        _OpenBag = GameData.UserInfo.getInt((int)UserInfo.eKEY.USERINFO_BAGSLOTSOUL);
+        _OpenBag = GameData.UserInfo.getInt(GDUserInfo.IDX_nItemSoul);
         base.Initialize();
         _Slots = new GUIBagBase._BagItem[m_Slots.Length];
 
@@ -73,21 +73,21 @@ public class GUIWarriorSoul : GUIEquipBag
         base.OnEnable();
         RefreshTotalSoulValue();
 
-        EventSystem.NotifyEvent(EventSystem.EVT_BAG_REFRESHSOUL, OnEvent);
-        EventSystem.NotifyEvent(EventSystem.EVT_WARRIORSOUL_REFRESHSLOT, OnEvent);
-        EventSystem.NotifyEvent(EventSystem.EVT_USERINFO_REFRESH, OnEvent);
-        EventSystem.NotifyEvent(EventSystem.EVT_BAG_SALESOUL, OnEvent);
-        EventSystem.NotifyEvent(EventSystem.EVT_HERO_UPDATEINFO, OnEvent);
+        EventSystem.NotifyEvent("GUI_BAG_REFRESHSOUL", OnEvent);
+        EventSystem.NotifyEvent("GUI_WARRIORSOUL_REFRESHSLOT", OnEvent);
+        EventSystem.NotifyEvent("GUI_USERINFO_REFRESH", OnEvent);
+        EventSystem.NotifyEvent("GUI_BAG_SALESOUL", OnEvent);
+        EventSystem.NotifyEvent("GUI_HERO_UPDATEINFO", OnEvent);
     }
     
     protected override void OnDisable()
     {
         base.OnDisable();
-        EventSystem.RemoveEvent(EventSystem.EVT_BAG_REFRESHSOUL, OnEvent);
-        EventSystem.RemoveEvent(EventSystem.EVT_WARRIORSOUL_REFRESHSLOT, OnEvent);
-        EventSystem.RemoveEvent(EventSystem.EVT_USERINFO_REFRESH, OnEvent);
-        EventSystem.RemoveEvent(EventSystem.EVT_BAG_SALESOUL, OnEvent);
-        EventSystem.RemoveEvent(EventSystem.EVT_HERO_UPDATEINFO, OnEvent);
+        EventSystem.RemoveEvent("GUI_BAG_REFRESHSOUL", OnEvent);
+        EventSystem.RemoveEvent("GUI_WARRIORSOUL_REFRESHSLOT", OnEvent);
+        EventSystem.RemoveEvent("GUI_USERINFO_REFRESH", OnEvent);
+        EventSystem.RemoveEvent("GUI_BAG_SALESOUL", OnEvent);
+        EventSystem.RemoveEvent("GUI_HERO_UPDATEINFO", OnEvent);
         GameData.NewEvent.CloseNewEvent(3);
     }
 
@@ -140,24 +140,24 @@ public class GUIWarriorSoul : GUIEquipBag
         base.OnEvent(evtStr, args);
         switch(evtStr)
         {
-            case EventSystem.EVT_BAG_REFRESHSOUL:
+            case "GUI_BAG_REFRESHSOUL":
                 RefreshBag((int)args[0]);
                 RefreshTotalSoulValue();
                 break;
-            case EventSystem.EVT_WARRIORSOUL_REFRESHSLOT:
+            case "GUI_WARRIORSOUL_REFRESHSLOT":
                 RefreshSlot((int)args[0], (int)args[1]);
                 NGUITools.PlaySound(m_AudioLevelUp, GameData.Config.getUIVolume());
                 break;
-            case EventSystem.EVT_USERINFO_REFRESH:
+            case "GUI_USERINFO_REFRESH":
                 RefreshTotalSoulValue();
                 break;
-            case EventSystem.EVT_HERO_UPDATEINFO:
+            case "GUI_HERO_UPDATEINFO":
                 GUIBagBase._BagItem held = _CurrentItem;
                 RefreshSlot();
                 if (held != null)
                     _CurrentItem = held;
                 break;
-            case EventSystem.EVT_BAG_SALESOUL:
+            case "GUI_BAG_SALESOUL":
                 if (_CurrentPage * 15 <= (int)args[0] && _CurrentPage * 15 + 15 > (int)args[0])
                     CreateFly((int)args[0], (int)args[1]);
                 NGUITools.PlaySound(m_AudioDecompose, GameData.Config.getUIVolume());
@@ -173,7 +173,7 @@ public class GUIWarriorSoul : GUIEquipBag
     protected override void ResetBagNum()
     {
         int bagcount = GameData.Bag.getSoulCount();
-        m_BagNum.text = bagcount.ToString() + "/" + GameData.UserInfo.getInt((int)UserInfo.eKEY.USERINFO_BAGSLOTSOUL);
+        m_BagNum.text = bagcount.ToString() + "/" + GameData.UserInfo.getInt(GDUserInfo.IDX_nItemSoul);
     }
 
     private void RefreshSlot(int heroID, int slot)
@@ -268,7 +268,7 @@ public class GUIWarriorSoul : GUIEquipBag
         if (item == null)
             return;
         int pos = GameData.Bag.getSoulPos(item);
-        if (pos < 0 || pos >= (int)UserInfo.eSIZE.BAGSLOTSOUL_MAX)
+        if (pos < 0 || pos >= GDBag.MaxSoulBagNum)
             return;
         if (_CurrentHero == null)
             return;
@@ -332,7 +332,7 @@ public class GUIWarriorSoul : GUIEquipBag
 
     private void RefreshTotalSoulValue()
     {
-		m_TotalSoulValue.text = Dic.get("soul_totalvalue") + "   " + GameData.UserInfo.getInt((int)UserInfo.eKEY.USERINFO_SOULJADE).ToString();
+		m_TotalSoulValue.text = Dic.get("soul_totalvalue") + "   " + GameData.UserInfo.getInt(GDUserInfo.IDX_soulexp).ToString();
         EventSystem.PushEvent("GUIDE_SOULSLOTREFRESH");
     }
 

@@ -140,7 +140,7 @@ public class GUIChat : MonoBehaviour
             break;
         case 1:
             {
-                if (GameData.UserInfo.getInt(UserKeys.LeagueRank) == 0)
+                if (GameData.UserInfo.getInt(GDUserInfo.IDX_leagueID) == 0)
                 {
                     GameData.Message.OpenMessage(369);
                     break;
@@ -290,7 +290,7 @@ public class GUIChat : MonoBehaviour
             return false;
         }
 
-        string local_nickname = GameData.UserInfo.getString(UserKeys.Nickname);
+        string local_nickname = GameData.UserInfo.getString(GDUserInfo.IDX_nickname);
         if (nickname == local_nickname)
         {
             GameData.Message.OpenMessage(378);

@@ -39,7 +39,7 @@ public class GUIEmbattleSelector : GUIBase
 	{
 		isEnter = true;
 		EventSystem.PushEvent("GUIDE_ENTEREMBATTLE");
-		int scenes = GameData.UserInfo.getInt((int)GameData.UserAttributes.AT_TACTIC_SCENES);
+		int scenes = GameData.UserInfo.getInt(GDUserInfo.IDX_nTactic);
 		for(int i =0; i < m_SceneSelect.Length; i++)
 		{
 			m_SceneSelect[i].onClick += new OnClick(SelectScene);
@@ -117,9 +117,9 @@ public class GUIEmbattleSelector : GUIBase
 
 	void RefreshSlotStatus()
 	{
-		_HeroSlotNums[0] = GameData.UserInfo.getInt((int)GameData.UserAttributes.AT_TACTIC_UNLOCK_1) + 1;
-		_HeroSlotNums[1] = GameData.UserInfo.getInt((int)GameData.UserAttributes.AT_TACTIC_UNLOCK_2) + 1;
-		_HeroSlotNums[2] = GameData.UserInfo.getInt((int)GameData.UserAttributes.AT_TACTIC_UNLOCK_3) + 1;
+		_HeroSlotNums[0] = GameData.UserInfo.getInt(GDUserInfo.IDX_nTactic0Vice) + 1;
+		_HeroSlotNums[1] = GameData.UserInfo.getInt(GDUserInfo.IDX_nTactic1Vice) + 1;
+		_HeroSlotNums[2] = GameData.UserInfo.getInt(GDUserInfo.IDX_nTactic2Vice) + 1;
 	}
 
 	void ToHeroList(System.Object arg)
@@ -255,7 +255,7 @@ public class GUIEmbattleSelector : GUIBase
 			hs.scene = -1;
 			hs.type = -1;
 		}
-		for(int i = 0; i < GameData.UserInfo.getInt((int)GameData.UserAttributes.AT_TACTIC_SCENES); i++)
+		for(int i = 0; i < GameData.UserInfo.getInt(GDUserInfo.IDX_nTactic); i++)
 		{
 			TacticInfo ti = GameData.Tactic.GetTacticInfo(i);
 			if(ti == null) continue;
@@ -294,7 +294,7 @@ public class GUIEmbattleSelector : GUIBase
 	{
 		_CurrentLockedSlot = (int)arg;
 		DBCRecord record = DBCManager.getDBC("Limit_Tacitc").getRecord(_CurrentLockedSlot);
-		if(GameData.UserInfo.getInt((int)GameData.UserAttributes.AT_LEVEL) < record.get("level").intVal())
+		if(GameData.UserInfo.getInt(GDUserInfo.IDX_level) < record.get("level").intVal())
 		{
 			GameData.Message.OpenMessage(9);
 			return;

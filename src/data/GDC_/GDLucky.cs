@@ -126,7 +126,7 @@ public class GDLucky : GDBase {
         {
             ArrayList list = new ArrayList();
             list.Add(evt.getInt(Global.NUM_UNUM3_BITS));
-            EventSystem.PushEvent(Events.GUI_BATTELUCKY_OPENBOX, list);
+            EventSystem.PushEvent("GUI_BATTELUCKY_OPENBOX", list);
         }
         else
         {
@@ -153,7 +153,7 @@ public class GDLucky : GDBase {
     {
         if (evt.getBoolean())
         {
-            EventSystem.PushEvent(Events.GUI_BATTELUCKY_OPENBOX_ALL);
+            EventSystem.PushEvent("GUI_BATTELUCKY_OPENBOX_ALL");
         }
         else
         {

@@ -289,7 +289,7 @@ public class GDMail : GDBase
         }
         mail.isPick = evt.getBoolean();
         NormalMail.Insert(0, mail);
-        EventSystem.PushEvent(Events.GUI_MAIL_REFURBISH);
+        EventSystem.PushEvent("GUI_MAIL_REFURBISH");
     }
 
     /// <summary>
@@ -666,7 +666,7 @@ public class GDMail : GDBase
             {
                 NormalMail.Remove(temp);
             }
-            EventSystem.PushEvent(Events.GUI_MAIL_REFURBISH);
+            EventSystem.PushEvent("GUI_MAIL_REFURBISH");
         }
         else
         {
@@ -725,7 +725,7 @@ public class GDMail : GDBase
                 }
                 break;
         }
-        EventSystem.PushEvent(Events.GUI_MAIL_REFURBISH);
+        EventSystem.PushEvent("GUI_MAIL_REFURBISH");
     }
 
     /// <summary>
@@ -743,7 +743,7 @@ public class GDMail : GDBase
                 if (mail.id == id)
                 {
                     mail.isPick = true;
-                    EventSystem.PushEvent(Events.GUI_MAIL_PICKITEM);
+                    EventSystem.PushEvent("GUI_MAIL_PICKITEM");
                 }
             }
         }
@@ -769,7 +769,7 @@ public class GDMail : GDBase
                 mail.CanAward = !evt.getBoolean();
                 mail.CanGetReward = !evt.getBoolean();
 
-                EventSystem.PushEvent(Events.GUI_MAIL_REFURBISH);
+                EventSystem.PushEvent("GUI_MAIL_REFURBISH");
                 break;
             }
         }
@@ -787,7 +787,7 @@ public class GDMail : GDBase
             {
                 mail.CanGetReward = false;
             }
-            EventSystem.PushEvent(Events.GUI_MAIL_REFURBISH);
+            EventSystem.PushEvent("GUI_MAIL_REFURBISH");
         }
     }
 

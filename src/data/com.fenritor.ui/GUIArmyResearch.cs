@@ -150,7 +150,7 @@ public class GUIArmyResearch : GUIArmyBase {
                 m_LevelUp.transform.FindChild("Label").GetComponent<UILabel>().text = Dic.get("army_levelup");
             }
 
-            if (info.level == info.getMaxLevel() || info.getNeedArmyLevel() > GameData.UserInfo.getInt(EUserInfoField.LEGIONLEVEL))
+            if (info.level == info.getMaxLevel() || info.getNeedArmyLevel() > GameData.UserInfo.getInt(GDUserInfo.IDX_level))
             {
                 _CanLevelUp = false;
             }
@@ -161,11 +161,11 @@ public class GUIArmyResearch : GUIArmyBase {
             }
             else
             {
-                m_ResearchPrerequisite.text = (info.getNeedArmyLevel() > GameData.UserInfo.getInt(EUserInfoField.LEGIONLEVEL) ? "[FF0000]" : "[FFFFFF]") + Dic.get("army_resprp") + info.getNeedArmyLevel().ToString() + "[-]";
+                m_ResearchPrerequisite.text = (info.getNeedArmyLevel() > GameData.UserInfo.getInt(GDUserInfo.IDX_level) ? "[FF0000]" : "[FFFFFF]") + Dic.get("army_resprp") + info.getNeedArmyLevel().ToString() + "[-]";
             }
 
-			int gold = GameData.UserInfo.getInt(EUserInfoField.GOLD);
-			int	soul = GameData.UserInfo.getInt(EUserInfoField.RES_SOUL);
+			int gold = GameData.UserInfo.getInt(GDUserInfo.IDX_gold);
+			int	soul = GameData.UserInfo.getInt(GDUserInfo.IDX_jade);
 			
 			m_proGold.text = GetCostString( info.getGoldCost(), gold, false );
 			m_resSoul.text = GetCostString( info.getResSoulCost(), soul, true );

@@ -294,7 +294,7 @@ public class GUIBagBase : GUIBase {
             return;
         }
 
-        if (GameData.UserInfo.getInt(EUserInfoField.LEGIONLEVEL) < _BagLimitData.findValue("level", "sn", _OpenTime.ToString()).intVal())
+        if (GameData.UserInfo.getInt(GDUserInfo.IDX_level) < _BagLimitData.findValue("level", "sn", _OpenTime.ToString()).intVal())
         {
             GameData.Message.OpenMessage(9);
             return;
@@ -349,7 +349,7 @@ public class GUIBagBase : GUIBase {
 
     private void RefreshBagSlot()
     {
-        if (!_OpenBagOperation || _OpenNumOP == EUserInfoField.MATS_BAGSIZE || _OpenBag == GameData.UserInfo.getInt(_OpenNumOP)) return;
+        if (!_OpenBagOperation || _OpenNumOP == GDUserInfo.IDX_nItemMain || _OpenBag == GameData.UserInfo.getInt(_OpenNumOP)) return;
 
         _OpenBag = GameData.UserInfo.getInt(_OpenNumOP);
 

@@ -173,10 +173,10 @@ public class GUICombine : GUIBase
 			m_InheritLevel[i].transform.GetComponent<UIButton>().onClick = SelectInheritLevel;
 			m_InheritLevel[i].transform.GetComponent<UIButton>().onClickArg = i;
 		}
-		EventSystem.NotifyEvent(GameEvent.GUI_HEROCOMBINE_SUCCESS, OnEvent);
-		EventSystem.NotifyEvent(GameEvent.GUI_HEROREBUILD_SUCCESS, OnEvent);
-		EventSystem.NotifyEvent(GameEvent.GUI_HEROINHERIT_SUCCESS, OnEvent);
-		EventSystem.NotifyEvent(GameEvent.GUI_BAG_HEROINITIALIZE, OnEvent);
+		EventSystem.NotifyEvent("GUI_HEROCOMBINE_SUCCESS", OnEvent);
+		EventSystem.NotifyEvent("GUI_HEROREBUILD_SUCCESS", OnEvent);
+		EventSystem.NotifyEvent("GUI_HEROINHERIT_SUCCESS", OnEvent);
+		EventSystem.NotifyEvent("GUI_BAG_HEROINITIALIZE", OnEvent);
 	}
 
 	void OnEnable()
@@ -191,7 +191,7 @@ public class GUICombine : GUIBase
 		ClearCombineSlots();
 		ClearRebuildSlots();
 		ClearInheritSlots();
-		EventSystem.NotifyEvent(GameEvent.GUI_BAG_REFRESH, OnEvent);
+		EventSystem.NotifyEvent("GUI_BAG_REFRESH", OnEvent);
 	}
 
     void OnDisable()
@@ -211,7 +211,7 @@ public class GUICombine : GUIBase
 		{
 			m_TweenInherit[i].ToFrom();
 		}
-		EventSystem.RemoveEvent(GameEvent.GUI_BAG_REFRESH, OnEvent);
+		EventSystem.RemoveEvent("GUI_BAG_REFRESH", OnEvent);
 	}
 
     void Start()
@@ -228,41 +228,41 @@ public class GUICombine : GUIBase
 
 	void OnDestroy()
     {
-		EventSystem.RemoveEvent(GameEvent.GUI_HEROCOMBINE_SUCCESS, OnEvent);
-		EventSystem.RemoveEvent(GameEvent.GUI_HEROREBUILD_SUCCESS, OnEvent);
-		EventSystem.RemoveEvent(GameEvent.GUI_HEROINHERIT_SUCCESS, OnEvent);
-		EventSystem.RemoveEvent(GameEvent.GUI_BAG_HEROINITIALIZE, OnEvent);
+		EventSystem.RemoveEvent("GUI_HEROCOMBINE_SUCCESS", OnEvent);
+		EventSystem.RemoveEvent("GUI_HEROREBUILD_SUCCESS", OnEvent);
+		EventSystem.RemoveEvent("GUI_HEROINHERIT_SUCCESS", OnEvent);
+		EventSystem.RemoveEvent("GUI_BAG_HEROINITIALIZE", OnEvent);
 	}
 
 	void OnEvent(string evtStr, System.Collections.ArrayList args)
 	{
 		switch (evtStr)
 		{
-		case GameEvent.GUI_HEROCOMBINE_SUCCESS:
+		case "GUI_HEROCOMBINE_SUCCESS":
 			for (int i = 0;i < m_TweenCombine.Length;i++)
             {
 				NGUITools.PlaySound(m_AudioCombine, GameData.Config.getUIVolume());
 				m_TweenCombine[i].Play(true);
 			}
 			break;
-		case GameEvent.GUI_HEROREBUILD_SUCCESS:
+		case "GUI_HEROREBUILD_SUCCESS":
 			for (int i = 0; i < m_TweenRebuild.Length; i++)
 			{
 				NGUITools.PlaySound(m_AudioRebuild, GameData.Config.getUIVolume());
 				m_TweenRebuild[i].Play(true);
 			}
 			break;
-		case GameEvent.GUI_HEROINHERIT_SUCCESS:
+		case "GUI_HEROINHERIT_SUCCESS":
 			for (int i = 0; i < m_TweenInherit.Length; i++)
 			{
 				NGUITools.PlaySound(m_AudioRebuild, GameData.Config.getUIVolume());
 				m_TweenInherit[i].Play(true);
 			}
 			break;
-		case GameEvent.GUI_BAG_REFRESH:
+		case "GUI_BAG_REFRESH":
 			RefreshHeroList();
 			break;
-		case GameEvent.GUI_BAG_HEROINITIALIZE:
+		case "GUI_BAG_HEROINITIALIZE":
 			RefreshHeroList();
 			break;
 		}
@@ -451,7 +451,7 @@ public class GUICombine : GUIBase
 					m_PersentCombine.text = Dic.get("combine_sucper") + dbc.findValue("combine_rate", "tid", info.quality.ToString()).strVal() + "%";
 					cost = dbc.findValue("combine", "tid", info.quality.ToString()).intVal() * info.level;
 					m_CostCombine.text = cost.ToString();
-					if (cost > GameData.UserInfo.getInt(UserAttr.GOLD))
+					if (cost > GameData.UserInfo.getInt(GDUserInfo.IDX_gold))
 					{
 						m_CostCombine.color = Color.red;
 					}
@@ -465,7 +465,7 @@ public class GUICombine : GUIBase
 					m_CostRebuild.gameObject.SetActive(true);
 					cost = dbc.findValue("respawn", "tid", info.quality.ToString()).intVal() * info.level;
 					m_CostRebuild.text = cost.ToString();
-					if (cost > GameData.UserInfo.getInt(UserAttr.GOLD))
+					if (cost > GameData.UserInfo.getInt(GDUserInfo.IDX_gold))
 					{
 						m_CostRebuild.color = Color.red;
 					}
@@ -486,7 +486,7 @@ public class GUICombine : GUIBase
 					cost = dbc.findValue("inherit_gold", "tid", info.quality.ToString()).intVal() * _InheritSlots[1].info.level * dbc.findValue("inherit_vice", "tid", _InheritSlots[1].info.quality.ToString()).intVal();
 					cost = cost < 1000 ? 1000 : cost;
 					m_CostInherit[0].text = cost.ToString();
-					if (cost > GameData.UserInfo.getInt(UserAttr.GOLD))
+					if (cost > GameData.UserInfo.getInt(GDUserInfo.IDX_gold))
 					{
 						m_CostInherit[0].color = Color.red;
 					}
@@ -497,7 +497,7 @@ public class GUICombine : GUIBase
 					cost = dbc.findValue("inherit_money", "tid", info.quality.ToString()).intVal() * _InheritSlots[1].info.level * dbc.findValue("inherit_vice", "tid", _InheritSlots[1].info.quality.ToString()).intVal();
 					cost = cost < 10 ? 10 : cost;
 					m_CostInherit[1].text = cost.ToString();
-					if (cost > GameData.UserInfo.getInt(UserAttr.COUPON))
+					if (cost > GameData.UserInfo.getInt(GDUserInfo.IDX_rmb))
 					{
 						m_CostInherit[1].color = Color.red;
 					}
@@ -845,7 +845,7 @@ public class GUICombine : GUIBase
 			return;
 		HeroInfo info = _CombineSlots[0].info;
 		int count = 1;
-		for (int i = 0;i < GameData.UserInfo.getInt(UserAttr.HERO_BAG_MAXSIZE);++i)
+		for (int i = 0;i < GameData.UserInfo.getInt(GDUserInfo.IDX_nHeroCard);++i)
 		{
 			HeroInfo bagInfo = GameData.Unit.GetSelfHeroInfoBySlot(i + 9);
 			if (bagInfo == null || bagInfo == info)
@@ -880,7 +880,7 @@ public class GUICombine : GUIBase
 			return;
         }
 		HeroInfo info = _RebuildSlots[0].info;
-		for (int i = 0; i < GameData.UserInfo.getInt(UserAttr.HERO_BAG_MAXSIZE); ++i)
+		for (int i = 0; i < GameData.UserInfo.getInt(GDUserInfo.IDX_nHeroCard); ++i)
 		{
 			HeroInfo bagInfo = GameData.Unit.GetSelfHeroInfoBySlot(i + 9);
 			if (bagInfo == null || bagInfo == info)
@@ -1114,7 +1114,7 @@ public class GUICombine : GUIBase
 		int count = 0;
 		if(_CombineSlots[0].info == null && _CurrentInterface == 0 || _RebuildSlots[0].info == null && _CurrentInterface == 1 || _InheritSlots[0].info == null && _CurrentInterface == 2)
         {
-			for (int i = 0;i < GameData.UserInfo.getInt(UserAttr.HERO_MAXSIZE);i++)
+			for (int i = 0;i < GameData.UserInfo.getInt(GDUserInfo.IDX_nHeroActived);i++)
             {
 				HeroInfo info = GameData.Unit.GetSelfHeroInfoBySlot(i);
 				if (info == null)
@@ -1133,7 +1133,7 @@ public class GUICombine : GUIBase
 				slot.Reset(info);
             }
         }
-		for (int i = 0; i < GameData.UserInfo.getInt(UserAttr.HERO_BAG_MAXSIZE); i++) //从9开始循环
+		for (int i = 0; i < GameData.UserInfo.getInt(GDUserInfo.IDX_nHeroCard); i++) //从9开始循环
 		{
 			HeroInfo info = GameData.Unit.GetSelfHeroInfoBySlot(i + 9);
 			if (info == null)

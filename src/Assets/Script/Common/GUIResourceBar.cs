@@ -63,28 +63,28 @@ public class GUIResourceBar : MonoBehaviour
 	public void Refresh()
 	{
 		if (m_Resources[0].activeSelf) {
-			_OriginValues[0] = GameData.UserInfo.getInt((int)GameData.PropPlayer.Money);
+			_OriginValues[0] = GameData.UserInfo.getInt(GDUserInfo.IDX_gold);
 			m_Resources[0].transform.FindChild("GUIResourceBar_Value").GetComponent<UILabel>().text = _OriginValues[0] >= 1000000 ? ((int)_OriginValues[0] / 10000).ToString() + Dic.get("resource_wan") : ((int)_OriginValues[0]).ToString();
 		}
 		
 		if (m_Resources[1].activeSelf) {
-			_OriginValues[1] = GameData.UserInfo.getInt((int)GameData.PropPlayer.Spirit);
+			_OriginValues[1] = GameData.UserInfo.getInt(GDUserInfo.IDX_energy);
 			m_Resources[1].transform.FindChild("GUIResourceBar_Value").GetComponent<UILabel>().text = _OriginValues[1] >= 1000000 ? ((int)_OriginValues[1] / 10000).ToString() + Dic.get("resource_wan") : ((int)_OriginValues[1]).ToString();
 		}
 		
 		if (m_Resources[2].activeSelf) {
-			_OriginValues[2] = GameData.UserInfo.getInt((int)GameData.PropPlayer.Jade);
+			_OriginValues[2] = GameData.UserInfo.getInt(GDUserInfo.IDX_jade);
 			m_Resources[2].transform.FindChild("GUIResourceBar_Value").GetComponent<UILabel>().text = _OriginValues[2] >= 1000000 ? ((int)_OriginValues[2] / 10000).ToString() + Dic.get("resource_wan") : ((int)_OriginValues[2]).ToString();
 		}
 		
 		if (m_Resources[3].activeSelf) {
-			_OriginValues[3] = GameData.UserInfo.getInt((int)GameData.PropPlayer.Level);
+			_OriginValues[3] = GameData.UserInfo.getInt(GDUserInfo.IDX_level);
 			m_Resources[3].transform.FindChild("GUIResourceBar_Value").GetComponent<UILabel>().text = _OriginValues[3] >= 1000000 ? ((int)_OriginValues[3] / 10000).ToString() + Dic.get("resource_wan") : ((int)_OriginValues[3]).ToString();
 		}
 
         if (m_Resources[4].activeSelf)
         {
-            _OriginValues[4] = GameData.UserInfo.getInt((int)GameData.PropPlayer.HuFuNum);
+            _OriginValues[4] = GameData.UserInfo.getInt(GDUserInfo.IDX_leadership);
             m_Resources[4].transform.FindChild("GUIResourceBar_Value").GetComponent<UILabel>().text = _OriginValues[4] >= 1000000 ? ((int)_OriginValues[4] / 10000).ToString() + Dic.get("resource_wan") : ((int)_OriginValues[4]).ToString();
         }
 	}
@@ -124,28 +124,28 @@ public class GUIResourceBar : MonoBehaviour
 		_JumpCount = 0;
 
 		if (m_Resources[0].activeSelf) {
-			int value = GameData.UserInfo.getInt((int)GameData.PropPlayer.Money);
+			int value = GameData.UserInfo.getInt(GDUserInfo.IDX_gold);
 			_JumpValues[0] = ((float)value - _OriginValues[0]) / (float)m_JumpTime;
 		}
 
 		if (m_Resources[1].activeSelf) {
-			int value = GameData.UserInfo.getInt((int)GameData.PropPlayer.Spirit);
+			int value = GameData.UserInfo.getInt(GDUserInfo.IDX_energy);
 			_JumpValues[1] = ((float)value - _OriginValues[1]) / (float)m_JumpTime;
 		}
 
 		if (m_Resources[2].activeSelf) {
-			int value = GameData.UserInfo.getInt((int)GameData.PropPlayer.Jade);
+			int value = GameData.UserInfo.getInt(GDUserInfo.IDX_jade);
 			_JumpValues[2] = ((float)value - _OriginValues[2]) / (float)m_JumpTime;
 		}
 
 		if (m_Resources[3].activeSelf) {
-			int value = GameData.UserInfo.getInt((int)GameData.PropPlayer.Level);
+			int value = GameData.UserInfo.getInt(GDUserInfo.IDX_level);
 			_JumpValues[3] = ((float)value - _OriginValues[3]) / (float)m_JumpTime;
 		}
 
         if (m_Resources[4].activeSelf)
         {
-            int value = GameData.UserInfo.getInt((int)GameData.PropPlayer.HuFuNum);
+            int value = GameData.UserInfo.getInt(GDUserInfo.IDX_leadership);
             _JumpValues[4] = ((float)value - _OriginValues[4]) / (float)m_JumpTime;
         }
 	}

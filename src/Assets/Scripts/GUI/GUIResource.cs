@@ -80,7 +80,7 @@ public class GUIResource : GUIBase
         DBCRecord goldRecord = DBCManager.getDBC("Bonus_Daily").getRecord("id", "harvest_gold1");
         DBCRecord soulRecord = DBCManager.getDBC("Bonus_Daily").getRecord("id", "harvest_jade1");
 
-        int level     = GameData.UserInfo.getInt(EUserInfo.UserLevel);
+        int level     = GameData.UserInfo.getInt(GDUserInfo.IDX_level);
         _MaxTime      = GameData.Resource.GetMaxTime();
         _goldFactor   = goldRecord.get("val4").floatVal() + level / goldRecord.get("val5").floatVal();
         _soulFactor   = soulRecord.get("val4").floatVal() + level / soulRecord.get("val5").floatVal();

@@ -56,12 +56,12 @@ public class GUITrain : MonoBehaviour
             _Gifts[i].button.onClickArg = i;
         }
         InitTrain();
-        EventSystem.NotifyEvent(EventString.GUI_HERO_REFRESHTRAIN, OnEvent);
+        EventSystem.NotifyEvent("GUI_HERO_REFRESHTRAIN", OnEvent);
     }
 
     void OnDestroy()
     {
-        EventSystem.RemoveEvent(EventString.GUI_HERO_REFRESHTRAIN, OnEvent);
+        EventSystem.RemoveEvent("GUI_HERO_REFRESHTRAIN", OnEvent);
     }
 
 
@@ -69,7 +69,7 @@ public class GUITrain : MonoBehaviour
     {
         switch (evtStr)
         {
-            case EventString.GUI_HERO_REFRESHTRAIN:
+            case "GUI_HERO_REFRESHTRAIN":
                 RefreshTrain();
 
                 if (!_ResetTrainOP)

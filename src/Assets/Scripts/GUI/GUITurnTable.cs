@@ -106,16 +106,16 @@ public class GUITurnTable : MonoBehaviour
         }
         ResetMessageList();
 
-        EventSystem.NotifyEvent(EventString.GUI_TURNTABLE_ONCE, OnEvent);
-        EventSystem.NotifyEvent(EventString.GUI_TURNTABLE_TEN, OnEvent);
-        EventSystem.NotifyEvent(EventString.GUI_TURNTABLE_WORLDMESSAGE, OnEvent);
+        EventSystem.NotifyEvent("GUI_TURNTABLE_ONCE", OnEvent);
+        EventSystem.NotifyEvent("GUI_TURNTABLE_TEN", OnEvent);
+        EventSystem.NotifyEvent("GUI_EVENTSHAKE_WORLDMESSAGE", OnEvent);
     }
 
     void OnDestroy()
     {
-        EventSystem.RemoveEvent(EventString.GUI_TURNTABLE_ONCE, OnEvent);
-        EventSystem.RemoveEvent(EventString.GUI_TURNTABLE_TEN, OnEvent);
-        EventSystem.RemoveEvent(EventString.GUI_TURNTABLE_WORLDMESSAGE, OnEvent);
+        EventSystem.RemoveEvent("GUI_TURNTABLE_ONCE", OnEvent);
+        EventSystem.RemoveEvent("GUI_TURNTABLE_TEN", OnEvent);
+        EventSystem.RemoveEvent("GUI_EVENTSHAKE_WORLDMESSAGE", OnEvent);
     }
 
     void OnEvent(string evtStr, System.Collections.ArrayList args)
@@ -123,7 +123,7 @@ public class GUITurnTable : MonoBehaviour
 
         switch (evtStr)
         {
-            case EventString.GUI_TURNTABLE_ONCE:
+            case "GUI_TURNTABLE_ONCE":
                 {
                     RefreshTime((int)args[0], (int)args[1], (int)args[2]);
 
@@ -136,7 +136,7 @@ public class GUITurnTable : MonoBehaviour
 
                 }
                 break;
-            case EventString.GUI_TURNTABLE_TEN:
+            case "GUI_TURNTABLE_TEN":
                 {
                     RefreshTime((int)args[0], (int)args[1], (int)args[2]);
 
@@ -146,7 +146,7 @@ public class GUITurnTable : MonoBehaviour
                     PopNext();
                 }
                 break;
-            case EventString.GUI_TURNTABLE_WORLDMESSAGE:
+            case "GUI_EVENTSHAKE_WORLDMESSAGE":
                 {
                     InsertMessage((string)args[0]);
                 }

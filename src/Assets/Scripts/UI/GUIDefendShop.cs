@@ -153,21 +153,21 @@ public class GUIDefendShop : MonoBehaviour
     {
         SelectSkill(m_CurrentSkill);
 
-        SetDefendScore(GameData.UserInfo.getIntNum((int)UserInfo.DataIndex.MAX_DEFENSE));
+        SetDefendScore(GameData.UserInfo.getIntNum(GDUserInfo.TOWER_SCORE));
 
-        EventSystem.NotifyEvent(GameEvent.GUI_USERINFO_DAILY, new EventDelegate(OnEvent));
+        EventSystem.NotifyEvent("GUI_USERINFO_DAILY", new EventDelegate(OnEvent));
     }
     void OnDisable()
     {
-        EventSystem.RemoveEvent(GameEvent.GUI_USERINFO_DAILY, new EventDelegate(OnEvent));
+        EventSystem.RemoveEvent("GUI_USERINFO_DAILY", new EventDelegate(OnEvent));
     }
 
     void OnEvent(string evt, ArrayList arg)
     {
         switch (evt)
         {
-            case GameEvent.GUI_USERINFO_DAILY:
-                SetDefendScore(GameData.UserInfo.getIntNum((int)UserInfo.DataIndex.MAX_DEFENSE));
+            case "GUI_USERINFO_DAILY":
+                SetDefendScore(GameData.UserInfo.getIntNum(GDUserInfo.TOWER_SCORE));
                 RefreshSkillCost();
                 RefreshSkillContent();                
                 break;
@@ -193,7 +193,7 @@ public class GUIDefendShop : MonoBehaviour
             return;
         }
 
-        int score = GameData.UserInfo.getIntNum((int)UserInfo.DataIndex.MAX_DEFENSE);
+        int score = GameData.UserInfo.getIntNum(GDUserInfo.TOWER_SCORE);
         int needScore = int.Parse(m_LevelUpCost.text);
 
         if (score < needScore)
@@ -248,13 +248,13 @@ public class GUIDefendShop : MonoBehaviour
 
 		if (m_CurrentSkill == 0)//球塔
 		{
-			int level = GameData.UserInfo.getIntNum((int)UserInfo.DataIndex.DEFEND_LEVEL);
+			int level = GameData.UserInfo.getIntNum(GDUserInfo.TOWER_LEVEL);
 			int cost = m_SkillDBC.findValue("level", "id", (level + 1).ToString()).intVal();
 			m_LevelUpCost.text = cost.ToString();
 		}
 		else//技能
 		{
-			int level = GameData.UserInfo.getIntNum((int)UserInfo.DataIndex.DEFEND_SKILL1 + m_CurrentSkill - 1);
+			int level = GameData.UserInfo.getIntNum(GDUserInfo.TOWER_LEVEL_START + m_CurrentSkill - 1);
 			int cost = m_SkillDBC.findValue("skill_" + (m_CurrentSkill - 1).ToString(), "id", (level + 1).ToString()).intVal();
 			m_LevelUpCost.text = cost.ToString();
 		}
@@ -279,11 +279,11 @@ public class GUIDefendShop : MonoBehaviour
 
         if (m_CurrentSkill == 0)//球塔
         {
-            level = GameData.UserInfo.getIntNum((int)UserInfo.DataIndex.DEFEND_LEVEL);
+            level = GameData.UserInfo.getIntNum(GDUserInfo.TOWER_LEVEL);
         }
         else
         {
-            level = GameData.UserInfo.getIntNum((int)UserInfo.DataIndex.DEFEND_SKILL1 + m_CurrentSkill - 1);
+            level = GameData.UserInfo.getIntNum(GDUserInfo.TOWER_LEVEL_START + m_CurrentSkill - 1);
         }
 
         tmp += level.ToString ();

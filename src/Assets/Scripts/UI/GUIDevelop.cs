@@ -36,7 +36,7 @@ public class GUIDevelop : MonoBehaviour
         m_Save.onClick += DevelopSave;
         m_Again.onClick += DevelopAgain;
 
-        EventSystem.NotifyEvent(GameEvent.GUI_HERO_REFRESHFOSTER, new EventDelegate(OnEvent));
+        EventSystem.NotifyEvent("GUI_HERO_REFRESHFOSTER", new EventDelegate(OnEvent));
     }
 
     void OnEnable()
@@ -46,7 +46,7 @@ public class GUIDevelop : MonoBehaviour
         m_Save.isEnabled = false;
         RefreshNewZiZhi(0, 0, 0, 0);
 
-        if (DBCManager.getDBC("VIP").getRecord(GameData.UserInfo.getInt((int)UserInfo.DataIndex.VIPLEV)).get("final_develop").intVal() == 1)
+        if (DBCManager.getDBC("VIP").getRecord(GameData.UserInfo.getInt(GDUserInfo.IDX_vip)).get("final_develop").intVal() == 1)
         {
             _OpenFinal = true;
         }
@@ -57,14 +57,14 @@ public class GUIDevelop : MonoBehaviour
     }
     void OnDestroy()
     {
-        EventSystem.RemoveEvent(GameEvent.GUI_HERO_REFRESHFOSTER, new EventDelegate(OnEvent));
+        EventSystem.RemoveEvent("GUI_HERO_REFRESHFOSTER", new EventDelegate(OnEvent));
     }
 
     void OnEvent(string evtStr, ArrayList args)
     {
         switch (evtStr)
         {
-            case GameEvent.GUI_HERO_REFRESHFOSTER:
+            case "GUI_HERO_REFRESHFOSTER":
                 int type = (int)args[0];
 
                 RefreshItemCost();

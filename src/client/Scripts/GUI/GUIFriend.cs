@@ -448,7 +448,7 @@ public class GUIFriend : GUIBase
 		{
 		case 0:
 			m_FriendListNum.text = Dic.get("friend_friendnum")+ GameData.Friend.myFriendList.Count
-				+ "/" + GameData.UserInfo.getInt(UserInfo.FieldNames.MaxFriendCount);
+				+ "/" + GameData.UserInfo.getInt(GDUserInfo.IDX_nRelation);
 			m_MyFriend[0].gameObject.SetActive(true);
 			m_MyFriend[0].Play(true);
 			m_MyFriend[1].Play(true);

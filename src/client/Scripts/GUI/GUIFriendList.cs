@@ -96,7 +96,7 @@ public class GUIFriendList : MonoBehaviour
 			}
 		}
 		m_Num.text = Dic.get("friend_friendnum")+ GameData.Friend.myFriendList.Count
-			+ "/" + GameData.UserInfo.getInt(UserInfo.FieldNames.MaxFriendCount);
+			+ "/" + GameData.UserInfo.getInt(GDUserInfo.IDX_nRelation);
 		Optimize(new Vector3(0f,108f,0f));
 	}
 	//新添加内容条目

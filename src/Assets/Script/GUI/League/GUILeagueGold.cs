@@ -61,9 +61,9 @@ public class GUILeagueGold : GUIBase
 
     void UpdateUserInfo()
     {
-        int count = GameData.UserInfo.getByteNum((int)UIFB.csByteNum.LEAGUE_JADEEGG);
+        int count = GameData.UserInfo.getByteNum(GDUserInfo.DAILY_LEAGUE_GOLD_TIME);
         int initTimes = DBCManager.getDBC("Conf").findValue("value", "name", "num_league_gold_times").intVal();
-        int vipTimes = DBCManager.getDBC("VIP").getRecord(GameData.UserInfo.getInt((int)UIFB.csUserInfoDB.VIP)).@get("league_gold_times").intVal();
+        int vipTimes = DBCManager.getDBC("VIP").getRecord(GameData.UserInfo.getInt(GDUserInfo.IDX_vip)).@get("league_gold_times").intVal();
         this._GoldCountLabel.text = string.Empty + (initTimes + vipTimes - count);
     }
 

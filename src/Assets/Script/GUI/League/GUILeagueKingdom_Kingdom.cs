@@ -81,7 +81,7 @@ public class GUILeagueKingdom_Kingdom : GUIBase {
 
     private void ToDefencerManager(object arg)
     {
-        if (GameData.League.Kingdom.kingdomInfo.lid != GameData.UserInfo.getInt((int)UIFB.csUserInfoDB.LEAGUE_ID))
+        if (GameData.League.Kingdom.kingdomInfo.lid != GameData.UserInfo.getInt(GDUserInfo.IDX_leagueID))
         {
             GameData.Message.OpenMessage(2123);
             return;
@@ -97,7 +97,7 @@ public class GUILeagueKingdom_Kingdom : GUIBase {
     private void SelectTown(object arg)
     {
         this._SelectedTown = (int)arg;
-        if (GameData.League.Kingdom.kingdomInfo.lid == GameData.UserInfo.getInt((int)UIFB.csUserInfoDB.LEAGUE_ID))
+        if (GameData.League.Kingdom.kingdomInfo.lid == GameData.UserInfo.getInt(GDUserInfo.IDX_leagueID))
         {
             this.ToTown(true);
         }

@@ -10,7 +10,7 @@ public class ActionObjectUpdate : Action
 		int unitID = evt.getInt((int)ACTION_FIELD.ID);
 		GameLevel level = MainProcedure.GetGameLevel();
 		level.updateObject(unitID, evt);
-		EventSystem.PushEvent(GameEvent.GUI_STATUS_UPDATE);
+		EventSystem.PushEvent("GUI_STATUS_UPDATE");
 		return true;
 	}
 }

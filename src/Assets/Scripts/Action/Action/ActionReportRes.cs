@@ -30,7 +30,7 @@ public class ActionReportRes : Action
 				GameData.Lucky.ResLuckyItem(evt);
 				var list = new System.Collections.ArrayList();
 				list.Add(id);
-				EventSystem.PushEvent(GameEvent.GUI_MAIL_OPENLUCKY, list);
+				EventSystem.PushEvent("GUI_MAIL_OPENLUCKY", list);
 			}
 			else
 			{

@@ -7,7 +7,7 @@ public class ActionSignal : Action
 	}
 	public override bool execute(Session session, NetEvent evt)
 	{
-		EventSystem.PushEvent(GameEvent.LOGIN_CLOSEWAIT);
+		EventSystem.PushEvent("LOGIN_CLOSEWAIT");
         GameData.Login.onEnterWorld();
 		return true;
 	}

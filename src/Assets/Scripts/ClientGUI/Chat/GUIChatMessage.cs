@@ -67,7 +67,7 @@ public class GUIChatMessage : MonoBehaviour
             _UIPopupAction2.gameObject.SetActive(false);
             return;   /// 自己不显示菜单
         }
-        else if (GameData.UserInfo.getInt(UserKeys.LeagueRank) == 0 
+        else if (GameData.UserInfo.getInt(GDUserInfo.IDX_leagueID) == 0 
             && Message.leagueId != 0 )
         {
             _UIPopupAction.gameObject.SetActive(false);
@@ -104,7 +104,7 @@ public class GUIChatMessage : MonoBehaviour
     {
         UIChat = ui;
         Message = msg;
-        bool isSelf = msg.nickname == GameData.UserInfo.getString(UserKeys.Nickname);
+        bool isSelf = msg.nickname == GameData.UserInfo.getString(GDUserInfo.IDX_nickname);
         _UIChannel.text = MC_CHN[isSelf ? 1 : 0, msg.channel] + "[" + Dic.get("chat_channel_" + msg.channel) + "][-]";
         if (msg.canOprate)
         {

@@ -35,7 +35,7 @@ public class GUIEvent_PersonalBoss : GUIEvent_Base
 				obj.gameObject.SetActive(true);
 				tid = record.get("tid").intVal();
 				int needLevel = record.get("need_level").intVal();
-				if( GameData.UserInfo.getInt(EGameDataUserInfo.LEVEL) < needLevel)
+				if( GameData.UserInfo.getInt(GDUserInfo.IDX_level) < needLevel)
 				{
 					startgame.transform.FindChild("Label").GetComponent<UILabel>().text = Dic.get("boss_needlevel")+needLevel;
 					startgame.transform.FindChild("Background").GetComponent<UISprite>().spriteName = "UI_CTRL_fuanniu_hui";
@@ -50,7 +50,7 @@ public class GUIEvent_PersonalBoss : GUIEvent_Base
 				icon.spriteNameEx = record.get("icon").strVal();
 				name.text = Dic.get(record.get("dic_name").strVal())+" Lv."+needLevel;
 				power.text = Dic.get("heroatt_power") + record.get("power").strVal();
-				int bossTime = GameData.UserInfo.getByteNum(EGameDataUserInfo.BOSSSTART_TIME + tid);
+				int bossTime = GameData.UserInfo.getByteNum(GDUserInfo.DAILY_BYTE_PBOSSTIME_START + tid);
 				freeCount.text = Dic.get("boss_free")+((bossTime == 0) ? "1/1" : "0/1");
 				cost.text = Dic.get("boss_cost")+((bossTime == 0)	? "0" : ((record.get("cost_money_base").intVal() + (bossTime - 1) * record.get("cost_money_factor").intVal()).ToString() ) );
 				tip.onClickArg = tid;
@@ -104,7 +104,7 @@ public class GUIEvent_PersonalBoss : GUIEvent_Base
 				_BossList[bossCount].Reset(GameData.Event.PersonalBoss.record[i]);
 				bossCount++;
 			}
-			else if(GameData.UserInfo.getByteNum(EGameDataUserInfo.BOSSSTART_TIME+needBossID)	!=	0)
+			else if(GameData.UserInfo.getByteNum(GDUserInfo.DAILY_BYTE_PBOSSTIME_START+needBossID)	!=	0)
 			{
 				_BossList[bossCount].Reset(GameData.Event.PersonalBoss.record[i]);
 				bossCount++;
@@ -132,7 +132,7 @@ public class GUIEvent_PersonalBoss : GUIEvent_Base
 	{
 		switch(strEvt)
 		{
-		case EVENT_GUI_USERINFO_DAILY:
+		case "GUI_USERINFO_DAILY":
 			Refresh();
 			break;
 		}
@@ -141,12 +141,12 @@ public class GUIEvent_PersonalBoss : GUIEvent_Base
 	void OnEnable()
 	{
 		Refresh();
-		EventSystem.NotifyEvent(EVENT_GUI_USERINFO_DAILY,new EventDelegate(OnEvent));
+		EventSystem.NotifyEvent("GUI_USERINFO_DAILY",new EventDelegate(OnEvent));
 	}
 	
 	void OnDisable()
 	{
-		EventSystem.RemoveEvent(EVENT_GUI_USERINFO_DAILY,new EventDelegate(OnEvent));
+		EventSystem.RemoveEvent("GUI_USERINFO_DAILY",new EventDelegate(OnEvent));
 	}
 	
 	protected override void onOpen()
@@ -168,9 +168,9 @@ public class GUIEvent_PersonalBoss : GUIEvent_Base
 	{
 		_CurrentBoss	= (int)arg;
 
-		int bossTime = GameData.UserInfo.getByteNum(EGameDataUserInfo.BOSSSTART_TIME + _BossList[(int)arg].tid);
-		int act_pboss_base									= DBCManager.getDBC(EDataBase.CONF).findValue("value","name","num_act_pboss").intVal();
-		int act_pboss_vip									= DBCManager.getDBC(EDataBase.VIP).getRecord(GameData.UserInfo.getInt(EGameDataUserInfo.VIP_LEVEL)).get("act_pboss").intVal();
+		int bossTime = GameData.UserInfo.getByteNum(GDUserInfo.DAILY_BYTE_PBOSSTIME_START + _BossList[(int)arg].tid);
+		int act_pboss_base									= DBCManager.getDBC("Conf").findValue("value","name","num_act_pboss").intVal();
+		int act_pboss_vip									= DBCManager.getDBC("VIP").getRecord(GameData.UserInfo.getInt(GDUserInfo.IDX_vip)).get("act_pboss").intVal();
 		if(bossTime >= act_pboss_base + act_pboss_vip)
 		{
 			GameData.Message.OpenMessage(EGUIMessage.MO_BOSS_TOOMANY_START);

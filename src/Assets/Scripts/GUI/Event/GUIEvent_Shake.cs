@@ -23,11 +23,11 @@ public class GUIEvent_Shake : GUIEvent_Base
 	{
 		m_Shake.onClick = Shake;
 		
-		_FreeShakeTime = DBCManager.getDBC(EDataBase.CONF).findValue("value","name","num_act_shake").intVal();
-		_MaxShake = _FreeShakeTime + DBCManager.getDBC(EDataBase.CONF).findValue("value","name","num_act_shake_cost").intVal() + DBCManager.getDBC(EDataBase.VIP).getRecord(GameData.UserInfo.getInt(EGameDataUserInfo.VIP_LEVEL)).get("act_shake").intVal();
+		_FreeShakeTime = DBCManager.getDBC("Conf").findValue("value","name","num_act_shake").intVal();
+		_MaxShake = _FreeShakeTime + DBCManager.getDBC("Conf").findValue("value","name","num_act_shake_cost").intVal() + DBCManager.getDBC("VIP").getRecord(GameData.UserInfo.getInt(GDUserInfo.IDX_vip)).get("act_shake").intVal();
 		
 		RefreshShakeTime();
-		m_Cost.text = DBCManager.getDBC(EDataBase.CONF).findValue("value","name","num_act_shake_cost_money").strVal();
+		m_Cost.text = DBCManager.getDBC("Conf").findValue("value","name","num_act_shake_cost_money").strVal();
 		
 		EventSystem.NotifyEvent(GUI_EVENTSHAKE_WORLDMESSAGE	,new EventDelegate(OnEvent));
 		EventSystem.NotifyEvent(GUI_EVENTSHAKE_REFRESHSHAKE	,new EventDelegate(OnEvent));
@@ -83,7 +83,7 @@ public class GUIEvent_Shake : GUIEvent_Base
 			m_Message.text += message;
 			ResetMessageList();
 			break;
-		case EVENT_GUI_USERINFO_DAILY:
+		case "GUI_USERINFO_DAILY":
 			RefreshShakeTime();
 			break;
 		}
@@ -117,12 +117,12 @@ public class GUIEvent_Shake : GUIEvent_Base
 
 	void OnEnable()
 	{
-		EventSystem.NotifyEvent(EVENT_GUI_USERINFO_DAILY, new EventDelegate(OnEvent));
+		EventSystem.NotifyEvent("GUI_USERINFO_DAILY", new EventDelegate(OnEvent));
 	}
 	
 	void OnDisable()
 	{
-		EventSystem.RemoveEvent(EVENT_GUI_USERINFO_DAILY, new EventDelegate(OnEvent));
+		EventSystem.RemoveEvent("GUI_USERINFO_DAILY", new EventDelegate(OnEvent));
 	}
 	
 	protected override void onTick()
@@ -146,7 +146,7 @@ public class GUIEvent_Shake : GUIEvent_Base
 	
 	void Shake(object arg)
 	{
-		int timeShake = GameData.UserInfo.getIntNum(EGameDataUserInfo.SHAKE_REWARD);
+		int timeShake = GameData.UserInfo.getIntNum(GDUserInfo.DAILY_NUM_SHAKETIME);
 		if(	timeShake == _MaxShake)
 		{
 			GameData.Message.OpenMessage(EGUIMessage.MO_SHAKE_CANSTOP);
@@ -154,7 +154,7 @@ public class GUIEvent_Shake : GUIEvent_Base
 		}
 		else if(timeShake >= _FreeShakeTime && timeShake < _MaxShake)
 		{
-			ArrayList args = new ArrayList{DBCManager.getDBC(EDataBase.CONF).findValue("value","name","num_act_shake_cost_money").intVal()};
+			ArrayList args = new ArrayList{DBCManager.getDBC("Conf").findValue("value","name","num_act_shake_cost_money").intVal()};
 			GameData.Message.OpenMessage(EGUIMessage.MO_SHAKE_COST,args,ConfirmShake,CancelShake);
 		}
 		else
@@ -175,7 +175,7 @@ public class GUIEvent_Shake : GUIEvent_Base
 	
 	void RefreshShakeTime()
 	{
-		int timeShake = GameData.UserInfo.getIntNum(EGameDataUserInfo.SHAKE_REWARD);
+		int timeShake = GameData.UserInfo.getIntNum(GDUserInfo.DAILY_NUM_SHAKETIME);
 		
 		int leftTime = _FreeShakeTime - timeShake;
 		if(leftTime <= 0)

@@ -14,9 +14,9 @@ public class GUIEvent_TurnTable : GUIEvent_Base
 	protected override void onCreate()
 	{
 		m_Desc.text				= Dic.get("turntable_desc").Replace("\\n","\n");
-		DBCItem db				= DBCManager.getDBC(EDataBase.CONF);
-		_FreeTime				= db.findValue("value","name","num_turntable_free").intVal() + DBCManager.getDBC(EDataBase.VIP).findValue("turntable_free","vip_lv",GameData.UserInfo.getInt(EGameDataUserInfo.VIP_LEVEL).ToString()).intVal();
-		_MaxTime				= db.getRecord("name","num_turntable_total").get("value").intVal() + DBCManager.getDBC(EDataBase.VIP).findValue("turntable_total","vip_lv",GameData.UserInfo.getInt(EGameDataUserInfo.VIP_LEVEL).ToString()).intVal();
+		DBCItem db				= DBCManager.getDBC("Conf");
+		_FreeTime				= db.findValue("value","name","num_turntable_free").intVal() + DBCManager.getDBC("VIP").findValue("turntable_free","vip_lv",GameData.UserInfo.getInt(GDUserInfo.IDX_vip).ToString()).intVal();
+		_MaxTime				= db.getRecord("name","num_turntable_total").get("value").intVal() + DBCManager.getDBC("VIP").findValue("turntable_total","vip_lv",GameData.UserInfo.getInt(GDUserInfo.IDX_vip).ToString()).intVal();
 		m_Show.onClick			= ShowTurnTable;
 	}
 	
@@ -27,12 +27,12 @@ public class GUIEvent_TurnTable : GUIEvent_Base
 	protected override void onOpen()
 	{
 		RefreshTime();
-		EventSystem.NotifyEvent(EVENT_GUI_USERINFO_DAILY,new EventDelegate(OnEvent));
+		EventSystem.NotifyEvent("GUI_USERINFO_DAILY",new EventDelegate(OnEvent));
 	}
 
 	protected override void onClose()
 	{
-		EventSystem.RemoveEvent(EVENT_GUI_USERINFO_DAILY,new EventDelegate(OnEvent));
+		EventSystem.RemoveEvent("GUI_USERINFO_DAILY",new EventDelegate(OnEvent));
 	}
 
 	protected override void onTick()
@@ -43,7 +43,7 @@ public class GUIEvent_TurnTable : GUIEvent_Base
 	{
 		switch(evtStr)
 		{
-		case EVENT_GUI_USERINFO_DAILY:
+		case "GUI_USERINFO_DAILY":
 			RefreshTime();
 			break;
 		}
@@ -51,8 +51,8 @@ public class GUIEvent_TurnTable : GUIEvent_Base
 	
 	void RefreshTime()
 	{
-		m_LeftChance.text = Dic.get("turntable_left")+(_MaxTime-GameData.UserInfo.getByteNum(EGameDataUserInfo.NUM_TURNTABLE_USE)).ToString();
-		m_FreeChance.text = Dic.get("turntable_free")+(_FreeTime-GameData.UserInfo.getByteNum(EGameDataUserInfo.NUM_TURNTABLE_FREE)).ToString();
+		m_LeftChance.text = Dic.get("turntable_left")+(_MaxTime-GameData.UserInfo.getByteNum(GDUserInfo.DAILY_TURNTABLE_TOTAL)).ToString();
+		m_FreeChance.text = Dic.get("turntable_free")+(_FreeTime-GameData.UserInfo.getByteNum(GDUserInfo.DAILY_TURNTABLE_FREE)).ToString();
 	}
 	
 	void ShowTurnTable(object arg)

@@ -36,12 +36,12 @@ public class GUITarget : MonoBehaviour {
     void OnEnable()
     {
         RefreshTarget();
-        EventSystem.NotifyEvent(EventString.GUI_USERINFO_REFRESH, OnEvent);
+        EventSystem.NotifyEvent("GUI_USERINFO_REFRESH", OnEvent);
     }
 
     void OnDisable()
     {
-        EventSystem.RemoveEvent(EventString.GUI_USERINFO_REFRESH, OnEvent);
+        EventSystem.RemoveEvent("GUI_USERINFO_REFRESH", OnEvent);
     }
 
     void OnEvent(string evtStr, System.Collections.ArrayList args)
@@ -49,7 +49,7 @@ public class GUITarget : MonoBehaviour {
         switch (evtStr)
         {
             //刷新目标操作
-            case EventString.GUI_USERINFO_REFRESH:
+            case "GUI_USERINFO_REFRESH":
                 RefreshTarget();
                 break;
         }

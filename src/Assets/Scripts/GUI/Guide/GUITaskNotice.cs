@@ -25,7 +25,7 @@ public class GUITaskNotice : MonoBehaviour
             NoticeActions[i].onClick = NoticeTask;
             NoticeActions[i].onClickArg = i;
         }
-        EventSystem.NotifyEvent(EventString.GUI_TASK_REFRESH, OnEvent);
+        EventSystem.NotifyEvent("GUI_TASK_REFRESH", OnEvent);
     }
 
     void OnEnable()
@@ -35,7 +35,7 @@ public class GUITaskNotice : MonoBehaviour
 
     void OnDestroy()
     {
-        EventSystem.RemoveEvent(EventString.GUI_TASK_REFRESH, OnEvent);
+        EventSystem.RemoveEvent("GUI_TASK_REFRESH", OnEvent);
     }
 
     // Update is called once per frame
@@ -48,7 +48,7 @@ public class GUITaskNotice : MonoBehaviour
     {
         switch (strEvt)
         {
-            case EventString.GUI_TASK_REFRESH:
+            case "GUI_TASK_REFRESH":
                 RefreshTasks();
                 break;
         }

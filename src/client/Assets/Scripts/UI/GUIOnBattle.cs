@@ -79,7 +79,7 @@ public class GUIOnBattle : GUIUnitSelectBase
 	protected void Retreat(System.Object obj)
 	{
 		ArrayList args = null;
-		GameData.Message.OpenMessage ((int)GDefine.EStringTable.STR_WARNING_RETREAT, args, ConfirmRetreat);
+		GameData.Message.OpenMessage (14, args, ConfirmRetreat);
 	}
 	
 	protected void ConfirmRetreat()
@@ -134,7 +134,7 @@ public class GUIOnBattle : GUIUnitSelectBase
 			return;
 		}
 		int count = unitList.GetCount ();
-		if (GameData.UserInfo.getInt ((int)GDefine.EUserInfoField.Guider) != 0) {			// 新手引导
+		if (GameData.UserInfo.getInt (GDUserInfo.IDX_flags) != 0) {			// 新手引导
 			for (int i = 0; i < count; i ++) {
 				Unit unit = unitList.GetUnitByIndex (i);
 				if (unit != null && unit.num > 0 && unit.info.CanInvade () && ((ArmInfo)unit.info).getArmType () == 5) {

@@ -84,7 +84,7 @@ public class GUIOnBattleInSiege : GUIUnitSelectBase
 	protected void Retreat(System.Object obj)
 	{
 		ArrayList args = null;
-		GameData.Message.OpenMessage ((int)GDefine.EStringTable.STR_WARNING_RETREAT, args, ConfirmRetreat);
+		GameData.Message.OpenMessage (14, args, ConfirmRetreat);
 	}
 	
 	protected void ConfirmRetreat()

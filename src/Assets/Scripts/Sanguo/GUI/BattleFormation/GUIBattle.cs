@@ -174,15 +174,15 @@ public class GUIBattle : GUIArmyBase
 
     void RefreshStamina()
     {
-        m_Stamina.text = GameData.UserInfo.getInt((int)UserInfoType.Stamina) + "/"
-                        + GameData.UserInfo.getInt((int)UserInfoType.MaxStamina);
+        m_Stamina.text = GameData.UserInfo.getInt(GDUserInfo.IDX_energy) + "/"
+                        + GameData.UserInfo.getInt(GDUserInfo.IDX_maxenergy);
     }
 
     void ResetCost()
     {
-        m_TotalCost.text = GameData.UserInfo.getInt((int)UserInfoType.LeaderShip) + "/"
+        m_TotalCost.text = GameData.UserInfo.getInt(GDUserInfo.IDX_leadership) + "/"
             + DBCManager.getDBC("UserLevel")
-            .findValue("max_leadership", "level", GameData.UserInfo.getInt((int)UserInfoType.UserLevel).ToString()).strVal();
+            .findValue("max_leadership", "level", GameData.UserInfo.getInt(GDUserInfo.IDX_level).ToString()).strVal();
 
         _InvadeCost = 0;
         for (int i = 0; i < 9; i++)
@@ -192,16 +192,16 @@ public class GUIBattle : GUIArmyBase
                 _InvadeCost += _HeroInfos[i].CostValue;
             }
         }
-        if (_InvadeCost > GameData.UserInfo.getInt((int)UserInfoType.LeaderShip))
+        if (_InvadeCost > GameData.UserInfo.getInt(GDUserInfo.IDX_leadership))
         {
             m_CurrentCost.text = "[ff0000]" + _InvadeCost + "/"
-            + GameData.UserInfo.getInt((int)UserInfoType.LeaderShip);
+            + GameData.UserInfo.getInt(GDUserInfo.IDX_leadership);
             _IsLeaderShipEnough = false;
         }
         else
         {
             m_CurrentCost.text = "[48eb57]" + _InvadeCost + "/"
-            + GameData.UserInfo.getInt((int)UserInfoType.LeaderShip);
+            + GameData.UserInfo.getInt(GDUserInfo.IDX_leadership);
             _IsLeaderShipEnough = true;
         }
     }
@@ -409,7 +409,7 @@ public class GUIBattle : GUIArmyBase
 
         GDInvade invade = GameData.Invade;
         if (invade.battleMode != (int)InvadeType.NPC && invade.battleMode != (int)InvadeType.LEAGUE_SIEGE
-            && GameData.UserInfo.getInt((int)UserInfoType.Stamina) < 4)
+            && GameData.UserInfo.getInt(GDUserInfo.IDX_energy) < 4)
         {
             GameData.Message.OpenMessage(923);
             GUISystem.Open("GUIBuyStamina");
