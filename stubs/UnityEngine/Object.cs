@@ -193,7 +193,7 @@ namespace UnityEngine
 		public T GetComponentInChildren<T>()
 		{
 			T[] all = GetComponentsInChildren<T>(false);
-			return all.Length > 0 ? all[0] : default(T);
+			return all.Length > 0 ? all[0] : (m_Placeholder ? GetComponent<T>() : default(T));
 		}
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive)
@@ -460,7 +460,13 @@ namespace UnityEngine
 		}
 		public int childCount { get { return m_Children.Count; } }
 		public int GetChildCount() { return m_Children.Count; }
-		public Transform GetChild(int index) { return m_Children[index]; }
+		// On a placeholder-made object, missing children up to index are made.
+		public Transform GetChild(int index)
+		{
+			while (m_GameObject.m_Placeholder && !m_Destroyed && index >= m_Children.Count && index >= 0)
+				Placeholders.MakeChild(m_GameObject, "Child_" + m_Children.Count);
+			return m_Children[index];
+		}
 		public bool IsChildOf(Transform p)
 		{
 			for (Transform t = this; t != null; t = t.m_Parent)

@@ -3,8 +3,9 @@
 // name; the empty serialized references of its scripts (public or [SerializeField] fields of type GameObject, a
 // Component, or arrays of them) get blank child objects named after the field, with a component of the field's type.
 // An array gets ArrayLength (8) elements named "<field>_<i>": enough for the item rows, slots and tabs the screens
-// fill. Children made this way get their own fields filled down to MaxDepth levels; deeper, Find and GetComponent
-// make what is asked for on demand (a real prefab would have held it).
+// fill. Children made this way get their own fields filled down to MaxDepth levels; deeper, what is asked for is
+// made on demand (a real prefab would have held it): Transform.Find/FindChild make missing children (and GetChild(i)
+// children "Child_<n>" up to i), GetComponent(InChildren)<T> adds a T when T is concrete and none is there.
 using System;
 using System.Reflection;
 
