@@ -78,7 +78,7 @@ namespace UnityEngine
 				Engine.Errors.Add(Convert.ToString(message));
 			Console.Error.WriteLine("Error: " + message);
 		}
-		public static void LogException(Exception e) { LogError(e.ToString()); }
+		internal static void LogException(Exception e) { LogError(e.ToString()); }
 	}
 
 	public class AsyncOperation : YieldInstruction
@@ -166,7 +166,6 @@ namespace UnityEngine
 	// (a text asset is the first <name>.txt/.xml/.bytes... found under <output>/Resources), the rest are placeholders.
 	public class AssetBundle : Object
 	{
-		public Object Load(string name) { return Load(name, null); }
 		public Object Load(string name, Type type)
 		{
 			if (type == null || type == typeof(Object) || type == typeof(TextAsset))
@@ -231,9 +230,7 @@ namespace UnityEngine
 			m_Done = true;
 		}
 
-		public string url { get { return m_Url; } }
 		public bool isDone { get { return m_Done; } }
-		public float progress { get { return m_Done ? 1f : 0f; } }
 		public string error { get { return m_Done ? m_Error : null; } }
 		public byte[] bytes { get { return m_Done ? m_Bytes : new byte[0]; } }
 		public string text { get { return m_Done ? Decode(m_Bytes) : ""; } }

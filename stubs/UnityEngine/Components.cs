@@ -7,7 +7,6 @@ namespace UnityEngine
 {
 	public class Material : Object
 	{
-		public Color color = Color.white;
 	}
 
 	public class AudioClip : Object
@@ -26,15 +25,13 @@ namespace UnityEngine
 	public static class GUI
 	{
 		public static bool Button(Rect position, string text, GUIStyle style) { return false; }
-		public static bool Button(Rect position, string text) { return false; }
 		public static void Box(Rect position, string text) { }
 		public static void Label(Rect position, string text, GUIStyle style) { }
-		public static void Label(Rect position, string text) { }
 	}
 
 	public class Camera : Behaviour
 	{
-		public float fieldOfView = 60f;
+		const float fieldOfView = 60f;
 		public int cullingMask = -1;
 
 		// A ray from the camera through the screen point (pixels, origin bottom left).
@@ -109,10 +106,8 @@ namespace UnityEngine
 	{
 		public float volume = 1f;
 		public float pitch = 1f;
-		public AudioClip clip;
 
 		public void PlayOneShot(AudioClip clip, float volumeScale) { }
-		public void PlayOneShot(AudioClip clip) { }
 	}
 
 	public class AnimationState
@@ -146,7 +141,6 @@ namespace UnityEngine
 		}
 
 		public bool isPlaying { get { return false; } }
-		public bool Play() { return clip != null; }
 		public bool Play(string animation) { return true; }
 		public void CrossFade(string animation) { }
 		public void Stop() { }

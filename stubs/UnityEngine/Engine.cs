@@ -137,10 +137,10 @@ namespace UnityEngine
 
 		// Scaled by timeScale.
 		public static float deltaTime { get { return s_DeltaTime; } }
-		public static float time { get { return s_Time; } }
+		internal static float time { get { return s_Time; } }
 		// Seconds of all ticked frames, unscaled.
 		public static float realtimeSinceStartup { get { return s_Realtime; } }
-		public static int frameCount { get { return s_FrameCount; } }
+		internal static int frameCount { get { return s_FrameCount; } }
 		public static float timeScale
 		{
 			get { return s_TimeScale; }
@@ -171,19 +171,16 @@ namespace UnityEngine
 		Moved = 1,
 		Stationary = 2,
 		Ended = 3,
-		Canceled = 4,
 	}
 
 	public struct Touch
 	{
-		public int fingerId;
 		public Vector2 position;
 		public TouchPhase phase;
 	}
 
 	public enum KeyCode
 	{
-		None = 0,
 		Escape = 27,
 		Home = 278,
 	}
@@ -205,7 +202,6 @@ namespace UnityEngine
 		public static bool GetMouseButton(int button) { return s_ButtonsFrame.Contains(button); }
 		public static bool GetMouseButtonDown(int button) { return s_ButtonsFrame.Contains(button) && !s_ButtonsBefore.Contains(button); }
 		public static bool GetMouseButtonUp(int button) { return !s_ButtonsFrame.Contains(button) && s_ButtonsBefore.Contains(button); }
-		public static bool GetKey(KeyCode key) { return s_KeysFrame.Contains((int)key); }
 		public static bool GetKeyDown(KeyCode key) { return s_KeysFrame.Contains((int)key) && !s_KeysBefore.Contains((int)key); }
 		public static int touchCount { get { return s_Touches.Length; } }
 		public static Touch GetTouch(int index) { return s_Touches[index]; }

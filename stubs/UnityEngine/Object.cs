@@ -20,7 +20,7 @@ namespace UnityEngine
 			set { m_Name = value; }
 		}
 
-		public int GetInstanceID() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
+		internal int GetInstanceID() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
 
 		static bool IsNull(Object o) { return (object)o == null || o.m_Destroyed; }
 
@@ -37,37 +37,19 @@ namespace UnityEngine
 		public override int GetHashCode() { return GetInstanceID(); }
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
-		// Destroyed at the end of the frame (or after t seconds), as Unity does.
-		public static void Destroy(Object obj) { Destroy(obj, 0f); }
-		public static void Destroy(Object obj, float t)
+		// Destroyed at the end of the frame, as Unity does.
+		public static void Destroy(Object obj)
 		{
 			if (!IsNull(obj))
-				World.QueueDestroy(obj, t);
+				World.QueueDestroy(obj);
 		}
-		public static void DestroyObject(Object obj) { Destroy(obj, 0f); }
-		public static void DestroyObject(Object obj, float t) { Destroy(obj, t); }
-		public static void DestroyImmediate(Object obj)
-		{
-			if (!IsNull(obj))
-				World.DestroyNow(obj);
-		}
+		public static void DestroyObject(Object obj) { Destroy(obj); }
 
 		public static Object Instantiate(Object original)
 		{
 			if (IsNull(original))
 				throw new ArgumentException("The Object you want to instantiate is null.");
 			return World.Clone(original);
-		}
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			Object o = Instantiate(original);
-			Transform t = o is GameObject ? ((GameObject)o).transform : (o is Component ? ((Component)o).transform : null);
-			if (t != null)
-			{
-				t.position = position;
-				t.rotation = rotation;
-			}
-			return o;
 		}
 
 		public static void DontDestroyOnLoad(Object target)
@@ -83,7 +65,7 @@ namespace UnityEngine
 			return all.Length > 0 ? all[0] : null;
 		}
 
-		public static Object[] FindObjectsOfType(Type type)
+		internal static Object[] FindObjectsOfType(Type type)
 		{
 			List<Object> found = new List<Object>();
 			foreach (GameObject root in World.Roots.ToArray())
@@ -106,15 +88,9 @@ namespace UnityEngine
 		[NonSerialized] internal bool m_Placeholder;
 		[NonSerialized] internal bool m_DontDestroyOnLoad;
 		[NonSerialized] public int layer;
-		[NonSerialized] public string tag = "Untagged";
+		[NonSerialized] internal string m_Tag = "Untagged";
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, true, true) { }
-		public GameObject(string name, params Type[] components) : this(name, true, true)
-		{
-			foreach (Type t in components)
-				AddComponent(t);
-		}
 
 		internal GameObject(string name, bool inScene, bool active)
 		{
@@ -132,7 +108,7 @@ namespace UnityEngine
 		public GameObject gameObject { get { return this; } }
 
 		public bool activeSelf { get { return m_ActiveSelf; } }
-		public bool activeInHierarchy
+		internal bool activeInHierarchy
 		{
 			get
 			{
@@ -152,8 +128,6 @@ namespace UnityEngine
 			World.ActiveChanged(this, was);
 		}
 
-		public bool CompareTag(string t) { return tag == t; }
-
 		public Component AddComponent(string className)
 		{
 			Type t = World.FindType(className);
@@ -165,10 +139,10 @@ namespace UnityEngine
 			return AddComponent(t);
 		}
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
-		public Component AddComponent(Type type) { return World.AddComponent(this, type, true); }
+		internal Component AddComponent(Type type) { return World.AddComponent(this, type, true); }
 
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
-		public Component GetComponent(Type type)
+		internal Component GetComponent(Type type)
 		{
 			foreach (Component c in m_Components)
 				if (type.IsInstanceOfType(c) && !c.m_Destroyed)
@@ -176,11 +150,6 @@ namespace UnityEngine
 			if (m_Placeholder && !m_Destroyed && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
 				return World.AddPlaceholderComponent(this, type);
 			return null;
-		}
-		public Component GetComponent(string type)
-		{
-			Type t = World.FindType(type);
-			return t != null ? GetComponent(t) : null;
 		}
 		public T[] GetComponents<T>()
 		{
@@ -190,13 +159,12 @@ namespace UnityEngine
 					list.Add((T)(object)c);
 			return list.ToArray();
 		}
-		public T GetComponentInChildren<T>()
+		internal T GetComponentInChildren<T>()
 		{
 			T[] all = GetComponentsInChildren<T>(false);
 			return all.Length > 0 ? all[0] : (m_Placeholder ? GetComponent<T>() : default(T));
 		}
-		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive)
+		internal T[] GetComponentsInChildren<T>(bool includeInactive)
 		{
 			List<Object> found = new List<Object>();
 			World.Collect(this, typeof(T), includeInactive, found);
@@ -211,18 +179,14 @@ namespace UnityEngine
 		public Animation animation { get { return GetComponent<Animation>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
-		public Camera camera { get { return GetComponent<Camera>(); } }
 
 		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
 			if (!World.Send(this, methodName, value) && options == SendMessageOptions.RequireReceiver && activeInHierarchy)
 				Debug.LogError("SendMessage " + methodName + " has no receiver on " + name);
 		}
 		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object value) { BroadcastMessage(methodName, value, SendMessageOptions.RequireReceiver); }
 		public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
 		{
 			bool got = false;
@@ -271,32 +235,23 @@ namespace UnityEngine
 		}
 		public string tag
 		{
-			get { return m_GameObject.tag; }
-			set { m_GameObject.tag = value; }
+			get { return m_GameObject.m_Tag; }
+			set { m_GameObject.m_Tag = value; }
 		}
-		public bool CompareTag(string t) { return m_GameObject.tag == t; }
 
 		public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
-		public Component GetComponent(string type) { return m_GameObject.GetComponent(type); }
 		public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() { return m_GameObject.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>() { return m_GameObject.GetComponentsInChildren<T>(false); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
 
 		public Renderer renderer { get { return m_GameObject.renderer; } }
 		public Collider collider { get { return m_GameObject.collider; } }
 		public Animation animation { get { return m_GameObject.animation; } }
 		public AudioSource audio { get { return m_GameObject.audio; } }
 		public ParticleSystem particleSystem { get { return m_GameObject.particleSystem; } }
-		public Camera camera { get { return m_GameObject.camera; } }
 
 		public void SendMessage(string methodName) { m_GameObject.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { m_GameObject.SendMessage(methodName, value); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { m_GameObject.SendMessage(methodName, value, options); }
-		public void BroadcastMessage(string methodName) { m_GameObject.BroadcastMessage(methodName); }
-		public void BroadcastMessage(string methodName, object value) { m_GameObject.BroadcastMessage(methodName, value); }
-		public void BroadcastMessage(string methodName, object value, SendMessageOptions options) { m_GameObject.BroadcastMessage(methodName, value, options); }
 	}
 
 	public class Behaviour : Component
@@ -324,28 +279,11 @@ namespace UnityEngine
 		[NonSerialized] internal bool m_OnEnableCalled;
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Scheduler.Start(this, routine); }
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-		public Coroutine StartCoroutine(string methodName, object value)
-		{
-			MethodInfo m = World.FindMethod(GetType(), methodName, value);
-			if (m == null)
-			{
-				Debug.LogError("StartCoroutine: no method " + methodName + " on " + GetType().Name);
-				return null;
-			}
-			object r = m.Invoke(this, m.GetParameters().Length == 0 ? null : new object[] { value });
-			return r is IEnumerator ? Scheduler.Start(this, (IEnumerator)r) : null;
-		}
-		public void StopCoroutine(string methodName) { Scheduler.Stop(this, methodName); }
-		public void StopAllCoroutines() { Scheduler.Stop(this, null); }
 
 		public void Invoke(string methodName, float time) { Scheduler.Invoke(this, methodName, time, -1f); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { Scheduler.Invoke(this, methodName, time, repeatRate); }
 		public void CancelInvoke() { Scheduler.CancelInvoke(this, null); }
 		public void CancelInvoke(string methodName) { Scheduler.CancelInvoke(this, methodName); }
-		public bool IsInvoking(string methodName) { return Scheduler.IsInvoking(this, methodName); }
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	// Position, rotation and scale relative to the parent; world values are composed through the parents.
@@ -381,7 +319,7 @@ namespace UnityEngine
 			get { return rotation.eulerAngles; }
 			set { rotation = Quaternion.Euler(value); }
 		}
-		public Vector3 lossyScale
+		internal Vector3 lossyScale
 		{
 			get { return m_Parent != null ? Vector3.Scale(m_Parent.lossyScale, m_LocalScale) : m_LocalScale; }
 		}
@@ -390,43 +328,35 @@ namespace UnityEngine
 			get { return rotation * Vector3.forward; }
 			set { rotation = Quaternion.LookRotation(value, Vector3.up); }
 		}
-		public Vector3 up { get { return rotation * Vector3.up; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
 
-		public Vector3 TransformPoint(Vector3 p)
+		internal Vector3 TransformPoint(Vector3 p)
 		{
 			Vector3 local = m_LocalPosition + m_LocalRotation * Vector3.Scale(m_LocalScale, p);
 			return m_Parent != null ? m_Parent.TransformPoint(local) : local;
 		}
-		public Vector3 InverseTransformPoint(Vector3 p)
+		internal Vector3 InverseTransformPoint(Vector3 p)
 		{
 			Vector3 inParent = m_Parent != null ? m_Parent.InverseTransformPoint(p) : p;
 			Vector3 v = Quaternion.Inverse(m_LocalRotation) * (inParent - m_LocalPosition);
 			return new Vector3(Div(v.x, m_LocalScale.x), Div(v.y, m_LocalScale.y), Div(v.z, m_LocalScale.z));
 		}
-		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 		static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
 
 		public void Translate(Vector3 translation) { position += rotation * translation; }
-		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
-		public void Rotate(Vector3 eulerAngles) { m_LocalRotation = m_LocalRotation * Quaternion.Euler(eulerAngles); }
-		public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
-		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
+		public void LookAt(Vector3 worldPosition)
 		{
 			Vector3 d = worldPosition - position;
 			if (d != Vector3.zero)
-				rotation = Quaternion.LookRotation(d, worldUp);
+				rotation = Quaternion.LookRotation(d, Vector3.up);
 		}
-		public void LookAt(Transform target) { LookAt(target.position); }
 
 		// Setting the parent keeps the world position, rotation and (as far as it can) scale.
 		public Transform parent
 		{
 			get { return m_Parent; }
-			set { SetParent(value, true); }
+			set { SetParent(value); }
 		}
-		public void SetParent(Transform p) { SetParent(p, true); }
-		public void SetParent(Transform p, bool worldPositionStays)
+		void SetParent(Transform p)
 		{
 			if (p == m_Parent)
 				return;
@@ -438,17 +368,14 @@ namespace UnityEngine
 			Vector3 scale = lossyScale;
 			bool was = m_GameObject.activeInHierarchy;
 			World.Reparent(this, p);
-			if (worldPositionStays)
-			{
-				position = pos;
-				rotation = rot;
-				Vector3 ps = p != null ? p.lossyScale : Vector3.one;
-				m_LocalScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
-			}
+			position = pos;
+			rotation = rot;
+			Vector3 ps = p != null ? p.lossyScale : Vector3.one;
+			m_LocalScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
 			World.ActiveChanged(m_GameObject, was);
 		}
 
-		public Transform root
+		internal Transform root
 		{
 			get
 			{
@@ -466,18 +393,6 @@ namespace UnityEngine
 			while (m_GameObject.m_Placeholder && !m_Destroyed && index >= m_Children.Count && index >= 0)
 				Placeholders.MakeChild(m_GameObject, "Child_" + m_Children.Count);
 			return m_Children[index];
-		}
-		public bool IsChildOf(Transform p)
-		{
-			for (Transform t = this; t != null; t = t.m_Parent)
-				if (t == p)
-					return true;
-			return false;
-		}
-		public void DetachChildren()
-		{
-			foreach (Transform c in m_Children.ToArray())
-				c.parent = null;
 		}
 
 		// A child by name or by path "a/b/c" (".." goes up). On a placeholder-made object a missing child is made.

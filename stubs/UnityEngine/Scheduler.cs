@@ -22,7 +22,6 @@ namespace UnityEngine
 	{
 		internal MonoBehaviour m_Owner;
 		internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
-		internal string m_MethodName;
 		internal object m_Wait;
 		internal int m_WaitFrame;
 		internal float m_WaitUntil;
@@ -57,7 +56,6 @@ namespace UnityEngine
 				co.m_Done = true;
 				return co;
 			}
-			co.m_MethodName = MethodOf(routine);
 			co.m_Stack.Push(routine);
 			if (owner.m_Destroyed || !owner.m_GameObject.activeInHierarchy)
 			{
@@ -70,18 +68,11 @@ namespace UnityEngine
 			return co;
 		}
 
-		// The compiler names an iterator class "<Method>d__N".
-		static string MethodOf(IEnumerator routine)
-		{
-			string n = routine.GetType().Name;
-			int a = n.IndexOf('<'), b = n.IndexOf('>');
-			return a >= 0 && b > a ? n.Substring(a + 1, b - a - 1) : n;
-		}
-
-		internal static void Stop(MonoBehaviour owner, string methodName)
+		// All coroutines of the script end (it was deactivated or destroyed).
+		internal static void Stop(MonoBehaviour owner)
 		{
 			foreach (Coroutine co in s_Coroutines)
-				if (co.m_Owner == (object)owner && (methodName == null || co.m_MethodName == methodName))
+				if (co.m_Owner == (object)owner)
 					co.m_Done = true;
 			s_Coroutines.RemoveAll(c => c.m_Done);
 		}
@@ -173,11 +164,6 @@ namespace UnityEngine
 		internal static void CancelInvoke(MonoBehaviour owner, string method)
 		{
 			s_Invokes.RemoveAll(e => e.owner == (object)owner && (method == null || e.method == method));
-		}
-
-		internal static bool IsInvoking(MonoBehaviour owner, string method)
-		{
-			return s_Invokes.Exists(e => e.owner == (object)owner && e.method == method);
 		}
 
 		internal static void RunInvokes()

@@ -11,7 +11,7 @@ namespace UnityEngine
 	{
 		internal static readonly List<GameObject> Roots = new List<GameObject>();
 		internal static readonly List<MonoBehaviour> Behaviours = new List<MonoBehaviour>();
-		static readonly List<KeyValuePair<Object, float>> s_DestroyQueue = new List<KeyValuePair<Object, float>>();
+		static readonly List<Object> s_DestroyQueue = new List<Object>();
 
 		internal static void Reset()
 		{
@@ -153,7 +153,7 @@ namespace UnityEngine
 
 		static void Deactivate(MonoBehaviour b)
 		{
-			Scheduler.Stop(b, null);
+			Scheduler.Stop(b);
 			if (b.m_OnEnableCalled)
 			{
 				b.m_OnEnableCalled = false;
@@ -195,17 +195,17 @@ namespace UnityEngine
 
 		// ---- destruction ----
 
-		internal static void QueueDestroy(Object o, float delay)
+		internal static void QueueDestroy(Object o)
 		{
-			s_DestroyQueue.Add(new KeyValuePair<Object, float>(o, Time.time + delay));
+			s_DestroyQueue.Add(o);
 		}
 
 		internal static void ProcessDestroyQueue()
 		{
-			List<KeyValuePair<Object, float>> due = s_DestroyQueue.FindAll(p => p.Value <= Time.time);
-			s_DestroyQueue.RemoveAll(p => p.Value <= Time.time);
-			foreach (KeyValuePair<Object, float> p in due)
-				DestroyNow(p.Key);
+			Object[] due = s_DestroyQueue.ToArray();
+			s_DestroyQueue.Clear();
+			foreach (Object o in due)
+				DestroyNow(o);
 		}
 
 		internal static void DestroyNow(Object o)
@@ -415,7 +415,7 @@ namespace UnityEngine
 		{
 			GameObject go = new GameObject(src.name, true, parent != null ? src.m_ActiveSelf : false);
 			go.layer = src.layer;
-			go.tag = src.tag;
+			go.m_Tag = src.m_Tag;
 			go.m_Placeholder = src.m_Placeholder;
 			map[src] = go;
 			map[src.transform] = go.transform;

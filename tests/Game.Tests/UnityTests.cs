@@ -77,7 +77,7 @@ public class UnityTests
 	{
 		got.Add("begin");
 		yield return new WaitForSeconds(0.5f);
-		got.Add("waited " + Time.time.ToString("0.0"));
+		got.Add("waited " + Time.realtimeSinceStartup.ToString("0.0"));
 		yield return DownLoad.load(url, delegate(WWW w) { got.Add(w.error ?? w.text); });
 		got.Add("end");
 	}
