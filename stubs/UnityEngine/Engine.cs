@@ -8,6 +8,7 @@
 //   Engine.Tick(deltaTime)                            runs one frame; Engine.Run(frames, deltaTime) runs several
 //   Engine.SetMouse(position) / SetMouseButton(button, down) / SetKey(key, down) / SetTouches(touches...) / SetAxis(name, v)
 //                                                     input as Input reports it from the next frame on
+//   Engine.Roots()                                    the root objects of the loaded scenes (to walk what is on screen)
 //   Engine.Reset()                                    forgets the whole world (objects, scenes, coroutines, time, input)
 //   Engine.QuitRequested                              true once the game called Application.Quit
 //   Engine.Errors                                     every Debug.LogError / exception logged since the last Reset
@@ -76,6 +77,8 @@ namespace UnityEngine
 		public static void SetKey(KeyCode key, bool down) { Input.Set(Input.s_Keys, (int)key, down); }
 		public static void SetTouches(params Touch[] touches) { Input.s_Touches = touches ?? new Touch[0]; }
 		public static void SetAxis(string name, float value) { Input.s_Axes[name] = value; }
+
+		public static GameObject[] Roots() { return World.Roots.ToArray(); }
 
 		public static void Reset()
 		{
