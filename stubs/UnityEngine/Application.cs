@@ -249,7 +249,7 @@ namespace UnityEngine
 
 	public static class QualitySettings
 	{
-		static int s_Level = 3;
+		static int s_Level = 3;	// the stand-in's starting level
 
 		public static int GetQualityLevel() { return s_Level; }
 		public static void SetQualityLevel(int index) { s_Level = index; }

@@ -90,6 +90,8 @@ namespace UnityEngine
 			Input.Reset();
 			Resources.Reset();
 			Application.s_LoadedLevelName = "";
+			QualitySettings.SetQualityLevel(3);
+			RenderSettings.skybox = null;
 			QuitRequested = false;
 			lock (Errors)
 				Errors.Clear();
