@@ -114,7 +114,7 @@ public class GDGUISwitch : GDBase
 					{
 						ArrayList param = new ArrayList();
 						param.Add(ele);
-                        GameData.SysNotice.Push(SysNoticeInfo.TYPE.UI, ele.get("icon").strVal(), param);
+                        GameData.SysNotice.Push(SysNoticeInfo.TYPE.NewSystem, ele.get("icon").strVal(), param);
 					}
                 }
 				

@@ -97,22 +97,22 @@ public class GUIMail : GUIBase {
             switch (i)
             {
                 case 0:
-                    GameData.NewEvent.CloseNewEvent((int)GameData.NewEvent.EventType._Mail_Defence);
+                    GameData.NewEvent.CloseNewEvent((int)GDNewEvent.eventDefMail);
                     m_ClearButton.transform.localPosition = new Vector3(-19.4f, -185f, -20f);
                     m_WriteMailButton.gameObject.SetActive(false);
                     break;
                 case 1:
-                    GameData.NewEvent.CloseNewEvent((int)GameData.NewEvent.EventType._Mail_Offence);
+                    GameData.NewEvent.CloseNewEvent((int)GDNewEvent.eventAtkMail);
                     m_ClearButton.transform.localPosition = new Vector3(-19.4f, -185f, -20f);
                     m_WriteMailButton.gameObject.SetActive(false);
                     break;
                 case 2:
-                    GameData.NewEvent.CloseNewEvent((int)GameData.NewEvent.EventType._Mail_Normal);
+                    GameData.NewEvent.CloseNewEvent((int)GDNewEvent.eventNorMail);
                     m_ClearButton.transform.localPosition = new Vector3(-92.2f, -185f, -20f);
                     m_WriteMailButton.gameObject.SetActive(true);
                     break;
                 case 3:
-                    GameData.NewEvent.CloseNewEvent((int)GameData.NewEvent.EventType._Mail_Assis);
+                    GameData.NewEvent.CloseNewEvent((int)GDNewEvent.eventAsisMail);
                     m_ClearButton.transform.localPosition = new Vector3(-19.4f, -185f, -20f);
                     m_WriteMailButton.gameObject.SetActive(false);
                     break;
@@ -434,14 +434,14 @@ public class GUIMail : GUIBase {
                             if (m.CanAward)
                             {
                                 m_FirstButton.gameObject.SetActive(true);
-                                m_FirstButton.transform.Find("Label").GetComponent<UILabel>().text = Dic.Get("dic_mail_xuanshang");
+                                m_FirstButton.transform.Find("Label").GetComponent<UILabel>().text = Dic.get("dic_mail_xuanshang");
                             }
                             else
                                 m_FirstButton.gameObject.SetActive(false);
                             if (m.CanAvenge)
                             {
                                 m_SecondButton.gameObject.SetActive(true);
-                                m_SecondButton.transform.Find("Label").GetComponent<UILabel>().text = Dic.Get("battle_rev");
+                                m_SecondButton.transform.Find("Label").GetComponent<UILabel>().text = Dic.get("battle_rev");
                             }
                             else
                                 m_SecondButton.gameObject.SetActive(false);
@@ -452,7 +452,7 @@ public class GUIMail : GUIBase {
                             if (m.CanGetReward && m.mode == 0)
                             {
                                 m_FirstButton.gameObject.SetActive(true);
-                                m_FirstButton.transform.Find("Label").GetComponent<UILabel>().text = Dic.Get("Lucky_Mail");
+                                m_FirstButton.transform.Find("Label").GetComponent<UILabel>().text = Dic.get("Lucky_Mail");
                             }
                             else
                                 m_FirstButton.gameObject.SetActive(false);
@@ -464,7 +464,7 @@ public class GUIMail : GUIBase {
                         if (m.CanGetReward && m.mode == 0)
                         {
                             m_FirstButton.gameObject.SetActive(true);
-                            m_FirstButton.transform.Find("Label").GetComponent<UILabel>().text = Dic.Get("Lucky_Mail");
+                            m_FirstButton.transform.Find("Label").GetComponent<UILabel>().text = Dic.get("Lucky_Mail");
                         }
                         else
                             m_FirstButton.gameObject.SetActive(false);
@@ -483,7 +483,7 @@ public class GUIMail : GUIBase {
 				m_SecondButton.gameObject.SetActive(false);
                 if ( m.isSystem == true){
 					m_FirstButton.gameObject.SetActive(false);
-                    m_PlayerName.text = Dic.Get("mail_system");
+                    m_PlayerName.text = Dic.get("mail_system");
                     m_MailButton.isEnabled = true;
                 }
                 else
@@ -491,13 +491,13 @@ public class GUIMail : GUIBase {
                     if (m.isLeagueInvide == true)
                     {
                         m_FirstButton.gameObject.SetActive(true);
-                        m_FirstButton.transform.Find("Label").GetComponent<UILabel>().text = Dic.Get("dic_mail_tongyi");
+                        m_FirstButton.transform.Find("Label").GetComponent<UILabel>().text = Dic.get("dic_mail_tongyi");
                         m_MailButton.isEnabled = false;
                     }
                     else
                     {
                         m_FirstButton.gameObject.SetActive(true);
-                        m_FirstButton.transform.Find("Label").GetComponent<UILabel>().text = Dic.Get("dic_mail_huifu");
+                        m_FirstButton.transform.Find("Label").GetComponent<UILabel>().text = Dic.get("dic_mail_huifu");
                         m_MailButton.isEnabled = true;
                     }
                 }
@@ -527,7 +527,7 @@ public class GUIMail : GUIBase {
             m_PlayerName.text = info.invName;
             m_PlayerLevel.gameObject.SetActive(false);
             m_Icon.spriteName = GameData.HeadIcon[(int)info.invIcon];
-            m_MailContent.text = Dic.Get("Mail_Help") + info.tagName;
+            m_MailContent.text = Dic.get("Mail_Help") + info.tagName;
 
             DateTime d = info.time;
             string l = string.Empty;
@@ -624,7 +624,7 @@ public class GUIMail : GUIBase {
 
     private void CheckEvent()
     {
-        if (GameData.NewEvent.CheckNewEvent((int)GameData.NewEvent.EventType._Mail_Normal))
+        if (GameData.NewEvent.CheckNewEvent((int)GDNewEvent.eventNorMail))
         {
             m_EventNormal.Reset();
             m_EventNormal.gameObject.SetActive(true);
@@ -632,7 +632,7 @@ public class GUIMail : GUIBase {
         else
             m_EventNormal.gameObject.SetActive(false);
 
-        if (GameData.NewEvent.CheckNewEvent((int)GameData.NewEvent.EventType._Mail_Defence))
+        if (GameData.NewEvent.CheckNewEvent((int)GDNewEvent.eventDefMail))
         {
             m_EventDefence.Reset();
             m_EventDefence.gameObject.SetActive(true);
@@ -640,7 +640,7 @@ public class GUIMail : GUIBase {
         else
             m_EventDefence.gameObject.SetActive(false);
 
-        if (GameData.NewEvent.CheckNewEvent((int)GameData.NewEvent.EventType._Mail_Assis))
+        if (GameData.NewEvent.CheckNewEvent((int)GDNewEvent.eventAsisMail))
         {
             m_EventAssis.Reset();
             m_EventAssis.gameObject.SetActive(true);

@@ -43,7 +43,7 @@ public class GUIMailLucky : GUIBattleLucky {
         _OpenCardNum = 0;
         _BeginCountDown = false;
         _TimeCountDown.gameObject.SetActive(false);
-        returnButton.transform.Find("Label").GetComponent<UILabel>().text = Dic.Get("Lucky_Random");
+        returnButton.transform.Find("Label").GetComponent<UILabel>().text = Dic.get("Lucky_Random");
         returnButton.onClick = OpenRandom;
         _getAllCard.isEnabled = true;
         _LuckChanceLabel.text = _LuckyChance.ToString();

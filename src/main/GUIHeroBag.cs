@@ -188,7 +188,7 @@ public class GUIHeroBag : GUIEquipBag
         EventSystem.RemoveEvent("GUI_BAG_SALEHERO", OnEvent);
         EventSystem.RemoveEvent("GUI_BAG_HEROACTIVEOP", OnEvent);
         EventSystem.RemoveEvent("GUI_BAG_HEROINITIALIZE", OnEvent);
-        GameData.NewEvent.CloseNewEvent((int)Define.NEWEVENT.NEWEVENT_HERO_BAG);
+        GameData.NewEvent.CloseNewEvent(GDNewEvent.eventHeroBag);
     }
 
 
@@ -565,7 +565,7 @@ public class GUIHeroBag : GUIEquipBag
 
     private void CheckGUISwitch()
     {
-        if (GameData.GUISwitch.CheckSwitch((int)Define.GUISWITCH.GUISWITCH_HERO_BAG_COMBINE))
+        if (GameData.GUISwitch.CheckSwitch(GDGUISwitch.UI_Combine))
         {
             m_ToCombine.gameObject.SetActive(true);
         }
@@ -573,7 +573,7 @@ public class GUIHeroBag : GUIEquipBag
         {
             m_ToCombine.gameObject.SetActive(false);
         }
-        if (GameData.GUISwitch.CheckSwitch((int)Define.GUISWITCH.GUISWITCH_HERO_BAG_GACH))
+        if (GameData.GUISwitch.CheckSwitch(GDGUISwitch.UI_Gacha))
         {
             m_ToGacha.gameObject.SetActive(true);
         }

@@ -127,7 +127,7 @@ public class GUIWarriorSkill : GUIEquipBag
 
     protected override void Initialize()
     {
-        _BagType = (int)Item.eTYPE.EQUIP;
+        _BagType = GDBag.Bag_Equip;
         _BagClass = "GUIBag";
         _OpenBag = GameData.UserInfo.getInt(GDUserInfo.IDX_nItemEquip);
 
@@ -168,7 +168,7 @@ public class GUIWarriorSkill : GUIEquipBag
             BagRefresh();
         }
         base.OnEnable();
-        GameData.Bag.RequestBagList((int)Item.eTYPE.EQUIP);
+        GameData.Bag.RequestBagList(GDBag.Bag_Equip);
         InitHeroList();
         RefreshTotalChip();
         RefreshValueNeed(false);
@@ -234,7 +234,7 @@ public class GUIWarriorSkill : GUIEquipBag
 
     private void Sort(object arg)
     {
-        GameData.Bag.RequestBagSort((int)Item.eTYPE.EQUIP);
+        GameData.Bag.RequestBagSort(GDBag.Bag_Equip);
     }
 
     private void RefreshTotalChip()

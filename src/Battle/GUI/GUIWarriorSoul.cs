@@ -30,7 +30,7 @@ public class GUIWarriorSoul : GUIEquipBag
     protected override void Initialize()
     {
         _NewPageOffset = 372;
-        _BagType = (int)Item.eTYPE.SOUL;
+        _BagType = GDBag.Bag_Soul;
         _BagClass = "GUIBagSoul";
         m_Sort.onClick = Sort;
         m_RankSelector.onSelectionChange = SelectRank;
@@ -99,7 +99,7 @@ public class GUIWarriorSoul : GUIEquipBag
 
     private void Sort(object arg)
     {
-        GameData.Bag.RequestBagSort((int)Item.eTYPE.SOUL);
+        GameData.Bag.RequestBagSort(GDBag.Bag_Soul);
     }
 
     private void SelectRank(string item)
@@ -167,7 +167,7 @@ public class GUIWarriorSoul : GUIEquipBag
 
     private void CreateFly(int pos, int val)
     {
-        new GUIFlyObj(m_FlyTemplate, GameData.ItemQuality[(int)Item.eQUALITY.GREEN] + "+" + val.ToString(), _Bag[pos].icon.transform.position + new Vector3(0, -40, -3000), _Bag[pos].icon.transform.position + new Vector3(0, 40, -3000));
+        new GUIFlyObj(m_FlyTemplate, GameData.ItemQuality[1] + "+" + val.ToString(), _Bag[pos].icon.transform.position + new Vector3(0, -40, -3000), _Bag[pos].icon.transform.position + new Vector3(0, 40, -3000));
     }
 
     protected override void ResetBagNum()

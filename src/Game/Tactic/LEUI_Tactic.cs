@@ -72,7 +72,7 @@ public class TacticCell
             if (units[i] != null)
             {
 
-                if (units[i].info.getTag() == (int)UnitTag.UnitArm)
+                if (units[i].info.getTag() == BaseInfo.TYPE_ARM)
                 {
                     // 前置部队
                     ArmInfo info = (ArmInfo)units[i].info;
@@ -94,7 +94,7 @@ public class TacticCell
 		{
 			if(units[i] != null)
 			{
-                if (units[i].info.getTag() == (int)UnitTag.UnitArm)
+                if (units[i].info.getTag() == BaseInfo.TYPE_ARM)
 				{
 					// 前置部队
 					ArmInfo info = (ArmInfo)units[i].info;
@@ -136,12 +136,12 @@ public class TacticCell
             evt.putInt(tag, 2);
             switch (tag)
             {
-                case (int)UnitTag.UnitHero:
+                case BaseInfo.TYPE_HERO:
                     {
                         evt.putInt(((HeroInfo)(this.units[i].info)).serverID, 32);
                         evt.putInt(this.units[i].num, 4);
                     } break;
-                case (int)UnitTag.UnitArm:
+                case BaseInfo.TYPE_ARM:
                     {
                         evt.putInt(this.units[i].info.id, 14);
                         evt.putInt(this.units[i].num, 4);
@@ -165,7 +165,7 @@ public class TacticCell
             BaseInfo info = null;
             switch (tag)
             {
-                case (int)UnitTag.UnitHero:
+                case BaseInfo.TYPE_HERO:
                     {
                         id = evt.getInt(32);
                         number = evt.getInt(4);
@@ -178,7 +178,7 @@ public class TacticCell
                             info = GameData.Unit.GetOtherHeroInfoByID(id);
                         }
                     } break;
-                case (int)UnitTag.UnitArm:
+                case BaseInfo.TYPE_ARM:
                     {
                         id = evt.getInt(14);
                         number = evt.getInt(4);
@@ -214,13 +214,13 @@ public class TacticCell
             BaseInfo info = null;
             switch (tag)
             {
-                case (int)UnitTag.UnitHero:
+                case BaseInfo.TYPE_HERO:
                     {
                         id = evt.getInt(32);
                         number = evt.getInt(4);
                         info = GameData.League.Unit.getSelfHero(id - 1);
                     } break;
-                case (int)UnitTag.UnitArm:
+                case BaseInfo.TYPE_ARM:
                     {
                         id = evt.getInt(14);
                         number = evt.getInt(4);
@@ -249,13 +249,13 @@ public class TacticCell
             BaseInfo info = null;
             switch (tag)
             {
-                case (int)UnitTag.UnitHero:
+                case BaseInfo.TYPE_HERO:
                     {
                         id = evt.getInt(32);
                         number = evt.getInt(4);
                         info = GameData.League.Unit.getOtherHero();
                     } break;
-                case (int)UnitTag.UnitArm:
+                case BaseInfo.TYPE_ARM:
                     {
                         id = evt.getInt(14);
                         number = evt.getInt(4);
@@ -324,7 +324,7 @@ public class TacticCell
         for (int i = 0; i < MaxUintSize; ++i)
         {
             if (this.units[i] != null
-                && this.units[i].info.getTag() == (int)UnitTag.UnitArm)
+                && this.units[i].info.getTag() == BaseInfo.TYPE_ARM)
             {
                 ArmInfo info = (ArmInfo)this.units[i].info;
                 if (info.getArmType() == type)
@@ -537,7 +537,7 @@ public class TacticInfo
             this.cells[i].state = calculateCellType(this.code, getTacticState(), i);
             this.cells[i].Clear();
         }
-        BaseInfo city = BaseInfo.Gen((int)UnitTag.UnitBase, this.scene, this.userlevel);
+        BaseInfo city = BaseInfo.Gen(BaseInfo.TYPE_CITY, this.scene, this.userlevel);
         this.city.units[0] = GameData.Unit.Gen(city, 1);
 	}
 	
@@ -649,12 +649,12 @@ public class TacticInfo
             if (flag == 1)
             {
                 int tag = evt.getInt(2);
-                if (tag == (int)UnitTag.UnitHero)
+                if (tag == BaseInfo.TYPE_HERO)
                 {
                     int serverID = evt.getInt(32);
                     int num = evt.getInt(TacticInfo.FLAG_REVERSE);
                     HeroInfo info = null;
-                    if (own == (int)OwnerTag.OPT_SELF)
+                    if (own == 0)
                     {
                         info = GameData.Unit.GetSelfHeroInfoByID(serverID);
                     }
@@ -784,7 +784,7 @@ public class TacticInfo
 			}
         }
 		
-        BaseInfo city = BaseInfo.Gen((int)UnitTag.UnitBase, (int)GameScene.OwnDef, 0);
+        BaseInfo city = BaseInfo.Gen(BaseInfo.TYPE_CITY, this.scene, 0);
         this.city.units[0] = GameData.Unit.Gen(city, 1);
 	}
 
@@ -796,7 +796,7 @@ public class TacticInfo
             this.cells[i].state = TacticCell.Cell_Adapter;
             this.cells[i].Clear();
         }
-        BaseInfo city = BaseInfo.Gen((int)UnitTag.UnitBase, this.scene, 1);
+        BaseInfo city = BaseInfo.Gen(BaseInfo.TYPE_CITY, this.scene, 1);
         this.city.units[0] = GameData.Unit.Gen(city, 1);
 	}
 }

@@ -164,13 +164,13 @@ public class GDInvade : GDBase
 		evt.putInt(info.getTag(), NetEvent.Int_F2);
 		switch(info_type)
 		{
-		case BaseInfo.TAG_HERO:
+		case BaseInfo.TYPE_HERO:
 		{
 			HeroInfo hero = (HeroInfo)info;
 			evt.putInt(hero.serverID, NetEvent.Int_F32);
 			break;
 		}
-		case BaseInfo.TAG_UNIT:
+		case BaseInfo.TYPE_ARM:
 		{
 			return;
 		}
@@ -306,7 +306,7 @@ public class GDInvade : GDBase
 		if (evt.getInt (NetEvent.Int_Result) == 1) {
 			int info_type = evt.getInt (NetEvent.Int_F2);
 			switch (info_type) {
-			case BaseInfo.TAG_HERO: {
+			case BaseInfo.TYPE_HERO: {
 				int id = evt.getInt (NetEvent.Int_F32);
 				int state = evt.getInt (NetEvent.Int_F32);
 				HeroInfo info = GameData.Unit.GetSelfHeroInfoByID (id);
@@ -317,7 +317,7 @@ public class GDInvade : GDBase
 				
 				break;
 			}
-			case BaseInfo.TAG_UNIT: {
+			case BaseInfo.TYPE_ARM: {
 				return;
 			}
 			}

@@ -95,7 +95,7 @@ public class GUIAlchemy : GUIBagBase
                 _Furnaces[i].SetActive(true);
                 _Furnaces[i].GetComponent<Animation>().Play("root");
                 _ActiveFurnace = i;
-                m_Soul.text = Dic.Get("soul_cost") + GameData.WarriorSoul.GetJadeCost(i).ToString();
+                m_Soul.text = Dic.get("soul_cost") + GameData.WarriorSoul.GetJadeCost(i).ToString();
             }
             else
             {
@@ -112,7 +112,7 @@ public class GUIAlchemy : GUIBagBase
                 _Furnaces[i].SetActive(true);
                 _Furnaces[i].GetComponent<Animation>().Play("root");
                 _ActiveFurnace = i;
-                m_Soul.text = Dic.Get("soul_cost") + GameData.WarriorSoul.GetJadeCost(i).ToString();
+                m_Soul.text = Dic.get("soul_cost") + GameData.WarriorSoul.GetJadeCost(i).ToString();
             }
             else
             {

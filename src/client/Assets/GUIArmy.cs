@@ -48,7 +48,7 @@ public class GUIArmy : GUIBase {
         m_ToDisband.transform.Find("Background").GetComponent<UISprite>().spriteName = "UI_CTRL_junying01";
         m_ToProduce.transform.Find("Background").GetComponent<UISprite>().spriteName = "UI_CTRL_junying02";
         m_ToResearch.transform.Find("Background").GetComponent<UISprite>().spriteName = "UI_CTRL_junying02";
-        m_Caption.text = Dic.Get("army_disband");
+        m_Caption.text = Dic.get("army_disband");
     }
 
     private void ToProduce(object arg)
@@ -67,7 +67,7 @@ public class GUIArmy : GUIBase {
         m_ToDisband.transform.Find("Background").GetComponent<UISprite>().spriteName = "UI_CTRL_junying02";
         m_ToProduce.transform.Find("Background").GetComponent<UISprite>().spriteName = "UI_CTRL_junying01";
         m_ToResearch.transform.Find("Background").GetComponent<UISprite>().spriteName = "UI_CTRL_junying02";
-        m_Caption.text = Dic.Get("army_produce");
+        m_Caption.text = Dic.get("army_produce");
     }
 
     private void ToResearch(object arg)
@@ -86,6 +86,6 @@ public class GUIArmy : GUIBase {
         m_ToDisband.transform.Find("Background").GetComponent<UISprite>().spriteName = "UI_CTRL_junying02";
         m_ToProduce.transform.Find("Background").GetComponent<UISprite>().spriteName = "UI_CTRL_junying02";
         m_ToResearch.transform.Find("Background").GetComponent<UISprite>().spriteName = "UI_CTRL_junying01";
-        m_Caption.text = Dic.Get("army_research");
+        m_Caption.text = Dic.get("army_research");
     }
 }

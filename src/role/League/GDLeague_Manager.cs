@@ -489,7 +489,7 @@ public class GDLeague_Manager
 	
 	public bool CheckPrivilege(string privilege){
 		DBCRecord rec = DBCManager.getDBC("League_Privilege").getRecord("job", myJob.ToString());
-		DBCField field = rec.get(privilege);
+		DBCCell field = rec.get(privilege);
 		return field.intVal() == 1;
 	}
 }

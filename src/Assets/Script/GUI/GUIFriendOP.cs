@@ -67,7 +67,7 @@ public class GUIFriendOP : MonoBehaviour
 				
                 m_OPDeleteFriend.gameObject.SetActive(true);
                 m_OPMail.gameObject.SetActive(true);
-                _BattleType = (int)GDMessage.BATTLE_TYPE.FRIEND;
+                _BattleType = GDInvade.BattleType_Direct;
                 break;
             case 1:
                 //推荐朋友
@@ -78,7 +78,7 @@ public class GUIFriendOP : MonoBehaviour
 
                 m_OPAddFriend.gameObject.SetActive(true);
                 m_OPMail.gameObject.SetActive(true);
-                _BattleType = (int)GDMessage.BATTLE_TYPE.FRIEND;
+                _BattleType = GDInvade.BattleType_Direct;
                 break;
             case 2:
                 //申请朋友
@@ -89,7 +89,7 @@ public class GUIFriendOP : MonoBehaviour
 
                 m_OPAcceptFriend.gameObject.SetActive(true);
                 m_OPRejectFriend.gameObject.SetActive(true);
-                _BattleType = (int)GDMessage.BATTLE_TYPE.FRIEND;
+                _BattleType = GDInvade.BattleType_Direct;
                 break;
             case 3:
                 //黑名单
@@ -101,7 +101,7 @@ public class GUIFriendOP : MonoBehaviour
                 m_OPDeleteBlack.gameObject.SetActive(true);
                 m_OPSuppress.gameObject.SetActive(true);
                 m_OPToWanted.gameObject.SetActive(true);
-                _BattleType = (int)GDMessage.BATTLE_TYPE.FRIEND;
+                _BattleType = GDInvade.BattleType_Direct;
                 break;
             case 4:
                 //搜索的朋友(被加为好友的)
@@ -112,7 +112,7 @@ public class GUIFriendOP : MonoBehaviour
 				
                 m_OPAddFriend.gameObject.SetActive(true);
                 m_OPMail.gameObject.SetActive(true);
-                _BattleType = (int)GDMessage.BATTLE_TYPE.FRIEND;
+                _BattleType = GDInvade.BattleType_Direct;
                 break;
             case 5:
                 //搜索的玩家(没有被加为好友的)
@@ -124,7 +124,7 @@ public class GUIFriendOP : MonoBehaviour
                 m_OPAddBlack.gameObject.SetActive(true);
                 m_OPSuppress.gameObject.SetActive(true);
                 m_OPToWanted.gameObject.SetActive(true);
-                _BattleType = (int)GDMessage.BATTLE_TYPE.FRIEND;
+                _BattleType = GDInvade.BattleType_Direct;
                 break;
             case 6:
                 //查看Support Hero
@@ -133,14 +133,14 @@ public class GUIFriendOP : MonoBehaviour
                 m_WatchHeros.gameObject.SetActive(true);
                 m_WatchTactics.gameObject.SetActive(true);
                 m_OPSuppress.gameObject.SetActive(true);
-                _BattleType = (int)GDMessage.BATTLE_TYPE.WATCH;
+                _BattleType = GDInvade.BattleType_Assist;
                 break;
             case 7:
                 //推荐朋友
                 m_OPCaption.text = Dic.get("friend_recommond");
                 m_OPAddFriend.gameObject.SetActive(true);
                 m_OPMail.gameObject.SetActive(true);
-                _BattleType = (int)GDMessage.BATTLE_TYPE.FRIEND;
+                _BattleType = GDInvade.BattleType_Direct;
                 break;
         }
     }
@@ -210,7 +210,7 @@ public class GUIFriendOP : MonoBehaviour
         {
             obj = objUI;
             wanted = obj.GetComponent<GUIWanted_SelectLevel>();
-            wanted.SetInfo(_OPInfo.info.uid, (int)GDMission.MISSION_TYPE.WANTED, 0, 0);
+            wanted.SetInfo(_OPInfo.info.uid, 1, 0, 0);
             OPClose(null);
         });
     }

@@ -238,7 +238,7 @@ public class GUIGacha : GUIBase {
                 GUINumSelect select = obj.GetComponent<GUINumSelect>();
                 select.SetBuy(99, record.get("tid").intVal(), record.get("currency").intVal(), record.get("money").intVal(), need - curSum, GameData.ItemQuality[record.get("quality").intVal()] + Dic.get(record.get("dic_name").strVal()) + "[-]");
             });
-            GameData.Message.OpenMessage((int)GDMessage.NORMAL_MESSAGE.GACHA_NOTENOUGH);
+            GameData.Message.OpenMessage(325);
             return true;
         }
         return false;
@@ -256,7 +256,7 @@ public class GUIGacha : GUIBase {
     {
         ArrayList param = new ArrayList();
         param.Add(((int)arg).ToString());
-        GameData.Message.OpenMessage((int)GDMessage.NORMAL_MESSAGE.FUNC_NOT_OPEN, param);
+        GameData.Message.OpenMessage(38, param);
     }
 
     void Return(object arg)

@@ -125,15 +125,15 @@ public class GDAddiction : GDBase
         switch (_PerHourCount)
         {
             case 0:
-                GameData.SysNotice.Push(SysNoticeInfo.TYPE.MARQUEE, "UI_ICONS_fangchenmi", new System.Collections.ArrayList() { 2101 });
+                GameData.SysNotice.Push(SysNoticeInfo.TYPE.Message, "UI_ICONS_fangchenmi", new System.Collections.ArrayList() { 2101 });
                 GameData.Message.OpenMessage(2101);
                 break;
             case 1:
-                GameData.SysNotice.Push(SysNoticeInfo.TYPE.MARQUEE, "UI_ICONS_fangchenmi", new System.Collections.ArrayList() { 2102 });
+                GameData.SysNotice.Push(SysNoticeInfo.TYPE.Message, "UI_ICONS_fangchenmi", new System.Collections.ArrayList() { 2102 });
                 GameData.Message.OpenMessage(2102);
                 break;
             case 2:
-                GameData.SysNotice.Push(SysNoticeInfo.TYPE.MARQUEE, "UI_ICONS_fangchenmi", new System.Collections.ArrayList() { 2103 });
+                GameData.SysNotice.Push(SysNoticeInfo.TYPE.Message, "UI_ICONS_fangchenmi", new System.Collections.ArrayList() { 2103 });
                 GameData.Message.OpenMessage(2103);
                 break;
             default:
@@ -152,7 +152,7 @@ public class GDAddiction : GDBase
 
         if (_Per30MinCount >= 7 && _Per30MinCount < 10)
         {
-            GameData.SysNotice.Push(SysNoticeInfo.TYPE.MARQUEE, "UI_ICONS_fangchenmi", new System.Collections.ArrayList() { 2104 });
+            GameData.SysNotice.Push(SysNoticeInfo.TYPE.Message, "UI_ICONS_fangchenmi", new System.Collections.ArrayList() { 2104 });
             GameData.Message.OpenMessage(2104);
         }
         else if(_Per30MinCount >= 10)
@@ -171,7 +171,7 @@ public class GDAddiction : GDBase
 
         if (_Per15MinCount >= 20)
         {
-            GameData.SysNotice.Push(SysNoticeInfo.TYPE.MARQUEE, "UI_ICONS_fangchenmi", new System.Collections.ArrayList() { 2105 });
+            GameData.SysNotice.Push(SysNoticeInfo.TYPE.Message, "UI_ICONS_fangchenmi", new System.Collections.ArrayList() { 2105 });
             GameData.Message.OpenMessage(2105);
         }
     }

@@ -1,7 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using Games.Item;
-using Games.GlobeDefine;
 
 public class GDTactic : GDBase
 {
@@ -102,12 +100,12 @@ public class GDTactic : GDBase
         {
             int tag = u.info.getTag();
 
-            if (tag == (int)Games.GlobeDefine.SoldierType.GeneralType || tag == (int)Games.GlobeDefine.SoldierType.MeleeType)
+            if (tag == BaseInfo.TYPE_HERO)
             {
                 GameData.Message.OpenMessage(2003, null);		// 战场格子不能放置将和近战兵种
                 return;
             }
-            else if (tag == (int)Games.GlobeDefine.SoldierType.ArmyType)
+            else if (tag == BaseInfo.TYPE_ARM)
             {
                 if (((ArmInfo)u.info).getArmType() == 0)
                 {
@@ -205,7 +203,7 @@ public class GDTactic : GDBase
     public void RequestOtherTactic(int id)
     {
         NetEvent evt = new NetEvent(Protocol.CW_VIEW);
-        evt.putInt((int)ArenaManagerNetPackageType.CS_ARENA_SCOUT_ARRAY_SEND, 8);
+        evt.putInt(ActionViewRes.OP_VIEW_TACTIC, 8);
         evt.putInt(id, 32);
         evt.flip();
 
@@ -288,10 +286,10 @@ public class GDTactic : GDBase
             int tag = evt.getInt(2);
             switch (tag)
             {
-                case (int)HeroUnitType.HeroCard: // Hero
+                case BaseInfo.TYPE_HERO: // Hero
                     ResTacticHeroUnit(info, evt);
                     break;
-                case (int)HeroUnitType.ArmCard: // Arm 
+                case BaseInfo.TYPE_ARM: // Arm 
                     int armID = evt.getInt(14);
                     int armCount = evt.getInt(16);
 
@@ -330,10 +328,10 @@ public class GDTactic : GDBase
             int tag = evt.getInt(2);
             switch (tag)
             {
-                case (int)HeroUnitType.HeroCard: // Hero
+                case BaseInfo.TYPE_HERO: // Hero
                     ResTacticHeroUnit(info, evt);
                     break;
-                case (int)HeroUnitType.ArmCard: // Arm
+                case BaseInfo.TYPE_ARM: // Arm
                     int armID = evt.getInt(14);
                     int armCount = evt.getInt(16);
 

@@ -61,7 +61,7 @@ public class OnBattleInCopy : GUIUnitSelectBase
                 BaseInfo info = (BaseInfo)args[0];
                 int num = (int)args[1];
 
-                if (info.getTag() == (int)BaseInfo.TAG.ARM && ((ArmInfo)info).getArmType() == (int)GameData.ARM_TYPE.VAWARD)
+                if (info.getTag() == BaseInfo.TYPE_ARM && ((ArmInfo)info).getArmType() == (int)GameData.ARM_TYPE.VAWARD)
                 {
                     RefreshBomb(info, num);
                 }

@@ -54,7 +54,7 @@ public class OnBattleInExperience : GUIUnitSelectBase
                 BaseInfo info = (BaseInfo)args[0];
                 int num = (int)args[1];
 
-                if (info.getTag() == (int)BaseInfo.TAG.ARM && ((ArmInfo)info).getArmType() == (int)GameData.ARM_TYPE.VAWARD)
+                if (info.getTag() == BaseInfo.TYPE_ARM && ((ArmInfo)info).getArmType() == (int)GameData.ARM_TYPE.VAWARD)
                 {
                     RefreshBomb(info, num);
                 }
@@ -168,7 +168,7 @@ public class OnBattleInExperience : GUIUnitSelectBase
     {
         AddUnit();
         ArmInfo info = null;
-        info = (ArmInfo)BaseInfo.Gen((int)BaseInfo.TAG.ARM, id, 1);
+        info = (ArmInfo)BaseInfo.Gen(BaseInfo.TYPE_ARM, id, 1);
         Unit unit = GameData.Unit.Gen(info, num);
         _UnitInfos[unitIndex].Reset(unit);
         unitIndex++;
@@ -177,7 +177,7 @@ public class OnBattleInExperience : GUIUnitSelectBase
     private void AddBombUnit(int id, int num)
     {
         ArmInfo info = null;
-        info = (ArmInfo)BaseInfo.Gen((int)BaseInfo.TAG.ARM, id, 1);
+        info = (ArmInfo)BaseInfo.Gen(BaseInfo.TYPE_ARM, id, 1);
         Unit unit = GameData.Unit.Gen(info, num);
         _BombInfos[bombIndex].Reset(unit);
         bombIndex++;

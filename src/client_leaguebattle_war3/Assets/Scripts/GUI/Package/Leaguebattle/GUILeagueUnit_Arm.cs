@@ -262,7 +262,7 @@ public class GUILeagueUnit_Arm : GUIBase {
 			int armId = record.get("creepid").intVal();
 			ArmInfo arm = GameData.League.Unit.getSelfArm(armId);
 			if (arm == null) {
-				arm = (ArmInfo)BaseInfo.Gen((int)UnitManager.Type.CREEP, armId, 0);
+				arm = (ArmInfo)BaseInfo.Gen(BaseInfo.TYPE_ARM, armId, 0);
 			}
 			
 			_UIArmItem item = null;
