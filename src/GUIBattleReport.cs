@@ -15,7 +15,7 @@ public class GUIBattleReport : GUIBase
 	{
         CopyReturn.onClick = ReturnCopy;
 		
-		if(GameData.Invade.battleMode == GameData.BattleMode.COPY)
+		if(GameData.Invade.battleMode == GDInvade.modeCopy)
 		{
 			BattleNext.SetActive(false);
 			BattleLucky.SetActive(false);

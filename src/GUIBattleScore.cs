@@ -118,7 +118,7 @@ public class GUIBattleScore : MonoBehaviour
 		_TotalScore = Score;
 		m_ScoreIcon[0].spriteName=getTimeIcon(Score);
 		
-		if(GameData.Invade.battleMode != GameData.BattleMode.COPY)
+		if(GameData.Invade.battleMode != GDInvade.modeCopy)
 		{
 			m_ScoreList[1].text = GameData.Mission.InvadeMission.getKillPopu().ToString();
 			m_ScoreList[2].text = GameData.Mission.InvadeMission.getDestroyRate().ToString()+"%";

@@ -276,7 +276,7 @@ public class GUIMail : GUIBase {
     private void Avenge(object arg)
     {
         MailContent m = (MailContent)arg;
-        GameData.Invade.EnterBattle(1, m.PlayerID, 0, -1, m.id);
+        GameData.Invade.EnterBattle(1, m.PlayerID, 0, -1, m.id, -1);
     }
 
     private void ClearList()

@@ -229,7 +229,7 @@ public class GUIEmbattleSelector : GUIBase
 
 		if(test != null)
 		{
-			_HeroBeSelected.reset(test.info);
+			_HeroBeSelected.reset((HeroInfo)test.info);
 		}
 		else
 		{
@@ -267,7 +267,7 @@ public class GUIEmbattleSelector : GUIBase
 					Unit u = ti.units[j];
 					if(u != null)
 					{
-						_Slots[i * 3 + j].reset(u.info);
+						_Slots[i * 3 + j].reset((HeroInfo)u.info);
 					}
 					else
 					{

@@ -75,7 +75,7 @@ public class GUIArmyResearch : GUIArmyBase {
 			
 			if( arm == null )
 			{
-				arm = BaseInfo.Gen( GameData.EIU_ARM, dr.get( "id" ).intVal() ) as ArmInfo;
+				arm = BaseInfo.Gen( BaseInfo.TYPE_ARM, dr.get( "id" ).intVal(), 0 ) as ArmInfo;
 				GameData.Unit._SelfArms.push( dr.get( "id" ).intVal(), arm);
 			}
 			

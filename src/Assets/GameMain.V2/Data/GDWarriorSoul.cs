@@ -154,7 +154,7 @@ public class GDWarriorSoul : GDBase
             int nextOneID = evt.getInt(32);
 
             int id = GameData.Unit.GetSelfHeroInfoByID(heroID).items[slot].id;
-            GameData.Unit.GetSelfHeroInfoByID(heroID).items[slot] = Item.Gen(id, nextOneID);
+            GameData.Unit.GetSelfHeroInfoByID(heroID).items[slot] = Item.Gen(id, nextOneID, 1);
 
             ArrayList args = new ArrayList();
             args.Add(heroID);

@@ -44,7 +44,7 @@ public class GDMessage : GDBase
         _MessageParams.Clear();
         if (_MessageUI != null)
         {
-            Destroy(_MessageUI);
+            UnityEngine.Object.Destroy(_MessageUI);
         }
         _MessageUI = null;
     }
@@ -149,7 +149,7 @@ public class GDMessage : GDBase
     {
         if (_MessageUI != null)
         {
-            Destroy(_MessageUI);
+            UnityEngine.Object.Destroy(_MessageUI);
         }
         if (_MessageOK != null)
         {
@@ -163,7 +163,7 @@ public class GDMessage : GDBase
 	{
         if (_MessageUI != null)
         {
-            Destroy(_MessageUI);
+            UnityEngine.Object.Destroy(_MessageUI);
         }
         if (_MessageCancel != null)
         {

@@ -131,7 +131,7 @@ public class GDNotice : GDBase
 		if (_Notice != null)
 		{
 			_NoticeList.Remove(_Notice.GetNotice());
-			Destroy(_Notice.gameObject);
+			UnityEngine.Object.Destroy(_Notice.gameObject);
 			_Notice = null;
 		}
 	}

@@ -61,7 +61,7 @@ public class OnBattleInCopy : GUIUnitSelectBase
                 BaseInfo info = (BaseInfo)args[0];
                 int num = (int)args[1];
 
-                if (info.getTag() == BaseInfo.TYPE_ARM && ((ArmInfo)info).getArmType() == (int)GameData.ARM_TYPE.VAWARD)
+                if (info.getTag() == BaseInfo.TYPE_ARM && ((ArmInfo)info).getArmType() == 4)
                 {
                     RefreshBomb(info, num);
                 }
@@ -209,13 +209,13 @@ public class OnBattleInCopy : GUIUnitSelectBase
         for (int i = 0; i < count; ++i)
         {
             Unit unit = unitList.GetUnitByIndex(i);
-            if (unit != null && unit.num > 0 && unit.info.CanInvade() && ((ArmInfo)unit.info).getArmType() != (int)GameData.ARM_TYPE.VAWARD && ((ArmInfo)unit.info).getArmType() != (int)GameData.ARM_TYPE.THEATER)
+            if (unit != null && unit.num > 0 && unit.info.CanInvade() && ((ArmInfo)unit.info).getArmType() != 4 && ((ArmInfo)unit.info).getArmType() != 3)
             {
                 if (index == _UnitInfos.Count)
                 {
                     AddUnit();
                 }
-                _UnitInfos[index].Reset(unit);
+                _UnitInfos[index].Reset(unit, false);
                 index++;
             }
         }

@@ -54,7 +54,7 @@ public class OnBattleInExperience : GUIUnitSelectBase
                 BaseInfo info = (BaseInfo)args[0];
                 int num = (int)args[1];
 
-                if (info.getTag() == BaseInfo.TYPE_ARM && ((ArmInfo)info).getArmType() == (int)GameData.ARM_TYPE.VAWARD)
+                if (info.getTag() == BaseInfo.TYPE_ARM && ((ArmInfo)info).getArmType() == 4)
                 {
                     RefreshBomb(info, num);
                 }
@@ -151,13 +151,13 @@ public class OnBattleInExperience : GUIUnitSelectBase
         for (int i = 0; i < count; ++i)
         {
             Unit unit = unitList.GetUnitByIndex(i);
-            if (unit != null && unit.num > 0 && unit.info.CanInvade() && ((ArmInfo)unit.info).getArmType() != (int)GameData.ARM_TYPE.VAWARD)
+            if (unit != null && unit.num > 0 && unit.info.CanInvade() && ((ArmInfo)unit.info).getArmType() != 4)
             {
                 if (index == _UnitInfos.Count)
                 {
                     AddUnit();
                 }
-                _UnitInfos[index].Reset(unit);
+                _UnitInfos[index].Reset(unit, false);
                 index++;
             }
         }
@@ -170,7 +170,7 @@ public class OnBattleInExperience : GUIUnitSelectBase
         ArmInfo info = null;
         info = (ArmInfo)BaseInfo.Gen(BaseInfo.TYPE_ARM, id, 1);
         Unit unit = GameData.Unit.Gen(info, num);
-        _UnitInfos[unitIndex].Reset(unit);
+        _UnitInfos[unitIndex].Reset(unit, false);
         unitIndex++;
     }
 

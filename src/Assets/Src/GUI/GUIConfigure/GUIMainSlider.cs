@@ -88,7 +88,7 @@ public class GUIMainSlider : MonoBehaviour
                         heros[i].obj.SetActive(true);
                         if (info.units[i] != null)
                         {
-                            heros[i].Reset(info.units[i].info);
+                            heros[i].Reset((HeroInfo)info.units[i].info);
                         }
                         else
                         {

@@ -275,7 +275,7 @@ public class GUIBattle : GUIArmyBase
         }
         for (int i = count; i < _CampInfos.Count; i++)
         {
-            _CampInfos[i].reset(null);
+            _CampInfos[i].reset((Unit)null);
         }
     }
 
@@ -372,22 +372,22 @@ public class GUIBattle : GUIArmyBase
     {
         if (GameData.UserInfo.GetBuffRemainTime(31) > 0)
         {
-            if (GameData.Invade.battleMode == (int)InvadeType.TAR_ROB)
+            if (GameData.Invade.battleMode == GDInvade.modeMatch)
             {
                 GameData.Message.OpenMessage(40, null, ConfirmStartMatch);
             }
-            else if (GameData.Invade.battleMode == (int)InvadeType.TAR_REV)
+            else if (GameData.Invade.battleMode == GDInvade.modeRevenge)
             {
                 GameData.Message.OpenMessage(40, null, ConfirmStartRevenge);
             }
         }
         else
         {
-            if (GameData.Invade.battleMode == (int)InvadeType.TAR_ROB)
+            if (GameData.Invade.battleMode == GDInvade.modeMatch)
             {
                 ConfirmStartMatch();
             }
-            else if (GameData.Invade.battleMode == (int)InvadeType.TAR_REV)
+            else if (GameData.Invade.battleMode == GDInvade.modeRevenge)
             {
                 ConfirmStartRevenge();
             }
@@ -408,7 +408,7 @@ public class GUIBattle : GUIArmyBase
         }
 
         GDInvade invade = GameData.Invade;
-        if (invade.battleMode != (int)InvadeType.NPC && invade.battleMode != (int)InvadeType.LEAGUE_SIEGE
+        if (invade.battleMode != GDInvade.modeCopy && invade.battleMode != GDInvade.modeSiege
             && GameData.UserInfo.getInt(GDUserInfo.IDX_energy) < 4)
         {
             GameData.Message.OpenMessage(923);
@@ -418,7 +418,7 @@ public class GUIBattle : GUIArmyBase
 
         switch (GameData.Invade.battleMode)
         {
-            case (int)InvadeType.NPC:
+            case GDInvade.modeCopy:
                 if (GameData.GUISwitch.CheckSwitch(14))
                 {
                     EventSystem.PushEvent("GUI_FRIENDSUPPORT_GET");
@@ -428,25 +428,25 @@ public class GUIBattle : GUIArmyBase
                     ComfirmStartCopy();
                 }
                 break;
-            case (int)InvadeType.TAR_ROB:
+            case GDInvade.modeMatch:
                 CheckSafe();
                 break;
-            case (int)InvadeType.TAR_REV:
+            case GDInvade.modeRevenge:
                 CheckSafe();
                 break;
-            case (int)InvadeType.TAR_SUP:
+            case GDInvade.modeSuppress:
                 GameData.Invade.RequestMatchSuppressInvade(invade.targetUID, invade.suppressName, 
                     invade.battleType,
                     invade.idEx);
                 break;
-            case (int)InvadeType.TAR_UPR:
+            case GDInvade.modeRevolt:
                 GameData.Invade.RequestMatchRevoltInvade(invade.targetUID, invade.battleType, invade.idEx,
                                invade.cityID);
                 break;
-            case (int)InvadeType.TAR_FIND:
+            case GDInvade.modeStrike:
                 GUISystem.Open("GUIFindOpponet");
                 break;
-            case (int)InvadeType.LEAGUE_SIEGE:
+            case GDInvade.modeSiege:
                 GameData.League.Battle.RequestSiege();
                 break;
         }
@@ -457,43 +457,43 @@ public class GUIBattle : GUIArmyBase
         switch (GameData.Invade.battleMode)
         {
 
-            case (int)InvadeType.NPC:
+            case GDInvade.modeCopy:
                 m_BattleAction.gameObject.SetActive(true);
                 m_BattleAction.transform.FindChild("Label").GetComponent<UILabel>().text = Dic.get("battle_pve");
                 m_SearchAction.gameObject.SetActive(false);
                 m_ShowBlackList.gameObject.SetActive(false);
                 break;
-            case (int)InvadeType.TAR_ROB:
+            case GDInvade.modeMatch:
                 m_SearchCost.text = GameData.UserInfo.getInt((int)UserInfoType.LootCost).ToString();
                 m_BattleAction.gameObject.SetActive(false);
                 m_SearchAction.gameObject.SetActive(true);
                 m_ShowBlackList.gameObject.SetActive(true);
                 break;
-            case (int)InvadeType.TAR_REV:
+            case GDInvade.modeRevenge:
                 m_BattleAction.gameObject.SetActive(true);
                 m_BattleAction.transform.FindChild("Label").GetComponent<UILabel>().text = Dic.get("battle_rev");
                 m_SearchAction.gameObject.SetActive(false);
                 m_ShowBlackList.gameObject.SetActive(false);
                 break;
-            case (int)InvadeType.TAR_SUP:
+            case GDInvade.modeSuppress:
                 m_BattleAction.gameObject.SetActive(true);
                 m_BattleAction.transform.FindChild("Label").GetComponent<UILabel>().text = Dic.get("battle_sup");
                 m_SearchAction.gameObject.SetActive(false);
                 m_ShowBlackList.gameObject.SetActive(false);
                 break;
-            case (int)InvadeType.TAR_UPR:
+            case GDInvade.modeRevolt:
                 m_BattleAction.gameObject.SetActive(true);
                 m_BattleAction.transform.FindChild("Label").GetComponent<UILabel>().text = Dic.get("battle_rlt");
                 m_SearchAction.gameObject.SetActive(false);
                 m_ShowBlackList.gameObject.SetActive(false);
                 break;
-            case (int)InvadeType.TAR_FIND:
+            case GDInvade.modeStrike:
                 m_BattleAction.gameObject.SetActive(true);
                 m_BattleAction.transform.FindChild("Label").GetComponent<UILabel>().text = Dic.get("battle_str");
                 m_SearchAction.gameObject.SetActive(false);
                 m_ShowBlackList.gameObject.SetActive(false);
                 break;
-            case (int)InvadeType.LEAGUE_SIEGE:
+            case GDInvade.modeSiege:
                 m_BattleAction.gameObject.SetActive(true);
                 m_BattleAction.transform.FindChild("Label").GetComponent<UILabel>().text = Dic.get("battle_sie");
                 m_SearchAction.gameObject.SetActive(false);
@@ -519,8 +519,8 @@ public class GUIBattle : GUIArmyBase
         invade.targetUID = uid;
         invade.suppressName = name;
         invade.idEx = -1;
-        invade.battleMode = (int)(InvadeType.TAR_SUP);
-        invade.battleType = (int)(BattleType.TYPE_ARENA);
+        invade.battleMode = GDInvade.modeSuppress;
+        invade.battleType = GDInvade.BattleType_Direct;
 
         GameData.Invade.RequestMatchSuppressInvade(invade.targetUID, invade.suppressName,
                                                    invade.battleType,

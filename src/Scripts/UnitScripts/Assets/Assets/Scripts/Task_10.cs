@@ -170,7 +170,7 @@ public class Task_10 : Task {
 				
 				ItemMainPos = -1;
 				
-				Destroy(ItemGuide);
+				UnityEngine.Object.Destroy(ItemGuide);
 
 				for (int i=GameData.UserInfo.getInt(17),j=0;j<i;j++)
 				{
@@ -248,7 +248,7 @@ public class Task_10 : Task {
 											
 					if(ItemGuide!=null)
 					{
-						Destroy(ItemGuide);
+						UnityEngine.Object.Destroy(ItemGuide);
 						
 						ItemGuide=null;
 					}
@@ -296,17 +296,17 @@ public class Task_10 : Task {
 	{
 		if(BagButtonGuide!=null)
 		{
-			Destroy(BagButtonGuide);
+			UnityEngine.Object.Destroy(BagButtonGuide);
 		}
 		
 		if(ExtendGuide!=null)
 		{
-			Destroy(ExtendGuide);
+			UnityEngine.Object.Destroy(ExtendGuide);
 		}		
 		
 		if(ItemGuide!=null)
 		{
-			Destroy(ItemGuide);
+			UnityEngine.Object.Destroy(ItemGuide);
 		}		
 	}
 

@@ -159,13 +159,13 @@ public class Task_12 : Task {
 	{
 		if(SkillLevelUp!=null)
 		{
-			Destroy(SkillLevelUp);
+			UnityEngine.Object.Destroy(SkillLevelUp);
 		}
 		
 		
 		if(SecondSkill!=null)
 		{
-			Destroy(SecondSkill);
+			UnityEngine.Object.Destroy(SecondSkill);
 		}		
 	}
 
