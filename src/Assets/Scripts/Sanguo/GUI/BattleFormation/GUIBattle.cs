@@ -464,7 +464,7 @@ public class GUIBattle : GUIArmyBase
                 m_ShowBlackList.gameObject.SetActive(false);
                 break;
             case GDInvade.modeMatch:
-                m_SearchCost.text = GameData.UserInfo.getInt((int)UserInfoType.LootCost).ToString();
+                m_SearchCost.text = GameData.UserInfo.getInt(GDUserInfo.IDX_energy).ToString();
                 m_BattleAction.gameObject.SetActive(false);
                 m_SearchAction.gameObject.SetActive(true);
                 m_ShowBlackList.gameObject.SetActive(true);
