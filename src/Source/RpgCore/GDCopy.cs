@@ -61,7 +61,7 @@ public class GDCopy : GDBase
         _PlayCopyID = copyID;
         _PlayCopyStage = stage;
 
-        GameData.Invade.battleMode = (int)InvadeBattleMode.MODE_COPY;
+        GameData.Invade.battleMode = GDInvade.modeCopy;
 
         GUISystem.Open("GUIBattle");
     }

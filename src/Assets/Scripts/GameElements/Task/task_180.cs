@@ -38,8 +38,8 @@ public class Task_180 : Task {
 	}
 
 	public override void GoOn( ){
-		GameData.Invade.battleMode = (int)EBattleMode.Normal;
-		ArrayList data = new ArrayList(){(int)ECity.ThirdLevel,(int)ELevel.Hard};
+		GameData.Invade.battleMode = GDInvade.modeCopy;
+		ArrayList data = new ArrayList(){3,2};
 		GameData.SceneSkip.Skip("GUICopy",data);
 		
 	}

@@ -33,8 +33,8 @@ public class Task_185 : Task {
 	}
 
 	public override void GoOn( ){
-		GameData.Invade.battleMode = (int)EBattleMode.Normal;
-		ArrayList data = new ArrayList(){(int)ECity.ThirdLevel,(int)ELevel.Easy};
+		GameData.Invade.battleMode = GDInvade.modeCopy;
+		ArrayList data = new ArrayList(){3,0};
 		GameData.SceneSkip.Skip("GUICopy",data);
 		
 	}

@@ -38,8 +38,8 @@ public class Task_19 : Task {
 	}
 
 	public override void GoOn( ){
-		GameData.Invade.battleMode = (int)EBattleMode.Normal;
-		ArrayList data = new ArrayList(){(int)ECity.Three,(int)ELevel.Middle};
+		GameData.Invade.battleMode = GDInvade.modeCopy;
+		ArrayList data = new ArrayList(){3,1};
 		GameData.SceneSkip.Skip("GUICopy",data);
 		
 	}

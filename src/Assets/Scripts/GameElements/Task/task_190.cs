@@ -38,8 +38,8 @@ public class Task_190 : Task {
 	}
 
 	public override void GoOn( ){
-		GameData.Invade.battleMode = (int)EBattleMode.Normal;
-		ArrayList data = new ArrayList(){(int)ECity.Two,(int)ELevel.Hard};
+		GameData.Invade.battleMode = GDInvade.modeCopy;
+		ArrayList data = new ArrayList(){2,2};
 		GameData.SceneSkip.Skip("GUICopy",data);
 		
 	}

@@ -38,8 +38,8 @@ public class Task_192 : Task {
 	}
 
 	public override void GoOn( ){
-		GameData.Invade.battleMode = (int)EBattleMode.Normal;
-		ArrayList data = new ArrayList(){(int)ECity.Two,(int)ELevel.Easy};
+		GameData.Invade.battleMode = GDInvade.modeCopy;
+		ArrayList data = new ArrayList(){2,0};
 		GameData.SceneSkip.Skip("GUICopy",data);
 		
 	}

@@ -49,12 +49,12 @@ public class Task_81 : Task
 	
 	public override void GoOn ()
 	{
-		GameData.Invade.battleMode = (int)BattleMode.BATTLEMODE_IRB_ENDLESS;
+		GameData.Invade.battleMode = GDInvade.modeCopy;
 		
 		ArrayList options = new ArrayList();
 		{
-			options.Add((byte)CopyMap.COPY_CITY_10);
-			options.Add((byte)0);
+			options.Add(10);
+			options.Add(0);
 		}
 		
 		GameData.SceneSkip.Skip("GUICopy", options);

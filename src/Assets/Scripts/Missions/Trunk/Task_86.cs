@@ -49,12 +49,12 @@ public class Task_86 : Task
 	
 	public override void GoOn ()
 	{
-		GameData.Invade.battleMode = (int)BattleMode.BATTLEMODE_IRB_ENDLESS;
+		GameData.Invade.battleMode = GDInvade.modeCopy;
 		
 		ArrayList options = new ArrayList();
 		{
-			options.Add((byte)CopyMap.COPY_CITY_11);
-			options.Add((byte)2);
+			options.Add(11);
+			options.Add(2);
 		}
 		
 		GameData.SceneSkip.Skip("GUICopy", options);

@@ -148,12 +148,12 @@ public class Task_9 : Task
 	
 	public override void GoOn ()
 	{
-		GameData.Invade.battleMode = (int)BattleMode.BATTLEMODE_IRB_ENDLESS;
+		GameData.Invade.battleMode = GDInvade.modeCopy;
 		
 		ArrayList options = new ArrayList();
 		{
-			options.Add((byte)0);
-			options.Add((byte)0);
+			options.Add(0);
+			options.Add(0);
 		}
 		
 		GameData.SceneSkip.Skip("GUICopy", options);

@@ -48,7 +48,7 @@ public class Task_66 : Task
 
     public override void GoOn()
     {
-        GameData.Invade.battleMode = (int)Invade.BattleMode.SEASON;
+        GameData.Invade.battleMode = GDInvade.modeCopy;
         System.Collections.ArrayList stack = new System.Collections.ArrayList();
         stack.Add(9);
         stack.Add(1);

@@ -48,7 +48,7 @@ public class Task_71 : Task
 
     public override void GoOn()
     {
-        GameData.Invade.battleMode = (int)Invade.BattleMode.SEASON;
+        GameData.Invade.battleMode = GDInvade.modeCopy;
         System.Collections.ArrayList stack = new System.Collections.ArrayList();
         stack.Add(10);
         stack.Add(0);

@@ -46,7 +46,7 @@ public class Task_166 : Task {
 
 	public override void GoOn ()
 	{
-		GameData.Invade.battleMode = BattleMode.CooperativeArena;
+		GameData.Invade.battleMode = GDInvade.modeCopy;
 		ArrayList list = new ArrayList(){18, 0};
 		GameData.SceneSkip.Skip("GUICopy", list);
 	}

@@ -46,7 +46,7 @@ public class Task_167 : Task {
 
 	public override void GoOn ()
 	{
-		GameData.Invade.battleMode = BattleMode.CooperativeArena;
+		GameData.Invade.battleMode = GDInvade.modeCopy;
 		ArrayList list = new ArrayList(){18, 1};
 		GameData.SceneSkip.Skip("GUICopy", list);
 	}

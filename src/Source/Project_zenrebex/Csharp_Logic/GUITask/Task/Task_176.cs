@@ -43,7 +43,7 @@ public class Task_176 : Task {
 
 	public override void GoOn ()
 	{
-		GameData.Invade.battleMode = BattleMode.CooperativeArena;
+		GameData.Invade.battleMode = GDInvade.modeCopy;
 		ArrayList list = new ArrayList(){18, 2};
 		GameData.SceneSkip.Skip("GUICopy", list);
 	}
