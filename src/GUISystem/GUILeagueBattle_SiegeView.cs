@@ -195,7 +195,7 @@ public class GUILeagueBattle_SiegeView : GUIBase
 
     void ToBattle(object arg)
     {
-        GameData.Invade.battleMode = BATTLEMODE.BATTLE_MODE_LEAGUE;
+        GameData.Invade.battleMode = GDInvade.modeSiege;
         GUISystem.Open("GUIBattle");
     }
 

@@ -104,7 +104,7 @@ public class GUIBagBase : GUIBase {
     {
         switch (_BagType)
         {
-            case EIGoodsType.MATERIAL:
+            case GDBag.Bag_Main:
                 for (int i = 0; i < Mathf.Min(_TotalPage * PageSize, _OpenBag); ++i)
                 {
                     _Bag[i].reset(GameData.Bag.getMain(i));
@@ -112,7 +112,7 @@ public class GUIBagBase : GUIBase {
                 }
                 break;
 
-            case EIGoodsType.SOUL:
+            case GDBag.Bag_Soul:
                 for (int i = 0; i < Mathf.Min(_TotalPage * PageSize, _OpenBag); ++i)
                 {
                     _Bag[i].reset(GameData.Bag.getSoul(i));
@@ -120,7 +120,7 @@ public class GUIBagBase : GUIBase {
                 }
                 break;
 
-            case EIGoodsType.EQUIP:
+            case GDBag.Bag_Equip:
                 for (int i = 0; i < Mathf.Min(_TotalPage * PageSize, _OpenBag); ++i)
                 {
                     _Bag[i].reset(GameData.Bag.getEquip(i));

@@ -207,7 +207,7 @@ public class GUISkill : MonoBehaviour
 
     void ShowTooltip(object arg)
     {
-        ((Item)arg).tooltip(ALERT_TYPE.ALERT_HERP_LEVELUP);
+        ((Item)arg).tooltip(3);
     }
 
     public static string GetDesc( DBCRecord skill, int level )

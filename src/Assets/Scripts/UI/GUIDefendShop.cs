@@ -43,7 +43,7 @@ public class GUIDefendShop : MonoBehaviour
             DBCItem db = DBCManager.getDBC("TowerArm");
 
             int code = db.findValue("arm_id", "id", index.ToString()).intVal();
-            m_Info = BaseInfo.Gen(GDDefines.ITEM_ARM, code, 1);
+            m_Info = BaseInfo.Gen(BaseInfo.TYPE_ARM, code, 1);
 
             ArmIcon = m_Trans.FindChild("DefendArm_Icon").GetComponent<UISprite>();
             ArmButton = m_Trans.GetComponent<UIButton>();
@@ -182,7 +182,7 @@ public class GUIDefendShop : MonoBehaviour
         {
             obj = objUI;
             GUINumSelect sel = obj.GetComponent<GUINumSelect>();
-            sel.SetBuyDefendArm(GDDefines.DEFEND, index, 0, m_List[index].GetCost(), 1, m_List[index].GetName());
+            sel.SetBuyDefendArm(99, index, 0, m_List[index].GetCost(), 1, m_List[index].GetName());
         });
     }
 

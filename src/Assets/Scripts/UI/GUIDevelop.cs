@@ -116,7 +116,7 @@ public class GUIDevelop : MonoBehaviour
                 cost.text = num.ToString() + "/" + costItemNum.ToString();
                 cost.color = (num >= costItemNum) ? Color.white : Color.red;
 
-                Item item = Item.Gen(GDDefines.ITEM_ITEM, costItemCode, costItemNum);
+                Item item = Item.Gen(0, costItemCode, costItemNum);
                 icon.spriteNameEx = item.getIcon();
             }
             else

@@ -15,7 +15,7 @@ public class GUIEvent_Shake_Award : MonoBehaviour
 	
 	void Awake()
 	{
-		m_JadeIcon.spriteNameEx							= GameData.GetResourceIcon(EResourceType.JADE);
+		m_JadeIcon.spriteNameEx							= GameData.GetResourceIcon(2);
 		m_Close.onClick 								= CloseSelf;
 		_Item											= new GUIEvent_Shake_Award._ItemInfo(m_Item,null);
 		ArrayList args = GameData.Event.shakeRewardArgs;

@@ -14,24 +14,24 @@ public class Story_BaseInfo
 
         string text = node.Attributes["state"].Value;
         string eventt = node.Attributes["endEvent"].Value;
-        int state_ = (int)Story_BaseStateType.Story_Intrada;
+        int state_ = 0;
         switch(text)
         {
             case "Intrada":
                 info = new Story_IntradaInfo(node);
-                state_ = (int)Story_BaseStateType.Story_Intrada;
+                state_ = 0;
                 break;
             case "Dailogue":
                 info = new Story_DialogueInfo(node);
-                state_ = (int)Story_BaseStateType.Story_Dialogue;
+                state_ = 1;
                 break;
             case "Game":
                 info = new Story_GameInfo(node);
-                state_ = (int)Story_BaseStateType.Story_Game;
+                state_ = 2;
                 break;
             case "Animation":
                 info = new Story_AnimationInfo(node);
-                state_ = (int)Story_BaseStateType.Story_Animation;
+                state_ = 3;
                 break;
         }
 

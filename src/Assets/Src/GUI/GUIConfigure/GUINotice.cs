@@ -25,13 +25,13 @@ public class GUINotice : MonoBehaviour
         {
             switch (_Notice.flag)
             {
-                case (byte)NOTICETYPE.CENTERLOCK:
+                case NoticeInfo.CENTER:
                     if (Time.realtimeSinceStartup - _OpenTime >= _Notice.param)
                     {
                         EndNotice();
                     }
                     break;
-                case (byte)NOTICETYPE.ROLL:
+                case NoticeInfo.ROLL:
                     _LocalPos.x -= Time.deltaTime * 50;
                     _RollNotice.transform.localPosition = _LocalPos;
                     if (_RollNotice.transform.localPosition.x < -(_Panel.clipRange.z / 2) - (_RollNotice.relativeSize.x * _RollNotice.transform.localScale.x))
@@ -56,7 +56,7 @@ public class GUINotice : MonoBehaviour
         _Notice = info;
         switch (_Notice.flag)
         {
-            case (byte)NOTICETYPE.CENTERLOCK:
+            case NoticeInfo.CENTER:
                 _OpenTime = Time.realtimeSinceStartup;
                 _CenterNotice.gameObject.SetActive(true);
                 _RollNotice.gameObject.SetActive(false);
@@ -69,13 +69,13 @@ public class GUINotice : MonoBehaviour
                     myScales[i].enabled = false;
                 }
                 break;
-            case (byte)NOTICETYPE.ROLL:
+            case NoticeInfo.ROLL:
                 _RollTimes++;
                 _CenterNotice.gameObject.SetActive(false);
                 _RollNotice.gameObject.SetActive(true);
                 _RollNotice.text = _Notice.message;
                 break;
-            case (byte)NOTICETYPE.CENTERUNLOCK:
+            case NoticeInfo.FLAP:
                 _CenterNotice.gameObject.SetActive(true);
                 _RollNotice.gameObject.SetActive(false);
 
