@@ -15,6 +15,11 @@ public class ResultPath
         path.Clear();
     }
 
+    public Vector2 this[int index]
+    {
+        get { return get(index); }
+    }
+
     public int size()
     {
         return path.Count;
