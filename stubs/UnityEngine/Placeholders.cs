@@ -3,8 +3,9 @@
 // name; the empty serialized references of its scripts (public or [SerializeField] fields of type GameObject, a
 // Component, or arrays of them) get blank child objects named after the field, with a component of the field's type.
 // An array gets ArrayLength (8) elements named "<field>_<i>": enough for the item rows, slots and tabs the screens
-// fill. Children made this way get their own fields filled down to MaxDepth levels; deeper, Find and GetComponent
-// make what is asked for on demand (a real prefab would have held it).
+// fill. Children made this way get their own fields filled down to MaxDepth levels; deeper, what is asked for is
+// made on demand (a real prefab would have held it): Transform.Find/FindChild make missing children (and GetChild(i)
+// children "Child_<n>" up to i), GetComponent(InChildren)<T> adds a T when T is concrete and none is there.
 using System;
 using System.Reflection;
 
@@ -83,13 +84,15 @@ namespace UnityEngine
 					if (!IsSerialized(f) || f.GetValue(b) != null)
 						continue;
 					Type ft = f.FieldType;
+					// A blank of the owner's own type gets no fields of its own (no endless nesting).
 					if (IsReference(ft))
-						f.SetValue(b, Blank(b.m_GameObject, f.Name, ft, depth + 1));
+						f.SetValue(b, Blank(b.m_GameObject, f.Name, ft, ft == b.GetType() ? MaxDepth : depth + 1));
 					else if (ft.IsArray && ft.GetArrayRank() == 1 && IsReference(ft.GetElementType()))
 					{
-						Array a = Array.CreateInstance(ft.GetElementType(), ArrayLength);
+						Type et = ft.GetElementType();
+						Array a = Array.CreateInstance(et, ArrayLength);
 						for (int i = 0; i < ArrayLength; i++)
-							a.SetValue(Blank(b.m_GameObject, f.Name + "_" + i, ft.GetElementType(), depth + 1), i);
+							a.SetValue(Blank(b.m_GameObject, f.Name + "_" + i, et, et == b.GetType() ? MaxDepth : depth + 1), i);
 						f.SetValue(b, a);
 					}
 				}
