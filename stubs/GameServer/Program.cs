@@ -1,9 +1,19 @@
-// Stand-in for the game's servers: filled in by the issue about the start.
+// Stand-in for the game's servers: the program. dotnet run --project stubs/GameServer -- [httpPort] [tcpPort]
+// Serves until Ctrl+C; prints a line per request.
+using System;
+using System.Threading;
+
 public static class GameServerMain
 {
 	public static int Main(string[] args)
 	{
-		System.Console.WriteLine("game server stand-in: not serving yet");
+		GameServerStub server = new GameServerStub();
+		server.Start(args.Length > 0 ? int.Parse(args[0]) : 18080, args.Length > 1 ? int.Parse(args[1]) : 18090);
+		Console.WriteLine("game server stand-in (plain, no game rules) on 127.0.0.1");
+		Console.WriteLine("  server list: " + server.ServerListUrl);
+		Console.WriteLine("  world:       127.0.0.1:" + server.TcpPort);
+		Console.WriteLine("  Game.cfg:    Config_UseServerUrl=1 and Config_ServerUrl=" + server.ServerListUrl);
+		Thread.Sleep(Timeout.Infinite);
 		return 0;
 	}
 }
