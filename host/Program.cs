@@ -1,9 +1,191 @@
-// The host example: does Unity's part and no more. Filled in by the issue about the start.
+// The host example: does Unity's part and no more. It sets the settings folder, makes sure Game.cfg points the game
+// at the game server stand-in on 127.0.0.1, registers each scene's root objects, loads the first scene ("Login") and
+// ticks frames, 30 per second. Being the engine, it is also the screen and the pointer: between frames it reads
+// commands on standard input:
+//   screen               the active UI: each active UILabel's path and text, each active UIButton's and UIInput's path
+//   click <path>         sends "OnClick" to the object at that path
+//   type <path> <text>   sets the text of the UIInput at that path
+//   frames <n>           lets n frames pass before the next command
+//   quit                 (also at the end of the input)
+//
+//   dotnet run --project host -- [httpPort of the stand-in, default 18080 or GAME_SERVER_PORT] [settings folder]
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+
 public static class HostMain
 {
+	public const float FrameTime = 1f / 30f;
+
+	// scene -> its roots (name, the game's script); each scene also holds MainBehaviour, which the game's
+	// MainProcedure prefab would carry (Pro_Base.Start and GameLevel.Start instantiate it in every scene)
+	static readonly string[][] s_Scenes = {
+		new[] { "Login", "Pro_Login", "Pro_Login" },
+		new[] { "Main", "Main", "Pro_Main" },
+		new[] { "Level_Tactic", "GameLevel_Tactic", "GameLevel_Tactic" },
+		new[] { "Level_OtherTactic", "GameLevel_OtherTactic", "GameLevel_OtherTactic" },
+		new[] { "Level_Copy", "GameLevel_Copy", "GameLevel_Copy" },
+		new[] { "Level_Invade", "GameLevel_Invade", "GameLevel_Invade" },
+		new[] { "Level_Experience", "GameLevel_Experience", "GameLevel_Experience" },
+		new[] { "Level_PersonalBoss", "GameLevel_PersonalBoss", "GameLevel_PersonalBoss" },
+		new[] { "Level_WorldBoss", "GameLevel_WorldBoss", "GameLevel_WorldBoss" },
+		new[] { "Level_Defend", "GameLevel_Defend", "GameLevel_Defend" },
+		new[] { "Level_LeagueStrike", "GameLevel_LeagueStrike", "GameLevel_LeagueStrike" },
+		new[] { "Level_LeagueTactic", "GameLevel_LeagueTactic", "GameLevel_LeagueTactic" },
+		new[] { "Level_LeagueSiege", "GameLevel_LeagueSiege", "GameLevel_LeagueSiege" },
+		new[] { "Level_ViewLeagueTactic", "GameLevel_ViewLeagueTactic", "GameLevel_ViewLeagueTactic" },
+	};
+
 	public static int Main(string[] args)
 	{
-		System.Console.WriteLine("host: the game cannot start yet");
+		string port = args.Length > 0 ? args[0] : Environment.GetEnvironmentVariable("GAME_SERVER_PORT") ?? "18080";
+		if (args.Length > 1)
+			Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.GetFullPath(args[1]));
+		WriteConfig("http://127.0.0.1:" + int.Parse(port) + "/miletix/worlds.xml");
+		Console.WriteLine("host: settings in " + Application.persistentDataPath + ", commands: screen, click <path>, type <path> <text>, frames <n>, quit");
+		RegisterScenes();
+		Engine.LoadScene("Login");
+
+		Queue<string> commands = new Queue<string>();
+		Thread reader = new Thread(() =>
+		{
+			string line;
+			while ((line = Console.ReadLine()) != null)
+				lock (commands)
+					commands.Enqueue(line);
+			lock (commands)
+				commands.Enqueue("quit");
+		});
+		reader.IsBackground = true;
+		reader.Start();
+
+		int wait = 0;
+		while (!Engine.QuitRequested)
+		{
+			DateTime next = DateTime.UtcNow.AddSeconds(FrameTime);
+			string command = null;
+			if (wait == 0)
+				lock (commands)
+					command = commands.Count > 0 ? commands.Dequeue() : null;
+			if (command != null)
+			{
+				string[] word = command.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+				if (word.Length == 0)
+					continue;
+				if (word[0] == "quit")
+					break;
+				if (word[0] == "frames" && word.Length > 1)
+					wait = int.Parse(word[1]);
+				else
+					Console.Write(Command(word));
+				continue;
+			}
+			Engine.Tick(FrameTime);
+			if (wait > 0)
+				wait--;
+			TimeSpan left = next - DateTime.UtcNow;
+			if (left > TimeSpan.Zero)
+				Thread.Sleep(left);
+		}
 		return 0;
+	}
+
+	// Game.cfg under persistentDataPath: the game reaches the server only through Config_UseServerUrl/Config_ServerUrl
+	public static void WriteConfig(string serverUrl)
+	{
+		string file = Path.Combine(Application.persistentDataPath, "Game.cfg");
+		List<string> lines = File.Exists(file) ? File.ReadAllLines(file).ToList() : new List<string>();
+		lines.RemoveAll(l => l.StartsWith("Config_UseServerUrl=") || l.StartsWith("Config_ServerUrl="));
+		lines.Add("Config_UseServerUrl=1");
+		lines.Add("Config_ServerUrl=" + serverUrl);
+		File.WriteAllLines(file, lines);
+	}
+
+	// the scenes whose scripts are in the game assembly
+	public static void RegisterScenes()
+	{
+		Type main = GameType("MainBehaviour");
+		foreach (string[] s in s_Scenes)
+		{
+			Type level = GameType(s[2]);
+			if (level == null)
+				continue;
+			Engine.AddSceneRoot(s[0], s[1], level);
+			if (main != null)
+				Engine.AddSceneRoot(s[0], "MainBehaviour", main);
+		}
+	}
+
+	static Type GameType(string name)
+	{
+		return typeof(UILabel).Assembly.GetType(name);
+	}
+
+	// screen, click, type: what it prints
+	public static string Command(string[] word)
+	{
+		switch (word[0])
+		{
+		case "screen":
+			return Screen();
+		case "click":
+			if (word.Length < 2 || Resolve(word[1]) == null)
+				return "no such object\n";
+			Resolve(word[1]).SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+			return "";
+		case "type":
+			UIInput input = word.Length < 2 || Resolve(word[1]) == null ? null : Resolve(word[1]).GetComponent<UIInput>();
+			if (input == null)
+				return "no such input\n";
+			input.text = word.Length > 2 ? word[2] : "";
+			return "";
+		}
+		return "commands: screen, click <path>, type <path> <text>, frames <n>, quit\n";
+	}
+
+	public static string Screen()
+	{
+		StringBuilder sb = new StringBuilder();
+		foreach (UILabel l in UnityEngine.Object.FindObjectsOfType(typeof(UILabel)))
+			if (l.gameObject.activeInHierarchy)
+				sb.Append("label  " + PathOf(l.transform) + "  " + l.text + "\n");
+		foreach (UIInput i in UnityEngine.Object.FindObjectsOfType(typeof(UIInput)))
+			if (i.gameObject.activeInHierarchy)
+				sb.Append("input  " + PathOf(i.transform) + "  " + i.text + "\n");
+		foreach (UIButton b in UnityEngine.Object.FindObjectsOfType(typeof(UIButton)))
+			if (b.gameObject.activeInHierarchy)
+				sb.Append("button " + PathOf(b.transform) + "\n");
+		return sb.ToString();
+	}
+
+	static string PathOf(Transform t)
+	{
+		return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+	}
+
+	// the active object at "root/child/...", without making any
+	public static GameObject Resolve(string path)
+	{
+		string[] part = path.Trim('/').Split('/');
+		foreach (GameObject root in UnityEngine.Object.FindObjectsOfType(typeof(Transform)).Cast<Transform>()
+			.Where(t => t.parent == null && t.name == part[0] && t.gameObject.activeInHierarchy).Select(t => t.gameObject))
+		{
+			Transform t = root.transform;
+			for (int i = 1; t != null && i < part.Length; i++)
+			{
+				Transform next = null;
+				for (int c = 0; c < t.childCount && next == null; c++)
+					if (t.GetChild(c).name == part[i] && t.GetChild(c).gameObject.activeInHierarchy)
+						next = t.GetChild(c);
+				t = next;
+			}
+			if (t != null)
+				return t.gameObject;
+		}
+		return null;
 	}
 }
