@@ -135,13 +135,13 @@ public static class HostMain
 		case "click":
 			if (word.Length < 2 || Resolve(word[1]) == null)
 				return "no such object\n";
-			Resolve(word[1]).SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+			Resolve(word[1]).SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
 			return "";
 		case "type":
-			UIInput input = word.Length < 2 || Resolve(word[1]) == null ? null : Resolve(word[1]).GetComponent<UIInput>();
-			if (input == null)
+			UIInput[] input = word.Length < 2 || Resolve(word[1]) == null ? new UIInput[0] : Resolve(word[1]).GetComponents<UIInput>();
+			if (input.Length == 0)
 				return "no such input\n";
-			input.text = word.Length > 2 ? word[2] : "";
+			input[0].text = word.Length > 2 ? word[2] : "";
 			return "";
 		}
 		return "commands: screen, click <path>, type <path> <text>, frames <n>, quit\n";
@@ -150,14 +150,14 @@ public static class HostMain
 	public static string Screen()
 	{
 		StringBuilder sb = new StringBuilder();
-		foreach (UILabel l in UnityEngine.Object.FindObjectsOfType(typeof(UILabel)))
-			if (l.gameObject.activeInHierarchy)
+		foreach (GameObject root in Engine.Roots().Where(r => r.activeSelf))
+			foreach (UILabel l in root.transform.GetComponentsInChildren<UILabel>())
 				sb.Append("label  " + PathOf(l.transform) + "  " + l.text + "\n");
-		foreach (UIInput i in UnityEngine.Object.FindObjectsOfType(typeof(UIInput)))
-			if (i.gameObject.activeInHierarchy)
+		foreach (GameObject root in Engine.Roots().Where(r => r.activeSelf))
+			foreach (UIInput i in root.transform.GetComponentsInChildren<UIInput>())
 				sb.Append("input  " + PathOf(i.transform) + "  " + i.text + "\n");
-		foreach (UIButton b in UnityEngine.Object.FindObjectsOfType(typeof(UIButton)))
-			if (b.gameObject.activeInHierarchy)
+		foreach (GameObject root in Engine.Roots().Where(r => r.activeSelf))
+			foreach (UIButton b in root.transform.GetComponentsInChildren<UIButton>())
 				sb.Append("button " + PathOf(b.transform) + "\n");
 		return sb.ToString();
 	}
@@ -171,15 +171,14 @@ public static class HostMain
 	public static GameObject Resolve(string path)
 	{
 		string[] part = path.Trim('/').Split('/');
-		foreach (GameObject root in UnityEngine.Object.FindObjectsOfType(typeof(Transform)).Cast<Transform>()
-			.Where(t => t.parent == null && t.name == part[0] && t.gameObject.activeInHierarchy).Select(t => t.gameObject))
+		foreach (GameObject root in Engine.Roots().Where(r => r.activeSelf && r.name == part[0]))
 		{
 			Transform t = root.transform;
 			for (int i = 1; t != null && i < part.Length; i++)
 			{
 				Transform next = null;
 				for (int c = 0; c < t.childCount && next == null; c++)
-					if (t.GetChild(c).name == part[i] && t.GetChild(c).gameObject.activeInHierarchy)
+					if (t.GetChild(c).name == part[i] && t.GetChild(c).gameObject.activeSelf)
 						next = t.GetChild(c);
 				t = next;
 			}

@@ -62,6 +62,8 @@ public class Pro_Login : Pro_Base {
         EventSystem.NotifyEvent("RESOURCE_STREAMNODE_LOADED", OnEvent);
         EventSystem.NotifyEvent("RESOURCE_SERVERNODE_LOADED", OnEvent);
         EventSystem.NotifyEvent("RESOURCE_INITIALIZE", OnEvent);
+        EventSystem.NotifyEvent("LOGIN_OPENWAIT", OnEvent);
+        EventSystem.NotifyEvent("LOGIN_CLOSEWAIT", OnEvent);
 
     }
     // ----------------------------------------------------------------------
@@ -78,6 +80,8 @@ public class Pro_Login : Pro_Base {
         EventSystem.RemoveEvent("RESOURCE_STREAMNODE_LOADED", OnEvent);
         EventSystem.RemoveEvent("RESOURCE_SERVERNODE_LOADED", OnEvent);
         EventSystem.RemoveEvent("RESOURCE_INITIALIZE", OnEvent);
+        EventSystem.RemoveEvent("LOGIN_OPENWAIT", OnEvent);
+        EventSystem.RemoveEvent("LOGIN_CLOSEWAIT", OnEvent);
     }
     // ----------------------------------------------------------------------
     void OnEvent(string evtStr, ArrayList args) {
@@ -85,6 +89,8 @@ public class Pro_Login : Pro_Base {
             case "RESOURCE_STREAMNODE_LOADED": onStreamNodeLoaded(); break;
             case "RESOURCE_SERVERNODE_LOADED": onServerNodeLoaded(); break;
             case "RESOURCE_INITIALIZE":        onResourceManagerInitialize(); break;
+            case "LOGIN_OPENWAIT":             _WaitFightEnd.SetActive(true); break;
+            case "LOGIN_CLOSEWAIT":            _WaitFightEnd.SetActive(false); break;
         }
     }
 	// ----------------------------------------------------------------------
