@@ -46,7 +46,7 @@ public static class HostMain
 		if (args.Length > 1)
 			Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.GetFullPath(args[1]));
 		WriteConfig("http://127.0.0.1:" + int.Parse(port) + "/miletix/worlds.xml");
-		Console.WriteLine("host: settings in " + Application.persistentDataPath + ", commands: screen, click <path>, type <path> <text>, frames <n>, quit");
+		System.Console.WriteLine("host: settings in " + Application.persistentDataPath + ", commands: screen, click <path>, type <path> <text>, frames <n>, quit");
 		RegisterScenes();
 		Engine.LoadScene("Login");
 
@@ -54,7 +54,7 @@ public static class HostMain
 		Thread reader = new Thread(() =>
 		{
 			string line;
-			while ((line = Console.ReadLine()) != null)
+			while ((line = System.Console.ReadLine()) != null)
 				lock (commands)
 					commands.Enqueue(line);
 			lock (commands)
@@ -81,7 +81,7 @@ public static class HostMain
 				if (word[0] == "frames" && word.Length > 1)
 					wait = int.Parse(word[1]);
 				else
-					Console.Write(Command(word));
+					System.Console.Write(Command(word));
 				continue;
 			}
 			Engine.Tick(FrameTime);

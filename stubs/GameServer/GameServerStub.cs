@@ -157,7 +157,7 @@ public class GameServerStub
 				catch (Exception e)
 				{
 					if (m_Running)
-						Console.WriteLine("game server stand-in: " + e.Message);
+						System.Console.WriteLine("game server stand-in: " + e.Message);
 				}
 				finally
 				{
@@ -191,7 +191,7 @@ public class GameServerStub
 			status = "404 Not Found";
 			body = Encoding.UTF8.GetBytes("not found");
 		}
-		Console.WriteLine("http GET /" + path + " " + status);
+		System.Console.WriteLine("http GET /" + path + " " + status);
 		s.Send(Encoding.ASCII.GetBytes("HTTP/1.0 " + status + "\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n"));
 		s.Send(body);
 	}
@@ -222,7 +222,7 @@ public class GameServerStub
 				r.Size = used - NetEvent.FRAME_HEAD;
 				r.Op = s_NoOp.Contains(r.Protocol) || r.Size < 2 ? -1 : evt.getInt(NetEvent.Int_F8);
 				r.Event = evt;
-				Console.WriteLine("request " + r);
+				System.Console.WriteLine("request " + r);
 				Answer(r);
 				lock (m_Requests)
 				{

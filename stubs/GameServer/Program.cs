@@ -9,10 +9,10 @@ public static class GameServerMain
 	{
 		GameServerStub server = new GameServerStub();
 		server.Start(args.Length > 0 ? int.Parse(args[0]) : 18080, args.Length > 1 ? int.Parse(args[1]) : 18090);
-		Console.WriteLine("game server stand-in (plain, no game rules) on 127.0.0.1");
-		Console.WriteLine("  server list: " + server.ServerListUrl);
-		Console.WriteLine("  world:       127.0.0.1:" + server.TcpPort);
-		Console.WriteLine("  Game.cfg:    Config_UseServerUrl=1 and Config_ServerUrl=" + server.ServerListUrl);
+		System.Console.WriteLine("game server stand-in (plain, no game rules) on 127.0.0.1");
+		System.Console.WriteLine("  server list: " + server.ServerListUrl);
+		System.Console.WriteLine("  world:       127.0.0.1:" + server.TcpPort);
+		System.Console.WriteLine("  Game.cfg:    Config_UseServerUrl=1 and Config_ServerUrl=" + server.ServerListUrl);
 		Thread.Sleep(Timeout.Infinite);
 		return 0;
 	}
