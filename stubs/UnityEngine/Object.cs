@@ -159,7 +159,7 @@ namespace UnityEngine
 					list.Add((T)(object)c);
 			return list.ToArray();
 		}
-		internal T GetComponentInChildren<T>()
+		public T GetComponentInChildren<T>()
 		{
 			T[] all = GetComponentsInChildren<T>(false);
 			return all.Length > 0 ? all[0] : (m_Placeholder ? GetComponent<T>() : default(T));
