@@ -75,3 +75,12 @@ public enum enSkillType
 	TYPE_ANTI_ARM = 9001,
 	TYPE_DEFEND = 9004,
 }
+
+//出战选择界面的兵种类型：炸弹(陷阱)
+namespace MiniJSON
+{
+	public enum ARM_TYPE
+	{
+		BOMB = ArmType.eDeftroop,
+	}
+}

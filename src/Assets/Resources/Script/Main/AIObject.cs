@@ -716,14 +716,17 @@ public class AIObject : MonoBehaviour
 			if (ai.attribute == null)
 				Logger.LogError("GeneratorAI: no attribute [" + info.GetAttributeID() + "]");
 
-			int level = info.level > 0 ? info.level : 1;
-			for (int i = 0; i < HeroInfo.MaxSkillCount; i++)
+			//技能(关卡有技能系统时)
+			if (Skill.s_SkillSystem != null)
 			{
-				ai.addSkill(info.GetDefaultSkill(i), level);
+				int level = info.level > 0 ? info.level : 1;
+				for (int i = 0; i < HeroInfo.MaxSkillCount; i++)
+				{
+					ai.addSkill(info.GetDefaultSkill(i), level);
+				}
+				if (info.GetFinalAct() > 0)
+					ai.mFinalSkill = Skill.NewSkill(ai, info.GetFinalAct(), level);
 			}
-			int finalAct = info.GetFinalAct();
-			if (finalAct > 0 && Skill.s_SkillSystem != null)
-				ai.mFinalSkill = Skill.NewSkill(ai, finalAct, level);
 
 			ai.onCreate();
 			fun(obj);
