@@ -25,6 +25,7 @@ public class BattleTests
 	{
 		GameObject model = new GameObject("Model_1");
 		model.AddComponent<Animation>();
+		model.AddComponent<CharacterController>();
 		model.SetActive(false);
 		CharacterContainer.ModelHash[1] = model;
 	}
@@ -51,7 +52,7 @@ public class BattleTests
 	static BaseInfo Arm(int id, int armType, string aiClass)
 	{
 		AddRow("Unit", "101", "id", id.ToString(), "type", armType.ToString());
-		AddRow("AI", "20010101", "id", ((id + 200000) * 100 + 1).ToString(), "CharType", aiClass, "AtkRadius", "10");
+		AddRow("AI", "20010101", "id", ((id + 200000) * 100 + 1).ToString(), "AtkType", aiClass, "DefType", aiClass, "AtkRadius", "10");
 		return BaseInfo.Gen(BaseInfo.TYPE_ARM, id, 1);
 	}
 

@@ -668,7 +668,7 @@ public class AIObject : MonoBehaviour
 		s_FriContainer = fri;
 	}
 
-	//在容器中生成战斗单位：模型、动作、移动、属性、技能，AI类型取自AI表CharType
+	//在容器中生成战斗单位：模型、动作、移动、属性、技能；AI脚本取自AI表，进攻方AtkType，防守方DefType
 	public static void GeneratorAI(CharacterContainer container, BaseInfo info, Vector2 pos, Generator.FinishGenerator fun)
 	{
 		if (container == null || info == null || info.info == null)
@@ -687,10 +687,12 @@ public class AIObject : MonoBehaviour
 			obj.AddComponent<GameCommand>();
 			Movement move = obj.AddComponent<Movement>();
 			obj.AddComponent<SkillAction>();
-			AIObject ai = obj.AddComponent(info.GetCharType()) as AIObject;
+			obj.AddComponent<Impact>();
+			string aiClass = container != s_DefContainer ? info.GetAtkType() : info.GetDefType();
+			AIObject ai = obj.AddComponent(aiClass) as AIObject;
 			if (ai == null)
 			{
-				Logger.LogError("GeneratorAI fail: no AI class [" + info.GetCharType() + "]");
+				Logger.LogError("GeneratorAI fail: no AI class [" + aiClass + "]");
 				return;
 			}
 			move.setPosition(pos);
