@@ -145,8 +145,6 @@ public abstract class GSMission
 	public virtual void TickCoolTime(float dealtTime)
 	{
 		_missionCoolTime -= dealtTime;
-		if (_missionCoolTime < 0)
-			_missionCoolTime = 0;
 	}
 
 	public bool getWin()

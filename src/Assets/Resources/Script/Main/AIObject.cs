@@ -274,7 +274,8 @@ public class AIObject : MonoBehaviour
 			cmd.PushCommand();
 		}
 		onDead();
-		if (GameData.Mission.Now != null)
+		//召唤出的临时单位不计入战果
+		if (GameData.Mission.Now != null && ExsitTime == -1)
 		{
 			if (isAttacker())
 				GameData.Mission.Now.KillAtk(this);
@@ -550,7 +551,7 @@ public class AIObject : MonoBehaviour
 			if (main.count <= 0 && mSkills.Count > 1)
 			{
 				main.ResetCount();
-				mNextSkill = mSkills[1 + ImpactObject.r.Next(mSkills.Count - 1)];
+				mNextSkill = mSkills[Random.Range(1, mSkills.Count)];
 			}
 		}
 		else
