@@ -63,8 +63,8 @@ public class GUIBattleReport : GUIBase
 
     void ReturnReport(object arg)
     {
-        if (GameData.Invade.GetMatchState() == GameData.BattleSpace.Status.BATTLE_MISSION_SUCCESS_VIEW
-          || GameData.Invade.GetMatchState() == GameData.BattleSpace.Status.BATTLE_SHOW_RESULT)
+        if (GameData.Invade.GetMatchState() == GDInvade.OP_LOOT_SCORE
+          || GameData.Invade.GetMatchState() == GDInvade.OP_REVENGE_SCORE)
         {
             if (GameData.Mission.InvadeMission.getWin())
             {

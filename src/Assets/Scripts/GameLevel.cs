@@ -747,7 +747,7 @@ public abstract class GameLevel : MonoBehaviour {
                     MainProcedure.SetTimeSpeed(1.4f);
                 }
                 else
-                    GameData.Message.OpenMessage((int)MessageData.OT_COMINGSOON);
+                    GameData.Message.OpenMessage(38);
                 break;
 
             case (int)SPEED.FAST:

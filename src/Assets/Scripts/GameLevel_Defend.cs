@@ -112,11 +112,11 @@ public class GameLevel_Defend : GameLevel
         {
 
             int num = GameData.UserInfo.getIntNum(GDUserInfo.TOWER_LEVEL_START + i);
-            city.addSkill((int)enSkillType.TYPE_ANTI_ARM + i, num);
+            city.addSkill(34 + i, num);
         }
 
-        int num4 = GameData.UserInfo.getIntNum(GDUserInfo.TOWER_LEVEL_END);
-        city.addSkill((int)enSkillType.TYPE_DEFEND, num4);
+        int num4 = GameData.UserInfo.getIntNum(GDUserInfo.TOWER_LEVEL);
+        city.addSkill(31, num4);
     }
 
 

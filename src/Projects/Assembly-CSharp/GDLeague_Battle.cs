@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-public class GDLeague_Battle : GUIUnitSelectBase
+public class GDLeague_Battle
 {
     public const int OP_TACTIC_LIST = 43; // 联盟战术列表
     public const int OP_TACTIC_INFO = 44; // 联盟战术详细

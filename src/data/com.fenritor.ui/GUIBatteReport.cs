@@ -69,22 +69,22 @@ public class GUIBatteReport : MonoBehaviour{
         int nState=GameData.Invade.GetMatchState();
 		switch(nState)
 		{
-		case EBattleState.BATTLE_RESULT:
+		case GDInvade.OP_LOOT_SCORE:
 			{
             if (GameData.Mission.InvadeMission.getWin()) { ResetReport(0); }
             if (!GameData.Mission.InvadeMission.getWin()) { ResetReport(1); }
 			
 			}
 			break;
-        case EBattleState.ATTACK_RESULT:
+        case GDInvade.OP_REVOLT_SCORE:
             {
-            if (GameData.Mission.InvadeMission.GetInvadeMode() == EInvadeLogType.INVADE_ZHENCHENG && GameData.Mission.InvadeMission.getWin()) { ResetReport(0); }
-            if (GameData.Mission.InvadeMission.GetInvadeMode() == EInvadeLogType.INVADE_ZHENCHENG && !GameData.Mission.InvadeMission.getWin()) { ResetReport(1); }
-            if (GameData.Mission.InvadeMission.GetInvadeMode() == EInvadeLogType.INVADE_ZHENGYU && GameData.Mission.InvadeMission.getWin()) { ResetReport(2); }
-            if (GameData.Mission.InvadeMission.GetInvadeMode() == EInvadeLogType.INVADE_ZHENGYU && !GameData.Mission.InvadeMission.getWin()) { ResetReport(1); }
+            if (GameData.Mission.InvadeMission.GetInvadeMode() == 0 && GameData.Mission.InvadeMission.getWin()) { ResetReport(0); }
+            if (GameData.Mission.InvadeMission.GetInvadeMode() == 0 && !GameData.Mission.InvadeMission.getWin()) { ResetReport(1); }
+            if (GameData.Mission.InvadeMission.GetInvadeMode() == 2 && GameData.Mission.InvadeMission.getWin()) { ResetReport(2); }
+            if (GameData.Mission.InvadeMission.GetInvadeMode() == 2 && !GameData.Mission.InvadeMission.getWin()) { ResetReport(1); }
             }
             break;
-        case EBattleState.DEFENSE_RESULT:
+        case GDInvade.OP_SUPPRESS_SCORE:
             {
                 if (!GameData.Mission.InvadeMission.getWin()) 
                 { 
@@ -92,16 +92,16 @@ public class GUIBatteReport : MonoBehaviour{
                 }
                 else
                 {
-                    if (GameData.Mission.InvadeMission.GetInvadeMode() == EInvadeLogType.INVADE_ZHENCHENG || GameData.Mission.InvadeMission.GetInvadeMode() == EInvadeLogType.INVADE_INVASION) { ResetReport(3); }
-                    if (GameData.Mission.InvadeMission.GetInvadeMode() == EInvadeLogType.INVADE_ZHENGYU) { ResetReport(4); }
+                    if (GameData.Mission.InvadeMission.GetInvadeMode() == 0 || GameData.Mission.InvadeMission.GetInvadeMode() == 1) { ResetReport(3); }
+                    if (GameData.Mission.InvadeMission.GetInvadeMode() == 2) { ResetReport(4); }
                 }
             }
             break;
-        case EBattleState.MATCH_LOG:
+        case GDInvade.OP_REVENGE_SCORE:
             {
                 if (!GameData.Mission.InvadeMission.getWin()) { ResetReport(1); return; }
-                if (GameData.Mission.InvadeMission.GetInvadeMode() == EInvadeLogType.INVADE_ZHENCHENG) { ResetReport(3); }
-                if (GameData.Mission.InvadeMission.GetInvadeMode() == EInvadeLogType.INVADE_ZHENGYU) { ResetReport(4); }
+                if (GameData.Mission.InvadeMission.GetInvadeMode() == 0) { ResetReport(3); }
+                if (GameData.Mission.InvadeMission.GetInvadeMode() == 2) { ResetReport(4); }
             }
             break;
 		}

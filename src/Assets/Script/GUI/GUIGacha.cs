@@ -52,14 +52,14 @@ public class GUIGacha : GUIBase {
     void OnEnable()
     {
 
-        if (GameData.GUISwitch.CheckSwitch((int)GUISwitch.SWITCH_TYPE.HERO_RETUP))
+        if (GameData.GUISwitch.CheckSwitch(GDGUISwitch.UI_Combine))
         {
             m_ToCombine.onClick = ToCombine;
         }
         else
         {
             m_ToCombine.onClick = NotOpen;
-            m_ToCombine.onClickArg = (int)GameData.GUISwitch.GetNeedLevel((int)GUISwitch.SWITCH_TYPE.HERO_RETUP);
+            m_ToCombine.onClickArg = (int)GameData.GUISwitch.GetNeedLevel(GDGUISwitch.UI_Combine);
         }
         EventSystem.NotifyEvent("GUI_GACHA_HEROADD", new EventDelegate(OnEvent));
         EventSystem.NotifyEvent("GUI_GACHA_SHOWHERO", new EventDelegate(OnEvent));

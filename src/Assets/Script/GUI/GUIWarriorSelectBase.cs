@@ -165,7 +165,7 @@ public class GUIUnitSelectBase : MonoBehaviour {
         UnitList _InvadeArm = GameData.Invade.InvadeArm;
         for (int i = 0; i < _InvadeArm.GetCount(); ++i) {
             Unit unit = _InvadeArm.GetUnitByIndex(i);
-            if(((ArmInfo)unit.info).getArmType() == (int)ARM_TYPE.BOMB && unit != null && unit.num > 0 && unit.info.CanInvade()) {
+            if(((ArmInfo)unit.info).getArmType() == 4 && unit != null && unit.num > 0 && unit.info.CanInvade()) {
                 _BombInfos[index].Reset(unit);
                 ++index;
             }

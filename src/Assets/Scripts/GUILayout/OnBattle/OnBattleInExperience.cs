@@ -26,10 +26,10 @@ public class OnBattleInExperience : GUIUnitSelectBase
         int sceneID = GameData.Mission.ExperienceMission.getSceneID();
         if (sceneID == 0)
         {
-            AddArmUint((int)GameData.ARM_ID.JINGZHUN,1);
-            AddArmUint((int)GameData.ARM_ID.JIQIAO,1);
-            AddArmUint((int)GameData.ARM_ID.TESI, 1);
-            AddArmUint((int)GameData.ARM_ID.HUOBIN, 3);
+            AddArmUint(4,1);
+            AddArmUint(5,1);
+            AddArmUint(6, 1);
+            AddArmUint(7, 3);
         }
     }
 

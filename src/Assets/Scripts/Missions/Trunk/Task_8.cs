@@ -96,18 +96,18 @@ public class Task_8 : Task
 			{
 				if(SelectFirstHeroGuide.transform.parent.parent.parent.gameObject.activeSelf)
 				{
-					SetText((int)GuideWordIndex.SelectHero);
+					SetText(0);
 					ShowGuideIcon(SelectFirstHeroGuide);						
 				}
 				else
 				{
-					SetText((int)GuideWordIndex.ClickHeroSlot);
+					SetText(1);
 					ShowGuideIcon(HeroSlotGuide);
 				}
 			}
 			else
 			{
-				SetText((int)GuideWordIndex.EnterTacticsBtn);
+				SetText(2);
 				ShowGuideIcon(EnterInwallGuide);
 			}
 		}
@@ -136,7 +136,7 @@ public class Task_8 : Task
 				return;
 			}
 			MatrixObject obj = tactic.getSelectMatrix();
-			if(obj != null && obj.getTacticCell().state == (int)TacticServerCell.state_type.NORMAL)
+			if(obj != null && obj.getTacticCell().state == TacticCell.Cell_Adapter)
 			{
 				TacticInfo temp = tactic.GetTacticTemp();
 				if(temp.GetArmNum() >= 1)
@@ -176,7 +176,7 @@ public class Task_8 : Task
 						Task.GenGuide(ArmyIconGuide, 0,0, 45f, delegate(GameObject obj1) {
 						ArmyIconGuide = obj1;
 						isGuideLoading = false;
-						SetText((int)GuideWordIndex.ClickHero);
+						SetText(4);
 						ShowGuideIcon(ArmyIconGuide);
 						});
 					}
@@ -184,7 +184,7 @@ public class Task_8 : Task
 			}
 			else
 			{
-				SetText((int)GuideWordIndex.ClickMatrixToConfirmHero);
+				SetText(3);
 				ShowGuideIcon(MatrixGuide);
 			}
 		}
@@ -304,7 +304,7 @@ public class Task_8 : Task
 				Obj = GameObject.Find("GameLevel_Tactic/MatirxContainer/Matrix_12");
 				GUISystem.Open("GuidePoint", delegate(GameObject objUI) {
 					MatrixGuide = objUI;
-					MatrixGuide.layer = (int) GameLayer.Default;
+					MatrixGuide.layer = 0;
 					MatrixGuide.transform.parent = Obj.transform;
 					MatrixGuide.transform.localPosition = new Vector3(0, 0, 0.2f);
 					MatrixGuide.transform.localEulerAngles = new Vector3(90, 0, 0);

@@ -57,7 +57,7 @@ public class Task_97 : Task
 			//  1. 定位到装备商店界面
 			if(MallUI.GetCurrentInterface() == 2){
 				if(thunderGuide == null){
-					GameObject _thunder = ((Component)MallUI.GetObjInMechanism(GUIMall.ScrollType.Devination)).gameObject;
+					GameObject _thunder = ((Component)MallUI.GetObjInMechanism(0)).gameObject;
 					if(_thunder != null){
 						isGuideLoading = true;
 						Task.GenGuide(_thunder,3,80,0,delegate(GameObject obj1) {
