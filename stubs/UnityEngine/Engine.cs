@@ -8,6 +8,7 @@
 //   Engine.Tick(deltaTime)                            runs one frame; Engine.Run(frames, deltaTime) runs several
 //   Engine.SetMouse(position) / SetMouseButton(button, down) / SetKey(key, down) / SetTouches(touches...) / SetAxis(name, v)
 //                                                     input as Input reports it from the next frame on
+//   Engine.Roots()                                    the root objects of the loaded scenes (to walk what is on screen)
 //   Engine.Reset()                                    forgets the whole world (objects, scenes, coroutines, time, input)
 //   Engine.QuitRequested                              true once the game called Application.Quit
 //   Engine.Errors                                     every Debug.LogError / exception logged since the last Reset
@@ -77,6 +78,8 @@ namespace UnityEngine
 		public static void SetTouches(params Touch[] touches) { Input.s_Touches = touches ?? new Touch[0]; }
 		public static void SetAxis(string name, float value) { Input.s_Axes[name] = value; }
 
+		public static GameObject[] Roots() { return World.Roots.ToArray(); }
+
 		public static void Reset()
 		{
 			World.Reset();
@@ -87,6 +90,8 @@ namespace UnityEngine
 			Input.Reset();
 			Resources.Reset();
 			Application.s_LoadedLevelName = "";
+			QualitySettings.SetQualityLevel(3);
+			RenderSettings.skybox = null;
 			QuitRequested = false;
 			lock (Errors)
 				Errors.Clear();
@@ -137,10 +142,10 @@ namespace UnityEngine
 
 		// Scaled by timeScale.
 		public static float deltaTime { get { return s_DeltaTime; } }
-		public static float time { get { return s_Time; } }
+		internal static float time { get { return s_Time; } }
 		// Seconds of all ticked frames, unscaled.
 		public static float realtimeSinceStartup { get { return s_Realtime; } }
-		public static int frameCount { get { return s_FrameCount; } }
+		internal static int frameCount { get { return s_FrameCount; } }
 		public static float timeScale
 		{
 			get { return s_TimeScale; }
@@ -171,19 +176,16 @@ namespace UnityEngine
 		Moved = 1,
 		Stationary = 2,
 		Ended = 3,
-		Canceled = 4,
 	}
 
 	public struct Touch
 	{
-		public int fingerId;
 		public Vector2 position;
 		public TouchPhase phase;
 	}
 
 	public enum KeyCode
 	{
-		None = 0,
 		Escape = 27,
 		Home = 278,
 	}
@@ -205,7 +207,6 @@ namespace UnityEngine
 		public static bool GetMouseButton(int button) { return s_ButtonsFrame.Contains(button); }
 		public static bool GetMouseButtonDown(int button) { return s_ButtonsFrame.Contains(button) && !s_ButtonsBefore.Contains(button); }
 		public static bool GetMouseButtonUp(int button) { return !s_ButtonsFrame.Contains(button) && s_ButtonsBefore.Contains(button); }
-		public static bool GetKey(KeyCode key) { return s_KeysFrame.Contains((int)key); }
 		public static bool GetKeyDown(KeyCode key) { return s_KeysFrame.Contains((int)key) && !s_KeysBefore.Contains((int)key); }
 		public static int touchCount { get { return s_Touches.Length; } }
 		public static Touch GetTouch(int index) { return s_Touches[index]; }
