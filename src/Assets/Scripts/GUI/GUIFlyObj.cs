@@ -35,7 +35,7 @@ public class GUIFlyObj
 	public GUIFlyObj(GameObject template, string text, Vector3 from, Vector3 to)
 		: this(template, from, to)
 	{
-		UILabel label = _Obj.GetComponentInChildren<UILabel>();
+		UILabel label = _Obj.transform.GetComponentInChildren<UILabel>();
 		if (label != null)
 		{
 			label.text = text;
@@ -44,7 +44,7 @@ public class GUIFlyObj
 
 	public void SetIcon(string icon)
 	{
-		UISprite sprite = _Obj.GetComponentInChildren<UISprite>();
+		UISprite sprite = _Obj.transform.GetComponentInChildren<UISprite>();
 		if (sprite != null)
 		{
 			sprite.spriteNameEx = icon;
