@@ -10,9 +10,10 @@ public enum SPEED
 	NEEDITEM = 10,
 }
 
+//the "function not open" message (as GUIMain.NotOpen)
 public enum MessageData
 {
-	OT_COMINGSOON = 2,
+	OT_COMINGSOON = 38,
 }
 
 //单位标签(BaseInfo.getTag)
@@ -69,9 +70,9 @@ public enum TacticCellState
 	Matrix_Available = TacticCell.Cell_Adapter,
 }
 
-//防守城市技能
+//防守城市技能: the Skill_Level ids GUIDefendShop lists for the city ({31, 34, 35, 36}: the defence, then the three anti-arm skills)
 public enum enSkillType
 {
-	TYPE_ANTI_ARM = 9001,
-	TYPE_DEFEND = 9004,
+	TYPE_ANTI_ARM = 34,
+	TYPE_DEFEND = 31,
 }

@@ -747,7 +747,7 @@ public abstract class GameLevel : MonoBehaviour {
                     MainProcedure.SetTimeSpeed(1.4f);
                 }
                 else
-                    GameData.Message.OpenMessage(38);
+                    GameData.Message.OpenMessage((int)MessageData.OT_COMINGSOON);
                 break;
 
             case (int)SPEED.FAST:

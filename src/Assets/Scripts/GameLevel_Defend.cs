@@ -112,11 +112,11 @@ public class GameLevel_Defend : GameLevel
         {
 
             int num = GameData.UserInfo.getIntNum(GDUserInfo.TOWER_LEVEL_START + i);
-            city.addSkill(34 + i, num);
+            city.addSkill((int)enSkillType.TYPE_ANTI_ARM + i, num);
         }
 
         int num4 = GameData.UserInfo.getIntNum(GDUserInfo.TOWER_LEVEL);
-        city.addSkill(31, num4);
+        city.addSkill((int)enSkillType.TYPE_DEFEND, num4);
     }
 
 

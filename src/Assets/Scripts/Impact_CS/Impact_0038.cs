@@ -17,7 +17,7 @@ public class Impact_0038:ImpactObject
         if(target.info.getTag() == 1)
         {
             ArmInfo armInfo = (ArmInfo)target.info;
-            if(armInfo.getArmType()!=(int)ArmType.eArmATK)
+            if(armInfo.getArmType()!=Arm_Type.ARM_HERO)
             {
                 isEffect = false;
                 return;

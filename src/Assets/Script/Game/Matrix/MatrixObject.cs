@@ -60,7 +60,7 @@ public class MatrixObject : MonoBehaviour
                         return;
                     }
 
-                    if (m_TacticCell.state == TacticCell.Cell_Adapter)
+                    if (m_TacticCell.state == (int)TacticCellState.Matrix_Available)
                     {
                         gameObject.renderer.material = MatAdapter;
                     }

@@ -82,7 +82,7 @@ public class Skill_0004 : Skill
                 if (ai.info.getTag() == 1 ) //排除碉堡和箭塔,免得特效鬼畜!!
                 {
                     ArmInfo info = (ArmInfo)ai.info;
-                    if (info.getArmType() == (int)ArmType.Type_Pre || info.getArmType() == (int)ArmType.Type_Destroy)	// 排除掉
+                    if (info.getArmType() == (int)EARM_TYPE.ARM_SAFETY || info.getArmType() == (int)EARM_TYPE.ARM_BASE)	// 排除掉
                     {
                         continue;
                     }
