@@ -4,3 +4,5 @@ namespace KXSGCodec { }
 namespace MiniJSON { }
 namespace ProtoBuf { }
 namespace GameConfigure { }
+namespace Games.Item { }
+namespace Games.GlobeDefine { }

@@ -1,5 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
+using Games.Item;
+using Games.GlobeDefine;
 
 public class GDTactic : GDBase
 {
