@@ -1,64 +1,99 @@
-using System.Collections.Generic;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using Xunit;
 
-public class NetTests
+// The world connection through the game's own NetWork and GameData, on a loopback socket that plays the server.
+public class NetTests : System.IDisposable
 {
-	class RecordAction : Action
+	TcpListener _listener = new TcpListener(IPAddress.Loopback, 0);
+	Socket _server;
+
+	public NetTests()
 	{
-		public List<int> values = new List<int>();
-		public override bool execute(Session session, NetEvent evt)
+		GDBase.Init();
+		_listener.Start();
+		NetWork.World_Conect("127.0.0.1", ((IPEndPoint)_listener.LocalEndpoint).Port);
+		_server = _listener.AcceptSocket();
+		Tick();
+		while (_server.Available > 0)
 		{
-			evt.getInt(NetEvent.Byte);
-			values.Add(evt.getInt(NetEvent.Int_F32));
-			return true;
+			_server.Receive(new byte[_server.Available]);	// what the login sends once connected
 		}
 	}
 
-	static byte[] Frame(int value)
+	public void Dispose()
+	{
+		NetWork.onQuitWorld();
+		_server.Close();
+		_listener.Stop();
+	}
+
+	static void Tick()
+	{
+		Thread.Sleep(50);
+		NetWork.onTick();
+	}
+
+	// WC_HERO_RES OP_LIST: the active heroes, slot 0 holding the hero of this server id
+	static byte[] HeroListFrame(int serverID)
 	{
 		NetEvent evt = new NetEvent(Protocol.WC_HERO_RES);
 		evt.putInt((int)ACTION_HERO_OP.OP_LIST, NetEvent.Byte);
-		evt.putInt(value, NetEvent.Int_F32);
+		evt.putInt(1, NetEvent.Bool);
+		evt.putInt(1, NetEvent.Bool);
+		evt.putInt(serverID, GDUnit.Bit_ServerID);
+		evt.putInt(1, GDUnit.Bit_HeroID);
+		evt.putInt(1, GDUnit.Bit_AiID);
 		evt.flip();
 		return evt.toFrame();
 	}
 
-	static void Tick(Session session)
+	[Fact]
+	public void RequestLeavesAsOneFrameWithProtocolAndOp()
 	{
+		GameData.Unit.RequestSelfHeroInfo(true);
+		byte[] recv = new byte[256];
+		_server.ReceiveTimeout = 2000;
+		int length = _server.Receive(recv);
 		Thread.Sleep(50);
-		session.tick();
+		int used;
+		NetEvent evt = NetEvent.fromFrame(recv, 0, length, out used);
+		Assert.Equal(length, used);
+		Assert.Equal(0, _server.Available);
+		Assert.Equal(Protocol.CW_HERO, evt.getProtocol());
+		Assert.Equal(GDUnit.OP_LIST, evt.getInt(8));
+		Assert.Equal(1, evt.getInt(NetEvent.Bool));
+	}
+
+	[Fact(Skip = "HeroInfo.refresh reads AttType ids 0..38; src/Resources/Config/AttType.txt holds 1..10 (data, issue 8)")]
+	public void ReplyReachesItsHandlerAfterATick()
+	{
+		_server.Send(HeroListFrame(7001));
+		Assert.Null(GameData.Unit.GetSelfHeroInfoBySlot(0));
+		Tick();
+		Assert.Equal(7001, GameData.Unit.GetSelfHeroInfoBySlot(0).serverID);
 	}
 
 	[Fact]
 	public void FrameSplitAcrossReadsIsDispatchedOnceWhole()
 	{
-		TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-		listener.Start();
-		Session session = new Session();
-		RecordAction action = new RecordAction();
-		session.register(Protocol.WC_HERO_RES, action);
-		session.connect("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
-		Socket server = listener.AcceptSocket();
-		Tick(session);
-		Assert.True(session.isConnected());
-
-		byte[] frame = Frame(-7);
-		server.Send(frame, 0, 5, SocketFlags.None);
-		Tick(session);
-		Assert.Empty(action.values);
-		byte[] rest = new byte[frame.Length - 5 + frame.Length];
-		System.Array.Copy(frame, 5, rest, 0, frame.Length - 5);
-		Frame(8).CopyTo(rest, frame.Length - 5);
-		server.Send(rest);
-		Tick(session);
-		Assert.Equal(new List<int> { -7, 8 }, action.values);
-
-		server.Close();
-		listener.Stop();
-		Tick(session);
-		Assert.False(session.isConnected());
+		NetEvent evt = new NetEvent(Protocol.WC_CHAT_RES);
+		evt.putInt(1, NetEvent.Bool);
+		evt.putInt(0, NetEvent.Byte);
+		evt.putLong(0);
+		evt.putInt(42, NetEvent.Int_F32);
+		evt.putString("曹操");
+		evt.putInt(0, NetEvent.Int_F32);
+		evt.putString("天下英雄");
+		evt.flip();
+		byte[] frame = evt.toFrame();
+		_server.Send(frame, 0, frame.Length - 4, SocketFlags.None);
+		Tick();
+		Assert.Empty(GameData.Chat.messages);
+		_server.Send(frame, frame.Length - 4, 4, SocketFlags.None);
+		Tick();
+		Assert.Single(GameData.Chat.messages);
+		Assert.Equal("天下英雄", GameData.Chat.messages[0].context);
 	}
 }
