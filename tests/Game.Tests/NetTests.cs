@@ -44,7 +44,7 @@ public class NetTests : System.IDisposable
 		evt.putInt(1, NetEvent.Bool);
 		evt.putInt(serverID, GDUnit.Bit_ServerID);
 		evt.putInt(1, GDUnit.Bit_HeroID);
-		evt.putInt(1, GDUnit.Bit_AiID);
+		evt.putInt(10001, GDUnit.Bit_AiID);
 		evt.flip();
 		return evt.toFrame();
 	}
@@ -66,7 +66,7 @@ public class NetTests : System.IDisposable
 		Assert.Equal(1, evt.getInt(NetEvent.Bool));
 	}
 
-	[Fact(Skip = "HeroInfo.refresh reads AttType ids 0..38; src/Resources/Config/AttType.txt holds 1..10 (data, issue 8)")]
+	[Fact(Skip = "a new HeroInfo reads AttType ids 0..38 and Train tids 0..34; src/Resources holds AttType 1..10, Train 0..3 (data, issue 8)")]
 	public void ReplyReachesItsHandlerAfterATick()
 	{
 		_server.Send(HeroListFrame(7001));
