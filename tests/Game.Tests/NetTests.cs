@@ -75,8 +75,8 @@ public class NetTests : System.IDisposable
 		Assert.Equal(7001, GameData.Unit.GetSelfHeroInfoBySlot(0).serverID);
 	}
 
-	[Fact]
-	public void FrameSplitAcrossReadsIsDispatchedOnceWhole()
+	// WC_CHAT_RES: a world message from 曹操
+	static byte[] ChatFrame(string content)
 	{
 		NetEvent evt = new NetEvent(Protocol.WC_CHAT_RES);
 		evt.putInt(1, NetEvent.Bool);
@@ -85,9 +85,15 @@ public class NetTests : System.IDisposable
 		evt.putInt(42, NetEvent.Int_F32);
 		evt.putString("曹操");
 		evt.putInt(0, NetEvent.Int_F32);
-		evt.putString("天下英雄");
+		evt.putString(content);
 		evt.flip();
-		byte[] frame = evt.toFrame();
+		return evt.toFrame();
+	}
+
+	[Fact]
+	public void FrameSplitAcrossReadsIsDispatchedOnceWhole()
+	{
+		byte[] frame = ChatFrame("天下英雄");
 		_server.Send(frame, 0, frame.Length - 4, SocketFlags.None);
 		Tick();
 		Assert.Empty(GameData.Chat.messages);
@@ -95,5 +101,21 @@ public class NetTests : System.IDisposable
 		Tick();
 		Assert.Single(GameData.Chat.messages);
 		Assert.Equal("天下英雄", GameData.Chat.messages[0].context);
+	}
+
+	[Fact]
+	public void FrameWithoutActionIsSkippedAndTheNextInTheSameReadStillRuns()
+	{
+		NetEvent sdk = new NetEvent(Protocol.WC_SDK);
+		sdk.putInt(7, NetEvent.Byte);
+		sdk.flip();
+		byte[] first = sdk.toFrame();
+		byte[] second = ChatFrame("ok");
+		byte[] both = new byte[first.Length + second.Length];
+		first.CopyTo(both, 0);
+		second.CopyTo(both, first.Length);
+		_server.Send(both);
+		Tick();
+		Assert.Equal("ok", GameData.Chat.messages[0].context);
 	}
 }
