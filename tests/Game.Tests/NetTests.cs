@@ -16,6 +16,7 @@ public class NetTests : System.IDisposable
 		NetWork.World_Conect("127.0.0.1", ((IPEndPoint)_listener.LocalEndpoint).Port);
 		_server = _listener.AcceptSocket();
 		Tick();
+		Tick();
 		while (_server.Available > 0)
 		{
 			_server.Receive(new byte[_server.Available]);	// what the login sends once connected
