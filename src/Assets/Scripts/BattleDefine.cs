@@ -76,12 +76,3 @@ public enum enSkillType
 	TYPE_ANTI_ARM = 34,
 	TYPE_DEFEND = 31,
 }
-
-//出战选择界面的兵种类型：炸弹(陷阱)
-namespace MiniJSON
-{
-	public enum ARM_TYPE
-	{
-		BOMB = ArmType.eDeftroop,
-	}
-}
