@@ -115,7 +115,7 @@ public class GameLevel_Defend : GameLevel
             city.addSkill((int)enSkillType.TYPE_ANTI_ARM + i, num);
         }
 
-        int num4 = GameData.UserInfo.getIntNum(GDUserInfo.TOWER_LEVEL_END);
+        int num4 = GameData.UserInfo.getIntNum(GDUserInfo.TOWER_LEVEL);
         city.addSkill((int)enSkillType.TYPE_DEFEND, num4);
     }
 
