@@ -1,6 +1,4 @@
 // Battle core: AIObject (targets by the AI's type table, death) and GSMission (result of a copy battle).
-using System.Net;
-using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
 
@@ -87,12 +85,14 @@ public class BattleTests
 	[Fact]
 	public void CopyBattleIsLostWhenNoAttackersAreLeftAndTheScoreSaysSo()
 	{
-		TcpListener server = new TcpListener(IPAddress.Loopback, 0);
+		GameServerStub server = new GameServerStub();
 		server.Start();
-		NetWork.World_Conect("127.0.0.1", ((IPEndPoint)server.LocalEndpoint).Port);
-		Socket link = server.AcceptSocket();
-		System.Threading.Thread.Sleep(100);
-		NetWork.onTick();
+		NetWork.World_Conect("127.0.0.1", server.TcpPort);
+		for (int i = 0; i < 10 && server.Requests.Length == 0; i++)
+		{
+			System.Threading.Thread.Sleep(50);
+			NetWork.onTick();
+		}
 		Engine.AddSceneRoot("Level_Copy", "GameLevel_Copy", typeof(GameLevel_Copy));
 		// The rows that the copy's hero needs (AttType ids 0..38, Train tids 0..34), where the tables lack them.
 		for (int i = 0; i < HeroInfo.MaxAttributeNum; i++)
@@ -124,27 +124,10 @@ public class BattleTests
 		Assert.False(level.IsGameRunning());
 		Assert.False(mission.getWin());
 
-		NetEvent score = null;
-		byte[] buffer = new byte[4096];
-		int count = 0;
-		link.ReceiveTimeout = 2000;
-		while (score == null)
-		{
-			count += link.Receive(buffer, count, buffer.Length - count, SocketFlags.None);
-			int offset = 0, used;
-			NetEvent evt;
-			while ((evt = NetEvent.fromFrame(buffer, offset, count - offset, out used)) != null)
-			{
-				offset += used;
-				if (evt.getProtocol() == Protocol.CW_COPY)
-					score = evt;
-			}
-		}
-		Assert.Equal(6, score.getInt(8));
-		score.getInt(32);
+		NetEvent score = server.WaitFor(Protocol.CW_COPY, 6).Event;
+		Assert.Equal(GameData.Copy.GetCopyID(), score.getInt(32));
 		Assert.Equal(0, score.getInt(1));
 		NetWork.onQuitWorld();
-		link.Close();
 		server.Stop();
 	}
 }
