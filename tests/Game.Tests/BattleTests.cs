@@ -12,6 +12,7 @@ public class BattleTests
 		Engine.Reset();
 		GameData.Mission.Now = null;
 		MainProcedure.singleton = null;
+		Skill.reset(null, Skill.s_SkillConfig);
 		ModelLoaded();
 		m_Atk = new GameObject("Atk").AddComponent<CharacterContainer>();
 		m_Def = new GameObject("Def").AddComponent<CharacterContainer>();
@@ -54,6 +55,31 @@ public class BattleTests
 		return BaseInfo.Gen(BaseInfo.TYPE_ARM, id, 1);
 	}
 
+	// Copy 1 entered as GDCopy.ResCopyPlay does (loadCopy, StartMission -> scene 400), its battle started.
+	static GameLevel StartCopy(GSCopyMission mission)
+	{
+		Engine.AddSceneRoot("Level_Copy", "GameLevel_Copy", typeof(GameLevel_Copy));
+		// The rows that the copy's hero needs (AttType ids 0..38, Train tids 0..34), where the tables lack them.
+		for (int i = 0; i < HeroInfo.MaxAttributeNum; i++)
+		{
+			if (DBCManager.getDBC("AttType").getRecord("id", i.ToString()) == null)
+				AddRow("AttType", "1", "id", i.ToString());
+		}
+		for (int i = 0; i < HeroInfo.MaxTrainNum; i++)
+		{
+			if (DBCManager.getDBC("Train").getRecord("tid", i.ToString()) == null)
+				AddRow("Train", "0", "tid", i.ToString());
+		}
+		Assert.True(GameData.Copy.loadCopy(1));
+		mission.StartMission();
+		Engine.Run(10, 0.1f);
+		GameLevel level = MainProcedure.GetGameLevel();
+		Assert.IsType<GameLevel_Copy>(level);
+		level.StartGame();
+
+		return level;
+	}
+
 	AIObject Gen(CharacterContainer c, BaseInfo info, float x)
 	{
 		AIObject ai = null;
@@ -93,25 +119,8 @@ public class BattleTests
 			System.Threading.Thread.Sleep(50);
 			NetWork.onTick();
 		}
-		Engine.AddSceneRoot("Level_Copy", "GameLevel_Copy", typeof(GameLevel_Copy));
-		// The rows that the copy's hero needs (AttType ids 0..38, Train tids 0..34), where the tables lack them.
-		for (int i = 0; i < HeroInfo.MaxAttributeNum; i++)
-		{
-			if (DBCManager.getDBC("AttType").getRecord("id", i.ToString()) == null)
-				AddRow("AttType", "1", "id", i.ToString());
-		}
-		for (int i = 0; i < HeroInfo.MaxTrainNum; i++)
-		{
-			if (DBCManager.getDBC("Train").getRecord("tid", i.ToString()) == null)
-				AddRow("Train", "0", "tid", i.ToString());
-		}
 		GSCopyMission mission = GameData.Mission.CopyMission;
-		Assert.True(GameData.Copy.loadCopy(1));
-		mission.StartMission();
-		Engine.Run(10, 0.1f);
-		GameLevel level = MainProcedure.GetGameLevel();
-		Assert.IsType<GameLevel_Copy>(level);
-		level.StartGame();
+		GameLevel level = StartCopy(mission);
 
 		// No attackers on the field, but more may still be sent: the battle goes on.
 		Engine.Run(5, 0.1f);
@@ -129,5 +138,23 @@ public class BattleTests
 		Assert.Equal(0, score.getInt(1));
 		NetWork.onQuitWorld();
 		server.Stop();
+	}
+
+	[Fact]
+	public void CopyStageIsWonWhenTheCityFalls()
+	{
+		GSCopyMission mission = GameData.Mission.CopyMission;
+		GameLevel level = StartCopy(mission);
+		ModelLoaded();
+		// No skills: the AI table has no defaultSkill_0 column yet (BaseInfo.GetDefaultSkill(0) reads it).
+		Skill.reset(null, Skill.s_SkillConfig);
+		AddRow("AI", "40000100", "id", "40000900", "DefType", "AI_0040");
+		AIObject city = Gen(level.m_DefContainer, BaseInfo.Gen(BaseInfo.TYPE_CITY, 9, 1), 0);
+
+		city.getAtt().HP = 0;
+		city.onBeHit(city);
+		Assert.False(level.IsGameRunning());
+		Assert.True(mission.getWin());
+		Assert.True(mission.getDestroyRate() > 0);
 	}
 }
