@@ -109,7 +109,7 @@ public abstract class GSMission
 		return _currentScene;
 	}
 
-	//阵形加载完成：按阵位相对城市的位置排出寻路格子
+	//阵形加载完成：按阵位相对城市的位置排出寻路格子(格子行沿z，列沿x)
 	public virtual void onMissionStart(MatrixContainer container)
 	{
 		MissionData data = getCurrentMissionData();
@@ -117,13 +117,14 @@ public abstract class GSMission
 			return;
 
 		MatrixObject city = container.getMatrixCity();
+		Vector3 origin = city != null ? city.transform.position : container.transform.position;
 		int size = container.getMatrixSize();
 		int[,] cells = new int[size, 2];
 		for (int i = 0; i < size; i++)
 		{
-			Vector3 offset = container.getMatrixObject(i).transform.position - city.transform.position;
-			cells[i, 0] = System.Math.Max(0, System.Math.Min(MissionData.MaxHorizontal - 1, data.CityConfig[0] + Mathf.RoundToInt(offset.x / MissionData.CellWidth)));
-			cells[i, 1] = System.Math.Max(0, System.Math.Min(MissionData.MaxVertical - 1, data.CityConfig[1] + Mathf.RoundToInt(offset.z / MissionData.CellWidth)));
+			Vector3 offset = container.getMatrixObject(i).transform.position - origin;
+			cells[i, 0] = System.Math.Max(0, System.Math.Min(MissionData.MaxHorizontal - 1, data.CityConfig[0] + Mathf.RoundToInt(offset.z / MissionData.CellWidth)));
+			cells[i, 1] = System.Math.Max(0, System.Math.Min(MissionData.MaxVertical - 1, data.CityConfig[1] + Mathf.RoundToInt(offset.x / MissionData.CellWidth)));
 		}
 		data.setMapCell(cells);
 		data.setContainer(container);
