@@ -3,6 +3,7 @@
 // ticks frames, 30 per second. Being the engine, it is also the screen and the pointer: between frames it reads
 // commands on standard input:
 //   screen               the active UI: each active UILabel's path and text, each active UIButton's and UIInput's path
+//                        (a path is "root/child/..."; "name#2" is the second sibling of that name)
 //   click <path>         sends "OnClick" to the object at that path
 //   type <path> <text>   sets the text of the UIInput at that path
 //   frames <n>           lets n frames pass before the next command
@@ -40,6 +41,9 @@ public static class HostMain
 		new[] { "Level_ViewLeagueTactic", "GameLevel_ViewLeagueTactic", "GameLevel_ViewLeagueTactic" },
 	};
 
+	// what the Login scene holds hidden until the code shows it: the popups and the PC login panel
+	static readonly string[] s_LoginHidden = { "_ServerList", "_QuitPanel", "_WaitFightEnd", "_PCLogin", "_LoginMessageBox" };
+
 	public static int Main(string[] args)
 	{
 		string port = args.Length > 0 ? args[0] : Environment.GetEnvironmentVariable("GAME_SERVER_PORT") ?? "18080";
@@ -48,7 +52,7 @@ public static class HostMain
 		WriteConfig("http://127.0.0.1:" + int.Parse(port) + "/miletix/worlds.xml");
 		System.Console.WriteLine("host: settings in " + Application.persistentDataPath + ", commands: screen, click <path>, type <path> <text>, frames <n>, quit");
 		RegisterScenes();
-		Engine.LoadScene("Login");
+		LoadLogin();
 
 		Queue<string> commands = new Queue<string>();
 		Thread reader = new Thread(() =>
@@ -120,6 +124,16 @@ public static class HostMain
 		}
 	}
 
+	// the first scene
+	public static void LoadLogin()
+	{
+		Engine.LoadScene("Login");
+		GameObject login = Resolve("Pro_Login");
+		for (int c = 0; login != null && c < login.transform.childCount; c++)
+			if (s_LoginHidden.Any(h => login.transform.GetChild(c).name.StartsWith(h)))
+				login.transform.GetChild(c).gameObject.SetActive(false);
+	}
+
 	static Type GameType(string name)
 	{
 		return typeof(UILabel).Assembly.GetType(name);
@@ -162,9 +176,16 @@ public static class HostMain
 		return sb.ToString();
 	}
 
+	// "root/child/..."; a child named like an earlier sibling gets "#2", "#3"...
 	static string PathOf(Transform t)
 	{
-		return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+		if (t.parent == null)
+			return t.name;
+		int n = 1;
+		for (int c = 0; t.parent.GetChild(c) != t; c++)
+			if (t.parent.GetChild(c).name == t.name)
+				n++;
+		return PathOf(t.parent) + "/" + t.name + (n > 1 ? "#" + n : "");
 	}
 
 	// the active object at "root/child/...", without making any
@@ -176,10 +197,12 @@ public static class HostMain
 			Transform t = root.transform;
 			for (int i = 1; t != null && i < part.Length; i++)
 			{
+				string[] name = part[i].Split('#');
+				int n = name.Length > 1 ? int.Parse(name[1]) : 1;
 				Transform next = null;
 				for (int c = 0; c < t.childCount && next == null; c++)
-					if (t.GetChild(c).name == part[i] && t.GetChild(c).gameObject.activeSelf)
-						next = t.GetChild(c);
+					if (t.GetChild(c).name == name[0] && --n == 0)
+						next = t.GetChild(c).gameObject.activeSelf ? t.GetChild(c) : null;
 				t = next;
 			}
 			if (t != null)

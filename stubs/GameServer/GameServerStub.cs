@@ -224,6 +224,7 @@ public class GameServerStub
 				r.Event = evt;
 				System.Console.WriteLine("request " + r);
 				Answer(r);
+				evt.seek(NetEvent.Int_F8 * (r.Op < 0 ? 1 : 2));
 				lock (m_Requests)
 				{
 					m_Requests.Add(r);

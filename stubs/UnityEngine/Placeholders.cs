@@ -84,8 +84,12 @@ namespace UnityEngine
 					if (!IsSerialized(f) || f.GetValue(b) != null)
 						continue;
 					Type ft = f.FieldType;
+					Component above = typeof(MonoBehaviour).IsAssignableFrom(ft) ? Above(b.m_GameObject, ft) : null;
+					// A script the owner sits under (a screen's link back to its procedure) is that script.
+					if (above != null)
+						f.SetValue(b, above);
 					// A blank of the owner's own type gets no fields of its own (no endless nesting).
-					if (IsReference(ft))
+					else if (IsReference(ft))
 						f.SetValue(b, Blank(b.m_GameObject, f.Name, ft, ft == b.GetType() ? MaxDepth : depth + 1));
 					else if (ft.IsArray && ft.GetArrayRank() == 1 && IsReference(ft.GetElementType()))
 					{
@@ -96,6 +100,15 @@ namespace UnityEngine
 						f.SetValue(b, a);
 					}
 				}
+		}
+
+		static Component Above(GameObject go, Type type)
+		{
+			for (Transform t = go.transform.parent; t != null; t = t.parent)
+				foreach (Component c in t.gameObject.m_Components)
+					if (type.IsInstanceOfType(c))
+						return c;
+			return null;
 		}
 
 		static bool IsReference(Type t)
