@@ -59,17 +59,6 @@ public class BattleTests
 	static GameLevel StartCopy(GSCopyMission mission)
 	{
 		Engine.AddSceneRoot("Level_Copy", "GameLevel_Copy", typeof(GameLevel_Copy));
-		// The rows that the copy's hero needs (AttType ids 0..38, Train tids 0..34), where the tables lack them.
-		for (int i = 0; i < HeroInfo.MaxAttributeNum; i++)
-		{
-			if (DBCManager.getDBC("AttType").getRecord("id", i.ToString()) == null)
-				AddRow("AttType", "1", "id", i.ToString());
-		}
-		for (int i = 0; i < HeroInfo.MaxTrainNum; i++)
-		{
-			if (DBCManager.getDBC("Train").getRecord("tid", i.ToString()) == null)
-				AddRow("Train", "0", "tid", i.ToString());
-		}
 		Assert.True(GameData.Copy.loadCopy(1));
 		mission.StartMission();
 		Engine.Run(10, 0.1f);
