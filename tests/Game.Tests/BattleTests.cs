@@ -146,4 +146,52 @@ public class BattleTests
 		Assert.True(mission.getWin());
 		Assert.True(mission.getDestroyRate() > 0);
 	}
+
+	// A formation: the city at (0,0), cells 5 apart in rows z -20..20 and columns x 0..20; one bunker in each cell of column x=5.
+	MatrixContainer WalledCity(BaseInfo bunker)
+	{
+		GameObject root = new GameObject("MatrixContainer");
+		MatrixContainer container = root.AddComponent<MatrixContainer>();
+		container.matrixSize = 44;
+		new GameObject("MatrixCity").AddComponent<Renderer>().transform.parent = root.transform;
+		for (int i = 0; i < container.matrixSize; i++)
+		{
+			GameObject cell = new GameObject("Matrix_" + i.ToString("00"));
+			cell.transform.parent = root.transform;
+			cell.transform.position = i < 36 ? new Vector3(5 + 5 * (i / 9), 0, -20 + 5 * (i % 9)) : new Vector3(0, 0, i < 40 ? 5 * (i - 40) : 5 * (i - 39));
+			cell.AddComponent<Renderer>();
+		}
+		foreach (Transform t in root.transform)
+			t.gameObject.AddComponent<MatrixObject>();
+		Engine.Tick(0.1f);
+		MatrixObject.s_MatrixContainer = m_Def;
+		for (int i = 0; i < 9; i++)
+		{
+			TacticCell cell = new TacticCell(0);
+			cell.upDateUnit(0, bunker, 1);
+			container.getMatrixObject(i).RefreshMatrix(cell);
+		}
+		return container;
+	}
+
+	[Fact]
+	public void AttackerWhoseWayIsWalledOffTakesTheBunkerInItsWay()
+	{
+		MatrixContainer container = WalledCity(Arm(905, (int)ArmType.Type_Pre, "DefNormalAi"));
+		GSCopyMission mission = GameData.Mission.CopyMission;
+		Assert.True(GameData.Copy.loadCopy(1));
+		mission.StartMission();
+		mission.onMissionStart(container);
+		AIObject city = Gen(m_Def, Arm(906, (int)ArmType.eArmATK, "DefNormalAi"), 0);
+		AIObject soldier = Gen(m_Atk, Arm(907, (int)ArmType.eArmATK, "AtkNormalAi"), 20);
+
+		// The bunker on the straight way (x=5, z=0) stands between the soldier and the city.
+		Assert.Same(container.getMatrixObject(4).getAI(0), soldier.GetHinder(city));
+
+		// The bunker at the wall's end falls: there is a way round, the city itself is the target.
+		AIObject end = container.getMatrixObject(8).getAI(0);
+		end.getAtt().HP = 0;
+		end.onBeHit(soldier);
+		Assert.Same(city, soldier.GetHinder(city));
+	}
 }
