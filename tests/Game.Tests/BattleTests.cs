@@ -55,7 +55,7 @@ public class BattleTests
 		return BaseInfo.Gen(BaseInfo.TYPE_ARM, id, 1);
 	}
 
-	// Copy 1 entered as GDCopy.ResCopyPlay does (loadCopy, StartMission -> scene 400), its battle started.
+	// Copy 1 entered as GDCopy.ResCopyPlay does (loadCopy, StartMission -> scene 400), its formation set, its battle started.
 	static GameLevel StartCopy(GSCopyMission mission)
 	{
 		Engine.AddSceneRoot("Level_Copy", "GameLevel_Copy", typeof(GameLevel_Copy));
@@ -64,6 +64,9 @@ public class BattleTests
 		Engine.Run(10, 0.1f);
 		GameLevel level = MainProcedure.GetGameLevel();
 		Assert.IsType<GameLevel_Copy>(level);
+		// What the level's MatrixLoader does with the scene's copy formation: the stage's tactic, the mission's path grid.
+		level.m_MatrixContainer.matrixType = MT_TYPE.MT_COPY;
+		level.m_MatrixContainer.changeTactic(0);
 		level.StartGame();
 
 		return level;
@@ -130,21 +133,39 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void CopyStageIsWonWhenTheCityFalls()
+	public void ThrownSoldierBeatsTheDefenderAndTakesTheCity()
 	{
 		GSCopyMission mission = GameData.Mission.CopyMission;
 		GameLevel level = StartCopy(mission);
 		ModelLoaded();
-		// No skills: the AI table has no defaultSkill_0 column yet (BaseInfo.GetDefaultSkill(0) reads it).
+		// The units' skill: Skill_0002 (action 1, fires after 0.5 s) with impact Impact_0039 (40 physical damage at once).
+		AddRow("Skill_Level", "2", "id", "902", "param0", "1", "param1", "0.5", "param2", "903");
+		AddRow("Impact_Level", "3", "id", "903", "classId", "Impact_0039", "isBuff", "1", "param0", "-40", "param1", "0",
+			"param2", "0.1", "param3", "0", "param4", "1", "param5", "0", "param6", "0", "param7", "-1");
+		SkillSystem skills = Skill.s_SkillSystem;
+		// (the AI table has no defaultSkill_0 column yet, which BaseInfo.GetDefaultSkill(0) reads: skills come after)
 		Skill.reset(null, Skill.s_SkillConfig);
-		AddRow("AI", "40000100", "id", "40000900", "DefType", "AI_0040");
-		AIObject city = Gen(level.m_DefContainer, BaseInfo.Gen(BaseInfo.TYPE_CITY, 9, 1), 0);
 
-		city.getAtt().HP = 0;
-		city.onBeHit(city);
+		// The city stands in the formation's city cell; a defender before it; a soldier is thrown in further on.
+		AddRow("AI", "40000100", "id", "40000900", "DefType", "AI_0040");
+		TacticCell cityCell = new TacticCell(0);
+		cityCell.upDateUnit(0, BaseInfo.Gen(BaseInfo.TYPE_CITY, 9, 1), 1);
+		level.m_MatrixContainer.getMatrixCity().RefreshMatrix(cityCell);
+		AIObject defender = Gen(level.m_DefContainer, Arm(908, (int)ArmType.eArmATK, "AI_0002"), 8);
+		level.GenUnit(new RaycastHit { point = new Vector3(12, 0, 0) }, Arm(909, (int)ArmType.eArmATK, "AI_0001"));
+		AIObject soldier = ((GameObject)level.m_AtkContainer.findObject(new Vector2(12, 0), 1)[0]).GetComponent<AIObject>();
+		Skill.reset(skills, Skill.s_SkillConfig);
+		soldier.addSkill(902, 1);
+		defender.addSkill(902, 1);
+
+		// It walks up, beats the defender (who dies and leaves the field), goes on to the city and takes it: the stage is won.
+		Engine.Run(100, 0.1f);
+		Assert.True(defender.getDeath());
+		Assert.True(defender == null);
+		Assert.False(soldier.getDeath());
 		Assert.False(level.IsGameRunning());
 		Assert.True(mission.getWin());
-		Assert.True(mission.getDestroyRate() > 0);
+		Assert.Equal(2, mission.getKillPopu());
 	}
 
 	// A formation: the city at (0,0), cells 5 apart in rows z -20..20 and columns x 0..20; one bunker in each cell of column x=5.
