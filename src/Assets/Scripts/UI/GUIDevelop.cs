@@ -186,7 +186,7 @@ public class GUIDevelop : MonoBehaviour
         if ((int)arg == 3 && !_OpenFinal)
         {
             m_DevelopSelect[(int)arg].isChecked = false;
-            GameData.Message.OpenMessage(38);
+            GameData.Message.OpenMessage((int)Message.FixedString.OPEN_FINAL_DEVELOP);
             return;
         }
 
