@@ -67,7 +67,7 @@ public class NetTests : System.IDisposable
 		Assert.Equal(1, evt.getInt(NetEvent.Bool));
 	}
 
-	[Fact(Skip = "a new HeroInfo reads AttType ids 0..38 and Train tids 0..34; src/Resources holds AttType 1..10, Train 0..3 (data, issue 8)")]
+	[Fact]
 	public void ReplyReachesItsHandlerAfterATick()
 	{
 		_server.Send(HeroListFrame(7001));
