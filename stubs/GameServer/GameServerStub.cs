@@ -63,6 +63,8 @@ public class GameServerStub
 	public string ServerListUrl { get { return "http://127.0.0.1:" + HttpPort + "/miletix/worlds.xml"; } }
 	// called on the connection's thread for every request
 	public event Action<Request> Received;
+	// when it says true for a request, the stand-in does not answer it: the caller sends its own reply (Send)
+	public Func<Request, bool> LeaveToCaller;
 
 	public GameServerStub(string www = null)
 	{
@@ -223,7 +225,8 @@ public class GameServerStub
 				r.Op = s_NoOp.Contains(r.Protocol) || r.Size < 2 ? -1 : evt.getInt(NetEvent.Int_F8);
 				r.Event = evt;
 				System.Console.WriteLine("request " + r);
-				Answer(r);
+				if (LeaveToCaller == null || !LeaveToCaller(r))
+					Answer(r);
 				evt.seek(NetEvent.Int_F8 * (r.Op < 0 ? 1 : 2));
 				lock (m_Requests)
 				{
