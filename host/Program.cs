@@ -109,9 +109,11 @@ public static class HostMain
 		File.WriteAllLines(file, lines);
 	}
 
-	// the scenes whose scripts are in the game assembly
+	// the scenes whose scripts are in the game assembly; the cities the levels load additively (City_<id>) hold a City
 	public static void RegisterScenes()
 	{
+		for (int id = 0; id < 10; id++)
+			Engine.AddSceneRoot("City_" + id, "City_" + id, GameType("City"));
 		Type main = GameType("MainBehaviour");
 		foreach (string[] s in s_Scenes)
 		{
@@ -127,11 +129,32 @@ public static class HostMain
 	// the first scene
 	public static void LoadLogin()
 	{
+		ShapePrefabs();
 		Engine.LoadScene("Login");
 		GameObject login = Resolve("Pro_Login");
 		for (int c = 0; login != null && c < login.transform.childCount; c++)
 			if (s_LoginHidden.Any(h => login.transform.GetChild(c).name.StartsWith(h)))
 				login.transform.GetChild(c).gameObject.SetActive(false);
+	}
+
+	// the prefabs as far as the code shows them: the GUI system's game panel is its "GameCamera" (Task_3 finds
+	// "GUISystem(Clone)/GameCamera/GUIMainInLevel(Clone)/GUIMainBar/..."); its back and base panels sit under a camera
+	// of their own, the layer GUISystem hides and shows (BasePanel.transform.parent, getUICamera); the main city's screen
+	// holds its hub bar GUIMainBar with GUIMain
+	static void ShapePrefabs()
+	{
+		Transform gui = Prefab("GUI/Logic/GUISystem");
+		Transform camera = gui.Find("BaseCamera");
+		camera.GetComponent<Camera>();
+		gui.Find("BackPanel").parent = camera;
+		gui.Find("BasePanel").parent = camera;
+		gui.Find("GamePanel").name = "GameCamera";
+		Prefab("GUI/GUIMainInLevel").Find("GUIMainBar").GetComponent<GUIMain>();
+	}
+
+	static Transform Prefab(string path)
+	{
+		return ((GameObject)Resources.Load(path, typeof(GameObject))).transform;
 	}
 
 	static Type GameType(string name)

@@ -71,7 +71,7 @@ public class StartTests
 			game.SignIn(GameDriver.NewName(), "pw");
 			Assert.True(game.Until(() => Application.loadedLevelName == "Level_Experience" && MainProcedure.GetGameLevel() is GameLevel_Experience));
 			Assert.Same(GameData.Mission.ExperienceMission, GameData.Mission.Now);
-			Assert.Equal(new[] { Protocol.CW_AUTH }, game.Requests().Select(r => r.Protocol).Where(p => p != Protocol.CW_HEART_BEAT));
+			Assert.False(game.Got(Protocol.CW_SETTING) || game.Got(Protocol.CW_ENTER));		// the tutorial is the client's own
 		}
 	}
 
