@@ -1,6 +1,4 @@
 // Battle core: AIObject (targets by the AI's type table, death) and GSMission (result of a copy battle).
-using System.Net;
-using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
 
@@ -14,6 +12,7 @@ public class BattleTests
 		Engine.Reset();
 		GameData.Mission.Now = null;
 		MainProcedure.singleton = null;
+		Skill.reset(null, Skill.s_SkillConfig);
 		ModelLoaded();
 		m_Atk = new GameObject("Atk").AddComponent<CharacterContainer>();
 		m_Def = new GameObject("Def").AddComponent<CharacterContainer>();
@@ -25,6 +24,7 @@ public class BattleTests
 	{
 		GameObject model = new GameObject("Model_1");
 		model.AddComponent<Animation>();
+		model.AddComponent<CharacterController>();
 		model.SetActive(false);
 		CharacterContainer.ModelHash[1] = model;
 	}
@@ -51,8 +51,33 @@ public class BattleTests
 	static BaseInfo Arm(int id, int armType, string aiClass)
 	{
 		AddRow("Unit", "101", "id", id.ToString(), "type", armType.ToString());
-		AddRow("AI", "20010101", "id", ((id + 200000) * 100 + 1).ToString(), "CharType", aiClass, "AtkRadius", "10");
+		AddRow("AI", "20010101", "id", ((id + 200000) * 100 + 1).ToString(), "AtkType", aiClass, "DefType", aiClass, "AtkRadius", "10");
 		return BaseInfo.Gen(BaseInfo.TYPE_ARM, id, 1);
+	}
+
+	// Copy 1 entered as GDCopy.ResCopyPlay does (loadCopy, StartMission -> scene 400), its battle started.
+	static GameLevel StartCopy(GSCopyMission mission)
+	{
+		Engine.AddSceneRoot("Level_Copy", "GameLevel_Copy", typeof(GameLevel_Copy));
+		// The rows that the copy's hero needs (AttType ids 0..38, Train tids 0..34), where the tables lack them.
+		for (int i = 0; i < HeroInfo.MaxAttributeNum; i++)
+		{
+			if (DBCManager.getDBC("AttType").getRecord("id", i.ToString()) == null)
+				AddRow("AttType", "1", "id", i.ToString());
+		}
+		for (int i = 0; i < HeroInfo.MaxTrainNum; i++)
+		{
+			if (DBCManager.getDBC("Train").getRecord("tid", i.ToString()) == null)
+				AddRow("Train", "0", "tid", i.ToString());
+		}
+		Assert.True(GameData.Copy.loadCopy(1));
+		mission.StartMission();
+		Engine.Run(10, 0.1f);
+		GameLevel level = MainProcedure.GetGameLevel();
+		Assert.IsType<GameLevel_Copy>(level);
+		level.StartGame();
+
+		return level;
 	}
 
 	AIObject Gen(CharacterContainer c, BaseInfo info, float x)
@@ -86,31 +111,16 @@ public class BattleTests
 	[Fact]
 	public void CopyBattleIsLostWhenNoAttackersAreLeftAndTheScoreSaysSo()
 	{
-		TcpListener server = new TcpListener(IPAddress.Loopback, 0);
+		GameServerStub server = new GameServerStub();
 		server.Start();
-		NetWork.World_Conect("127.0.0.1", ((IPEndPoint)server.LocalEndpoint).Port);
-		Socket link = server.AcceptSocket();
-		System.Threading.Thread.Sleep(100);
-		NetWork.onTick();
-		Engine.AddSceneRoot("Level_Copy", "GameLevel_Copy", typeof(GameLevel_Copy));
-		// The rows that the copy's hero needs (AttType ids 0..38, Train tids 0..34), where the tables lack them.
-		for (int i = 0; i < HeroInfo.MaxAttributeNum; i++)
+		NetWork.World_Conect("127.0.0.1", server.TcpPort);
+		for (int i = 0; i < 10 && server.Requests.Length == 0; i++)
 		{
-			if (DBCManager.getDBC("AttType").getRecord("id", i.ToString()) == null)
-				AddRow("AttType", "1", "id", i.ToString());
-		}
-		for (int i = 0; i < HeroInfo.MaxTrainNum; i++)
-		{
-			if (DBCManager.getDBC("Train").getRecord("tid", i.ToString()) == null)
-				AddRow("Train", "0", "tid", i.ToString());
+			System.Threading.Thread.Sleep(50);
+			NetWork.onTick();
 		}
 		GSCopyMission mission = GameData.Mission.CopyMission;
-		Assert.True(GameData.Copy.loadCopy(1));
-		mission.StartMission();
-		Engine.Run(10, 0.1f);
-		GameLevel level = MainProcedure.GetGameLevel();
-		Assert.IsType<GameLevel_Copy>(level);
-		level.StartGame();
+		GameLevel level = StartCopy(mission);
 
 		// No attackers on the field, but more may still be sent: the battle goes on.
 		Engine.Run(5, 0.1f);
@@ -123,27 +133,28 @@ public class BattleTests
 		Assert.False(level.IsGameRunning());
 		Assert.False(mission.getWin());
 
-		NetEvent score = null;
-		byte[] buffer = new byte[4096];
-		int count = 0;
-		link.ReceiveTimeout = 2000;
-		while (score == null)
-		{
-			count += link.Receive(buffer, count, buffer.Length - count, SocketFlags.None);
-			int offset = 0, used;
-			NetEvent evt;
-			while ((evt = NetEvent.fromFrame(buffer, offset, count - offset, out used)) != null)
-			{
-				offset += used;
-				if (evt.getProtocol() == Protocol.CW_COPY)
-					score = evt;
-			}
-		}
-		Assert.Equal(6, score.getInt(8));
-		score.getInt(32);
+		NetEvent score = server.WaitFor(Protocol.CW_COPY, 6).Event;
+		Assert.Equal(GameData.Copy.GetCopyID(), score.getInt(32));
 		Assert.Equal(0, score.getInt(1));
 		NetWork.onQuitWorld();
-		link.Close();
 		server.Stop();
+	}
+
+	[Fact]
+	public void CopyStageIsWonWhenTheCityFalls()
+	{
+		GSCopyMission mission = GameData.Mission.CopyMission;
+		GameLevel level = StartCopy(mission);
+		ModelLoaded();
+		// No skills: the AI table has no defaultSkill_0 column yet (BaseInfo.GetDefaultSkill(0) reads it).
+		Skill.reset(null, Skill.s_SkillConfig);
+		AddRow("AI", "40000100", "id", "40000900", "DefType", "AI_0040");
+		AIObject city = Gen(level.m_DefContainer, BaseInfo.Gen(BaseInfo.TYPE_CITY, 9, 1), 0);
+
+		city.getAtt().HP = 0;
+		city.onBeHit(city);
+		Assert.False(level.IsGameRunning());
+		Assert.True(mission.getWin());
+		Assert.True(mission.getDestroyRate() > 0);
 	}
 }
