@@ -6,7 +6,7 @@ using Xunit;
 public class DataTests
 {
 	[Fact]
-	public void EveryTableLoadsAndEveryCellParses()
+	public void EveryTableLoadsWithParsedCellsAndOneRowPerKey()
 	{
 		DBCManager manager = new DBCManager();
 		Assert.True(manager.initialize());
@@ -17,6 +17,7 @@ public class DataTests
 			Assert.True(item.getRecordCount() > 0, (string)e.Key);
 			for (int r = 0; r < item.getRecordCount(); r++)
 			{
+				Assert.True(item.findIndex(0, item.getValue(0, r)) == r, e.Key + " key " + item.getValue(0, r).strVal() + " twice");
 				for (int c = 0; c < item.mName.Count; c++)
 				{
 					Assert.True(item.getValue(c, r) != DBCCell.Null, e.Key + " row " + r + " " + item.mName[c]);
