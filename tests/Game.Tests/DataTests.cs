@@ -45,9 +45,9 @@ public class DataTests
 	{
 		UnityEngine.Engine.Reset();
 		UnityEngine.GameObject screen = null;
-		GUISystem.Open("GUIHero", (UnityEngine.GameObject go) => { screen = go; });
-		Assert.NotNull(screen.GetComponent<GUIHero>());
-		Assert.Equal("GUIHero", GUISystem.getCurrentLayer().LayerName);
+		GUISystem.Open("GUIConfiguration", (UnityEngine.GameObject go) => { screen = go; });
+		Assert.NotNull(screen.GetComponent<GUIConfiguration>());
+		Assert.Equal("GUIConfiguration", GUISystem.getCurrentLayer().LayerName);
 		GUISystem.Open("NoSuchScreen", (UnityEngine.GameObject go) => { screen = go; });
 		Assert.Null(screen);
 	}
