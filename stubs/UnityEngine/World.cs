@@ -129,7 +129,7 @@ namespace UnityEngine
 		{
 			Component c = AddComponent(go, type, false);
 			if (c is MonoBehaviour)
-				Placeholders.FillFields((MonoBehaviour)c, 1);
+				Placeholders.FillFields((MonoBehaviour)c, 0);
 			if (c is MonoBehaviour && go.m_InScene && go.activeInHierarchy)
 				Activate((MonoBehaviour)c);
 			return c;

@@ -1,4 +1,6 @@
 // Battle core: AIObject (targets by the AI's type table, death) and GSMission (result of a copy battle).
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -214,5 +216,68 @@ public class BattleTests
 		end.getAtt().HP = 0;
 		end.onBeHit(soldier);
 		Assert.Same(city, soldier.GetHinder(city));
+	}
+
+	// From the start: a registered account in the main city, then the server's answer to the copy request.
+	static GameDriver InMainCity()
+	{
+		GameDriver game = new GameDriver();
+		string name = GameDriver.NewName();
+		game.SignIn(name, "pw");
+		Assert.True(game.Until(() => GameData.Login.mUID > 0));
+		GameData.UserInfo.RequestRegisterUser(name, 0);
+		GameData.UserInfo.RequestSelectHero(1);
+		Assert.True(game.Until(() => Application.loadedLevelName == "Main" && GameObject.Find("Main") != null));
+		return game;
+	}
+
+	// Ticks until the score goes out. Each time the level (re)loads, its matrix type is set as its Unity scene serializes
+	// it (the scene's Matrix_NN cells are not written: only the city stands); once it runs, the attackers are thrown in.
+	static List<GameLevel> PlayUntilScore(GameDriver game, MT_TYPE matrix, System.Action<GameLevel> attack)
+	{
+		List<GameLevel> played = new List<GameLevel>();
+		GameLevel last = null;
+		Assert.True(game.Until(() =>
+		{
+			GameLevel level = MainProcedure.GetGameLevel();
+			if (level != null && level != last)
+				(last = level).m_MatrixContainer.matrixType = matrix;
+			if (level != null && level.IsGameRunning() && !played.Contains(level))
+			{
+				played.Add(level);
+				attack(level);
+			}
+			return game.Got(Protocol.CW_COPY, 6);
+		}, 9000), string.Join("\n", Engine.Errors.Skip(Engine.Errors.Count - 20).Distinct().Take(4)));
+		return played;
+	}
+
+	[Fact]
+	public void CopyStagePlaysFromTheServersAnswerToItsScore()
+	{
+		using (GameDriver game = InMainCity())
+		{
+			NetEvent play = new NetEvent(Protocol.WC_COPY_RES);
+			play.putInt(4, 8);
+			play.putInt(1, 1);
+			play.putInt(1, 32);
+			play.putInt(0, 1);		// no support hero
+			play.flip();
+			GameDriver.Server.Send(play);
+			GSCopyMission mission = GameData.Mission.CopyMission;
+
+			// In each of the copy's three stages two soldiers are thrown in; they walk to the city and take it.
+			List<GameLevel> stages = PlayUntilScore(game, MT_TYPE.MT_COPY, delegate(GameLevel level)
+			{
+				level.GenUnit(new RaycastHit { point = new Vector3(20, 0, 0) }, BaseInfo.Gen(BaseInfo.TYPE_ARM, 101, 1));
+				level.GenUnit(new RaycastHit { point = new Vector3(20, 0, 5) }, BaseInfo.Gen(BaseInfo.TYPE_ARM, 102, 1));
+				level.endDispatch(true);
+			});
+			Assert.Equal(3, stages.Count);
+			Assert.True(mission.getWin());
+			NetEvent score = game.Requests().Last(r => r.Protocol == Protocol.CW_COPY && r.Op == 6).Event;
+			Assert.Equal(1, score.getInt(32));
+			Assert.Equal(mission.getWin() ? 1 : 0, score.getInt(1));
+		}
 	}
 }
