@@ -1,4 +1,5 @@
 // Battle core: AIObject (targets by the AI's type table, death) and GSMission (result of a copy battle).
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -231,9 +232,9 @@ public class BattleTests
 		return game;
 	}
 
-	// Ticks until the score goes out. Each time the level (re)loads, its matrix type is set as its Unity scene serializes
+	// Ticks until the battle ends. Each time the level (re)loads, its matrix type is set as its Unity scene serializes
 	// it (the scene's Matrix_NN cells are not written: only the city stands); once it runs, the attackers are thrown in.
-	static List<GameLevel> PlayUntilScore(GameDriver game, MT_TYPE matrix, System.Action<GameLevel> attack)
+	static List<GameLevel> PlayUntil(GameDriver game, MT_TYPE matrix, System.Func<bool> end, System.Action<GameLevel> attack)
 	{
 		List<GameLevel> played = new List<GameLevel>();
 		GameLevel last = null;
@@ -247,7 +248,7 @@ public class BattleTests
 				played.Add(level);
 				attack(level);
 			}
-			return game.Got(Protocol.CW_COPY, 6);
+			return end();
 		}, 9000), string.Join("\n", Engine.Errors.Skip(Engine.Errors.Count - 20).Distinct().Take(4)));
 		return played;
 	}
@@ -267,7 +268,7 @@ public class BattleTests
 			GSCopyMission mission = GameData.Mission.CopyMission;
 
 			// In each of the copy's three stages two soldiers are thrown in; they walk to the city and take it.
-			List<GameLevel> stages = PlayUntilScore(game, MT_TYPE.MT_COPY, delegate(GameLevel level)
+			List<GameLevel> stages = PlayUntil(game, MT_TYPE.MT_COPY, () => game.Got(Protocol.CW_COPY, 6), delegate(GameLevel level)
 			{
 				level.GenUnit(new RaycastHit { point = new Vector3(20, 0, 0) }, BaseInfo.Gen(BaseInfo.TYPE_ARM, 101, 1));
 				level.GenUnit(new RaycastHit { point = new Vector3(20, 0, 5) }, BaseInfo.Gen(BaseInfo.TYPE_ARM, 102, 1));
@@ -279,5 +280,33 @@ public class BattleTests
 			Assert.Equal(1, score.getInt(32));
 			Assert.Equal(mission.getWin() ? 1 : 0, score.getInt(1));
 		}
+	}
+
+	[Fact]
+	public void TutorialBattleOfANewAccountRunsToItsEnd()
+	{
+		using (GameDriver game = new GameDriver())
+		{
+			game.SignIn(GameDriver.NewName(), "pw");
+			// Each stage starts with its story "Game" (Copy_1000.xml); the last one's end opens the register screen.
+			List<GameLevel> stages = PlayUntil(game, MT_TYPE.MT_EXPERIENCE, () => StoryPanels() && GameObject.Find("GUIRegister(Clone)") != null, delegate(GameLevel level)
+			{
+				level.GenUnit(new RaycastHit { point = new Vector3(20, 0, 0) }, BaseInfo.Gen(BaseInfo.TYPE_ARM, 4, 1));
+				level.GenUnit(new RaycastHit { point = new Vector3(20, 0, 5) }, BaseInfo.Gen(BaseInfo.TYPE_ARM, 5, 1));
+				level.endDispatch(true);
+			});
+			Assert.Equal(3, stages.Count);
+			Assert.IsType<GameLevel_Experience>(stages[0]);
+			Assert.True(GameData.Mission.ExperienceMission.getWin());
+		}
+	}
+
+	// The story panels that GUIStory's prefab holds by story state (Intrada, Dialogue, Game, Animation): the Game one.
+	static bool StoryPanels()
+	{
+		GUIStory story = (GUIStory)Object.FindObjectOfType(typeof(GUIStory));
+		if (story != null && story.m_StoryList == null)
+			story.m_StoryList = new Story_Base[] { null, null, story.transform.Find("Story_Game").GetComponent<Story_Game>() };
+		return true;
 	}
 }
