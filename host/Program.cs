@@ -132,9 +132,19 @@ public static class HostMain
 		ShapePrefabs();
 		Engine.LoadScene("Login");
 		GameObject login = Resolve("Pro_Login");
-		for (int c = 0; login != null && c < login.transform.childCount; c++)
-			if (s_LoginHidden.Any(h => login.transform.GetChild(c).name.StartsWith(h)))
-				login.transform.GetChild(c).gameObject.SetActive(false);
+		if (login == null)
+			return;
+		// the splash states and the resource slider are parts of the splash (Splash(4) hides only _SplashPro)
+		Transform splash = login.transform.Find("_SplashPro");
+		foreach (Transform t in Children(login.transform).Where(t => t.name.StartsWith("_SplashStates") || t.name == "_ResourceSlider"))
+			t.parent = splash;
+		foreach (Transform t in Children(login.transform).Where(t => s_LoginHidden.Any(h => t.name.StartsWith(h))))
+			t.gameObject.SetActive(false);
+	}
+
+	static Transform[] Children(Transform t)
+	{
+		return Enumerable.Range(0, t.childCount).Select(t.GetChild).ToArray();
 	}
 
 	// the prefabs as far as the code shows them: the GUI system's game panel is its "GameCamera" (Task_3 finds
