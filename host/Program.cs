@@ -88,7 +88,7 @@ public static class HostMain
 					System.Console.Write(Command(word));
 				continue;
 			}
-			Engine.Tick(FrameTime);
+			Frame();
 			if (wait > 0)
 				wait--;
 			TimeSpan left = next - DateTime.UtcNow;
@@ -96,6 +96,27 @@ public static class HostMain
 				Thread.Sleep(left);
 		}
 		return 0;
+	}
+
+	// the kind of formation container each level's scene holds (MatrixContainer.matrixType, serialized in the scene)
+	static readonly Dictionary<string, MT_TYPE> s_Matrix = new Dictionary<string, MT_TYPE> {
+		{ "Pro_Main", MT_TYPE.MT_MAIN }, { "GameLevel_Tactic", MT_TYPE.MT_SELF }, { "GameLevel_Invade", MT_TYPE.MT_OTHER },
+		{ "GameLevel_Copy", MT_TYPE.MT_COPY }, { "Editor_Copy", MT_TYPE.MT_COPYEDITOR }, { "GameLevel_Experience", MT_TYPE.MT_EXPERIENCE },
+		{ "GameLevel_PersonalBoss", MT_TYPE.MT_PERSONALBOSS }, { "GameLevel_WorldBoss", MT_TYPE.MT_WORLDBOSS },
+		{ "GameLevel_OtherTactic", MT_TYPE.MT_OTHERTACTIC }, { "GameLevel_Defend", MT_TYPE.MT_DEFEND },
+		{ "GameLevel_LeagueTactic", MT_TYPE.MT_LEAGUETACTIC }, { "GameLevel_ViewLeagueTactic", MT_TYPE.MT_LEAGUETACTICVIEW },
+		{ "GameLevel_LeagueStrike", MT_TYPE.MT_LEAGUEINVADE }, { "GameLevel_LeagueSiege", MT_TYPE.MT_LEAGUESIEGE },
+	};
+
+	// one frame; then a level scene just loaded gets its scene's data before its first Start
+	public static void Frame()
+	{
+		Engine.Tick(FrameTime);
+		MT_TYPE type;
+		foreach (GameObject root in Engine.Roots())
+			foreach (GameLevel level in root.GetComponents<GameLevel>())
+				if (level.m_MatrixContainer != null && s_Matrix.TryGetValue(level.GetType().Name, out type))
+					level.m_MatrixContainer.matrixType = type;
 	}
 
 	// Game.cfg under persistentDataPath: the game reaches the server only through Config_UseServerUrl/Config_ServerUrl

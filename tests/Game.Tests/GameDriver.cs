@@ -57,7 +57,7 @@ public class GameDriver : IDisposable
 		{
 			if (condition())
 				return true;
-			Engine.Tick(Frame);
+			HostMain.Frame();
 			Thread.Sleep(2);
 		}
 		return condition();
