@@ -39,7 +39,7 @@ public class GameDriver : IDisposable
 		Engine.Reset();
 		HostMain.RegisterScenes();
 		HostMain.LoadLogin();
-		Engine.Tick(Frame);
+		HostMain.Frame();
 		Until(() => Find("Pro_Login/_SplashPro") == null);
 	}
 
