@@ -172,7 +172,8 @@ public static class HostMain
 	// the prefabs as far as the code shows them: the GUI system's game panel is its "GameCamera" (Task_3 finds
 	// "GUISystem(Clone)/GameCamera/GUIMainInLevel(Clone)/GUIMainBar/..."); its back and base panels sit under a camera
 	// of their own, the layer GUISystem hides and shows (BasePanel.transform.parent, getUICamera); the main city's screen
-	// holds its hub bar GUIMainBar with GUIMain
+	// holds its hub bar GUIMainBar with GUIMain; a level's story (GUIStory) holds one player per story state, in the
+	// order Story_BaseInfo.Gen numbers them
 	static void ShapePrefabs()
 	{
 		Transform gui = Prefab("GUI/Logic/GUISystem");
@@ -182,6 +183,13 @@ public static class HostMain
 		gui.Find("BasePanel").parent = camera;
 		gui.Find("GamePanel").name = "GameCamera";
 		Prefab("GUI/GUIMainInLevel").Find("GUIMainBar").GetComponent<GUIMain>();
+		foreach (string level in new[] { "GUI/GUIExperienceInLevel", "GUI/GUICopyInLevel" })
+		{
+			Transform story = Prefab(level).Find("Story");
+			story.GetComponent<GUIStory>().m_StoryList = new Story_Base[] { story.Find("Intrada").GetComponent<Story_Intrada>(),
+				story.Find("Dailogue").GetComponent<Story_Dailogue>(), story.Find("Game").GetComponent<Story_Game>(),
+				story.Find("Animation").GetComponent<Story_Animation>() };
+		}
 	}
 
 	static Transform Prefab(string path)
