@@ -29,7 +29,8 @@ namespace UnityEngine
 			string name = path.Substring(path.LastIndexOf('/') + 1);
 			GameObject go = new GameObject(name, false, true);
 			go.m_Placeholder = true;
-			Type t = World.FindType(name);
+			// a prefab "GUIMessage_4" carries the script GUIMessage4
+			Type t = World.FindType(name) ?? World.FindType(name.Replace("_", ""));
 			if (t != null && typeof(MonoBehaviour).IsAssignableFrom(t))
 				Fill(World.AddComponent(go, t, false), 0);
 			return go;

@@ -131,6 +131,7 @@ public class GDNotice : GDBase
 		if (_Notice != null)
 		{
 			_NoticeList.Remove(_Notice.GetNotice());
+			_Notice.enabled = false;
 			UnityEngine.Object.Destroy(_Notice.gameObject);
 			_Notice = null;
 		}

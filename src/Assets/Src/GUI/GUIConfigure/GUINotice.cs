@@ -92,7 +92,8 @@ public class GUINotice : MonoBehaviour
 
     void OnDestroy()
     {
-        GameData.Notice.NextNotice();
+        if (enabled)	// ended by itself, not taken away by GDNotice for another
+            GameData.Notice.NextNotice();
     }
 
     public NoticeInfo GetNotice()

@@ -1,0 +1,143 @@
+// Jobs J08-J12, J75-J77 (issue 10): main city, player data, messages, notices, push notifications, settings,
+// anti-addiction, log out and quit; through the game's own classes, against the server stand-in on loopback.
+using System;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+public class MainCityJobsTests : IDisposable
+{
+	GameServerStub m_Server = new GameServerStub();
+
+	public MainCityJobsTests()
+	{
+		Engine.Reset();
+		GDBase.Init();
+		m_Server.Start();
+		Device.SetUserInfo("merchant=0&device=0&name=city&password=pw");
+		NetWork.World_Conect("127.0.0.1", m_Server.TcpPort);
+		for (int i = 0; i < 100 && m_Server.WaitFor(Protocol.CW_AUTH, -1, 0) == null; i++)
+			Tick();
+		Tick();
+	}
+
+	public void Dispose()
+	{
+		NetWork.onQuitWorld();
+		m_Server.Stop();
+	}
+
+	static void Tick()
+	{
+		Thread.Sleep(20);
+		NetWork.onTick();
+		Engine.Tick(0.05f);
+	}
+
+	void Reply(NetEvent evt)
+	{
+		evt.flip();
+		m_Server.Send(evt);
+		for (int i = 0; i < 5; i++)
+		{
+			Thread.Sleep(20);
+			NetWork.onTick();
+		}
+		Engine.Tick(0.05f);
+	}
+
+	static void Click(GameObject button)
+	{
+		button.SendMessage("OnClick");
+		Tick();
+	}
+
+	[Fact]
+	public void J10_ServerMessageOpensItsDialogAndOkClosesIt()
+	{
+		NetEvent evt = new NetEvent(Protocol.WC_RESPONSE);
+		evt.putInt(4, 16);
+		evt.putInt(2, 4);
+		evt.putString("100");
+		evt.putString("0");
+		Reply(evt);
+		Assert.Equal(4, GameData.Message._MessageID);
+		GUIMessage4 box = UnityEngine.Object.FindObjectOfType(typeof(GUIMessage4)) as GUIMessage4;
+		Assert.NotNull(box);
+		Assert.Equal("Message 4", box.m_Message.text);
+		Assert.Equal("100", box.m_Moneys[0].transform.FindChild("Num").GetComponent<UILabel>().text);
+		Assert.False(box.m_Moneys[1].activeSelf);
+		Click(box.m_OK.gameObject);
+		Assert.True(box == null);
+
+		// a yes/no dialog: cancel calls the caller's cancel and not its OK
+		string answer = null;
+		GameData.Message.OpenMessage(4, null, () => answer = "ok", () => answer = "cancel");
+		Tick();
+		box = UnityEngine.Object.FindObjectOfType(typeof(GUIMessage4)) as GUIMessage4;
+		Assert.False(box.m_OK.gameObject.activeSelf);
+		Click(box.m_Cancel.gameObject);
+		Assert.Equal("cancel", answer);
+		Assert.True(box == null);
+	}
+
+	static NetEvent Notice(int type, int priority, string text)
+	{
+		NetEvent evt = new NetEvent(Protocol.WC_NOTICE);
+		evt.putInt(type, 4);
+		evt.putInt(priority, 3);
+		evt.putString(text);
+		return evt;
+	}
+
+	[Fact]
+	public void J11_PinnedNoticeGivesWayToAHigherOneAndARollingOneEndsByItself()
+	{
+		GUISystem.Open("GUIConfiguration");
+		Tick();
+		Reply(Notice(GDNotice.TYPE_WORLD_ALWAYS, 1, "天下太平"));
+		GUINotice notice = UnityEngine.Object.FindObjectOfType(typeof(GUINotice)) as GUINotice;
+		Assert.Equal("天下太平", notice._CenterNotice.text);
+
+		// a lucky-draw broadcast of higher priority takes the place and stays
+		Reply(Notice(GDNotice.TYPE_TURNTABLE, 2, "张飞抽中赤兔"));
+		for (int i = 0; i < 5; i++)
+			Tick();
+		Assert.True(notice == null);
+		notice = UnityEngine.Object.FindObjectOfType(typeof(GUINotice)) as GUINotice;
+		Assert.Equal("张飞抽中赤兔", notice._CenterNotice.text);
+		Assert.Contains("张飞抽中赤兔", GameData.Event.Shake.buff);
+
+		Reply(Notice(GDNotice.TYPE_WORLD_ROLL, 3, "董卓进京"));
+		notice = UnityEngine.Object.FindObjectOfType(typeof(GUINotice)) as GUINotice;
+		Assert.Equal("董卓进京", notice._RollNotice.text);
+		Assert.False(notice._CenterNotice.gameObject.activeSelf);
+		for (int i = 0; i < 5; i++)
+			Tick();
+		Assert.Null(UnityEngine.Object.FindObjectOfType(typeof(GUINotice)));
+
+		// world boss start and end come as type 3 "0" / "1"
+		Reply(Notice(GDNotice.TYPE_WORLDBOSS, 0, "1"));
+		Assert.True(GameData.Event.WorldBoss.IsEnd());
+		Reply(Notice(GDNotice.TYPE_WORLDBOSS, 0, "0"));
+		Assert.False(GameData.Event.WorldBoss.IsEnd());
+	}
+
+	[Fact]
+	public void J12_PushMessagesAreHandedToTheDeviceAsOneScheduleText()
+	{
+		NetEvent evt = new NetEvent(Protocol.WC_PUSH_MESSAGE);
+		evt.putInt(2, 32);
+		evt.putString("体力");
+		evt.putString("体力已满");
+		evt.putLong(1000);
+		evt.putLong(0);
+		evt.putString("午餐");
+		evt.putString("领取体力");
+		evt.putLong(2000);
+		evt.putLong(86400);
+		Reply(evt);
+		Assert.Equal("tittle=体力&message=体力已满&time=1000&space=0#tittle=午餐&message=领取体力&time=2000&space=86400",
+			typeof(GDNotification).GetField("notice_info", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(GameData.Notification));
+	}
+}
