@@ -1,0 +1,123 @@
+// Jobs J52-J59 (issue 17): items, shop, payment, gacha; through the game's own classes, against the server stand-in
+// on loopback. Payment goes only as far as the pay request: the desktop Device's StartPay does nothing.
+using System;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+public class ItemJobsTests : IDisposable
+{
+	GameServerStub m_Server = new GameServerStub();
+
+	public ItemJobsTests()
+	{
+		Engine.Reset();
+		GDBase.Init();
+		m_Server.Start();
+		Device.SetUserInfo("merchant=0&device=0&name=items&password=pw");
+		NetWork.World_Conect("127.0.0.1", m_Server.TcpPort);
+		for (int i = 0; i < 100 && m_Server.WaitFor(Protocol.CW_AUTH, -1, 0) == null; i++)
+			Tick();
+		Tick();
+	}
+
+	public void Dispose()
+	{
+		NetWork.onQuitWorld();
+		m_Server.Stop();
+	}
+
+	static void Tick()
+	{
+		Thread.Sleep(20);
+		NetWork.onTick();
+		Engine.Tick(0.05f);
+	}
+
+	void Reply(NetEvent evt)
+	{
+		evt.flip();
+		m_Server.Send(evt);
+		for (int i = 0; i < 5; i++)
+			Tick();
+	}
+
+	static void Click(Component button)
+	{
+		button.gameObject.SendMessage("OnClick");
+		Tick();
+	}
+
+	static T Find<T>() where T : UnityEngine.Object
+	{
+		return UnityEngine.Object.FindObjectOfType(typeof(T)) as T;
+	}
+
+	// the request's first field after its op
+	GameServerStub.Request Request(Protocol protocol, int op)
+	{
+		GameServerStub.Request request = m_Server.WaitFor(protocol, op, 2000);
+		Assert.NotNull(request);
+		return request;
+	}
+
+	[Fact]
+	public void J57_HarvestInfoOpensTheScreenAndAFullJadeTreeIsPicked()
+	{
+		GameData.Resource.RequestResourceInfo();
+		Request(Protocol.CW_MISSION, GDResource.OP_HARVEST_INFO);
+		NetEvent evt = new NetEvent(Protocol.WC_MISSION_RES);
+		evt.putInt(ActionAward.OP_HARVEST_INFO, 8);
+		evt.putInt(30, 32);
+		evt.putInt(60, 32);
+		Reply(evt);
+		GUIResource screen = Find<GUIResource>();
+		Assert.True(screen.m_EventJade.gameObject.activeSelf);
+		Assert.False(screen.m_EventGold.gameObject.activeSelf);
+		UILabel jade = screen.m_ResA[0].FindChild("GUIResource_List_Value").GetComponent<UILabel>();
+		Assert.Equal("1", jade.text);
+
+		Click(screen.m_ResA[0]);
+		Assert.Equal(1, Request(Protocol.CW_MISSION, GDResource.OP_HARVEST_JADE).Event.getInt(3));
+		evt = new NetEvent(Protocol.WC_MISSION_RES);
+		evt.putInt(ActionAward.OP_HARVEST_JADE, 8);
+		evt.putInt(1, 1);
+		evt.putInt(1, 3);
+		Reply(evt);
+		Engine.Run(20, 0.05f);
+		Assert.False(screen.m_EventJade.gameObject.activeSelf);
+		Assert.Equal("0", jade.text);
+	}
+
+	// a failed reply: op, the 1-bit failure and the 10-bit Message id; the dialog shows that Message
+	void ReplyFailure(Protocol protocol, int op, int message)
+	{
+		NetEvent evt = new NetEvent(protocol);
+		evt.putInt(op, 8);
+		evt.putInt(0, 1);
+		evt.putInt(message, 10);
+		Reply(evt);
+		Assert.Equal(message, GameData.Message._MessageID);
+		Assert.Equal("Message " + message, Find<GUIMessage5>().m_Message.text);
+	}
+
+	[Fact]
+	public void J53_MallBuysTheChosenNumberOfAnItemAndShowsARefusal()
+	{
+		GUISystem.Open("GUIMall");
+		Tick();
+		GUIMall mall = Find<GUIMall>();
+		Click(mall.m_ToItem);
+		Click(mall.m_ListItem.transform.GetChild(2).GetComponent<UIButton>());	// after the tween's blank receiver: row 2
+		GUINumSelect select = Find<GUINumSelect>();
+		Assert.Equal("10", select.m_PriceTotal.text);
+		Click(select.m_Plus);
+		Assert.Equal("20", select.m_PriceTotal.text);
+		Click(select.m_Confirm);
+		NetEvent request = Request(Protocol.CW_MALL, GDMall.OP_MALL_BUY).Event;
+		Assert.Equal(2, request.getInt(8));
+		Assert.Equal(2, request.getInt(8));
+		Assert.True(select == null);
+		ReplyFailure(Protocol.WC_MALL_RES, (int)ACTION_MALL_OP.BUY, 41);
+	}
+}
