@@ -53,6 +53,12 @@ public class ItemJobsTests : IDisposable
 		return UnityEngine.Object.FindObjectOfType(typeof(T)) as T;
 	}
 
+	// the screen's prefab as GUISystem loads it, for the few array fields whose length the prefab fixes
+	static T Prefab<T>() where T : Component
+	{
+		return ((GameObject)Resources.Load("GUI/" + typeof(T).Name, typeof(GameObject))).GetComponent<T>();
+	}
+
 	// the request's first field after its op
 	GameServerStub.Request Request(Protocol protocol, int op)
 	{
@@ -119,5 +125,29 @@ public class ItemJobsTests : IDisposable
 		Assert.Equal(2, request.getInt(8));
 		Assert.True(select == null);
 		ReplyFailure(Protocol.WC_MALL_RES, (int)ACTION_MALL_OP.BUY, 41);
+	}
+
+	[Fact]
+	public void J56_VipGetsItsDailyGiftOnceAndTheSecondClaimShowsTheRefusal()
+	{
+		Reply(MainCityJobsTests.UserInfo(GDUserInfo.IDX_vip, 11, GDUserInfo.IDX_rechargeAmount, 1100));
+		GUIVIP prefab = Prefab<GUIVIP>();
+		Array.Resize(ref prefab.m_RewardItems, 4);	// the gifts bonus0..bonus3 of a VIP row
+		prefab.m_NextCost.transform.parent = prefab.m_NextLevelBar.transform;	// hidden with the bar at the top level
+		GUISystem.Open("GUIVIP");
+		Transform bp = GUISystem.getCurrentLayer().transform.parent;
+		Tick();
+		GUIVIP vip = Find<GUIVIP>();
+		Assert.True(vip.m_MaxLevel.gameObject.activeSelf);
+		Click(vip.m_GetReward);
+		Assert.Equal(11, Request(Protocol.CW_BONUS, GDBonus.OP_VIP).Event.getInt(4));
+		NetEvent evt = new NetEvent(Protocol.WC_BONUS_RES);
+		evt.putInt(GDBonus.OP_VIP, 8);
+		evt.putInt(1, 1);
+		Reply(evt);
+		Assert.Equal("Message 801", Find<GUIMessage5>().m_Message.text);
+		Click(Find<GUIMessage5>().m_OK);
+		Click(vip.m_GetReward);
+		ReplyFailure(Protocol.WC_BONUS_RES, GDBonus.OP_VIP, 46);
 	}
 }

@@ -46,6 +46,28 @@ public class MainCityJobsTests : IDisposable
 		Engine.Tick(0.05f);
 	}
 
+	// WC_USER_INFO_RES as the server sends a change: the dirty bits of the 37 attributes, then the changed ones
+	// (pairs of GDUserInfo.IDX_* and value), and no daily counters
+	internal static NetEvent UserInfo(params int[] changes)
+	{
+		NetEvent evt = new NetEvent(Protocol.WC_USER_INFO_RES);
+		evt.putInt(1, 1);
+		int[] values = new int[GDUserInfo.IDX_MAX_NUM];
+		bool[] dirty = new bool[GDUserInfo.IDX_MAX_NUM];
+		for (int j = 0; j < changes.Length; j += 2)
+		{
+			dirty[changes[j]] = true;
+			values[changes[j]] = changes[j + 1];
+		}
+		foreach (bool d in dirty)
+			evt.putInt(d ? 1 : 0, 1);
+		for (int i = 0; i < GDUserInfo.IDX_MAX_NUM; i++)
+			if (dirty[i])
+				evt.putInt(values[i], 32);
+		evt.putInt(0, 1);
+		return evt;
+	}
+
 	static void Click(GameObject button)
 	{
 		button.SendMessage("OnClick");
