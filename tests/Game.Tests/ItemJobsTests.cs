@@ -53,6 +53,24 @@ public class ItemJobsTests : IDisposable
 		return UnityEngine.Object.FindObjectOfType(typeof(T)) as T;
 	}
 
+	// WC_ITEM_RES OP_LIST: bag slots (pos, id, code, tile)
+	static NetEvent BagList(params int[] slots)
+	{
+		NetEvent evt = new NetEvent(Protocol.WC_ITEM_RES);
+		evt.putInt(GDBag.OP_LIST, 8);
+		evt.putInt(1, 1);
+		evt.putInt(slots.Length / 4, 10);
+		for (int i = 0; i < slots.Length; i += 4)
+		{
+			evt.putInt(slots[i], 10);
+			evt.putInt(1, 1);
+			evt.putInt(slots[i + 1], 32);
+			evt.putInt(slots[i + 2], 20);
+			evt.putInt(slots[i + 3], 10);
+		}
+		return evt;
+	}
+
 	// the screen's prefab as GUISystem loads it, for the few array fields whose length the prefab fixes
 	static T Prefab<T>() where T : Component
 	{
@@ -149,5 +167,37 @@ public class ItemJobsTests : IDisposable
 		Click(Find<GUIMessage5>().m_OK);
 		Click(vip.m_GetReward);
 		ReplyFailure(Protocol.WC_BONUS_RES, GDBonus.OP_VIP, 46);
+	}
+
+	static NetEvent Drawn(int op, params int[] slots)
+	{
+		NetEvent evt = new NetEvent(Protocol.WC_LOTTERY_RES);
+		evt.putInt(op, 8);
+		evt.putInt(1, 1);
+		foreach (int slot in slots)
+			evt.putInt(slot, 8);
+		return evt;
+	}
+
+	[Fact]
+	public void J58_RecruitOnceWithTokensTenWithFriendPointsAndTenTokensShortOffersToBuy()
+	{
+		Reply(BagList(0, 501, 100009, 10));
+		GUISystem.Open("GUIGacha");
+		Tick();
+		GUIGacha gacha = Find<GUIGacha>();
+		Click(gacha.GachaTen);
+		Assert.Equal("Message 325", Find<GUIMessage5>().m_Message.text);
+		Assert.Equal("890", Find<GUINumSelect>().m_PriceTotal.text);	// the 89 tokens short, at 10 yuanbao
+		Assert.Null(m_Server.WaitFor(Protocol.CW_LOTTERY, GDGacha.OP_HERO_10, 100));
+
+		Click(gacha.GachaOnce);
+		Request(Protocol.CW_LOTTERY, GDGacha.OP_HERO_1);
+		Reply(Drawn(GDGacha.OP_HERO_1, 3));
+		Assert.Single(GameData.Gacha.heroList);
+		Click(gacha.GachaFriendTen);
+		Request(Protocol.CW_LOTTERY, GDGacha.OP_HEROFRIEND_ten);
+		Reply(Drawn(GDGacha.OP_HEROFRIEND_ten, 4, 5, 6, 7, 8, 9, 10, 11, 12, 13));
+		Assert.Equal(11, GameData.Gacha.heroList.Count);
 	}
 }
