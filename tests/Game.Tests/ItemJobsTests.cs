@@ -200,4 +200,43 @@ public class ItemJobsTests : IDisposable
 		Reply(Drawn(GDGacha.OP_HEROFRIEND_ten, 4, 5, 6, 7, 8, 9, 10, 11, 12, 13));
 		Assert.Equal(11, GameData.Gacha.heroList.Count);
 	}
+
+	[Fact]
+	public void J59_TurntableSpinsOnceShowsTheWinAndOthersWinsAndWaitsForTheReplyBeforeAnotherSpin()
+	{
+		GUISystem.Open("GUITurnTable");
+		Tick();
+		GUITurnTable table = Find<GUITurnTable>();
+		Assert.True(table.m_CostOnceFree.gameObject.activeSelf);
+		Click(table.m_TurnOnce);
+		Click(table.m_TurnOnce);	// locked until the reply
+		GameServerStub.Request spin = Request(Protocol.CW_LOTTERY, GDGacha.OP_TURNTABLE_1);
+		Assert.Equal(0, spin.Event.getInt(2));
+		Assert.Null(m_Server.WaitFor(Protocol.CW_LOTTERY, -1, 200, Array.IndexOf(m_Server.Requests, spin) + 1));
+
+		NetEvent evt = new NetEvent(Protocol.WC_LOTTERY_RES);
+		evt.putInt(GDGacha.OP_TURNTABLE_1, 8);
+		evt.putInt(1, 1);
+		evt.putInt(0, 2);
+		evt.putInt(1, 8);	// free spins used
+		evt.putInt(1, 8);	// spins used
+		evt.putInt(3, 4);	// the slot it stops at
+		Bonus gold = new Bonus();
+		gold.type(Bonus.TYPE_RESOURCE);
+		gold.resType(Bonus.RESOURCE_GOLD);
+		gold.resVal(500);
+		gold.pack(evt.getData());
+		Reply(evt);
+		Engine.Run(60, 0.05f);
+		Assert.Equal("Turntable rewardRes 1x500\n", table.m_Message.text);
+		Assert.False(table.m_CostOnceFree.gameObject.activeSelf);
+		Assert.Equal("10", table.m_CostOnce.text);
+
+		NetEvent notice = new NetEvent(Protocol.WC_NOTICE);
+		notice.putInt(GDNotice.TYPE_TURNTABLE, 4);
+		notice.putInt(0, 3);
+		notice.putString("张飞抽中赤兔");
+		Reply(notice);
+		Assert.EndsWith("张飞抽中赤兔\n", table.m_Message.text);
+	}
 }
