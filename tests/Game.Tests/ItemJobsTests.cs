@@ -239,4 +239,45 @@ public class ItemJobsTests : IDisposable
 		Reply(notice);
 		Assert.EndsWith("张飞抽中赤兔\n", table.m_Message.text);
 	}
+
+	void ReplySuccess(Protocol protocol, int op)
+	{
+		NetEvent evt = new NetEvent(protocol);
+		evt.putInt(op, 8);
+		evt.putInt(1, 1);
+		Reply(evt);
+	}
+
+	[Fact]
+	public void J54_StaminaAndLeadershipAreBoughtAndTooMuchLeadershipForTheYuanbaoIsRefused()
+	{
+		Reply(MainCityJobsTests.UserInfo(GDUserInfo.IDX_level, 1, GDUserInfo.IDX_rmb, 50, GDUserInfo.IDX_leadership, 5,
+			GDUserInfo.IDX_energy, 5, GDUserInfo.IDX_maxenergy, 60));
+		GUISystem.Open("GUIBuyStamina");
+		Tick();
+		GUIBuyStamina stamina = Find<GUIBuyStamina>();
+		Assert.EndsWith("5/60", stamina.m_CurrentStamina.text);
+		Assert.Equal("10", stamina.m_Cost.text);
+		Click(stamina.m_Buy);
+		Request(Protocol.CW_MALL, GDMall.OP_STAMINA_BUY);
+		ReplySuccess(Protocol.WC_MALL_RES, (int)ACTION_MALL_OP.BUY_STAMINA);
+		Assert.Equal("Message 804", Find<GUIMessage5>().m_Message.text);
+		Click(Find<GUIMessage5>().m_OK);
+
+		GUISystem.Open("GUIBuyLeaderShip");
+		Tick();
+		GUIBuyLeaderShip leadership = Find<GUIBuyLeaderShip>();
+		Assert.Equal("10", leadership.m_TokenValue.text);	// up to the level's 15
+		Click(leadership.m_Substract);
+		Assert.Equal("90", leadership.m_GoldValue.text);
+		Click(leadership.m_Confirm);
+		Assert.Equal(302, GameData.Message._MessageID);
+		Click(Find<GUIMessage5>().m_OK);
+		for (int i = 0; i < 5; i++)
+			Click(leadership.m_Substract);
+		Click(leadership.m_Confirm);
+		Assert.Equal(4, Request(Protocol.CW_MALL, GDMall.OP_HUFU_BUY).Event.getInt(32));
+		ReplySuccess(Protocol.WC_MALL_RES, (int)ACTION_MALL_OP.BUY_HU_FU);
+		Assert.Equal(804, GameData.Message._MessageID);
+	}
 }

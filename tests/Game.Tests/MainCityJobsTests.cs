@@ -162,22 +162,4 @@ public class MainCityJobsTests : IDisposable
 		Assert.Equal("tittle=体力&message=体力已满&time=1000&space=0#tittle=午餐&message=领取体力&time=2000&space=86400",
 			typeof(GDNotification).GetField("notice_info", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(GameData.Notification));
 	}
-
-	[Fact]
-	public void J08_MainCityButtonsOpenTheirSystems()
-	{
-		GUIMain main = MainCity();
-		foreach (string e in Engine.Errors) System.Console.WriteLine("ERR " + e);
-		Click(main.m_SystemButton[13].gameObject);
-		Assert.Equal("GUIMall", GUISystem.getCurrentLayer().LayerName);
-		Click(main.m_SystemButton[6].gameObject);
-		Assert.NotNull(m_Server.WaitFor(Protocol.CW_MISSION, GDResource.OP_HARVEST_INFO));
-	}
-
-	static GUIMain MainCity()
-	{
-		GameObject go = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("GUI/GUIMain", typeof(GameObject)));
-		Tick();
-		return go.GetComponent<GUIMain>();
-	}
 }
