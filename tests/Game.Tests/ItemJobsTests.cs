@@ -280,4 +280,31 @@ public class ItemJobsTests : IDisposable
 		ReplySuccess(Protocol.WC_MALL_RES, (int)ACTION_MALL_OP.BUY_HU_FU);
 		Assert.Equal(804, GameData.Message._MessageID);
 	}
+
+	// only up to the pay request: the order id goes to the desktop Device, whose StartPay does nothing
+	[Fact]
+	public void J55_RechargeAsksForAnOrderOnceAndTheFirstRechargeGiftIsRefusedBeforeAnyPayment()
+	{
+		Reply(MainCityJobsTests.UserInfo(GDUserInfo.IDX_rmb, 50));
+		GUISystem.Open("GUIPay");
+		Tick();
+		GUIPay pay = Find<GUIPay>();
+		Assert.Equal("60", pay.m_Money[1].text);
+		Assert.Equal("6", pay.m_RMB[1].text);
+		Click(pay.m_Pay[1]);
+		Click(pay.m_Pay[1]);	// a second tap within 2 seconds asks for no second order
+		GameServerStub.Request order = Request(Protocol.CW_RECHARGE, GDRecharge.OP_COMMIT_ORDER);
+		Assert.Equal(1, order.Event.getInt(32));
+		Assert.Null(m_Server.WaitFor(Protocol.CW_RECHARGE, -1, 200, Array.IndexOf(m_Server.Requests, order) + 1));
+
+		NetEvent evt = new NetEvent(Protocol.WC_RECHARGE_RES);
+		evt.putInt(GDRecharge.OP_COMMIT_ORDER, 8);
+		evt.putString("order-1");
+		Reply(evt);
+		Assert.Equal(50, GameData.UserInfo.getInt(GDUserInfo.IDX_rmb));
+
+		Click(pay.m_GetFirstPay);
+		Request(Protocol.CW_RECHARGE, GDRecharge.OP_GET_FIRST_RECHARGE_PRIZE);
+		ReplyFailure(Protocol.WC_RECHARGE_RES, GDRecharge.OP_GET_FIRST_RECHARGE_PRIZE, 47);
+	}
 }
