@@ -47,23 +47,21 @@ public class MainCityJobsTests : IDisposable
 	}
 
 	// WC_USER_INFO_RES as the server sends a change: the dirty bits of the 37 attributes, then the changed ones
-	// (pairs of GDUserInfo.IDX_* and value), and no daily counters
-	internal static NetEvent UserInfo(params int[] changes)
+	// (pairs of GDUserInfo.IDX_* and value: the nickname a string, the others ints), and no daily counters
+	internal static NetEvent UserInfo(params object[] changes)
 	{
 		NetEvent evt = new NetEvent(Protocol.WC_USER_INFO_RES);
 		evt.putInt(1, 1);
-		int[] values = new int[GDUserInfo.IDX_MAX_NUM];
-		bool[] dirty = new bool[GDUserInfo.IDX_MAX_NUM];
+		object[] values = new object[GDUserInfo.IDX_MAX_NUM];
 		for (int j = 0; j < changes.Length; j += 2)
-		{
-			dirty[changes[j]] = true;
-			values[changes[j]] = changes[j + 1];
-		}
-		foreach (bool d in dirty)
-			evt.putInt(d ? 1 : 0, 1);
-		for (int i = 0; i < GDUserInfo.IDX_MAX_NUM; i++)
-			if (dirty[i])
-				evt.putInt(values[i], 32);
+			values[(int)changes[j]] = changes[j + 1];
+		foreach (object v in values)
+			evt.putInt(v != null ? 1 : 0, 1);
+		foreach (object v in values)
+			if (v is string)
+				evt.putString((string)v);
+			else if (v != null)
+				evt.putInt((int)v, 32);
 		evt.putInt(0, 1);
 		return evt;
 	}
@@ -161,5 +159,36 @@ public class MainCityJobsTests : IDisposable
 		Reply(evt);
 		Assert.Equal("tittle=体力&message=体力已满&time=1000&space=0#tittle=午餐&message=领取体力&time=2000&space=86400",
 			typeof(GDNotification).GetField("notice_info", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(GameData.Notification));
+	}
+
+	[Fact]
+	public void J09_PlayerDataArrivesAsDeltasAndTheBarsShowIt()
+	{
+		GUIPlayerInfoBar bar = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("GUI/GUIPlayerInfoBar", typeof(GameObject)))).GetComponent<GUIPlayerInfoBar>();
+		Reply(UserInfo(GDUserInfo.IDX_nickname, "刘备", GDUserInfo.IDX_level, 4, GDUserInfo.IDX_power, 1200, GDUserInfo.IDX_energy, 30,
+			GDUserInfo.IDX_maxenergy, 60));
+		Assert.Equal("刘备", bar.m_PlayerName.text);
+		Assert.Equal("4", bar.m_Level.text);
+		Assert.Equal("1200", bar.m_Cup.text);
+		Assert.Equal(0.5f, bar.m_StaminaSlider.sliderValue);
+
+		// only the changed attributes come: the level rises, the rest stays
+		Reply(UserInfo(GDUserInfo.IDX_level, 5, GDUserInfo.IDX_exp, 50));
+		Assert.Equal("5", bar.m_Level.text);
+		Assert.Equal("1200", bar.m_Cup.text);
+		Assert.Equal("刘备", GameData.UserInfo.getString(GDUserInfo.IDX_nickname));
+		Assert.True(GameData.NewEvent.CheckNewEvent(2));	// level 5 opens new functions
+
+		// daily counters: marks, bytes and ints behind their own dirty bits
+		NetEvent evt = new NetEvent(Protocol.WC_USER_INFO_RES);
+		evt.putInt(0, 1);
+		evt.putInt(1, 1);
+		for (int i = 0; i < GDUserInfo.DIRTY_NUM; i++)
+			evt.putInt(i == GDUserInfo.VIP_PRIZE_GETED_START || i == GDUserInfo.INT_OFFSET + GDUserInfo.DAILY_NUM_WIN ? 1 : 0, 1);
+		evt.putInt(1, 1);
+		evt.putInt(3, 32);
+		Reply(evt);
+		Assert.True(GameData.UserInfo.checkDaily(GDUserInfo.VIP_PRIZE_GETED_START));
+		Assert.Equal(3, GameData.UserInfo.getIntNum(GDUserInfo.DAILY_NUM_WIN));
 	}
 }
