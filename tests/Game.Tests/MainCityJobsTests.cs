@@ -191,4 +191,37 @@ public class MainCityJobsTests : IDisposable
 		Assert.True(GameData.UserInfo.checkDaily(GDUserInfo.VIP_PRIZE_GETED_START));
 		Assert.Equal(3, GameData.UserInfo.getIntNum(GDUserInfo.DAILY_NUM_WIN));
 	}
+
+	[Fact]
+	public void J76_OnlineTimeWarnsOnTheHourAndThePlatformQueryIsAnswered()
+	{
+		GameObject host = new GameObject("MainProcedure");
+		host.AddComponent<MainBehaviour>();
+		NetEvent evt = new NetEvent(Protocol.WC_ANTI_ADDICTION_RES);
+		evt.putInt((int)ADDICTION_ACTION_OP.INFO, 8);
+		evt.putInt(0, 1);
+		evt.putInt(3599, 32);	// a second short of the first hour
+		Reply(evt);
+		Assert.True(GameData.Addiction.isCheck);
+		Thread.Sleep(1200);
+		Tick();
+		Assert.Equal(2102, GameData.Message._MessageID);
+		Assert.Equal(2102, GameData.SysNotice.noticeList[0].args[0]);
+
+		// the platform's query goes to the Device; the platform answers through the host's callback
+		evt = new NetEvent(Protocol.WC_ANTI_ADDICTION_RES);
+		evt.putInt((int)ADDICTION_ACTION_OP.QUERY, 8);
+		evt.putString("uid=1");
+		Reply(evt);
+		host.SendMessage("onAddictionQueryCallBack", "2", SendMessageOptions.RequireReceiver);
+		GameServerStub.Request status = m_Server.WaitFor(Protocol.CW_ANTI_ADDICTION, GDAddiction.OP_CHECK_AA);
+		Assert.Equal(2, status.Event.getInt(2));
+
+		// no check needed: the timers stop
+		evt = new NetEvent(Protocol.WC_ANTI_ADDICTION_RES);
+		evt.putInt((int)ADDICTION_ACTION_OP.INFO, 8);
+		evt.putInt(1, 1);
+		Reply(evt);
+		Assert.False(GameData.Addiction.isCheck);
+	}
 }
