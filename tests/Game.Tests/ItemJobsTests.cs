@@ -88,6 +88,7 @@ public class ItemJobsTests : IDisposable
 	[Fact]
 	public void J57_HarvestInfoOpensTheScreenAndAFullJadeTreeIsPicked()
 	{
+		Reply(MainCityJobsTests.UserInfo(GDUserInfo.IDX_level, 0));	// a tree fills in (1 + level) minutes
 		GameData.Resource.RequestResourceInfo();
 		Request(Protocol.CW_MISSION, GDResource.OP_HARVEST_INFO);
 		NetEvent evt = new NetEvent(Protocol.WC_MISSION_RES);
