@@ -224,4 +224,40 @@ public class MainCityJobsTests : IDisposable
 		Reply(evt);
 		Assert.False(GameData.Addiction.isCheck);
 	}
+
+	static void BackKey()
+	{
+		Engine.SetKey(KeyCode.Escape, true);
+		Tick();
+		Engine.SetKey(KeyCode.Escape, false);
+		Tick();
+	}
+
+	[Fact]
+	public void J77_LogOutGoesToLoginTheBackKeyAsksPerSceneAndTheHostsQuitLeavesTheWorld()
+	{
+		GameObject host = new GameObject("MainProcedure");
+		host.AddComponent<MainBehaviour>();
+		UnityEngine.Object.DontDestroyOnLoad(host);
+		GUISystem.Open("GUIConfiguration");
+		Tick();
+		Click(((GUIConfiguration)GUISystem.getCurrentLayer()).m_ToInterface[3].gameObject);
+		Tick();
+		Assert.Equal("Login", Application.loadedLevelName);
+
+		// in the main city the back key asks to quit the game; in a battle, to retreat
+		Engine.LoadScene("Main");
+		BackKey();
+		GUIMessage1 box = UnityEngine.Object.FindObjectOfType(typeof(GUIMessage1)) as GUIMessage1;
+		Assert.Equal("Message 0", box.m_Message.text);
+		Click(box.m_OK.gameObject);
+		Assert.True(box == null);
+		Engine.LoadScene("Level_Copy");
+		BackKey();
+		Assert.Equal(14, GameData.Message._MessageID);
+
+		host.SendMessage("onQuitGame", "", SendMessageOptions.RequireReceiver);
+		Assert.NotNull(m_Server.WaitFor(Protocol.CW_QUIT));
+		Assert.True(Engine.QuitRequested);
+	}
 }
