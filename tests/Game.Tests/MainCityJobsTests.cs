@@ -260,4 +260,31 @@ public class MainCityJobsTests : IDisposable
 		Assert.NotNull(m_Server.WaitFor(Protocol.CW_QUIT));
 		Assert.True(Engine.QuitRequested);
 	}
+
+	[Fact]
+	public void J75_SettingsSaveTheVolumesAndApplyThemAndOpenHelp()
+	{
+		MusicControl music = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefabs/MusicControl", typeof(GameObject)))).GetComponent<MusicControl>();
+		GUISystem.Open("GUIConfiguration");
+		Tick();
+		GUIConfiguration settings = (GUIConfiguration)GUISystem.getCurrentLayer();
+		Click(settings.m_ToInterface[0].gameObject);
+		GUIConfig config = (GUIConfig)GUISystem.getCurrentLayer();
+		config._MusicSlider.sliderValue = 0.25f;
+		config._UISlider.sliderValue = 0.75f;
+		Assert.Equal(0.25f, music.Music.volume);
+		Assert.Equal(0.75f, UIButtonSound.volume);
+		string saved = System.IO.File.ReadAllText(System.IO.Path.Combine(Application.persistentDataPath, "Game.cfg"));
+		Assert.Contains("Config_MusicVolume=0.25", saved);
+		Assert.Contains("Config_UIVolume=0.75", saved);
+
+		GUISystem.Return();
+		Tick();
+		Click(settings.m_ToInterface[2].gameObject);
+		Assert.Equal("GUIHelp", GUISystem.getCurrentLayer().LayerName);
+		GUISystem.Return();
+		Tick();
+		Click(settings.m_ToInterface[4].gameObject);
+		Assert.Equal(13, GameData.Message._MessageID);	// not open yet
+	}
 }
