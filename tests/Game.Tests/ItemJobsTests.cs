@@ -1,0 +1,311 @@
+// Jobs J52-J59 (issue 17): items, shop, payment, gacha; through the game's own classes, against the server stand-in
+// on loopback. Payment goes only as far as the pay request: the desktop Device's StartPay does nothing.
+using System;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+public class ItemJobsTests : IDisposable
+{
+	GameServerStub m_Server = new GameServerStub();
+
+	public ItemJobsTests()
+	{
+		Engine.Reset();
+		GDBase.Init();
+		m_Server.Start();
+		Device.SetUserInfo("merchant=0&device=0&name=items&password=pw");
+		NetWork.World_Conect("127.0.0.1", m_Server.TcpPort);
+		for (int i = 0; i < 100 && m_Server.WaitFor(Protocol.CW_AUTH, -1, 0) == null; i++)
+			Tick();
+		Tick();
+	}
+
+	public void Dispose()
+	{
+		NetWork.onQuitWorld();
+		m_Server.Stop();
+	}
+
+	static void Tick()
+	{
+		Thread.Sleep(20);
+		NetWork.onTick();
+		Engine.Tick(0.05f);
+	}
+
+	void Reply(NetEvent evt)
+	{
+		evt.flip();
+		m_Server.Send(evt);
+		for (int i = 0; i < 5; i++)
+			Tick();
+	}
+
+	static void Click(Component button)
+	{
+		button.gameObject.SendMessage("OnClick");
+		Tick();
+	}
+
+	static T Find<T>() where T : UnityEngine.Object
+	{
+		return UnityEngine.Object.FindObjectOfType(typeof(T)) as T;
+	}
+
+	// WC_ITEM_RES OP_LIST: bag slots (pos, id, code, tile)
+	static NetEvent BagList(params int[] slots)
+	{
+		NetEvent evt = new NetEvent(Protocol.WC_ITEM_RES);
+		evt.putInt(GDBag.OP_LIST, 8);
+		evt.putInt(1, 1);
+		evt.putInt(slots.Length / 4, 10);
+		for (int i = 0; i < slots.Length; i += 4)
+		{
+			evt.putInt(slots[i], 10);
+			evt.putInt(1, 1);
+			evt.putInt(slots[i + 1], 32);
+			evt.putInt(slots[i + 2], 20);
+			evt.putInt(slots[i + 3], 10);
+		}
+		return evt;
+	}
+
+	// the screen's prefab as GUISystem loads it, for the few array fields whose length the prefab fixes
+	static T Prefab<T>() where T : Component
+	{
+		return ((GameObject)Resources.Load("GUI/" + typeof(T).Name, typeof(GameObject))).GetComponent<T>();
+	}
+
+	// the request's first field after its op
+	GameServerStub.Request Request(Protocol protocol, int op)
+	{
+		GameServerStub.Request request = m_Server.WaitFor(protocol, op, 2000);
+		Assert.NotNull(request);
+		return request;
+	}
+
+	[Fact]
+	public void J57_HarvestInfoOpensTheScreenAndAFullJadeTreeIsPicked()
+	{
+		Reply(MainCityJobsTests.UserInfo(GDUserInfo.IDX_level, 0));	// a tree fills in (1 + level) minutes
+		GameData.Resource.RequestResourceInfo();
+		Request(Protocol.CW_MISSION, GDResource.OP_HARVEST_INFO);
+		NetEvent evt = new NetEvent(Protocol.WC_MISSION_RES);
+		evt.putInt(ActionAward.OP_HARVEST_INFO, 8);
+		evt.putInt(30, 32);
+		evt.putInt(60, 32);
+		Reply(evt);
+		GUIResource screen = Find<GUIResource>();
+		Assert.True(screen.m_EventJade.gameObject.activeSelf);
+		Assert.False(screen.m_EventGold.gameObject.activeSelf);
+		UILabel jade = screen.m_ResA[0].FindChild("GUIResource_List_Value").GetComponent<UILabel>();
+		Assert.Equal("1", jade.text);
+
+		Click(screen.m_ResA[0]);
+		Assert.Equal(1, Request(Protocol.CW_MISSION, GDResource.OP_HARVEST_JADE).Event.getInt(3));
+		evt = new NetEvent(Protocol.WC_MISSION_RES);
+		evt.putInt(ActionAward.OP_HARVEST_JADE, 8);
+		evt.putInt(1, 1);
+		evt.putInt(1, 3);
+		Reply(evt);
+		Engine.Run(20, 0.05f);
+		Assert.False(screen.m_EventJade.gameObject.activeSelf);
+		Assert.Equal("0", jade.text);
+	}
+
+	// a failed reply: op, the 1-bit failure and the 10-bit Message id; the dialog shows that Message
+	void ReplyFailure(Protocol protocol, int op, int message)
+	{
+		NetEvent evt = new NetEvent(protocol);
+		evt.putInt(op, 8);
+		evt.putInt(0, 1);
+		evt.putInt(message, 10);
+		Reply(evt);
+		Assert.Equal(message, GameData.Message._MessageID);
+		Assert.Equal("Message " + message, Find<GUIMessage5>().m_Message.text);
+	}
+
+	[Fact]
+	public void J53_MallBuysTheChosenNumberOfAnItemAndShowsARefusal()
+	{
+		GUISystem.Open("GUIMall");
+		Tick();
+		GUIMall mall = Find<GUIMall>();
+		Click(mall.m_ToItem);
+		Click(mall.m_ListItem.transform.GetChild(2).GetComponent<UIButton>());	// after the tween's blank receiver: row 2
+		GUINumSelect select = Find<GUINumSelect>();
+		Assert.Equal("10", select.m_PriceTotal.text);
+		Click(select.m_Plus);
+		Assert.Equal("20", select.m_PriceTotal.text);
+		Click(select.m_Confirm);
+		NetEvent request = Request(Protocol.CW_MALL, GDMall.OP_MALL_BUY).Event;
+		Assert.Equal(2, request.getInt(8));
+		Assert.Equal(2, request.getInt(8));
+		Assert.True(select == null);
+		ReplyFailure(Protocol.WC_MALL_RES, (int)ACTION_MALL_OP.BUY, 41);
+	}
+
+	[Fact]
+	public void J56_VipGetsItsDailyGiftOnceAndTheSecondClaimShowsTheRefusal()
+	{
+		Reply(MainCityJobsTests.UserInfo(GDUserInfo.IDX_vip, 11, GDUserInfo.IDX_rechargeAmount, 1100));
+		GUIVIP prefab = Prefab<GUIVIP>();
+		Array.Resize(ref prefab.m_RewardItems, 4);	// the gifts bonus0..bonus3 of a VIP row
+		prefab.m_NextCost.transform.parent = prefab.m_NextLevelBar.transform;	// hidden with the bar at the top level
+		GUISystem.Open("GUIVIP");
+		Transform bp = GUISystem.getCurrentLayer().transform.parent;
+		Tick();
+		GUIVIP vip = Find<GUIVIP>();
+		Assert.True(vip.m_MaxLevel.gameObject.activeSelf);
+		Click(vip.m_GetReward);
+		Assert.Equal(11, Request(Protocol.CW_BONUS, GDBonus.OP_VIP).Event.getInt(4));
+		NetEvent evt = new NetEvent(Protocol.WC_BONUS_RES);
+		evt.putInt(GDBonus.OP_VIP, 8);
+		evt.putInt(1, 1);
+		Reply(evt);
+		Assert.Equal("Message 801", Find<GUIMessage5>().m_Message.text);
+		Click(Find<GUIMessage5>().m_OK);
+		Click(vip.m_GetReward);
+		ReplyFailure(Protocol.WC_BONUS_RES, GDBonus.OP_VIP, 46);
+	}
+
+	static NetEvent Drawn(int op, params int[] slots)
+	{
+		NetEvent evt = new NetEvent(Protocol.WC_LOTTERY_RES);
+		evt.putInt(op, 8);
+		evt.putInt(1, 1);
+		foreach (int slot in slots)
+			evt.putInt(slot, 8);
+		return evt;
+	}
+
+	[Fact]
+	public void J58_RecruitOnceWithTokensTenWithFriendPointsAndTenTokensShortOffersToBuy()
+	{
+		Reply(BagList(0, 501, 100009, 10));
+		GUISystem.Open("GUIGacha");
+		Tick();
+		GUIGacha gacha = Find<GUIGacha>();
+		Click(gacha.GachaTen);
+		Assert.Equal("Message 325", Find<GUIMessage5>().m_Message.text);
+		Assert.Equal("890", Find<GUINumSelect>().m_PriceTotal.text);	// the 89 tokens short, at 10 yuanbao
+		Assert.Null(m_Server.WaitFor(Protocol.CW_LOTTERY, GDGacha.OP_HERO_10, 100));
+
+		Click(gacha.GachaOnce);
+		Request(Protocol.CW_LOTTERY, GDGacha.OP_HERO_1);
+		Reply(Drawn(GDGacha.OP_HERO_1, 3));
+		Assert.Single(GameData.Gacha.heroList);
+		Click(gacha.GachaFriendTen);
+		Request(Protocol.CW_LOTTERY, GDGacha.OP_HEROFRIEND_ten);
+		Reply(Drawn(GDGacha.OP_HEROFRIEND_ten, 4, 5, 6, 7, 8, 9, 10, 11, 12, 13));
+		Assert.Equal(11, GameData.Gacha.heroList.Count);
+	}
+
+	[Fact]
+	public void J59_TurntableSpinsOnceShowsTheWinAndOthersWinsAndWaitsForTheReplyBeforeAnotherSpin()
+	{
+		GUISystem.Open("GUITurnTable");
+		Tick();
+		GUITurnTable table = Find<GUITurnTable>();
+		Assert.True(table.m_CostOnceFree.gameObject.activeSelf);
+		Click(table.m_TurnOnce);
+		Click(table.m_TurnOnce);	// locked until the reply
+		GameServerStub.Request spin = Request(Protocol.CW_LOTTERY, GDGacha.OP_TURNTABLE_1);
+		Assert.Equal(0, spin.Event.getInt(2));
+		Assert.Null(m_Server.WaitFor(Protocol.CW_LOTTERY, -1, 200, Array.IndexOf(m_Server.Requests, spin) + 1));
+
+		NetEvent evt = new NetEvent(Protocol.WC_LOTTERY_RES);
+		evt.putInt(GDGacha.OP_TURNTABLE_1, 8);
+		evt.putInt(1, 1);
+		evt.putInt(0, 2);
+		evt.putInt(1, 8);	// free spins used
+		evt.putInt(1, 8);	// spins used
+		evt.putInt(3, 4);	// the slot it stops at
+		Bonus gold = new Bonus();
+		gold.type(Bonus.TYPE_RESOURCE);
+		gold.resType(Bonus.RESOURCE_GOLD);
+		gold.resVal(500);
+		gold.pack(evt.getData());
+		Reply(evt);
+		Engine.Run(60, 0.05f);
+		Assert.Equal("Turntable rewardRes 1x500\n", table.m_Message.text);
+		Assert.False(table.m_CostOnceFree.gameObject.activeSelf);
+		Assert.Equal("10", table.m_CostOnce.text);
+
+		NetEvent notice = new NetEvent(Protocol.WC_NOTICE);
+		notice.putInt(GDNotice.TYPE_TURNTABLE, 4);
+		notice.putInt(0, 3);
+		notice.putString("张飞抽中赤兔");
+		Reply(notice);
+		Assert.EndsWith("张飞抽中赤兔\n", table.m_Message.text);
+	}
+
+	void ReplySuccess(Protocol protocol, int op)
+	{
+		NetEvent evt = new NetEvent(protocol);
+		evt.putInt(op, 8);
+		evt.putInt(1, 1);
+		Reply(evt);
+	}
+
+	[Fact]
+	public void J54_StaminaAndLeadershipAreBoughtAndTooMuchLeadershipForTheYuanbaoIsRefused()
+	{
+		Reply(MainCityJobsTests.UserInfo(GDUserInfo.IDX_level, 1, GDUserInfo.IDX_rmb, 50, GDUserInfo.IDX_leadership, 5,
+			GDUserInfo.IDX_energy, 5, GDUserInfo.IDX_maxenergy, 60));
+		GUISystem.Open("GUIBuyStamina");
+		Tick();
+		GUIBuyStamina stamina = Find<GUIBuyStamina>();
+		Assert.EndsWith("5/60", stamina.m_CurrentStamina.text);
+		Assert.Equal("10", stamina.m_Cost.text);
+		Click(stamina.m_Buy);
+		Request(Protocol.CW_MALL, GDMall.OP_STAMINA_BUY);
+		ReplySuccess(Protocol.WC_MALL_RES, (int)ACTION_MALL_OP.BUY_STAMINA);
+		Assert.Equal("Message 804", Find<GUIMessage5>().m_Message.text);
+		Click(Find<GUIMessage5>().m_OK);
+
+		GUISystem.Open("GUIBuyLeaderShip");
+		Tick();
+		GUIBuyLeaderShip leadership = Find<GUIBuyLeaderShip>();
+		Assert.Equal("10", leadership.m_TokenValue.text);	// up to the level's 15
+		Click(leadership.m_Substract);
+		Assert.Equal("90", leadership.m_GoldValue.text);
+		Click(leadership.m_Confirm);
+		Assert.Equal(302, GameData.Message._MessageID);
+		Click(Find<GUIMessage5>().m_OK);
+		for (int i = 0; i < 5; i++)
+			Click(leadership.m_Substract);
+		Click(leadership.m_Confirm);
+		Assert.Equal(4, Request(Protocol.CW_MALL, GDMall.OP_HUFU_BUY).Event.getInt(32));
+		ReplySuccess(Protocol.WC_MALL_RES, (int)ACTION_MALL_OP.BUY_HU_FU);
+		Assert.Equal(804, GameData.Message._MessageID);
+	}
+
+	// only up to the pay request: the order id goes to the desktop Device, whose StartPay does nothing
+	[Fact]
+	public void J55_RechargeAsksForAnOrderOnceAndTheFirstRechargeGiftIsRefusedBeforeAnyPayment()
+	{
+		Reply(MainCityJobsTests.UserInfo(GDUserInfo.IDX_rmb, 50));
+		GUISystem.Open("GUIPay");
+		Tick();
+		GUIPay pay = Find<GUIPay>();
+		Assert.Equal("60", pay.m_Money[1].text);
+		Assert.Equal("6", pay.m_RMB[1].text);
+		Click(pay.m_Pay[1]);
+		Click(pay.m_Pay[1]);	// a second tap within 2 seconds asks for no second order
+		GameServerStub.Request order = Request(Protocol.CW_RECHARGE, GDRecharge.OP_COMMIT_ORDER);
+		Assert.Equal(1, order.Event.getInt(32));
+		Assert.Null(m_Server.WaitFor(Protocol.CW_RECHARGE, -1, 200, Array.IndexOf(m_Server.Requests, order) + 1));
+
+		NetEvent evt = new NetEvent(Protocol.WC_RECHARGE_RES);
+		evt.putInt(GDRecharge.OP_COMMIT_ORDER, 8);
+		evt.putString("order-1");
+		Reply(evt);
+		Assert.Equal(50, GameData.UserInfo.getInt(GDUserInfo.IDX_rmb));
+
+		Click(pay.m_GetFirstPay);
+		Request(Protocol.CW_RECHARGE, GDRecharge.OP_GET_FIRST_RECHARGE_PRIZE);
+		ReplyFailure(Protocol.WC_RECHARGE_RES, GDRecharge.OP_GET_FIRST_RECHARGE_PRIZE, 47);
+	}
+}

@@ -1,0 +1,290 @@
+// Jobs J08-J12, J75-J77 (issue 10): main city, player data, messages, notices, push notifications, settings,
+// anti-addiction, log out and quit; through the game's own classes, against the server stand-in on loopback.
+using System;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+public class MainCityJobsTests : IDisposable
+{
+	GameServerStub m_Server = new GameServerStub();
+
+	public MainCityJobsTests()
+	{
+		Engine.Reset();
+		GDBase.Init();
+		m_Server.Start();
+		Device.SetUserInfo("merchant=0&device=0&name=city&password=pw");
+		NetWork.World_Conect("127.0.0.1", m_Server.TcpPort);
+		for (int i = 0; i < 100 && m_Server.WaitFor(Protocol.CW_AUTH, -1, 0) == null; i++)
+			Tick();
+		Tick();
+	}
+
+	public void Dispose()
+	{
+		NetWork.onQuitWorld();
+		m_Server.Stop();
+	}
+
+	static void Tick()
+	{
+		Thread.Sleep(20);
+		NetWork.onTick();
+		Engine.Tick(0.05f);
+	}
+
+	void Reply(NetEvent evt)
+	{
+		evt.flip();
+		m_Server.Send(evt);
+		for (int i = 0; i < 5; i++)
+		{
+			Thread.Sleep(20);
+			NetWork.onTick();
+		}
+		Engine.Tick(0.05f);
+	}
+
+	// WC_USER_INFO_RES as the server sends a change: the dirty bits of the 37 attributes, then the changed ones
+	// (pairs of GDUserInfo.IDX_* and value: the nickname a string, the others ints), and no daily counters
+	internal static NetEvent UserInfo(params object[] changes)
+	{
+		NetEvent evt = new NetEvent(Protocol.WC_USER_INFO_RES);
+		evt.putInt(1, 1);
+		object[] values = new object[GDUserInfo.IDX_MAX_NUM];
+		for (int j = 0; j < changes.Length; j += 2)
+			values[(int)changes[j]] = changes[j + 1];
+		foreach (object v in values)
+			evt.putInt(v != null ? 1 : 0, 1);
+		foreach (object v in values)
+			if (v is string)
+				evt.putString((string)v);
+			else if (v != null)
+				evt.putInt((int)v, 32);
+		evt.putInt(0, 1);
+		return evt;
+	}
+
+	static void Click(GameObject button)
+	{
+		button.SendMessage("OnClick");
+		Tick();
+	}
+
+	[Fact]
+	public void J10_ServerMessageOpensItsDialogAndOkClosesIt()
+	{
+		NetEvent evt = new NetEvent(Protocol.WC_RESPONSE);
+		evt.putInt(4, 16);
+		evt.putInt(2, 4);
+		evt.putString("100");
+		evt.putString("0");
+		Reply(evt);
+		Assert.Equal(4, GameData.Message._MessageID);
+		GUIMessage4 box = UnityEngine.Object.FindObjectOfType(typeof(GUIMessage4)) as GUIMessage4;
+		Assert.NotNull(box);
+		Assert.Equal("Message 4", box.m_Message.text);
+		Assert.Equal("100", box.m_Moneys[0].transform.FindChild("Num").GetComponent<UILabel>().text);
+		Assert.False(box.m_Moneys[1].activeSelf);
+		Click(box.m_OK.gameObject);
+		Assert.True(box == null);
+
+		// a yes/no dialog: cancel calls the caller's cancel and not its OK
+		string answer = null;
+		GameData.Message.OpenMessage(4, null, () => answer = "ok", () => answer = "cancel");
+		Tick();
+		box = UnityEngine.Object.FindObjectOfType(typeof(GUIMessage4)) as GUIMessage4;
+		Assert.False(box.m_OK.gameObject.activeSelf);
+		Click(box.m_Cancel.gameObject);
+		Assert.Equal("cancel", answer);
+		Assert.True(box == null);
+	}
+
+	static NetEvent Notice(int type, int priority, string text)
+	{
+		NetEvent evt = new NetEvent(Protocol.WC_NOTICE);
+		evt.putInt(type, 4);
+		evt.putInt(priority, 3);
+		evt.putString(text);
+		return evt;
+	}
+
+	[Fact]
+	public void J11_PinnedNoticeGivesWayToAHigherOneAndARollingOneEndsByItself()
+	{
+		GUISystem.Open("GUIConfiguration");
+		Tick();
+		Reply(Notice(GDNotice.TYPE_WORLD_ALWAYS, 1, "天下太平"));
+		GUINotice notice = UnityEngine.Object.FindObjectOfType(typeof(GUINotice)) as GUINotice;
+		Assert.Equal("天下太平", notice._CenterNotice.text);
+
+		// a lucky-draw broadcast of higher priority takes the place and stays
+		Reply(Notice(GDNotice.TYPE_TURNTABLE, 2, "张飞抽中赤兔"));
+		for (int i = 0; i < 5; i++)
+			Tick();
+		Assert.True(notice == null);
+		notice = UnityEngine.Object.FindObjectOfType(typeof(GUINotice)) as GUINotice;
+		Assert.Equal("张飞抽中赤兔", notice._CenterNotice.text);
+		Assert.Contains("张飞抽中赤兔", GameData.Event.Shake.buff);
+
+		Reply(Notice(GDNotice.TYPE_WORLD_ROLL, 3, "董卓进京"));
+		notice = UnityEngine.Object.FindObjectOfType(typeof(GUINotice)) as GUINotice;
+		Assert.Equal("董卓进京", notice._RollNotice.text);
+		Assert.False(notice._CenterNotice.gameObject.activeSelf);
+		for (int i = 0; i < 5; i++)
+			Tick();
+		Assert.Null(UnityEngine.Object.FindObjectOfType(typeof(GUINotice)));
+
+		// world boss start and end come as type 3 "0" / "1"
+		Reply(Notice(GDNotice.TYPE_WORLDBOSS, 0, "1"));
+		Assert.True(GameData.Event.WorldBoss.IsEnd());
+		Reply(Notice(GDNotice.TYPE_WORLDBOSS, 0, "0"));
+		Assert.False(GameData.Event.WorldBoss.IsEnd());
+	}
+
+	[Fact]
+	public void J12_PushMessagesAreHandedToTheDeviceAsOneScheduleText()
+	{
+		NetEvent evt = new NetEvent(Protocol.WC_PUSH_MESSAGE);
+		evt.putInt(2, 32);
+		evt.putString("体力");
+		evt.putString("体力已满");
+		evt.putLong(1000);
+		evt.putLong(0);
+		evt.putString("午餐");
+		evt.putString("领取体力");
+		evt.putLong(2000);
+		evt.putLong(86400);
+		Reply(evt);
+		Assert.Equal("tittle=体力&message=体力已满&time=1000&space=0#tittle=午餐&message=领取体力&time=2000&space=86400",
+			typeof(GDNotification).GetField("notice_info", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(GameData.Notification));
+	}
+
+	[Fact]
+	public void J09_PlayerDataArrivesAsDeltasAndTheBarsShowIt()
+	{
+		GUIPlayerInfoBar bar = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("GUI/GUIPlayerInfoBar", typeof(GameObject)))).GetComponent<GUIPlayerInfoBar>();
+		Reply(UserInfo(GDUserInfo.IDX_nickname, "刘备", GDUserInfo.IDX_level, 4, GDUserInfo.IDX_power, 1200, GDUserInfo.IDX_energy, 30,
+			GDUserInfo.IDX_maxenergy, 60));
+		Assert.Equal("刘备", bar.m_PlayerName.text);
+		Assert.Equal("4", bar.m_Level.text);
+		Assert.Equal("1200", bar.m_Cup.text);
+		Assert.Equal(0.5f, bar.m_StaminaSlider.sliderValue);
+
+		// only the changed attributes come: the level rises, the rest stays
+		Reply(UserInfo(GDUserInfo.IDX_level, 5, GDUserInfo.IDX_exp, 50));
+		Assert.Equal("5", bar.m_Level.text);
+		Assert.Equal("1200", bar.m_Cup.text);
+		Assert.Equal("刘备", GameData.UserInfo.getString(GDUserInfo.IDX_nickname));
+		Assert.True(GameData.NewEvent.CheckNewEvent(2));	// level 5 opens new functions
+
+		// daily counters: marks, bytes and ints behind their own dirty bits
+		NetEvent evt = new NetEvent(Protocol.WC_USER_INFO_RES);
+		evt.putInt(0, 1);
+		evt.putInt(1, 1);
+		for (int i = 0; i < GDUserInfo.DIRTY_NUM; i++)
+			evt.putInt(i == GDUserInfo.VIP_PRIZE_GETED_START || i == GDUserInfo.INT_OFFSET + GDUserInfo.DAILY_NUM_WIN ? 1 : 0, 1);
+		evt.putInt(1, 1);
+		evt.putInt(3, 32);
+		Reply(evt);
+		Assert.True(GameData.UserInfo.checkDaily(GDUserInfo.VIP_PRIZE_GETED_START));
+		Assert.Equal(3, GameData.UserInfo.getIntNum(GDUserInfo.DAILY_NUM_WIN));
+	}
+
+	[Fact]
+	public void J76_OnlineTimeWarnsOnTheHourAndThePlatformQueryIsAnswered()
+	{
+		GameObject host = new GameObject("MainProcedure");
+		host.AddComponent<MainBehaviour>();
+		NetEvent evt = new NetEvent(Protocol.WC_ANTI_ADDICTION_RES);
+		evt.putInt((int)ADDICTION_ACTION_OP.INFO, 8);
+		evt.putInt(0, 1);
+		evt.putInt(3599, 32);	// a second short of the first hour
+		Reply(evt);
+		Assert.True(GameData.Addiction.isCheck);
+		Thread.Sleep(1200);
+		Tick();
+		Assert.Equal(2102, GameData.Message._MessageID);
+		Assert.Equal(2102, GameData.SysNotice.noticeList[0].args[0]);
+
+		// the platform's query goes to the Device; the platform answers through the host's callback
+		evt = new NetEvent(Protocol.WC_ANTI_ADDICTION_RES);
+		evt.putInt((int)ADDICTION_ACTION_OP.QUERY, 8);
+		evt.putString("uid=1");
+		Reply(evt);
+		host.SendMessage("onAddictionQueryCallBack", "2", SendMessageOptions.RequireReceiver);
+		GameServerStub.Request status = m_Server.WaitFor(Protocol.CW_ANTI_ADDICTION, GDAddiction.OP_CHECK_AA);
+		Assert.Equal(2, status.Event.getInt(2));
+
+		// no check needed: the timers stop
+		evt = new NetEvent(Protocol.WC_ANTI_ADDICTION_RES);
+		evt.putInt((int)ADDICTION_ACTION_OP.INFO, 8);
+		evt.putInt(1, 1);
+		Reply(evt);
+		Assert.False(GameData.Addiction.isCheck);
+	}
+
+	static void BackKey()
+	{
+		Engine.SetKey(KeyCode.Escape, true);
+		Tick();
+		Engine.SetKey(KeyCode.Escape, false);
+		Tick();
+	}
+
+	[Fact]
+	public void J77_LogOutGoesToLoginTheBackKeyAsksPerSceneAndTheHostsQuitLeavesTheWorld()
+	{
+		GameObject host = new GameObject("MainProcedure");
+		host.AddComponent<MainBehaviour>();
+		UnityEngine.Object.DontDestroyOnLoad(host);
+		GUISystem.Open("GUIConfiguration");
+		Tick();
+		Click(((GUIConfiguration)GUISystem.getCurrentLayer()).m_ToInterface[3].gameObject);
+		Tick();
+		Assert.Equal("Login", Application.loadedLevelName);
+
+		// in the main city the back key asks to quit the game; in a battle, to retreat
+		Engine.LoadScene("Main");
+		BackKey();
+		GUIMessage1 box = UnityEngine.Object.FindObjectOfType(typeof(GUIMessage1)) as GUIMessage1;
+		Assert.Equal("Message 0", box.m_Message.text);
+		Click(box.m_OK.gameObject);
+		Assert.True(box == null);
+		Engine.LoadScene("Level_Copy");
+		BackKey();
+		Assert.Equal(14, GameData.Message._MessageID);
+
+		host.SendMessage("onQuitGame", "", SendMessageOptions.RequireReceiver);
+		Assert.NotNull(m_Server.WaitFor(Protocol.CW_QUIT));
+		Assert.True(Engine.QuitRequested);
+	}
+
+	[Fact]
+	public void J75_SettingsSaveTheVolumesAndApplyThemAndOpenHelp()
+	{
+		MusicControl music = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefabs/MusicControl", typeof(GameObject)))).GetComponent<MusicControl>();
+		GUISystem.Open("GUIConfiguration");
+		Tick();
+		GUIConfiguration settings = (GUIConfiguration)GUISystem.getCurrentLayer();
+		Click(settings.m_ToInterface[0].gameObject);
+		GUIConfig config = (GUIConfig)GUISystem.getCurrentLayer();
+		config._MusicSlider.sliderValue = 0.25f;
+		config._UISlider.sliderValue = 0.75f;
+		Assert.Equal(0.25f, music.Music.volume);
+		Assert.Equal(0.75f, UIButtonSound.volume);
+		string saved = System.IO.File.ReadAllText(System.IO.Path.Combine(Application.persistentDataPath, "Game.cfg"));
+		Assert.Contains("Config_MusicVolume=0.25", saved);
+		Assert.Contains("Config_UIVolume=0.75", saved);
+
+		GUISystem.Return();
+		Tick();
+		Click(settings.m_ToInterface[2].gameObject);
+		Assert.Equal("GUIHelp", GUISystem.getCurrentLayer().LayerName);
+		GUISystem.Return();
+		Tick();
+		Click(settings.m_ToInterface[4].gameObject);
+		Assert.Equal(13, GameData.Message._MessageID);	// not open yet
+	}
+}
