@@ -1,0 +1,172 @@
+// Jobs J13-J22 (heroes): the game's screens and GameData against the server stand-in on loopback.
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+public class HeroJobsTests : System.IDisposable
+{
+	GameServerStub m_Server = new GameServerStub();
+
+	public HeroJobsTests()
+	{
+		Engine.Reset();
+		m_Server.Start();
+		Device.SetUserInfo("merchant=0&device=0&name=heroes&password=pw");
+		NetWork.World_Conect("127.0.0.1", m_Server.TcpPort);
+		for (int i = 0; i < 100 && m_Server.WaitFor(Protocol.CW_AUTH, -1, 0) == null; i++)
+			Tick();
+		Tick();
+		GDBase.Init();
+		Engine.Errors.Clear();
+	}
+
+	public void Dispose()
+	{
+		NetWork.onQuitWorld();
+		m_Server.Stop();
+	}
+
+	static void Tick()
+	{
+		Thread.Sleep(30);
+		NetWork.onTick();
+		Engine.Tick(0.1f);
+	}
+
+	void Reply(NetEvent evt)
+	{
+		evt.flip();
+		m_Server.Send(evt);
+		Tick();
+		Tick();
+	}
+
+	// the player's gold, jade, active hero slots... (WC_USER_INFO_RES, only the given fields)
+	void UserInfo(params int[] idxValue)
+	{
+		NetEvent evt = new NetEvent(Protocol.WC_USER_INFO_RES);
+		evt.putInt(1, 1);
+		for (int i = 0; i < GDUserInfo.IDX_MAX_NUM; i++)
+			evt.putInt(System.Array.IndexOf(idxValue, i) % 2 == 0 ? 1 : 0, 1);
+		for (int i = 0; i < idxValue.Length; i += 2)
+			evt.putInt(idxValue[i + 1], 32);
+		evt.putInt(0, 1);
+		Reply(evt);
+	}
+
+	// one active hero as HeroInfo.unpack reads it
+	static void PutHero(NetEvent evt, int sid, int level, int sp)
+	{
+		evt.putInt(sid, GDUnit.Bit_ServerID);
+		evt.putInt(1, GDUnit.Bit_HeroID);
+		evt.putInt(10001, GDUnit.Bit_AiID);
+		evt.putInt(0, GDUnit.Bit_WeaponID);
+		evt.putInt(0, 8);
+		evt.putInt(level, 8);
+		evt.putInt(0, 4);
+		evt.putInt(1000, 32);	// combat, unchanged (no power effect)
+		evt.putInt(0, 32);
+		for (int i = 0; i < 8; i++)
+			evt.putInt(10, 16);
+		evt.putInt(sp, 16);
+		for (int i = 0; i < 4; i++)
+			evt.putInt(1, 7);
+		for (int i = 0; i < HeroInfo.MaxTacticNum; i++)
+			evt.putInt(0, 4);
+		evt.putInt(0, 9);
+		for (int i = 0; i < HeroInfo.MaxTrainNum; i++)
+			evt.putInt(0, 4);
+		for (int i = 0; i < HeroInfo.MaxItemNum; i++)
+			evt.putInt(0, 1);
+		for (int i = 0; i < HeroInfo.MaxAttributeNum; i++)
+			evt.putInt(1, 32);
+		evt.putString("");
+	}
+
+	void HeroList(params int[] sidLevel)
+	{
+		NetEvent evt = new NetEvent(Protocol.WC_HERO_RES);
+		evt.putInt(ActionHeroData.OP_LIST, 8);
+		evt.putInt(1, 1);
+		for (int i = 0; i < GDUnit.MaxActiveHero; i++)
+		{
+			evt.putInt(i * 2 < sidLevel.Length ? 1 : 0, 1);
+			if (i * 2 < sidLevel.Length)
+				PutHero(evt, sidLevel[i * 2], sidLevel[i * 2 + 1], 0);
+		}
+		Reply(evt);
+	}
+
+	static GameObject Open(string name)
+	{
+		GameObject screen = null;
+		GUISystem.Open(name, (GameObject ui) => { screen = ui; });
+		Engine.Tick(0.1f);
+		return screen;
+	}
+
+	static void NoErrors()
+	{
+		// the heroes' 3D models come from asset bundles, which the tests do not load: no model, no action to play
+		string[] errors = Engine.Errors.FindAll(e => !e.Contains("load Model fail") && !e.Contains("Generator UI Model")
+			&& !e.Contains("Command.PushCommand")).ToArray();
+		Assert.True(errors.Length == 0, string.Join("\n", errors));
+	}
+
+	static void Click(Component button)
+	{
+		button.gameObject.SendMessage("OnClick");
+	}
+
+	static string Text(GameObject screen, string path)
+	{
+		return screen.transform.Find(path).GetComponent<UILabel>().text;
+	}
+
+	// the hero in slot 0 of the reply, as ResSelfHeroData reads it
+	void HeroData(int slot, int sid, int level)
+	{
+		NetEvent evt = new NetEvent(Protocol.WC_HERO_RES);
+		evt.putInt(ActionHeroData.OP_HERO, 8);
+		evt.putInt(slot, 8);
+		evt.putInt(1, 1);
+		PutHero(evt, sid, level, 0);
+		Reply(evt);
+	}
+
+	[Fact]
+	public void J13_HeroListShowsTheHeroesAndLevelsOneUp()
+	{
+		UserInfo(GDUserInfo.IDX_nHeroActived, 4, GDUserInfo.IDX_gold, 5000);
+		HeroList(701, 3, 702, 5);
+		GameObject list = Open("GUIHeroList");
+		Assert.Equal("3", Text(list, "m_HeroLists_0/GUIHeroPanel/GUIHeroList_Level/GUIHeroList_Level"));
+		Assert.Equal("5", Text(list, "m_HeroLists_1/GUIHeroPanel/GUIHeroList_Level/GUIHeroList_Level"));
+
+		Click(list.transform.Find("m_HeroLists_1/GUIHeroPanel/GUIHeroLIst_Rankup"));
+		GameData.Message.MessageOK();
+		GameServerStub.Request req = m_Server.WaitFor(Protocol.CW_HERO, GDUnit.OP_LEVEL_UP);
+		Assert.Equal(702, req.Event.getInt(GDUnit.Bit_ServerID));
+		HeroData(1, 702, 6);
+		Assert.Equal(6, GameData.Unit.GetSelfHeroInfoBySlot(1).level);
+		NoErrors();
+	}
+
+	[Fact]
+	public void J14_AHeroAtTheEndOfAGradeIsPromoted()
+	{
+		UserInfo(GDUserInfo.IDX_nHeroActived, 4, GDUserInfo.IDX_gold, 10);
+		HeroList(701, 9, 702, 5);
+		GameObject list = Open("GUIHeroList");
+		Click(list.transform.Find("m_HeroLists_0/GUIHeroPanel/GUIHeroLIst_Rankup"));
+		GUIHeroList_GradeUp gradeUp = (GUIHeroList_GradeUp)Object.FindObjectOfType(typeof(GUIHeroList_GradeUp));
+		Assert.EndsWith("5", gradeUp.m_Attributes[0].text);	// force after the promotion (Grade table)
+		Assert.StartsWith("[FF0000]", gradeUp.m_CostGold.text);	// 10 gold is not enough: shown in red
+
+		Click(gradeUp.m_GradeUp);
+		Assert.Equal(701, m_Server.WaitFor(Protocol.CW_HERO, GDUnit.OP_GRADE_UP).Event.getInt(GDUnit.Bit_ServerID));
+		HeroData(0, 701, 10);
+		Assert.Equal(10, GameData.Unit.GetSelfHeroInfoBySlot(0).level);
+		NoErrors();
+	}
+}
