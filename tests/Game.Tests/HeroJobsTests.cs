@@ -3,11 +3,12 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-public class HeroJobsTests : System.IDisposable
+// The setup of the hero and army job tests: signed in on the server stand-in, the game's data reset.
+public abstract class JobsTestBase : System.IDisposable
 {
-	GameServerStub m_Server = new GameServerStub();
+	protected GameServerStub m_Server = new GameServerStub();
 
-	public HeroJobsTests()
+	protected JobsTestBase()
 	{
 		Engine.Reset();
 		m_Server.Start();
@@ -22,18 +23,22 @@ public class HeroJobsTests : System.IDisposable
 
 	public void Dispose()
 	{
+		// the screens leave as in the game (OnDisable, OnDestroy: their event handlers go)
+		foreach (GameObject root in Engine.Roots())
+			Object.Destroy(root);
+		Engine.Tick(0.1f);
 		NetWork.onQuitWorld();
 		m_Server.Stop();
 	}
 
-	static void Tick()
+	protected static void Tick()
 	{
 		Thread.Sleep(30);
 		NetWork.onTick();
 		Engine.Tick(0.1f);
 	}
 
-	void Reply(NetEvent evt)
+	protected void Reply(NetEvent evt)
 	{
 		evt.flip();
 		m_Server.Send(evt);
@@ -42,7 +47,7 @@ public class HeroJobsTests : System.IDisposable
 	}
 
 	// the player's gold, jade, active hero slots... (WC_USER_INFO_RES, only the given fields)
-	void UserInfo(params int[] idxValue)
+	protected void UserInfo(params int[] idxValue)
 	{
 		NetEvent evt = new NetEvent(Protocol.WC_USER_INFO_RES);
 		evt.putInt(1, 1);
@@ -54,6 +59,36 @@ public class HeroJobsTests : System.IDisposable
 		Reply(evt);
 	}
 
+
+	protected static GameObject Open(string name)
+	{
+		GameObject screen = null;
+		GUISystem.Open(name, (GameObject ui) => { screen = ui; });
+		Engine.Tick(0.1f);
+		return screen;
+	}
+
+	protected static void NoErrors()
+	{
+		// the heroes' 3D models come from asset bundles, which the tests do not load: no model, no action to play
+		string[] errors = Engine.Errors.FindAll(e => !e.Contains("load Model fail") && !e.Contains("Generator UI Model")
+			&& !e.Contains("Command.PushCommand")).ToArray();
+		Assert.True(errors.Length == 0, string.Join("\n", errors));
+	}
+
+	protected static void Click(Component button)
+	{
+		button.gameObject.SendMessage("OnClick");
+	}
+
+	protected static string Text(GameObject screen, string path)
+	{
+		return screen.transform.Find(path).GetComponent<UILabel>().text;
+	}
+}
+
+public class HeroJobsTests : JobsTestBase
+{
 	// one active hero as HeroInfo.unpack reads it
 	static void PutHero(NetEvent evt, int sid, int level, int sp)
 	{
@@ -95,32 +130,6 @@ public class HeroJobsTests : System.IDisposable
 				PutHero(evt, sidLevel[i * 2], sidLevel[i * 2 + 1], 0);
 		}
 		Reply(evt);
-	}
-
-	static GameObject Open(string name)
-	{
-		GameObject screen = null;
-		GUISystem.Open(name, (GameObject ui) => { screen = ui; });
-		Engine.Tick(0.1f);
-		return screen;
-	}
-
-	static void NoErrors()
-	{
-		// the heroes' 3D models come from asset bundles, which the tests do not load: no model, no action to play
-		string[] errors = Engine.Errors.FindAll(e => !e.Contains("load Model fail") && !e.Contains("Generator UI Model")
-			&& !e.Contains("Command.PushCommand")).ToArray();
-		Assert.True(errors.Length == 0, string.Join("\n", errors));
-	}
-
-	static void Click(Component button)
-	{
-		button.gameObject.SendMessage("OnClick");
-	}
-
-	static string Text(GameObject screen, string path)
-	{
-		return screen.transform.Find(path).GetComponent<UILabel>().text;
 	}
 
 	// the hero in slot 0 of the reply, as ResSelfHeroData reads it
