@@ -95,4 +95,30 @@ public class ArmyJobsTests : JobsTestBase
 		Assert.Equal(0, GameData.Barrack.getBarrackCount());
 		NoErrors();
 	}
+
+	[Fact]
+	public void J25_ChosenTroopsAreDisbanded()
+	{
+		UserInfo(GDUserInfo.IDX_level, 10);
+		GUIArmy army = Open("GUIArmy").GetComponent<GUIArmy>();
+		Click(army.m_ToDisband);
+		Assert.NotNull(m_Server.WaitFor(Protocol.CW_TACTIC, GDTactic.OP_UNIT));
+		Arms(101, 1, 20, 104, 1, 5);
+		GUIArmyManager manager = army.m_ArmyManager;
+		Transform camp = manager.m_CampContainer.GetChild(0);
+		Assert.Equal("x20", camp.Find("GUISoliderList_Num").GetComponent<UILabel>().text);
+
+		Press(camp);
+		Press(camp);
+		Assert.Equal("x18", camp.Find("GUISoliderList_Num").GetComponent<UILabel>().text);
+		Click(manager.m_Disband);
+		GameData.Message.MessageOK();
+		NetEvent remove = m_Server.WaitFor(Protocol.CW_BARRACK, GDBarrack.OP_REMOVE).Event;
+		Assert.Equal(1, remove.getInt(8));
+		Assert.Equal(101, remove.getInt(14));
+		Assert.Equal(2, remove.getInt(16));
+		Arms(101, 1, 18, 104, 1, 5);	// no reply of its own: the troops come again
+		Assert.Equal("x18", camp.Find("GUISoliderList_Num").GetComponent<UILabel>().text);
+		NoErrors();
+	}
 }
