@@ -79,6 +79,12 @@ namespace UnityEngine
 		public static void SetAxis(string name, float value) { Input.s_Axes[name] = value; }
 
 		public static GameObject[] Roots() { return World.Roots.ToArray(); }
+		// how many elements a placeholder's serialized array gets (a real prefab holds its own count)
+		public static int PlaceholderArrayLength
+		{
+			get { return Placeholders.ArrayLength; }
+			set { Placeholders.ArrayLength = value; }
+		}
 
 		public static void Reset()
 		{
@@ -93,6 +99,7 @@ namespace UnityEngine
 			QualitySettings.SetQualityLevel(3);
 			RenderSettings.skybox = null;
 			QuitRequested = false;
+			Placeholders.ArrayLength = Placeholders.DefaultArrayLength;
 			lock (Errors)
 				Errors.Clear();
 		}

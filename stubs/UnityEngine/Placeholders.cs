@@ -2,7 +2,8 @@
 // scene objects, which are not part of the scripts. A placeholder is a GameObject carrying the game's script of its
 // name; the empty serialized references of its scripts (public or [SerializeField] fields of type GameObject, a
 // Component, or arrays of them) get blank child objects named after the field, with a component of the field's type.
-// An array gets ArrayLength (11) elements named "<field>_<i>": enough for the item rows, slots and tabs (GUIHeroList: 9 heroes, GUIHeroList_GradeUp: 11 attributes) the screens
+// An array gets ArrayLength (9, or what the host sets in Engine.PlaceholderArrayLength, since a real prefab holds
+// its own count) elements named "<field>_<i>": enough for the item rows, slots and tabs (GUIHeroList: 9) the screens
 // fill. Children made this way get their own fields filled down to MaxDepth levels; deeper, what is asked for is
 // made on demand (a real prefab would have held it): Transform.Find/FindChild make missing children (and GetChild(i)
 // children "Child_<n>" up to i), GetComponent(InChildren)<T> adds a T when T is concrete and none is there.
@@ -13,7 +14,8 @@ namespace UnityEngine
 {
 	internal static class Placeholders
 	{
-		internal const int ArrayLength = 11;
+		internal const int DefaultArrayLength = 9;
+		internal static int ArrayLength = DefaultArrayLength;
 		internal const int MaxDepth = 2;
 
 		internal static bool IsSerialized(FieldInfo f)

@@ -11,6 +11,7 @@ public abstract class JobsTestBase : System.IDisposable
 	protected JobsTestBase()
 	{
 		Engine.Reset();
+		DBCManager.singleton = null;	// the tables as shipped (other tests add rows)
 		m_Server.Start();
 		Device.SetUserInfo("merchant=0&device=0&name=heroes&password=pw");
 		NetWork.World_Conect("127.0.0.1", m_Server.TcpPort);
@@ -85,12 +86,9 @@ public abstract class JobsTestBase : System.IDisposable
 	{
 		return screen.transform.Find(path).GetComponent<UILabel>().text;
 	}
-}
 
-public class HeroJobsTests : JobsTestBase
-{
 	// one active hero as HeroInfo.unpack reads it
-	static void PutHero(NetEvent evt, int sid, int level, int sp)
+	protected static void PutHero(NetEvent evt, int sid, int level, int sp)
 	{
 		evt.putInt(sid, GDUnit.Bit_ServerID);
 		evt.putInt(1, GDUnit.Bit_HeroID);
@@ -118,7 +116,7 @@ public class HeroJobsTests : JobsTestBase
 		evt.putString("");
 	}
 
-	void HeroList(params int[] sidLevel)
+	protected void HeroList(params int[] sidLevel)
 	{
 		NetEvent evt = new NetEvent(Protocol.WC_HERO_RES);
 		evt.putInt(ActionHeroData.OP_LIST, 8);
@@ -131,7 +129,10 @@ public class HeroJobsTests : JobsTestBase
 		}
 		Reply(evt);
 	}
+}
 
+public class HeroJobsTests : JobsTestBase
+{
 	// the hero in slot 0 of the reply, as ResSelfHeroData reads it
 	void HeroData(int slot, int sid, int level)
 	{
@@ -167,6 +168,7 @@ public class HeroJobsTests : JobsTestBase
 		UserInfo(GDUserInfo.IDX_nHeroActived, 4, GDUserInfo.IDX_gold, 10);
 		HeroList(701, 9, 702, 5);
 		GameObject list = Open("GUIHeroList");
+		Engine.PlaceholderArrayLength = 11;	// the promotion window shows 11 attributes
 		Click(list.transform.Find("m_HeroLists_0/GUIHeroPanel/GUIHeroLIst_Rankup"));
 		GUIHeroList_GradeUp gradeUp = (GUIHeroList_GradeUp)Object.FindObjectOfType(typeof(GUIHeroList_GradeUp));
 		Assert.EndsWith("5", gradeUp.m_Attributes[0].text);	// force after the promotion (Grade table)
