@@ -85,6 +85,8 @@ namespace UnityEngine
 			get { return Placeholders.ArrayLength; }
 			set { Placeholders.ArrayLength = value; }
 		}
+		// the same for one field, "Type.field" (e.g. "GUIHero.m_ToInterface": its 6 tabs)
+		public static System.Collections.Generic.Dictionary<string, int> PlaceholderArrayLengths { get { return Placeholders.FieldArrayLengths; } }
 
 		public static void Reset()
 		{
@@ -100,6 +102,7 @@ namespace UnityEngine
 			RenderSettings.skybox = null;
 			QuitRequested = false;
 			Placeholders.ArrayLength = Placeholders.DefaultArrayLength;
+			Placeholders.FieldArrayLengths.Clear();
 			lock (Errors)
 				Errors.Clear();
 		}

@@ -2,8 +2,8 @@
 // scene objects, which are not part of the scripts. A placeholder is a GameObject carrying the game's script of its
 // name; the empty serialized references of its scripts (public or [SerializeField] fields of type GameObject, a
 // Component, or arrays of them) get blank child objects named after the field, with a component of the field's type.
-// An array gets ArrayLength (9, or what the host sets in Engine.PlaceholderArrayLength, since a real prefab holds
-// its own count) elements named "<field>_<i>": enough for the item rows, slots and tabs (GUIHeroList: 9) the screens
+// An array gets ArrayLength (9, or what the host sets in Engine.PlaceholderArrayLength, or for one field in
+// Engine.PlaceholderArrayLengths["Type.field"], since a real prefab holds its own count) elements named "<field>_<i>": enough for the item rows, slots and tabs (GUIHeroList: 9) the screens
 // fill. Children made this way get their own fields filled down to MaxDepth levels; deeper, what is asked for is
 // made on demand (a real prefab would have held it): Transform.Find/FindChild make missing children (and GetChild(i)
 // children "Child_<n>" up to i), GetComponent(InChildren)<T> adds a T when T is concrete and none is there.
@@ -16,6 +16,7 @@ namespace UnityEngine
 	{
 		internal const int DefaultArrayLength = 9;
 		internal static int ArrayLength = DefaultArrayLength;
+		internal static readonly System.Collections.Generic.Dictionary<string, int> FieldArrayLengths = new System.Collections.Generic.Dictionary<string, int>();
 		internal const int MaxDepth = 2;
 
 		internal static bool IsSerialized(FieldInfo f)
@@ -96,8 +97,11 @@ namespace UnityEngine
 					else if (ft.IsArray && ft.GetArrayRank() == 1 && IsReference(ft.GetElementType()))
 					{
 						Type et = ft.GetElementType();
-						Array a = Array.CreateInstance(et, ArrayLength);
-						for (int i = 0; i < ArrayLength; i++)
+						int length;
+						if (!FieldArrayLengths.TryGetValue(t.Name + "." + f.Name, out length))
+							length = ArrayLength;
+						Array a = Array.CreateInstance(et, length);
+						for (int i = 0; i < length; i++)
 							a.SetValue(Blank(b.m_GameObject, f.Name + "_" + i, et, et == b.GetType() ? MaxDepth : depth + 1), i);
 						f.SetValue(b, a);
 					}

@@ -87,8 +87,8 @@ public abstract class JobsTestBase : System.IDisposable
 		return screen.transform.Find(path).GetComponent<UILabel>().text;
 	}
 
-	// one active hero as HeroInfo.unpack reads it
-	protected static void PutHero(NetEvent evt, int sid, int level, int sp)
+	// one active hero as HeroInfo.unpack reads it (2 training points spent on the first training item)
+	protected static void PutHero(NetEvent evt, int sid, int level)
 	{
 		evt.putInt(sid, GDUnit.Bit_ServerID);
 		evt.putInt(1, GDUnit.Bit_HeroID);
@@ -101,14 +101,14 @@ public abstract class JobsTestBase : System.IDisposable
 		evt.putInt(0, 32);
 		for (int i = 0; i < 8; i++)
 			evt.putInt(10, 16);
-		evt.putInt(sp, 16);
+		evt.putInt(5, 16);
 		for (int i = 0; i < 4; i++)
 			evt.putInt(1, 7);
 		for (int i = 0; i < HeroInfo.MaxTacticNum; i++)
 			evt.putInt(0, 4);
-		evt.putInt(0, 9);
+		evt.putInt(10, 9);
 		for (int i = 0; i < HeroInfo.MaxTrainNum; i++)
-			evt.putInt(0, 4);
+			evt.putInt(i == 0 ? 2 : 0, 4);
 		for (int i = 0; i < HeroInfo.MaxItemNum; i++)
 			evt.putInt(0, 1);
 		for (int i = 0; i < HeroInfo.MaxAttributeNum; i++)
@@ -125,7 +125,7 @@ public abstract class JobsTestBase : System.IDisposable
 		{
 			evt.putInt(i * 2 < sidLevel.Length ? 1 : 0, 1);
 			if (i * 2 < sidLevel.Length)
-				PutHero(evt, sidLevel[i * 2], sidLevel[i * 2 + 1], 0);
+				PutHero(evt, sidLevel[i * 2], sidLevel[i * 2 + 1]);
 		}
 		Reply(evt);
 	}
@@ -140,7 +140,7 @@ public class HeroJobsTests : JobsTestBase
 		evt.putInt(ActionHeroData.OP_HERO, 8);
 		evt.putInt(slot, 8);
 		evt.putInt(1, 1);
-		PutHero(evt, sid, level, 0);
+		PutHero(evt, sid, level);
 		Reply(evt);
 	}
 
@@ -178,6 +178,53 @@ public class HeroJobsTests : JobsTestBase
 		Assert.Equal(701, m_Server.WaitFor(Protocol.CW_HERO, GDUnit.OP_GRADE_UP).Event.getInt(GDUnit.Bit_ServerID));
 		HeroData(0, 701, 10);
 		Assert.Equal(10, GameData.Unit.GetSelfHeroInfoBySlot(0).level);
+		NoErrors();
+	}
+
+	// the hero screen (GDUnit.SelectHero, as the hero list opens it) on one of its tabs
+	GUIHero HeroTab(int tab)
+	{
+		UserInfo(GDUserInfo.IDX_nHeroActived, 4, GDUserInfo.IDX_gold, 5000, GDUserInfo.IDX_jade, 500);
+		HeroList(701, 3, 702, 5);
+		Engine.PlaceholderArrayLengths["GUIHero.m_ToInterface"] = 6;	// its 6 tabs
+		Engine.PlaceholderArrayLengths["GUIDevelop.m_DevelopSelect"] = 4;	// 4 ways of fostering (Foster table)
+		Engine.PlaceholderArrayLengths["GUIDevelop.m_Cost"] = 4;
+		Click(Open("GUIHeroList").transform.Find("m_HeroLists_0"));
+		GUIHero hero = GUISystem.getCurrentLayer().GetComponent<GUIHero>();
+		// as in the prefab: the heroes (numbered) lie in the centring list of the scrolled panel, which picks the first
+		hero.m_HeroDragCenter.transform.parent = hero.m_HeroListPanel.transform;
+		for (int i = 0; i < hero.m_HeroList.Length; i++)
+		{
+			hero.m_HeroList[i].parent = hero.m_HeroDragCenter.transform;
+			hero.m_HeroList[i].gameObject.AddComponent<ExtendData>().intData = new[] { i };
+		}
+		hero.m_HeroDragCenter.Recenter();
+		Engine.Run(20, 0.1f);
+		NoErrors();
+		Click(hero.m_ToInterface[tab]);
+		return hero;
+	}
+
+	[Fact]
+	public void J17_TheTrainingPointsOfAHeroAreResetOnlyWhenSomeAreSpent()
+	{
+		GUITrain train = HeroTab(1).m_GUITrain;
+		Click(train.m_ResetPotential);
+		GameData.Message.MessageOK();
+		Assert.Equal(701, m_Server.WaitFor(Protocol.CW_TRAIN, GDTrain.OP_RESET).Event.getInt(32));
+		NetEvent res = new NetEvent(Protocol.WC_TRAIN_RES);
+		res.putInt(GDTrain.OP_RESET, 8);
+		res.putInt(1, 1);
+		res.putInt(701, 32);
+		res.putInt(12, 9);
+		for (int i = 0; i < HeroInfo.MaxTrainNum; i++)
+			res.putInt(0, 4);
+		Reply(res);
+		Assert.Equal("12", train.m_Potential.text);
+
+		int sent = m_Server.Requests.Length;
+		Click(train.m_ResetPotential);	// nothing spent now: the button is off, nothing goes
+		Assert.Null(m_Server.WaitFor(Protocol.CW_TRAIN, GDTrain.OP_RESET, 200, sent));
 		NoErrors();
 	}
 }
