@@ -198,6 +198,11 @@ public class HeroJobsTests : JobsTestBase
 			hero.m_HeroList[i].parent = hero.m_HeroDragCenter.transform;
 			hero.m_HeroList[i].gameObject.AddComponent<ExtendData>().intData = new[] { i };
 		}
+		// and the skill's item cost sits in a box of its own, shown or hidden with it
+		Transform cost = new GameObject("GUISkill_ItemCost").transform;
+		cost.parent = hero.m_GUISkill.transform;
+		hero.m_GUISkill.m_CostItemIcon.transform.parent = cost;
+		hero.m_GUISkill.m_CostItemNum.transform.parent = cost;
 		hero.m_HeroDragCenter.Recenter();
 		Engine.Run(20, 0.1f);
 		NoErrors();
@@ -225,6 +230,59 @@ public class HeroJobsTests : JobsTestBase
 		int sent = m_Server.Requests.Length;
 		Click(train.m_ResetPotential);	// nothing spent now: the button is off, nothing goes
 		Assert.Null(m_Server.WaitFor(Protocol.CW_TRAIN, GDTrain.OP_RESET, 200, sent));
+		NoErrors();
+	}
+
+	[Fact]
+	public void J15_ASkillIsLevelledAFailureIsToldAndTheSkillsAreReset()
+	{
+		GUISkill skill = HeroTab(0).m_GUISkill;
+		Click(skill.m_Skills[2]);
+		Click(skill.m_SkillLevelUp);
+		NetEvent up = m_Server.WaitFor(Protocol.CW_HERO, GDUnit.OP_SKILL_LEVEL_UP).Event;
+		Assert.Equal(new[] { 701, 2 }, new[] { up.getInt(GDUnit.Bit_ServerID), up.getInt(4) });
+		NetEvent res = new NetEvent(Protocol.WC_HERO_RES);
+		res.putInt(ActionHeroData.OP_SKILL_LEVEL_UP, 8);
+		res.putInt(0, 1);
+		res.putInt(9, 10);	// refused: the server's message
+		Reply(res);
+		Assert.Equal(Dic.get(DBCManager.getDBC("Message").findValue("desc", "id", "9").strVal()), GameData.Message.getMessage());
+
+		Click(skill.m_Reset);
+		GameData.Message.MessageOK();
+		Assert.Equal(701, m_Server.WaitFor(Protocol.CW_HERO, GDUnit.OP_SKILL_RESET).Event.getInt(GDUnit.Bit_ServerID));
+		NoErrors();
+	}
+
+	// WC_HERO_RES foster / keep: hero 701's new growth
+	void Foster(int op, params int[] growth)
+	{
+		NetEvent res = new NetEvent(Protocol.WC_HERO_RES);
+		res.putInt(op, 8);
+		res.putInt(1, 1);
+		res.putInt(701, GDUnit.Bit_ServerID);
+		foreach (int g in growth)
+			res.putInt(g, 16);
+		Reply(res);
+	}
+
+	[Fact]
+	public void J16_AHeroIsFosteredAndTheResultKept()
+	{
+		GUIDevelop develop = HeroTab(2).m_GUIDevelop;
+		Click(develop.m_DevelopSelect[1]);
+		Click(develop.m_Again);
+		NetEvent again = m_Server.WaitFor(Protocol.CW_HERO, GDUnit.OP_FOSTER).Event;
+		Assert.Equal(new[] { 701, 1 }, new[] { again.getInt(GDUnit.Bit_ServerID), again.getInt(GDUnit.Bit_HeroFoster) });
+		Foster(ActionHeroData.OP_FOSTER, 12, 4, 5, 6);
+		Assert.EndsWith("[00FF00]12[-]", develop.m_AptitudeNew[0].text);	// better than the 10 it has: green
+		Assert.EndsWith("[FF0000]4[-]", develop.m_AptitudeNew[1].text);		// worse: red
+
+		Click(develop.m_Save);
+		Assert.Equal(701, m_Server.WaitFor(Protocol.CW_HERO, GDUnit.OP_FOSTER_OK).Event.getInt(GDUnit.Bit_ServerID));
+		Foster(ActionHeroData.OP_FOSTER_OK, 12, 4, 5, 6);
+		Assert.Equal(12, GameData.Unit.GetSelfHeroInfoByID(701).forceEx);
+		Assert.EndsWith("[00FF00]+12[-]", develop.m_AptitudeCurrent[0].text);
 		NoErrors();
 	}
 }
