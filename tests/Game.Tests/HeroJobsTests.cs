@@ -203,6 +203,14 @@ public class HeroJobsTests : JobsTestBase
 		cost.parent = hero.m_GUISkill.transform;
 		hero.m_GUISkill.m_CostItemIcon.transform.parent = cost;
 		hero.m_GUISkill.m_CostItemNum.transform.parent = cost;
+		// the tactics' learn and level-up buttons too (one of the two boxes shows)
+		foreach (UIButton button in new[] { hero.m_GUITactics.m_Learn, hero.m_GUITactics.m_LevelUp })
+		{
+			Transform box = new GameObject(button.name + "_Box").transform;
+			box.parent = hero.m_GUITactics.transform;
+			button.transform.parent = box;
+		}
+		hero.m_GUITactics.gameObject.SetActive(true);
 		hero.m_HeroDragCenter.Recenter();
 		Engine.Run(20, 0.1f);
 		NoErrors();
@@ -283,6 +291,32 @@ public class HeroJobsTests : JobsTestBase
 		Foster(ActionHeroData.OP_FOSTER_OK, 12, 4, 5, 6);
 		Assert.Equal(12, GameData.Unit.GetSelfHeroInfoByID(701).forceEx);
 		Assert.EndsWith("[00FF00]+12[-]", develop.m_AptitudeCurrent[0].text);
+		NoErrors();
+	}
+
+	[Fact]
+	public void J18_AHeroLearnsATacticAndLevelsIt()
+	{
+		GUITactics tactics = HeroTab(4).m_GUITactics;
+		Click(tactics.m_SwitchState);	// from the learned tactics (none) to those to learn
+		Click(tactics.m_TacticsList[2]);
+		Click(tactics.m_Learn);
+		NetEvent learn = m_Server.WaitFor(Protocol.CW_HERO, GDUnit.OP_FORMATION_OPEN).Event;
+		Assert.Equal(new[] { 701, 2 }, new[] { learn.getInt(GDUnit.Bit_ServerID), learn.getInt(4) });
+		NetEvent res = new NetEvent(Protocol.WC_HERO_RES);
+		res.putInt(ActionHeroData.OP_FORMATION_OPEN, 8);
+		res.putInt(701, 32);
+		res.putInt(2, 4);
+		res.putInt(1, 4);
+		Reply(res);
+		Assert.Equal(1, GameData.Unit.GetSelfHeroInfoByID(701).tacticLevel[2]);
+
+		Click(tactics.m_SwitchState);	// to the learned tactics
+		Assert.EndsWith("Lv.1", tactics.m_TacticsList[0].Find("GUIEmbattle_Tactics_Name").GetComponent<UILabel>().text);
+		Click(tactics.m_TacticsList[0]);
+		Click(tactics.m_LevelUp);
+		NetEvent up = m_Server.WaitFor(Protocol.CW_HERO, GDUnit.OP_TACTIC_LEVEL_UP).Event;
+		Assert.Equal(new[] { 701, 2 }, new[] { up.getInt(GDUnit.Bit_ServerID), up.getInt(4) });
 		NoErrors();
 	}
 }
