@@ -1,0 +1,322 @@
+// Jobs J13-J22 (heroes): the game's screens and GameData against the server stand-in on loopback.
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+// The setup of the hero and army job tests: signed in on the server stand-in, the game's data reset.
+public abstract class JobsTestBase : System.IDisposable
+{
+	protected GameServerStub m_Server = new GameServerStub();
+
+	protected JobsTestBase()
+	{
+		Engine.Reset();
+		DBCManager.singleton = null;	// the tables as shipped (other tests add rows)
+		m_Server.Start();
+		Device.SetUserInfo("merchant=0&device=0&name=heroes&password=pw");
+		NetWork.World_Conect("127.0.0.1", m_Server.TcpPort);
+		for (int i = 0; i < 100 && m_Server.WaitFor(Protocol.CW_AUTH, -1, 0) == null; i++)
+			Tick();
+		Tick();
+		GDBase.Init();
+		Engine.Errors.Clear();
+	}
+
+	public void Dispose()
+	{
+		// the screens leave as in the game (OnDisable, OnDestroy: their event handlers go)
+		foreach (GameObject root in Engine.Roots())
+			Object.Destroy(root);
+		Engine.Tick(0.1f);
+		NetWork.onQuitWorld();
+		m_Server.Stop();
+	}
+
+	protected static void Tick()
+	{
+		Thread.Sleep(30);
+		NetWork.onTick();
+		Engine.Tick(0.1f);
+	}
+
+	protected void Reply(NetEvent evt)
+	{
+		evt.flip();
+		m_Server.Send(evt);
+		Tick();
+		Tick();
+	}
+
+	// the player's gold, jade, active hero slots... (WC_USER_INFO_RES, only the given fields)
+	protected void UserInfo(params int[] idxValue)
+	{
+		NetEvent evt = new NetEvent(Protocol.WC_USER_INFO_RES);
+		evt.putInt(1, 1);
+		for (int i = 0; i < GDUserInfo.IDX_MAX_NUM; i++)
+			evt.putInt(System.Array.IndexOf(idxValue, i) % 2 == 0 ? 1 : 0, 1);
+		for (int i = 0; i < idxValue.Length; i += 2)
+			evt.putInt(idxValue[i + 1], 32);
+		evt.putInt(0, 1);
+		Reply(evt);
+	}
+
+
+	protected static GameObject Open(string name)
+	{
+		GameObject screen = null;
+		GUISystem.Open(name, (GameObject ui) => { screen = ui; });
+		Engine.Tick(0.1f);
+		return screen;
+	}
+
+	protected static void NoErrors()
+	{
+		// the heroes' 3D models come from asset bundles, which the tests do not load: no model, no action to play
+		string[] errors = Engine.Errors.FindAll(e => !e.Contains("load Model fail") && !e.Contains("Generator UI Model")
+			&& !e.Contains("Command.PushCommand")).ToArray();
+		Assert.True(errors.Length == 0, string.Join("\n", errors));
+	}
+
+	protected static void Click(Component button)
+	{
+		button.gameObject.SendMessage("OnClick");
+	}
+
+	protected static string Text(GameObject screen, string path)
+	{
+		return screen.transform.Find(path).GetComponent<UILabel>().text;
+	}
+
+	// one active hero as HeroInfo.unpack reads it (2 training points spent on the first training item)
+	protected static void PutHero(NetEvent evt, int sid, int level)
+	{
+		evt.putInt(sid, GDUnit.Bit_ServerID);
+		evt.putInt(1, GDUnit.Bit_HeroID);
+		evt.putInt(10001, GDUnit.Bit_AiID);
+		evt.putInt(0, GDUnit.Bit_WeaponID);
+		evt.putInt(0, 8);
+		evt.putInt(level, 8);
+		evt.putInt(0, 4);
+		evt.putInt(1000, 32);	// combat, unchanged (no power effect)
+		evt.putInt(0, 32);
+		for (int i = 0; i < 8; i++)
+			evt.putInt(10, 16);
+		evt.putInt(5, 16);
+		for (int i = 0; i < 4; i++)
+			evt.putInt(1, 7);
+		for (int i = 0; i < HeroInfo.MaxTacticNum; i++)
+			evt.putInt(0, 4);
+		evt.putInt(10, 9);
+		for (int i = 0; i < HeroInfo.MaxTrainNum; i++)
+			evt.putInt(i == 0 ? 2 : 0, 4);
+		for (int i = 0; i < HeroInfo.MaxItemNum; i++)
+			evt.putInt(0, 1);
+		for (int i = 0; i < HeroInfo.MaxAttributeNum; i++)
+			evt.putInt(1, 32);
+		evt.putString("");
+	}
+
+	protected void HeroList(params int[] sidLevel)
+	{
+		NetEvent evt = new NetEvent(Protocol.WC_HERO_RES);
+		evt.putInt(ActionHeroData.OP_LIST, 8);
+		evt.putInt(1, 1);
+		for (int i = 0; i < GDUnit.MaxActiveHero; i++)
+		{
+			evt.putInt(i * 2 < sidLevel.Length ? 1 : 0, 1);
+			if (i * 2 < sidLevel.Length)
+				PutHero(evt, sidLevel[i * 2], sidLevel[i * 2 + 1]);
+		}
+		Reply(evt);
+	}
+}
+
+public class HeroJobsTests : JobsTestBase
+{
+	// the hero in slot 0 of the reply, as ResSelfHeroData reads it
+	void HeroData(int slot, int sid, int level)
+	{
+		NetEvent evt = new NetEvent(Protocol.WC_HERO_RES);
+		evt.putInt(ActionHeroData.OP_HERO, 8);
+		evt.putInt(slot, 8);
+		evt.putInt(1, 1);
+		PutHero(evt, sid, level);
+		Reply(evt);
+	}
+
+	[Fact]
+	public void J13_HeroListShowsTheHeroesAndLevelsOneUp()
+	{
+		UserInfo(GDUserInfo.IDX_nHeroActived, 4, GDUserInfo.IDX_gold, 5000);
+		HeroList(701, 3, 702, 5);
+		GameObject list = Open("GUIHeroList");
+		Assert.Equal("3", Text(list, "m_HeroLists_0/GUIHeroPanel/GUIHeroList_Level/GUIHeroList_Level"));
+		Assert.Equal("5", Text(list, "m_HeroLists_1/GUIHeroPanel/GUIHeroList_Level/GUIHeroList_Level"));
+
+		Click(list.transform.Find("m_HeroLists_1/GUIHeroPanel/GUIHeroLIst_Rankup"));
+		GameData.Message.MessageOK();
+		GameServerStub.Request req = m_Server.WaitFor(Protocol.CW_HERO, GDUnit.OP_LEVEL_UP);
+		Assert.Equal(702, req.Event.getInt(GDUnit.Bit_ServerID));
+		HeroData(1, 702, 6);
+		Assert.Equal(6, GameData.Unit.GetSelfHeroInfoBySlot(1).level);
+		NoErrors();
+	}
+
+	[Fact]
+	public void J14_AHeroAtTheEndOfAGradeIsPromoted()
+	{
+		UserInfo(GDUserInfo.IDX_nHeroActived, 4, GDUserInfo.IDX_gold, 10);
+		HeroList(701, 9, 702, 5);
+		GameObject list = Open("GUIHeroList");
+		Engine.PlaceholderArrayLength = 11;	// the promotion window shows 11 attributes
+		Click(list.transform.Find("m_HeroLists_0/GUIHeroPanel/GUIHeroLIst_Rankup"));
+		GUIHeroList_GradeUp gradeUp = (GUIHeroList_GradeUp)Object.FindObjectOfType(typeof(GUIHeroList_GradeUp));
+		Assert.EndsWith("5", gradeUp.m_Attributes[0].text);	// force after the promotion (Grade table)
+		Assert.StartsWith("[FF0000]", gradeUp.m_CostGold.text);	// 10 gold is not enough: shown in red
+
+		Click(gradeUp.m_GradeUp);
+		Assert.Equal(701, m_Server.WaitFor(Protocol.CW_HERO, GDUnit.OP_GRADE_UP).Event.getInt(GDUnit.Bit_ServerID));
+		HeroData(0, 701, 10);
+		Assert.Equal(10, GameData.Unit.GetSelfHeroInfoBySlot(0).level);
+		NoErrors();
+	}
+
+	// the hero screen (GDUnit.SelectHero, as the hero list opens it) on one of its tabs
+	GUIHero HeroTab(int tab)
+	{
+		UserInfo(GDUserInfo.IDX_nHeroActived, 4, GDUserInfo.IDX_gold, 5000, GDUserInfo.IDX_jade, 500);
+		HeroList(701, 3, 702, 5);
+		Engine.PlaceholderArrayLengths["GUIHero.m_ToInterface"] = 6;	// its 6 tabs
+		Engine.PlaceholderArrayLengths["GUIDevelop.m_DevelopSelect"] = 4;	// 4 ways of fostering (Foster table)
+		Engine.PlaceholderArrayLengths["GUIDevelop.m_Cost"] = 4;
+		Click(Open("GUIHeroList").transform.Find("m_HeroLists_0"));
+		GUIHero hero = GUISystem.getCurrentLayer().GetComponent<GUIHero>();
+		// as in the prefab: the heroes (numbered) lie in the centring list of the scrolled panel, which picks the first
+		hero.m_HeroDragCenter.transform.parent = hero.m_HeroListPanel.transform;
+		for (int i = 0; i < hero.m_HeroList.Length; i++)
+		{
+			hero.m_HeroList[i].parent = hero.m_HeroDragCenter.transform;
+			hero.m_HeroList[i].gameObject.AddComponent<ExtendData>().intData = new[] { i };
+		}
+		// and the skill's item cost sits in a box of its own, shown or hidden with it
+		Transform cost = new GameObject("GUISkill_ItemCost").transform;
+		cost.parent = hero.m_GUISkill.transform;
+		hero.m_GUISkill.m_CostItemIcon.transform.parent = cost;
+		hero.m_GUISkill.m_CostItemNum.transform.parent = cost;
+		// the tactics' learn and level-up buttons too (one of the two boxes shows)
+		foreach (UIButton button in new[] { hero.m_GUITactics.m_Learn, hero.m_GUITactics.m_LevelUp })
+		{
+			Transform box = new GameObject(button.name + "_Box").transform;
+			box.parent = hero.m_GUITactics.transform;
+			button.transform.parent = box;
+		}
+		hero.m_GUITactics.gameObject.SetActive(true);
+		hero.m_HeroDragCenter.Recenter();
+		Engine.Run(20, 0.1f);
+		NoErrors();
+		Click(hero.m_ToInterface[tab]);
+		return hero;
+	}
+
+	[Fact]
+	public void J17_TheTrainingPointsOfAHeroAreResetOnlyWhenSomeAreSpent()
+	{
+		GUITrain train = HeroTab(1).m_GUITrain;
+		Click(train.m_ResetPotential);
+		GameData.Message.MessageOK();
+		Assert.Equal(701, m_Server.WaitFor(Protocol.CW_TRAIN, GDTrain.OP_RESET).Event.getInt(32));
+		NetEvent res = new NetEvent(Protocol.WC_TRAIN_RES);
+		res.putInt(GDTrain.OP_RESET, 8);
+		res.putInt(1, 1);
+		res.putInt(701, 32);
+		res.putInt(12, 9);
+		for (int i = 0; i < HeroInfo.MaxTrainNum; i++)
+			res.putInt(0, 4);
+		Reply(res);
+		Assert.Equal("12", train.m_Potential.text);
+
+		int sent = m_Server.Requests.Length;
+		Click(train.m_ResetPotential);	// nothing spent now: the button is off, nothing goes
+		Assert.Null(m_Server.WaitFor(Protocol.CW_TRAIN, GDTrain.OP_RESET, 200, sent));
+		NoErrors();
+	}
+
+	[Fact]
+	public void J15_ASkillIsLevelledAFailureIsToldAndTheSkillsAreReset()
+	{
+		GUISkill skill = HeroTab(0).m_GUISkill;
+		Click(skill.m_Skills[2]);
+		Click(skill.m_SkillLevelUp);
+		NetEvent up = m_Server.WaitFor(Protocol.CW_HERO, GDUnit.OP_SKILL_LEVEL_UP).Event;
+		Assert.Equal(new[] { 701, 2 }, new[] { up.getInt(GDUnit.Bit_ServerID), up.getInt(4) });
+		NetEvent res = new NetEvent(Protocol.WC_HERO_RES);
+		res.putInt(ActionHeroData.OP_SKILL_LEVEL_UP, 8);
+		res.putInt(0, 1);
+		res.putInt(9, 10);	// refused: the server's message
+		Reply(res);
+		Assert.Equal(Dic.get(DBCManager.getDBC("Message").findValue("desc", "id", "9").strVal()), GameData.Message.getMessage());
+
+		Click(skill.m_Reset);
+		GameData.Message.MessageOK();
+		Assert.Equal(701, m_Server.WaitFor(Protocol.CW_HERO, GDUnit.OP_SKILL_RESET).Event.getInt(GDUnit.Bit_ServerID));
+		NoErrors();
+	}
+
+	// WC_HERO_RES foster / keep: hero 701's new growth
+	void Foster(int op, params int[] growth)
+	{
+		NetEvent res = new NetEvent(Protocol.WC_HERO_RES);
+		res.putInt(op, 8);
+		res.putInt(1, 1);
+		res.putInt(701, GDUnit.Bit_ServerID);
+		foreach (int g in growth)
+			res.putInt(g, 16);
+		Reply(res);
+	}
+
+	[Fact]
+	public void J16_AHeroIsFosteredAndTheResultKept()
+	{
+		GUIDevelop develop = HeroTab(2).m_GUIDevelop;
+		Click(develop.m_DevelopSelect[1]);
+		Click(develop.m_Again);
+		NetEvent again = m_Server.WaitFor(Protocol.CW_HERO, GDUnit.OP_FOSTER).Event;
+		Assert.Equal(new[] { 701, 1 }, new[] { again.getInt(GDUnit.Bit_ServerID), again.getInt(GDUnit.Bit_HeroFoster) });
+		Foster(ActionHeroData.OP_FOSTER, 12, 4, 5, 6);
+		Assert.EndsWith("[00FF00]12[-]", develop.m_AptitudeNew[0].text);	// better than the 10 it has: green
+		Assert.EndsWith("[FF0000]4[-]", develop.m_AptitudeNew[1].text);		// worse: red
+
+		Click(develop.m_Save);
+		Assert.Equal(701, m_Server.WaitFor(Protocol.CW_HERO, GDUnit.OP_FOSTER_OK).Event.getInt(GDUnit.Bit_ServerID));
+		Foster(ActionHeroData.OP_FOSTER_OK, 12, 4, 5, 6);
+		Assert.Equal(12, GameData.Unit.GetSelfHeroInfoByID(701).forceEx);
+		Assert.EndsWith("[00FF00]+12[-]", develop.m_AptitudeCurrent[0].text);
+		NoErrors();
+	}
+
+	[Fact]
+	public void J18_AHeroLearnsATacticAndLevelsIt()
+	{
+		GUITactics tactics = HeroTab(4).m_GUITactics;
+		Click(tactics.m_SwitchState);	// from the learned tactics (none) to those to learn
+		Click(tactics.m_TacticsList[2]);
+		Click(tactics.m_Learn);
+		NetEvent learn = m_Server.WaitFor(Protocol.CW_HERO, GDUnit.OP_FORMATION_OPEN).Event;
+		Assert.Equal(new[] { 701, 2 }, new[] { learn.getInt(GDUnit.Bit_ServerID), learn.getInt(4) });
+		NetEvent res = new NetEvent(Protocol.WC_HERO_RES);
+		res.putInt(ActionHeroData.OP_FORMATION_OPEN, 8);
+		res.putInt(701, 32);
+		res.putInt(2, 4);
+		res.putInt(1, 4);
+		Reply(res);
+		Assert.Equal(1, GameData.Unit.GetSelfHeroInfoByID(701).tacticLevel[2]);
+
+		Click(tactics.m_SwitchState);	// to the learned tactics
+		Assert.EndsWith("Lv.1", tactics.m_TacticsList[0].Find("GUIEmbattle_Tactics_Name").GetComponent<UILabel>().text);
+		Click(tactics.m_TacticsList[0]);
+		Click(tactics.m_LevelUp);
+		NetEvent up = m_Server.WaitFor(Protocol.CW_HERO, GDUnit.OP_TACTIC_LEVEL_UP).Event;
+		Assert.Equal(new[] { 701, 2 }, new[] { up.getInt(GDUnit.Bit_ServerID), up.getInt(4) });
+		NoErrors();
+	}
+}
