@@ -2,8 +2,8 @@
 // scene objects, which are not part of the scripts. A placeholder is a GameObject carrying the game's script of its
 // name; the empty serialized references of its scripts (public or [SerializeField] fields of type GameObject, a
 // Component, or arrays of them) get blank child objects named after the field, with a component of the field's type.
-// An array gets ArrayLength (8) elements named "<field>_<i>": enough for the item rows, slots and tabs the screens
-// fill. Children made this way get their own fields filled down to MaxDepth levels; deeper, what is asked for is
+// An array gets ArrayLength (9) elements named "<field>_<i>": enough for the item rows, slots and tabs the screens
+// fill (GUIBattle has nine hero slots). Children made this way get their own fields filled down to MaxDepth levels; deeper, what is asked for is
 // made on demand (a real prefab would have held it): Transform.Find/FindChild make missing children (and GetChild(i)
 // children "Child_<n>" up to i), GetComponent(InChildren)<T> adds a T when T is concrete and none is there.
 using System;
@@ -13,7 +13,7 @@ namespace UnityEngine
 {
 	internal static class Placeholders
 	{
-		internal const int ArrayLength = 8;
+		internal const int ArrayLength = 9;
 		internal const int MaxDepth = 2;
 
 		internal static bool IsSerialized(FieldInfo f)

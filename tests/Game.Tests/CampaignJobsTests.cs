@@ -1,0 +1,164 @@
+// Campaign jobs (J29-J32, J39-J41): stages, cities, sweep, stories, battle controls, results, preparation.
+using System;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+public class CampaignJobsTests : IDisposable
+{
+	GameServerStub m_Server = new GameServerStub();
+
+	public CampaignJobsTests()
+	{
+		Engine.Reset();
+		m_Server.Start();
+		Device.SetUserInfo("merchant=0&device=0&name=campaign&password=pw");
+		NetWork.World_Conect("127.0.0.1", m_Server.TcpPort);
+		Pump(() => m_Server.WaitFor(Protocol.CW_AUTH, -1, 0) != null);
+	}
+
+	public void Dispose()
+	{
+		NetWork.onQuitWorld();
+		m_Server.Stop();
+	}
+
+	// Frames and network ticks until the condition holds (or a second has passed).
+	static void Pump(Func<bool> until)
+	{
+		for (int i = 0; i < 50 && !until(); i++)
+		{
+			Thread.Sleep(20);
+			NetWork.onTick();
+			Engine.Tick(0.05f);
+		}
+	}
+
+	// The server's user info push (ActionUserInfoRes): the given (index, value) pairs, no daily part.
+	void SendUserInfo(params int[] pairs)
+	{
+		NetEvent evt = new NetEvent(Protocol.WC_USER_INFO_RES);
+		evt.putInt(1, 1);
+		for (int i = 0; i < GDUserInfo.IDX_MAX_NUM; i++)
+			evt.putInt(Array.IndexOf(pairs, i) % 2 == 0 ? 1 : 0, 1);
+		for (int i = 0; i < pairs.Length; i += 2)
+			evt.putInt(pairs[i + 1], 32);
+		evt.putInt(0, 1);
+		Send(evt);
+	}
+
+	// Rows that a copy's heroes need (AttType ids 0..38, Train tids 0..34), copied from one that is there.
+	static void HeroRows()
+	{
+		AddRows("AttType", "id", "1", HeroInfo.MaxAttributeNum);
+		AddRows("Train", "tid", "0", HeroInfo.MaxTrainNum);
+	}
+
+	static void AddRows(string dbc, string key, string copyOf, int count)
+	{
+		DBCItem table = DBCManager.getDBC(dbc);
+		DBCRecord rec = table.getRecord(key, copyOf);
+		for (int id = 0; id < count; id++)
+		{
+			if (table.getRecord(key, id.ToString()) != null)
+				continue;
+			string[] cells = new string[table.mName.Count];
+			for (int i = 0; i < cells.Length; i++)
+				cells[i] = (string)table.mName[i] == key ? id.ToString() : rec.get((string)table.mName[i]).strVal();
+			table.addRecord(string.Join("\t", cells));
+		}
+	}
+
+	static NetEvent Reply(Protocol protocol, int op, int result)
+	{
+		NetEvent evt = new NetEvent(protocol);
+		evt.putInt(op, 8);
+		evt.putInt(result, 1);
+		return evt;
+	}
+
+	void Send(NetEvent evt)
+	{
+		evt.flip();
+		m_Server.Send(evt);
+		Thread.Sleep(50);
+		Pump(() => false);
+	}
+
+	// A screen that a prefab holds inside another one, as its own placeholder.
+	static T Screen<T>() where T : Component
+	{
+		GameObject obj = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("GUI/" + typeof(T).Name));
+		Engine.Run(2, 0.05f);
+		return obj.GetComponent<T>();
+	}
+
+	static void Click(UIButton button)
+	{
+		button.gameObject.SendMessage("OnClick");
+	}
+
+	[Fact]
+	public void CopyStageIsPreparedStartedAndScored()
+	{
+		Engine.AddSceneRoot("Level_Copy", "GameLevel_Copy", typeof(GameLevel_Copy));
+		HeroRows();
+		SendUserInfo(GDUserInfo.IDX_level, 5, GDUserInfo.IDX_leadership, 20, GDUserInfo.IDX_energy, 10);
+		GameData.Copy.GoCopy(1, 0);
+		Pump(() => false);
+		GUIBattle battle = (GUIBattle)UnityEngine.Object.FindObjectOfType(typeof(GUIBattle));
+		// The friend-support window that the screen holds (path as Task_9 finds it).
+		GUIFriendSupport support = Screen<GUIFriendSupport>();
+		support.transform.parent = battle.transform;
+		Assert.NotNull(m_Server.WaitFor(Protocol.CW_TACTIC, ActionTacticRes.OP_UNIT));
+
+		// No hero and no troops to send: Message 16, nothing leaves.
+		Click(battle.m_BattleAction);
+		Assert.Null(m_Server.WaitFor(Protocol.CW_RELATION, ActionFriend.OP_PUSH_HERO, 200));
+
+		// The army reply (10 of arm 101); the friends' support heroes are asked for, none is chosen.
+		NetEvent arms = new NetEvent(Protocol.WC_TACTIC_RES);
+		arms.putInt(ActionTacticRes.OP_UNIT, 8);
+		arms.putInt(1, 8);
+		arms.putInt(101, GDUnit.Bit_ArmID);
+		arms.putInt(1, GDUnit.Bit_ArmSKILL);
+		arms.putInt(10, GDUnit.Bit_ArmNum);
+		Send(arms);
+		Click(battle.m_BattleAction);
+		Assert.NotNull(m_Server.WaitFor(Protocol.CW_RELATION, ActionFriend.OP_PUSH_HERO));
+		NetEvent heroes = new NetEvent(Protocol.WC_RELATION_RES);
+		heroes.putInt(ActionFriend.OP_PUSH_HERO, 8);
+		heroes.putInt(0, 8);
+		Send(heroes);
+		Assert.True(support.m_Window.activeSelf);
+		Click(support.m_Comfirm);
+		GameServerStub.Request play = m_Server.WaitFor(Protocol.CW_COPY, GDCopy.OP_COPY_PLAY);
+		Assert.Equal(1, play.Event.getInt(8));
+
+		// The server lets it start (no support hero): scene 400.
+		NetEvent res = Reply(Protocol.WC_COPY_RES, GDCopy.OP_COPY_PLAY, 1);
+		res.putInt(1, 32);
+		res.putInt(0, 1);
+		Send(res);
+		Engine.Run(10, 0.1f);
+		GameLevel level = MainProcedure.GetGameLevel();
+		Assert.IsType<GameLevel_Copy>(level);
+
+		// The stage's score goes out (CW_COPY 6, copy 1); the won reply shows the score form of the in-battle screen.
+		OnBattleInCopy onBattle = Screen<OnBattleInCopy>();
+		GameData.Mission.CopyMission.SendScoreEvent();
+		Assert.Equal(1, m_Server.WaitFor(Protocol.CW_COPY, GDCopy.OP_COPY_SCORE).Event.getInt(32));
+		NetEvent score = new NetEvent(Protocol.WC_COPY_RES);
+		score.putInt(GDCopy.OP_COPY_SCORE, 8);
+		score.putInt(1, 32);
+		score.putInt(1, 1);
+		score.putInt(60, 32);
+		score.putString("");
+		for (int i = 0; i < 4; i++)
+			score.putInt(100 + i, 32);
+		score.putInt(0, 3);
+		Send(score);
+		Assert.Equal(60, GameData.Mission.CopyMission.fightTime);
+		Assert.True(onBattle.m_ScoreForm.activeSelf);
+	}
+}
