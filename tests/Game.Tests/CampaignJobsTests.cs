@@ -4,17 +4,21 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-public class CampaignJobsTests : IDisposable
+// What the campaign, PVP and event battle job tests share: the server stand-in on loopback, the game connected to it,
+// and the replies and screens they use.
+public abstract class BattleJobsTests : IDisposable
 {
-	GameServerStub m_Server = new GameServerStub();
+	protected GameServerStub m_Server = new GameServerStub();
 
-	public CampaignJobsTests()
+	protected BattleJobsTests()
 	{
 		Engine.Reset();
 		m_Server.Start();
 		Device.SetUserInfo("merchant=0&device=0&name=campaign&password=pw");
 		NetWork.World_Conect("127.0.0.1", m_Server.TcpPort);
 		Pump(() => m_Server.WaitFor(Protocol.CW_AUTH, -1, 0) != null);
+		GameData.Login.onEnterWorld();
+		Pump(() => m_Server.WaitFor(Protocol.CW_ENTER, -1, 0) != null);
 	}
 
 	public void Dispose()
@@ -23,10 +27,10 @@ public class CampaignJobsTests : IDisposable
 		m_Server.Stop();
 	}
 
-	// Frames and network ticks until the condition holds (or a second has passed).
-	static void Pump(Func<bool> until)
+	// Frames and network ticks until the condition holds (or `times` ticks have passed).
+	protected static void Pump(Func<bool> until, int times = 50)
 	{
-		for (int i = 0; i < 50 && !until(); i++)
+		for (int i = 0; i < times && !until(); i++)
 		{
 			Thread.Sleep(20);
 			NetWork.onTick();
@@ -35,7 +39,7 @@ public class CampaignJobsTests : IDisposable
 	}
 
 	// The server's user info push (ActionUserInfoRes): the given (index, value) pairs, no daily part.
-	void SendUserInfo(params int[] pairs)
+	protected void SendUserInfo(params int[] pairs)
 	{
 		NetEvent evt = new NetEvent(Protocol.WC_USER_INFO_RES);
 		evt.putInt(1, 1);
@@ -48,7 +52,7 @@ public class CampaignJobsTests : IDisposable
 	}
 
 	// Rows that a copy's heroes need (AttType ids 0..38, Train tids 0..34), copied from one that is there.
-	static void HeroRows()
+	protected static void HeroRows()
 	{
 		AddRows("AttType", "id", "1", HeroInfo.MaxAttributeNum);
 		AddRows("Train", "tid", "0", HeroInfo.MaxTrainNum);
@@ -69,7 +73,19 @@ public class CampaignJobsTests : IDisposable
 		}
 	}
 
-	static NetEvent Reply(Protocol protocol, int op, int result)
+	// The army reply (ActionTacticRes OP_UNIT): `count` of arm 101, or no troops.
+	protected void SendArms(int count)
+	{
+		NetEvent arms = new NetEvent(Protocol.WC_TACTIC_RES);
+		arms.putInt(ActionTacticRes.OP_UNIT, 8);
+		arms.putInt(count > 0 ? 1 : 0, 8);
+		arms.putInt(101, GDUnit.Bit_ArmID);
+		arms.putInt(1, GDUnit.Bit_ArmSKILL);
+		arms.putInt(count, GDUnit.Bit_ArmNum);
+		Send(arms);
+	}
+
+	protected static NetEvent Reply(Protocol protocol, int op, int result)
 	{
 		NetEvent evt = new NetEvent(protocol);
 		evt.putInt(op, 8);
@@ -77,27 +93,38 @@ public class CampaignJobsTests : IDisposable
 		return evt;
 	}
 
-	void Send(NetEvent evt)
+	protected void Send(NetEvent evt)
 	{
 		evt.flip();
 		m_Server.Send(evt);
 		Thread.Sleep(50);
-		Pump(() => false);
+		Pump(() => false, 10);
 	}
 
 	// A screen that a prefab holds inside another one, as its own placeholder.
-	static T Screen<T>() where T : Component
+	protected static T Screen<T>() where T : Component
 	{
 		GameObject obj = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("GUI/" + typeof(T).Name));
 		Engine.Run(2, 0.05f);
 		return obj.GetComponent<T>();
 	}
 
-	static void Click(UIButton button)
+	protected static T Open<T>(string name) where T : Component
+	{
+		GUISystem.Open(name);
+		Pump(() => false, 10);
+		return (T)UnityEngine.Object.FindObjectOfType(typeof(T));
+	}
+
+	protected static void Click(UIButton button)
 	{
 		button.gameObject.SendMessage("OnClick");
 	}
 
+}
+
+public class CampaignJobsTests : BattleJobsTests
+{
 	[Fact]
 	public void CopyStageIsPreparedStartedAndScored()
 	{
@@ -105,7 +132,7 @@ public class CampaignJobsTests : IDisposable
 		HeroRows();
 		SendUserInfo(GDUserInfo.IDX_level, 5, GDUserInfo.IDX_leadership, 20, GDUserInfo.IDX_energy, 10);
 		GameData.Copy.GoCopy(1, 0);
-		Pump(() => false);
+		Pump(() => false, 10);
 		GUIBattle battle = (GUIBattle)UnityEngine.Object.FindObjectOfType(typeof(GUIBattle));
 		// The friend-support window that the screen holds (path as Task_9 finds it).
 		GUIFriendSupport support = Screen<GUIFriendSupport>();
@@ -113,17 +140,12 @@ public class CampaignJobsTests : IDisposable
 		Assert.NotNull(m_Server.WaitFor(Protocol.CW_TACTIC, ActionTacticRes.OP_UNIT));
 
 		// No hero and no troops to send: Message 16, nothing leaves.
+		SendArms(0);
 		Click(battle.m_BattleAction);
 		Assert.Null(m_Server.WaitFor(Protocol.CW_RELATION, ActionFriend.OP_PUSH_HERO, 200));
 
 		// The army reply (10 of arm 101); the friends' support heroes are asked for, none is chosen.
-		NetEvent arms = new NetEvent(Protocol.WC_TACTIC_RES);
-		arms.putInt(ActionTacticRes.OP_UNIT, 8);
-		arms.putInt(1, 8);
-		arms.putInt(101, GDUnit.Bit_ArmID);
-		arms.putInt(1, GDUnit.Bit_ArmSKILL);
-		arms.putInt(10, GDUnit.Bit_ArmNum);
-		Send(arms);
+		SendArms(10);
 		Click(battle.m_BattleAction);
 		Assert.NotNull(m_Server.WaitFor(Protocol.CW_RELATION, ActionFriend.OP_PUSH_HERO));
 		NetEvent heroes = new NetEvent(Protocol.WC_RELATION_RES);
