@@ -102,4 +102,67 @@ public class PvpJobsTests : BattleJobsTests
 			Send(Reply(Protocol.WC_PVP_RES, beginOps[i], 0));
 		}
 	}
+
+	// A bounty as WantedInfo.Unpack reads it (posted by "Liubei" on "Caocao", uid 7).
+	static void PutWanted(NetEvent evt, long id, int type)
+	{
+		evt.putLong(id);
+		foreach (int v in new int[] { type + 1, 0, 2, 0, 5 })
+			evt.putInt(v, 32);
+		evt.putString("Liubei");
+		foreach (int v in new int[] { 1, 2, 3, 0 })
+			evt.putInt(v, 32);
+		evt.putString("");
+		evt.putInt(0, 32);
+		evt.putInt(7, 32);
+		evt.putString("Caocao");
+		foreach (int v in new int[] { 1, 9, 3000 })
+			evt.putInt(v, 32);
+	}
+
+	[Fact]
+	public void BountiesAreListedTakenAndPosted()
+	{
+		GUIWanted wanted = Open<GUIWanted>("GUIWanted");
+		Assert.NotNull(m_Server.WaitFor(Protocol.CW_PVP, GDWanted.OP_REWARD_LIST));
+
+		// Others' bounties: one suppress bounty on Caocao; taking it prepares a suppress battle for the bounty.
+		NetEvent list = new NetEvent(Protocol.WC_PVP_RES);
+		list.putInt(GDWanted.OP_REWARD_LIST, 8);
+		list.putInt(1, 2);
+		list.putInt(1, 8);
+		list.putLong(77);
+		PutWanted(list, 5, GDWanted.WANTED_SUPPRESS);
+		Send(list);
+		Assert.Equal(1, GameData.Wanted.wantedCount[GDWanted.WANTED_SUPPRESS]);
+		Click(wanted.m_ListAll.transform.GetChild(0).FindChild("GUIWanted_List_Action").GetComponent<UIButton>());
+		Assert.Equal(GDInvade.modeSuppress, GameData.Invade.battleMode);
+		Assert.Equal(GDInvade.BattleType_Wanted, GameData.Invade.battleType);
+		Assert.Equal(7, GameData.Invade.targetUID);
+		Assert.Equal(77L, GameData.Invade.idEx);
+
+		// Posting a level-1 bounty needs one bounty order (item 100008): without it, Message 325 and nothing leaves.
+		GUIWanted_SelectLevel select = null;
+		GUISystem.Open("GUIWanted_SelectLevel", delegate(GameObject ui) { select = ui.GetComponent<GUIWanted_SelectLevel>(); select.SetInfo(7, GDWanted.WANTED_REVENGE, 2, 3); });
+		Pump(() => false, 10);
+		Click(select.m_Level[0]);
+		Click(select.m_Confirm);
+		Assert.Equal(325, GameData.Message._MessageID);
+		NetEvent bag = new NetEvent(Protocol.WC_ITEM_RES);
+		bag.putInt(ActionItemData.OP_LIST, 8);
+		bag.putInt(1, 1);
+		bag.putInt(1, 10);
+		bag.putInt(0, 10);
+		bag.putInt(1, 1);
+		bag.putInt(900, 32);
+		bag.putInt(100008, 20);
+		bag.putInt(1, 10);
+		Send(bag);
+		Click(select.m_Confirm);
+		GameServerStub.Request publish = m_Server.WaitFor(Protocol.CW_PVP, GDWanted.OP_REWARD_SEND);
+		Assert.Equal(GDWanted.WANTED_REVENGE + 1, publish.Event.getInt(4));
+		Assert.Equal(1, publish.Event.getInt(4));
+		Send(Reply(Protocol.WC_PVP_RES, GDWanted.OP_REWARD_SEND, 1));
+		Assert.Equal(37, GameData.Message._MessageID);
+	}
 }
