@@ -85,6 +85,25 @@ public abstract class BattleJobsTests : IDisposable
 		Send(arms);
 	}
 
+	// The active hero list (ActionHeroData OP_LIST): one level-1 hero (AI 10001) in slot 0.
+	protected void SendHero()
+	{
+		HeroRows();
+		NetEvent evt = new NetEvent(Protocol.WC_HERO_RES);
+		evt.putInt((int)ACTION_HERO_OP.OP_LIST, 8);
+		evt.putInt(1, 1);
+		evt.putInt(1, 1);
+		evt.putInt(7001, GDUnit.Bit_ServerID);
+		evt.putInt(1, GDUnit.Bit_HeroID);
+		evt.putInt(10001, GDUnit.Bit_AiID);
+		evt.putInt(0, GDUnit.Bit_WeaponID);
+		evt.putInt(0, 8);
+		evt.putInt(1, 8);
+		for (int i = 0; i < 80; i++)
+			evt.putInt(0, 32);
+		Send(evt);
+	}
+
 	protected static NetEvent Reply(Protocol protocol, int op, int result)
 	{
 		NetEvent evt = new NetEvent(protocol);
