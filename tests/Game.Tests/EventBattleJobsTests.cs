@@ -4,13 +4,27 @@ using Xunit;
 
 public class EventBattleJobsTests : BattleJobsTests
 {
+	// The n-th copy of a list's template among its children.
+	static Transform Item(Transform list, string template, int n)
+	{
+		for (int i = 0; i < list.GetChildCount(); i++)
+		{
+			if (list.GetChild(i).name.StartsWith(template) && n-- == 0)
+				return list.GetChild(i);
+		}
+		return null;
+	}
+
 	[Fact]
 	public void PersonalBossIsFoughtWithChosenHeroesAndScored()
 	{
 		Engine.AddSceneRoot("Level_PersonalBoss", "GameLevel_PersonalBoss", typeof(GameLevel_PersonalBoss));
 		SendUserInfo(GDUserInfo.IDX_level, 50);
+		// The events screen's personal boss tab, opened as GUIEvent.ChangeEvent does; the first boss's start button.
 		GUIEvent_PersonalBoss bosses = Screen<GUIEvent_PersonalBoss>();
-		UIButton start = bosses.m_AlphaList.transform.GetChild(0).FindChild("PersonalBoss_StartBattle").GetComponent<UIButton>();
+		bosses.gameObject.SetActive(true);
+		bosses.Open();
+		UIButton start = Item(bosses.m_AlphaList.transform, bosses.m_BossTemplate.name, 0).FindChild("PersonalBoss_StartBattle").GetComponent<UIButton>();
 
 		// No hero to choose: Message 62, nothing leaves.
 		Click(start);
@@ -18,11 +32,13 @@ public class EventBattleJobsTests : BattleJobsTests
 		Click(selector.m_StartBattle);
 		Assert.Equal(62, GameData.Message._MessageID);
 
-		// With a hero (chosen at once), the boss starts (CW_ACT_PBOSS 0) and its reply enters scene 800.
+		// With a hero chosen, the boss starts (CW_ACT_PBOSS 0) and its reply enters scene 800.
 		SendHero();
-		Object.Destroy(selector.gameObject);
+		Click(selector.m_Close);
+		Pump(() => false, 2);
 		Click(start);
 		selector = (GUIEvent_HeroSelector)Object.FindObjectOfType(typeof(GUIEvent_HeroSelector));
+		Click(selector.m_List.FindChild("HeroSelector_List_0").GetComponent<UIButton>());
 		Click(selector.m_StartBattle);
 		int boss = m_Server.WaitFor(Protocol.CW_ACT_PBOSS, Event_PersonalBoss.OP_PLAY).Event.getInt(8);
 		NetEvent res = Reply(Protocol.WC_ACT_PBOSS_RES, Event_PersonalBoss.OP_PLAY, 1);
