@@ -135,6 +135,17 @@ public abstract class BattleJobsTests : IDisposable
 		return (T)UnityEngine.Object.FindObjectOfType(typeof(T));
 	}
 
+	// The n-th copy of a list's template among its children.
+	protected static Transform Item(Transform list, string template, int n)
+	{
+		for (int i = 0; i < list.GetChildCount(); i++)
+		{
+			if (list.GetChild(i).name.StartsWith(template) && n-- == 0)
+				return list.GetChild(i);
+		}
+		return null;
+	}
+
 	protected static void Click(UIButton button)
 	{
 		button.gameObject.SendMessage("OnClick");

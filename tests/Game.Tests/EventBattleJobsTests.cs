@@ -4,17 +4,6 @@ using Xunit;
 
 public class EventBattleJobsTests : BattleJobsTests
 {
-	// The n-th copy of a list's template among its children.
-	static Transform Item(Transform list, string template, int n)
-	{
-		for (int i = 0; i < list.GetChildCount(); i++)
-		{
-			if (list.GetChild(i).name.StartsWith(template) && n-- == 0)
-				return list.GetChild(i);
-		}
-		return null;
-	}
-
 	[Fact]
 	public void PersonalBossIsFoughtWithChosenHeroesAndScored()
 	{

@@ -135,7 +135,7 @@ public class PvpJobsTests : BattleJobsTests
 		PutWanted(list, 5, GDWanted.WANTED_SUPPRESS);
 		Send(list);
 		Assert.Equal(1, GameData.Wanted.wantedCount[GDWanted.WANTED_SUPPRESS]);
-		Click(wanted.m_ListAll.transform.GetChild(0).FindChild("GUIWanted_List_Action").GetComponent<UIButton>());
+		Click(Item(wanted.m_ListAll.transform, wanted._WantedModel.name, 0).FindChild("GUIWanted_List_Action").GetComponent<UIButton>());
 		Assert.Equal(GDInvade.modeSuppress, GameData.Invade.battleMode);
 		Assert.Equal(GDInvade.BattleType_Wanted, GameData.Invade.battleType);
 		Assert.Equal(7, GameData.Invade.targetUID);
