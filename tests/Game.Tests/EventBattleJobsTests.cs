@@ -47,4 +47,53 @@ public class EventBattleJobsTests : BattleJobsTests
 		Send(refused);
 		Assert.Equal(923, GameData.Message._MessageID);
 	}
+
+	[Fact]
+	public void WorldBossRankIsListedAndTheBossIsFoughtAndScored()
+	{
+		Engine.AddSceneRoot("Level_WorldBoss", "GameLevel_WorldBoss", typeof(GameLevel_WorldBoss));
+		SendUserInfo(GDUserInfo.IDX_level, 50);
+		SendHero();
+		GUIEvent_WorldBoss boss = Screen<GUIEvent_WorldBoss>();
+		boss.gameObject.SetActive(true);
+		boss.Open();
+
+		// The ranking: its first page (CW_ACT_WBOSS 0, ranks 0..10).
+		Click(boss.m_ShowRank);
+		GameServerStub.Request rank = m_Server.WaitFor(Protocol.CW_ACT_WBOSS, Event_WorldBoss.OP_LIST);
+		Assert.Equal(10, rank.Event.getInt(8) + rank.Event.getInt(8));
+		NetEvent list = Reply(Protocol.WC_ACT_WBOSS_RES, Event_WorldBoss.OP_LIST, 1);
+		list.putInt(0, 8);
+		list.putInt(2, 8);
+		list.putString("Liubei");
+		list.putInt(900, 32);
+		list.putString("Caocao");
+		list.putInt(800, 32);
+		Send(list);
+		Assert.Equal(2, GameData.Event.WorldBoss.rankList[1].rank);
+
+		// Start as the tab confirms it (its three boss slots are more than a placeholder holds), choose a hero:
+		// CW_ACT_WBOSS 2; the reply enters scene 900.
+		GameData.Event.OpenHeroSelector(1, 0, 5, GameData.Event.WorldBoss.selectedHeros);
+		Pump(() => false, 2);
+		GUIEvent_HeroSelector selector = (GUIEvent_HeroSelector)Object.FindObjectOfType(typeof(GUIEvent_HeroSelector));
+		Click(selector.m_List.FindChild("HeroSelector_List_0").GetComponent<UIButton>());
+		Click(selector.m_StartBattle);
+		Assert.NotNull(m_Server.WaitFor(Protocol.CW_ACT_WBOSS, Event_WorldBoss.OP_PLAY));
+		NetEvent start = Reply(Protocol.WC_ACT_WBOSS_RES, Event_WorldBoss.OP_PLAY, 1);
+		start.putInt(0, 8);
+		start.putInt(1000, 32);
+		start.putInt(800, 32);
+		Send(start);
+		Engine.Run(10, 0.1f);
+		Assert.IsType<GameLevel_WorldBoss>(MainProcedure.GetGameLevel());
+
+		// The damage goes out (CW_ACT_WBOSS 3); the reply gives the player's rank.
+		GameData.Mission.WorldBossMission.SendScoreEvent();
+		Assert.NotNull(m_Server.WaitFor(Protocol.CW_ACT_WBOSS, Event_WorldBoss.OP_SCORE));
+		NetEvent score = Reply(Protocol.WC_ACT_WBOSS_RES, Event_WorldBoss.OP_SCORE, 1);
+		score.putInt(5, 8);
+		Send(score);
+		Assert.Equal(5, GameData.Event.WorldBoss.myRank);
+	}
 }
