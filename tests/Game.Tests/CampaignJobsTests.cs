@@ -213,4 +213,37 @@ public class CampaignJobsTests : BattleJobsTests
 		Assert.Equal(60, GameData.Mission.CopyMission.fightTime);
 		Assert.True(onBattle.m_ScoreForm.activeSelf);
 	}
+
+	[Fact]
+	public void ClearedStageIsSweptForItsRewards()
+	{
+		// The cool-down asked for as GUICopy.ToRush does (CW_COPY 7); its reply opens the sweep screen of the city's first stage.
+		GameData.Copy.RequestRushCD();
+		Assert.NotNull(m_Server.WaitFor(Protocol.CW_COPY, GDCopy.OP_RUSH));
+		CopyCity city = GameData.City.getByIndex(0);
+		GameData.Copy.setRushData(city, 0, MainProcedure.getServerTime());
+		GUIRush rush = Open<GUIRush>("GUIRush");
+
+		// No stamina: Message 60, nothing leaves.
+		SendUserInfo(GDUserInfo.IDX_energy, 0, GDUserInfo.IDX_maxenergy, 100);
+		Click(rush.m_Rush);
+		Assert.Equal(60, GameData.Message._MessageID);
+
+		// Enough for one sweep: CW_COPY 8 for the stage's copy, once; the two rewards come one after the other.
+		SendUserInfo(GDUserInfo.IDX_energy, city.GetStaminaCost(0));
+		Click(rush.m_Rush);
+		GameServerStub.Request req = m_Server.WaitFor(Protocol.CW_COPY, GDCopy.OP_RUSH_INFO);
+		Assert.Equal(city.cityCopys[0].get("id").intVal(), req.Event.getInt(32));
+		Assert.Equal(1, req.Event.getInt(8));
+		NetEvent res = Reply(Protocol.WC_COPY_RES, GDCopy.OP_RUSH_INFO, 1);
+		res.putInt(2, 8);
+		for (int i = 0; i < 2; i++)
+		{
+			foreach (int v in new int[] { 10, 0, 100, 5 })
+				res.putInt(v, 32);
+			res.putInt(0, 3);
+		}
+		Send(res);
+		Assert.Equal(Dic.get("city_leftbattle").Replace("s%", "1"), rush.m_BattleLeft.text);
+	}
 }
