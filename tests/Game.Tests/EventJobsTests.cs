@@ -21,8 +21,12 @@ public class EventJobsTests : IDisposable
 		Tick(_server.WaitFor(Protocol.CW_ENTER));
 	}
 
+	// the screens close (their OnDisable/OnDestroy drop their event listeners)
 	public void Dispose()
 	{
+		foreach (GameObject root in Engine.Roots())
+			UnityEngine.Object.Destroy(root);
+		Engine.Tick(0.05f);
 		NetWork.onQuitWorld();
 		_server.Stop();
 	}
@@ -53,22 +57,48 @@ public class EventJobsTests : IDisposable
 		return r.Event;
 	}
 
-	// WC_USER_INFO_RES with one user-info value (GDUserInfo.IDX_*) or one daily mark set.
-	void UserInfo(int idx, int value, int dailyMark = -1)
+	// WC_USER_INFO_RES with user-info values (pairs GDUserInfo.IDX_*, value)
+	void UserInfo(params int[] idxValue)
 	{
 		Reply(Protocol.WC_USER_INFO_RES, e =>
 		{
-			e.putInt(idx < 0 ? 0 : 1, 1);
-			for (int i = 0; idx >= 0 && i < GDUserInfo.IDX_MAX_NUM; i++)
-				e.putInt(i == idx ? 1 : 0, 1);
-			if (idx >= 0)
-				e.putInt(value, 32);
-			e.putInt(dailyMark < 0 ? 0 : 1, 1);
-			for (int i = 0; dailyMark >= 0 && i < 198; i++)
-				e.putInt(i == dailyMark ? 1 : 0, 1);
-			if (dailyMark >= 0)
-				e.putInt(1, 1);
+			e.putInt(1, 1);
+			for (int i = 0; i < GDUserInfo.IDX_MAX_NUM; i++)
+				e.putInt(Array.IndexOf(idxValue, i) % 2 == 0 ? 1 : 0, 1);
+			for (int i = 0; i < GDUserInfo.IDX_MAX_NUM; i++)
+				if (Array.IndexOf(idxValue, i) % 2 == 0)
+					e.putInt(idxValue[Array.IndexOf(idxValue, i) + 1], 32);
+			e.putInt(0, 1);
 		});
+	}
+
+	// WC_USER_INFO_RES with the daily counters: one daily mark set, one daily int (GDUserInfo.unpackDaily)
+	void Daily(int mark, int intVar = -1, int value = 0)
+	{
+		Reply(Protocol.WC_USER_INFO_RES, e =>
+		{
+			e.putInt(0, 1);
+			e.putInt(1, 1);
+			for (int i = 0; i < 198; i++)
+				e.putInt(i == mark || i == 146 + intVar ? 1 : 0, 1);
+			if (mark >= 0)
+				e.putInt(1, 1);
+			if (intVar >= 0)
+				e.putInt(value, 32);
+		});
+	}
+
+	static void Ok(NetEvent e, int op)
+	{
+		e.putInt(op, 8);
+		e.putInt(1, 1);
+	}
+
+	static void Fail(NetEvent e, int op, int message)
+	{
+		e.putInt(op, 8);
+		e.putInt(0, 1);
+		e.putInt(message, 10);
 	}
 
 	static void Click(GameObject root, string path)
@@ -142,5 +172,88 @@ public class EventJobsTests : IDisposable
 			limit.mData[cell] = level;
 			GameData.GUISwitch.RefreshSwitchByLevel();
 		}
+	}
+
+	[Fact]
+	public void SignInTodayMakeUpADayAndClaimASignInPackage()
+	{
+		GameObject tab = OpenEvents(0).transform.Find("GUIEvent_DailyReward").gameObject;
+		Click(tab, "m_Sign");
+		Request(Protocol.CW_ACT_DAILYREWARD, Event_DailyReward.OP_SIGNIN);
+		Reply(Protocol.WC_ACT_DAILYREWARD_RES, e => Ok(e, 0));
+		Assert.Equal("Sign total1Day", Label(tab, "m_TotalSign"));
+
+		// a missed day costs money: confirm, the server signs day 3
+		Click(tab, "m_AddSign");
+		Assert.Equal(42, GameData.Message._MessageID);
+		GameData.Message.MessageOK();
+		Assert.NotNull(_server.WaitFor(Protocol.CW_ACT_DAILYREWARD, Event_DailyReward.OP_ADDSIGN));
+		Reply(Protocol.WC_ACT_DAILYREWARD_RES, e => { Ok(e, 2); e.putInt(3, 8); });
+		Assert.Equal("Sign total2Day", Label(tab, "m_TotalSign"));
+
+		// the second package: its description, then claim it; not reached yet, the server says so
+		Click(tab, "m_RewardItems_1");
+		GameObject desc = GameObject.Find("GUIDailyReward_ItemDesc(Clone)");
+		Click(desc, "m_ItemGet");
+		Assert.Equal(1, Request(Protocol.CW_ACT_DAILYREWARD, Event_DailyReward.OP_REWARD).getInt(8));
+		Reply(Protocol.WC_ACT_DAILYREWARD_RES, e => Fail(e, 1, 50));
+		Assert.Equal(50, GameData.Message._MessageID);
+	}
+
+	[Fact]
+	public void DailyTasksAcceptAbandonAndClaim()
+	{
+		UserInfo(GDUserInfo.IDX_level, 1);
+		GameObject tab = OpenEvents(4).transform.Find("GUIEvent_DailyTask").gameObject;
+		Transform row = tab.transform.Find("m_AlphaList/m_DailyTemplate(Clone)");
+		Assert.Equal("Task count0/5", Label(tab, "m_TaskCount"));
+		Click(row.gameObject, "Task_Accept");
+		Assert.Equal(1, Request(Protocol.CW_ACT_DAILYTASK, Event_DailyTask.OP_ACCEPT).getInt(8));
+		Reply(Protocol.WC_ACT_DAILYTASK_RES, e => Ok(e, 0));
+		Daily(1);	// the task's accept mark (Daily_Task target_accept)
+		Assert.True(row.Find("Task_Abandon").gameObject.activeSelf);
+		Click(row.gameObject, "Task_Abandon");
+		Assert.NotNull(_server.WaitFor(Protocol.CW_ACT_DAILYTASK, Event_DailyTask.OP_ABANDON));
+
+		// done (daily count 3 reached the target): claim; a second claim is refused
+		Daily(-1, 3, 1);
+		Click(row.gameObject, "Task_Get");
+		Assert.Equal(1, Request(Protocol.CW_ACT_DAILYTASK, Event_DailyTask.OP_SUBMIT).getInt(8));
+		Reply(Protocol.WC_ACT_DAILYTASK_RES, e => Fail(e, 2, 50));
+		Assert.Equal(50, GameData.Message._MessageID);
+	}
+
+	[Fact]
+	public void FreeStaminaAtNoonUnlessStaminaIsFull()
+	{
+		MainProcedure.ResetServerTime(new DateTimeOffset(DateTime.Today.AddHours(12.5)).ToUnixTimeMilliseconds());
+		GameObject tab = OpenEvents(2).transform.Find("GUIEvent_Energy").gameObject;
+		UserInfo(GDUserInfo.IDX_energy, 100, GDUserInfo.IDX_maxenergy, 100);
+		Click(tab, "_Request");
+		Assert.Equal(929, GameData.Message._MessageID);
+
+		UserInfo(GDUserInfo.IDX_energy, 40);
+		Click(tab, "_Request");
+		Assert.NotNull(_server.WaitFor(Protocol.CW_ACT_ENERGY));
+		Reply(Protocol.WC_ACT_ENERGY_RES, e => e.putInt(1, 1));
+		Assert.Equal(801, GameData.Message._MessageID);
+	}
+
+	[Fact]
+	public void ShakeForJadeAndAnItemAndSeeOthersWins()
+	{
+		GameObject tab = OpenEvents(1).transform.Find("GUIEvent_Shake").gameObject;
+		Assert.Equal("0/5", Label(tab, "m_Count"));
+		Click(tab, "m_Shake");
+		Assert.NotNull(_server.WaitFor(Protocol.CW_ACT_SHAKE));
+		Reply(Protocol.WC_ACT_SHAKE_RES, e => { e.putInt(1, 1); e.putInt(200, 32); e.putInt(1, 1); e.putInt(100001, 32); e.putInt(2, 8); });
+		Assert.NotNull(GameObject.Find("GUIEvent_Shake_Award(Clone)"));
+		Reply(Protocol.WC_NOTICE, e => { e.putInt(GDNotice.TYPE_SHAKE, 4); e.putInt(0, 3); e.putString("zhangfei won 500"); });
+		Assert.EndsWith("\nzhangfei won 500", Label(tab, "m_Message"));
+
+		// the free shakes are used up: the next one costs money, after a confirmation
+		Daily(-1, GDUserInfo.DAILY_NUM_SHAKETIME, 3);
+		Click(tab, "m_Shake");
+		Assert.Equal(EGUIMessage.MO_SHAKE_COST, GameData.Message._MessageID);
 	}
 }
