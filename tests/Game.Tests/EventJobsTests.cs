@@ -50,10 +50,14 @@ public class EventJobsTests : IDisposable
 		Tick();
 	}
 
-	NetEvent Request(Protocol protocol, int op)
+	int _seen;
+
+	// the next request of this protocol and op that the stand-in got
+	NetEvent Request(Protocol protocol, int op = -1)
 	{
-		GameServerStub.Request r = _server.WaitFor(protocol, op);
+		GameServerStub.Request r = _server.WaitFor(protocol, op, 5000, _seen);
 		Assert.NotNull(r);
+		_seen = Array.IndexOf(_server.Requests, r) + 1;
 		return r.Event;
 	}
 
@@ -122,6 +126,13 @@ public class EventJobsTests : IDisposable
 		return ui;
 	}
 
+	// A screen whose class has another name than its UI row: its prefab carries the class, as the real one does.
+	static GameObject Open<T>(string name) where T : Component
+	{
+		Prefab(name).GetComponent<T>();
+		return Open(name);
+	}
+
 	// The events hub with its tabs (a real GUIEvent prefab holds them, inactive, in the order of switches 23..30).
 	static GameObject OpenEvents(int tab)
 	{
@@ -187,7 +198,7 @@ public class EventJobsTests : IDisposable
 		Click(tab, "m_AddSign");
 		Assert.Equal(42, GameData.Message._MessageID);
 		GameData.Message.MessageOK();
-		Assert.NotNull(_server.WaitFor(Protocol.CW_ACT_DAILYREWARD, Event_DailyReward.OP_ADDSIGN));
+		Request(Protocol.CW_ACT_DAILYREWARD, Event_DailyReward.OP_ADDSIGN);
 		Reply(Protocol.WC_ACT_DAILYREWARD_RES, e => { Ok(e, 2); e.putInt(3, 8); });
 		Assert.Equal("Sign total2Day", Label(tab, "m_TotalSign"));
 
@@ -213,7 +224,7 @@ public class EventJobsTests : IDisposable
 		Daily(1);	// the task's accept mark (Daily_Task target_accept)
 		Assert.True(row.Find("Task_Abandon").gameObject.activeSelf);
 		Click(row.gameObject, "Task_Abandon");
-		Assert.NotNull(_server.WaitFor(Protocol.CW_ACT_DAILYTASK, Event_DailyTask.OP_ABANDON));
+		Request(Protocol.CW_ACT_DAILYTASK, Event_DailyTask.OP_ABANDON);
 
 		// done (daily count 3 reached the target): claim; a second claim is refused
 		Daily(-1, 3, 1);
@@ -234,7 +245,7 @@ public class EventJobsTests : IDisposable
 
 		UserInfo(GDUserInfo.IDX_energy, 40);
 		Click(tab, "_Request");
-		Assert.NotNull(_server.WaitFor(Protocol.CW_ACT_ENERGY));
+		Request(Protocol.CW_ACT_ENERGY);
 		Reply(Protocol.WC_ACT_ENERGY_RES, e => e.putInt(1, 1));
 		Assert.Equal(801, GameData.Message._MessageID);
 	}
@@ -245,7 +256,7 @@ public class EventJobsTests : IDisposable
 		GameObject tab = OpenEvents(1).transform.Find("GUIEvent_Shake").gameObject;
 		Assert.Equal("0/5", Label(tab, "m_Count"));
 		Click(tab, "m_Shake");
-		Assert.NotNull(_server.WaitFor(Protocol.CW_ACT_SHAKE));
+		Request(Protocol.CW_ACT_SHAKE);
 		Reply(Protocol.WC_ACT_SHAKE_RES, e => { e.putInt(1, 1); e.putInt(200, 32); e.putInt(1, 1); e.putInt(100001, 32); e.putInt(2, 8); });
 		Assert.NotNull(GameObject.Find("GUIEvent_Shake_Award(Clone)"));
 		Reply(Protocol.WC_NOTICE, e => { e.putInt(GDNotice.TYPE_SHAKE, 4); e.putInt(0, 3); e.putString("zhangfei won 500"); });
@@ -255,5 +266,45 @@ public class EventJobsTests : IDisposable
 		Daily(-1, GDUserInfo.DAILY_NUM_SHAKETIME, 3);
 		Click(tab, "m_Shake");
 		Assert.Equal(EGUIMessage.MO_SHAKE_COST, GameData.Message._MessageID);
+	}
+
+	[Fact]
+	public void RewardCentreClaimsALoginRewardOnce()
+	{
+		GUIRward screen = Open<GUIRward>("GUIReward").GetComponent<GUIRward>();
+		Assert.Equal(2, screen.m_AwardList.Count);	// Bonus 10000 and 10001
+		Transform first = screen.m_AwardListForm.GetChild(0);
+		Assert.Equal("Bonus 10000", first.Find("UnitName/Label").GetComponent<UILabel>().text);
+		Click(first.gameObject, "GetRewardButton");
+		NetEvent get = Request(Protocol.CW_BONUS, 1);
+		Assert.Equal(10000, get.getInt(32));
+		Reply(Protocol.WC_BONUS_RES, e => { e.putInt(1, 8); e.putInt(1, 1); e.putInt(10000, 32); });
+		Assert.Equal(801, GameData.Message._MessageID);
+		Assert.False(first.Find("GetRewardButton").gameObject.activeSelf);
+		Assert.True(first.Find("ReceiveAward").gameObject.activeSelf);
+
+		// the other one: the server refuses
+		Click(screen.m_AwardListForm.GetChild(1).gameObject, "GetRewardButton");
+		Assert.Equal(10001, Request(Protocol.CW_BONUS, 1).getInt(32));
+		Reply(Protocol.WC_BONUS_RES, e => Fail(e, 1, 50));
+		Assert.Equal(50, GameData.Message._MessageID);
+	}
+
+	[Fact]
+	public void GiftCodeGivesItsRewardsOrSaysWhyNot()
+	{
+		GameObject ui = Open<GUIRward>("GUIReward");
+		Click(ui, "m_TypeSelect_4");
+		Assert.True(ui.transform.Find("_ActivatePanel").gameObject.activeSelf);
+		ui.transform.Find("m_ActivateInput").GetComponent<UIInput>().text = "GIFT-2026";
+		Click(ui, "m_ActivateButton");
+		Assert.Equal("GIFT-2026", Request(Protocol.CW_ACT_CODE).getString());
+		Reply(Protocol.WC_ACT_CODE_RES, e => { e.putInt(1, 1); e.putInt(2, 4); e.putInt(0, 3); e.putInt(1, 5); e.putInt(5000, 32); e.putInt(1, 3); e.putInt(100001, 20); e.putInt(3, 10); e.putInt(0, 7); });
+		GameObject reward = GameObject.Find("GUIGetReward(Clone)");
+		Assert.NotNull(reward);
+
+		Click(ui, "m_ActivateButton");
+		Reply(Protocol.WC_ACT_CODE_RES, e => { e.putInt(0, 1); e.putInt(51, 10); });
+		Assert.Equal(51, GameData.Message._MessageID);
 	}
 }
