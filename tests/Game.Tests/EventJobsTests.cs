@@ -5,16 +5,18 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-public class EventJobsTests : IDisposable
+// What the job tests of leagues, events and social screens share: signed in to the server stand-in, the screens
+// opened as the game opens them, clicks, the requests the stand-in got and the replies built as the Res* handlers read them.
+public abstract class ScreenJobsTests : IDisposable
 {
-	GameServerStub _server = new GameServerStub();
+	protected GameServerStub _server = new GameServerStub();
 
 	// Signed in: the world connection is up and the game has entered the world (GDLogin.onEnterWorld).
-	public EventJobsTests()
+	protected ScreenJobsTests(string account)
 	{
 		Engine.Reset();
 		_server.Start();
-		Device.SetUserInfo("merchant=0&device=0&name=events&password=pw");
+		Device.SetUserInfo("merchant=0&device=0&name=" + account + "&password=pw");
 		NetWork.World_Conect("127.0.0.1", _server.TcpPort);
 		Tick(_server.WaitFor(Protocol.CW_AUTH));
 		GameData.Login.onEnterWorld();
@@ -31,7 +33,7 @@ public class EventJobsTests : IDisposable
 		_server.Stop();
 	}
 
-	static void Tick(object _ = null)
+	protected static void Tick(object _ = null)
 	{
 		for (int i = 0; i < 3; i++)
 		{
@@ -41,7 +43,7 @@ public class EventJobsTests : IDisposable
 		}
 	}
 
-	void Reply(Protocol protocol, Action<NetEvent> body)
+	protected void Reply(Protocol protocol, Action<NetEvent> body)
 	{
 		NetEvent evt = new NetEvent(protocol);
 		body(evt);
@@ -53,7 +55,7 @@ public class EventJobsTests : IDisposable
 	int _seen;
 
 	// the next request of this protocol and op that the stand-in got
-	NetEvent Request(Protocol protocol, int op = -1)
+	protected NetEvent Request(Protocol protocol, int op = -1)
 	{
 		GameServerStub.Request r = _server.WaitFor(protocol, op, 5000, _seen);
 		Assert.NotNull(r);
@@ -62,7 +64,7 @@ public class EventJobsTests : IDisposable
 	}
 
 	// WC_USER_INFO_RES with user-info values (pairs GDUserInfo.IDX_*, value)
-	void UserInfo(params int[] idxValue)
+	protected void UserInfo(params int[] idxValue)
 	{
 		Reply(Protocol.WC_USER_INFO_RES, e =>
 		{
@@ -77,7 +79,7 @@ public class EventJobsTests : IDisposable
 	}
 
 	// WC_USER_INFO_RES with the daily counters: one daily mark set, one daily int (GDUserInfo.unpackDaily)
-	void Daily(int mark, int intVar = -1, int value = 0)
+	protected void Daily(int mark, int intVar = -1, int value = 0)
 	{
 		Reply(Protocol.WC_USER_INFO_RES, e =>
 		{
@@ -92,20 +94,20 @@ public class EventJobsTests : IDisposable
 		});
 	}
 
-	static void Ok(NetEvent e, int op)
+	protected static void Ok(NetEvent e, int op)
 	{
 		e.putInt(op, 8);
 		e.putInt(1, 1);
 	}
 
-	static void Fail(NetEvent e, int op, int message)
+	protected static void Fail(NetEvent e, int op, int message)
 	{
 		e.putInt(op, 8);
 		e.putInt(0, 1);
 		e.putInt(message, 10);
 	}
 
-	static void Click(GameObject root, string path)
+	protected static void Click(GameObject root, string path)
 	{
 		Transform t = root.transform.Find(path);
 		Assert.NotNull(t);
@@ -113,12 +115,12 @@ public class EventJobsTests : IDisposable
 		Tick();
 	}
 
-	static GameObject Prefab(string name)
+	protected static GameObject Prefab(string name)
 	{
 		return (GameObject)Resources.Load("GUI/" + name, typeof(GameObject));
 	}
 
-	static GameObject Open(string name)
+	protected static GameObject Open(string name)
 	{
 		GameObject ui = null;
 		GUISystem.Open(name, o => ui = o);
@@ -126,11 +128,24 @@ public class EventJobsTests : IDisposable
 		return ui;
 	}
 
+	protected static string Label(GameObject root, string path)
+	{
+		return root.transform.Find(path).GetComponent<UILabel>().text;
+	}
+
 	// A screen whose class has another name than its UI row: its prefab carries the class, as the real one does.
-	static GameObject Open<T>(string name) where T : Component
+	protected static GameObject Open<T>(string name) where T : Component
 	{
 		Prefab(name).GetComponent<T>();
 		return Open(name);
+	}
+
+}
+
+public class EventJobsTests : ScreenJobsTests
+{
+	public EventJobsTests() : base("events")
+	{
 	}
 
 	// The events hub with its tabs (a real GUIEvent prefab holds them, inactive, in the order of switches 23..30).
@@ -151,11 +166,6 @@ public class EventJobsTests : IDisposable
 		if (tab != 0)
 			Click(ui, "_EventButtons_" + tab);
 		return ui;
-	}
-
-	static string Label(GameObject root, string path)
-	{
-		return root.transform.Find(path).GetComponent<UILabel>().text;
 	}
 
 	[Fact]

@@ -196,7 +196,7 @@ public class GUIFriend : GUIBase
 	}
 	private void OnEnable()
 	{
-		EventSystem.NotifyEvent("GUI_FRIEND_RECEIVESEARCH",new EventDelegate(OnEvent));
+		EventSystem.NotifyEvent("GUI_FRIEND_REFRESHSEARCH",new EventDelegate(OnEvent));
 		EventSystem.NotifyEvent("GUI_NEWEVENT_REFRESH",new EventDelegate(OnEvent));
 
 		//仅在数据不为空时，刷新交友互动和黑名单(即手工玩家操作时，其余服务器协议自动刷新)
@@ -213,7 +213,7 @@ public class GUIFriend : GUIBase
 	private void OnDisable()
 	{
 		EventSystem.RemoveEvent("GUI_NEWEVENT_REFRESH",new EventDelegate(OnEvent));
-		EventSystem.RemoveEvent("GUI_FRIEND_RECEIVESEARCH",new EventDelegate(OnEvent));
+		EventSystem.RemoveEvent("GUI_FRIEND_REFRESHSEARCH",new EventDelegate(OnEvent));
 	}
 	private void OnEvent(string evtStr, ArrayList args)
 	{

@@ -1,0 +1,98 @@
+// Jobs J67-J73, friends, blacklist, support heroes, mail and reports, chat, ranks, personal page (helpers in EventJobsTests.cs).
+using System;
+using UnityEngine;
+using Xunit;
+
+public class SocialJobsTests : ScreenJobsTests
+{
+	public SocialJobsTests() : base("social")
+	{
+	}
+
+	// a player as FriendInfo.Unpack reads it (no heroes shown)
+	static void Player(NetEvent e, int uid, string name, bool online)
+	{
+		e.putInt(uid, 32);
+		e.putString(name);
+		e.putInt(1, 4);
+		e.putInt(0, 4);
+		e.putInt(20, 7);
+		e.putInt(5000, 32);
+		e.putInt(0, 32);
+		e.putInt(online ? 1 : 0, 1);
+		for (int i = 0; i < 3; i++)
+			e.putInt(0, 1);
+	}
+
+	static Transform Row(Transform list, int i)
+	{
+		return list.GetChild(i);
+	}
+
+	static string Name(Transform row)
+	{
+		return row.Find("GUIMain_Friend_List_Name").GetComponent<UILabel>().text;
+	}
+
+	[Fact]
+	public void FriendListComesOnlineFirstAndAFriendCanBeDeleted()
+	{
+		GUIFriend screen = Open("GUIFriend").GetComponent<GUIFriend>();
+		screen.m_MyFriendList.GetComponent<UIPanel>().clipRange = new Vector4(0, 0, 600, 400);	// the prefab's list window
+		Request(Protocol.CW_RELATION, GDFriend.OP_LIST_MEMBER);
+		Reply(Protocol.WC_RELATION_RES, e => { e.putInt(8, 8); e.putInt(2, 8); Player(e, 7, "guanyu", false); Player(e, 8, "zhangfei", true); });
+		Assert.Equal(new[] { "zhangfei", "guanyu" }, GameData.Friend.myFriendList.ConvertAll(f => f.name).ToArray());
+		Assert.Equal("zhangfei", Name(Row(screen.m_MyFriendList, 0)));
+
+		// guanyu comes online, zhangfei leaves
+		Reply(Protocol.WC_RELATION_RES, e => { e.putInt(10, 8); e.putInt(7, 32); });
+		Reply(Protocol.WC_RELATION_RES, e => { e.putInt(11, 8); e.putInt(8, 32); });
+		Assert.Equal("guanyu", Name(Row(screen.m_MyFriendList, 0)));
+
+		// open guanyu, delete him
+		Row(screen.m_MyFriendList, 0).gameObject.SendMessage("OnClick");
+		Tick();
+		GameObject op = GameObject.Find("GUIFriendOP(Clone)");
+		Click(op, "m_OPDeleteFriend");
+		Assert.Equal(7, Request(Protocol.CW_RELATION, 4).getInt(32));
+		Reply(Protocol.WC_RELATION_RES, e => { e.putInt(4, 8); e.putInt(7, 32); });
+		Assert.Single(GameData.Friend.myFriendList);
+		Assert.Equal("Friend friendnum1/0", screen.m_FriendListNum.text);
+	}
+
+	[Fact]
+	public void SearchAPlayerAskHimAndAcceptAnotherOnesRequest()
+	{
+		GUIFriend screen = Open("GUIFriend").GetComponent<GUIFriend>();
+		screen.m_FriendNameInput.text = "nobody";
+		Click(screen.gameObject, "m_FriendSearch");
+		Assert.Equal("nobody", Request(Protocol.CW_RELATION, GDFriend.OP_SEARCH_PLAYER).getString());
+		Reply(Protocol.WC_RELATION_RES, e => Fail(e, 16, 51));
+		Assert.Equal(51, GameData.Message._MessageID);
+
+		screen.m_FriendNameInput.text = "machao";
+		Click(screen.gameObject, "m_FriendSearch");
+		Reply(Protocol.WC_RELATION_RES, e => { Ok(e, 16); Player(e, 9, "machao", true); });
+		Click(GameObject.Find("GUIFriendOP(Clone)"), "m_OPAddFriend");
+		NetEvent ask = Request(Protocol.CW_RELATION, GDFriend.OP_ASK);
+		Assert.Equal(0, ask.getInt(2));
+		Assert.Equal(9, ask.getInt(32));
+		Reply(Protocol.WC_RELATION_RES, e => Ok(e, 0));
+		Assert.Equal(25, GameData.Message._MessageID);
+
+		// huangzhong asks me: his request shows under requests, I accept
+		Reply(Protocol.WC_RELATION_RES, e => { e.putInt(1, 8); e.putInt(31, 32); Player(e, 10, "huangzhong", true); });
+		Click(screen.gameObject, "m_ToRequestFriend");
+		Assert.Equal("Friend requesetnum1/30", screen.m_RequestListNum.text);
+		Row(screen.m_RequestFriendList, 0).gameObject.SendMessage("OnClick");
+		Tick();
+		Click(GameObject.Find("GUIFriendOP(Clone)"), "m_OPAcceptFriend");
+		NetEvent answer = Request(Protocol.CW_RELATION, GDFriend.OP_ANSWER);
+		Assert.Equal(31, answer.getInt(32));
+		Assert.Equal(1, answer.getInt(2));
+		Reply(Protocol.WC_RELATION_RES, e => { Ok(e, 2); e.putInt(31, 32); });
+		Reply(Protocol.WC_RELATION_RES, e => { e.putInt(3, 8); Player(e, 10, "huangzhong", true); });
+		Assert.Empty(GameData.Friend.requestFriendList);
+		Assert.Equal("huangzhong", GameData.Friend.myFriendList[0].name);
+	}
+}
