@@ -64,6 +64,11 @@ public class SocialJobsTests : ScreenJobsTests
 	public void SearchAPlayerAskHimAndAcceptAnotherOnesRequest()
 	{
 		GUIFriend screen = Open("GUIFriend").GetComponent<GUIFriend>();
+		Click(screen.gameObject, "m_ToSearchFriend");
+		Request(Protocol.CW_RELATION, GDFriend.OP_PUSH_MEMBER);
+		Reply(Protocol.WC_RELATION_RES, e => { e.putInt(9, 8); e.putInt(1, 8); Player(e, 5, "zhaoyun", true); });
+		Assert.Equal("zhaoyun", Name(Row(screen.m_SearchFriendList, 0)));
+
 		screen.m_FriendNameInput.text = "nobody";
 		Click(screen.gameObject, "m_FriendSearch");
 		Assert.Equal("nobody", Request(Protocol.CW_RELATION, GDFriend.OP_SEARCH_PLAYER).getString());
@@ -94,5 +99,74 @@ public class SocialJobsTests : ScreenJobsTests
 		Reply(Protocol.WC_RELATION_RES, e => { e.putInt(3, 8); Player(e, 10, "huangzhong", true); });
 		Assert.Empty(GameData.Friend.requestFriendList);
 		Assert.Equal("huangzhong", GameData.Friend.myFriendList[0].name);
+	}
+
+	[Fact]
+	public void BlacklistAPlayerByNameAndTakeOneOff()
+	{
+		GUIBlacklist screen = Open<GUIBlacklist>("GUIBlackList").GetComponent<GUIBlacklist>();
+		Request(Protocol.CW_RELATION, GDFriend.OP_BLACKLIST_LIST);
+		Reply(Protocol.WC_RELATION_RES, e => { e.putInt(19, 8); e.putInt(1, 8); Player(e, 12, "caocao", false); });
+		Assert.Equal("caocao  Lv.20", screen.m_List.transform.GetChild(0).Find("GUIBlackList_Name").GetComponent<UILabel>().text);
+
+		screen.m_Input.text = "lvbu";
+		Click(screen.gameObject, "m_AddBlackList");
+		NetEvent add = Request(Protocol.CW_RELATION, GDFriend.OP_BLACKLIST_ADD);
+		Assert.Equal(-1, add.getInt(32));
+		Assert.Equal("lvbu", add.getString());
+		Reply(Protocol.WC_RELATION_RES, e => { Ok(e, 17); Player(e, 13, "lvbu", true); });
+		Assert.Equal(36, GameData.Message._MessageID);
+		Assert.Equal("lvbu  Lv.20", screen.m_List.transform.GetChild(1).Find("GUIBlackList_Name").GetComponent<UILabel>().text);
+		screen.m_Input.text = "lvbu";
+		Click(screen.gameObject, "m_AddBlackList");
+		Reply(Protocol.WC_RELATION_RES, e => Fail(e, 17, 51));
+		Assert.Equal(51, GameData.Message._MessageID);
+
+		// from the friends screen's blacklist tab: take caocao off
+		GUIFriend friends = Open("GUIFriend").GetComponent<GUIFriend>();
+		friends.m_BlacklistList.GetComponent<UIPanel>().clipRange = new Vector4(0, 0, 600, 400);
+		Click(friends.gameObject, "m_ToBlacklist");
+		friends.m_BlacklistList.GetChild(0).gameObject.SendMessage("OnClick");
+		Tick();
+		Click(GameObject.Find("GUIFriendOP(Clone)"), "m_OPDeleteBlack");
+		Assert.Equal(12, Request(Protocol.CW_RELATION, GDFriend.OP_BLACKLIST_REMOVE).getInt(32));
+		Reply(Protocol.WC_RELATION_RES, e => { Ok(e, 18); e.putInt(12, 32); });
+		Assert.Equal("lvbu", GameData.Friend.blacklistList[0].name);
+		Assert.Equal("lvbu  Lv.20", screen.m_List.transform.GetChild(0).Find("GUIBlackList_Name").GetComponent<UILabel>().text);
+	}
+
+	// a friend's hero as SupportHeroInfo.Unpack reads it
+	static void Support(NetEvent e, int uid, string name, int serverID)
+	{
+		e.putInt(uid, 32);
+		e.putString(name);
+		e.putInt(1, 4);
+		e.putInt(0, 4);
+		e.putInt(0, 1);
+		e.putInt(0, 1);
+		e.putInt(serverID, 32);
+		e.putInt(1, 11);
+		e.putInt(2, 3);
+		e.putInt(35, 8);	// hero 1 at level 35: AI row 10001
+		e.putInt(900, 32);
+	}
+
+	[Fact]
+	public void BorrowAFriendsHeroBeforeACopyBattle()
+	{
+		GUIFriendSupport window = ((GameObject)UnityEngine.Object.Instantiate(Prefab("GUIFriendSupport"))).GetComponent<GUIFriendSupport>();
+		EventSystem.PushEvent("GUI_FRIENDSUPPORT_GET");	// GUIBattle.GoBattle in copy mode
+		Tick();
+		Request(Protocol.CW_RELATION, GDFriend.OP_PUSH_HERO);
+		Reply(Protocol.WC_RELATION_RES, e => { e.putInt(14, 8); e.putInt(2, 8); Support(e, 7, "guanyu", 701); Support(e, 8, "zhangfei", 801); });
+		Assert.True(window.m_Window.activeSelf);
+		Assert.True(window.IsSelect());
+		window.m_HeroList.GetChild(1).gameObject.SendMessage("OnClick");
+		Click(window.gameObject, "m_Comfirm");
+		NetEvent set = Request(Protocol.CW_RELATION, GDFriend.OP_SET_ASSISTOR);
+		Assert.Equal(8, set.getInt(32));
+		Assert.Equal(801, set.getInt(32));
+		Reply(Protocol.WC_RELATION_RES, e => { Ok(e, 15); Player(e, 8, "zhangfei", true); });
+		Assert.Equal("zhangfei", GameData.Friend.supportUser.name);
 	}
 }
