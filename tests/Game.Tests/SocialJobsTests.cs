@@ -169,4 +169,81 @@ public class SocialJobsTests : ScreenJobsTests
 		Reply(Protocol.WC_RELATION_RES, e => { Ok(e, 15); Player(e, 8, "zhangfei", true); });
 		Assert.Equal("zhangfei", GameData.Friend.supportUser.name);
 	}
+
+	[Fact]
+	public void ChatInTheWorldChannelButNotInALeagueOneWithoutALeague()
+	{
+		GUIChat chat = ((GameObject)UnityEngine.Object.Instantiate(Prefab("GUIChat"))).GetComponent<GUIChat>();	// GUIMain.ShowChatUI
+		chat._ChannelAction.items.AddRange(new[] { "World", "League", "Private", "Speaker" });	// the prefab's channels
+		chat._ChannelAction.selection = "World";
+		chat._ChatContext.text = "hello";
+		Click(chat.gameObject, "_SendAction");
+		NetEvent say = Request(Protocol.CW_CHAT, GDChat.CHN_WORLD);
+		say.getString();	// no nickname
+		Assert.Equal("hello", say.getString());
+		Reply(Protocol.WC_CHAT_RES, e => { e.putInt(1, 1); e.putInt(0, 8); e.putLong(0); e.putInt(1, 32); e.putString("liubei"); e.putInt(0, 32); e.putString("hello"); });
+		GSChatMessage last = GameData.Chat.messages[GameData.Chat.messages.Count - 1];
+		Assert.Equal("liubei", last.nickname);
+		Assert.Equal(2, chat._ChatPanel.transform.childCount);	// the help line and this one
+
+		chat._ChannelAction.selection = "League";
+		chat._ChatContext.text = "anyone?";
+		Click(chat.gameObject, "_SendAction");
+		Assert.Equal(369, GameData.Message._MessageID);
+	}
+
+	[Fact]
+	public void RankingsShowAPageAndAnotherKind()
+	{
+		GUIRank rank = Open("GUIRank").GetComponent<GUIRank>();
+		// the stand-in takes the first 8 bits for an op: the type (3 bits) and the low 5 bits of the start (0)
+		NetEvent ask = Request(Protocol.CW_RANK, GDRank.Type_Honour);
+		Assert.Equal(0, ask.getInt(5));
+		Assert.Equal(20, ask.getInt(10));
+		Reply(Protocol.WC_RANK_RES, e =>
+		{
+			e.putInt(GDRank.Type_Honour, 3); e.putInt(0, 10); e.putInt(2, 10);
+			foreach (string name in new[] { "caocao", "sunquan" })
+			{
+				e.putInt(name.Length, 32); e.putString(name); e.putInt(30, 7); e.putInt(0, 4); e.putString("wei"); e.putInt(900, 32);
+			}
+			e.putInt(57, 32);
+		});
+		Assert.Equal("sunquan", GameData.Rank.GetHonourInfoByIndex(1).GetName());
+		Assert.Equal("sunquan", rank.m_HonourContainer.GetChild(1).Find("GUIRank_List_Name").GetComponent<UILabel>().text);
+
+		// hero power: nobody ranked yet
+		Click(rank.gameObject, "m_SwichButtons_1");
+		Request(Protocol.CW_RANK, GDRank.Type_HeroPower);
+		Reply(Protocol.WC_RANK_RES, e => { e.putInt(GDRank.Type_HeroPower, 3); e.putInt(0, 10); e.putInt(0, 10); });
+		Assert.Equal(0, GameData.Rank.GetRankCount(GDRank.Type_HeroPower));
+	}
+
+	[Fact]
+	public void PersonalPageSetsTheSignatureAndLeavesAMessage()
+	{
+		GameObject bar = (GameObject)UnityEngine.Object.Instantiate(Prefab("GUIPlayerInfoBar"));
+		Tick();
+		Click(bar, "m_PlayerHeadAction");
+		Assert.Equal(GameData.Login.mUID, Request(Protocol.CW_SNS, GDPersonalInfo.OP_SITUATION_QUERY).getInt(32));
+		Reply(Protocol.WC_SNS_RES, e => { Ok(e, 11); e.putString("liubei"); e.putInt(1, 4); e.putInt(0, 4); e.putString("peach garden"); e.putInt(30, 8); e.putInt(900, 32); });
+		GUIPersonalInfo page = GameObject.Find("GUIPersonalInfo(Clone)").GetComponent<GUIPersonalInfo>();
+		Assert.Equal("peach garden", page.m_Sign.text);
+		Request(Protocol.CW_SNS, GDPersonalInfo.OP_MESSAGE_QUERY);
+		Reply(Protocol.WC_SNS_RES, e => { Ok(e, 21); e.putInt(1, 8); e.putString("guanyu"); e.putInt(0, 32); e.putString("brother"); });
+		Assert.Contains("guanyu", page.m_MessageText.text);
+
+		page.m_Sign.gameObject.SendMessage("OnInput", "\b\b\b\b\b\bvow\n", SendMessageOptions.RequireReceiver);
+		Assert.Equal("peach vow", Request(Protocol.CW_SNS, GDPersonalInfo.OP_SITUATION_SET).getString());
+		Reply(Protocol.WC_SNS_RES, e => Ok(e, 10));
+		Assert.Equal(50, GameData.Message._MessageID);
+
+		page.m_MessageSendInput.text = "see you";
+		Click(page.gameObject, "m_SendMessage");
+		NetEvent leave = Request(Protocol.CW_SNS, GDPersonalInfo.OP_MESSAGE_ADD);
+		Assert.Equal(GameData.Login.mUID, leave.getInt(32));
+		Assert.Equal("see you", leave.getString());
+		Reply(Protocol.WC_SNS_RES, e => Fail(e, 20, 60));
+		Assert.Equal(60, GameData.Message._MessageID);
+	}
 }
