@@ -134,9 +134,14 @@ public abstract class ScreenJobsTests : IDisposable
 	}
 
 	// A screen whose class has another name than its UI row: its prefab carries the class, as the real one does.
-	protected static GameObject Open<T>(string name) where T : Component
+	protected static void Carry<T>(string name) where T : Component
 	{
 		Prefab(name).GetComponent<T>();
+	}
+
+	protected static GameObject Open<T>(string name) where T : Component
+	{
+		Carry<T>(name);
 		return Open(name);
 	}
 

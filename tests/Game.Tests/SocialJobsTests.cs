@@ -246,4 +246,74 @@ public class SocialJobsTests : ScreenJobsTests
 		Reply(Protocol.WC_SNS_RES, e => Fail(e, 20, 60));
 		Assert.Equal(60, GameData.Message._MessageID);
 	}
+
+	// a mail as GDMail.ResNormalMail reads it; a system mail (type 0) carries 100 gold
+	static void Mail(NetEvent e, int id, bool system, string from, string title)
+	{
+		e.putInt(id, 32);
+		e.putInt(system ? 0 : 1, 3);
+		e.putString("2026-12-10 12:30:00");
+		e.putInt(system ? 0 : 7, 32);
+		e.putString(from);
+		e.putInt(1, 4);
+		e.putInt(20, 7);
+		e.putInt(0, 32);
+		e.putString("");
+		e.putString(title);
+		e.putString(title + "...");
+		e.putInt(system ? 1 : 0, 8);
+		foreach (int b in system ? new[] { 8, 100, 0, 0, 0 } : new int[0])
+			e.putInt(b, 8);
+		e.putInt(0, 1);
+		e.putInt(0, 1);
+	}
+
+	[Fact]
+	public void MailIsReadCollectedAnsweredAndDeleted()
+	{
+		Reply(Protocol.WC_MAIL_RES, e => { e.putInt(GDMail.OP_LIST, 8); e.putInt(2, 8); Mail(e, 41, true, "", "Gift"); Mail(e, 42, false, "guanyu", "Hello"); });
+		GUIMail mail = Open("GUIMail").GetComponent<GUIMail>();
+		Click(mail.gameObject, "m_OptionButton_2");
+		Assert.Equal("Hello", mail.m_MailList.GetChild(0).Find("MailNormalInfo/NormalTitle").GetComponent<UILabel>().text);
+
+		// the gift: reading it tells the server, its gold is collected
+		Carry<GUIMailNormal>("GUIMain_MailRes");
+		GUIWriteMail form = Prefab("GUIMailWrite").GetComponent<GUIWriteMail>();	// its labels are the inputs' (as in the prefab)
+		form.playerName = form.transform.Find("PlayerInput/Info").GetComponent<UILabel>();
+		form.title = form.transform.Find("TitleInput/Info").GetComponent<UILabel>();
+		form.content = form.transform.Find("GUIMain_MailSend_Input/Label").GetComponent<UILabel>();
+		mail.m_MailList.GetChild(1).gameObject.SendMessage("OnClick");
+		Tick();
+		Assert.Equal(41, Request(Protocol.CW_MAIL, GDMail.OP_VIEW).getInt(32));
+		GUIMailNormal gift = GameObject.Find("GUIMain_MailRes(Clone)").GetComponent<GUIMailNormal>();
+		Assert.Equal("Gift...", Label(gift.gameObject, "GUIMain_MailRes_NormalInfo/GUIMain_MailRes_Content"));
+		Click(gift.gameObject, "m_GetMailItem");
+		Assert.Equal(41, Request(Protocol.CW_MAIL, GDMail.OP_PICK).getInt(32));
+		Reply(Protocol.WC_MAIL_RES, e => { e.putInt(GDMail.OP_PICK, 8); e.putInt(1, 1); e.putInt(41, 32); });
+		Assert.True(gift.m_HavePick.activeSelf);
+
+		// answer guanyu: an empty text is refused, then the mail goes out
+		Click(gift.gameObject, "m_Close");
+		mail.m_MailList.GetChild(0).gameObject.SendMessage("OnClick");
+		Tick();
+		GUIMailNormal hello = GameObject.Find("GUIMain_MailRes(Clone)").GetComponent<GUIMailNormal>();
+		Click(hello.gameObject, "m_ReturnMailButton");
+		GameObject write = GameObject.Find("GUIMailWrite(Clone)");
+		Assert.Equal("guanyu", Label(write, "PlayerInput/Info"));
+		write.GetComponent<GUIWriteMail>().title.text = "Re: Hello";
+		Click(write, "sendMail");
+		Assert.Equal(3002, GameData.Message._MessageID);
+		write.GetComponent<GUIWriteMail>().content.text = "See you at the pass";
+		Click(write, "sendMail");
+		NetEvent sent = Request(Protocol.CW_MAIL, GDMail.OP_SEND);
+		Assert.Equal("guanyu", sent.getString());
+		Assert.Equal("Re: Hello", sent.getString());
+		Reply(Protocol.WC_MAIL_RES, e => { e.putInt(GDMail.OP_SEND, 8); e.putInt(1, 1); });
+		Assert.Equal(3003, GameData.Message._MessageID);
+
+		Click(mail.m_MailList.GetChild(0).gameObject, "GUIMain_Mail_Delete");
+		Assert.Equal(42, Request(Protocol.CW_MAIL, GDMail.OP_MAILREMOVE).getInt(32));
+		Reply(Protocol.WC_MAIL_RES, e => { e.putInt(GDMail.OP_MAILREMOVE, 8); e.putInt(1, 1); e.putInt(42, 32); });
+		Assert.Single(GameData.Mail.getNormalMail());
+	}
 }
