@@ -1,0 +1,88 @@
+// Jobs J43-J51, leagues (helpers in EventJobsTests.cs).
+using System;
+using UnityEngine;
+using Xunit;
+
+public class LeagueJobsTests : ScreenJobsTests
+{
+	public LeagueJobsTests() : base("league")
+	{
+	}
+
+	// a league row as LeagueListInfo.Unpack reads it
+	static void ListRow(NetEvent e, int id, int rank, string name)
+	{
+		e.putInt(id, 32);
+		e.putInt(rank, 14);
+		e.putString(name);
+		e.putString("master of " + name);
+		e.putInt(1, 7);
+		e.putInt(0, 2);
+		e.putInt(8, 7);
+	}
+
+	// a league as LeagueInfo.Unpack reads it
+	static void League(NetEvent e, int id, string name)
+	{
+		ListRow(e, id, 1, name);
+		e.putInt(0, 32);
+		e.putInt(3000, 32);
+		e.putInt(50, 32);
+		e.putString("for the Han");
+	}
+
+	static void Ok(NetEvent e, int op)
+	{
+		e.putInt(op, 8);
+		e.putInt(1, 1);
+	}
+
+	static Transform Child(Transform t, int i)
+	{
+		return t.GetChild(i);
+	}
+
+	[Fact]
+	public void BrowseSearchApplyToAndCreateALeague()
+	{
+		GameData.League.Manager.RequestList();	// GUIMain.SelectGame(8) without a league
+		Request(Protocol.CW_LEAGUE, GDLeague_Manager.OP_LIST);
+		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 0); e.putInt(0, 14); e.putInt(2, 7); ListRow(e, 11, 1, "Wei"); ListRow(e, 12, 2, "Wu"); });
+		GUILeagueRank rank = GameObject.Find("GUILeagueRank(Clone)").GetComponent<GUILeagueRank>();
+		Transform wu = Child(rank.m_LeagueList.transform, 1);
+		Assert.Equal("Wu", wu.Find("GUILeagueRankList_Name").GetComponent<UILabel>().text);
+		Click(wu.gameObject, "GUILeagueRank_Ask");
+		Assert.Equal(12, Request(Protocol.CW_LEAGUE, GDLeague_Manager.OP_ASK).getInt(32));
+		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 7); e.putInt(1, 2); });
+		Assert.Equal(2113, GameData.Message._MessageID);
+		Click(wu.gameObject, "GUILeagueRank_View");
+		Assert.Equal(12, Request(Protocol.CW_LEAGUE, GDLeague_Manager.OP_LEAGUE_INFO).getInt(32));
+		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 2); League(e, 12, "Wu"); });
+		Assert.Equal("Wu", GameData.League.Manager.viewLeague.name);
+		Assert.NotNull(GameObject.Find("GUILeagueView(Clone)"));
+		GUISystem.Return();	// its back button
+		Tick();
+
+		Click(rank.gameObject, "m_Action1");
+		rank.m_SearchInput.text = "Shu";
+		Click(rank.gameObject, "m_Search");
+		Assert.Equal("Shu", Request(Protocol.CW_LEAGUE, GDLeague_Manager.OP_FIND).getString());
+		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 4); ListRow(e, 13, 3, "Shu"); });
+		Assert.Equal("Shu", rank.m_LeagueFound.Find("GUILeagueRankList_Name").GetComponent<UILabel>().text);
+
+		// my own: not enough gold, then founded; once the server gives me its id, the button leads to it
+		Click(rank.gameObject, "m_Action0");
+		GUILeagueCreate create = GameObject.Find("GUILeagueCreate(Clone)").GetComponent<GUILeagueCreate>();
+		Tick();
+		create.m_CreateInput.text = "Shu Han";
+		Click(create.gameObject, "m_Create");
+		Assert.Equal("Shu Han", Request(Protocol.CW_LEAGUE, GDLeague_Manager.OP_CREATE).getString());
+		Reply(Protocol.WC_LEAGUE_RES, e => { e.putInt(5, 8); e.putInt(0, 1); e.putInt(5, 10); });
+		Assert.Equal(5, GameData.Message._MessageID);
+		Reply(Protocol.WC_LEAGUE_RES, e => Ok(e, 5));
+		Assert.Equal(2110, GameData.Message._MessageID);
+		UserInfo(GDUserInfo.IDX_leagueID, 14);
+		Click(rank.gameObject, "m_Action0");
+		Assert.Equal(14, Request(Protocol.CW_LEAGUE, GDLeague_Manager.OP_LEAGUE_INFO).getInt(32));
+	}
+}
