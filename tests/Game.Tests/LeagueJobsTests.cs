@@ -85,4 +85,63 @@ public class LeagueJobsTests : ScreenJobsTests
 		Click(rank.gameObject, "m_Action0");
 		Assert.Equal(14, Request(Protocol.CW_LEAGUE, GDLeague_Manager.OP_LEAGUE_INFO).getInt(32));
 	}
+
+	static void Member(NetEvent e, int uid, string name, int job)
+	{
+		e.putInt(uid, 32);
+		e.putString(name);
+		e.putInt(0, 4);
+		e.putInt(30, 7);
+		e.putInt(job, 7);
+		e.putInt(900, 32);
+		e.putInt(5, 32);
+		e.putInt(50, 32);
+		e.putInt(127, 7);
+	}
+
+	// my league (id 14) open, with me as its leader and two members
+	GUILeagueMine OpenMine()
+	{
+		UserInfo(GDUserInfo.IDX_leagueID, 14);
+		GameData.League.Manager.RequestLeagueInfo(14);	// GUIMain.SelectGame(8) in a league
+		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 2); League(e, 14, "Shu"); });
+		GUILeagueMine mine = GameObject.Find("GUILeagueMine(Clone)").GetComponent<GUILeagueMine>();
+		Request(Protocol.CW_LEAGUE, GDLeague_Manager.OP_MY_INFO);
+		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 3); e.putInt(GDLeague_Manager.ROLE_LEADER, 7); e.putInt(500, 32); });
+		Request(Protocol.CW_LEAGUE, GDLeague_Manager.OP_MEMBER_LIST);
+		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 1); e.putInt(14, 32); e.putInt(0, 2); e.putInt(0, 14); e.putInt(2, 7); Member(e, GameData.Login.mUID, "liubei", 100); Member(e, 21, "zhangfei", 10); });
+		return mine;
+	}
+
+	[Fact]
+	public void ManageMyLeagueAnnounceKickAndLevelUp()
+	{
+		GUILeagueMine mine = OpenMine();
+		Assert.Equal("League nameShu", mine.m_LName.text);
+		Transform zhangfei = mine.m_MemberList.transform.GetChild(1);
+		Assert.Equal("zhangfei", zhangfei.Find("GUILeagueMemberList_Name").GetComponent<UILabel>().text);
+		Assert.True(mine.m_ToApply.gameObject.activeSelf);
+
+		mine.m_Announce.gameObject.SendMessage("OnInput", "!\n", SendMessageOptions.RequireReceiver);
+		Assert.Equal("for the Han!", Request(Protocol.CW_LEAGUE, GDLeague_Manager.OP_SET_ANNOUNCE).getString());
+		Reply(Protocol.WC_LEAGUE_RES, e => Ok(e, 14));
+		Assert.Equal(2117, GameData.Message._MessageID);
+
+		Carry<GUILeague_OP>("GUILeague_OP_0");
+		zhangfei.gameObject.SendMessage("OnClick");
+		Tick();
+		Click(GameObject.Find("GUILeague_OP_0(Clone)"), "m_OPs_4");
+		Assert.Equal(2121, GameData.Message._MessageID);
+		GameData.Message.MessageOK();
+		Assert.Equal(21, Request(Protocol.CW_LEAGUE, GDLeague_Manager.OP_KICK).getInt(32));
+		Reply(Protocol.WC_LEAGUE_RES, e => Ok(e, 11));
+		Request(Protocol.CW_LEAGUE, GDLeague_Manager.OP_MEMBER_LIST);
+
+		Click(mine.gameObject, "m_LevelUp");
+		Request(Protocol.CW_LEAGUE, GDLeague_Manager.OP_LEVEL_UP);
+		Reply(Protocol.WC_LEAGUE_RES, e => { e.putInt(19, 8); e.putInt(0, 1); e.putInt(60, 10); });
+		Assert.Equal(60, GameData.Message._MessageID);
+		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 19); e.putInt(2, 7); e.putInt(1000, 32); });
+		Assert.Equal("League level2", mine.m_Level.text);
+	}
 }
