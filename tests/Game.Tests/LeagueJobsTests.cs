@@ -144,4 +144,30 @@ public class LeagueJobsTests : ScreenJobsTests
 		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 19); e.putInt(2, 7); e.putInt(1000, 32); });
 		Assert.Equal("League level2", mine.m_Level.text);
 	}
+
+	[Fact]
+	public void BuyInTheLeagueShopAndCrackAGoldEgg()
+	{
+		OpenMine();
+		GUILeagueReward reward = Open("GUILeagueReward").GetComponent<GUILeagueReward>();
+		Transform unit = reward._ShopPage.Find("GUILeagueRewardShopUnit_0");
+		Assert.Equal("10", unit.Find("Cost").GetComponent<UILabel>().text);
+		unit.gameObject.SendMessage("OnClick");
+		Tick();
+		Click(GameObject.Find("GUINumSelect(Clone)"), "m_Confirm");
+		NetEvent buy = Request(Protocol.CW_LEAGUE_BENEFIT, GDLeague_Event.OP_BUY);
+		Assert.Equal(1, buy.getInt(8));
+		Assert.Equal(1, buy.getInt(8));
+		Reply(Protocol.WC_LEAGUE_BENEFIT_RES, e => { e.putInt(2, 8); e.putInt(0, 1); e.putInt(2131, 16); });
+		Assert.Equal(2131, GameData.Message._MessageID);
+
+		GUILeagueGold gold = Open("GUILeagueGold").GetComponent<GUILeagueGold>();
+		Assert.Equal("3", gold._GoldCountLabel.text);
+		Click(gold._GoldEggs[1].gameObject, "action");
+		Request(Protocol.CW_LEAGUE_BENEFIT, GDLeague_Event.OP_GOLD);
+		Reply(Protocol.WC_LEAGUE_BENEFIT_RES, e => { e.putInt(3, 8); e.putInt(1, 1); e.putInt(20, 32); e.putInt(1, 32); e.putInt(500, 32); });
+		Assert.Equal("20", gold._GoldEggs[1].Find("jade/value").GetComponent<UILabel>().text);
+		Click(gold._GoldEggs[1].gameObject, "action");
+		Assert.Equal(398, GameData.Message._MessageID);
+	}
 }
