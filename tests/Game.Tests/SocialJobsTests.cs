@@ -1,0 +1,319 @@
+// Jobs J67-J73, friends, blacklist, support heroes, mail and reports, chat, ranks, personal page (helpers in EventJobsTests.cs).
+using System;
+using UnityEngine;
+using Xunit;
+
+public class SocialJobsTests : ScreenJobsTests
+{
+	public SocialJobsTests() : base("social")
+	{
+	}
+
+	// a player as FriendInfo.Unpack reads it (no heroes shown)
+	static void Player(NetEvent e, int uid, string name, bool online)
+	{
+		e.putInt(uid, 32);
+		e.putString(name);
+		e.putInt(1, 4);
+		e.putInt(0, 4);
+		e.putInt(20, 7);
+		e.putInt(5000, 32);
+		e.putInt(0, 32);
+		e.putInt(online ? 1 : 0, 1);
+		for (int i = 0; i < 3; i++)
+			e.putInt(0, 1);
+	}
+
+	static Transform Row(Transform list, int i)
+	{
+		return list.GetChild(i);
+	}
+
+	static string Name(Transform row)
+	{
+		return row.Find("GUIMain_Friend_List_Name").GetComponent<UILabel>().text;
+	}
+
+	[Fact]
+	public void FriendListComesOnlineFirstAndAFriendCanBeDeleted()
+	{
+		GUIFriend screen = Open("GUIFriend").GetComponent<GUIFriend>();
+		screen.m_MyFriendList.GetComponent<UIPanel>().clipRange = new Vector4(0, 0, 600, 400);	// the prefab's list window
+		Request(Protocol.CW_RELATION, GDFriend.OP_LIST_MEMBER);
+		Reply(Protocol.WC_RELATION_RES, e => { e.putInt(8, 8); e.putInt(2, 8); Player(e, 7, "guanyu", false); Player(e, 8, "zhangfei", true); });
+		Assert.Equal(new[] { "zhangfei", "guanyu" }, GameData.Friend.myFriendList.ConvertAll(f => f.name).ToArray());
+		Assert.Equal("zhangfei", Name(Row(screen.m_MyFriendList, 0)));
+
+		// guanyu comes online, zhangfei leaves
+		Reply(Protocol.WC_RELATION_RES, e => { e.putInt(10, 8); e.putInt(7, 32); });
+		Reply(Protocol.WC_RELATION_RES, e => { e.putInt(11, 8); e.putInt(8, 32); });
+		Assert.Equal("guanyu", Name(Row(screen.m_MyFriendList, 0)));
+
+		// open guanyu, delete him
+		Row(screen.m_MyFriendList, 0).gameObject.SendMessage("OnClick");
+		Tick();
+		GameObject op = GameObject.Find("GUIFriendOP(Clone)");
+		Click(op, "m_OPDeleteFriend");
+		Assert.Equal(7, Request(Protocol.CW_RELATION, 4).getInt(32));
+		Reply(Protocol.WC_RELATION_RES, e => { e.putInt(4, 8); e.putInt(7, 32); });
+		Assert.Single(GameData.Friend.myFriendList);
+		Assert.Equal("Friend friendnum1/0", screen.m_FriendListNum.text);
+	}
+
+	[Fact]
+	public void SearchAPlayerAskHimAndAcceptAnotherOnesRequest()
+	{
+		GUIFriend screen = Open("GUIFriend").GetComponent<GUIFriend>();
+		Click(screen.gameObject, "m_ToSearchFriend");
+		Request(Protocol.CW_RELATION, GDFriend.OP_PUSH_MEMBER);
+		Reply(Protocol.WC_RELATION_RES, e => { e.putInt(9, 8); e.putInt(1, 8); Player(e, 5, "zhaoyun", true); });
+		Assert.Equal("zhaoyun", Name(Row(screen.m_SearchFriendList, 0)));
+
+		screen.m_FriendNameInput.text = "nobody";
+		Click(screen.gameObject, "m_FriendSearch");
+		Assert.Equal("nobody", Request(Protocol.CW_RELATION, GDFriend.OP_SEARCH_PLAYER).getString());
+		Reply(Protocol.WC_RELATION_RES, e => Fail(e, 16, 51));
+		Assert.Equal(51, GameData.Message._MessageID);
+
+		screen.m_FriendNameInput.text = "machao";
+		Click(screen.gameObject, "m_FriendSearch");
+		Reply(Protocol.WC_RELATION_RES, e => { Ok(e, 16); Player(e, 9, "machao", true); });
+		Click(GameObject.Find("GUIFriendOP(Clone)"), "m_OPAddFriend");
+		NetEvent ask = Request(Protocol.CW_RELATION, GDFriend.OP_ASK);
+		Assert.Equal(0, ask.getInt(2));
+		Assert.Equal(9, ask.getInt(32));
+		Reply(Protocol.WC_RELATION_RES, e => Ok(e, 0));
+		Assert.Equal(25, GameData.Message._MessageID);
+
+		// huangzhong asks me: his request shows under requests, I accept
+		Reply(Protocol.WC_RELATION_RES, e => { e.putInt(1, 8); e.putInt(31, 32); Player(e, 10, "huangzhong", true); });
+		Click(screen.gameObject, "m_ToRequestFriend");
+		Assert.Equal("Friend requesetnum1/30", screen.m_RequestListNum.text);
+		Row(screen.m_RequestFriendList, 0).gameObject.SendMessage("OnClick");
+		Tick();
+		Click(GameObject.Find("GUIFriendOP(Clone)"), "m_OPAcceptFriend");
+		NetEvent answer = Request(Protocol.CW_RELATION, GDFriend.OP_ANSWER);
+		Assert.Equal(31, answer.getInt(32));
+		Assert.Equal(1, answer.getInt(2));
+		Reply(Protocol.WC_RELATION_RES, e => { Ok(e, 2); e.putInt(31, 32); });
+		Reply(Protocol.WC_RELATION_RES, e => { e.putInt(3, 8); Player(e, 10, "huangzhong", true); });
+		Assert.Empty(GameData.Friend.requestFriendList);
+		Assert.Equal("huangzhong", GameData.Friend.myFriendList[0].name);
+	}
+
+	[Fact]
+	public void BlacklistAPlayerByNameAndTakeOneOff()
+	{
+		GUIBlacklist screen = Open<GUIBlacklist>("GUIBlackList").GetComponent<GUIBlacklist>();
+		Request(Protocol.CW_RELATION, GDFriend.OP_BLACKLIST_LIST);
+		Reply(Protocol.WC_RELATION_RES, e => { e.putInt(19, 8); e.putInt(1, 8); Player(e, 12, "caocao", false); });
+		Assert.Equal("caocao  Lv.20", screen.m_List.transform.GetChild(0).Find("GUIBlackList_Name").GetComponent<UILabel>().text);
+
+		screen.m_Input.text = "lvbu";
+		Click(screen.gameObject, "m_AddBlackList");
+		NetEvent add = Request(Protocol.CW_RELATION, GDFriend.OP_BLACKLIST_ADD);
+		Assert.Equal(-1, add.getInt(32));
+		Assert.Equal("lvbu", add.getString());
+		Reply(Protocol.WC_RELATION_RES, e => { Ok(e, 17); Player(e, 13, "lvbu", true); });
+		Assert.Equal(36, GameData.Message._MessageID);
+		Assert.Equal("lvbu  Lv.20", screen.m_List.transform.GetChild(1).Find("GUIBlackList_Name").GetComponent<UILabel>().text);
+		screen.m_Input.text = "lvbu";
+		Click(screen.gameObject, "m_AddBlackList");
+		Reply(Protocol.WC_RELATION_RES, e => Fail(e, 17, 51));
+		Assert.Equal(51, GameData.Message._MessageID);
+
+		// from the friends screen's blacklist tab: take caocao off
+		GUIFriend friends = Open("GUIFriend").GetComponent<GUIFriend>();
+		friends.m_BlacklistList.GetComponent<UIPanel>().clipRange = new Vector4(0, 0, 600, 400);
+		Click(friends.gameObject, "m_ToBlacklist");
+		friends.m_BlacklistList.GetChild(0).gameObject.SendMessage("OnClick");
+		Tick();
+		Click(GameObject.Find("GUIFriendOP(Clone)"), "m_OPDeleteBlack");
+		Assert.Equal(12, Request(Protocol.CW_RELATION, GDFriend.OP_BLACKLIST_REMOVE).getInt(32));
+		Reply(Protocol.WC_RELATION_RES, e => { Ok(e, 18); e.putInt(12, 32); });
+		Assert.Equal("lvbu", GameData.Friend.blacklistList[0].name);
+		Assert.Equal("lvbu  Lv.20", screen.m_List.transform.GetChild(0).Find("GUIBlackList_Name").GetComponent<UILabel>().text);
+	}
+
+	// a friend's hero as SupportHeroInfo.Unpack reads it
+	static void Support(NetEvent e, int uid, string name, int serverID)
+	{
+		e.putInt(uid, 32);
+		e.putString(name);
+		e.putInt(1, 4);
+		e.putInt(0, 4);
+		e.putInt(0, 1);
+		e.putInt(0, 1);
+		e.putInt(serverID, 32);
+		e.putInt(1, 11);
+		e.putInt(2, 3);
+		e.putInt(35, 8);	// hero 1 at level 35: AI row 10001
+		e.putInt(900, 32);
+	}
+
+	[Fact]
+	public void BorrowAFriendsHeroBeforeACopyBattle()
+	{
+		GUIFriendSupport window = ((GameObject)UnityEngine.Object.Instantiate(Prefab("GUIFriendSupport"))).GetComponent<GUIFriendSupport>();
+		EventSystem.PushEvent("GUI_FRIENDSUPPORT_GET");	// GUIBattle.GoBattle in copy mode
+		Tick();
+		Request(Protocol.CW_RELATION, GDFriend.OP_PUSH_HERO);
+		Reply(Protocol.WC_RELATION_RES, e => { e.putInt(14, 8); e.putInt(2, 8); Support(e, 7, "guanyu", 701); Support(e, 8, "zhangfei", 801); });
+		Assert.True(window.m_Window.activeSelf);
+		Assert.True(window.IsSelect());
+		window.m_HeroList.GetChild(1).gameObject.SendMessage("OnClick");
+		Click(window.gameObject, "m_Comfirm");
+		NetEvent set = Request(Protocol.CW_RELATION, GDFriend.OP_SET_ASSISTOR);
+		Assert.Equal(8, set.getInt(32));
+		Assert.Equal(801, set.getInt(32));
+		Reply(Protocol.WC_RELATION_RES, e => { Ok(e, 15); Player(e, 8, "zhangfei", true); });
+		Assert.Equal("zhangfei", GameData.Friend.supportUser.name);
+	}
+
+	[Fact]
+	public void ChatInTheWorldChannelButNotInALeagueOneWithoutALeague()
+	{
+		GUIChat chat = ((GameObject)UnityEngine.Object.Instantiate(Prefab("GUIChat"))).GetComponent<GUIChat>();	// GUIMain.ShowChatUI
+		chat._ChannelAction.items.AddRange(new[] { "World", "League", "Private", "Speaker" });	// the prefab's channels
+		chat._ChannelAction.selection = "World";
+		chat._ChatContext.text = "hello";
+		Click(chat.gameObject, "_SendAction");
+		NetEvent say = Request(Protocol.CW_CHAT, GDChat.CHN_WORLD);
+		say.getString();	// no nickname
+		Assert.Equal("hello", say.getString());
+		Reply(Protocol.WC_CHAT_RES, e => { e.putInt(1, 1); e.putInt(0, 8); e.putLong(0); e.putInt(1, 32); e.putString("liubei"); e.putInt(0, 32); e.putString("hello"); });
+		GSChatMessage last = GameData.Chat.messages[GameData.Chat.messages.Count - 1];
+		Assert.Equal("liubei", last.nickname);
+		Assert.Equal(2, chat._ChatPanel.transform.childCount);	// the help line and this one
+
+		chat._ChannelAction.selection = "League";
+		chat._ChatContext.text = "anyone?";
+		Click(chat.gameObject, "_SendAction");
+		Assert.Equal(369, GameData.Message._MessageID);
+	}
+
+	[Fact]
+	public void RankingsShowAPageAndAnotherKind()
+	{
+		GUIRank rank = Open("GUIRank").GetComponent<GUIRank>();
+		// the stand-in takes the first 8 bits for an op: the type (3 bits) and the low 5 bits of the start (0)
+		NetEvent ask = Request(Protocol.CW_RANK, GDRank.Type_Honour);
+		Assert.Equal(0, ask.getInt(5));
+		Assert.Equal(20, ask.getInt(10));
+		Reply(Protocol.WC_RANK_RES, e =>
+		{
+			e.putInt(GDRank.Type_Honour, 3); e.putInt(0, 10); e.putInt(2, 10);
+			foreach (string name in new[] { "caocao", "sunquan" })
+			{
+				e.putInt(name.Length, 32); e.putString(name); e.putInt(30, 7); e.putInt(0, 4); e.putString("wei"); e.putInt(900, 32);
+			}
+			e.putInt(57, 32);
+		});
+		Assert.Equal("sunquan", GameData.Rank.GetHonourInfoByIndex(1).GetName());
+		Assert.Equal("sunquan", rank.m_HonourContainer.GetChild(1).Find("GUIRank_List_Name").GetComponent<UILabel>().text);
+
+		// hero power: nobody ranked yet
+		Click(rank.gameObject, "m_SwichButtons_1");
+		Request(Protocol.CW_RANK, GDRank.Type_HeroPower);
+		Reply(Protocol.WC_RANK_RES, e => { e.putInt(GDRank.Type_HeroPower, 3); e.putInt(0, 10); e.putInt(0, 10); });
+		Assert.Equal(0, GameData.Rank.GetRankCount(GDRank.Type_HeroPower));
+	}
+
+	[Fact]
+	public void PersonalPageSetsTheSignatureAndLeavesAMessage()
+	{
+		GameObject bar = (GameObject)UnityEngine.Object.Instantiate(Prefab("GUIPlayerInfoBar"));
+		Tick();
+		Click(bar, "m_PlayerHeadAction");
+		Assert.Equal(GameData.Login.mUID, Request(Protocol.CW_SNS, GDPersonalInfo.OP_SITUATION_QUERY).getInt(32));
+		Reply(Protocol.WC_SNS_RES, e => { Ok(e, 11); e.putString("liubei"); e.putInt(1, 4); e.putInt(0, 4); e.putString("peach garden"); e.putInt(30, 8); e.putInt(900, 32); });
+		GUIPersonalInfo page = GameObject.Find("GUIPersonalInfo(Clone)").GetComponent<GUIPersonalInfo>();
+		Assert.Equal("peach garden", page.m_Sign.text);
+		Request(Protocol.CW_SNS, GDPersonalInfo.OP_MESSAGE_QUERY);
+		Reply(Protocol.WC_SNS_RES, e => { Ok(e, 21); e.putInt(1, 8); e.putString("guanyu"); e.putInt(0, 32); e.putString("brother"); });
+		Assert.Contains("guanyu", page.m_MessageText.text);
+
+		page.m_Sign.gameObject.SendMessage("OnInput", "\b\b\b\b\b\bvow\n", SendMessageOptions.RequireReceiver);
+		Assert.Equal("peach vow", Request(Protocol.CW_SNS, GDPersonalInfo.OP_SITUATION_SET).getString());
+		Reply(Protocol.WC_SNS_RES, e => Ok(e, 10));
+		Assert.Equal(50, GameData.Message._MessageID);
+
+		page.m_MessageSendInput.text = "see you";
+		Click(page.gameObject, "m_SendMessage");
+		NetEvent leave = Request(Protocol.CW_SNS, GDPersonalInfo.OP_MESSAGE_ADD);
+		Assert.Equal(GameData.Login.mUID, leave.getInt(32));
+		Assert.Equal("see you", leave.getString());
+		Reply(Protocol.WC_SNS_RES, e => Fail(e, 20, 60));
+		Assert.Equal(60, GameData.Message._MessageID);
+	}
+
+	// a mail as GDMail.ResNormalMail reads it; a system mail (type 0) carries 100 gold
+	static void Mail(NetEvent e, int id, bool system, string from, string title)
+	{
+		e.putInt(id, 32);
+		e.putInt(system ? 0 : 1, 3);
+		e.putString("2026-12-10 12:30:00");
+		e.putInt(system ? 0 : 7, 32);
+		e.putString(from);
+		e.putInt(1, 4);
+		e.putInt(20, 7);
+		e.putInt(0, 32);
+		e.putString("");
+		e.putString(title);
+		e.putString(title + "...");
+		e.putInt(system ? 1 : 0, 8);
+		foreach (int b in system ? new[] { 8, 100, 0, 0, 0 } : new int[0])
+			e.putInt(b, 8);
+		e.putInt(0, 1);
+		e.putInt(0, 1);
+	}
+
+	[Fact]
+	public void MailIsReadCollectedAnsweredAndDeleted()
+	{
+		Reply(Protocol.WC_MAIL_RES, e => { e.putInt(GDMail.OP_LIST, 8); e.putInt(2, 8); Mail(e, 41, true, "", "Gift"); Mail(e, 42, false, "guanyu", "Hello"); });
+		GUIMail mail = Open("GUIMail").GetComponent<GUIMail>();
+		Click(mail.gameObject, "m_OptionButton_2");
+		Assert.Equal("Hello", mail.m_MailList.GetChild(0).Find("MailNormalInfo/NormalTitle").GetComponent<UILabel>().text);
+
+		// the gift: reading it tells the server, its gold is collected
+		Carry<GUIMailNormal>("GUIMain_MailRes");
+		GUIWriteMail form = Prefab("GUIMailWrite").GetComponent<GUIWriteMail>();	// its labels are the inputs' (as in the prefab)
+		form.playerName = form.transform.Find("PlayerInput/Info").GetComponent<UILabel>();
+		form.title = form.transform.Find("TitleInput/Info").GetComponent<UILabel>();
+		form.content = form.transform.Find("GUIMain_MailSend_Input/Label").GetComponent<UILabel>();
+		mail.m_MailList.GetChild(1).gameObject.SendMessage("OnClick");
+		Tick();
+		Assert.Equal(41, Request(Protocol.CW_MAIL, GDMail.OP_VIEW).getInt(32));
+		GUIMailNormal gift = GameObject.Find("GUIMain_MailRes(Clone)").GetComponent<GUIMailNormal>();
+		Assert.Equal("Gift...", Label(gift.gameObject, "GUIMain_MailRes_NormalInfo/GUIMain_MailRes_Content"));
+		Click(gift.gameObject, "m_GetMailItem");
+		Assert.Equal(41, Request(Protocol.CW_MAIL, GDMail.OP_PICK).getInt(32));
+		Reply(Protocol.WC_MAIL_RES, e => { e.putInt(GDMail.OP_PICK, 8); e.putInt(1, 1); e.putInt(41, 32); });
+		Assert.True(gift.m_HavePick.activeSelf);
+
+		// answer guanyu: an empty text is refused, then the mail goes out
+		Click(gift.gameObject, "m_Close");
+		mail.m_MailList.GetChild(0).gameObject.SendMessage("OnClick");
+		Tick();
+		GUIMailNormal hello = GameObject.Find("GUIMain_MailRes(Clone)").GetComponent<GUIMailNormal>();
+		Click(hello.gameObject, "m_ReturnMailButton");
+		GameObject write = GameObject.Find("GUIMailWrite(Clone)");
+		Assert.Equal("guanyu", Label(write, "PlayerInput/Info"));
+		write.GetComponent<GUIWriteMail>().title.text = "Re: Hello";
+		Click(write, "sendMail");
+		Assert.Equal(3002, GameData.Message._MessageID);
+		write.GetComponent<GUIWriteMail>().content.text = "See you at the pass";
+		Click(write, "sendMail");
+		NetEvent sent = Request(Protocol.CW_MAIL, GDMail.OP_SEND);
+		Assert.Equal("guanyu", sent.getString());
+		Assert.Equal("Re: Hello", sent.getString());
+		Reply(Protocol.WC_MAIL_RES, e => { e.putInt(GDMail.OP_SEND, 8); e.putInt(1, 1); });
+		Assert.Equal(3003, GameData.Message._MessageID);
+
+		Click(mail.m_MailList.GetChild(0).gameObject, "GUIMain_Mail_Delete");
+		Assert.Equal(42, Request(Protocol.CW_MAIL, GDMail.OP_MAILREMOVE).getInt(32));
+		Reply(Protocol.WC_MAIL_RES, e => { e.putInt(GDMail.OP_MAILREMOVE, 8); e.putInt(1, 1); e.putInt(42, 32); });
+		Assert.Single(GameData.Mail.getNormalMail());
+	}
+}
