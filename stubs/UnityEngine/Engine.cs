@@ -79,6 +79,14 @@ namespace UnityEngine
 		public static void SetAxis(string name, float value) { Input.s_Axes[name] = value; }
 
 		public static GameObject[] Roots() { return World.Roots.ToArray(); }
+		// how many elements a placeholder's serialized array gets (a real prefab holds its own count)
+		public static int PlaceholderArrayLength
+		{
+			get { return Placeholders.ArrayLength; }
+			set { Placeholders.ArrayLength = value; }
+		}
+		// the same for one field, "Type.field" (e.g. "GUIHero.m_ToInterface": its 6 tabs)
+		public static System.Collections.Generic.Dictionary<string, int> PlaceholderArrayLengths { get { return Placeholders.FieldArrayLengths; } }
 
 		public static void Reset()
 		{
@@ -93,6 +101,8 @@ namespace UnityEngine
 			QualitySettings.SetQualityLevel(3);
 			RenderSettings.skybox = null;
 			QuitRequested = false;
+			Placeholders.ArrayLength = Placeholders.DefaultArrayLength;
+			Placeholders.FieldArrayLengths.Clear();
 			lock (Errors)
 				Errors.Clear();
 		}
