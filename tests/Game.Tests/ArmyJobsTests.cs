@@ -121,4 +121,45 @@ public class ArmyJobsTests : JobsTestBase
 		Assert.Equal("x18", camp.Find("GUISoliderList_Num").GetComponent<UILabel>().text);
 		NoErrors();
 	}
+
+	// a friend's card (GUIFriendOP, as the friend list opens it)
+	static GUIFriendOP FriendOP()
+	{
+		FriendInfo friend = new FriendInfo();
+		friend.uid = 42;
+		friend.name = "曹操";
+		GUIFriendOP op = Open("GUIFriendOP").GetComponent<GUIFriendOP>();
+		op.OPOpen(friend, 0);
+		return op;
+	}
+
+	[Fact]
+	public void J28_AnotherPlayersHeroesAreShownAndAnUnknownPlayerIsTold()
+	{
+		Click(FriendOP().m_WatchHeros);
+		Assert.Equal(42, m_Server.WaitFor(Protocol.CW_VIEW, GDUnit.OP_VIEW_HEROLIST).Event.getInt(GDUnit.Bit_ServerID));
+		NetEvent res = new NetEvent(Protocol.WC_VIEW_RES);
+		res.putInt(ActionViewRes.OP_VIEW_HEROLIST, 8);
+		res.putInt(1, 1);
+		for (int i = 0; i < GDUnit.MaxActiveHero; i++)
+		{
+			res.putInt(i < 2 ? 1 : 0, 1);
+			if (i < 2)
+				PutHero(res, 901 + i, 7 + i);
+		}
+		Reply(res);
+		GUIOtherHeroList list = GUISystem.getCurrentLayer().GetComponent<GUIOtherHeroList>();
+		Assert.Equal("曹操", list.m_UserName.text);
+		Assert.Equal("8", Text(list.gameObject, "m_HeroLists_1/GUIHeroPanel/GUIHeroList_Level/GUIHeroList_Level"));
+		Assert.False(list.m_HeroLists[2].activeSelf);
+
+		Click(FriendOP().m_WatchHeros);
+		res = new NetEvent(Protocol.WC_VIEW_RES);
+		res.putInt(ActionViewRes.OP_VIEW_HEROLIST, 8);
+		res.putInt(0, 1);
+		res.putInt(9, 10);	// no such player: the server's message
+		Reply(res);
+		Assert.Equal(Dic.get(DBCManager.getDBC("Message").findValue("desc", "id", "9").strVal()), GameData.Message.getMessage());
+		NoErrors();
+	}
 }
