@@ -1,7 +1,8 @@
 // The host example: does Unity's part and no more. It sets the settings folder, makes sure Game.cfg points the game
-// at the game server stand-in on 127.0.0.1, registers each scene's root objects, loads the first scene ("Login") and
-// ticks frames, 30 per second. Being the engine, it is also the screen and the pointer: between frames it reads
-// commands on standard input:
+// at the game server stand-in on 127.0.0.1, registers each scene's root objects, gives scenes and prefabs the little
+// of their content that the code shows (which Login popups start hidden, the GUI system's layers, a level's formation
+// kind), loads the first scene ("Login") and ticks frames, 30 per second. Being the engine, it is also the screen and
+// the pointer: between frames it reads commands on standard input:
 //   screen               the active UI: each active UILabel's path and text, each active UIButton's and UIInput's path
 //                        (a path is "root/child/..."; "name#2" is the second sibling of that name)
 //   click <path>         sends "OnClick" to the object at that path
@@ -88,7 +89,7 @@ public static class HostMain
 					System.Console.Write(Command(word));
 				continue;
 			}
-			Engine.Tick(FrameTime);
+			Frame();
 			if (wait > 0)
 				wait--;
 			TimeSpan left = next - DateTime.UtcNow;
@@ -96,6 +97,27 @@ public static class HostMain
 				Thread.Sleep(left);
 		}
 		return 0;
+	}
+
+	// the kind of formation container each level's scene holds (MatrixContainer.matrixType, serialized in the scene)
+	static readonly Dictionary<string, MT_TYPE> s_Matrix = new Dictionary<string, MT_TYPE> {
+		{ "Pro_Main", MT_TYPE.MT_MAIN }, { "GameLevel_Tactic", MT_TYPE.MT_SELF }, { "GameLevel_Invade", MT_TYPE.MT_OTHER },
+		{ "GameLevel_Copy", MT_TYPE.MT_COPY }, { "Editor_Copy", MT_TYPE.MT_COPYEDITOR }, { "GameLevel_Experience", MT_TYPE.MT_EXPERIENCE },
+		{ "GameLevel_PersonalBoss", MT_TYPE.MT_PERSONALBOSS }, { "GameLevel_WorldBoss", MT_TYPE.MT_WORLDBOSS },
+		{ "GameLevel_OtherTactic", MT_TYPE.MT_OTHERTACTIC }, { "GameLevel_Defend", MT_TYPE.MT_DEFEND },
+		{ "GameLevel_LeagueTactic", MT_TYPE.MT_LEAGUETACTIC }, { "GameLevel_ViewLeagueTactic", MT_TYPE.MT_LEAGUETACTICVIEW },
+		{ "GameLevel_LeagueStrike", MT_TYPE.MT_LEAGUEINVADE }, { "GameLevel_LeagueSiege", MT_TYPE.MT_LEAGUESIEGE },
+	};
+
+	// one frame; then a level scene just loaded gets its scene's data before its first Start
+	public static void Frame()
+	{
+		Engine.Tick(FrameTime);
+		MT_TYPE type;
+		foreach (GameObject root in Engine.Roots())
+			foreach (GameLevel level in root.GetComponents<GameLevel>())
+				if (level.m_MatrixContainer != null && s_Matrix.TryGetValue(level.GetType().Name, out type))
+					level.m_MatrixContainer.matrixType = type;
 	}
 
 	// Game.cfg under persistentDataPath: the game reaches the server only through Config_UseServerUrl/Config_ServerUrl
@@ -109,9 +131,11 @@ public static class HostMain
 		File.WriteAllLines(file, lines);
 	}
 
-	// the scenes whose scripts are in the game assembly
+	// the scenes whose scripts are in the game assembly; the cities the levels load additively (City_<id>) hold a City
 	public static void RegisterScenes()
 	{
+		for (int id = 0; id < 10; id++)
+			Engine.AddSceneRoot("City_" + id, "City_" + id, GameType("City"));
 		Type main = GameType("MainBehaviour");
 		foreach (string[] s in s_Scenes)
 		{
@@ -127,11 +151,50 @@ public static class HostMain
 	// the first scene
 	public static void LoadLogin()
 	{
+		ShapePrefabs();
 		Engine.LoadScene("Login");
 		GameObject login = Resolve("Pro_Login");
-		for (int c = 0; login != null && c < login.transform.childCount; c++)
-			if (s_LoginHidden.Any(h => login.transform.GetChild(c).name.StartsWith(h)))
-				login.transform.GetChild(c).gameObject.SetActive(false);
+		if (login == null)
+			return;
+		// the splash states and the resource slider are parts of the splash (Splash(4) hides only _SplashPro)
+		Transform splash = login.transform.Find("_SplashPro");
+		foreach (Transform t in Children(login.transform).Where(t => t.name.StartsWith("_SplashStates") || t.name == "_ResourceSlider"))
+			t.parent = splash;
+		foreach (Transform t in Children(login.transform).Where(t => s_LoginHidden.Any(h => t.name.StartsWith(h))))
+			t.gameObject.SetActive(false);
+	}
+
+	static Transform[] Children(Transform t)
+	{
+		return Enumerable.Range(0, t.childCount).Select(t.GetChild).ToArray();
+	}
+
+	// the prefabs as far as the code shows them: the GUI system's game panel is its "GameCamera" (Task_3 finds
+	// "GUISystem(Clone)/GameCamera/GUIMainInLevel(Clone)/GUIMainBar/..."); its back and base panels sit under a camera
+	// of their own, the layer GUISystem hides and shows (BasePanel.transform.parent, getUICamera); the main city's screen
+	// holds its hub bar GUIMainBar with GUIMain; a level's story (GUIStory) holds one player per story state, in the
+	// order Story_BaseInfo.Gen numbers them
+	static void ShapePrefabs()
+	{
+		Transform gui = Prefab("GUI/Logic/GUISystem");
+		Transform camera = gui.Find("BaseCamera");
+		camera.GetComponent<Camera>();
+		gui.Find("BackPanel").parent = camera;
+		gui.Find("BasePanel").parent = camera;
+		gui.Find("GamePanel").name = "GameCamera";
+		Prefab("GUI/GUIMainInLevel").Find("GUIMainBar").GetComponent<GUIMain>();
+		foreach (string level in new[] { "GUI/GUIExperienceInLevel", "GUI/GUICopyInLevel" })
+		{
+			Transform story = Prefab(level).Find("Story");
+			story.GetComponent<GUIStory>().m_StoryList = new Story_Base[] { story.Find("Intrada").GetComponent<Story_Intrada>(),
+				story.Find("Dailogue").GetComponent<Story_Dailogue>(), story.Find("Game").GetComponent<Story_Game>(),
+				story.Find("Animation").GetComponent<Story_Animation>() };
+		}
+	}
+
+	static Transform Prefab(string path)
+	{
+		return ((GameObject)Resources.Load(path, typeof(GameObject))).transform;
 	}
 
 	static Type GameType(string name)

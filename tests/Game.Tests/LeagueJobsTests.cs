@@ -1,0 +1,173 @@
+// Jobs J43-J51, leagues (helpers in EventJobsTests.cs).
+using System;
+using UnityEngine;
+using Xunit;
+
+public class LeagueJobsTests : ScreenJobsTests
+{
+	public LeagueJobsTests() : base("league")
+	{
+	}
+
+	// a league row as LeagueListInfo.Unpack reads it
+	static void ListRow(NetEvent e, int id, int rank, string name)
+	{
+		e.putInt(id, 32);
+		e.putInt(rank, 14);
+		e.putString(name);
+		e.putString("master of " + name);
+		e.putInt(1, 7);
+		e.putInt(0, 2);
+		e.putInt(8, 7);
+	}
+
+	// a league as LeagueInfo.Unpack reads it
+	static void League(NetEvent e, int id, string name)
+	{
+		ListRow(e, id, 1, name);
+		e.putInt(0, 32);
+		e.putInt(3000, 32);
+		e.putInt(50, 32);
+		e.putString("for the Han");
+	}
+
+	static void Ok(NetEvent e, int op)
+	{
+		e.putInt(op, 8);
+		e.putInt(1, 1);
+	}
+
+	static Transform Child(Transform t, int i)
+	{
+		return t.GetChild(i);
+	}
+
+	[Fact]
+	public void BrowseSearchApplyToAndCreateALeague()
+	{
+		GameData.League.Manager.RequestList();	// GUIMain.SelectGame(8) without a league
+		Request(Protocol.CW_LEAGUE, GDLeague_Manager.OP_LIST);
+		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 0); e.putInt(0, 14); e.putInt(2, 7); ListRow(e, 11, 1, "Wei"); ListRow(e, 12, 2, "Wu"); });
+		GUILeagueRank rank = GameObject.Find("GUILeagueRank(Clone)").GetComponent<GUILeagueRank>();
+		Transform wu = Child(rank.m_LeagueList.transform, 1);
+		Assert.Equal("Wu", wu.Find("GUILeagueRankList_Name").GetComponent<UILabel>().text);
+		Click(wu.gameObject, "GUILeagueRank_Ask");
+		Assert.Equal(12, Request(Protocol.CW_LEAGUE, GDLeague_Manager.OP_ASK).getInt(32));
+		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 7); e.putInt(1, 2); });
+		Assert.Equal(2113, GameData.Message._MessageID);
+		Click(wu.gameObject, "GUILeagueRank_View");
+		Assert.Equal(12, Request(Protocol.CW_LEAGUE, GDLeague_Manager.OP_LEAGUE_INFO).getInt(32));
+		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 2); League(e, 12, "Wu"); });
+		Assert.Equal("Wu", GameData.League.Manager.viewLeague.name);
+		Assert.NotNull(GameObject.Find("GUILeagueView(Clone)"));
+		GUISystem.Return();	// its back button
+		Tick();
+
+		Click(rank.gameObject, "m_Action1");
+		rank.m_SearchInput.text = "Shu";
+		Click(rank.gameObject, "m_Search");
+		Assert.Equal("Shu", Request(Protocol.CW_LEAGUE, GDLeague_Manager.OP_FIND).getString());
+		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 4); ListRow(e, 13, 3, "Shu"); });
+		Assert.Equal("Shu", rank.m_LeagueFound.Find("GUILeagueRankList_Name").GetComponent<UILabel>().text);
+
+		// my own: not enough gold, then founded; once the server gives me its id, the button leads to it
+		Click(rank.gameObject, "m_Action0");
+		GUILeagueCreate create = GameObject.Find("GUILeagueCreate(Clone)").GetComponent<GUILeagueCreate>();
+		Tick();
+		create.m_CreateInput.text = "Shu Han";
+		Click(create.gameObject, "m_Create");
+		Assert.Equal("Shu Han", Request(Protocol.CW_LEAGUE, GDLeague_Manager.OP_CREATE).getString());
+		Reply(Protocol.WC_LEAGUE_RES, e => { e.putInt(5, 8); e.putInt(0, 1); e.putInt(5, 10); });
+		Assert.Equal(5, GameData.Message._MessageID);
+		Reply(Protocol.WC_LEAGUE_RES, e => Ok(e, 5));
+		Assert.Equal(2110, GameData.Message._MessageID);
+		UserInfo(GDUserInfo.IDX_leagueID, 14);
+		Click(rank.gameObject, "m_Action0");
+		Assert.Equal(14, Request(Protocol.CW_LEAGUE, GDLeague_Manager.OP_LEAGUE_INFO).getInt(32));
+	}
+
+	static void Member(NetEvent e, int uid, string name, int job)
+	{
+		e.putInt(uid, 32);
+		e.putString(name);
+		e.putInt(0, 4);
+		e.putInt(30, 7);
+		e.putInt(job, 7);
+		e.putInt(900, 32);
+		e.putInt(5, 32);
+		e.putInt(50, 32);
+		e.putInt(127, 7);
+	}
+
+	// my league (id 14) open, with me as its leader and two members
+	GUILeagueMine OpenMine()
+	{
+		UserInfo(GDUserInfo.IDX_leagueID, 14);
+		GameData.League.Manager.RequestLeagueInfo(14);	// GUIMain.SelectGame(8) in a league
+		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 2); League(e, 14, "Shu"); });
+		GUILeagueMine mine = GameObject.Find("GUILeagueMine(Clone)").GetComponent<GUILeagueMine>();
+		Request(Protocol.CW_LEAGUE, GDLeague_Manager.OP_MY_INFO);
+		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 3); e.putInt(GDLeague_Manager.ROLE_LEADER, 7); e.putInt(500, 32); });
+		Request(Protocol.CW_LEAGUE, GDLeague_Manager.OP_MEMBER_LIST);
+		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 1); e.putInt(14, 32); e.putInt(0, 2); e.putInt(0, 14); e.putInt(2, 7); Member(e, GameData.Login.mUID, "liubei", 100); Member(e, 21, "zhangfei", 10); });
+		return mine;
+	}
+
+	[Fact]
+	public void ManageMyLeagueAnnounceKickAndLevelUp()
+	{
+		GUILeagueMine mine = OpenMine();
+		Assert.Equal("League nameShu", mine.m_LName.text);
+		Transform zhangfei = mine.m_MemberList.transform.GetChild(1);
+		Assert.Equal("zhangfei", zhangfei.Find("GUILeagueMemberList_Name").GetComponent<UILabel>().text);
+		Assert.True(mine.m_ToApply.gameObject.activeSelf);
+
+		mine.m_Announce.gameObject.SendMessage("OnInput", "!\n", SendMessageOptions.RequireReceiver);
+		Assert.Equal("for the Han!", Request(Protocol.CW_LEAGUE, GDLeague_Manager.OP_SET_ANNOUNCE).getString());
+		Reply(Protocol.WC_LEAGUE_RES, e => Ok(e, 14));
+		Assert.Equal(2117, GameData.Message._MessageID);
+
+		Carry<GUILeague_OP>("GUILeague_OP_0");
+		zhangfei.gameObject.SendMessage("OnClick");
+		Tick();
+		Click(GameObject.Find("GUILeague_OP_0(Clone)"), "m_OPs_4");
+		Assert.Equal(2121, GameData.Message._MessageID);
+		GameData.Message.MessageOK();
+		Assert.Equal(21, Request(Protocol.CW_LEAGUE, GDLeague_Manager.OP_KICK).getInt(32));
+		Reply(Protocol.WC_LEAGUE_RES, e => Ok(e, 11));
+		Request(Protocol.CW_LEAGUE, GDLeague_Manager.OP_MEMBER_LIST);
+
+		Click(mine.gameObject, "m_LevelUp");
+		Request(Protocol.CW_LEAGUE, GDLeague_Manager.OP_LEVEL_UP);
+		Reply(Protocol.WC_LEAGUE_RES, e => { e.putInt(19, 8); e.putInt(0, 1); e.putInt(60, 10); });
+		Assert.Equal(60, GameData.Message._MessageID);
+		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 19); e.putInt(2, 7); e.putInt(1000, 32); });
+		Assert.Equal("League level2", mine.m_Level.text);
+	}
+
+	[Fact]
+	public void BuyInTheLeagueShopAndCrackAGoldEgg()
+	{
+		OpenMine();
+		GUILeagueReward reward = Open("GUILeagueReward").GetComponent<GUILeagueReward>();
+		Transform unit = reward._ShopPage.Find("GUILeagueRewardShopUnit_0");
+		Assert.Equal("10", unit.Find("Cost").GetComponent<UILabel>().text);
+		unit.gameObject.SendMessage("OnClick");
+		Tick();
+		Click(GameObject.Find("GUINumSelect(Clone)"), "m_Confirm");
+		NetEvent buy = Request(Protocol.CW_LEAGUE_BENEFIT, GDLeague_Event.OP_BUY);
+		Assert.Equal(1, buy.getInt(8));
+		Assert.Equal(1, buy.getInt(8));
+		Reply(Protocol.WC_LEAGUE_BENEFIT_RES, e => { e.putInt(2, 8); e.putInt(0, 1); e.putInt(2131, 16); });
+		Assert.Equal(2131, GameData.Message._MessageID);
+
+		GUILeagueGold gold = Open("GUILeagueGold").GetComponent<GUILeagueGold>();
+		Assert.Equal("3", gold._GoldCountLabel.text);
+		Click(gold._GoldEggs[1].gameObject, "action");
+		Request(Protocol.CW_LEAGUE_BENEFIT, GDLeague_Event.OP_GOLD);
+		Reply(Protocol.WC_LEAGUE_BENEFIT_RES, e => { e.putInt(3, 8); e.putInt(1, 1); e.putInt(20, 32); e.putInt(1, 32); e.putInt(500, 32); });
+		Assert.Equal("20", gold._GoldEggs[1].Find("jade/value").GetComponent<UILabel>().text);
+		Click(gold._GoldEggs[1].gameObject, "action");
+		Assert.Equal(398, GameData.Message._MessageID);
+	}
+}
