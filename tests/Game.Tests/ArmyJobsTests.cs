@@ -19,6 +19,22 @@ public class ArmyJobsTests : JobsTestBase
 		Reply(evt);
 	}
 
+	// where the research list shows a troop type: the Unit table's order, foot soldiers of types 0..2
+	static int ResearchIndex(int id)
+	{
+		DBCItem units = DBCManager.getDBC("Unit");
+		int index = 0;
+		for (int i = 0; i < units.getRecordCount(); i++)
+		{
+			DBCRecord unit = units.getRecord(i);
+			if (unit.get("id").intVal() == id)
+				return index;
+			if (unit.get("class").intVal() == 0 && unit.get("type").intVal() <= 2)
+				index++;
+		}
+		return -1;
+	}
+
 	[Fact]
 	public void J23_ATroopTypeIsResearchedToItsNextLevel()
 	{
@@ -27,7 +43,7 @@ public class ArmyJobsTests : JobsTestBase
 		GUIArmy army = Open("GUIArmy").GetComponent<GUIArmy>();
 		Click(army.m_ToResearch);
 		GUIArmyResearch research = army.m_ArmyResearch;
-		Click(research.m_CampContainer.GetChild(1));
+		Click(research.m_CampContainer.GetChild(ResearchIndex(102)));
 		Assert.Equal("Lv.0", research.m_Level.text);
 
 		Click(research.m_LevelUp);
@@ -69,7 +85,7 @@ public class ArmyJobsTests : JobsTestBase
 	public void J24_TroopsAreQueuedTakenOffAndAllFinished()
 	{
 		UserInfo(GDUserInfo.IDX_level, 10, GDUserInfo.IDX_gold, 5000, GDUserInfo.IDX_jade, 500);
-		Arms(101, 1, 20, 104, 2, 0);
+		Arms(101, 1, 20, 105, 2, 0);
 		GUIArmyProduce produce = Open("GUIArmy").GetComponent<GUIArmy>().m_Army;
 		Assert.NotNull(m_Server.WaitFor(Protocol.CW_BARRACK, GDBarrack.OP_PRODUCE_LIST));
 		Queue((int)BARRACK_OP.PRODUCELIST, 0);
@@ -77,13 +93,13 @@ public class ArmyJobsTests : JobsTestBase
 		Assert.Equal(2, produce.m_CampContainer.childCount);
 		Press(produce.m_CampContainer.GetChild(1));
 		GameServerStub.Request add = m_Server.WaitFor(Protocol.CW_BARRACK, GDBarrack.OP_ADD_PRODUCE);
-		Assert.Equal(104, add.Event.getInt(14));
+		Assert.Equal(105, add.Event.getInt(14));
 		Assert.Equal(1, add.Event.getInt(10));
-		Queue((int)BARRACK_OP.PRODUCE, 1, 104, 1);
+		Queue((int)BARRACK_OP.PRODUCE, 1, 105, 1);
 		Assert.Equal("x1", produce.m_SoldierContainer.GetChild(0).Find("GUISoliderList_Num").GetComponent<UILabel>().text);
 
 		Press(produce.m_SoldierContainer.GetChild(0));
-		Assert.Equal(104, m_Server.WaitFor(Protocol.CW_BARRACK, GDBarrack.OP_SUB_PRODUCE).Event.getInt(14));
+		Assert.Equal(105, m_Server.WaitFor(Protocol.CW_BARRACK, GDBarrack.OP_SUB_PRODUCE).Event.getInt(14));
 		Queue((int)BARRACK_OP.PRODUCECLEAR, 0);
 		Assert.Equal(0, GameData.Barrack.getBarrackCount());
 
