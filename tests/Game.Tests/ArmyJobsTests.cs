@@ -178,4 +178,38 @@ public class ArmyJobsTests : JobsTestBase
 		Assert.Equal(Dic.get(DBCManager.getDBC("Message").findValue("desc", "id", "9").strVal()), GameData.Message.getMessage());
 		NoErrors();
 	}
+
+	[Fact]
+	public void J26_AHeroDefendsTheFirstFormationAndSlotsOpenByLevel()
+	{
+		UserInfo(GDUserInfo.IDX_nTactic, 3, GDUserInfo.IDX_nTactic0Vice, 0, GDUserInfo.IDX_level, 1, GDUserInfo.IDX_gold, 500);
+		HeroList(701, 3, 702, 5);
+		Engine.PlaceholderArrayLengths["GUIEmbattleSelector.m_SceneSelect"] = 3;	// the 3 formations
+		GUIEmbattleSelector selector = Open("GUIEmbattleSelector").GetComponent<GUIEmbattleSelector>();
+		Click(selector.m_SlotLists[0].transform);
+		Assert.True(selector.m_HeroListWindow.activeSelf);
+		Click(selector.m_HeroLists[1].transform.Find("GUIEmbattle_HeroList_Background"));
+		NetEvent add = m_Server.WaitFor(Protocol.CW_HERO, GDUnit.OP_TACTIC).Event;
+		Assert.Equal(new[] { 702, 0, 0 }, new[] { add.getInt(GDUnit.Bit_ServerID), add.getInt(3), add.getInt(2) });
+		NetEvent res = new NetEvent(Protocol.WC_HERO_RES);
+		res.putInt(ActionHeroData.OP_TACTIC, 8);
+		res.putInt(1, 1);
+		res.putInt(0, 3);
+		res.putInt(0, 2);
+		res.putInt(0, 8);
+		res.putInt(1500, 32);
+		res.putInt(1, 1);
+		res.putInt(702, 32);
+		res.putInt(0, 1);
+		res.putInt(0, 1);
+		Reply(res);
+		Assert.Same(GameData.Unit.GetSelfHeroInfoByID(702), GameData.Tactic.GetTacticInfo(0).units[0].info);
+
+		Click(selector.m_SlotLists[2].transform);	// the second vice slot wants a higher level: a message, nothing sent
+		Assert.Null(m_Server.WaitFor(Protocol.CW_LIMIT, 6, 200));
+		Click(selector.m_SlotLists[1].transform);
+		GameData.Message.MessageOK();
+		Assert.Equal(0, m_Server.WaitFor(Protocol.CW_LIMIT, 6).Event.getInt(3));
+		NoErrors();
+	}
 }

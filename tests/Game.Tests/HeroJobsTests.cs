@@ -52,10 +52,18 @@ public abstract class JobsTestBase : System.IDisposable
 	{
 		NetEvent evt = new NetEvent(Protocol.WC_USER_INFO_RES);
 		evt.putInt(1, 1);
-		for (int i = 0; i < GDUserInfo.IDX_MAX_NUM; i++)
-			evt.putInt(System.Array.IndexOf(idxValue, i) % 2 == 0 ? 1 : 0, 1);
+		int[] values = new int[GDUserInfo.IDX_MAX_NUM];
+		bool[] marks = new bool[GDUserInfo.IDX_MAX_NUM];
 		for (int i = 0; i < idxValue.Length; i += 2)
-			evt.putInt(idxValue[i + 1], 32);
+		{
+			marks[idxValue[i]] = true;
+			values[idxValue[i]] = idxValue[i + 1];
+		}
+		foreach (bool mark in marks)
+			evt.putInt(mark ? 1 : 0, 1);
+		for (int idx = 0; idx < GDUserInfo.IDX_MAX_NUM; idx++)	// the fields in the order of their index
+			if (marks[idx])
+				evt.putInt(values[idx], 32);
 		evt.putInt(0, 1);
 		Reply(evt);
 	}
