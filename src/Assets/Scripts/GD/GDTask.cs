@@ -131,8 +131,8 @@ public class GDTask : GDBase
                 }
             }
         }
-        EventSystem.PushEvent("GUI_TASK_REFRESH");
         CanAcceptTask = true;
+        EventSystem.PushEvent("GUI_TASK_REFRESH");
     }
 
     /// <summary>

@@ -1,0 +1,148 @@
+// Job J74 (issue 20): the guide tasks, accepted, progressed and submitted through GDTask against the server stand-in.
+using System;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+public class GuideJobsTests : IDisposable
+{
+	GameServerStub m_Server = new GameServerStub();
+
+	public GuideJobsTests()
+	{
+		Engine.Reset();
+		GDBase.Init();
+		m_Server.Start();
+		Device.SetUserInfo("merchant=0&device=0&name=guide&password=pw");
+		NetWork.World_Conect("127.0.0.1", m_Server.TcpPort);
+		for (int i = 0; i < 100 && m_Server.WaitFor(Protocol.CW_AUTH, -1, 0) == null; i++)
+			Tick();
+		Tick();
+	}
+
+	public void Dispose()
+	{
+		NetWork.onQuitWorld();
+		m_Server.Stop();
+	}
+
+	static void Tick()
+	{
+		Thread.Sleep(20);
+		NetWork.onTick();
+		Engine.Tick(0.05f);
+	}
+
+	void Reply(NetEvent evt)
+	{
+		evt.flip();
+		m_Server.Send(evt);
+		for (int i = 0; i < 5; i++)
+			Tick();
+	}
+
+	// the next CW_MISSION request of this op after the last one seen; returns the task id it carries
+	int m_Seen;
+	int Requested(int op)
+	{
+		GameServerStub.Request request = m_Server.WaitFor(Protocol.CW_MISSION, op, 2000, m_Seen);
+		Assert.NotNull(request);
+		m_Seen = Array.IndexOf(m_Server.Requests, request) + 1;
+		return request.Event.getInt(32);
+	}
+
+	// a task's id, flags and 8 data bytes as Task.DumpTask reads them; bit 0 of the data: the goal is reached
+	static void Dump(NetEvent evt, int id, bool reached)
+	{
+		evt.putInt(id, 32);
+		evt.putInt(0, 8);
+		for (int i = 0; i < Task.MAX_DATA_SIZE; i++)
+			evt.putInt(i == 0 && reached ? 1 : 0, 8);
+	}
+
+	static NetEvent Mission(int op)
+	{
+		NetEvent evt = new NetEvent(Protocol.WC_MISSION_RES);
+		evt.putInt(op, 8);
+		evt.putInt(1, 1);
+		return evt;
+	}
+
+	// the server's progress: no accept or finish lists, one task's data
+	void Progress(int id)
+	{
+		NetEvent evt = Mission(GDTask.OP_UPDATE);
+		evt.putInt(0, 1);
+		evt.putInt(0, 1);
+		evt.putInt(1, 1);
+		evt.putInt(1, 8);
+		evt.putInt(1, 1);
+		Dump(evt, id, true);
+		Reply(evt);
+	}
+
+	void Accept(int id)
+	{
+		Assert.Equal(id, Requested(GDTask.OP_ACCEPT));
+		NetEvent evt = Mission(GDTask.OP_ACCEPT);
+		Dump(evt, id, false);
+		Reply(evt);
+	}
+
+	void Submit(int id)
+	{
+		Assert.Equal(id, Requested(GDTask.OP_SUBMIT));
+		NetEvent evt = Mission(GDTask.OP_SUBMIT);
+		evt.putInt(id, 32);
+		Reply(evt);
+	}
+
+	[Fact]
+	public void J74_TasksOfTheChainAreAcceptedProgressedAndSubmittedInTurn()
+	{
+		GUISystem.Open("GUIConfiguration");
+		Reply(MainCityJobsTests.UserInfo(GDUserInfo.IDX_level, 1));
+		Task.GenTaskHash();
+		GameData.Task.RequestUpdateTask(true);
+		Assert.NotNull(m_Server.WaitFor(Protocol.CW_MISSION, GDTask.OP_UPDATE));
+		NetEvent evt = Mission(GDTask.OP_UPDATE);
+		evt.putInt(0, 1);
+		evt.putInt(0, 1);
+		evt.putInt(0, 1);
+		Reply(evt);
+
+		// the first task (a hero's skill) is accepted and shown in the main city's task bar (three rows)
+		GameObject prefab = (GameObject)Resources.Load("GUI/GUITaskNotice", typeof(GameObject));
+		Array.Resize(ref prefab.GetComponent<GUITaskNotice>().NoticeActions, 3);
+		Array.Resize(ref prefab.GetComponent<GUITaskNotice>().NoticeDescs, 3);
+		GUITaskNotice bar = ((GameObject)UnityEngine.Object.Instantiate(prefab)).GetComponent<GUITaskNotice>();
+		Tick();
+		Accept(0);
+		Assert.Equal("Mission notice 0", bar.NoticeDescs[0].text);
+		Assert.False(bar.NoticeActions[1].gameObject.activeSelf);
+
+		// its row opens the task's card; "go on" leads to the hero list
+		bar.NoticeActions[0].gameObject.SendMessage("OnClick");
+		Tick();
+		GUITaskInfomation card = UnityEngine.Object.FindObjectOfType(typeof(GUITaskInfomation)) as GUITaskInfomation;
+		Assert.Equal("Mission name 0", card._TaskName.text);
+		Assert.False(card.Submit.gameObject.activeSelf);
+		card.GoOn.gameObject.SendMessage("OnClick");
+		Tick();
+		Assert.Equal("GUIHeroList", GUISystem.getCurrentLayer().LayerName);
+
+		// reached: it is submitted, and the finish screen names it
+		Progress(0);
+		Submit(0);
+		Assert.Equal(Task.STATE_FINISH, Task.GetTask(0).state);
+		Assert.Equal("Mission name 0", (UnityEngine.Object.FindObjectOfType(typeof(GUITaskFinish)) as GUITaskFinish)._TaskName.text);
+
+		// then the next: win a stage, then level a hero
+		Accept(1);
+		Progress(1);
+		Submit(1);
+		Accept(2);
+		Assert.Equal(2, Task.GetAcceptTask(0).id);
+		Assert.Equal(1, Task.GetAcceptSize());
+	}
+}
