@@ -112,10 +112,9 @@ public class GuideJobsTests : IDisposable
 		Reply(evt);
 
 		// the first task (a hero's skill) is accepted and shown in the main city's task bar (three rows)
-		GameObject prefab = (GameObject)Resources.Load("GUI/GUITaskNotice", typeof(GameObject));
-		Array.Resize(ref prefab.GetComponent<GUITaskNotice>().NoticeActions, 3);
-		Array.Resize(ref prefab.GetComponent<GUITaskNotice>().NoticeDescs, 3);
-		GUITaskNotice bar = ((GameObject)UnityEngine.Object.Instantiate(prefab)).GetComponent<GUITaskNotice>();
+		Engine.PlaceholderArrayLengths["GUITaskNotice.NoticeActions"] = 3;
+		Engine.PlaceholderArrayLengths["GUITaskNotice.NoticeDescs"] = 3;
+		GUITaskNotice bar = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("GUI/GUITaskNotice", typeof(GameObject)))).GetComponent<GUITaskNotice>();
 		Tick();
 		Accept(0);
 		Assert.Equal("Mission notice 0", bar.NoticeDescs[0].text);

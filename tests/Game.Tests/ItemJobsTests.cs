@@ -71,7 +71,7 @@ public class ItemJobsTests : IDisposable
 		return evt;
 	}
 
-	// the screen's prefab as GUISystem loads it, for the few array fields whose length the prefab fixes
+	// the screen's prefab as GUISystem loads it, for a layout the placeholder cannot know
 	static T Prefab<T>() where T : Component
 	{
 		return ((GameObject)Resources.Load("GUI/" + typeof(T).Name, typeof(GameObject))).GetComponent<T>();
@@ -150,8 +150,8 @@ public class ItemJobsTests : IDisposable
 	public void J56_VipGetsItsDailyGiftOnceAndTheSecondClaimShowsTheRefusal()
 	{
 		Reply(MainCityJobsTests.UserInfo(GDUserInfo.IDX_vip, 11, GDUserInfo.IDX_rechargeAmount, 1100));
+		Engine.PlaceholderArrayLengths["GUIVIP.m_RewardItems"] = 4;	// the gifts bonus0..bonus3 of a VIP row
 		GUIVIP prefab = Prefab<GUIVIP>();
-		Array.Resize(ref prefab.m_RewardItems, 4);	// the gifts bonus0..bonus3 of a VIP row
 		prefab.m_NextCost.transform.parent = prefab.m_NextLevelBar.transform;	// hidden with the bar at the top level
 		GUISystem.Open("GUIVIP");
 		Transform bp = GUISystem.getCurrentLayer().transform.parent;
@@ -205,6 +205,7 @@ public class ItemJobsTests : IDisposable
 	[Fact]
 	public void J59_TurntableSpinsOnceShowsTheWinAndOthersWinsAndWaitsForTheReplyBeforeAnotherSpin()
 	{
+		Engine.PlaceholderArrayLengths["GUITurnTable.m_TurnPanels"] = 8;	// a slot each 45 degrees
 		GUISystem.Open("GUITurnTable");
 		Tick();
 		GUITurnTable table = Find<GUITurnTable>();
@@ -287,6 +288,8 @@ public class ItemJobsTests : IDisposable
 	public void J55_RechargeAsksForAnOrderOnceAndTheFirstRechargeGiftIsRefusedBeforeAnyPayment()
 	{
 		Reply(MainCityJobsTests.UserInfo(GDUserInfo.IDX_rmb, 50));
+		foreach (string field in new[] { "m_Money", "m_RMB", "m_Pay" })
+			Engine.PlaceholderArrayLengths["GUIPay." + field] = 8;	// the 8 packages of the Money table
 		GUISystem.Open("GUIPay");
 		Tick();
 		GUIPay pay = Find<GUIPay>();
