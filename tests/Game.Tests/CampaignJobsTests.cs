@@ -19,6 +19,8 @@ public abstract class BattleJobsTests : IDisposable
 		Pump(() => m_Server.WaitFor(Protocol.CW_AUTH, -1, 0) != null);
 		GameData.Login.onEnterWorld();
 		Pump(() => m_Server.WaitFor(Protocol.CW_ENTER, -1, 0) != null);
+		Pump(() => Application.loadedLevelName == "Main");
+		Pump(() => false, 5);
 	}
 
 	public void Dispose()

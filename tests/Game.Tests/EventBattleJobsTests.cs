@@ -96,4 +96,23 @@ public class EventBattleJobsTests : BattleJobsTests
 		Send(score);
 		Assert.Equal(5, GameData.Event.WorldBoss.myRank);
 	}
+
+	[Fact]
+	public void DefenceBeginGiveUpAndFastPassRepliesReachTheirHandlers()
+	{
+		GUIEventDefend defend = Screen<GUIEventDefend>();
+		UIButton[] buttons = { defend.m_BeginDefend, defend.m_GiveUp, defend.m_Rush };
+		int[] ops = { GDDefend.OP_START, GDDefend.OP_END, GDDefend.OP_FAST_PASS };
+		int[] messages = { 923, 60, 62 };
+		for (int i = 0; i < ops.Length; i++)
+		{
+			// Each refused reply (CW_ACT_TOWER op -> WC_ACT_TOWER_RES same op) shows the server's Message.
+			Click(buttons[i]);
+			Assert.NotNull(m_Server.WaitFor(Protocol.CW_ACT_TOWER, ops[i]));
+			NetEvent res = Reply(Protocol.WC_ACT_TOWER_RES, ops[i], 0);
+			res.putInt(messages[i], 10);
+			Send(res);
+			Assert.Equal(messages[i], GameData.Message._MessageID);
+		}
+	}
 }

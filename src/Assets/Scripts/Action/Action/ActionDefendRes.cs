@@ -25,6 +25,19 @@ public class ActionDefendRes : Action
 		case (int)ACTION_DEFEND_OP.ACTION_DEFEND_RANKLIST:
 			GameData.Defend.ResRankList(evt);			
 			break;			
+		case (int)ACTION_DEFEND_OP.ACTION_DEFEND_ACTIVATE:
+			GameData.Defend.ResBeginDefend(evt);
+			break;
+		case (int)ACTION_DEFEND_OP.ACTION_DEFEND_END:
+			GameData.Defend.ResEndDefend(evt);
+			break;
+		case (int)ACTION_DEFEND_OP.ACTION_DEFEND_PASS:
+			GameData.Defend.ResPass(evt);
+			break;
+		case (int)ACTION_DEFEND_OP.ACTION_DEFEND_SKILLUP:
+		case (int)ACTION_DEFEND_OP.ACTION_DEFEND_LEVELUP:
+			GameData.Defend.ResSkillup(evt);
+			break;
 		}
 		return true;
 	}

@@ -276,10 +276,15 @@ public enum ACTION_SNS_OP
 // WC_ACT_TOWER_RES: GDDefend.OP_*, GSDefendMission.SendScoreEvent 4
 public enum ACTION_DEFEND_OP
 {
+	ACTION_DEFEND_ACTIVATE	= 0,	// OP_BEGIN (RequestBeginDefend -> ResBeginDefend)
 	ACTION_DEFEND_BEGIN		= 1,	// OP_START (RequestStartDefend -> ResStartDefend)
+	ACTION_DEFEND_END		= 2,	// OP_END (RequestEndDefend -> ResEndDefend)
 	ACTION_DEFEND_PLAY		= 3,
 	ACTION_DEFEND_ONESELECT	= 4,	// OP_SCORE
+	ACTION_DEFEND_PASS		= 5,	// OP_FAST_PASS (RequestPass -> ResPass)
 	ACTION_DEFEND_BUYARM	= 6,
+	ACTION_DEFEND_SKILLUP	= 7,	// OP_SKILLUP and OP_LEVELUP (RequestSkillUp, RequestLevelUp -> ResSkillup)
+	ACTION_DEFEND_LEVELUP	= 8,
 	ACTION_DEFEND_RANKLIST	= 9,
 }
 
