@@ -4,29 +4,39 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-// What the campaign, PVP and event battle job tests share: the server stand-in on loopback, the game connected to it,
-// and the replies and screens they use.
+// What the campaign, PVP and event battle job tests share: a registered player signed in and in the main city
+// (the shared driver, the server stand-in on loopback), and the replies and screens they use.
 public abstract class BattleJobsTests : IDisposable
 {
-	protected GameServerStub m_Server = new GameServerStub();
+	protected GameServerStub m_Server = GameDriver.Server;
+	protected GameDriver m_Game;
 
 	protected BattleJobsTests()
 	{
-		Engine.Reset();
-		m_Server.Start();
-		Device.SetUserInfo("merchant=0&device=0&name=campaign&password=pw");
-		NetWork.World_Conect("127.0.0.1", m_Server.TcpPort);
-		Pump(() => m_Server.WaitFor(Protocol.CW_AUTH, -1, 0) != null);
-		GameData.Login.onEnterWorld();
-		Pump(() => m_Server.WaitFor(Protocol.CW_ENTER, -1, 0) != null);
-		Pump(() => Application.loadedLevelName == "Main");
+		string name = GameDriver.NewName();
+		using (GameDriver game = new GameDriver())
+		{
+			game.SignIn(name, "pw");
+			game.Until(() => GameData.Login.mUID > 0);
+			GameData.UserInfo.RequestRegisterUser(name, 0);
+			GameData.UserInfo.RequestSelectHero(1);
+			game.Until(() => game.Got(Protocol.CW_ENTER));
+		}
+		m_Game = new GameDriver();
+		m_Game.SignIn(name, "pw");
+		Assert.True(m_Game.Until(() => Application.loadedLevelName == "Main" && GameObject.Find("Main") != null));
 		Pump(() => false, 5);
 	}
 
 	public void Dispose()
 	{
-		NetWork.onQuitWorld();
-		m_Server.Stop();
+		m_Game.Dispose();
+	}
+
+	// The first request of that protocol and op this test made.
+	protected GameServerStub.Request WaitFor(Protocol protocol, int op, int timeoutMs = 5000, int from = -1)
+	{
+		return m_Server.WaitFor(protocol, op, timeoutMs, from < 0 ? m_Game.FirstRequest : from);
 	}
 
 	// Frames and network ticks until the condition holds (or `times` ticks have passed).
@@ -169,24 +179,24 @@ public class CampaignJobsTests : BattleJobsTests
 		// The friend-support window that the screen holds (path as Task_9 finds it).
 		GUIFriendSupport support = Screen<GUIFriendSupport>();
 		support.transform.parent = battle.transform;
-		Assert.NotNull(m_Server.WaitFor(Protocol.CW_TACTIC, ActionTacticRes.OP_UNIT));
+		Assert.NotNull(WaitFor(Protocol.CW_TACTIC, ActionTacticRes.OP_UNIT));
 
 		// No hero and no troops to send: Message 16, nothing leaves.
 		SendArms(0);
 		Click(battle.m_BattleAction);
-		Assert.Null(m_Server.WaitFor(Protocol.CW_RELATION, ActionFriend.OP_PUSH_HERO, 200));
+		Assert.Null(WaitFor(Protocol.CW_RELATION, ActionFriend.OP_PUSH_HERO, 200));
 
 		// The army reply (10 of arm 101); the friends' support heroes are asked for, none is chosen.
 		SendArms(10);
 		Click(battle.m_BattleAction);
-		Assert.NotNull(m_Server.WaitFor(Protocol.CW_RELATION, ActionFriend.OP_PUSH_HERO));
+		Assert.NotNull(WaitFor(Protocol.CW_RELATION, ActionFriend.OP_PUSH_HERO));
 		NetEvent heroes = new NetEvent(Protocol.WC_RELATION_RES);
 		heroes.putInt(ActionFriend.OP_PUSH_HERO, 8);
 		heroes.putInt(0, 8);
 		Send(heroes);
 		Assert.True(support.m_Window.activeSelf);
 		Click(support.m_Comfirm);
-		GameServerStub.Request play = m_Server.WaitFor(Protocol.CW_COPY, GDCopy.OP_COPY_PLAY);
+		GameServerStub.Request play = WaitFor(Protocol.CW_COPY, GDCopy.OP_COPY_PLAY);
 		Assert.Equal(1, play.Event.getInt(8));
 
 		// The server lets it start (no support hero): scene 400.
@@ -201,7 +211,7 @@ public class CampaignJobsTests : BattleJobsTests
 		// The stage's score goes out (CW_COPY 6, copy 1); the won reply shows the score form of the in-battle screen.
 		OnBattleInCopy onBattle = Screen<OnBattleInCopy>();
 		GameData.Mission.CopyMission.SendScoreEvent();
-		Assert.Equal(1, m_Server.WaitFor(Protocol.CW_COPY, GDCopy.OP_COPY_SCORE).Event.getInt(32));
+		Assert.Equal(1, WaitFor(Protocol.CW_COPY, GDCopy.OP_COPY_SCORE).Event.getInt(32));
 		NetEvent score = new NetEvent(Protocol.WC_COPY_RES);
 		score.putInt(GDCopy.OP_COPY_SCORE, 8);
 		score.putInt(1, 32);
@@ -221,7 +231,7 @@ public class CampaignJobsTests : BattleJobsTests
 	{
 		// The cool-down asked for as GUICopy.ToRush does (CW_COPY 7); its reply opens the sweep screen of the city's first stage.
 		GameData.Copy.RequestRushCD();
-		Assert.NotNull(m_Server.WaitFor(Protocol.CW_COPY, GDCopy.OP_RUSH));
+		Assert.NotNull(WaitFor(Protocol.CW_COPY, GDCopy.OP_RUSH));
 		CopyCity city = GameData.City.getByIndex(0);
 		GameData.Copy.setRushData(city, 0, MainProcedure.getServerTime());
 		GUIRush rush = Open<GUIRush>("GUIRush");
@@ -234,7 +244,7 @@ public class CampaignJobsTests : BattleJobsTests
 		// Enough for one sweep: CW_COPY 8 for the stage's copy, once; the two rewards come one after the other.
 		SendUserInfo(GDUserInfo.IDX_energy, city.GetStaminaCost(0));
 		Click(rush.m_Rush);
-		GameServerStub.Request req = m_Server.WaitFor(Protocol.CW_COPY, GDCopy.OP_RUSH_INFO);
+		GameServerStub.Request req = WaitFor(Protocol.CW_COPY, GDCopy.OP_RUSH_INFO);
 		Assert.Equal(city.cityCopys[0].get("id").intVal(), req.Event.getInt(32));
 		Assert.Equal(1, req.Event.getInt(8));
 		NetEvent res = Reply(Protocol.WC_COPY_RES, GDCopy.OP_RUSH_INFO, 1);

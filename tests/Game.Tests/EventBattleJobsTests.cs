@@ -29,7 +29,7 @@ public class EventBattleJobsTests : BattleJobsTests
 		selector = (GUIEvent_HeroSelector)Object.FindObjectOfType(typeof(GUIEvent_HeroSelector));
 		Click(selector.m_List.FindChild("HeroSelector_List_0").GetComponent<UIButton>());
 		Click(selector.m_StartBattle);
-		int boss = m_Server.WaitFor(Protocol.CW_ACT_PBOSS, Event_PersonalBoss.OP_PLAY).Event.getInt(8);
+		int boss = WaitFor(Protocol.CW_ACT_PBOSS, Event_PersonalBoss.OP_PLAY).Event.getInt(8);
 		NetEvent res = Reply(Protocol.WC_ACT_PBOSS_RES, Event_PersonalBoss.OP_PLAY, 1);
 		res.putInt(boss, 8);
 		Send(res);
@@ -39,7 +39,7 @@ public class EventBattleJobsTests : BattleJobsTests
 		// The won fight's score goes out (CW_ACT_PBOSS 1); a refused score shows its Message.
 		GameData.Mission.PersonalBossMission.SetWin(true);
 		GameData.Mission.PersonalBossMission.SendScoreEvent();
-		GameServerStub.Request score = m_Server.WaitFor(Protocol.CW_ACT_PBOSS, Event_PersonalBoss.OP_SCORE);
+		GameServerStub.Request score = WaitFor(Protocol.CW_ACT_PBOSS, Event_PersonalBoss.OP_SCORE);
 		Assert.Equal(boss, score.Event.getInt(8));
 		Assert.Equal(1, score.Event.getInt(1));
 		NetEvent refused = Reply(Protocol.WC_ACT_PBOSS_RES, Event_PersonalBoss.OP_SCORE, 0);
@@ -60,7 +60,7 @@ public class EventBattleJobsTests : BattleJobsTests
 
 		// The ranking: its first page (CW_ACT_WBOSS 0, ranks 0..10).
 		Click(boss.m_ShowRank);
-		GameServerStub.Request rank = m_Server.WaitFor(Protocol.CW_ACT_WBOSS, Event_WorldBoss.OP_LIST);
+		GameServerStub.Request rank = WaitFor(Protocol.CW_ACT_WBOSS, Event_WorldBoss.OP_LIST);
 		Assert.Equal(10, rank.Event.getInt(8) + rank.Event.getInt(8));
 		NetEvent list = Reply(Protocol.WC_ACT_WBOSS_RES, Event_WorldBoss.OP_LIST, 1);
 		list.putInt(0, 8);
@@ -79,7 +79,7 @@ public class EventBattleJobsTests : BattleJobsTests
 		GUIEvent_HeroSelector selector = (GUIEvent_HeroSelector)Object.FindObjectOfType(typeof(GUIEvent_HeroSelector));
 		Click(selector.m_List.FindChild("HeroSelector_List_0").GetComponent<UIButton>());
 		Click(selector.m_StartBattle);
-		Assert.NotNull(m_Server.WaitFor(Protocol.CW_ACT_WBOSS, Event_WorldBoss.OP_PLAY));
+		Assert.NotNull(WaitFor(Protocol.CW_ACT_WBOSS, Event_WorldBoss.OP_PLAY));
 		NetEvent start = Reply(Protocol.WC_ACT_WBOSS_RES, Event_WorldBoss.OP_PLAY, 1);
 		start.putInt(0, 8);
 		start.putInt(1000, 32);
@@ -90,7 +90,7 @@ public class EventBattleJobsTests : BattleJobsTests
 
 		// The damage goes out (CW_ACT_WBOSS 3); the reply gives the player's rank.
 		GameData.Mission.WorldBossMission.SendScoreEvent();
-		Assert.NotNull(m_Server.WaitFor(Protocol.CW_ACT_WBOSS, Event_WorldBoss.OP_SCORE));
+		Assert.NotNull(WaitFor(Protocol.CW_ACT_WBOSS, Event_WorldBoss.OP_SCORE));
 		NetEvent score = Reply(Protocol.WC_ACT_WBOSS_RES, Event_WorldBoss.OP_SCORE, 1);
 		score.putInt(5, 8);
 		Send(score);
@@ -108,7 +108,7 @@ public class EventBattleJobsTests : BattleJobsTests
 		{
 			// Each refused reply (CW_ACT_TOWER op -> WC_ACT_TOWER_RES same op) shows the server's Message.
 			Click(buttons[i]);
-			Assert.NotNull(m_Server.WaitFor(Protocol.CW_ACT_TOWER, ops[i]));
+			Assert.NotNull(WaitFor(Protocol.CW_ACT_TOWER, ops[i]));
 			NetEvent res = Reply(Protocol.WC_ACT_TOWER_RES, ops[i], 0);
 			res.putInt(messages[i], 10);
 			Send(res);

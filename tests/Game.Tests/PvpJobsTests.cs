@@ -48,7 +48,7 @@ public class PvpJobsTests : BattleJobsTests
 		Engine.AddSceneRoot("Level_Invade", "GameLevel_Invade", typeof(GameLevel_Invade));
 		GUIBattle battle = Prepare(GDInvade.modeMatch);
 		Click(battle.m_SearchAction);
-		Assert.NotNull(m_Server.WaitFor(Protocol.CW_PVP, GDInvade.OP_LOOT_MATCH));
+		Assert.NotNull(WaitFor(Protocol.CW_PVP, GDInvade.OP_LOOT_MATCH));
 
 		// The opponent is shown with his plunder and formations; one formation's details open on a click.
 		Send(Match(GDInvade.OP_LOOT_MATCH));
@@ -61,7 +61,7 @@ public class PvpJobsTests : BattleJobsTests
 
 		// Attack: the plunder begins (CW_PVP 16), the begin reply enters scene 500 at the last formation.
 		Click(opponent.m_Attack);
-		Assert.NotNull(m_Server.WaitFor(Protocol.CW_PVP, GDInvade.OP_LOOT));
+		Assert.NotNull(WaitFor(Protocol.CW_PVP, GDInvade.OP_LOOT));
 		Send(Reply(Protocol.WC_PVP_RES, GDInvade.OP_LOOT, 1));
 		Engine.Run(10, 0.1f);
 		Assert.IsType<GameLevel_Invade>(MainProcedure.GetGameLevel());
@@ -69,7 +69,7 @@ public class PvpJobsTests : BattleJobsTests
 
 		// Its score goes out with the match state as op (18).
 		GameData.Mission.InvadeMission.SendScoreEvent();
-		Assert.NotNull(m_Server.WaitFor(Protocol.CW_PVP, GDInvade.OP_LOOT_SCORE));
+		Assert.NotNull(WaitFor(Protocol.CW_PVP, GDInvade.OP_LOOT_SCORE));
 	}
 
 	[Fact]
@@ -78,7 +78,7 @@ public class PvpJobsTests : BattleJobsTests
 		// A failed match shows the server's Message and no opponent.
 		GUIBattle battle = Prepare(GDInvade.modeRevenge);
 		Click(battle.m_BattleAction);
-		GameServerStub.Request revenge = m_Server.WaitFor(Protocol.CW_PVP, GDInvade.OP_REVENGE_MATCH);
+		GameServerStub.Request revenge = WaitFor(Protocol.CW_PVP, GDInvade.OP_REVENGE_MATCH);
 		Assert.Equal(7, revenge.Event.getInt(32));
 		NetEvent fail = Reply(Protocol.WC_PVP_RES, GDInvade.OP_REVENGE_MATCH, 0);
 		fail.putInt(923, 10);
@@ -94,11 +94,11 @@ public class PvpJobsTests : BattleJobsTests
 			int from = m_Server.Requests.Length;
 			battle = Prepare(modes[i]);
 			Click(battle.m_BattleAction);
-			Assert.NotNull(m_Server.WaitFor(Protocol.CW_PVP, matchOps[i], 5000, from));
+			Assert.NotNull(WaitFor(Protocol.CW_PVP, matchOps[i], 5000, from));
 			Send(Match(matchOps[i]));
 			GUIFindOpponet opponent = (GUIFindOpponet)Object.FindObjectOfType(typeof(GUIFindOpponet));
 			Click(opponent.m_Attack);
-			Assert.NotNull(m_Server.WaitFor(Protocol.CW_PVP, beginOps[i], 5000, from));
+			Assert.NotNull(WaitFor(Protocol.CW_PVP, beginOps[i], 5000, from));
 			Send(Reply(Protocol.WC_PVP_RES, beginOps[i], 0));
 		}
 	}
@@ -124,7 +124,7 @@ public class PvpJobsTests : BattleJobsTests
 	public void BountiesAreListedTakenAndPosted()
 	{
 		GUIWanted wanted = Open<GUIWanted>("GUIWanted");
-		Assert.NotNull(m_Server.WaitFor(Protocol.CW_PVP, GDWanted.OP_REWARD_LIST));
+		Assert.NotNull(WaitFor(Protocol.CW_PVP, GDWanted.OP_REWARD_LIST));
 
 		// Others' bounties: one suppress bounty on Caocao; taking it prepares a suppress battle for the bounty.
 		NetEvent list = new NetEvent(Protocol.WC_PVP_RES);
@@ -159,7 +159,7 @@ public class PvpJobsTests : BattleJobsTests
 		bag.putInt(1, 10);
 		Send(bag);
 		Click(select.m_Confirm);
-		GameServerStub.Request publish = m_Server.WaitFor(Protocol.CW_PVP, GDWanted.OP_REWARD_SEND);
+		GameServerStub.Request publish = WaitFor(Protocol.CW_PVP, GDWanted.OP_REWARD_SEND);
 		Assert.Equal(GDWanted.WANTED_REVENGE + 1, publish.Event.getInt(4));
 		Assert.Equal(1, publish.Event.getInt(4));
 		Send(Reply(Protocol.WC_PVP_RES, GDWanted.OP_REWARD_SEND, 1));
