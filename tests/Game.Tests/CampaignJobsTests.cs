@@ -24,7 +24,7 @@ public abstract class BattleJobsTests : IDisposable
 		}
 		m_Game = new GameDriver();
 		m_Game.SignIn(name, "pw");
-		Assert.True(m_Game.Until(() => Application.loadedLevelName == "Main" && GameObject.Find("Main") != null));
+		Assert.True(m_Game.Until(() => Application.loadedLevelName == "Main" && GameObject.Find("Main") != null, 1000));
 		Pump(() => false, 5);
 	}
 
@@ -170,7 +170,6 @@ public class CampaignJobsTests : BattleJobsTests
 	[Fact]
 	public void CopyStageIsPreparedStartedAndScored()
 	{
-		Engine.AddSceneRoot("Level_Copy", "GameLevel_Copy", typeof(GameLevel_Copy));
 		HeroRows();
 		SendUserInfo(GDUserInfo.IDX_level, 5, GDUserInfo.IDX_leadership, 20, GDUserInfo.IDX_energy, 10);
 		GameData.Copy.GoCopy(1, 0);

@@ -7,7 +7,6 @@ public class EventBattleJobsTests : BattleJobsTests
 	[Fact]
 	public void PersonalBossIsFoughtWithChosenHeroesAndScored()
 	{
-		Engine.AddSceneRoot("Level_PersonalBoss", "GameLevel_PersonalBoss", typeof(GameLevel_PersonalBoss));
 		SendUserInfo(GDUserInfo.IDX_level, 50);
 		// The events screen's personal boss tab, opened as GUIEvent.ChangeEvent does; the first boss's start button.
 		GUIEvent_PersonalBoss bosses = Screen<GUIEvent_PersonalBoss>();
@@ -51,7 +50,6 @@ public class EventBattleJobsTests : BattleJobsTests
 	[Fact]
 	public void WorldBossRankIsListedAndTheBossIsFoughtAndScored()
 	{
-		Engine.AddSceneRoot("Level_WorldBoss", "GameLevel_WorldBoss", typeof(GameLevel_WorldBoss));
 		SendUserInfo(GDUserInfo.IDX_level, 50);
 		SendHero();
 		GUIEvent_WorldBoss boss = Screen<GUIEvent_WorldBoss>();

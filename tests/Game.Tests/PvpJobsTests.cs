@@ -42,10 +42,30 @@ public class PvpJobsTests : BattleJobsTests
 		return evt;
 	}
 
+	// The plunder's score as GSInvadeMission.ResScoreEvent reads it (widths in order, -1 a string): 500 gold from
+	// "Caocao", no heroes, troops or items, then the five reward cards (zeros: resources).
+	static NetEvent Score()
+	{
+		NetEvent evt = new NetEvent(Protocol.WC_PVP_RES);
+		evt.putInt(GDInvade.OP_LOOT_SCORE, 8);
+		int[] widths = { 32, -1, 4, 4, 1, 32, 32, 32, 32, 4, 32, -1, 4, 4, 32, -1, 4, 8, 32, 32, 8, 8, 8,
+			32, 32, 32, 32, 32, 32, 32, 32, 32, 1, 1, 32, -1, 4, 32, 32, 32, 32, 32, 32, 32, 32, 32, 8, 8, 8,
+			32, 32, 32, 32, 32, 32, 32, 32, 32, 1, 1, 1, 1, 1, 8 };
+		for (int i = 0; i < widths.Length; i++)
+		{
+			if (widths[i] < 0)
+				evt.putString(i == 35 ? "Caocao" : "");
+			else
+				evt.putInt(i == 24 ? 500 : 0, widths[i]);
+		}
+		for (int i = 0; i < 25; i++)
+			evt.putInt(0, 8);
+		return evt;
+	}
+
 	[Fact]
 	public void PlunderFindsAnOpponentAttacksHimAndSendsTheScore()
 	{
-		Engine.AddSceneRoot("Level_Invade", "GameLevel_Invade", typeof(GameLevel_Invade));
 		GUIBattle battle = Prepare(GDInvade.modeMatch);
 		Click(battle.m_SearchAction);
 		Assert.NotNull(WaitFor(Protocol.CW_PVP, GDInvade.OP_LOOT_MATCH));
@@ -67,9 +87,22 @@ public class PvpJobsTests : BattleJobsTests
 		Assert.IsType<GameLevel_Invade>(MainProcedure.GetGameLevel());
 		Assert.Equal(2, GameData.Invade.GetSceneID());
 
-		// Its score goes out with the match state as op (18).
+		// Its score goes out with the match state as op (18); the reply opens the report with the plunder.
 		GameData.Mission.InvadeMission.SendScoreEvent();
 		Assert.NotNull(WaitFor(Protocol.CW_PVP, GDInvade.OP_LOOT_SCORE));
+		Send(Score());
+		Assert.Equal(500, GameData.Mission.InvadeMission.GoldValue);
+		Assert.Equal("Caocao", GameData.Mission.InvadeMission.getPlayerName());
+		Assert.NotNull(Object.FindObjectOfType(typeof(GUIBattleReport)));
+
+		// A reward card flipped (CW_PVP 19, card 2): the reply opens it and no chance is left.
+		GUIBattleLucky lucky = Screen<GUIBattleLucky>();
+		Click(lucky.CardList[2].GetComponent<UIButton>());
+		Assert.Equal(2, WaitFor(Protocol.CW_PVP, GDInvade.OP_LOOT_OPEN_BOX).Event.getInt(3));
+		NetEvent card = Reply(Protocol.WC_PVP_RES, GDInvade.OP_LOOT_OPEN_BOX, 1);
+		card.putInt(2, 3);
+		Send(card);
+		Assert.Equal("0", lucky._LuckChanceLabel.text);
 	}
 
 	[Fact]
