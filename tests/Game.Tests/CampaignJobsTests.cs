@@ -53,12 +53,18 @@ public abstract class BattleJobsTests : IDisposable
 	// The server's user info push (ActionUserInfoRes): the given (index, value) pairs, no daily part.
 	protected void SendUserInfo(params int[] pairs)
 	{
+		int?[] values = new int?[GDUserInfo.IDX_MAX_NUM];
+		for (int i = 0; i < pairs.Length; i += 2)
+			values[pairs[i]] = pairs[i + 1];
 		NetEvent evt = new NetEvent(Protocol.WC_USER_INFO_RES);
 		evt.putInt(1, 1);
-		for (int i = 0; i < GDUserInfo.IDX_MAX_NUM; i++)
-			evt.putInt(Array.IndexOf(pairs, i) % 2 == 0 ? 1 : 0, 1);
-		for (int i = 0; i < pairs.Length; i += 2)
-			evt.putInt(pairs[i + 1], 32);
+		foreach (int? v in values)
+			evt.putInt(v.HasValue ? 1 : 0, 1);
+		foreach (int? v in values)
+		{
+			if (v.HasValue)
+				evt.putInt(v.Value, 32);
+		}
 		evt.putInt(0, 1);
 		Send(evt);
 	}
@@ -208,7 +214,10 @@ public class CampaignJobsTests : BattleJobsTests
 		Assert.IsType<GameLevel_Copy>(level);
 
 		// The stage's score goes out (CW_COPY 6, copy 1); the won reply shows the score form of the in-battle screen.
+		// (With no bombs the screen hides the bomb panel, which is the screen itself in a placeholder: shown again.)
 		OnBattleInCopy onBattle = Screen<OnBattleInCopy>();
+		onBattle.gameObject.SetActive(true);
+		Pump(() => false, 2);
 		GameData.Mission.CopyMission.SendScoreEvent();
 		Assert.Equal(1, WaitFor(Protocol.CW_COPY, GDCopy.OP_COPY_SCORE).Event.getInt(32));
 		NetEvent score = new NetEvent(Protocol.WC_COPY_RES);
@@ -256,5 +265,41 @@ public class CampaignJobsTests : BattleJobsTests
 		}
 		Send(res);
 		Assert.Equal(Dic.get("city_leftbattle").Replace("s%", "1"), rush.m_BattleLeft.text);
+	}
+
+	[Fact]
+	public void InBattleSpeedIsGatedAndRetreatLosesTheStage()
+	{
+		SendUserInfo(GDUserInfo.IDX_level, 1, GDUserInfo.IDX_vip, 0);
+		Assert.True(GameData.Copy.loadCopy(1));
+		GameData.Mission.CopyMission.StartMission();
+		Assert.True(m_Game.Until(() => MainProcedure.GetGameLevel() is GameLevel_Copy));
+		GameLevel level = MainProcedure.GetGameLevel();
+		m_Game.Until(() => false, 30);
+		level.StartGame();
+		// (With no bombs the screen hides the bomb panel, which is the screen itself in a placeholder: shown again.)
+		OnBattleInCopy onBattle = Screen<OnBattleInCopy>();
+		onBattle.gameObject.SetActive(true);
+		Pump(() => false, 2);
+
+		// Faster play needs VIP 1 or level 10: Message 38 until then; then normal, fast, super fast, normal.
+		Click(onBattle.m_ChangeSpeed);
+		Assert.Equal((int)MessageData.OT_COMINGSOON, GameData.Message._MessageID);
+		Assert.Equal("UI_ICON_jiasu01", onBattle.m_SpeedIcon.spriteName);
+		SendUserInfo(GDUserInfo.IDX_level, 10, GDUserInfo.IDX_vip, 1);
+		string[] icons = { "UI_ICON_jiasu02", "UI_ICON_jiasu03", "UI_ICON_jiasu01" };
+		foreach (string icon in icons)
+		{
+			Click(onBattle.m_ChangeSpeed);
+			Assert.Equal(icon, onBattle.m_SpeedIcon.spriteName);
+		}
+
+		// Retreat asks first (Message 14); confirmed, the stage is lost.
+		Click(onBattle.m_Retreat);
+		Assert.Equal(14, GameData.Message._MessageID);
+		Assert.True(level.IsGameRunning());
+		GameData.Message.MessageOK();
+		Assert.False(level.IsGameRunning());
+		Assert.False(GameData.Mission.CopyMission.getWin());
 	}
 }
