@@ -302,4 +302,38 @@ public class CampaignJobsTests : BattleJobsTests
 		Assert.False(level.IsGameRunning());
 		Assert.False(GameData.Mission.CopyMission.getWin());
 	}
+
+	[Fact]
+	public void CityIncomeIsCollectedAndATakenCityRansomed()
+	{
+		// The city list: the first city taken by "Caocao" (uid 7) an hour ago.
+		CopyCity city = GameData.City.getByIndex(0);
+		NetEvent list = new NetEvent(Protocol.WC_COPY_RES);
+		list.putInt(GDCity.OP_LIST, 8);
+		list.putInt(1, 6);
+		list.putInt(city.cityID, 10);
+		list.putInt(CopyCity.STATE_LOSE, 3);
+		list.putInt(0, 2 + 4 * 3);
+		int hourAgo = (int)((MainProcedure.getServerTime().AddHours(-1) - MainProcedure.ConvertTime(0)).TotalSeconds);
+		list.putInt(hourAgo, 32);
+		list.putInt(hourAgo, 32);
+		list.putInt(7, 32);
+		list.putString("Caocao");
+		list.putInt(1, 4);
+		Send(list);
+		Assert.Equal(CopyCity.STATE_LOSE, city.cityState);
+		Assert.Equal("Caocao", city.cityAtkerName);
+
+		// Income of one city and of all (CW_COPY 1, 2); the ransom (CW_COPY 9) refused with its Message.
+		GameData.City.RequestGetResource(city.cityID);
+		Assert.Equal(city.cityID, WaitFor(Protocol.CW_COPY, GDCity.OP_HARVEST).Event.getInt(10));
+		GameData.City.RequestGetResourceOneKey();
+		Assert.NotNull(WaitFor(Protocol.CW_COPY, GDCity.OP_HARVEST_ONEKEY));
+		GameData.Copy.RequestRansom(city.cityID);
+		Assert.Equal(city.cityID, WaitFor(Protocol.CW_COPY, GDCopy.OP_RANSOM).Event.getInt(8));
+		NetEvent refused = Reply(Protocol.WC_COPY_RES, GDCopy.OP_RANSOM, 0);
+		refused.putInt(923, 10);
+		Send(refused);
+		Assert.Equal(923, GameData.Message._MessageID);
+	}
 }
