@@ -113,4 +113,15 @@ public class EventBattleJobsTests : BattleJobsTests
 			Assert.Equal(messages[i], GameData.Message._MessageID);
 		}
 	}
+
+	[Fact]
+	public void CopyEditorChangesACopyAndSavesItUnderTheSettingsFolder()
+	{
+		// What Editor_Copy's load, add-unit and save buttons do: a unit of the copy's list put in a new cell of scene 0.
+		Assert.True(GameData.Copy.loadCopy(1));
+		GameData.Copy.addInfoToXml(0, 60, 0);
+		GameData.Copy.saveXml();
+		string saved = System.IO.File.ReadAllText(Application.persistentDataPath + "/Resources/" + GameData.Copy.GetCode() + ".txt");
+		Assert.Contains("<Cell id=\"60\">", saved.Replace(" />", "/>"));
+	}
 }

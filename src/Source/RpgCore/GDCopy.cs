@@ -178,7 +178,9 @@ public class GDCopy : GDBase
 
     public void saveXml()
     {
-        m_XmlDoc.Save(Application.dataPath + "\\Resources\\" + GetCode()+".txt");
+        string path = Application.persistentDataPath + "/Resources/" + GetCode() + ".txt";
+        System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(path));
+        m_XmlDoc.Save(path);
     }
 
     public bool loadCopy(int id)
