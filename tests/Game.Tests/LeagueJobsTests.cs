@@ -170,4 +170,26 @@ public class LeagueJobsTests : ScreenJobsTests
 		Click(gold._GoldEggs[1].gameObject, "action");
 		Assert.Equal(398, GameData.Message._MessageID);
 	}
+
+	[Fact]
+	public void LevelUpALeagueCreepAndFailToTrainItsSkill()
+	{
+		OpenMine();
+		GUILeagueUnit_Arm arms = Open("GUILeagueUnit_Arm").GetComponent<GUILeagueUnit_Arm>();
+		Request(Protocol.CW_LEAGUE, GDLeague_Unit.OP_CREEP_LIST);
+		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 40); e.putInt(1, 8); e.putInt(101, 14); e.putInt(3, 6); for (int i = 0; i < 4; i++) e.putInt(1, 6); });
+		Transform row = arms.m_UIArmList.GetChild(0);
+		Assert.Equal("3", row.Find("Level").GetComponent<UILabel>().text);
+		Click(arms.m_UIArmInfo, "Action");
+		Assert.Equal(101, Request(Protocol.CW_LEAGUE, GDLeague_Unit.OP_CREEP_LEVEL_UP).getInt(14));
+		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 65); e.putInt(101, 14); e.putInt(4, 6); for (int i = 0; i < 4; i++) e.putInt(1, 6); e.putInt(2900, 32); });
+		Assert.Equal("4", row.Find("Level").GetComponent<UILabel>().text);
+		Assert.Equal(2900, GameData.League.Manager.myLeague.fund);
+
+		Click(arms.m_UIArmIntensify, "Action");
+		NetEvent skill = Request(Protocol.CW_LEAGUE, GDLeague_Unit.OP_CREEP_SKILL_LEVEL_UP);
+		Assert.Equal(101, skill.getInt(14));
+		Reply(Protocol.WC_LEAGUE_RES, e => { e.putInt(66, 8); e.putInt(0, 1); e.putInt(60, 10); });
+		Assert.Equal(60, GameData.Message._MessageID);
+	}
 }
