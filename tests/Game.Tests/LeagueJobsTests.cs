@@ -172,7 +172,7 @@ public class LeagueJobsTests : ScreenJobsTests
 	}
 
 	[Fact]
-	public void LevelUpALeagueCreepAndFailToTrainItsSkill()
+	public void LevelUpALeagueCreepUntilTheFundRunsOut()
 	{
 		OpenMine();
 		GUILeagueUnit_Arm arms = Open("GUILeagueUnit_Arm").GetComponent<GUILeagueUnit_Arm>();
@@ -186,10 +186,9 @@ public class LeagueJobsTests : ScreenJobsTests
 		Assert.Equal("4", row.Find("Level").GetComponent<UILabel>().text);
 		Assert.Equal(2900, GameData.League.Manager.myLeague.fund);
 
-		Click(arms.m_UIArmIntensify, "Action");
-		NetEvent skill = Request(Protocol.CW_LEAGUE, GDLeague_Unit.OP_CREEP_SKILL_LEVEL_UP);
-		Assert.Equal(101, skill.getInt(14));
-		Reply(Protocol.WC_LEAGUE_RES, e => { e.putInt(66, 8); e.putInt(0, 1); e.putInt(60, 10); });
+		Click(arms.m_UIArmInfo, "Action");
+		Request(Protocol.CW_LEAGUE, GDLeague_Unit.OP_CREEP_LEVEL_UP);
+		Reply(Protocol.WC_LEAGUE_RES, e => { e.putInt(65, 8); e.putInt(0, 1); e.putInt(60, 10); });
 		Assert.Equal(60, GameData.Message._MessageID);
 	}
 }
