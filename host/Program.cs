@@ -183,6 +183,9 @@ public static class HostMain
 		gui.Find("BasePanel").parent = camera;
 		gui.Find("GamePanel").name = "GameCamera";
 		Prefab("GUI/GUIMainInLevel").Find("GUIMainBar").GetComponent<GUIMain>();
+		// the register and first-hero screens hold one icon per Hero_Show row
+		Engine.PlaceholderArrayLengths["GUIRegister._RegisterIcons"] = 8;
+		Engine.PlaceholderArrayLengths["GUISelectHero._HeroIcons"] = 8;
 		foreach (string level in new[] { "GUI/GUIExperienceInLevel", "GUI/GUICopyInLevel" })
 		{
 			Transform story = Prefab(level).Find("Story");
