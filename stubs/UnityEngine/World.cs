@@ -15,6 +15,9 @@ namespace UnityEngine
 
 		internal static void Reset()
 		{
+			// the world goes as a scene does: its scripts see OnDisable and OnDestroy (and drop what they registered)
+			foreach (GameObject root in Roots.ToArray())
+				DestroyNow(root);
 			foreach (GameObject root in Roots.ToArray())
 				foreach (GameObject go in Subtree(root, true))
 				{
