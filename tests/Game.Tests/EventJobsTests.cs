@@ -109,7 +109,7 @@ public abstract class ScreenJobsTests : IDisposable
 
 	protected static void Click(GameObject root, string path)
 	{
-		Transform t = root.transform.Find(path);
+		Transform t = path == "" ? root.transform : root.transform.Find(path);
 		Assert.NotNull(t);
 		t.gameObject.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
 		Tick();

@@ -31,25 +31,15 @@ public class LeagueJobsTests : ScreenJobsTests
 		e.putString("for the Han");
 	}
 
-	static void Ok(NetEvent e, int op)
-	{
-		e.putInt(op, 8);
-		e.putInt(1, 1);
-	}
-
-	static Transform Child(Transform t, int i)
-	{
-		return t.GetChild(i);
-	}
-
 	[Fact]
 	public void BrowseSearchApplyToAndCreateALeague()
 	{
+		UserInfo(GDUserInfo.IDX_leagueID, 0);
 		GameData.League.Manager.RequestList();	// GUIMain.SelectGame(8) without a league
 		Request(Protocol.CW_LEAGUE, GDLeague_Manager.OP_LIST);
 		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 0); e.putInt(0, 14); e.putInt(2, 7); ListRow(e, 11, 1, "Wei"); ListRow(e, 12, 2, "Wu"); });
 		GUILeagueRank rank = GameObject.Find("GUILeagueRank(Clone)").GetComponent<GUILeagueRank>();
-		Transform wu = Child(rank.m_LeagueList.transform, 1);
+		Transform wu = rank.m_LeagueList.transform.GetChild(1);
 		Assert.Equal("Wu", wu.Find("GUILeagueRankList_Name").GetComponent<UILabel>().text);
 		Click(wu.gameObject, "GUILeagueRank_Ask");
 		Assert.Equal(12, Request(Protocol.CW_LEAGUE, GDLeague_Manager.OP_ASK).getInt(32));
@@ -190,5 +180,51 @@ public class LeagueJobsTests : ScreenJobsTests
 		Request(Protocol.CW_LEAGUE, GDLeague_Unit.OP_CREEP_LEVEL_UP);
 		Reply(Protocol.WC_LEAGUE_RES, e => { e.putInt(65, 8); e.putInt(0, 1); e.putInt(60, 10); });
 		Assert.Equal(60, GameData.Message._MessageID);
+	}
+
+	// a kingdom as KingdomInfoList.Unpack reads it (and, for KingdomInfo, its seven towns)
+	static void Kingdom(NetEvent e, int id, int lid, bool towns)
+	{
+		e.putInt(id, 3);
+		e.putInt(lid, 32);
+		if (lid == 0)
+			return;
+		e.putString("Shu");
+		for (int i = 0; towns && i < 7; i++)
+		{
+			e.putInt(100 * i, 32);
+			e.putInt(i == 2 ? 21 : 0, 32);
+			if (i == 2)
+			{
+				e.putString("zhangfei");
+				e.putInt(0, 4);
+				e.putInt(30, 7);
+			}
+		}
+	}
+
+	[Fact]
+	public void KingdomMapShowsTheKingdomsAndMyTownsDefenders()
+	{
+		GUILeagueMine mine = OpenMine();
+		Click(mine.gameObject, "m_KingdomOP_0");
+		Request(Protocol.CW_LEAGUE, GDLeague_Kingdom.OP_KINGDOM_LIST);
+		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 30); for (int i = 0; i < 7; i++) Kingdom(e, i, i == 1 ? 14 : 0, false); });
+		GUILeagueKingdom_World world = GameObject.Find("GUILeagueKingdom_World(Clone)").GetComponent<GUILeagueKingdom_World>();
+		Assert.Equal("Shu", GameData.League.Kingdom.kingdomList[1].leagueName);
+
+		Click(world.m_Towns[1].gameObject, "");
+		Assert.Equal(1, Request(Protocol.CW_LEAGUE, GDLeague_Kingdom.OP_KINGDOM_INFO).getInt(3));
+		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 31); Kingdom(e, 1, 14, true); });
+		GUILeagueKingdom_Kingdom kingdom = GameObject.Find("GUILeagueKingdom_Kingdom(Clone)").GetComponent<GUILeagueKingdom_Kingdom>();
+		Assert.Equal("zhangfei", GameData.League.Kingdom.kingdomInfo.towns[2].name);
+
+		// a town of my own kingdom: its defence is looked at
+		Click(kingdom.m_Towns[2].gameObject, "");
+		NetEvent town = Request(Protocol.CW_LEAGUE, GDLeague_Kingdom.OP_TOWN_INFO);
+		Assert.Equal(1, town.getInt(3));
+		Assert.Equal(11, town.getInt(7));
+		Reply(Protocol.WC_LEAGUE_RES, e => { e.putInt(33, 8); e.putInt(0, 1); e.putInt(2134, 16); });
+		Assert.Equal(2134, GameData.Message._MessageID);
 	}
 }

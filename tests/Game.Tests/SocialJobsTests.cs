@@ -186,6 +186,7 @@ public class SocialJobsTests : ScreenJobsTests
 		Assert.Equal("liubei", last.nickname);
 		Assert.Equal(2, chat._ChatPanel.transform.childCount);	// the help line and this one
 
+		UserInfo(GDUserInfo.IDX_leagueID, 0);
 		chat._ChannelAction.selection = "League";
 		chat._ChatContext.text = "anyone?";
 		Click(chat.gameObject, "_SendAction");
