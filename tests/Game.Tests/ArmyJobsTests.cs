@@ -19,6 +19,22 @@ public class ArmyJobsTests : JobsTestBase
 		Reply(evt);
 	}
 
+	// where the research list shows a troop type: the Unit table's order, foot soldiers of types 0..2
+	static int ResearchIndex(int id)
+	{
+		DBCItem units = DBCManager.getDBC("Unit");
+		int index = 0;
+		for (int i = 0; i < units.getRecordCount(); i++)
+		{
+			DBCRecord unit = units.getRecord(i);
+			if (unit.get("id").intVal() == id)
+				return index;
+			if (unit.get("class").intVal() == 0 && unit.get("type").intVal() <= 2)
+				index++;
+		}
+		return -1;
+	}
+
 	[Fact]
 	public void J23_ATroopTypeIsResearchedToItsNextLevel()
 	{
@@ -27,7 +43,7 @@ public class ArmyJobsTests : JobsTestBase
 		GUIArmy army = Open("GUIArmy").GetComponent<GUIArmy>();
 		Click(army.m_ToResearch);
 		GUIArmyResearch research = army.m_ArmyResearch;
-		Click(research.m_CampContainer.GetChild(1));
+		Click(research.m_CampContainer.GetChild(ResearchIndex(102)));
 		Assert.Equal("Lv.0", research.m_Level.text);
 
 		Click(research.m_LevelUp);
@@ -69,7 +85,7 @@ public class ArmyJobsTests : JobsTestBase
 	public void J24_TroopsAreQueuedTakenOffAndAllFinished()
 	{
 		UserInfo(GDUserInfo.IDX_level, 10, GDUserInfo.IDX_gold, 5000, GDUserInfo.IDX_jade, 500);
-		Arms(101, 1, 20, 104, 2, 0);
+		Arms(101, 1, 20, 105, 2, 0);
 		GUIArmyProduce produce = Open("GUIArmy").GetComponent<GUIArmy>().m_Army;
 		Assert.NotNull(m_Server.WaitFor(Protocol.CW_BARRACK, GDBarrack.OP_PRODUCE_LIST));
 		Queue((int)BARRACK_OP.PRODUCELIST, 0);
@@ -77,13 +93,13 @@ public class ArmyJobsTests : JobsTestBase
 		Assert.Equal(2, produce.m_CampContainer.childCount);
 		Press(produce.m_CampContainer.GetChild(1));
 		GameServerStub.Request add = m_Server.WaitFor(Protocol.CW_BARRACK, GDBarrack.OP_ADD_PRODUCE);
-		Assert.Equal(104, add.Event.getInt(14));
+		Assert.Equal(105, add.Event.getInt(14));
 		Assert.Equal(1, add.Event.getInt(10));
-		Queue((int)BARRACK_OP.PRODUCE, 1, 104, 1);
+		Queue((int)BARRACK_OP.PRODUCE, 1, 105, 1);
 		Assert.Equal("x1", produce.m_SoldierContainer.GetChild(0).Find("GUISoliderList_Num").GetComponent<UILabel>().text);
 
 		Press(produce.m_SoldierContainer.GetChild(0));
-		Assert.Equal(104, m_Server.WaitFor(Protocol.CW_BARRACK, GDBarrack.OP_SUB_PRODUCE).Event.getInt(14));
+		Assert.Equal(105, m_Server.WaitFor(Protocol.CW_BARRACK, GDBarrack.OP_SUB_PRODUCE).Event.getInt(14));
 		Queue((int)BARRACK_OP.PRODUCECLEAR, 0);
 		Assert.Equal(0, GameData.Barrack.getBarrackCount());
 
@@ -119,6 +135,81 @@ public class ArmyJobsTests : JobsTestBase
 		Assert.Equal(2, remove.getInt(16));
 		Arms(101, 1, 18, 104, 1, 5);	// no reply of its own: the troops come again
 		Assert.Equal("x18", camp.Find("GUISoliderList_Num").GetComponent<UILabel>().text);
+		NoErrors();
+	}
+
+	// a friend's card (GUIFriendOP, as the friend list opens it)
+	static GUIFriendOP FriendOP()
+	{
+		FriendInfo friend = new FriendInfo();
+		friend.uid = 42;
+		friend.name = "曹操";
+		GUIFriendOP op = Open("GUIFriendOP").GetComponent<GUIFriendOP>();
+		op.OPOpen(friend, 0);
+		return op;
+	}
+
+	[Fact]
+	public void J28_AnotherPlayersHeroesAreShownAndAnUnknownPlayerIsTold()
+	{
+		Click(FriendOP().m_WatchHeros);
+		Assert.Equal(42, m_Server.WaitFor(Protocol.CW_VIEW, GDUnit.OP_VIEW_HEROLIST).Event.getInt(GDUnit.Bit_ServerID));
+		NetEvent res = new NetEvent(Protocol.WC_VIEW_RES);
+		res.putInt(ActionViewRes.OP_VIEW_HEROLIST, 8);
+		res.putInt(1, 1);
+		for (int i = 0; i < GDUnit.MaxActiveHero; i++)
+		{
+			res.putInt(i < 2 ? 1 : 0, 1);
+			if (i < 2)
+				PutHero(res, 901 + i, 7 + i);
+		}
+		Reply(res);
+		GUIOtherHeroList list = GUISystem.getCurrentLayer().GetComponent<GUIOtherHeroList>();
+		Assert.Equal("曹操", list.m_UserName.text);
+		Assert.Equal("8", Text(list.gameObject, "m_HeroLists_1/GUIHeroPanel/GUIHeroList_Level/GUIHeroList_Level"));
+		Assert.False(list.m_HeroLists[2].activeSelf);
+
+		Click(FriendOP().m_WatchHeros);
+		res = new NetEvent(Protocol.WC_VIEW_RES);
+		res.putInt(ActionViewRes.OP_VIEW_HEROLIST, 8);
+		res.putInt(0, 1);
+		res.putInt(9, 10);	// no such player: the server's message
+		Reply(res);
+		Assert.Equal(Dic.get(DBCManager.getDBC("Message").findValue("desc", "id", "9").strVal()), GameData.Message.getMessage());
+		NoErrors();
+	}
+
+	[Fact]
+	public void J26_AHeroDefendsTheFirstFormationAndSlotsOpenByLevel()
+	{
+		UserInfo(GDUserInfo.IDX_nTactic, 3, GDUserInfo.IDX_nTactic0Vice, 0, GDUserInfo.IDX_level, 1, GDUserInfo.IDX_gold, 500);
+		HeroList(701, 3, 702, 5);
+		Engine.PlaceholderArrayLengths["GUIEmbattleSelector.m_SceneSelect"] = 3;	// the 3 formations
+		GUIEmbattleSelector selector = Open("GUIEmbattleSelector").GetComponent<GUIEmbattleSelector>();
+		Click(selector.m_SlotLists[0].transform);
+		Assert.True(selector.m_HeroListWindow.activeSelf);
+		Click(selector.m_HeroLists[1].transform.Find("GUIEmbattle_HeroList_Background"));
+		NetEvent add = m_Server.WaitFor(Protocol.CW_HERO, GDUnit.OP_TACTIC).Event;
+		Assert.Equal(new[] { 702, 0, 0 }, new[] { add.getInt(GDUnit.Bit_ServerID), add.getInt(3), add.getInt(2) });
+		NetEvent res = new NetEvent(Protocol.WC_HERO_RES);
+		res.putInt(ActionHeroData.OP_TACTIC, 8);
+		res.putInt(1, 1);
+		res.putInt(0, 3);
+		res.putInt(0, 2);
+		res.putInt(0, 8);
+		res.putInt(1500, 32);
+		res.putInt(1, 1);
+		res.putInt(702, 32);
+		res.putInt(0, 1);
+		res.putInt(0, 1);
+		Reply(res);
+		Assert.Same(GameData.Unit.GetSelfHeroInfoByID(702), GameData.Tactic.GetTacticInfo(0).units[0].info);
+
+		Click(selector.m_SlotLists[2].transform);	// the second vice slot wants a higher level: a message, nothing sent
+		Assert.Null(m_Server.WaitFor(Protocol.CW_LIMIT, 6, 200));
+		Click(selector.m_SlotLists[1].transform);
+		GameData.Message.MessageOK();
+		Assert.Equal(0, m_Server.WaitFor(Protocol.CW_LIMIT, 6).Event.getInt(3));
 		NoErrors();
 	}
 }

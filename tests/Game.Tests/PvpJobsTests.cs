@@ -42,13 +42,33 @@ public class PvpJobsTests : BattleJobsTests
 		return evt;
 	}
 
+	// The plunder's score as GSInvadeMission.ResScoreEvent reads it (widths in order, -1 a string): 500 gold from
+	// "Caocao", no heroes, troops or items, then the five reward cards (zeros: resources).
+	static NetEvent Score()
+	{
+		NetEvent evt = new NetEvent(Protocol.WC_PVP_RES);
+		evt.putInt(GDInvade.OP_LOOT_SCORE, 8);
+		int[] widths = { 32, -1, 4, 4, 1, 32, 32, 32, 32, 4, 32, -1, 4, 4, 32, -1, 4, 8, 32, 32, 8, 8, 8,
+			32, 32, 32, 32, 32, 32, 32, 32, 32, 1, 1, 32, -1, 4, 32, 32, 32, 32, 32, 32, 32, 32, 32, 8, 8, 8,
+			32, 32, 32, 32, 32, 32, 32, 32, 32, 1, 1, 1, 1, 1, 8 };
+		for (int i = 0; i < widths.Length; i++)
+		{
+			if (widths[i] < 0)
+				evt.putString(i == 35 ? "Caocao" : "");
+			else
+				evt.putInt(i == 24 ? 500 : 0, widths[i]);
+		}
+		for (int i = 0; i < 25; i++)
+			evt.putInt(0, 8);
+		return evt;
+	}
+
 	[Fact]
 	public void PlunderFindsAnOpponentAttacksHimAndSendsTheScore()
 	{
-		Engine.AddSceneRoot("Level_Invade", "GameLevel_Invade", typeof(GameLevel_Invade));
 		GUIBattle battle = Prepare(GDInvade.modeMatch);
 		Click(battle.m_SearchAction);
-		Assert.NotNull(m_Server.WaitFor(Protocol.CW_PVP, GDInvade.OP_LOOT_MATCH));
+		Assert.NotNull(WaitFor(Protocol.CW_PVP, GDInvade.OP_LOOT_MATCH));
 
 		// The opponent is shown with his plunder and formations; one formation's details open on a click.
 		Send(Match(GDInvade.OP_LOOT_MATCH));
@@ -61,15 +81,28 @@ public class PvpJobsTests : BattleJobsTests
 
 		// Attack: the plunder begins (CW_PVP 16), the begin reply enters scene 500 at the last formation.
 		Click(opponent.m_Attack);
-		Assert.NotNull(m_Server.WaitFor(Protocol.CW_PVP, GDInvade.OP_LOOT));
+		Assert.NotNull(WaitFor(Protocol.CW_PVP, GDInvade.OP_LOOT));
 		Send(Reply(Protocol.WC_PVP_RES, GDInvade.OP_LOOT, 1));
 		Engine.Run(10, 0.1f);
 		Assert.IsType<GameLevel_Invade>(MainProcedure.GetGameLevel());
 		Assert.Equal(2, GameData.Invade.GetSceneID());
 
-		// Its score goes out with the match state as op (18).
+		// Its score goes out with the match state as op (18); the reply opens the report with the plunder.
 		GameData.Mission.InvadeMission.SendScoreEvent();
-		Assert.NotNull(m_Server.WaitFor(Protocol.CW_PVP, GDInvade.OP_LOOT_SCORE));
+		Assert.NotNull(WaitFor(Protocol.CW_PVP, GDInvade.OP_LOOT_SCORE));
+		Send(Score());
+		Assert.Equal(500, GameData.Mission.InvadeMission.GoldValue);
+		Assert.Equal("Caocao", GameData.Mission.InvadeMission.getPlayerName());
+		Assert.NotNull(Object.FindObjectOfType(typeof(GUIBattleReport)));
+
+		// A reward card flipped (CW_PVP 19, card 2): the reply opens it and no chance is left.
+		GUIBattleLucky lucky = Screen<GUIBattleLucky>();
+		Click(lucky.CardList[2].GetComponent<UIButton>());
+		Assert.Equal(2, WaitFor(Protocol.CW_PVP, GDInvade.OP_LOOT_OPEN_BOX).Event.getInt(3));
+		NetEvent card = Reply(Protocol.WC_PVP_RES, GDInvade.OP_LOOT_OPEN_BOX, 1);
+		card.putInt(2, 3);
+		Send(card);
+		Assert.Equal("0", lucky._LuckChanceLabel.text);
 	}
 
 	[Fact]
@@ -78,7 +111,7 @@ public class PvpJobsTests : BattleJobsTests
 		// A failed match shows the server's Message and no opponent.
 		GUIBattle battle = Prepare(GDInvade.modeRevenge);
 		Click(battle.m_BattleAction);
-		GameServerStub.Request revenge = m_Server.WaitFor(Protocol.CW_PVP, GDInvade.OP_REVENGE_MATCH);
+		GameServerStub.Request revenge = WaitFor(Protocol.CW_PVP, GDInvade.OP_REVENGE_MATCH);
 		Assert.Equal(7, revenge.Event.getInt(32));
 		NetEvent fail = Reply(Protocol.WC_PVP_RES, GDInvade.OP_REVENGE_MATCH, 0);
 		fail.putInt(923, 10);
@@ -94,11 +127,11 @@ public class PvpJobsTests : BattleJobsTests
 			int from = m_Server.Requests.Length;
 			battle = Prepare(modes[i]);
 			Click(battle.m_BattleAction);
-			Assert.NotNull(m_Server.WaitFor(Protocol.CW_PVP, matchOps[i], 5000, from));
+			Assert.NotNull(WaitFor(Protocol.CW_PVP, matchOps[i], 5000, from));
 			Send(Match(matchOps[i]));
 			GUIFindOpponet opponent = (GUIFindOpponet)Object.FindObjectOfType(typeof(GUIFindOpponet));
 			Click(opponent.m_Attack);
-			Assert.NotNull(m_Server.WaitFor(Protocol.CW_PVP, beginOps[i], 5000, from));
+			Assert.NotNull(WaitFor(Protocol.CW_PVP, beginOps[i], 5000, from));
 			Send(Reply(Protocol.WC_PVP_RES, beginOps[i], 0));
 		}
 	}
@@ -124,7 +157,7 @@ public class PvpJobsTests : BattleJobsTests
 	public void BountiesAreListedTakenAndPosted()
 	{
 		GUIWanted wanted = Open<GUIWanted>("GUIWanted");
-		Assert.NotNull(m_Server.WaitFor(Protocol.CW_PVP, GDWanted.OP_REWARD_LIST));
+		Assert.NotNull(WaitFor(Protocol.CW_PVP, GDWanted.OP_REWARD_LIST));
 
 		// Others' bounties: one suppress bounty on Caocao; taking it prepares a suppress battle for the bounty.
 		NetEvent list = new NetEvent(Protocol.WC_PVP_RES);
@@ -159,7 +192,7 @@ public class PvpJobsTests : BattleJobsTests
 		bag.putInt(1, 10);
 		Send(bag);
 		Click(select.m_Confirm);
-		GameServerStub.Request publish = m_Server.WaitFor(Protocol.CW_PVP, GDWanted.OP_REWARD_SEND);
+		GameServerStub.Request publish = WaitFor(Protocol.CW_PVP, GDWanted.OP_REWARD_SEND);
 		Assert.Equal(GDWanted.WANTED_REVENGE + 1, publish.Event.getInt(4));
 		Assert.Equal(1, publish.Event.getInt(4));
 		Send(Reply(Protocol.WC_PVP_RES, GDWanted.OP_REWARD_SEND, 1));
