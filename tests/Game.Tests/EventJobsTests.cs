@@ -229,7 +229,7 @@ public class EventJobsTests : ScreenJobsTests
 	[Fact]
 	public void DailyTasksAcceptAbandonAndClaim()
 	{
-		UserInfo(GDUserInfo.IDX_level, 1);
+		UserInfo(GDUserInfo.IDX_level, 1, GDUserInfo.IDX_vip, 0);
 		GameObject tab = OpenEvents(4).transform.Find("GUIEvent_DailyTask").gameObject;
 		Transform row = tab.transform.Find("m_AlphaList/m_DailyTemplate(Clone)");
 		Assert.Equal("Task count0/5", Label(tab, "m_TaskCount"));

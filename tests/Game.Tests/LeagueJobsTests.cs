@@ -227,4 +227,34 @@ public class LeagueJobsTests : ScreenJobsTests
 		Reply(Protocol.WC_LEAGUE_RES, e => { e.putInt(33, 8); e.putInt(0, 1); e.putInt(2134, 16); });
 		Assert.Equal(2134, GameData.Message._MessageID);
 	}
+
+	[Fact]
+	public void RegisterTheLeagueForASiegeWar()
+	{
+		GUILeagueMine mine = OpenMine();
+		Click(mine.gameObject, "m_EventOP_4");
+		Request(Protocol.CW_LEAGUE, GDLeague_Battle.OP_WAR_STATE);
+		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 55); e.putInt(2, 3); e.putInt(0, 8); });
+		Request(Protocol.CW_LEAGUE, GDLeague_Kingdom.OP_KINGDOM_LIST);
+		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 30); for (int i = 0; i < 7; i++) Kingdom(e, i, 0, false); });
+		GameObject war = GameObject.Find("GUILeagueBattle_Main(Clone)");
+		Click(war, "m_Action");
+		Request(Protocol.CW_LEAGUE, GDLeague_Battle.OP_WAR_REG_LIST);
+		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 46); e.putInt(0, 1); e.putInt(1, 8); ListRow(e, 11, 1, "Wei"); });
+		GUILeagueBattle_Apply apply = GameObject.Find("GUILeagueBattle_Apply(Clone)").GetComponent<GUILeagueBattle_Apply>();
+		Assert.Equal("Wei", GameData.League.Battle.applyList[0].name);
+
+		Click(apply.gameObject, "m_Apply");
+		Assert.Equal(2127, GameData.Message._MessageID);
+		GameData.Message.MessageOK();
+		Request(Protocol.CW_LEAGUE, GDLeague_Battle.OP_WAR_REGISTER);
+		Reply(Protocol.WC_LEAGUE_RES, e => { e.putInt(47, 8); e.putInt(0, 1); e.putInt(2128, 16); });
+		Assert.Equal(2128, GameData.Message._MessageID);
+		Click(apply.gameObject, "m_Apply");
+		GameData.Message.MessageOK();
+		Reply(Protocol.WC_LEAGUE_RES, e => Ok(e, 47));
+		Assert.Equal(2125, GameData.Message._MessageID);
+		Assert.True(GameData.League.Battle.applied);
+		Request(Protocol.CW_LEAGUE, GDLeague_Battle.OP_WAR_REG_LIST);
+	}
 }
