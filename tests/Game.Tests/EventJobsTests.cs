@@ -1,6 +1,8 @@
 // Jobs J60-J66, events and rewards: the screens as the game opens them, the requests the stand-in gets, the replies
 // built as the Res* handlers read them.
 using System;
+using System.Collections;
+using System.Reflection;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -15,12 +17,28 @@ public abstract class ScreenJobsTests : IDisposable
 	protected ScreenJobsTests(string account)
 	{
 		Engine.Reset();
+		DropDeadListeners();
 		_server.Start();
 		Device.SetUserInfo("merchant=0&device=0&name=" + account + "&password=pw");
 		NetWork.World_Conect("127.0.0.1", _server.TcpPort);
 		Tick(_server.WaitFor(Protocol.CW_AUTH));
 		GameData.Login.onEnterWorld();
 		Tick(_server.WaitFor(Protocol.CW_ENTER));
+	}
+
+	// Screens of earlier tests that were reset away without OnDestroy still listen to the game's events; their
+	// handlers would throw and stop the live screens' handlers behind them.
+	static void DropDeadListeners()
+	{
+		BindingFlags flags = BindingFlags.Instance | BindingFlags.NonPublic;
+		Hashtable events = (Hashtable)typeof(EventSystem).GetField("mEventHash", flags).GetValue(EventSystem.getSingleton());
+		foreach (EventObject e in events.Values)
+		{
+			Delegate list = (Delegate)typeof(EventObject).GetField("evt", flags).GetValue(e);
+			foreach (Delegate d in list == null ? new Delegate[0] : list.GetInvocationList())
+				if (d.Target is UnityEngine.Object && (UnityEngine.Object)d.Target == null)
+					e.RemoveEvent((EventDelegate)d);
+		}
 	}
 
 	// the screens close (their OnDisable/OnDestroy drop their event listeners)

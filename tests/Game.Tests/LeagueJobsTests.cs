@@ -151,6 +151,7 @@ public class LeagueJobsTests : ScreenJobsTests
 		Reply(Protocol.WC_LEAGUE_BENEFIT_RES, e => { e.putInt(2, 8); e.putInt(0, 1); e.putInt(2131, 16); });
 		Assert.Equal(2131, GameData.Message._MessageID);
 
+		UserInfo(GDUserInfo.IDX_vip, 0);
 		GUILeagueGold gold = Open("GUILeagueGold").GetComponent<GUILeagueGold>();
 		Assert.Equal("3", gold._GoldCountLabel.text);
 		Click(gold._GoldEggs[1].gameObject, "action");
