@@ -11,7 +11,8 @@ public class GuideJobsTests : IDisposable
 	public GuideJobsTests()
 	{
 		Engine.Reset();
-		GDBase.Init();
+		System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(GameData).TypeHandle);
+		GDBase.Init();	// the managers made and initialized, as on entering the world
 		m_Server.Start();
 		Device.SetUserInfo("merchant=0&device=0&name=guide&password=pw");
 		NetWork.World_Conect("127.0.0.1", m_Server.TcpPort);

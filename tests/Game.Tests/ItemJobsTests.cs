@@ -12,7 +12,8 @@ public class ItemJobsTests : IDisposable
 	public ItemJobsTests()
 	{
 		Engine.Reset();
-		GDBase.Init();
+		System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(GameData).TypeHandle);
+		GDBase.Init();	// the managers made and initialized, as on entering the world
 		m_Server.Start();
 		Device.SetUserInfo("merchant=0&device=0&name=items&password=pw");
 		NetWork.World_Conect("127.0.0.1", m_Server.TcpPort);
@@ -310,5 +311,38 @@ public class ItemJobsTests : IDisposable
 		Click(pay.m_GetFirstPay);
 		Request(Protocol.CW_RECHARGE, GDRecharge.OP_GET_FIRST_RECHARGE_PRIZE);
 		ReplyFailure(Protocol.WC_RECHARGE_RES, GDRecharge.OP_GET_FIRST_RECHARGE_PRIZE, 47);
+	}
+
+	[Fact]
+	public void J52_BagShowsItsItemsSortsAndALockedSlotWantsAHigherLevel()
+	{
+		Reply(MainCityJobsTests.UserInfo(GDUserInfo.IDX_level, 1, GDUserInfo.IDX_nItemMain, 20));
+		Reply(BagList(0, 501, 150001, 5, 3, 502, 100001, 3));
+		GameObject page = Prefab<GUIItemBag>()._BagItemModel;	// a page of 21 slots; it and each slot hold their index
+		page.AddComponent<ExtendData>().intData = new int[1];
+		for (int i = 0; i < 21; i++)
+			page.transform.FindChild("GUIBag_" + i).gameObject.AddComponent<ExtendData>().intData = new int[1];
+		GUISystem.Open("GUIItemBag");
+		Tick();
+		GUIItemBag bag = Find<GUIItemBag>();
+		Assert.Equal("2 / 20", bag.m_BagNum.text);
+		Assert.Equal("x5", bag.GetCurrentPageItemTrans(0, 0).FindChild("GUIBag_Suffix").GetComponent<UILabel>().text);
+
+		Click(bag.m_Sort);
+		Assert.Equal(0, Request(Protocol.CW_ITEM, GDBag.OP_SORT).Event.getInt(2));
+		NetEvent evt = new NetEvent(Protocol.WC_ITEM_RES);
+		evt.putInt(GDBag.OP_SORT, 8);
+		evt.putInt(0, 2);
+		evt.putInt(2, 16);
+		evt.putInt(3, 10);
+		evt.putInt(1, 10);
+		Reply(evt);
+		Assert.Equal(100001, GameData.Bag.getMain(1).code);
+		Assert.Null(GameData.Bag.getMain(3));
+
+		// the slots past the 20 open ones are locked; opening the next five needs level 10
+		Click(bag.GetCurrentPageItemTrans(0, 20).GetComponent<UIButton>());
+		Assert.Equal(9, GameData.Message._MessageID);
+		Assert.Null(m_Server.WaitFor(Protocol.CW_LIMIT, -1, 100));
 	}
 }

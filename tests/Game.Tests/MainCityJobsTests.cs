@@ -12,7 +12,8 @@ public class MainCityJobsTests : IDisposable
 	public MainCityJobsTests()
 	{
 		Engine.Reset();
-		GDBase.Init();
+		System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(GameData).TypeHandle);
+		GDBase.Init();	// the managers made and initialized, as on entering the world
 		m_Server.Start();
 		Device.SetUserInfo("merchant=0&device=0&name=city&password=pw");
 		NetWork.World_Conect("127.0.0.1", m_Server.TcpPort);
