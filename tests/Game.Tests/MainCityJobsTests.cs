@@ -288,4 +288,36 @@ public class MainCityJobsTests : IDisposable
 		Click(settings.m_ToInterface[4].gameObject);
 		Assert.Equal(13, GameData.Message._MessageID);	// not open yet
 	}
+
+	// the main city's bar as its prefab holds it: 24 system buttons, 9 across, 3 down, 3 top right, 3 task rows
+	static GUIMain MainBar()
+	{
+		foreach (string field in new[] { "GUIMain.m_SystemButton:24", "GUIMain.m_HorizonButtons:9", "GUIMain.m_VerticalButtons:3",
+			"GUIMain.m_TopRightButtons:3", "GUIMain.m_ButtonTween:3", "GUIMain.m_Resource:3", "GUIMain.m_BattleOpenLabels:2",
+			"GUITaskNotice.NoticeActions:3", "GUITaskNotice.NoticeDescs:3" })
+			Engine.PlaceholderArrayLengths[field.Split(':')[0]] = int.Parse(field.Split(':')[1]);
+		GameObject go = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("GUI/GUIMain", typeof(GameObject)));
+		Tick();
+		return go.GetComponent<GUIMain>();
+	}
+
+	[Fact]
+	public void J08_MainCityButtonsLeadToTheirSystemsOnceTheLevelOpensThem()
+	{
+		Reply(UserInfo(GDUserInfo.IDX_level, 0, GDUserInfo.IDX_gold, 1234));
+		GUIMain main = MainBar();
+		Assert.Equal("1234", main.m_Resource[0].text);
+		Click(main.m_SystemButton[13].gameObject);
+		Assert.Equal("GUIMall", GUISystem.getCurrentLayer().LayerName);
+		Click(main.m_SystemButton[6].gameObject);
+		Assert.NotNull(m_Server.WaitFor(Protocol.CW_MISSION, GDResource.OP_HARVEST_INFO));
+
+		// PVP opens at level 1: before, its button says so
+		Click(main.m_SystemButton[15].gameObject);
+		Assert.Equal(38, GameData.Message._MessageID);
+		Assert.Equal("1", GameData.Message.getParam(0));
+		Reply(UserInfo(GDUserInfo.IDX_level, 1));
+		Click(main.m_SystemButton[15].gameObject);
+		Assert.Equal("GUIBattle", GUISystem.getCurrentLayer().LayerName);
+	}
 }
