@@ -4,27 +4,39 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-// What the campaign, PVP and event battle job tests share: the server stand-in on loopback, the game connected to it,
-// and the replies and screens they use.
+// What the campaign, PVP and event battle job tests share: a registered player signed in and in the main city
+// (the shared driver, the server stand-in on loopback), and the replies and screens they use.
 public abstract class BattleJobsTests : IDisposable
 {
-	protected GameServerStub m_Server = new GameServerStub();
+	protected GameServerStub m_Server = GameDriver.Server;
+	protected GameDriver m_Game;
 
 	protected BattleJobsTests()
 	{
-		Engine.Reset();
-		m_Server.Start();
-		Device.SetUserInfo("merchant=0&device=0&name=campaign&password=pw");
-		NetWork.World_Conect("127.0.0.1", m_Server.TcpPort);
-		Pump(() => m_Server.WaitFor(Protocol.CW_AUTH, -1, 0) != null);
-		GameData.Login.onEnterWorld();
-		Pump(() => m_Server.WaitFor(Protocol.CW_ENTER, -1, 0) != null);
+		string name = GameDriver.NewName();
+		using (GameDriver game = new GameDriver())
+		{
+			game.SignIn(name, "pw");
+			game.Until(() => GameData.Login.mUID > 0);
+			GameData.UserInfo.RequestRegisterUser(name, 0);
+			GameData.UserInfo.RequestSelectHero(1);
+			game.Until(() => game.Got(Protocol.CW_ENTER));
+		}
+		m_Game = new GameDriver();
+		m_Game.SignIn(name, "pw");
+		Assert.True(m_Game.Until(() => Application.loadedLevelName == "Main" && GameObject.Find("Main") != null, 1000));
+		Pump(() => false, 5);
 	}
 
 	public void Dispose()
 	{
-		NetWork.onQuitWorld();
-		m_Server.Stop();
+		m_Game.Dispose();
+	}
+
+	// The first request of that protocol and op this test made.
+	protected GameServerStub.Request WaitFor(Protocol protocol, int op, int timeoutMs = 5000, int from = -1)
+	{
+		return m_Server.WaitFor(protocol, op, timeoutMs, from < 0 ? m_Game.FirstRequest : from);
 	}
 
 	// Frames and network ticks until the condition holds (or `times` ticks have passed).
@@ -41,12 +53,18 @@ public abstract class BattleJobsTests : IDisposable
 	// The server's user info push (ActionUserInfoRes): the given (index, value) pairs, no daily part.
 	protected void SendUserInfo(params int[] pairs)
 	{
+		int?[] values = new int?[GDUserInfo.IDX_MAX_NUM];
+		for (int i = 0; i < pairs.Length; i += 2)
+			values[pairs[i]] = pairs[i + 1];
 		NetEvent evt = new NetEvent(Protocol.WC_USER_INFO_RES);
 		evt.putInt(1, 1);
-		for (int i = 0; i < GDUserInfo.IDX_MAX_NUM; i++)
-			evt.putInt(Array.IndexOf(pairs, i) % 2 == 0 ? 1 : 0, 1);
-		for (int i = 0; i < pairs.Length; i += 2)
-			evt.putInt(pairs[i + 1], 32);
+		foreach (int? v in values)
+			evt.putInt(v.HasValue ? 1 : 0, 1);
+		foreach (int? v in values)
+		{
+			if (v.HasValue)
+				evt.putInt(v.Value, 32);
+		}
 		evt.putInt(0, 1);
 		Send(evt);
 	}
@@ -158,7 +176,6 @@ public class CampaignJobsTests : BattleJobsTests
 	[Fact]
 	public void CopyStageIsPreparedStartedAndScored()
 	{
-		Engine.AddSceneRoot("Level_Copy", "GameLevel_Copy", typeof(GameLevel_Copy));
 		HeroRows();
 		SendUserInfo(GDUserInfo.IDX_level, 5, GDUserInfo.IDX_leadership, 20, GDUserInfo.IDX_energy, 10);
 		GameData.Copy.GoCopy(1, 0);
@@ -167,24 +184,24 @@ public class CampaignJobsTests : BattleJobsTests
 		// The friend-support window that the screen holds (path as Task_9 finds it).
 		GUIFriendSupport support = Screen<GUIFriendSupport>();
 		support.transform.parent = battle.transform;
-		Assert.NotNull(m_Server.WaitFor(Protocol.CW_TACTIC, ActionTacticRes.OP_UNIT));
+		Assert.NotNull(WaitFor(Protocol.CW_TACTIC, ActionTacticRes.OP_UNIT));
 
 		// No hero and no troops to send: Message 16, nothing leaves.
 		SendArms(0);
 		Click(battle.m_BattleAction);
-		Assert.Null(m_Server.WaitFor(Protocol.CW_RELATION, ActionFriend.OP_PUSH_HERO, 200));
+		Assert.Null(WaitFor(Protocol.CW_RELATION, ActionFriend.OP_PUSH_HERO, 200));
 
 		// The army reply (10 of arm 101); the friends' support heroes are asked for, none is chosen.
 		SendArms(10);
 		Click(battle.m_BattleAction);
-		Assert.NotNull(m_Server.WaitFor(Protocol.CW_RELATION, ActionFriend.OP_PUSH_HERO));
+		Assert.NotNull(WaitFor(Protocol.CW_RELATION, ActionFriend.OP_PUSH_HERO));
 		NetEvent heroes = new NetEvent(Protocol.WC_RELATION_RES);
 		heroes.putInt(ActionFriend.OP_PUSH_HERO, 8);
 		heroes.putInt(0, 8);
 		Send(heroes);
 		Assert.True(support.m_Window.activeSelf);
 		Click(support.m_Comfirm);
-		GameServerStub.Request play = m_Server.WaitFor(Protocol.CW_COPY, GDCopy.OP_COPY_PLAY);
+		GameServerStub.Request play = WaitFor(Protocol.CW_COPY, GDCopy.OP_COPY_PLAY);
 		Assert.Equal(1, play.Event.getInt(8));
 
 		// The server lets it start (no support hero): scene 400.
@@ -197,9 +214,12 @@ public class CampaignJobsTests : BattleJobsTests
 		Assert.IsType<GameLevel_Copy>(level);
 
 		// The stage's score goes out (CW_COPY 6, copy 1); the won reply shows the score form of the in-battle screen.
+		// (With no bombs the screen hides the bomb panel, which is the screen itself in a placeholder: shown again.)
 		OnBattleInCopy onBattle = Screen<OnBattleInCopy>();
+		onBattle.gameObject.SetActive(true);
+		Pump(() => false, 2);
 		GameData.Mission.CopyMission.SendScoreEvent();
-		Assert.Equal(1, m_Server.WaitFor(Protocol.CW_COPY, GDCopy.OP_COPY_SCORE).Event.getInt(32));
+		Assert.Equal(1, WaitFor(Protocol.CW_COPY, GDCopy.OP_COPY_SCORE).Event.getInt(32));
 		NetEvent score = new NetEvent(Protocol.WC_COPY_RES);
 		score.putInt(GDCopy.OP_COPY_SCORE, 8);
 		score.putInt(1, 32);
@@ -219,7 +239,7 @@ public class CampaignJobsTests : BattleJobsTests
 	{
 		// The cool-down asked for as GUICopy.ToRush does (CW_COPY 7); its reply opens the sweep screen of the city's first stage.
 		GameData.Copy.RequestRushCD();
-		Assert.NotNull(m_Server.WaitFor(Protocol.CW_COPY, GDCopy.OP_RUSH));
+		Assert.NotNull(WaitFor(Protocol.CW_COPY, GDCopy.OP_RUSH));
 		CopyCity city = GameData.City.getByIndex(0);
 		GameData.Copy.setRushData(city, 0, MainProcedure.getServerTime());
 		GUIRush rush = Open<GUIRush>("GUIRush");
@@ -232,7 +252,7 @@ public class CampaignJobsTests : BattleJobsTests
 		// Enough for one sweep: CW_COPY 8 for the stage's copy, once; the two rewards come one after the other.
 		SendUserInfo(GDUserInfo.IDX_energy, city.GetStaminaCost(0));
 		Click(rush.m_Rush);
-		GameServerStub.Request req = m_Server.WaitFor(Protocol.CW_COPY, GDCopy.OP_RUSH_INFO);
+		GameServerStub.Request req = WaitFor(Protocol.CW_COPY, GDCopy.OP_RUSH_INFO);
 		Assert.Equal(city.cityCopys[0].get("id").intVal(), req.Event.getInt(32));
 		Assert.Equal(1, req.Event.getInt(8));
 		NetEvent res = Reply(Protocol.WC_COPY_RES, GDCopy.OP_RUSH_INFO, 1);
@@ -245,5 +265,75 @@ public class CampaignJobsTests : BattleJobsTests
 		}
 		Send(res);
 		Assert.Equal(Dic.get("city_leftbattle").Replace("s%", "1"), rush.m_BattleLeft.text);
+	}
+
+	[Fact]
+	public void InBattleSpeedIsGatedAndRetreatLosesTheStage()
+	{
+		SendUserInfo(GDUserInfo.IDX_level, 1, GDUserInfo.IDX_vip, 0);
+		Assert.True(GameData.Copy.loadCopy(1));
+		GameData.Mission.CopyMission.StartMission();
+		Assert.True(m_Game.Until(() => MainProcedure.GetGameLevel() is GameLevel_Copy));
+		GameLevel level = MainProcedure.GetGameLevel();
+		m_Game.Until(() => false, 30);
+		level.StartGame();
+		// (With no bombs the screen hides the bomb panel, which is the screen itself in a placeholder: shown again.)
+		OnBattleInCopy onBattle = Screen<OnBattleInCopy>();
+		onBattle.gameObject.SetActive(true);
+		Pump(() => false, 2);
+
+		// Faster play needs VIP 1 or level 10: Message 38 until then; then normal, fast, super fast, normal.
+		Click(onBattle.m_ChangeSpeed);
+		Assert.Equal((int)MessageData.OT_COMINGSOON, GameData.Message._MessageID);
+		Assert.Equal("UI_ICON_jiasu01", onBattle.m_SpeedIcon.spriteName);
+		SendUserInfo(GDUserInfo.IDX_level, 10, GDUserInfo.IDX_vip, 1);
+		string[] icons = { "UI_ICON_jiasu02", "UI_ICON_jiasu03", "UI_ICON_jiasu01" };
+		foreach (string icon in icons)
+		{
+			Click(onBattle.m_ChangeSpeed);
+			Assert.Equal(icon, onBattle.m_SpeedIcon.spriteName);
+		}
+
+		// Retreat asks first (Message 14); confirmed, the stage is lost.
+		Click(onBattle.m_Retreat);
+		Assert.Equal(14, GameData.Message._MessageID);
+		Assert.True(level.IsGameRunning());
+		GameData.Message.MessageOK();
+		Assert.False(level.IsGameRunning());
+		Assert.False(GameData.Mission.CopyMission.getWin());
+	}
+
+	[Fact]
+	public void CityIncomeIsCollectedAndATakenCityRansomed()
+	{
+		// The city list: the first city taken by "Caocao" (uid 7) an hour ago.
+		CopyCity city = GameData.City.getByIndex(0);
+		NetEvent list = new NetEvent(Protocol.WC_COPY_RES);
+		list.putInt(GDCity.OP_LIST, 8);
+		list.putInt(1, 6);
+		list.putInt(city.cityID, 10);
+		list.putInt(CopyCity.STATE_LOSE, 3);
+		list.putInt(0, 2 + 4 * 3);
+		int hourAgo = (int)((MainProcedure.getServerTime().AddHours(-1) - MainProcedure.ConvertTime(0)).TotalSeconds);
+		list.putInt(hourAgo, 32);
+		list.putInt(hourAgo, 32);
+		list.putInt(7, 32);
+		list.putString("Caocao");
+		list.putInt(1, 4);
+		Send(list);
+		Assert.Equal(CopyCity.STATE_LOSE, city.cityState);
+		Assert.Equal("Caocao", city.cityAtkerName);
+
+		// Income of one city and of all (CW_COPY 1, 2); the ransom (CW_COPY 9) refused with its Message.
+		GameData.City.RequestGetResource(city.cityID);
+		Assert.Equal(city.cityID, WaitFor(Protocol.CW_COPY, GDCity.OP_HARVEST).Event.getInt(10));
+		GameData.City.RequestGetResourceOneKey();
+		Assert.NotNull(WaitFor(Protocol.CW_COPY, GDCity.OP_HARVEST_ONEKEY));
+		GameData.Copy.RequestRansom(city.cityID);
+		Assert.Equal(city.cityID, WaitFor(Protocol.CW_COPY, GDCopy.OP_RANSOM).Event.getInt(8));
+		NetEvent refused = Reply(Protocol.WC_COPY_RES, GDCopy.OP_RANSOM, 0);
+		refused.putInt(923, 10);
+		Send(refused);
+		Assert.Equal(923, GameData.Message._MessageID);
 	}
 }
