@@ -26,6 +26,9 @@ public class ItemJobsTests : IDisposable
 	{
 		NetWork.onQuitWorld();
 		m_Server.Stop();
+		foreach (GameObject go in Engine.Roots())
+			UnityEngine.Object.Destroy(go);
+		Engine.Tick(0.05f);	// their OnDestroy unhooks their events, as leaving a scene does
 	}
 
 	static void Tick()

@@ -26,6 +26,9 @@ public class MainCityJobsTests : IDisposable
 	{
 		NetWork.onQuitWorld();
 		m_Server.Stop();
+		foreach (GameObject go in Engine.Roots())
+			UnityEngine.Object.Destroy(go);
+		Engine.Tick(0.05f);	// their OnDestroy unhooks their events, as leaving a scene does
 	}
 
 	static void Tick()
@@ -317,6 +320,9 @@ public class MainCityJobsTests : IDisposable
 		Assert.Equal(38, GameData.Message._MessageID);
 		Assert.Equal("1", GameData.Message.getParam(0));
 		Reply(UserInfo(GDUserInfo.IDX_level, 1));
+		Assert.True(GameData.GUISwitch.CheckSwitch(31));
+		UnityEngine.Object.Destroy(main.gameObject);
+		main = MainBar();	// back in the main city
 		Click(main.m_SystemButton[15].gameObject);
 		Assert.Equal("GUIBattle", GUISystem.getCurrentLayer().LayerName);
 	}
