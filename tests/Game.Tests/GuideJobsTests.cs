@@ -11,7 +11,8 @@ public class GuideJobsTests : IDisposable
 	public GuideJobsTests()
 	{
 		Engine.Reset();
-		GDBase.Init();
+		System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(GameData).TypeHandle);
+		GDBase.Init();	// the managers made and initialized, as on entering the world
 		m_Server.Start();
 		Device.SetUserInfo("merchant=0&device=0&name=guide&password=pw");
 		NetWork.World_Conect("127.0.0.1", m_Server.TcpPort);
@@ -24,6 +25,9 @@ public class GuideJobsTests : IDisposable
 	{
 		NetWork.onQuitWorld();
 		m_Server.Stop();
+		foreach (GameObject go in Engine.Roots())
+			UnityEngine.Object.Destroy(go);
+		Engine.Tick(0.05f);	// their OnDestroy unhooks their events, as leaving a scene does
 	}
 
 	static void Tick()

@@ -12,7 +12,8 @@ public class MainCityJobsTests : IDisposable
 	public MainCityJobsTests()
 	{
 		Engine.Reset();
-		GDBase.Init();
+		System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(GameData).TypeHandle);
+		GDBase.Init();	// the managers made and initialized, as on entering the world
 		m_Server.Start();
 		Device.SetUserInfo("merchant=0&device=0&name=city&password=pw");
 		NetWork.World_Conect("127.0.0.1", m_Server.TcpPort);
@@ -25,6 +26,9 @@ public class MainCityJobsTests : IDisposable
 	{
 		NetWork.onQuitWorld();
 		m_Server.Stop();
+		foreach (GameObject go in Engine.Roots())
+			UnityEngine.Object.Destroy(go);
+		Engine.Tick(0.05f);	// their OnDestroy unhooks their events, as leaving a scene does
 	}
 
 	static void Tick()
@@ -286,5 +290,40 @@ public class MainCityJobsTests : IDisposable
 		Tick();
 		Click(settings.m_ToInterface[4].gameObject);
 		Assert.Equal(13, GameData.Message._MessageID);	// not open yet
+	}
+
+	// the main city's bar as its prefab holds it: 24 system buttons, 9 across, 3 down, 3 top right, 3 task rows
+	static GUIMain MainBar()
+	{
+		foreach (string field in new[] { "GUIMain.m_SystemButton:24", "GUIMain.m_HorizonButtons:9", "GUIMain.m_VerticalButtons:3",
+			"GUIMain.m_TopRightButtons:3", "GUIMain.m_ButtonTween:3", "GUIMain.m_Resource:3", "GUIMain.m_BattleOpenLabels:2",
+			"GUITaskNotice.NoticeActions:3", "GUITaskNotice.NoticeDescs:3" })
+			Engine.PlaceholderArrayLengths[field.Split(':')[0]] = int.Parse(field.Split(':')[1]);
+		GameObject go = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("GUI/GUIMain", typeof(GameObject)));
+		Tick();
+		return go.GetComponent<GUIMain>();
+	}
+
+	[Fact]
+	public void J08_MainCityButtonsLeadToTheirSystemsOnceTheLevelOpensThem()
+	{
+		Reply(UserInfo(GDUserInfo.IDX_level, 0, GDUserInfo.IDX_gold, 1234));
+		GUIMain main = MainBar();
+		Assert.Equal("1234", main.m_Resource[0].text);
+		Click(main.m_SystemButton[13].gameObject);
+		Assert.Equal("GUIMall", GUISystem.getCurrentLayer().LayerName);
+		Click(main.m_SystemButton[6].gameObject);
+		Assert.NotNull(m_Server.WaitFor(Protocol.CW_MISSION, GDResource.OP_HARVEST_INFO));
+
+		// PVP opens at level 1: before, its button says so
+		Click(main.m_SystemButton[15].gameObject);
+		Assert.Equal(38, GameData.Message._MessageID);
+		Assert.Equal("1", GameData.Message.getParam(0));
+		Reply(UserInfo(GDUserInfo.IDX_level, 1));
+		Assert.True(GameData.GUISwitch.CheckSwitch(31));
+		UnityEngine.Object.Destroy(main.gameObject);
+		main = MainBar();	// back in the main city
+		Click(main.m_SystemButton[15].gameObject);
+		Assert.Equal("GUIBattle", GUISystem.getCurrentLayer().LayerName);
 	}
 }
