@@ -28,8 +28,11 @@ public abstract class BattleJobsTests : IDisposable
 		Pump(() => false, 5);
 	}
 
+	// The player's data these tests set goes back to none (the game keeps it in statics for the next tests).
 	public void Dispose()
 	{
+		SendUserInfo(GDUserInfo.IDX_level, 0, GDUserInfo.IDX_leadership, 0, GDUserInfo.IDX_energy, 0, GDUserInfo.IDX_maxenergy, 0, GDUserInfo.IDX_vip, 0);
+		SendArms(0);
 		m_Game.Dispose();
 	}
 
