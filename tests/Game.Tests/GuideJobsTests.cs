@@ -4,45 +4,10 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-public class GuideJobsTests : IDisposable
+public class GuideJobsTests : LoopbackJobsTests
 {
-	GameServerStub m_Server = new GameServerStub();
-
-	public GuideJobsTests()
+	public GuideJobsTests() : base("guide")
 	{
-		Engine.Reset();
-		System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(GameData).TypeHandle);
-		GDBase.Init();	// the managers made and initialized, as on entering the world
-		m_Server.Start();
-		Device.SetUserInfo("merchant=0&device=0&name=guide&password=pw");
-		NetWork.World_Conect("127.0.0.1", m_Server.TcpPort);
-		for (int i = 0; i < 100 && m_Server.WaitFor(Protocol.CW_AUTH, -1, 0) == null; i++)
-			Tick();
-		Tick();
-	}
-
-	public void Dispose()
-	{
-		NetWork.onQuitWorld();
-		m_Server.Stop();
-		foreach (GameObject go in Engine.Roots())
-			UnityEngine.Object.Destroy(go);
-		Engine.Tick(0.05f);	// their OnDestroy unhooks their events, as leaving a scene does
-	}
-
-	static void Tick()
-	{
-		Thread.Sleep(20);
-		NetWork.onTick();
-		Engine.Tick(0.05f);
-	}
-
-	void Reply(NetEvent evt)
-	{
-		evt.flip();
-		m_Server.Send(evt);
-		for (int i = 0; i < 5; i++)
-			Tick();
 	}
 
 	// the next CW_MISSION request of this op after the last one seen; returns the task id it carries

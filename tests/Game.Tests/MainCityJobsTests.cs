@@ -5,40 +5,13 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-public class MainCityJobsTests : IDisposable
+public class MainCityJobsTests : LoopbackJobsTests
 {
-	GameServerStub m_Server = new GameServerStub();
-
-	public MainCityJobsTests()
+	public MainCityJobsTests() : base("city")
 	{
-		Engine.Reset();
-		System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(GameData).TypeHandle);
-		GDBase.Init();	// the managers made and initialized, as on entering the world
-		m_Server.Start();
-		Device.SetUserInfo("merchant=0&device=0&name=city&password=pw");
-		NetWork.World_Conect("127.0.0.1", m_Server.TcpPort);
-		for (int i = 0; i < 100 && m_Server.WaitFor(Protocol.CW_AUTH, -1, 0) == null; i++)
-			Tick();
-		Tick();
 	}
 
-	public void Dispose()
-	{
-		NetWork.onQuitWorld();
-		m_Server.Stop();
-		foreach (GameObject go in Engine.Roots())
-			UnityEngine.Object.Destroy(go);
-		Engine.Tick(0.05f);	// their OnDestroy unhooks their events, as leaving a scene does
-	}
-
-	static void Tick()
-	{
-		Thread.Sleep(20);
-		NetWork.onTick();
-		Engine.Tick(0.05f);
-	}
-
-	void Reply(NetEvent evt)
+	new void Reply(NetEvent evt)
 	{
 		evt.flip();
 		m_Server.Send(evt);
