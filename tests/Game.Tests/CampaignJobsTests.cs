@@ -4,72 +4,13 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-// What the campaign, PVP and event battle job tests share: a registered player signed in and in the main city
-// (the shared driver, the server stand-in on loopback), and the replies and screens they use.
-public abstract class BattleJobsTests : IDisposable
+// What the campaign, PVP and event battle job tests add to the signed-in start: heroes, troops and screens of a battle.
+public abstract class BattleJobsTests : SignedInTests
 {
-	protected GameServerStub m_Server = GameDriver.Server;
-	protected GameDriver m_Game;
-
-	protected BattleJobsTests()
+	public override void Dispose()
 	{
-		string name = GameDriver.NewName();
-		using (GameDriver game = new GameDriver())
-		{
-			game.SignIn(name, "pw");
-			game.Until(() => GameData.Login.mUID > 0);
-			GameData.UserInfo.RequestRegisterUser(name, 0);
-			GameData.UserInfo.RequestSelectHero(1);
-			game.Until(() => game.Got(Protocol.CW_ENTER));
-		}
-		m_Game = new GameDriver();
-		m_Game.SignIn(name, "pw");
-		Assert.True(m_Game.Until(() => Application.loadedLevelName == "Main" && GameObject.Find("Main") != null, 1000));
-		Pump(() => false, 5);
-	}
-
-	// The player's data these tests set goes back to none (the game keeps it in statics for the next tests).
-	public void Dispose()
-	{
-		SendUserInfo(GDUserInfo.IDX_level, 0, GDUserInfo.IDX_leadership, 0, GDUserInfo.IDX_energy, 0, GDUserInfo.IDX_maxenergy, 0, GDUserInfo.IDX_vip, 0);
 		SendArms(0);
-		m_Game.Dispose();
-	}
-
-	// The first request of that protocol and op this test made.
-	protected GameServerStub.Request WaitFor(Protocol protocol, int op, int timeoutMs = 5000, int from = -1)
-	{
-		return m_Server.WaitFor(protocol, op, timeoutMs, from < 0 ? m_Game.FirstRequest : from);
-	}
-
-	// Frames and network ticks until the condition holds (or `times` ticks have passed).
-	protected static void Pump(Func<bool> until, int times = 50)
-	{
-		for (int i = 0; i < times && !until(); i++)
-		{
-			Thread.Sleep(20);
-			NetWork.onTick();
-			Engine.Tick(0.05f);
-		}
-	}
-
-	// The server's user info push (ActionUserInfoRes): the given (index, value) pairs, no daily part.
-	protected void SendUserInfo(params int[] pairs)
-	{
-		int?[] values = new int?[GDUserInfo.IDX_MAX_NUM];
-		for (int i = 0; i < pairs.Length; i += 2)
-			values[pairs[i]] = pairs[i + 1];
-		NetEvent evt = new NetEvent(Protocol.WC_USER_INFO_RES);
-		evt.putInt(1, 1);
-		foreach (int? v in values)
-			evt.putInt(v.HasValue ? 1 : 0, 1);
-		foreach (int? v in values)
-		{
-			if (v.HasValue)
-				evt.putInt(v.Value, 32);
-		}
-		evt.putInt(0, 1);
-		Send(evt);
+		base.Dispose();
 	}
 
 	// Rows that a copy's heroes need (AttType ids 0..38, Train tids 0..34), copied from one that is there.
@@ -124,54 +65,6 @@ public abstract class BattleJobsTests : IDisposable
 			evt.putInt(0, 32);
 		Send(evt);
 	}
-
-	protected static NetEvent Reply(Protocol protocol, int op, int result)
-	{
-		NetEvent evt = new NetEvent(protocol);
-		evt.putInt(op, 8);
-		evt.putInt(result, 1);
-		return evt;
-	}
-
-	protected void Send(NetEvent evt)
-	{
-		evt.flip();
-		m_Server.Send(evt);
-		Thread.Sleep(50);
-		Pump(() => false, 10);
-	}
-
-	// A screen that a prefab holds inside another one, as its own placeholder.
-	protected static T Screen<T>() where T : Component
-	{
-		GameObject obj = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("GUI/" + typeof(T).Name));
-		Engine.Run(2, 0.05f);
-		return obj.GetComponent<T>();
-	}
-
-	protected static T Open<T>(string name) where T : Component
-	{
-		GUISystem.Open(name);
-		Pump(() => false, 10);
-		return (T)UnityEngine.Object.FindObjectOfType(typeof(T));
-	}
-
-	// The n-th copy of a list's template among its children.
-	protected static Transform Item(Transform list, string template, int n)
-	{
-		for (int i = 0; i < list.GetChildCount(); i++)
-		{
-			if (list.GetChild(i).name.StartsWith(template) && n-- == 0)
-				return list.GetChild(i);
-		}
-		return null;
-	}
-
-	protected static void Click(UIButton button)
-	{
-		button.gameObject.SendMessage("OnClick");
-	}
-
 }
 
 public class CampaignJobsTests : BattleJobsTests
@@ -180,7 +73,7 @@ public class CampaignJobsTests : BattleJobsTests
 	public void CopyStageIsPreparedStartedAndScored()
 	{
 		HeroRows();
-		SendUserInfo(GDUserInfo.IDX_level, 5, GDUserInfo.IDX_leadership, 20, GDUserInfo.IDX_energy, 10);
+		UserInfo(GDUserInfo.IDX_level, 5, GDUserInfo.IDX_leadership, 20, GDUserInfo.IDX_energy, 10);
 		GameData.Copy.GoCopy(1, 0);
 		Pump(() => false, 10);
 		GUIBattle battle = (GUIBattle)UnityEngine.Object.FindObjectOfType(typeof(GUIBattle));
@@ -248,12 +141,12 @@ public class CampaignJobsTests : BattleJobsTests
 		GUIRush rush = Open<GUIRush>("GUIRush");
 
 		// No stamina: Message 60, nothing leaves.
-		SendUserInfo(GDUserInfo.IDX_energy, 0, GDUserInfo.IDX_maxenergy, 100);
+		UserInfo(GDUserInfo.IDX_energy, 0, GDUserInfo.IDX_maxenergy, 100);
 		Click(rush.m_Rush);
 		Assert.Equal(60, GameData.Message._MessageID);
 
 		// Enough for one sweep: CW_COPY 8 for the stage's copy, once; the two rewards come one after the other.
-		SendUserInfo(GDUserInfo.IDX_energy, city.GetStaminaCost(0));
+		UserInfo(GDUserInfo.IDX_energy, city.GetStaminaCost(0));
 		Click(rush.m_Rush);
 		GameServerStub.Request req = WaitFor(Protocol.CW_COPY, GDCopy.OP_RUSH_INFO);
 		Assert.Equal(city.cityCopys[0].get("id").intVal(), req.Event.getInt(32));
@@ -273,7 +166,7 @@ public class CampaignJobsTests : BattleJobsTests
 	[Fact]
 	public void InBattleSpeedIsGatedAndRetreatLosesTheStage()
 	{
-		SendUserInfo(GDUserInfo.IDX_level, 1, GDUserInfo.IDX_vip, 0);
+		UserInfo(GDUserInfo.IDX_level, 1, GDUserInfo.IDX_vip, 0);
 		Assert.True(GameData.Copy.loadCopy(1));
 		GameData.Mission.CopyMission.StartMission();
 		Assert.True(m_Game.Until(() => MainProcedure.GetGameLevel() is GameLevel_Copy));
@@ -289,7 +182,7 @@ public class CampaignJobsTests : BattleJobsTests
 		Click(onBattle.m_ChangeSpeed);
 		Assert.Equal((int)MessageData.OT_COMINGSOON, GameData.Message._MessageID);
 		Assert.Equal("UI_ICON_jiasu01", onBattle.m_SpeedIcon.spriteName);
-		SendUserInfo(GDUserInfo.IDX_level, 10, GDUserInfo.IDX_vip, 1);
+		UserInfo(GDUserInfo.IDX_level, 10, GDUserInfo.IDX_vip, 1);
 		string[] icons = { "UI_ICON_jiasu02", "UI_ICON_jiasu03", "UI_ICON_jiasu01" };
 		foreach (string icon in icons)
 		{

@@ -7,7 +7,7 @@ public class EventBattleJobsTests : BattleJobsTests
 	[Fact]
 	public void PersonalBossIsFoughtWithChosenHeroesAndScored()
 	{
-		SendUserInfo(GDUserInfo.IDX_level, 50);
+		UserInfo(GDUserInfo.IDX_level, 50);
 		// The events screen's personal boss tab, opened as GUIEvent.ChangeEvent does; the first boss's start button.
 		GUIEvent_PersonalBoss bosses = Screen<GUIEvent_PersonalBoss>();
 		bosses.gameObject.SetActive(true);
@@ -50,7 +50,7 @@ public class EventBattleJobsTests : BattleJobsTests
 	[Fact]
 	public void WorldBossRankIsListedAndTheBossIsFoughtAndScored()
 	{
-		SendUserInfo(GDUserInfo.IDX_level, 50);
+		UserInfo(GDUserInfo.IDX_level, 50);
 		SendHero();
 		GUIEvent_WorldBoss boss = Screen<GUIEvent_WorldBoss>();
 		boss.gameObject.SetActive(true);

@@ -7,7 +7,7 @@ public class PvpJobsTests : BattleJobsTests
 	// The preparation screen of a battle mode, with 10 of arm 101 to send.
 	GUIBattle Prepare(int mode)
 	{
-		SendUserInfo(GDUserInfo.IDX_level, 5, GDUserInfo.IDX_leadership, 20, GDUserInfo.IDX_energy, 10);
+		UserInfo(GDUserInfo.IDX_level, 5, GDUserInfo.IDX_leadership, 20, GDUserInfo.IDX_energy, 10);
 		GameData.Invade.EnterBattle(mode, 7, GDInvade.BattleType_Direct, -1, 3, 2);
 		Pump(() => false, 10);
 		SendArms(10);

@@ -1,0 +1,167 @@
+using System;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+// What the job tests share: from the program's start (the shared driver, the server stand-in on loopback), a newly
+// registered player signed in and in the main city; the requests the stand-in got and the replies built as the
+// Res* handlers read them, the screens opened as the game opens them.
+public abstract class SignedInTests : IDisposable
+{
+	protected GameServerStub m_Server = GameDriver.Server;
+	protected GameDriver m_Game;
+
+	protected SignedInTests()
+	{
+		string name = GameDriver.NewName();
+		using (GameDriver game = new GameDriver())
+		{
+			game.SignIn(name, "pw");
+			game.Until(() => GameData.Login.mUID > 0);
+			GameData.UserInfo.RequestRegisterUser(name, 0);
+			GameData.UserInfo.RequestSelectHero(1);
+			game.Until(() => game.Got(Protocol.CW_ENTER));
+		}
+		m_Game = new GameDriver();
+		m_Game.SignIn(name, "pw");
+		Assert.True(m_Game.Until(() => Application.loadedLevelName == "Main" && GameObject.Find("Main") != null, 1000));
+		Pump(() => false, 5);
+	}
+
+	// The player's data these tests set goes back to none (the game keeps it in statics for the next tests).
+	public virtual void Dispose()
+	{
+		UserInfo(GDUserInfo.IDX_level, 0, GDUserInfo.IDX_leadership, 0, GDUserInfo.IDX_energy, 0, GDUserInfo.IDX_maxenergy, 0, GDUserInfo.IDX_vip, 0);
+		m_Game.Dispose();
+	}
+
+	// The first request of that protocol and op this test made.
+	protected GameServerStub.Request WaitFor(Protocol protocol, int op, int timeoutMs = 5000, int from = -1)
+	{
+		return m_Server.WaitFor(protocol, op, timeoutMs, from < 0 ? m_Game.FirstRequest : from);
+	}
+
+	// Frames and network ticks until the condition holds (or `times` ticks have passed).
+	protected static void Pump(Func<bool> until, int times = 50)
+	{
+		for (int i = 0; i < times && !until(); i++)
+		{
+			Thread.Sleep(20);
+			NetWork.onTick();
+			Engine.Tick(0.05f);
+		}
+	}
+
+	// The server's user info push (ActionUserInfoRes): the given (index, value) pairs, no daily part.
+	protected void UserInfo(params int[] pairs)
+	{
+		int?[] values = new int?[GDUserInfo.IDX_MAX_NUM];
+		for (int i = 0; i < pairs.Length; i += 2)
+			values[pairs[i]] = pairs[i + 1];
+		NetEvent evt = new NetEvent(Protocol.WC_USER_INFO_RES);
+		evt.putInt(1, 1);
+		foreach (int? v in values)
+			evt.putInt(v.HasValue ? 1 : 0, 1);
+		foreach (int? v in values)
+		{
+			if (v.HasValue)
+				evt.putInt(v.Value, 32);
+		}
+		evt.putInt(0, 1);
+		Send(evt);
+	}
+
+	protected static NetEvent Reply(Protocol protocol, int op, int result)
+	{
+		NetEvent evt = new NetEvent(protocol);
+		evt.putInt(op, 8);
+		evt.putInt(result, 1);
+		return evt;
+	}
+
+	protected void Send(NetEvent evt)
+	{
+		evt.flip();
+		m_Server.Send(evt);
+		Thread.Sleep(50);
+		Pump(() => false, 10);
+	}
+
+	// A screen that a prefab holds inside another one, as its own placeholder.
+	protected static T Screen<T>() where T : Component
+	{
+		GameObject obj = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("GUI/" + typeof(T).Name));
+		Engine.Run(2, 0.05f);
+		return obj.GetComponent<T>();
+	}
+
+	protected static T Open<T>(string name) where T : Component
+	{
+		GUISystem.Open(name);
+		Pump(() => false, 10);
+		return (T)UnityEngine.Object.FindObjectOfType(typeof(T));
+	}
+
+	// The n-th copy of a list's template among its children.
+	protected static Transform Item(Transform list, string template, int n)
+	{
+		for (int i = 0; i < list.GetChildCount(); i++)
+		{
+			if (list.GetChild(i).name.StartsWith(template) && n-- == 0)
+				return list.GetChild(i);
+		}
+		return null;
+	}
+
+	protected static void Click(UIButton button)
+	{
+		button.gameObject.SendMessage("OnClick");
+	}
+
+	protected void Reply(Protocol protocol, Action<NetEvent> body)
+	{
+		NetEvent evt = new NetEvent(protocol);
+		body(evt);
+		Send(evt);
+	}
+
+	int m_Seen = -1;
+
+	// the next request of this protocol and op that the stand-in got
+	protected NetEvent Request(Protocol protocol, int op = -1)
+	{
+		GameServerStub.Request r = WaitFor(protocol, op, 5000, Math.Max(m_Seen, m_Game.FirstRequest));
+		Assert.NotNull(r);
+		m_Seen = Array.IndexOf(m_Server.Requests, r) + 1;
+		return r.Event;
+	}
+
+	protected static void Ok(NetEvent e, int op)
+	{
+		e.putInt(op, 8);
+		e.putInt(1, 1);
+	}
+
+	protected static void Fail(NetEvent e, int op, int message)
+	{
+		e.putInt(op, 8);
+		e.putInt(0, 1);
+		e.putInt(message, 10);
+	}
+
+	protected static GameObject Open(string name)
+	{
+		GameObject ui = null;
+		GUISystem.Open(name, o => ui = o);
+		Pump(() => false, 3);
+		return ui;
+	}
+
+	protected static void Click(GameObject root, string path)
+	{
+		Transform t = path == "" ? root.transform : root.transform.Find(path);
+		Assert.NotNull(t);
+		t.gameObject.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
+		Pump(() => false, 3);
+	}
+}
