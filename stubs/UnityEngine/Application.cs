@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine, written from the game's callers: Application (a desktop platform, the settings
 // folder, scene loading, Quit), Screen, Debug, Resources (text assets from <output>/Resources, placeholders for the
-// rest), WWW (http:// and file:// read in the background), AsyncOperation, AssetBundle, quality/render settings.
+// rest), WWW (http:// and file:// read in the background), AsyncOperation, AssetBundle, quality/render settings,
+// Physics.Raycast against the box and sphere colliders.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -262,11 +263,57 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		// There is no physics world: a ray hits nothing.
+		// No physics world beyond the colliders themselves: a ray hits the nearest enabled box or sphere collider of an
+		// active object on one of the mask's layers, within the distance.
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance, int layerMask)
 		{
 			hitInfo = new RaycastHit();
-			return false;
+			direction = direction.normalized;
+			foreach (Collider c in Object.FindObjectsOfType(typeof(Collider)))
+			{
+				float t = c.enabled && (layerMask & (1 << c.gameObject.layer)) != 0 ? Hit(c, origin, direction) : -1f;
+				if (t >= 0f && t <= distance && (hitInfo.collider == null || t < (hitInfo.point - origin).magnitude))
+				{
+					hitInfo.collider = c;
+					hitInfo.point = origin + direction * t;
+				}
+			}
+			return hitInfo.collider != null;
+		}
+
+		// how far along the ray it enters the collider (-1: it does not); a box in its object's space, a sphere in the world
+		static float Hit(Collider c, Vector3 origin, Vector3 direction)
+		{
+			Transform tr = c.transform;
+			Vector3 s = tr.lossyScale;
+			if (c is SphereCollider)
+			{
+				float r = ((SphereCollider)c).radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z)));
+				Vector3 o = origin - tr.position;
+				float b = o.x * direction.x + o.y * direction.y + o.z * direction.z;
+				float d = b * b - o.sqrMagnitude + r * r;
+				return d < 0f ? -1f : Math.Max(0f, -b - (float)Math.Sqrt(d));
+			}
+			if (!(c is BoxCollider))
+				return -1f;
+			BoxCollider box = (BoxCollider)c;
+			Vector3 lo = tr.InverseTransformPoint(origin) - box.center;
+			Vector3 ld = tr.InverseTransformPoint(origin + direction) - box.center - lo;
+			float[] from = { lo.x, lo.y, lo.z }, along = { ld.x, ld.y, ld.z }, half = { box.size.x / 2, box.size.y / 2, box.size.z / 2 };
+			float near = 0f, far = float.MaxValue;
+			for (int i = 0; i < 3; i++)
+			{
+				if (along[i] == 0f)
+				{
+					if (Math.Abs(from[i]) > half[i])
+						return -1f;
+					continue;
+				}
+				float t1 = (-half[i] - from[i]) / along[i], t2 = (half[i] - from[i]) / along[i];
+				near = Math.Max(near, Math.Min(t1, t2));
+				far = Math.Min(far, Math.Max(t1, t2));
+			}
+			return near <= far ? near : -1f;
 		}
 	}
 
