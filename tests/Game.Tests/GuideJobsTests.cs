@@ -1,23 +1,28 @@
-// Job J74 (issue 20): the guide tasks, accepted, progressed and submitted through GDTask against the server stand-in.
+// Job J74 (issue 20): the guide tasks, accepted, progressed and submitted through GDTask from the program's start,
+// against the server stand-in.
 using System;
 using System.Threading;
 using UnityEngine;
 using Xunit;
 
-public class GuideJobsTests : LoopbackJobsTests
+public class GuideJobsTests : SignedInTests
 {
-	public GuideJobsTests() : base("guide")
+	// GUISystem keeps its queue of screens in a static: none left from an earlier test, none left for the next
+	public GuideJobsTests()
 	{
+		GUISystem.GoBackToMain();
+	}
+
+	public override void Dispose()
+	{
+		GUISystem.GoBackToMain();
+		base.Dispose();
 	}
 
 	// the next CW_MISSION request of this op after the last one seen; returns the task id it carries
-	int m_Seen;
 	int Requested(int op)
 	{
-		GameServerStub.Request request = m_Server.WaitFor(Protocol.CW_MISSION, op, 2000, m_Seen);
-		Assert.NotNull(request);
-		m_Seen = Array.IndexOf(m_Server.Requests, request) + 1;
-		return request.Event.getInt(32);
+		return Request(Protocol.CW_MISSION, op).getInt(32);
 	}
 
 	// a task's id, flags and 8 data bytes as Task.DumpTask reads them; bit 0 of the data: the goal is reached
@@ -47,7 +52,7 @@ public class GuideJobsTests : LoopbackJobsTests
 		evt.putInt(1, 8);
 		evt.putInt(1, 1);
 		Dump(evt, id, true);
-		Reply(evt);
+		Send(evt);
 	}
 
 	void Accept(int id)
@@ -55,7 +60,7 @@ public class GuideJobsTests : LoopbackJobsTests
 		Assert.Equal(id, Requested(GDTask.OP_ACCEPT));
 		NetEvent evt = Mission(GDTask.OP_ACCEPT);
 		Dump(evt, id, false);
-		Reply(evt);
+		Send(evt);
 	}
 
 	void Submit(int id)
@@ -63,40 +68,36 @@ public class GuideJobsTests : LoopbackJobsTests
 		Assert.Equal(id, Requested(GDTask.OP_SUBMIT));
 		NetEvent evt = Mission(GDTask.OP_SUBMIT);
 		evt.putInt(id, 32);
-		Reply(evt);
+		Send(evt);
 	}
 
 	[Fact]
 	public void J74_TasksOfTheChainAreAcceptedProgressedAndSubmittedInTurn()
 	{
-		GUISystem.Open("GUIConfiguration");
-		Reply(MainCityJobsTests.UserInfo(GDUserInfo.IDX_level, 1));
+		GUITaskNotice bar = ((GUIMain)UnityEngine.Object.FindObjectOfType(typeof(GUIMain))).m_TaskNotice;
+		UserInfo(GDUserInfo.IDX_level, 1);
 		Task.GenTaskHash();
 		GameData.Task.RequestUpdateTask(true);
-		Assert.NotNull(m_Server.WaitFor(Protocol.CW_MISSION, GDTask.OP_UPDATE));
+		Assert.NotNull(WaitFor(Protocol.CW_MISSION, GDTask.OP_UPDATE));
 		NetEvent evt = Mission(GDTask.OP_UPDATE);
 		evt.putInt(0, 1);
 		evt.putInt(0, 1);
 		evt.putInt(0, 1);
-		Reply(evt);
+		Send(evt);
 
 		// the first task (a hero's skill) is accepted and shown in the main city's task bar (three rows)
-		Engine.PlaceholderArrayLengths["GUITaskNotice.NoticeActions"] = 3;
-		Engine.PlaceholderArrayLengths["GUITaskNotice.NoticeDescs"] = 3;
-		GUITaskNotice bar = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("GUI/GUITaskNotice", typeof(GameObject)))).GetComponent<GUITaskNotice>();
-		Tick();
 		Accept(0);
 		Assert.Equal("Mission notice 0", bar.NoticeDescs[0].text);
 		Assert.False(bar.NoticeActions[1].gameObject.activeSelf);
 
 		// its row opens the task's card; "go on" leads to the hero list
 		bar.NoticeActions[0].gameObject.SendMessage("OnClick");
-		Tick();
+		Pump(() => false, 1);
 		GUITaskInfomation card = UnityEngine.Object.FindObjectOfType(typeof(GUITaskInfomation)) as GUITaskInfomation;
 		Assert.Equal("Mission name 0", card._TaskName.text);
 		Assert.False(card.Submit.gameObject.activeSelf);
 		card.GoOn.gameObject.SendMessage("OnClick");
-		Tick();
+		Pump(() => false, 1);
 		Assert.Equal("GUIHeroList", GUISystem.getCurrentLayer().LayerName);
 
 		// reached: it is submitted, and the finish screen names it

@@ -1,26 +1,27 @@
 // Jobs J08-J12, J75-J77 (issue 10): main city, player data, messages, notices, push notifications, settings,
-// anti-addiction, log out and quit; through the game's own classes, against the server stand-in on loopback.
+// anti-addiction, log out and quit; from the program's start, through the game's own classes, against the server stand-in.
 using System;
 using System.Threading;
 using UnityEngine;
 using Xunit;
 
-public class MainCityJobsTests : LoopbackJobsTests
+public class MainCityJobsTests : SignedInTests
 {
-	public MainCityJobsTests() : base("city")
+	// GUISystem keeps its queue of screens in a static: none left from an earlier test, none left for the next
+	public MainCityJobsTests()
 	{
+		GUISystem.GoBackToMain();
 	}
 
-	new void Reply(NetEvent evt)
+	public override void Dispose()
 	{
-		evt.flip();
-		m_Server.Send(evt);
-		for (int i = 0; i < 5; i++)
+		if (Application.loadedLevelName != "Main")
 		{
-			Thread.Sleep(20);
-			NetWork.onTick();
+			m_Game.Dispose();	// the world left (J77): no player data to put back
+			return;
 		}
-		Engine.Tick(0.05f);
+		GUISystem.GoBackToMain();
+		base.Dispose();
 	}
 
 	// WC_USER_INFO_RES as the server sends a change: the dirty bits of the 37 attributes, then the changed ones
@@ -43,10 +44,14 @@ public class MainCityJobsTests : LoopbackJobsTests
 		return evt;
 	}
 
+	static void Tick()
+	{
+		Pump(() => false, 1);
+	}
+
 	static void Click(GameObject button)
 	{
-		button.SendMessage("OnClick");
-		Tick();
+		Click(button, "");
 	}
 
 	[Fact]
@@ -57,7 +62,7 @@ public class MainCityJobsTests : LoopbackJobsTests
 		evt.putInt(2, 4);
 		evt.putString("100");
 		evt.putString("0");
-		Reply(evt);
+		Send(evt);
 		Assert.Equal(4, GameData.Message._MessageID);
 		GUIMessage4 box = UnityEngine.Object.FindObjectOfType(typeof(GUIMessage4)) as GUIMessage4;
 		Assert.NotNull(box);
@@ -92,12 +97,12 @@ public class MainCityJobsTests : LoopbackJobsTests
 	{
 		GUISystem.Open("GUIConfiguration");
 		Tick();
-		Reply(Notice(GDNotice.TYPE_WORLD_ALWAYS, 1, "天下太平"));
+		Send(Notice(GDNotice.TYPE_WORLD_ALWAYS, 1, "天下太平"));
 		GUINotice notice = UnityEngine.Object.FindObjectOfType(typeof(GUINotice)) as GUINotice;
 		Assert.Equal("天下太平", notice._CenterNotice.text);
 
 		// a lucky-draw broadcast of higher priority takes the place and stays
-		Reply(Notice(GDNotice.TYPE_TURNTABLE, 2, "张飞抽中赤兔"));
+		Send(Notice(GDNotice.TYPE_TURNTABLE, 2, "张飞抽中赤兔"));
 		for (int i = 0; i < 5; i++)
 			Tick();
 		Assert.True(notice == null);
@@ -105,8 +110,10 @@ public class MainCityJobsTests : LoopbackJobsTests
 		Assert.Equal("张飞抽中赤兔", notice._CenterNotice.text);
 		Assert.Contains("张飞抽中赤兔", GameData.Event.Shake.buff);
 
-		Reply(Notice(GDNotice.TYPE_WORLD_ROLL, 3, "董卓进京"));
-		notice = UnityEngine.Object.FindObjectOfType(typeof(GUINotice)) as GUINotice;
+		NetEvent roll = Notice(GDNotice.TYPE_WORLD_ROLL, 3, "董卓进京");
+		roll.flip();
+		m_Server.Send(roll);
+		Pump(() => (notice = UnityEngine.Object.FindObjectOfType(typeof(GUINotice)) as GUINotice) != null && notice._RollNotice.text == "董卓进京");
 		Assert.Equal("董卓进京", notice._RollNotice.text);
 		Assert.False(notice._CenterNotice.gameObject.activeSelf);
 		for (int i = 0; i < 5; i++)
@@ -114,9 +121,9 @@ public class MainCityJobsTests : LoopbackJobsTests
 		Assert.Null(UnityEngine.Object.FindObjectOfType(typeof(GUINotice)));
 
 		// world boss start and end come as type 3 "0" / "1"
-		Reply(Notice(GDNotice.TYPE_WORLDBOSS, 0, "1"));
+		Send(Notice(GDNotice.TYPE_WORLDBOSS, 0, "1"));
 		Assert.True(GameData.Event.WorldBoss.IsEnd());
-		Reply(Notice(GDNotice.TYPE_WORLDBOSS, 0, "0"));
+		Send(Notice(GDNotice.TYPE_WORLDBOSS, 0, "0"));
 		Assert.False(GameData.Event.WorldBoss.IsEnd());
 	}
 
@@ -133,7 +140,7 @@ public class MainCityJobsTests : LoopbackJobsTests
 		evt.putString("领取体力");
 		evt.putLong(2000);
 		evt.putLong(86400);
-		Reply(evt);
+		Send(evt);
 		Assert.Equal("tittle=体力&message=体力已满&time=1000&space=0#tittle=午餐&message=领取体力&time=2000&space=86400",
 			typeof(GDNotification).GetField("notice_info", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(GameData.Notification));
 	}
@@ -141,16 +148,16 @@ public class MainCityJobsTests : LoopbackJobsTests
 	[Fact]
 	public void J09_PlayerDataArrivesAsDeltasAndTheBarsShowIt()
 	{
-		GUIPlayerInfoBar bar = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("GUI/GUIPlayerInfoBar", typeof(GameObject)))).GetComponent<GUIPlayerInfoBar>();
-		Reply(UserInfo(GDUserInfo.IDX_nickname, "刘备", GDUserInfo.IDX_level, 4, GDUserInfo.IDX_power, 1200, GDUserInfo.IDX_energy, 30,
+		Send(UserInfo(GDUserInfo.IDX_nickname, "刘备", GDUserInfo.IDX_level, 4, GDUserInfo.IDX_power, 1200, GDUserInfo.IDX_energy, 30,
 			GDUserInfo.IDX_maxenergy, 60));
+		GUIPlayerInfoBar bar = Screen<GUIPlayerInfoBar>();
 		Assert.Equal("刘备", bar.m_PlayerName.text);
 		Assert.Equal("4", bar.m_Level.text);
 		Assert.Equal("1200", bar.m_Cup.text);
 		Assert.Equal(0.5f, bar.m_StaminaSlider.sliderValue);
 
 		// only the changed attributes come: the level rises, the rest stays
-		Reply(UserInfo(GDUserInfo.IDX_level, 5, GDUserInfo.IDX_exp, 50));
+		Send(UserInfo(GDUserInfo.IDX_level, 5, GDUserInfo.IDX_exp, 50));
 		Assert.Equal("5", bar.m_Level.text);
 		Assert.Equal("1200", bar.m_Cup.text);
 		Assert.Equal("刘备", GameData.UserInfo.getString(GDUserInfo.IDX_nickname));
@@ -164,7 +171,7 @@ public class MainCityJobsTests : LoopbackJobsTests
 			evt.putInt(i == GDUserInfo.VIP_PRIZE_GETED_START || i == GDUserInfo.INT_OFFSET + GDUserInfo.DAILY_NUM_WIN ? 1 : 0, 1);
 		evt.putInt(1, 1);
 		evt.putInt(3, 32);
-		Reply(evt);
+		Send(evt);
 		Assert.True(GameData.UserInfo.checkDaily(GDUserInfo.VIP_PRIZE_GETED_START));
 		Assert.Equal(3, GameData.UserInfo.getIntNum(GDUserInfo.DAILY_NUM_WIN));
 	}
@@ -172,13 +179,12 @@ public class MainCityJobsTests : LoopbackJobsTests
 	[Fact]
 	public void J76_OnlineTimeWarnsOnTheHourAndThePlatformQueryIsAnswered()
 	{
-		GameObject host = new GameObject("MainProcedure");
-		host.AddComponent<MainBehaviour>();
+		GameObject host = MainBehaviour.mainBehaviour.gameObject;
 		NetEvent evt = new NetEvent(Protocol.WC_ANTI_ADDICTION_RES);
 		evt.putInt((int)ADDICTION_ACTION_OP.INFO, 8);
 		evt.putInt(0, 1);
 		evt.putInt(3599, 32);	// a second short of the first hour
-		Reply(evt);
+		Send(evt);
 		Assert.True(GameData.Addiction.isCheck);
 		Thread.Sleep(1200);
 		Tick();
@@ -189,16 +195,15 @@ public class MainCityJobsTests : LoopbackJobsTests
 		evt = new NetEvent(Protocol.WC_ANTI_ADDICTION_RES);
 		evt.putInt((int)ADDICTION_ACTION_OP.QUERY, 8);
 		evt.putString("uid=1");
-		Reply(evt);
+		Send(evt);
 		host.SendMessage("onAddictionQueryCallBack", "2", SendMessageOptions.RequireReceiver);
-		GameServerStub.Request status = m_Server.WaitFor(Protocol.CW_ANTI_ADDICTION, GDAddiction.OP_CHECK_AA);
-		Assert.Equal(2, status.Event.getInt(2));
+		Assert.Equal(2, Request(Protocol.CW_ANTI_ADDICTION, GDAddiction.OP_CHECK_AA).getInt(2));
 
 		// no check needed: the timers stop
 		evt = new NetEvent(Protocol.WC_ANTI_ADDICTION_RES);
 		evt.putInt((int)ADDICTION_ACTION_OP.INFO, 8);
 		evt.putInt(1, 1);
-		Reply(evt);
+		Send(evt);
 		Assert.False(GameData.Addiction.isCheck);
 	}
 
@@ -211,30 +216,35 @@ public class MainCityJobsTests : LoopbackJobsTests
 	}
 
 	[Fact]
-	public void J77_LogOutGoesToLoginTheBackKeyAsksPerSceneAndTheHostsQuitLeavesTheWorld()
+	public void J77_TheBackKeyAsksPerSceneLogOutGoesToLoginAndTheHostsQuitLeavesTheWorld()
 	{
-		GameObject host = new GameObject("MainProcedure");
-		host.AddComponent<MainBehaviour>();
-		UnityEngine.Object.DontDestroyOnLoad(host);
-		GUISystem.Open("GUIConfiguration");
-		Tick();
-		Click(((GUIConfiguration)GUISystem.getCurrentLayer()).m_ToInterface[3].gameObject);
-		Tick();
-		Assert.Equal("Login", Application.loadedLevelName);
-
-		// in the main city the back key asks to quit the game; in a battle, to retreat
-		Engine.LoadScene("Main");
+		// in the main city the back key asks to quit the game
 		BackKey();
 		GUIMessage1 box = UnityEngine.Object.FindObjectOfType(typeof(GUIMessage1)) as GUIMessage1;
 		Assert.Equal("Message 0", box.m_Message.text);
 		Click(box.m_OK.gameObject);
 		Assert.True(box == null);
+
+		// log out from the settings: the login scene, where the back key shows the login's own quit panel
+		GUISystem.Open("GUIConfiguration");
+		Tick();
+		Click(((GUIConfiguration)GUISystem.getCurrentLayer()).m_ToInterface[3].gameObject);
+		Tick();
+		Assert.Equal("Login", Application.loadedLevelName);
+		GameObject quit = ((Pro_Login)UnityEngine.Object.FindObjectOfType(typeof(Pro_Login)))._QuitPanel;
+		quit.SetActive(false);
+		BackKey();
+		Assert.True(quit.activeSelf);
+		Click(quit.transform.Find("Canel").gameObject);
+		Assert.False(quit.activeSelf);
+
+		// in a battle, to retreat
 		Engine.LoadScene("Level_Copy");
 		BackKey();
 		Assert.Equal(14, GameData.Message._MessageID);
 
-		host.SendMessage("onQuitGame", "", SendMessageOptions.RequireReceiver);
-		Assert.NotNull(m_Server.WaitFor(Protocol.CW_QUIT));
+		MainBehaviour.mainBehaviour.SendMessage("onQuitGame", "", SendMessageOptions.RequireReceiver);
+		Assert.NotNull(WaitFor(Protocol.CW_QUIT, -1));
 		Assert.True(Engine.QuitRequested);
 	}
 
@@ -265,38 +275,68 @@ public class MainCityJobsTests : LoopbackJobsTests
 		Assert.Equal(13, GameData.Message._MessageID);	// not open yet
 	}
 
-	// the main city's bar as its prefab holds it: 24 system buttons, 9 across, 3 down, 3 top right, 3 task rows
-	static GUIMain MainBar()
-	{
-		foreach (string field in new[] { "GUIMain.m_SystemButton:24", "GUIMain.m_HorizonButtons:9", "GUIMain.m_VerticalButtons:3",
-			"GUIMain.m_TopRightButtons:3", "GUIMain.m_ButtonTween:3", "GUIMain.m_Resource:3", "GUIMain.m_BattleOpenLabels:2",
-			"GUITaskNotice.NoticeActions:3", "GUITaskNotice.NoticeDescs:3" })
-			Engine.PlaceholderArrayLengths[field.Split(':')[0]] = int.Parse(field.Split(':')[1]);
-		GameObject go = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("GUI/GUIMain", typeof(GameObject)));
-		Tick();
-		return go.GetComponent<GUIMain>();
-	}
-
 	[Fact]
 	public void J08_MainCityButtonsLeadToTheirSystemsOnceTheLevelOpensThem()
 	{
-		Reply(UserInfo(GDUserInfo.IDX_level, 0, GDUserInfo.IDX_gold, 1234));
-		GUIMain main = MainBar();
+		GUIMain main = (GUIMain)UnityEngine.Object.FindObjectOfType(typeof(GUIMain));	// the main city's bar (GUIMainBar)
+		Send(UserInfo(GDUserInfo.IDX_level, 0, GDUserInfo.IDX_gold, 1234));
 		Assert.Equal("1234", main.m_Resource[0].text);
 		Click(main.m_SystemButton[13].gameObject);
 		Assert.Equal("GUIMall", GUISystem.getCurrentLayer().LayerName);
+		GUISystem.Return();
+		Tick();
 		Click(main.m_SystemButton[6].gameObject);
-		Assert.NotNull(m_Server.WaitFor(Protocol.CW_MISSION, GDResource.OP_HARVEST_INFO));
+		Assert.NotNull(WaitFor(Protocol.CW_MISSION, GDResource.OP_HARVEST_INFO));
 
 		// PVP opens at level 1: before, its button says so
 		Click(main.m_SystemButton[15].gameObject);
 		Assert.Equal(38, GameData.Message._MessageID);
 		Assert.Equal("1", GameData.Message.getParam(0));
-		Reply(UserInfo(GDUserInfo.IDX_level, 1));
+		Send(UserInfo(GDUserInfo.IDX_level, 1));
 		Assert.True(GameData.GUISwitch.CheckSwitch(31));
-		UnityEngine.Object.Destroy(main.gameObject);
-		main = MainBar();	// back in the main city
 		Click(main.m_SystemButton[15].gameObject);
 		Assert.Equal("GUIBattle", GUISystem.getCurrentLayer().LayerName);
+	}
+
+	// one of the city's buildings as the scene holds it: a box collider on layer 17, here in front of the city's camera
+	static Transform Building(Pro_Main city, string name, float across)
+	{
+		Transform building = city.m_ProOperate.transform.FindChild(name);
+		Transform camera = city.m_Camera.transform;
+		building.position = camera.position + camera.rotation * new Vector3(across, 0f, 10f);
+		building.gameObject.layer = 17;
+		building.gameObject.AddComponent<BoxCollider>();
+		return building;
+	}
+
+	// the player's tap there: the city's check of what the camera's ray through the pointer hits
+	static void Tap(Pro_Main city, Vector3 at)
+	{
+		Engine.SetMouse(city.m_Camera.WorldToScreenPoint(at));
+		city.m_ProOperate.hitProOperate(city.m_Camera);
+		Tick();
+	}
+
+	[Fact]
+	public void J08_TappedBuildingsOpenTheirSystemsAndRedDotsComeAndGo()
+	{
+		// the alchemy stove is ready (user info 28 = 4): a dot lights on the main city's button, and goes when it is not
+		GUIMain main = (GUIMain)UnityEngine.Object.FindObjectOfType(typeof(GUIMain));
+		Send(UserInfo(GDUserInfo.IDX_level, 1, GDUserInfo.IDX_stove, 4));
+		Assert.True(main.m_Events[3].gameObject.activeSelf);
+		Send(UserInfo(GDUserInfo.IDX_stove, 0));
+		Assert.False(main.m_Events[3].gameObject.activeSelf);
+
+		// a tap beside the buildings hits nothing; on the battle building it shows the bar's battle choice; on the army's,
+		// the army screen
+		Pro_Main city = (Pro_Main)UnityEngine.Object.FindObjectOfType(typeof(Pro_Main));
+		Transform army = Building(city, "ArmPro", -3f), battle = Building(city, "BattlePro", 3f);
+		Click(main.m_CloseBattleSelect.gameObject);
+		Tap(city, city.m_Camera.transform.position + city.m_Camera.transform.rotation * new Vector3(0f, 3f, 10f));
+		Assert.False(main.m_BattleSelect.activeSelf);
+		Tap(city, battle.position);
+		Assert.True(main.m_BattleSelect.activeSelf);
+		Tap(city, army.position);
+		Assert.Equal("GUIArmy", GUISystem.getCurrentLayer().LayerName);
 	}
 }
