@@ -81,6 +81,10 @@ public class MainCityJobsTests : SignedInTests
 		Click(box.m_Cancel.gameObject);
 		Assert.Equal("cancel", answer);
 		Assert.True(box == null);
+		GameData.Message.OpenMessage(4, null, () => answer = "ok", () => answer = "cancel");
+		Tick();
+		Click(((GUIMessage4)UnityEngine.Object.FindObjectOfType(typeof(GUIMessage4))).m_OK2.gameObject);
+		Assert.Equal("ok", answer);
 	}
 
 	static NetEvent Notice(int type, int priority, string text)
@@ -176,23 +180,43 @@ public class MainCityJobsTests : SignedInTests
 		Assert.Equal(3, GameData.UserInfo.getIntNum(GDUserInfo.DAILY_NUM_WIN));
 	}
 
-	[Fact]
-	public void J76_OnlineTimeWarnsOnTheHourAndThePlatformQueryIsAnswered()
+	// the server's anti-addiction info: whether to check, and the time already online
+	void Addiction(int noCheck, int seconds)
 	{
-		GameObject host = MainBehaviour.mainBehaviour.gameObject;
 		NetEvent evt = new NetEvent(Protocol.WC_ANTI_ADDICTION_RES);
 		evt.putInt((int)ADDICTION_ACTION_OP.INFO, 8);
-		evt.putInt(0, 1);
-		evt.putInt(3599, 32);	// a second short of the first hour
+		evt.putInt(noCheck, 1);
+		if (noCheck == 0)
+			evt.putInt(seconds, 32);
 		Send(evt);
-		Assert.True(GameData.Addiction.isCheck);
 		Thread.Sleep(1200);
 		Tick();
+	}
+
+	[Fact]
+	public void J76_OnlineTimeWarnsOnTheHourHalfHourAndQuarterAndThePlatformQueryIsAnswered()
+	{
+		GameObject host = MainBehaviour.mainBehaviour.gameObject;
+		Addiction(0, 3599);	// a second short of the first hour
+		Assert.True(GameData.Addiction.isCheck);
 		Assert.Equal(2102, GameData.Message._MessageID);
 		Assert.Equal(2102, GameData.SysNotice.noticeList[0].args[0]);
 
+		// the warning waits as an icon in the system notices; tapped, it is gone
+		GUISysNotice notices = Screen<GUISysNotice>();
+		Transform icon = notices.m_Contrainer.GetChild(0);
+		Click(icon.gameObject);
+		Assert.Empty(GameData.SysNotice.noticeList);
+		Assert.False(icon.gameObject.activeSelf);
+
+		// past 3.5 hours, each half hour warns; past 5 hours, each quarter
+		Addiction(0, 7 * 1800 - 1);
+		Assert.Equal(2104, GameData.Message._MessageID);
+		Addiction(0, 20 * 900 - 1);
+		Assert.Equal(2105, GameData.Message._MessageID);
+
 		// the platform's query goes to the Device; the platform answers through the host's callback
-		evt = new NetEvent(Protocol.WC_ANTI_ADDICTION_RES);
+		NetEvent evt = new NetEvent(Protocol.WC_ANTI_ADDICTION_RES);
 		evt.putInt((int)ADDICTION_ACTION_OP.QUERY, 8);
 		evt.putString("uid=1");
 		Send(evt);
@@ -200,11 +224,9 @@ public class MainCityJobsTests : SignedInTests
 		Assert.Equal(2, Request(Protocol.CW_ANTI_ADDICTION, GDAddiction.OP_CHECK_AA).getInt(2));
 
 		// no check needed: the timers stop
-		evt = new NetEvent(Protocol.WC_ANTI_ADDICTION_RES);
-		evt.putInt((int)ADDICTION_ACTION_OP.INFO, 8);
-		evt.putInt(1, 1);
-		Send(evt);
+		Addiction(1, 0);
 		Assert.False(GameData.Addiction.isCheck);
+		GameData.SysNotice.noticeList.Clear();	// the warnings are not left for the next test's main city
 	}
 
 	static void BackKey()
@@ -225,6 +247,17 @@ public class MainCityJobsTests : SignedInTests
 		Click(box.m_OK.gameObject);
 		Assert.True(box == null);
 
+		// in a battle, to retreat; elsewhere (the formation scene), to go back to the main city
+		Engine.LoadScene("Level_Copy");
+		BackKey();
+		Assert.Equal(14, GameData.Message._MessageID);
+		Engine.LoadScene("Level_Tactic");
+		BackKey();
+		Assert.Equal(1, GameData.Message._MessageID);
+		Click(((GUIMessage1)UnityEngine.Object.FindObjectOfType(typeof(GUIMessage1))).m_OK.gameObject);
+		Pump(() => Application.loadedLevelName == "Main" && GameObject.Find("Main") != null);
+		Assert.Equal("Main", Application.loadedLevelName);
+
 		// log out from the settings: the login scene, where the back key shows the login's own quit panel
 		GUISystem.Open("GUIConfiguration");
 		Tick();
@@ -238,18 +271,13 @@ public class MainCityJobsTests : SignedInTests
 		Click(quit.transform.Find("Canel").gameObject);
 		Assert.False(quit.activeSelf);
 
-		// in a battle, to retreat
-		Engine.LoadScene("Level_Copy");
-		BackKey();
-		Assert.Equal(14, GameData.Message._MessageID);
-
 		MainBehaviour.mainBehaviour.SendMessage("onQuitGame", "", SendMessageOptions.RequireReceiver);
 		Assert.NotNull(WaitFor(Protocol.CW_QUIT, -1));
 		Assert.True(Engine.QuitRequested);
 	}
 
 	[Fact]
-	public void J75_SettingsSaveTheVolumesAndApplyThemAndOpenHelp()
+	public void J75_SettingsSaveAndApplyTheVolumesAndOpenHelpAndTheAnnouncement()
 	{
 		MusicControl music = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefabs/MusicControl", typeof(GameObject)))).GetComponent<MusicControl>();
 		GUISystem.Open("GUIConfiguration");
@@ -258,12 +286,17 @@ public class MainCityJobsTests : SignedInTests
 		Click(settings.m_ToInterface[0].gameObject);
 		GUIConfig config = (GUIConfig)GUISystem.getCurrentLayer();
 		config._MusicSlider.sliderValue = 0.25f;
+		config._SoundSlider.sliderValue = 0.4f;
 		config._UISlider.sliderValue = 0.75f;
 		Assert.Equal(0.25f, music.Music.volume);
 		Assert.Equal(0.75f, UIButtonSound.volume);
 		string saved = System.IO.File.ReadAllText(System.IO.Path.Combine(Application.persistentDataPath, "Game.cfg"));
 		Assert.Contains("Config_MusicVolume=0.25", saved);
+		Assert.Contains("Config_SoundVolume=0.4", saved);
 		Assert.Contains("Config_UIVolume=0.75", saved);
+		GameObject effect = new GameObject("Effect");	// a skill's sound effect, as SkillEffectItem makes it
+		effect.AddComponent<AudioSource>();
+		Assert.Equal(0.4f, effect.AddComponent<SoundControl>().GetComponent<AudioSource>().volume);
 
 		GUISystem.Return();
 		Tick();
@@ -273,12 +306,21 @@ public class MainCityJobsTests : SignedInTests
 		Tick();
 		Click(settings.m_ToInterface[4].gameObject);
 		Assert.Equal(13, GameData.Message._MessageID);	// not open yet
+
+		// the day's announcement (fetched at login) again; closed
+		Click(settings.m_ToInterface[1].gameObject);
+		GUIAnnouncement announcement = (GUIAnnouncement)UnityEngine.Object.FindObjectOfType(typeof(GUIAnnouncement));
+		Assert.NotEmpty(announcement.m_Announce.text);
+		Assert.Equal(GameData.Login.getAnnounce(), announcement.m_Announce.text);
+		Click(announcement.m_Close.gameObject);
+		Assert.True(announcement == null);
 	}
 
 	[Fact]
 	public void J08_MainCityButtonsLeadToTheirSystemsOnceTheLevelOpensThem()
 	{
-		GUIMain main = (GUIMain)UnityEngine.Object.FindObjectOfType(typeof(GUIMain));	// the main city's bar (GUIMainBar)
+		GUIMain main = (GUIMain)UnityEngine.Object.FindObjectOfType(typeof(GUIMain));	// the main city's hub bar
+		Assert.NotNull(WaitFor(Protocol.CW_PVP, GDWanted.OP_REWARD_CHECK));	// asked for as it shows
 		Send(UserInfo(GDUserInfo.IDX_level, 0, GDUserInfo.IDX_gold, 1234));
 		Assert.Equal("1234", main.m_Resource[0].text);
 		Click(main.m_SystemButton[13].gameObject);
@@ -294,6 +336,15 @@ public class MainCityJobsTests : SignedInTests
 		Assert.Equal("1", GameData.Message.getParam(0));
 		Send(UserInfo(GDUserInfo.IDX_level, 1));
 		Assert.True(GameData.GUISwitch.CheckSwitch(31));
+
+		// the tips: a random one, and shortcuts to the systems open at this level (here to combining)
+		Click(main.m_ShowAdvice.gameObject);
+		GUIAdvice advice = (GUIAdvice)UnityEngine.Object.FindObjectOfType(typeof(GUIAdvice));
+		Assert.StartsWith(Dic.get("help_head") + Dic.get("help_"), advice.m_Tip.text);
+		Click(advice.m_Buttons[5].gameObject);
+		Assert.Equal("GUICombine", GUISystem.getCurrentLayer().LayerName);
+		GUISystem.Return();
+		Tick();
 		Click(main.m_SystemButton[15].gameObject);
 		Assert.Equal("GUIBattle", GUISystem.getCurrentLayer().LayerName);
 	}
@@ -338,5 +389,43 @@ public class MainCityJobsTests : SignedInTests
 		Assert.True(main.m_BattleSelect.activeSelf);
 		Tap(city, army.position);
 		Assert.Equal("GUIArmy", GUISystem.getCurrentLayer().LayerName);
+	}
+
+	[Fact]
+	public void J08_TheCityCameraZoomsWithinTheCitysLimitsAndIsDraggedOverTheGround()
+	{
+		Pro_Main city = (Pro_Main)UnityEngine.Object.FindObjectOfType(typeof(Pro_Main));
+		CameraMain camera = city.m_Camera.GetComponent<CameraMain>();
+
+		// the wheel: out by 10, then far in, stopped at the city's nearest (13)
+		float distance = camera.m_Distance;
+		Engine.SetAxis("Mouse ScrollWheel", -0.5f);
+		Tick();
+		Assert.Equal(distance + 10f, camera.m_Distance, 3);
+		Engine.SetAxis("Mouse ScrollWheel", 5f);
+		Tick();
+		Engine.SetAxis("Mouse ScrollWheel", 0f);
+		Assert.InRange(camera.m_Distance, 13f, 13.1f);	// then eased back a frame's step toward 15
+
+		// a drag over the ground (a collider on layer 8 under the point looked at, within the city's ranges, as its scene
+		// holds them; and no target to follow, whose empty slot a placeholder filled) moves the point looked at
+		camera.setTarget(null);
+		City ground = (City)UnityEngine.Object.FindObjectOfType(typeof(City));
+		Vector3 look = camera.m_LookAt;
+		ground.rangeX = new Vector2(look.x - 20f, look.x + 20f);
+		ground.rangeZ = new Vector2(look.z - 20f, look.z + 20f);
+		ground.gameObject.layer = 8;
+		BoxCollider box = ground.gameObject.AddComponent<BoxCollider>();
+		box.center = look;
+		box.size = new Vector3(40f, 0f, 40f);
+		Engine.SetMouse(new Vector3(UnityEngine.Screen.width / 2, UnityEngine.Screen.height / 2, 0f));
+		Engine.SetMouseButton(0, true);
+		Tick();
+		Engine.SetMouse(new Vector3(UnityEngine.Screen.width / 2 - 100, UnityEngine.Screen.height / 2, 0f));
+		Tick();
+		Engine.SetMouseButton(0, false);
+		Tick();
+		Assert.NotEqual(look.x, camera.m_LookAt.x, 3);
+		Assert.Equal(look.y, camera.m_LookAt.y, 3);
 	}
 }
