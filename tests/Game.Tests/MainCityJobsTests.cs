@@ -124,6 +124,10 @@ public class MainCityJobsTests : SignedInTests
 			Tick();
 		Assert.Null(UnityEngine.Object.FindObjectOfType(typeof(GUINotice)));
 
+		// a shake broadcast rolls too and goes into the shake event's list
+		Send(Notice(GDNotice.TYPE_SHAKE, 3, "关羽摇中元宝"));
+		Assert.Contains("关羽摇中元宝", GameData.Event.Shake.buff);
+
 		// world boss start and end come as type 3 "0" / "1"
 		Send(Notice(GDNotice.TYPE_WORLDBOSS, 0, "1"));
 		Assert.True(GameData.Event.WorldBoss.IsEnd());
@@ -427,5 +431,32 @@ public class MainCityJobsTests : SignedInTests
 		Tick();
 		Assert.NotEqual(look.x, camera.m_LookAt.x, 3);
 		Assert.Equal(look.y, camera.m_LookAt.y, 3);
+	}
+}
+
+// J11, the day's announcement: shown by the main city's bar on the run's first entry to the city (GUIMain.Start)
+public class AnnouncementJobsTests : SignedInTests
+{
+	// before the start (the base constructor) runs: as on the run's first entry
+	static AnnouncementJobsTests()
+	{
+		GUIMain.IsShowNotice = false;
+	}
+
+	public override void Dispose()
+	{
+		GUISystem.GoBackToMain();	// the lucky draw not left in GUISystem's queue (a static)
+		base.Dispose();
+	}
+
+	[Fact]
+	public void J11_TheDaysAnnouncementShowsOnTheFirstEntryToTheCityAndClosedOffersTheFreeLuckyDraw()
+	{
+		GUIAnnouncement announcement = (GUIAnnouncement)UnityEngine.Object.FindObjectOfType(typeof(GUIAnnouncement));
+		Assert.Equal(GameData.Login.getAnnounce(), announcement.m_Announce.text);
+		Send(MainCityJobsTests.UserInfo(GDUserInfo.IDX_level, 1));	// the lucky draw open
+		Click(announcement.m_Close.gameObject, "");
+		Assert.True(announcement == null);
+		Assert.NotNull(UnityEngine.Object.FindObjectOfType(typeof(GUITurnTable)));
 	}
 }
