@@ -1,25 +1,35 @@
-// Jobs J52-J59 (issue 17): items, shop, payment, gacha; through the game's own classes, against the server stand-in
-// on loopback. Payment goes only as far as the pay request: the desktop Device's StartPay does nothing.
+// Jobs J52-J59 (issue 17): items, shop, payment, gacha; from the program's start, signed in and in the main city.
+// Payment goes only as far as the pay request: the desktop Device's StartPay does nothing.
 using System;
 using System.Threading;
 using UnityEngine;
 using Xunit;
 
-public class ItemJobsTests : LoopbackJobsTests
+public class ItemJobsTests : SignedInTests
 {
-	public ItemJobsTests() : base("items")
+	// the player's data these tests set goes back to none
+	public override void Dispose()
 	{
+		UserInfo(GDUserInfo.IDX_rmb, 0, GDUserInfo.IDX_rechargeAmount, 0, GDUserInfo.IDX_nItemMain, 0);
+		base.Dispose();
 	}
 
+	// clicked, and a frame run
 	static void Click(Component button)
 	{
 		button.gameObject.SendMessage("OnClick");
-		Tick();
+		Pump(() => false, 1);
 	}
 
 	static T Find<T>() where T : UnityEngine.Object
 	{
 		return UnityEngine.Object.FindObjectOfType(typeof(T)) as T;
+	}
+
+	// no request of that protocol after the given one
+	void NoneAfter(GameServerStub.Request request)
+	{
+		Assert.Null(WaitFor(request.Protocol, -1, 200, Array.IndexOf(m_Server.Requests, request) + 1));
 	}
 
 	// WC_ITEM_RES OP_LIST: bag slots (pos, id, code, tile)
@@ -46,25 +56,17 @@ public class ItemJobsTests : LoopbackJobsTests
 		return ((GameObject)Resources.Load("GUI/" + typeof(T).Name, typeof(GameObject))).GetComponent<T>();
 	}
 
-	// the request's first field after its op
-	GameServerStub.Request Request(Protocol protocol, int op)
-	{
-		GameServerStub.Request request = m_Server.WaitFor(protocol, op, 2000);
-		Assert.NotNull(request);
-		return request;
-	}
-
 	[Fact]
 	public void J57_HarvestInfoOpensTheScreenAndAFullJadeTreeIsPicked()
 	{
-		Reply(MainCityJobsTests.UserInfo(GDUserInfo.IDX_level, 0));	// a tree fills in (1 + level) minutes
+		UserInfo(GDUserInfo.IDX_level, 0);	// a tree fills in (1 + level) minutes
 		GameData.Resource.RequestResourceInfo();
 		Request(Protocol.CW_MISSION, GDResource.OP_HARVEST_INFO);
 		NetEvent evt = new NetEvent(Protocol.WC_MISSION_RES);
 		evt.putInt(ActionAward.OP_HARVEST_INFO, 8);
 		evt.putInt(30, 32);
 		evt.putInt(60, 32);
-		Reply(evt);
+		Send(evt);
 		GUIResource screen = Find<GUIResource>();
 		Assert.True(screen.m_EventJade.gameObject.activeSelf);
 		Assert.False(screen.m_EventGold.gameObject.activeSelf);
@@ -72,12 +74,12 @@ public class ItemJobsTests : LoopbackJobsTests
 		Assert.Equal("1", jade.text);
 
 		Click(screen.m_ResA[0]);
-		Assert.Equal(1, Request(Protocol.CW_MISSION, GDResource.OP_HARVEST_JADE).Event.getInt(3));
+		Assert.Equal(1, Request(Protocol.CW_MISSION, GDResource.OP_HARVEST_JADE).getInt(3));
 		evt = new NetEvent(Protocol.WC_MISSION_RES);
 		evt.putInt(ActionAward.OP_HARVEST_JADE, 8);
 		evt.putInt(1, 1);
 		evt.putInt(1, 3);
-		Reply(evt);
+		Send(evt);
 		Engine.Run(20, 0.05f);
 		Assert.False(screen.m_EventJade.gameObject.activeSelf);
 		Assert.Equal("0", jade.text);
@@ -86,11 +88,7 @@ public class ItemJobsTests : LoopbackJobsTests
 	// a failed reply: op, the 1-bit failure and the 10-bit Message id; the dialog shows that Message
 	void ReplyFailure(Protocol protocol, int op, int message)
 	{
-		NetEvent evt = new NetEvent(protocol);
-		evt.putInt(op, 8);
-		evt.putInt(0, 1);
-		evt.putInt(message, 10);
-		Reply(evt);
+		Reply(protocol, e => Fail(e, op, message));
 		Assert.Equal(message, GameData.Message._MessageID);
 		Assert.Equal("Message " + message, Find<GUIMessage5>().m_Message.text);
 	}
@@ -98,9 +96,7 @@ public class ItemJobsTests : LoopbackJobsTests
 	[Fact]
 	public void J53_MallBuysTheChosenNumberOfAnItemAndShowsARefusal()
 	{
-		GUISystem.Open("GUIMall");
-		Tick();
-		GUIMall mall = Find<GUIMall>();
+		GUIMall mall = Open<GUIMall>("GUIMall");
 		Click(mall.m_ToItem);
 		Click(mall.m_ListItem.transform.GetChild(2).GetComponent<UIButton>());	// after the tween's blank receiver: row 2
 		GUINumSelect select = Find<GUINumSelect>();
@@ -108,7 +104,7 @@ public class ItemJobsTests : LoopbackJobsTests
 		Click(select.m_Plus);
 		Assert.Equal("20", select.m_PriceTotal.text);
 		Click(select.m_Confirm);
-		NetEvent request = Request(Protocol.CW_MALL, GDMall.OP_MALL_BUY).Event;
+		NetEvent request = Request(Protocol.CW_MALL, GDMall.OP_MALL_BUY);
 		Assert.Equal(2, request.getInt(8));
 		Assert.Equal(2, request.getInt(8));
 		Assert.True(select == null);
@@ -118,21 +114,15 @@ public class ItemJobsTests : LoopbackJobsTests
 	[Fact]
 	public void J56_VipGetsItsDailyGiftOnceAndTheSecondClaimShowsTheRefusal()
 	{
-		Reply(MainCityJobsTests.UserInfo(GDUserInfo.IDX_vip, 11, GDUserInfo.IDX_rechargeAmount, 1100));
+		UserInfo(GDUserInfo.IDX_vip, 11, GDUserInfo.IDX_rechargeAmount, 1100);
 		Engine.PlaceholderArrayLengths["GUIVIP.m_RewardItems"] = 4;	// the gifts bonus0..bonus3 of a VIP row
 		GUIVIP prefab = Prefab<GUIVIP>();
 		prefab.m_NextCost.transform.parent = prefab.m_NextLevelBar.transform;	// hidden with the bar at the top level
-		GUISystem.Open("GUIVIP");
-		Transform bp = GUISystem.getCurrentLayer().transform.parent;
-		Tick();
-		GUIVIP vip = Find<GUIVIP>();
+		GUIVIP vip = Open<GUIVIP>("GUIVIP");
 		Assert.True(vip.m_MaxLevel.gameObject.activeSelf);
 		Click(vip.m_GetReward);
-		Assert.Equal(11, Request(Protocol.CW_BONUS, GDBonus.OP_VIP).Event.getInt(4));
-		NetEvent evt = new NetEvent(Protocol.WC_BONUS_RES);
-		evt.putInt(GDBonus.OP_VIP, 8);
-		evt.putInt(1, 1);
-		Reply(evt);
+		Assert.Equal(11, Request(Protocol.CW_BONUS, GDBonus.OP_VIP).getInt(4));
+		Reply(Protocol.WC_BONUS_RES, e => Ok(e, GDBonus.OP_VIP));
 		Assert.Equal("Message 801", Find<GUIMessage5>().m_Message.text);
 		Click(Find<GUIMessage5>().m_OK);
 		Click(vip.m_GetReward);
@@ -152,22 +142,20 @@ public class ItemJobsTests : LoopbackJobsTests
 	[Fact]
 	public void J58_RecruitOnceWithTokensTenWithFriendPointsAndTenTokensShortOffersToBuy()
 	{
-		Reply(BagList(0, 501, 100009, 10));
-		GUISystem.Open("GUIGacha");
-		Tick();
-		GUIGacha gacha = Find<GUIGacha>();
+		Send(BagList(0, 501, 100009, 10));
+		GUIGacha gacha = Open<GUIGacha>("GUIGacha");
 		Click(gacha.GachaTen);
 		Assert.Equal("Message 325", Find<GUIMessage5>().m_Message.text);
 		Assert.Equal("890", Find<GUINumSelect>().m_PriceTotal.text);	// the 89 tokens short, at 10 yuanbao
-		Assert.Null(m_Server.WaitFor(Protocol.CW_LOTTERY, GDGacha.OP_HERO_10, 100));
+		Assert.Null(WaitFor(Protocol.CW_LOTTERY, GDGacha.OP_HERO_10, 100));
 
 		Click(gacha.GachaOnce);
 		Request(Protocol.CW_LOTTERY, GDGacha.OP_HERO_1);
-		Reply(Drawn(GDGacha.OP_HERO_1, 3));
+		Send(Drawn(GDGacha.OP_HERO_1, 3));
 		Assert.Single(GameData.Gacha.heroList);
 		Click(gacha.GachaFriendTen);
 		Request(Protocol.CW_LOTTERY, GDGacha.OP_HEROFRIEND_ten);
-		Reply(Drawn(GDGacha.OP_HEROFRIEND_ten, 4, 5, 6, 7, 8, 9, 10, 11, 12, 13));
+		Send(Drawn(GDGacha.OP_HEROFRIEND_ten, 4, 5, 6, 7, 8, 9, 10, 11, 12, 13));
 		Assert.Equal(11, GameData.Gacha.heroList.Count);
 	}
 
@@ -175,15 +163,13 @@ public class ItemJobsTests : LoopbackJobsTests
 	public void J59_TurntableSpinsOnceShowsTheWinAndOthersWinsAndWaitsForTheReplyBeforeAnotherSpin()
 	{
 		Engine.PlaceholderArrayLengths["GUITurnTable.m_TurnPanels"] = 8;	// a slot each 45 degrees
-		GUISystem.Open("GUITurnTable");
-		Tick();
-		GUITurnTable table = Find<GUITurnTable>();
+		GUITurnTable table = Open<GUITurnTable>("GUITurnTable");
 		Assert.True(table.m_CostOnceFree.gameObject.activeSelf);
 		Click(table.m_TurnOnce);
 		Click(table.m_TurnOnce);	// locked until the reply
-		GameServerStub.Request spin = Request(Protocol.CW_LOTTERY, GDGacha.OP_TURNTABLE_1);
+		GameServerStub.Request spin = WaitFor(Protocol.CW_LOTTERY, GDGacha.OP_TURNTABLE_1);
 		Assert.Equal(0, spin.Event.getInt(2));
-		Assert.Null(m_Server.WaitFor(Protocol.CW_LOTTERY, -1, 200, Array.IndexOf(m_Server.Requests, spin) + 1));
+		NoneAfter(spin);
 
 		NetEvent evt = new NetEvent(Protocol.WC_LOTTERY_RES);
 		evt.putInt(GDGacha.OP_TURNTABLE_1, 8);
@@ -197,7 +183,7 @@ public class ItemJobsTests : LoopbackJobsTests
 		gold.resType(Bonus.RESOURCE_GOLD);
 		gold.resVal(500);
 		gold.pack(evt.getData());
-		Reply(evt);
+		Send(evt);
 		Engine.Run(60, 0.05f);
 		Assert.Equal("Turntable rewardRes 1x500\n", table.m_Message.text);
 		Assert.False(table.m_CostOnceFree.gameObject.activeSelf);
@@ -207,37 +193,25 @@ public class ItemJobsTests : LoopbackJobsTests
 		notice.putInt(GDNotice.TYPE_TURNTABLE, 4);
 		notice.putInt(0, 3);
 		notice.putString("张飞抽中赤兔");
-		Reply(notice);
+		Send(notice);
 		Assert.EndsWith("张飞抽中赤兔\n", table.m_Message.text);
-	}
-
-	void ReplySuccess(Protocol protocol, int op)
-	{
-		NetEvent evt = new NetEvent(protocol);
-		evt.putInt(op, 8);
-		evt.putInt(1, 1);
-		Reply(evt);
 	}
 
 	[Fact]
 	public void J54_StaminaAndLeadershipAreBoughtAndTooMuchLeadershipForTheYuanbaoIsRefused()
 	{
-		Reply(MainCityJobsTests.UserInfo(GDUserInfo.IDX_level, 1, GDUserInfo.IDX_rmb, 50, GDUserInfo.IDX_leadership, 5,
-			GDUserInfo.IDX_energy, 5, GDUserInfo.IDX_maxenergy, 60));
-		GUISystem.Open("GUIBuyStamina");
-		Tick();
-		GUIBuyStamina stamina = Find<GUIBuyStamina>();
+		UserInfo(GDUserInfo.IDX_level, 1, GDUserInfo.IDX_rmb, 50, GDUserInfo.IDX_leadership, 5,
+			GDUserInfo.IDX_energy, 5, GDUserInfo.IDX_maxenergy, 60);
+		GUIBuyStamina stamina = Open<GUIBuyStamina>("GUIBuyStamina");
 		Assert.EndsWith("5/60", stamina.m_CurrentStamina.text);
 		Assert.Equal("10", stamina.m_Cost.text);
 		Click(stamina.m_Buy);
 		Request(Protocol.CW_MALL, GDMall.OP_STAMINA_BUY);
-		ReplySuccess(Protocol.WC_MALL_RES, (int)ACTION_MALL_OP.BUY_STAMINA);
+		Reply(Protocol.WC_MALL_RES, e => Ok(e, (int)ACTION_MALL_OP.BUY_STAMINA));
 		Assert.Equal("Message 804", Find<GUIMessage5>().m_Message.text);
 		Click(Find<GUIMessage5>().m_OK);
 
-		GUISystem.Open("GUIBuyLeaderShip");
-		Tick();
-		GUIBuyLeaderShip leadership = Find<GUIBuyLeaderShip>();
+		GUIBuyLeaderShip leadership = Open<GUIBuyLeaderShip>("GUIBuyLeaderShip");
 		Assert.Equal("10", leadership.m_TokenValue.text);	// up to the level's 15
 		Click(leadership.m_Substract);
 		Assert.Equal("90", leadership.m_GoldValue.text);
@@ -247,8 +221,8 @@ public class ItemJobsTests : LoopbackJobsTests
 		for (int i = 0; i < 5; i++)
 			Click(leadership.m_Substract);
 		Click(leadership.m_Confirm);
-		Assert.Equal(4, Request(Protocol.CW_MALL, GDMall.OP_HUFU_BUY).Event.getInt(32));
-		ReplySuccess(Protocol.WC_MALL_RES, (int)ACTION_MALL_OP.BUY_HU_FU);
+		Assert.Equal(4, Request(Protocol.CW_MALL, GDMall.OP_HUFU_BUY).getInt(32));
+		Reply(Protocol.WC_MALL_RES, e => Ok(e, (int)ACTION_MALL_OP.BUY_HU_FU));
 		Assert.Equal(804, GameData.Message._MessageID);
 	}
 
@@ -256,24 +230,22 @@ public class ItemJobsTests : LoopbackJobsTests
 	[Fact]
 	public void J55_RechargeAsksForAnOrderOnceAndTheFirstRechargeGiftIsRefusedBeforeAnyPayment()
 	{
-		Reply(MainCityJobsTests.UserInfo(GDUserInfo.IDX_rmb, 50));
+		UserInfo(GDUserInfo.IDX_rmb, 50);
 		foreach (string field in new[] { "m_Money", "m_RMB", "m_Pay" })
 			Engine.PlaceholderArrayLengths["GUIPay." + field] = 8;	// the 8 packages of the Money table
-		GUISystem.Open("GUIPay");
-		Tick();
-		GUIPay pay = Find<GUIPay>();
+		GUIPay pay = Open<GUIPay>("GUIPay");
 		Assert.Equal("60", pay.m_Money[1].text);
 		Assert.Equal("6", pay.m_RMB[1].text);
 		Click(pay.m_Pay[1]);
 		Click(pay.m_Pay[1]);	// a second tap within 2 seconds asks for no second order
-		GameServerStub.Request order = Request(Protocol.CW_RECHARGE, GDRecharge.OP_COMMIT_ORDER);
+		GameServerStub.Request order = WaitFor(Protocol.CW_RECHARGE, GDRecharge.OP_COMMIT_ORDER);
 		Assert.Equal(1, order.Event.getInt(32));
-		Assert.Null(m_Server.WaitFor(Protocol.CW_RECHARGE, -1, 200, Array.IndexOf(m_Server.Requests, order) + 1));
+		NoneAfter(order);
 
 		NetEvent evt = new NetEvent(Protocol.WC_RECHARGE_RES);
 		evt.putInt(GDRecharge.OP_COMMIT_ORDER, 8);
 		evt.putString("order-1");
-		Reply(evt);
+		Send(evt);
 		Assert.Equal(50, GameData.UserInfo.getInt(GDUserInfo.IDX_rmb));
 
 		Click(pay.m_GetFirstPay);
@@ -284,33 +256,31 @@ public class ItemJobsTests : LoopbackJobsTests
 	[Fact]
 	public void J52_BagShowsItsItemsSortsAndALockedSlotWantsAHigherLevel()
 	{
-		Reply(MainCityJobsTests.UserInfo(GDUserInfo.IDX_level, 1, GDUserInfo.IDX_nItemMain, 20));
-		Reply(BagList(0, 501, 150001, 5, 3, 502, 100001, 3));
+		UserInfo(GDUserInfo.IDX_level, 1, GDUserInfo.IDX_nItemMain, 20);
+		Send(BagList(0, 501, 150001, 5, 3, 502, 100001, 3));
 		GameObject page = Prefab<GUIItemBag>()._BagItemModel;	// a page of 21 slots; it and each slot hold their index
 		page.AddComponent<ExtendData>().intData = new int[1];
 		for (int i = 0; i < 21; i++)
 			page.transform.FindChild("GUIBag_" + i).gameObject.AddComponent<ExtendData>().intData = new int[1];
-		GUISystem.Open("GUIItemBag");
-		Tick();
-		GUIItemBag bag = Find<GUIItemBag>();
+		GUIItemBag bag = Open<GUIItemBag>("GUIItemBag");
 		Assert.Equal("2 / 20", bag.m_BagNum.text);
 		Assert.Equal("x5", bag.GetCurrentPageItemTrans(0, 0).FindChild("GUIBag_Suffix").GetComponent<UILabel>().text);
 
 		Click(bag.m_Sort);
-		Assert.Equal(0, Request(Protocol.CW_ITEM, GDBag.OP_SORT).Event.getInt(2));
+		Assert.Equal(0, Request(Protocol.CW_ITEM, GDBag.OP_SORT).getInt(2));
 		NetEvent evt = new NetEvent(Protocol.WC_ITEM_RES);
 		evt.putInt(GDBag.OP_SORT, 8);
 		evt.putInt(0, 2);
 		evt.putInt(2, 16);
 		evt.putInt(3, 10);
 		evt.putInt(1, 10);
-		Reply(evt);
+		Send(evt);
 		Assert.Equal(100001, GameData.Bag.getMain(1).code);
 		Assert.Null(GameData.Bag.getMain(3));
 
 		// the slots past the 20 open ones are locked; opening the next five needs level 10
 		Click(bag.GetCurrentPageItemTrans(0, 20).GetComponent<UIButton>());
 		Assert.Equal(9, GameData.Message._MessageID);
-		Assert.Null(m_Server.WaitFor(Protocol.CW_LIMIT, -1, 100));
+		Assert.Null(WaitFor(Protocol.CW_LIMIT, -1, 100));
 	}
 }
