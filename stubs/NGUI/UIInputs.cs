@@ -14,6 +14,13 @@ public class UISlider : MonoBehaviour
 
 	[SerializeField] float mValue = 1f;
 
+	// As NGUI's: on starting, the value is reported even when it was set to what it already was.
+	void Start()
+	{
+		if (onValueChange != null)
+			onValueChange(mValue);
+	}
+
 	// 0..1; with numberOfSteps > 1 it snaps to the nearest step.
 	public float sliderValue
 	{

@@ -11,6 +11,16 @@ public class ItemJobsTests : SignedInTests
 	public override void Dispose()
 	{
 		UserInfo(GDUserInfo.IDX_rmb, 0, GDUserInfo.IDX_rechargeAmount, 0, GDUserInfo.IDX_nItemMain, 0);
+		NetEvent empty = new NetEvent(Protocol.WC_ITEM_RES);	// and the bag's first slots empty
+		empty.putInt(GDBag.OP_LIST, 8);
+		empty.putInt(1, 1);
+		empty.putInt(5, 10);
+		for (int pos = 0; pos < 5; pos++)
+		{
+			empty.putInt(pos, 10);
+			empty.putInt(0, 1);
+		}
+		Send(empty);
 		base.Dispose();
 	}
 
@@ -83,6 +93,15 @@ public class ItemJobsTests : SignedInTests
 		Engine.Run(20, 0.05f);
 		Assert.False(screen.m_EventJade.gameObject.activeSelf);
 		Assert.Equal("0", jade.text);
+
+		Click(screen.m_ResB[4]);	// the first extra gold pick of the day, for 5 yuanbao
+		Assert.Equal(8, GameData.Message._MessageID);
+		Click(Find<GUIMessage4>().m_OK2);
+		Assert.Equal(2, Request(Protocol.CW_MISSION, GDResource.OP_HARVEST_GOLD).getInt(3));
+		Transform flying = screen.m_FlyTemplate.transform.parent;
+		int coins = flying.GetChildCount();
+		Reply(Protocol.WC_MISSION_RES, e => { Ok(e, ActionAward.OP_HARVEST_GOLD); e.putInt(2, 3); });
+		Assert.Equal(coins + 1, flying.GetChildCount());	// the gold flies to the purse
 	}
 
 	// a failed reply: op, the 1-bit failure and the 10-bit Message id; the dialog shows that Message
@@ -94,11 +113,12 @@ public class ItemJobsTests : SignedInTests
 	}
 
 	[Fact]
-	public void J53_MallBuysTheChosenNumberOfAnItemAndShowsARefusal()
+	public void J53_MallBuysTheChosenNumberOfAnItemShowsItHadAndARefusal()
 	{
 		GUIMall mall = Open<GUIMall>("GUIMall");
 		Click(mall.m_ToItem);
-		Click(mall.m_ListItem.transform.GetChild(2).GetComponent<UIButton>());	// after the tween's blank receiver: row 2
+		Transform row = mall.m_ListItem.transform.GetChild(2);	// after the tween's blank receiver: row 2
+		Click(row.GetComponent<UIButton>());
 		GUINumSelect select = Find<GUINumSelect>();
 		Assert.Equal("10", select.m_PriceTotal.text);
 		Click(select.m_Plus);
@@ -108,6 +128,14 @@ public class ItemJobsTests : SignedInTests
 		Assert.Equal(2, request.getInt(8));
 		Assert.Equal(2, request.getInt(8));
 		Assert.True(select == null);
+		Reply(Protocol.WC_MALL_RES, e => Ok(e, (int)ACTION_MALL_OP.BUY));
+		SendSlot(0, 601, 100002, 2);	// the bought items come as a bag push, the price as user info
+		UserInfo(GDUserInfo.IDX_rmb, 30);
+		Assert.Equal("Mall have2/99", row.FindChild("GUIMallList_Num").GetComponent<UILabel>().text);
+
+		Click(row.GetComponent<UIButton>());
+		Click(Find<GUINumSelect>().m_Confirm);
+		Request(Protocol.CW_MALL, GDMall.OP_MALL_BUY);
 		ReplyFailure(Protocol.WC_MALL_RES, (int)ACTION_MALL_OP.BUY, 41);
 	}
 
@@ -127,6 +155,8 @@ public class ItemJobsTests : SignedInTests
 		Click(Find<GUIMessage5>().m_OK);
 		Click(vip.m_GetReward);
 		ReplyFailure(Protocol.WC_BONUS_RES, GDBonus.OP_VIP, 46);
+		Click(vip.m_Pay);
+		Assert.NotNull(Find<GUIPay>());
 	}
 
 	static NetEvent Drawn(int op, params int[] slots)
@@ -140,7 +170,7 @@ public class ItemJobsTests : SignedInTests
 	}
 
 	[Fact]
-	public void J58_RecruitOnceWithTokensTenWithFriendPointsAndTenTokensShortOffersToBuy()
+	public void J58_RecruitOnceAndTenWithTokensOrFriendPointsAndTenTokensShortOffersToBuy()
 	{
 		Send(BagList(0, 501, 100009, 10));
 		GUIGacha gacha = Open<GUIGacha>("GUIGacha");
@@ -157,6 +187,14 @@ public class ItemJobsTests : SignedInTests
 		Request(Protocol.CW_LOTTERY, GDGacha.OP_HEROFRIEND_ten);
 		Send(Drawn(GDGacha.OP_HEROFRIEND_ten, 4, 5, 6, 7, 8, 9, 10, 11, 12, 13));
 		Assert.Equal(11, GameData.Gacha.heroList.Count);
+		Click(gacha.GachaFriendOnce);
+		Request(Protocol.CW_LOTTERY, GDGacha.OP_HEROFRIEND_one);
+		Send(Drawn(GDGacha.OP_HEROFRIEND_one, 14));
+		SendSlot(0, 501, 100009, 99);
+		Click(gacha.GachaTen);
+		Request(Protocol.CW_LOTTERY, GDGacha.OP_HERO_10);
+		Send(Drawn(GDGacha.OP_HERO_10, 4, 5, 6, 7, 8, 9, 10, 11, 12, 13));
+		Assert.Equal(20, GameData.Gacha.heroList.Count);	// the last 20 are kept
 	}
 
 	[Fact]
@@ -171,19 +209,7 @@ public class ItemJobsTests : SignedInTests
 		Assert.Equal(0, spin.Event.getInt(2));
 		NoneAfter(spin);
 
-		NetEvent evt = new NetEvent(Protocol.WC_LOTTERY_RES);
-		evt.putInt(GDGacha.OP_TURNTABLE_1, 8);
-		evt.putInt(1, 1);
-		evt.putInt(0, 2);
-		evt.putInt(1, 8);	// free spins used
-		evt.putInt(1, 8);	// spins used
-		evt.putInt(3, 4);	// the slot it stops at
-		Bonus gold = new Bonus();
-		gold.type(Bonus.TYPE_RESOURCE);
-		gold.resType(Bonus.RESOURCE_GOLD);
-		gold.resVal(500);
-		gold.pack(evt.getData());
-		Send(evt);
+		Send(Spun(GDGacha.OP_TURNTABLE_1, 0, 1, 1));
 		Engine.Run(60, 0.05f);
 		Assert.Equal("Turntable rewardRes 1x500\n", table.m_Message.text);
 		Assert.False(table.m_CostOnceFree.gameObject.activeSelf);
@@ -195,6 +221,36 @@ public class ItemJobsTests : SignedInTests
 		notice.putString("张飞抽中赤兔");
 		Send(notice);
 		Assert.EndsWith("张飞抽中赤兔\n", table.m_Message.text);
+
+		Click(table.m_Close);	// opened again, for the other kind of spin
+		table = Open<GUITurnTable>("GUITurnTable");
+		Click(table.m_ToType1);
+		Assert.Equal(new[] { "20", "180" }, new[] { table.m_CostOnce.text, table.m_CostTen.text });
+		Click(table.m_TurnTen);
+		Assert.Equal(1, Request(Protocol.CW_LOTTERY, GDGacha.OP_TURNTABLE_10).getInt(2));
+		Send(Spun(GDGacha.OP_TURNTABLE_10, 1, 1, 4));
+		Assert.Equal("Turntable left6", table.m_LeftChance.text);	// 10 a day, 4 spun
+	}
+
+	// WC_LOTTERY_RES of a turntable spin: type, free and all spins used today, each win (its slot, 500 gold)
+	static NetEvent Spun(int op, int type, int free, int total)
+	{
+		NetEvent evt = new NetEvent(Protocol.WC_LOTTERY_RES);
+		evt.putInt(op, 8);
+		evt.putInt(1, 1);
+		evt.putInt(type, 2);
+		evt.putInt(free, 8);
+		evt.putInt(total, 8);
+		for (int i = 0; i < (op == GDGacha.OP_TURNTABLE_1 ? 1 : 10); i++)
+		{
+			evt.putInt(3, 4);
+			Bonus gold = new Bonus();
+			gold.type(Bonus.TYPE_RESOURCE);
+			gold.resType(Bonus.RESOURCE_GOLD);
+			gold.resVal(500);
+			gold.pack(evt.getData());
+		}
+		return evt;
 	}
 
 	[Fact]
@@ -253,18 +309,44 @@ public class ItemJobsTests : SignedInTests
 		ReplyFailure(Protocol.WC_RECHARGE_RES, GDRecharge.OP_GET_FIRST_RECHARGE_PRIZE, 47);
 	}
 
-	[Fact]
-	public void J52_BagShowsItsItemsSortsAndALockedSlotWantsAHigherLevel()
+	// the bag with a count of open slots (IDX_nItemMain) and its items; its pages hold their index, as the prefab's do
+	GUIItemBag Bag(int open, params int[] slots)
 	{
-		UserInfo(GDUserInfo.IDX_level, 1, GDUserInfo.IDX_nItemMain, 20);
-		Send(BagList(0, 501, 150001, 5, 3, 502, 100001, 3));
+		UserInfo(GDUserInfo.IDX_level, 1, GDUserInfo.IDX_nItemMain, open);
+		Send(BagList(slots));
 		GameObject page = Prefab<GUIItemBag>()._BagItemModel;	// a page of 21 slots; it and each slot hold their index
 		page.AddComponent<ExtendData>().intData = new int[1];
 		for (int i = 0; i < 21; i++)
 			page.transform.FindChild("GUIBag_" + i).gameObject.AddComponent<ExtendData>().intData = new int[1];
-		GUIItemBag bag = Open<GUIItemBag>("GUIItemBag");
+		return Open<GUIItemBag>("GUIItemBag");
+	}
+
+	// a slot pressed and let go: the item's tip
+	static void Press(Transform slot)
+	{
+		Pump(() => false, 6);	// the bag waits 0.2 s after a tip
+		slot.gameObject.SendMessage("OnPress", true, SendMessageOptions.RequireReceiver);
+		slot.gameObject.SendMessage("OnPress", false, SendMessageOptions.RequireReceiver);
+		Pump(() => false, 1);
+	}
+
+	// WC_ITEM_RES OP_UPDATE: a slot's item now
+	void SendSlot(int pos, int id, int code, int tile)
+	{
+		Reply(Protocol.WC_ITEM_RES, e => { e.putInt(ActionItemData.OP_UPDATE, 8); e.putInt(pos, 10); e.putInt(1, 1); e.putInt(id, 32); e.putInt(code, 20); e.putInt(tile, 10); });
+	}
+
+	static UILabel Suffix(GUIItemBag bag, int slot)
+	{
+		return bag.GetCurrentPageItemTrans(0, slot).FindChild("GUIBag_Suffix").GetComponent<UILabel>();
+	}
+
+	[Fact]
+	public void J52_BagShowsItsItemsSortsAndALockedSlotIsOpenedFromItsLevelOn()
+	{
+		GUIItemBag bag = Bag(20, 0, 501, 150001, 5, 3, 502, 100001, 3);
 		Assert.Equal("2 / 20", bag.m_BagNum.text);
-		Assert.Equal("x5", bag.GetCurrentPageItemTrans(0, 0).FindChild("GUIBag_Suffix").GetComponent<UILabel>().text);
+		Assert.Equal("x5", Suffix(bag, 0).text);
 
 		Click(bag.m_Sort);
 		Assert.Equal(0, Request(Protocol.CW_ITEM, GDBag.OP_SORT).getInt(2));
@@ -278,9 +360,61 @@ public class ItemJobsTests : SignedInTests
 		Assert.Equal(100001, GameData.Bag.getMain(1).code);
 		Assert.Null(GameData.Bag.getMain(3));
 
-		// the slots past the 20 open ones are locked; opening the next five needs level 10
+		// the slots past the 20 open ones are locked; opening the next five needs level 10 and its price
 		Click(bag.GetCurrentPageItemTrans(0, 20).GetComponent<UIButton>());
 		Assert.Equal(9, GameData.Message._MessageID);
 		Assert.Null(WaitFor(Protocol.CW_LIMIT, -1, 100));
+		UserInfo(GDUserInfo.IDX_level, 10);
+		Engine.Run(40, 0.05f);	// a locked slot answers once in 2 s
+		Click(bag.GetCurrentPageItemTrans(0, 20).GetComponent<UIButton>());
+		Assert.Equal(10, GameData.Message._MessageID);
+		Click(Find<GUIMessage4>().m_OK2);
+		Assert.Equal(0, Request(Protocol.CW_LIMIT).getInt(0));
+		UserInfo(GDUserInfo.IDX_nItemMain, 25);
+		Assert.Equal("2 / 25", bag.m_BagNum.text);
+		Assert.NotNull(bag.GetCurrentPageItemTrans(1, 3));	// the five slots open over a new page
+	}
+
+	[Fact]
+	public void J52_ItemsAreSoldAndUsedFromTheirTipsAndOneWithoutAScriptHasNoUse()
+	{
+		GUIItemBag bag = Bag(20, 0, 501, 150004, 5, 1, 502, 140000, 1, 2, 503, 100001, 3);
+		Press(bag.GetCurrentPageItemTrans(0, 2));
+		GUIToolTip_ItemNormal normal = Find<GUIToolTip_ItemNormal>();
+		Assert.True(normal.m_Sell.gameObject.activeSelf);
+		Assert.False(normal.m_Use.gameObject.activeSelf);
+		Click(normal.m_Close);
+		Assert.True(normal == null);
+
+		Press(bag.GetCurrentPageItemTrans(0, 0));
+		GUIToolTip_ItemRes tip = Find<GUIToolTip_ItemRes>();
+		Assert.Equal("[02fe19]Item Res 150004[-]", tip.m_Name.text);
+		Click(tip.m_Sell);
+		GUINumSelect select = Find<GUINumSelect>();
+		Assert.Equal("25", select.m_PriceTotal.text);	// all five at 5 gold
+		Click(select.m_Sub);
+		Click(select.m_Confirm);
+		NetEvent sale = Request(Protocol.CW_ITEM, GDBag.OP_SALE);
+		Assert.Equal(new[] { 0, 4 }, new[] { sale.getInt(10), sale.getInt(10) });
+		Reply(Protocol.WC_ITEM_RES, e => { e.putInt(GDBag.OP_SALE, 8); e.putInt(0, 10); e.putInt(20, 32); });
+		Transform flying = bag.m_FlyTemplate.transform.parent;	// the earned gold flies off the slot
+		Assert.Equal("+20", flying.GetChild(flying.GetChildCount() - 1).GetComponentInChildren<UILabel>().text);
+		SendSlot(0, 501, 150004, 1);
+		Assert.Equal("x1", Suffix(bag, 0).text);
+
+		Press(bag.GetCurrentPageItemTrans(0, 0));
+		Click(Find<GUIToolTip_ItemRes>().m_Use);
+		Assert.Equal("100", Find<GUINumSelect>().m_PriceTotal.text);	// its gold
+		Click(Find<GUINumSelect>().m_Confirm);
+		NetEvent use = Request(Protocol.CW_ITEM, GDBag.OP_USE);
+		Assert.Equal(new[] { 0, 1 }, new[] { use.getInt(10), use.getInt(10) });
+		Reply(Protocol.WC_ITEM_RES, e => { e.putInt(ActionItemData.OP_REMOVE, 8); e.putInt(1, 1); e.putInt(0, 10); });
+		Assert.Equal("2 / 20", bag.m_BagNum.text);
+
+		Press(bag.GetCurrentPageItemTrans(0, 1));	// a box is used one at a time
+		Click(Find<GUIToolTip_ItemBox>().m_Use);
+		NetEvent box = Request(Protocol.CW_ITEM, GDBag.OP_USE);
+		Assert.Equal(new[] { 1, 1 }, new[] { box.getInt(10), box.getInt(10) });
+		Assert.Null(Find<GUIToolTip_ItemBox>());
 	}
 }

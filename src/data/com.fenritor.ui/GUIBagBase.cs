@@ -349,7 +349,7 @@ public class GUIBagBase : GUIBase {
 
     private void RefreshBagSlot()
     {
-        if (!_OpenBagOperation || _OpenNumOP == GDUserInfo.IDX_nItemMain || _OpenBag == GameData.UserInfo.getInt(_OpenNumOP)) return;
+        if (!_OpenBagOperation || _OpenNumOP == GDUserInfo.IDX_nItemTemp || _OpenBag == GameData.UserInfo.getInt(_OpenNumOP)) return;
 
         _OpenBag = GameData.UserInfo.getInt(_OpenNumOP);
 

@@ -1,0 +1,4 @@
+// The tip GDToolTip opens for an Item_Hero.
+public class GUIToolTip_ItemHero : GUIToolTip_Item
+{
+}

@@ -1,0 +1,4 @@
+// The tip GDToolTip opens for an Item_Normal.
+public class GUIToolTip_ItemNormal : GUIToolTip_Item
+{
+}
