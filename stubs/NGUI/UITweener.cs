@@ -185,22 +185,8 @@ public class TweenRotation : UITweener
 }
 
 // Euler angles, interpolated as numbers, so that a turn can go past 360 degrees.
-public class TweenAngle : UITweener
+public class TweenAngle : TweenRotation
 {
-	public Vector3 from;
-	public Vector3 to;
-
-	protected override void Awake()
-	{
-		if (!mSetUp)
-			from = to = transform.localEulerAngles;
-		mSetUp = true;
-	}
-
-	protected override void Sample(float factor)
-	{
-		transform.localEulerAngles = Lerp(from, to, factor);
-	}
 }
 
 // The alpha of the widget on the same object, else of the panel.
