@@ -67,7 +67,7 @@ public class ItemJobsTests : SignedInTests
 	}
 
 	[Fact]
-	public void J57_HarvestInfoOpensTheScreenAndAFullJadeTreeIsPicked()
+	public void J57_HarvestInfoOpensTheScreenAFullJadeTreeIsPickedAndAnExtraGoldPickIsPaid()
 	{
 		UserInfo(GDUserInfo.IDX_level, 0);	// a tree fills in (1 + level) minutes
 		GameData.Resource.RequestResourceInfo();
@@ -198,7 +198,7 @@ public class ItemJobsTests : SignedInTests
 	}
 
 	[Fact]
-	public void J59_TurntableSpinsOnceShowsTheWinAndOthersWinsAndWaitsForTheReplyBeforeAnotherSpin()
+	public void J59_TurntableSpinsOnceAndTenShowsTheWinAndOthersWinsAndWaitsForTheReply()
 	{
 		Engine.PlaceholderArrayLengths["GUITurnTable.m_TurnPanels"] = 8;	// a slot each 45 degrees
 		GUITurnTable table = Open<GUITurnTable>("GUITurnTable");
@@ -416,5 +416,9 @@ public class ItemJobsTests : SignedInTests
 		NetEvent box = Request(Protocol.CW_ITEM, GDBag.OP_USE);
 		Assert.Equal(new[] { 1, 1 }, new[] { box.getInt(10), box.getInt(10) });
 		Assert.Null(Find<GUIToolTip_ItemBox>());
+
+		global::Item.Gen(0, 150004, 1).tooltip(GDToolTip.NoSale | GDToolTip.NoAction);	// a reward's tip, as GUICopy shows it
+		GUIToolTip_ItemRes reward = Find<GUIToolTip_ItemRes>();
+		Assert.False(reward.m_Sell.gameObject.activeSelf || reward.m_Use.gameObject.activeSelf);
 	}
 }
