@@ -26,7 +26,7 @@ public class MainCityJobsTests : SignedInTests
 
 	// WC_USER_INFO_RES as the server sends a change: the dirty bits of the 37 attributes, then the changed ones
 	// (pairs of GDUserInfo.IDX_* and value: the nickname a string, the others ints), and no daily counters
-	internal static NetEvent UserInfo(params object[] changes)
+	static NetEvent Changes(params object[] changes)
 	{
 		NetEvent evt = new NetEvent(Protocol.WC_USER_INFO_RES);
 		evt.putInt(1, 1);
@@ -156,7 +156,7 @@ public class MainCityJobsTests : SignedInTests
 	[Fact]
 	public void J09_PlayerDataArrivesAsDeltasAndTheBarsShowIt()
 	{
-		Send(UserInfo(GDUserInfo.IDX_nickname, "刘备", GDUserInfo.IDX_level, 4, GDUserInfo.IDX_power, 1200, GDUserInfo.IDX_energy, 30,
+		Send(Changes(GDUserInfo.IDX_nickname, "刘备", GDUserInfo.IDX_level, 4, GDUserInfo.IDX_power, 1200, GDUserInfo.IDX_energy, 30,
 			GDUserInfo.IDX_maxenergy, 60));
 		GUIPlayerInfoBar bar = Screen<GUIPlayerInfoBar>();
 		Assert.Equal("刘备", bar.m_PlayerName.text);
@@ -165,7 +165,7 @@ public class MainCityJobsTests : SignedInTests
 		Assert.Equal(0.5f, bar.m_StaminaSlider.sliderValue);
 
 		// only the changed attributes come: the level rises, the rest stays
-		Send(UserInfo(GDUserInfo.IDX_level, 5, GDUserInfo.IDX_exp, 50));
+		UserInfo(GDUserInfo.IDX_level, 5, GDUserInfo.IDX_exp, 50);
 		Assert.Equal("5", bar.m_Level.text);
 		Assert.Equal("1200", bar.m_Cup.text);
 		Assert.Equal("刘备", GameData.UserInfo.getString(GDUserInfo.IDX_nickname));
@@ -325,7 +325,7 @@ public class MainCityJobsTests : SignedInTests
 	{
 		GUIMain main = (GUIMain)UnityEngine.Object.FindObjectOfType(typeof(GUIMain));	// the main city's hub bar
 		Assert.NotNull(WaitFor(Protocol.CW_PVP, GDWanted.OP_REWARD_CHECK));	// asked for as it shows
-		Send(UserInfo(GDUserInfo.IDX_level, 0, GDUserInfo.IDX_gold, 1234));
+		UserInfo(GDUserInfo.IDX_level, 0, GDUserInfo.IDX_gold, 1234);
 		Assert.Equal("1234", main.m_Resource[0].text);
 		Click(main.m_SystemButton[13].gameObject);
 		Assert.Equal("GUIMall", GUISystem.getCurrentLayer().LayerName);
@@ -338,7 +338,7 @@ public class MainCityJobsTests : SignedInTests
 		Click(main.m_SystemButton[15].gameObject);
 		Assert.Equal(38, GameData.Message._MessageID);
 		Assert.Equal("1", GameData.Message.getParam(0));
-		Send(UserInfo(GDUserInfo.IDX_level, 1));
+		UserInfo(GDUserInfo.IDX_level, 1);
 		Assert.True(GameData.GUISwitch.CheckSwitch(31));
 
 		// the tips: a random one, and shortcuts to the systems open at this level (here to combining)
@@ -377,9 +377,9 @@ public class MainCityJobsTests : SignedInTests
 	{
 		// the alchemy stove is ready (user info 28 = 4): a dot lights on the main city's button, and goes when it is not
 		GUIMain main = (GUIMain)UnityEngine.Object.FindObjectOfType(typeof(GUIMain));
-		Send(UserInfo(GDUserInfo.IDX_level, 1, GDUserInfo.IDX_stove, 4));
+		UserInfo(GDUserInfo.IDX_level, 1, GDUserInfo.IDX_stove, 4);
 		Assert.True(main.m_Events[3].gameObject.activeSelf);
-		Send(UserInfo(GDUserInfo.IDX_stove, 0));
+		UserInfo(GDUserInfo.IDX_stove, 0);
 		Assert.False(main.m_Events[3].gameObject.activeSelf);
 
 		// a tap beside the buildings hits nothing; on the battle building it shows the bar's battle choice; on the army's,
@@ -454,7 +454,7 @@ public class AnnouncementJobsTests : SignedInTests
 	{
 		GUIAnnouncement announcement = (GUIAnnouncement)UnityEngine.Object.FindObjectOfType(typeof(GUIAnnouncement));
 		Assert.Equal(GameData.Login.getAnnounce(), announcement.m_Announce.text);
-		Send(MainCityJobsTests.UserInfo(GDUserInfo.IDX_level, 1));	// the lucky draw open
+		UserInfo(GDUserInfo.IDX_level, 1);	// the lucky draw open
 		Click(announcement.m_Close.gameObject, "");
 		Assert.True(announcement == null);
 		Assert.NotNull(UnityEngine.Object.FindObjectOfType(typeof(GUITurnTable)));
