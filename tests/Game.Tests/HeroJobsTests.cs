@@ -139,8 +139,83 @@ public abstract class JobsTestBase : System.IDisposable
 	}
 }
 
-public class HeroJobsTests : JobsTestBase
+public class HeroJobsTests : SignedInTests
 {
+	public HeroJobsTests()
+	{
+		Engine.Errors.Clear();
+	}
+
+	// the heroes and the player's fields these tests set go back to none
+	public override void Dispose()
+	{
+		HeroList();
+		UserInfo(GDUserInfo.IDX_nHeroActived, 0, GDUserInfo.IDX_gold, 0, GDUserInfo.IDX_jade, 0);
+		base.Dispose();
+	}
+
+	static void NoErrors()
+	{
+		// the heroes' 3D models come from asset bundles, which the tests do not load: no model, no action to play;
+		// a DelayExecute on a placeholder of the main city (GUITarget, Effect_New) has no target: only a prefab sets one
+		string[] errors = Engine.Errors.FindAll(e => !e.Contains("load Model fail") && !e.Contains("Generator UI Model")
+			&& !e.Contains("Command.PushCommand") && !e.Contains("DelayExecute")).ToArray();
+		Assert.True(errors.Length == 0, string.Join("\n", errors));
+	}
+
+	static void Click(Component button)
+	{
+		button.gameObject.SendMessage("OnClick");
+	}
+
+	static string Text(GameObject screen, string path)
+	{
+		return screen.transform.Find(path).GetComponent<UILabel>().text;
+	}
+
+	// one active hero as HeroInfo.unpack reads it (2 training points spent on the first training item)
+	static void PutHero(NetEvent evt, int sid, int level)
+	{
+		evt.putInt(sid, GDUnit.Bit_ServerID);
+		evt.putInt(1, GDUnit.Bit_HeroID);
+		evt.putInt(10001, GDUnit.Bit_AiID);
+		evt.putInt(0, GDUnit.Bit_WeaponID);
+		evt.putInt(0, 8);
+		evt.putInt(level, 8);
+		evt.putInt(0, 4);
+		evt.putInt(1000, 32);	// combat, unchanged (no power effect)
+		evt.putInt(0, 32);
+		for (int i = 0; i < 8; i++)
+			evt.putInt(10, 16);
+		evt.putInt(5, 16);
+		for (int i = 0; i < 4; i++)
+			evt.putInt(1, 7);
+		for (int i = 0; i < HeroInfo.MaxTacticNum; i++)
+			evt.putInt(0, 4);
+		evt.putInt(10, 9);
+		for (int i = 0; i < HeroInfo.MaxTrainNum; i++)
+			evt.putInt(i == 0 ? 2 : 0, 4);
+		for (int i = 0; i < HeroInfo.MaxItemNum; i++)
+			evt.putInt(0, 1);
+		for (int i = 0; i < HeroInfo.MaxAttributeNum; i++)
+			evt.putInt(1, 32);
+		evt.putString("");
+	}
+
+	void HeroList(params int[] sidLevel)
+	{
+		NetEvent evt = new NetEvent(Protocol.WC_HERO_RES);
+		evt.putInt(ActionHeroData.OP_LIST, 8);
+		evt.putInt(1, 1);
+		for (int i = 0; i < GDUnit.MaxActiveHero; i++)
+		{
+			evt.putInt(i * 2 < sidLevel.Length ? 1 : 0, 1);
+			if (i * 2 < sidLevel.Length)
+				PutHero(evt, sidLevel[i * 2], sidLevel[i * 2 + 1]);
+		}
+		Send(evt);
+	}
+
 	// the hero in slot 0 of the reply, as ResSelfHeroData reads it
 	void HeroData(int slot, int sid, int level)
 	{
@@ -149,7 +224,7 @@ public class HeroJobsTests : JobsTestBase
 		evt.putInt(slot, 8);
 		evt.putInt(1, 1);
 		PutHero(evt, sid, level);
-		Reply(evt);
+		Send(evt);
 	}
 
 	[Fact]
@@ -163,7 +238,7 @@ public class HeroJobsTests : JobsTestBase
 
 		Click(list.transform.Find("m_HeroLists_1/GUIHeroPanel/GUIHeroLIst_Rankup"));
 		GameData.Message.MessageOK();
-		GameServerStub.Request req = m_Server.WaitFor(Protocol.CW_HERO, GDUnit.OP_LEVEL_UP);
+		GameServerStub.Request req = WaitFor(Protocol.CW_HERO, GDUnit.OP_LEVEL_UP);
 		Assert.Equal(702, req.Event.getInt(GDUnit.Bit_ServerID));
 		HeroData(1, 702, 6);
 		Assert.Equal(6, GameData.Unit.GetSelfHeroInfoBySlot(1).level);
@@ -178,12 +253,12 @@ public class HeroJobsTests : JobsTestBase
 		GameObject list = Open("GUIHeroList");
 		Engine.PlaceholderArrayLength = 11;	// the promotion window shows 11 attributes
 		Click(list.transform.Find("m_HeroLists_0/GUIHeroPanel/GUIHeroLIst_Rankup"));
-		GUIHeroList_GradeUp gradeUp = (GUIHeroList_GradeUp)Object.FindObjectOfType(typeof(GUIHeroList_GradeUp));
+		GUIHeroList_GradeUp gradeUp = (GUIHeroList_GradeUp)UnityEngine.Object.FindObjectOfType(typeof(GUIHeroList_GradeUp));
 		Assert.EndsWith("5", gradeUp.m_Attributes[0].text);	// force after the promotion (Grade table)
 		Assert.StartsWith("[FF0000]", gradeUp.m_CostGold.text);	// 10 gold is not enough: shown in red
 
 		Click(gradeUp.m_GradeUp);
-		Assert.Equal(701, m_Server.WaitFor(Protocol.CW_HERO, GDUnit.OP_GRADE_UP).Event.getInt(GDUnit.Bit_ServerID));
+		Assert.Equal(701, WaitFor(Protocol.CW_HERO, GDUnit.OP_GRADE_UP).Event.getInt(GDUnit.Bit_ServerID));
 		HeroData(0, 701, 10);
 		Assert.Equal(10, GameData.Unit.GetSelfHeroInfoBySlot(0).level);
 		NoErrors();
@@ -232,7 +307,7 @@ public class HeroJobsTests : JobsTestBase
 		GUITrain train = HeroTab(1).m_GUITrain;
 		Click(train.m_ResetPotential);
 		GameData.Message.MessageOK();
-		Assert.Equal(701, m_Server.WaitFor(Protocol.CW_TRAIN, GDTrain.OP_RESET).Event.getInt(32));
+		Assert.Equal(701, WaitFor(Protocol.CW_TRAIN, GDTrain.OP_RESET).Event.getInt(32));
 		NetEvent res = new NetEvent(Protocol.WC_TRAIN_RES);
 		res.putInt(GDTrain.OP_RESET, 8);
 		res.putInt(1, 1);
@@ -240,12 +315,12 @@ public class HeroJobsTests : JobsTestBase
 		res.putInt(12, 9);
 		for (int i = 0; i < HeroInfo.MaxTrainNum; i++)
 			res.putInt(0, 4);
-		Reply(res);
+		Send(res);
 		Assert.Equal("12", train.m_Potential.text);
 
 		int sent = m_Server.Requests.Length;
 		Click(train.m_ResetPotential);	// nothing spent now: the button is off, nothing goes
-		Assert.Null(m_Server.WaitFor(Protocol.CW_TRAIN, GDTrain.OP_RESET, 200, sent));
+		Assert.Null(WaitFor(Protocol.CW_TRAIN, GDTrain.OP_RESET, 200, sent));
 		NoErrors();
 	}
 
@@ -255,18 +330,18 @@ public class HeroJobsTests : JobsTestBase
 		GUISkill skill = HeroTab(0).m_GUISkill;
 		Click(skill.m_Skills[2]);
 		Click(skill.m_SkillLevelUp);
-		NetEvent up = m_Server.WaitFor(Protocol.CW_HERO, GDUnit.OP_SKILL_LEVEL_UP).Event;
+		NetEvent up = WaitFor(Protocol.CW_HERO, GDUnit.OP_SKILL_LEVEL_UP).Event;
 		Assert.Equal(new[] { 701, 2 }, new[] { up.getInt(GDUnit.Bit_ServerID), up.getInt(4) });
 		NetEvent res = new NetEvent(Protocol.WC_HERO_RES);
 		res.putInt(ActionHeroData.OP_SKILL_LEVEL_UP, 8);
 		res.putInt(0, 1);
 		res.putInt(9, 10);	// refused: the server's message
-		Reply(res);
+		Send(res);
 		Assert.Equal(Dic.get(DBCManager.getDBC("Message").findValue("desc", "id", "9").strVal()), GameData.Message.getMessage());
 
 		Click(skill.m_Reset);
 		GameData.Message.MessageOK();
-		Assert.Equal(701, m_Server.WaitFor(Protocol.CW_HERO, GDUnit.OP_SKILL_RESET).Event.getInt(GDUnit.Bit_ServerID));
+		Assert.Equal(701, WaitFor(Protocol.CW_HERO, GDUnit.OP_SKILL_RESET).Event.getInt(GDUnit.Bit_ServerID));
 		NoErrors();
 	}
 
@@ -279,7 +354,7 @@ public class HeroJobsTests : JobsTestBase
 		res.putInt(701, GDUnit.Bit_ServerID);
 		foreach (int g in growth)
 			res.putInt(g, 16);
-		Reply(res);
+		Send(res);
 	}
 
 	[Fact]
@@ -288,14 +363,14 @@ public class HeroJobsTests : JobsTestBase
 		GUIDevelop develop = HeroTab(2).m_GUIDevelop;
 		Click(develop.m_DevelopSelect[1]);
 		Click(develop.m_Again);
-		NetEvent again = m_Server.WaitFor(Protocol.CW_HERO, GDUnit.OP_FOSTER).Event;
+		NetEvent again = WaitFor(Protocol.CW_HERO, GDUnit.OP_FOSTER).Event;
 		Assert.Equal(new[] { 701, 1 }, new[] { again.getInt(GDUnit.Bit_ServerID), again.getInt(GDUnit.Bit_HeroFoster) });
 		Foster(ActionHeroData.OP_FOSTER, 12, 4, 5, 6);
 		Assert.EndsWith("[00FF00]12[-]", develop.m_AptitudeNew[0].text);	// better than the 10 it has: green
 		Assert.EndsWith("[FF0000]4[-]", develop.m_AptitudeNew[1].text);		// worse: red
 
 		Click(develop.m_Save);
-		Assert.Equal(701, m_Server.WaitFor(Protocol.CW_HERO, GDUnit.OP_FOSTER_OK).Event.getInt(GDUnit.Bit_ServerID));
+		Assert.Equal(701, WaitFor(Protocol.CW_HERO, GDUnit.OP_FOSTER_OK).Event.getInt(GDUnit.Bit_ServerID));
 		Foster(ActionHeroData.OP_FOSTER_OK, 12, 4, 5, 6);
 		Assert.Equal(12, GameData.Unit.GetSelfHeroInfoByID(701).forceEx);
 		Assert.EndsWith("[00FF00]+12[-]", develop.m_AptitudeCurrent[0].text);
@@ -309,21 +384,21 @@ public class HeroJobsTests : JobsTestBase
 		Click(tactics.m_SwitchState);	// from the learned tactics (none) to those to learn
 		Click(tactics.m_TacticsList[2]);
 		Click(tactics.m_Learn);
-		NetEvent learn = m_Server.WaitFor(Protocol.CW_HERO, GDUnit.OP_FORMATION_OPEN).Event;
+		NetEvent learn = WaitFor(Protocol.CW_HERO, GDUnit.OP_FORMATION_OPEN).Event;
 		Assert.Equal(new[] { 701, 2 }, new[] { learn.getInt(GDUnit.Bit_ServerID), learn.getInt(4) });
 		NetEvent res = new NetEvent(Protocol.WC_HERO_RES);
 		res.putInt(ActionHeroData.OP_FORMATION_OPEN, 8);
 		res.putInt(701, 32);
 		res.putInt(2, 4);
 		res.putInt(1, 4);
-		Reply(res);
+		Send(res);
 		Assert.Equal(1, GameData.Unit.GetSelfHeroInfoByID(701).tacticLevel[2]);
 
 		Click(tactics.m_SwitchState);	// to the learned tactics
 		Assert.EndsWith("Lv.1", tactics.m_TacticsList[0].Find("GUIEmbattle_Tactics_Name").GetComponent<UILabel>().text);
 		Click(tactics.m_TacticsList[0]);
 		Click(tactics.m_LevelUp);
-		NetEvent up = m_Server.WaitFor(Protocol.CW_HERO, GDUnit.OP_TACTIC_LEVEL_UP).Event;
+		NetEvent up = WaitFor(Protocol.CW_HERO, GDUnit.OP_TACTIC_LEVEL_UP).Event;
 		Assert.Equal(new[] { 701, 2 }, new[] { up.getInt(GDUnit.Bit_ServerID), up.getInt(4) });
 		NoErrors();
 	}
