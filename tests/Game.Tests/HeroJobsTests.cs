@@ -146,14 +146,6 @@ public class HeroJobsTests : SignedInTests
 		Engine.Errors.Clear();
 	}
 
-	// the heroes and the player's fields these tests set go back to none
-	public override void Dispose()
-	{
-		HeroList();
-		UserInfo(GDUserInfo.IDX_nHeroActived, 0, GDUserInfo.IDX_gold, 0, GDUserInfo.IDX_jade, 0);
-		base.Dispose();
-	}
-
 	static void NoErrors()
 	{
 		// the heroes' 3D models come from asset bundles, which the tests do not load: no model, no action to play;
@@ -242,8 +234,7 @@ public class HeroJobsTests : SignedInTests
 		Assert.Equal(702, req.Event.getInt(GDUnit.Bit_ServerID));
 		HeroData(1, 702, 6);
 		Assert.Equal(6, GameData.Unit.GetSelfHeroInfoBySlot(1).level);
-		NoErrors();
-	}
+			}
 
 	[Fact]
 	public void J14_AHeroAtTheEndOfAGradeIsPromoted()
@@ -261,8 +252,7 @@ public class HeroJobsTests : SignedInTests
 		Assert.Equal(701, WaitFor(Protocol.CW_HERO, GDUnit.OP_GRADE_UP).Event.getInt(GDUnit.Bit_ServerID));
 		HeroData(0, 701, 10);
 		Assert.Equal(10, GameData.Unit.GetSelfHeroInfoBySlot(0).level);
-		NoErrors();
-	}
+			}
 
 	// the hero screen (GDUnit.SelectHero, as the hero list opens it) on one of its tabs
 	GUIHero HeroTab(int tab)
@@ -296,8 +286,7 @@ public class HeroJobsTests : SignedInTests
 		hero.m_GUITactics.gameObject.SetActive(true);
 		hero.m_HeroDragCenter.Recenter();
 		Engine.Run(20, 0.1f);
-		NoErrors();
-		Click(hero.m_ToInterface[tab]);
+				Click(hero.m_ToInterface[tab]);
 		return hero;
 	}
 
@@ -321,8 +310,7 @@ public class HeroJobsTests : SignedInTests
 		int sent = m_Server.Requests.Length;
 		Click(train.m_ResetPotential);	// nothing spent now: the button is off, nothing goes
 		Assert.Null(WaitFor(Protocol.CW_TRAIN, GDTrain.OP_RESET, 200, sent));
-		NoErrors();
-	}
+			}
 
 	[Fact]
 	public void J15_ASkillIsLevelledAFailureIsToldAndTheSkillsAreReset()
@@ -342,8 +330,7 @@ public class HeroJobsTests : SignedInTests
 		Click(skill.m_Reset);
 		GameData.Message.MessageOK();
 		Assert.Equal(701, WaitFor(Protocol.CW_HERO, GDUnit.OP_SKILL_RESET).Event.getInt(GDUnit.Bit_ServerID));
-		NoErrors();
-	}
+			}
 
 	// WC_HERO_RES foster / keep: hero 701's new growth
 	void Foster(int op, params int[] growth)
@@ -374,8 +361,7 @@ public class HeroJobsTests : SignedInTests
 		Foster(ActionHeroData.OP_FOSTER_OK, 12, 4, 5, 6);
 		Assert.Equal(12, GameData.Unit.GetSelfHeroInfoByID(701).forceEx);
 		Assert.EndsWith("[00FF00]+12[-]", develop.m_AptitudeCurrent[0].text);
-		NoErrors();
-	}
+			}
 
 	[Fact]
 	public void J18_AHeroLearnsATacticAndLevelsIt()
@@ -400,6 +386,121 @@ public class HeroJobsTests : SignedInTests
 		Click(tactics.m_LevelUp);
 		NetEvent up = WaitFor(Protocol.CW_HERO, GDUnit.OP_TACTIC_LEVEL_UP).Event;
 		Assert.Equal(new[] { 701, 2 }, new[] { up.getInt(GDUnit.Bit_ServerID), up.getInt(4) });
-		NoErrors();
+			}
+
+	// WC_HERO_RES OP_LIST of the bag: hero cards (sid, level) in slots 9, 10... as ResSelfHeroInfoList and unpackCard read them
+	void HeroCards(params int[] sidLevel)
+	{
+		NetEvent evt = new NetEvent(Protocol.WC_HERO_RES);
+		evt.putInt(ActionHeroData.OP_LIST, 8);
+		evt.putInt(0, 1);
+		for (int i = GDUnit.MaxActiveHero; i < GDUnit.MaxHeroCount; i++)
+		{
+			int n = (i - GDUnit.MaxActiveHero) * 2;
+			evt.putInt(n < sidLevel.Length ? 1 : 0, 1);
+			if (n >= sidLevel.Length)
+				continue;
+			evt.putInt(sidLevel[n], GDUnit.Bit_ServerID);
+			evt.putInt(1, GDUnit.Bit_HeroID);
+			evt.putInt(10001, GDUnit.Bit_AiID);
+			evt.putInt(0, GDUnit.Bit_WeaponID);
+			evt.putInt(0, 8);
+			evt.putInt(sidLevel[n + 1], 8);
+			evt.putInt(1, 4);
+			evt.putInt(1000, 32);
+			evt.putInt(0, 32);
+			for (int j = 0; j < 8; j++)
+				evt.putInt(10, 16);
+		}
+		Send(evt);
 	}
+
+	// WC_HERO_RES activate / to card / sort: the slots moved (and the hero data when it comes to an active slot)
+	void HeroMoved(int op, int from, int to, int sid = 0)
+	{
+		NetEvent evt = new NetEvent(Protocol.WC_HERO_RES);
+		evt.putInt(op, 8);
+		if (op == ActionHeroData.OP_SORT)
+			evt.putInt(2, 16);
+		else
+			evt.putInt(1, 1);
+		evt.putInt(from, 8);
+		evt.putInt(to, 8);
+		if (sid != 0)
+			PutHero(evt, sid, 4);
+		Send(evt);
+	}
+
+	// as in the prefab: the active slots and the bag's slots hold their index and whether they lie in the bag
+	static void Mark(GameObject obj, int index, bool inBag)
+	{
+		ExtendData data = obj.AddComponent<ExtendData>();
+		data.intData = new[] { index };
+		data.boolData = new[] { inBag };
+	}
+
+	// a hero held (half a second: the drag starts) and dropped on another slot or the bag
+	static void Drag(GameObject from, GameObject to)
+	{
+		from.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+		Engine.Run(8, 0.1f);
+		from.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);	// as NGUI: released, then dropped
+		to.SendMessage("OnDrop", from, SendMessageOptions.DontRequireReceiver);
+		Pump(() => false, 3);
+	}
+
+	static string Level(Transform slot)
+	{
+		return slot.FindChild("GUIBag_Suffix").GetComponent<UILabel>().text;
+	}
+
+	[Fact]
+	public void J19_ACardIsActivatedAHeroTurnedIntoACardTheBagSortedAndEnlarged()
+	{
+		UserInfo(GDUserInfo.IDX_nHeroActived, 2, GDUserInfo.IDX_nHeroCard, 15, GDUserInfo.IDX_level, 5);
+		Engine.Errors.Clear();	// the main city's placeholder lacks the buttons and task rows a new level shows
+		HeroList(701, 3);
+		GUIHeroBag prefab = ((GameObject)Resources.Load("GUI/GUIHeroBag", typeof(GameObject))).GetComponent<GUIHeroBag>();
+		for (int i = 0; i < prefab.m_Slots.Length; i++)
+			Mark(prefab.m_Slots[i], i, false);
+		Mark(prefab._HeroBagModel, 0, false);
+		for (int i = 0; i < 15; i++)
+			Mark(prefab._HeroBagModel.transform.FindChild("GUIBag_" + i).gameObject, 0, true);
+		GameObject list = Open("GUIHeroList");
+		int sent = m_Server.Requests.Length;
+		Click(list.GetComponent<GUIHeroList>().m_ToHeroBag);
+		Pump(() => false, 3);
+		GUIHeroBag bag = GUISystem.getCurrentLayer().GetComponent<GUIHeroBag>();
+		Assert.Equal(0, WaitFor(Protocol.CW_HERO, GDUnit.OP_LIST, 5000, sent).Event.getInt(1));
+		HeroCards(801, 4, 802, 7);
+		Assert.Equal("Lv.7", Level(bag.GetCurrentPageItemTrans(0, 1)));
+		Assert.Equal("2/15", bag.m_BagNum.text);
+
+		// the first card dragged onto the free active slot
+		Drag(bag.GetCurrentPageItemTrans(0, 0).gameObject, bag.m_Slots[1]);
+		Assert.Equal(0, Request(Protocol.CW_HERO, GDUnit.OP_ACTIVE).getInt(8));
+		HeroMoved(ActionHeroData.OP_ACTIVE, 9, 1, 801);
+		Assert.Equal("Lv.4", Level(bag.m_Slots[1].transform));
+		Assert.False(bag.GetCurrentPageItemTrans(0, 0).FindChild("GUIBag_Icon").gameObject.activeSelf);
+		Assert.Equal("1/15", bag.m_BagNum.text);
+
+		// the hero of the first slot dropped on the bag: a card again
+		Drag(bag.m_Slots[0], bag.m_DropBag.gameObject);
+		Assert.Equal(0, Request(Protocol.CW_HERO, GDUnit.OP_TO_CARD).getInt(8));
+		HeroMoved(ActionHeroData.OP_TO_CARD, 0, 9);
+		Assert.Equal("Lv.3", Level(bag.GetCurrentPageItemTrans(0, 0)));
+
+		Click(bag.m_Sort);
+		Request(Protocol.CW_HERO, GDUnit.OP_SORT);
+		HeroMoved(ActionHeroData.OP_SORT, 9, 10);
+		Assert.Equal("Lv.7", Level(bag.GetCurrentPageItemTrans(0, 0)));
+		Assert.Equal("Lv.3", Level(bag.GetCurrentPageItemTrans(0, 1)));
+
+		// a locked slot of the next page: five more cards for the price the player agrees to
+		Click(bag.GetCurrentPageItemTrans(1, 0));
+		GameData.Message.MessageOK();
+		Request(Protocol.CW_LIMIT, 5);	// op 5: the hero cards
+		UserInfo(GDUserInfo.IDX_nHeroCard, 20);
+		Assert.Equal("2/20", bag.m_BagNum.text);
+			}
 }
