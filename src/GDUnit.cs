@@ -309,7 +309,7 @@ public class GDUnit :GDBase
 		evt.putInt( GDUnit.OP_INHERIT , 8);
 		for( int i = 0; i < slots.Count; ++i )
 			evt.putInt( (int)slots[i] , 8 );
-		evt.putInt( 1, level );
+		evt.putInt( level, 1 );
 		evt.flip();
 		NetWork.sendWorldEvent(evt);
 	}

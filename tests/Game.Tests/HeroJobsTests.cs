@@ -398,21 +398,26 @@ public class HeroJobsTests : SignedInTests
 		{
 			int n = (i - GDUnit.MaxActiveHero) * 2;
 			evt.putInt(n < sidLevel.Length ? 1 : 0, 1);
-			if (n >= sidLevel.Length)
-				continue;
-			evt.putInt(sidLevel[n], GDUnit.Bit_ServerID);
-			evt.putInt(1, GDUnit.Bit_HeroID);
-			evt.putInt(10001, GDUnit.Bit_AiID);
-			evt.putInt(0, GDUnit.Bit_WeaponID);
-			evt.putInt(0, 8);
-			evt.putInt(sidLevel[n + 1], 8);
-			evt.putInt(1, 4);
-			evt.putInt(1000, 32);
-			evt.putInt(0, 32);
-			for (int j = 0; j < 8; j++)
-				evt.putInt(10, 16);
+			if (n < sidLevel.Length)
+				PutCard(evt, sidLevel[n], sidLevel[n + 1], 0);
 		}
 		Send(evt);
+	}
+
+	// one hero card (quality 1) as ResSelfHeroInfoList and unpackCard read it
+	static void PutCard(NetEvent evt, int sid, int level, int rebuilt)
+	{
+		evt.putInt(sid, GDUnit.Bit_ServerID);
+		evt.putInt(1, GDUnit.Bit_HeroID);
+		evt.putInt(10001, GDUnit.Bit_AiID);
+		evt.putInt(0, GDUnit.Bit_WeaponID);
+		evt.putInt(0, 8);
+		evt.putInt(level, 8);
+		evt.putInt(1, 4);
+		evt.putInt(1000, 32);
+		evt.putInt(rebuilt, 32);
+		for (int j = 0; j < 8; j++)
+			evt.putInt(10, 16);
 	}
 
 	// WC_HERO_RES activate / to card / sort: the slots moved (and the hero data when it comes to an active slot)
@@ -503,4 +508,84 @@ public class HeroJobsTests : SignedInTests
 		UserInfo(GDUserInfo.IDX_nHeroCard, 20);
 		Assert.Equal("2/20", bag.m_BagNum.text);
 			}
+
+	// the screen's tweens, still until played (UITweener is abstract: the placeholder makes none)
+	static UITweener[] Tweens(Component prefab, string name)
+	{
+		UITweener tween = prefab.transform.Find(name).gameObject.AddComponent<TweenScale>();
+		tween.enabled = false;
+		return new[] { tween };
+	}
+
+	// WC_HERO_RES combine, rebuild or inherit: done
+	void Done(int op)
+	{
+		NetEvent evt = Reply(Protocol.WC_HERO_RES, op, 1);
+		evt.putInt(1, 1);	// (combine: it succeeded)
+		Send(evt);
+		Engine.Run(15, 0.1f);
+	}
+
+	static bool Shown(Transform slot)
+	{
+		return slot.FindChild("GUICombine_Level").gameObject.activeSelf;
+	}
+
+	[Fact]
+	public void J20_HeroesAreCombinedRebuiltAndInherited()
+	{
+		UserInfo(GDUserInfo.IDX_nHeroActived, 2, GDUserInfo.IDX_nHeroCard, 15, GDUserInfo.IDX_gold, 5000);
+		HeroList(701, 3);
+		GUICombine prefab = ((GameObject)Resources.Load("GUI/GUICombine", typeof(GameObject))).GetComponent<GUICombine>();
+		Mark(prefab._CombineListModel, 0, true);	// the list's heroes go into the slots
+		foreach (Transform[] slots in new[] { prefab.m_CombineSlots, prefab.m_RebuildSlots, prefab.m_InheritSlots })
+			slots[0].name = "GUICombine_HeroList_0";	// the main hero's slot
+		prefab.m_TweenCombine = Tweens(prefab, "m_TweenCombine");
+		prefab.m_TweenRebuild = Tweens(prefab, "m_TweenRebuild");
+		prefab.m_TweenInherit = Tweens(prefab, "m_TweenInherit");
+		Click(((GUIMain)UnityEngine.Object.FindObjectOfType(typeof(GUIMain))).m_SystemButton[1]);
+		Pump(() => false, 3);
+		GUICombine combine = GUISystem.getCurrentLayer().GetComponent<GUICombine>();
+		Request(Protocol.CW_HERO, GDUnit.OP_SORT);
+		HeroCards(801, 4, 802, 4, 803, 4, 804, 4, 805, 5);
+		Transform list = combine.m_HeroListDragger.transform;
+
+		// the main hero put in, four cards of its kind and quality fill the other slots
+		Drag(Item(list, "_CombineListModel", 5).gameObject, combine.m_CombineSlots[0].gameObject);
+		Click(combine.m_Combine);
+		NetEvent req = Request(Protocol.CW_HERO, GDUnit.OP_COMBINE);
+		Assert.Equal(new[] { 13, 9, 10, 11, 12 }, new[] { req.getInt(8), req.getInt(8), req.getInt(8), req.getInt(8), req.getInt(8) });
+		Done(ActionHeroData.OP_COMBINE);
+		Assert.True(combine.m_Rolling.gameObject.activeSelf);
+		Assert.False(Shown(combine.m_CombineSlots[1]));
+
+		// rebuilt with a card of its kind (put in at once); the hero's new data shows when the effect ends
+		Click(combine.m_ToRebuild);
+		Drag(Item(list, "_CombineListModel", 1).gameObject, combine.m_RebuildSlots[0].gameObject);
+		Click(combine.m_Rebuild);
+		req = Request(Protocol.CW_HERO, GDUnit.OP_RESPAWN);
+		Assert.Equal(new[] { 9, 13 }, new[] { req.getInt(8), req.getInt(8) });
+		NetEvent card = new NetEvent(Protocol.WC_HERO_RES);
+		card.putInt(ActionHeroData.OP_HERO, 8);
+		card.putInt(9, 8);
+		card.putInt(1, 1);
+		PutCard(card, 801, 1, 1);	// rebuilt once
+		Send(card);
+		Done(ActionHeroData.OP_RESPAWN);
+		Assert.Equal("+1", combine.m_RebuildSlots[0].FindChild("GUICombine_RebuildLevel").GetComponent<UILabel>().text);
+
+		// a lower hero's growth passed on to the main one: asked first, then sent with the share chosen (80%)
+		Click(combine.m_ToInherit);
+		Drag(Item(list, "_CombineListModel", 5).gameObject, combine.m_InheritSlots[0].gameObject);
+		Drag(Item(list, "_CombineListModel", 1).gameObject, combine.m_InheritSlots[1].gameObject);
+		Click(combine.m_Inherit);
+		Assert.Equal(56, GameData.Message._MessageID);
+		GameData.Message.MessageOK();
+		GameServerStub.Request inherit = WaitFor(Protocol.CW_HERO, GDUnit.OP_INHERIT);
+		Assert.Equal(5, inherit.Size);	// protocol, op, the two slots and the share: 33 bits
+		Assert.Equal(new[] { 13, 10, 0 }, new[] { inherit.Event.getInt(8), inherit.Event.getInt(8), inherit.Event.getInt(1) });
+		Done(ActionHeroData.OP_INHERIT);
+		Assert.False(Shown(combine.m_InheritSlots[1]));
+		NoErrors();
+	}
 }
