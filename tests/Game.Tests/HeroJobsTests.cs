@@ -588,4 +588,116 @@ public class HeroJobsTests : SignedInTests
 		Assert.False(Shown(combine.m_InheritSlots[1]));
 		NoErrors();
 	}
+
+	// WC_ITEM_RES OP_LIST: items (bag position, code) as GDBag.ResBagList reads them (item id 900 + position)
+	void Items(params int[] posCode)
+	{
+		NetEvent evt = new NetEvent(Protocol.WC_ITEM_RES);
+		evt.putInt(GDBag.OP_LIST, 8);
+		evt.putInt(1, 1);
+		evt.putInt(posCode.Length / 2, 10);
+		for (int i = 0; i < posCode.Length; i += 2)
+		{
+			evt.putInt(posCode[i], 10);
+			evt.putInt(1, 1);
+			evt.putInt(900 + posCode[i], 32);
+			evt.putInt(posCode[i + 1], 20);
+			evt.putInt(1, 10);
+		}
+		Send(evt);
+	}
+
+	// a bag page's prefab ("GUIBag", "GUIBagSoul"): it and its 15 slots hold their index, the slots lie in the bag
+	static void BagPage(string name)
+	{
+		GameObject page = (GameObject)Resources.Load("GUI/" + name, typeof(GameObject));
+		Mark(page, 0, true);
+		for (int i = 0; i < 15; i++)
+			Mark(page.transform.FindChild("GUIBag_" + i).gameObject, 0, true);
+	}
+
+	// pressed and released: once a click, twice a double click
+	static void Tap(GameObject obj, int times = 1)
+	{
+		for (int i = 0; i < times; i++)
+		{
+			obj.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+			obj.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+		}
+		Pump(() => false, 3);
+	}
+
+	static bool Shown(GUIBagBase bag, int index)
+	{
+		return bag.GetCurrentPageItemTrans(0, index).FindChild("GUIBag_Icon").gameObject.activeSelf;
+	}
+
+	[Fact]
+	public void J22_AnArtifactIsMountedLevelledUnmountedAndDecomposed()
+	{
+		UserInfo(GDUserInfo.IDX_nHeroActived, 2, GDUserInfo.IDX_nItemEquip, 15);
+		HeroList(701, 3);
+		Items(GDBag.EquipOffset, 120001, GDBag.EquipOffset + 1, 120003);	// the bag, as the start fetches it
+		BagPage("GUIBag");
+		GUIWarriorSkill prefab = ((GameObject)Resources.Load("GUI/GUIWarriorSkill")).GetComponent<GUIWarriorSkill>();
+		foreach (GameObject hero in prefab.m_HeroList)
+		{
+			for (int j = 0; j < 4; j++)
+				Mark(hero.transform.FindChild("GUIEquipSlot_" + j).gameObject, j, false);
+		}
+		int sent = m_Server.Requests.Length;
+		GUIWarriorSkill skill = Screen<GUIWarriorSkill>();	// nothing in src opens it: the prefab as it is
+		Assert.Equal(GDBag.Bag_Equip, WaitFor(Protocol.CW_ITEM, GDBag.OP_LIST, 5000, sent).Event.getInt(4));
+		GameObject slot = skill.m_HeroList[0].transform.FindChild("GUIEquipSlot_0").gameObject;
+
+		Drag(skill.GetCurrentPageItemTrans(0, 0).gameObject, slot);
+		NetEvent req = Request(Protocol.CW_ITEM, GDBag.OP_MOUNT_EQUIP);
+		Assert.Equal(new[] { 0, 701, 0 }, new[] { req.getInt(8), req.getInt(32), req.getInt(4) });
+		Reply(Protocol.WC_ITEM_RES, e =>
+		{
+			Ok(e, GDBag.OP_MOUNT_EQUIP);
+			e.putInt(GDBag.EquipOffset, 10);
+			e.putInt(701, 32);
+			e.putInt(HeroInfo.EquipOffset, 10);
+		});
+		Assert.Equal(120001, GameData.Unit.GetSelfHeroInfoByID(701).getEquip(0).code);
+		Assert.False(Shown(skill, 0));
+
+		// picked on the hero, levelled: the server's answer is the next artifact (quality 1)
+		Tap(slot);
+		Click(skill.m_LevelUp);
+		req = Request(Protocol.CW_BATTLE_SKILL, GDWarriorSkill.OP_LEVEL_UP);
+		Assert.Equal(new[] { 701, HeroInfo.EquipOffset }, new[] { req.getInt(32), req.getInt(4) });
+		Reply(Protocol.WC_BATTLE_SKILL_RES, e =>
+		{
+			Ok(e, GDWarriorSkill.OP_LEVEL_UP);
+			e.putInt(701, 32);
+			e.putInt(HeroInfo.EquipOffset, 4);
+			e.putInt(120002, 32);
+		});
+		Assert.Equal(GameData.ItemQuality[1] + "Lv.1[-]", slot.transform.FindChild("GUIBag_Suffix").GetComponent<UILabel>().text);
+
+		// back to the bag
+		Drag(slot, skill.m_DropBag.gameObject);
+		req = Request(Protocol.CW_ITEM, GDBag.OP_UNMOUNT_EQUIP);
+		Assert.Equal(new[] { 701, 0 }, new[] { req.getInt(32), req.getInt(4) });
+		Reply(Protocol.WC_ITEM_RES, e =>
+		{
+			Ok(e, GDBag.OP_UNMOUNT_EQUIP);
+			e.putInt(701, 32);
+			e.putInt(HeroInfo.EquipOffset, 10);
+			e.putInt(GDBag.EquipOffset, 10);
+		});
+		Assert.True(Shown(skill, 0));
+		Assert.Null(GameData.Unit.GetSelfHeroInfoByID(701).getEquip(0));
+
+		// the other one decomposed (a double click, agreed), the bag sorted
+		Tap(skill.GetCurrentPageItemTrans(0, 1).gameObject, 2);
+		Assert.Equal(20, GameData.Message._MessageID);
+		GameData.Message.MessageOK();
+		Assert.Equal(1, Request(Protocol.CW_BATTLE_SKILL, GDWarriorSkill.OP_DECOMPOSE).getInt(8));
+		Click(skill.m_Sort);
+		Assert.Equal(GDBag.Bag_Equip, Request(Protocol.CW_ITEM, GDBag.OP_SORT).getInt(2));
+		NoErrors();
+	}
 }

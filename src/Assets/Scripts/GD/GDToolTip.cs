@@ -51,7 +51,7 @@ public class GDToolTip : GDBase
             case "Item_Soul":
                 guiName += "ItemSoul";
                 break;
-            case "Item_Skill":
+            case "Item_Equip":
                 return;
             case "Item_Hero":
                 guiName += "ItemHero";

@@ -28,7 +28,7 @@ public class GDWarriorSkill : GDBase
 		NetEvent evt = new NetEvent(Protocol.CW_BATTLE_SKILL);
 		evt.putInt(2, 8);
 		evt.putInt(heroID, 32);
-		evt.putInt(slot + 6, 4);
+		evt.putInt(slot + HeroInfo.EquipOffset, 4);
 		evt.flip();
 		NetWork.sendWorldEvent(evt);
 	}
@@ -44,7 +44,7 @@ public class GDWarriorSkill : GDBase
 			GameData.Unit.GetSelfHeroInfoByID(heroID).items[slot] = Item.Gen(srcItemID, itemID, 1);
 			ArrayList list = new ArrayList();
 			list.Add(heroID);
-			list.Add(slot - 6);
+			list.Add(slot - HeroInfo.EquipOffset);
 			EventSystem.PushEvent("GUI_WARRIORSKILL_REFRESHSLOT", list);
 		}
 		else
