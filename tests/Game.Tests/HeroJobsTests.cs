@@ -234,7 +234,8 @@ public class HeroJobsTests : SignedInTests
 		Assert.Equal(702, req.Event.getInt(GDUnit.Bit_ServerID));
 		HeroData(1, 702, 6);
 		Assert.Equal(6, GameData.Unit.GetSelfHeroInfoBySlot(1).level);
-			}
+		NoErrors();
+	}
 
 	[Fact]
 	public void J14_AHeroAtTheEndOfAGradeIsPromoted()
@@ -252,7 +253,8 @@ public class HeroJobsTests : SignedInTests
 		Assert.Equal(701, WaitFor(Protocol.CW_HERO, GDUnit.OP_GRADE_UP).Event.getInt(GDUnit.Bit_ServerID));
 		HeroData(0, 701, 10);
 		Assert.Equal(10, GameData.Unit.GetSelfHeroInfoBySlot(0).level);
-			}
+		NoErrors();
+	}
 
 	// the hero screen (GDUnit.SelectHero, as the hero list opens it) on one of its tabs
 	GUIHero HeroTab(int tab)
@@ -286,7 +288,8 @@ public class HeroJobsTests : SignedInTests
 		hero.m_GUITactics.gameObject.SetActive(true);
 		hero.m_HeroDragCenter.Recenter();
 		Engine.Run(20, 0.1f);
-				Click(hero.m_ToInterface[tab]);
+		NoErrors();
+		Click(hero.m_ToInterface[tab]);
 		return hero;
 	}
 
@@ -310,7 +313,8 @@ public class HeroJobsTests : SignedInTests
 		int sent = m_Server.Requests.Length;
 		Click(train.m_ResetPotential);	// nothing spent now: the button is off, nothing goes
 		Assert.Null(WaitFor(Protocol.CW_TRAIN, GDTrain.OP_RESET, 200, sent));
-			}
+		NoErrors();
+	}
 
 	[Fact]
 	public void J15_ASkillIsLevelledAFailureIsToldAndTheSkillsAreReset()
@@ -330,7 +334,8 @@ public class HeroJobsTests : SignedInTests
 		Click(skill.m_Reset);
 		GameData.Message.MessageOK();
 		Assert.Equal(701, WaitFor(Protocol.CW_HERO, GDUnit.OP_SKILL_RESET).Event.getInt(GDUnit.Bit_ServerID));
-			}
+		NoErrors();
+	}
 
 	// WC_HERO_RES foster / keep: hero 701's new growth
 	void Foster(int op, params int[] growth)
@@ -361,7 +366,8 @@ public class HeroJobsTests : SignedInTests
 		Foster(ActionHeroData.OP_FOSTER_OK, 12, 4, 5, 6);
 		Assert.Equal(12, GameData.Unit.GetSelfHeroInfoByID(701).forceEx);
 		Assert.EndsWith("[00FF00]+12[-]", develop.m_AptitudeCurrent[0].text);
-			}
+		NoErrors();
+	}
 
 	[Fact]
 	public void J18_AHeroLearnsATacticAndLevelsIt()
@@ -386,7 +392,8 @@ public class HeroJobsTests : SignedInTests
 		Click(tactics.m_LevelUp);
 		NetEvent up = WaitFor(Protocol.CW_HERO, GDUnit.OP_TACTIC_LEVEL_UP).Event;
 		Assert.Equal(new[] { 701, 2 }, new[] { up.getInt(GDUnit.Bit_ServerID), up.getInt(4) });
-			}
+		NoErrors();
+	}
 
 	// WC_HERO_RES OP_LIST of the bag: hero cards (sid, level) in slots 9, 10... as ResSelfHeroInfoList and unpackCard read them
 	void HeroCards(params int[] sidLevel)
@@ -507,7 +514,8 @@ public class HeroJobsTests : SignedInTests
 		Request(Protocol.CW_LIMIT, 5);	// op 5: the hero cards
 		UserInfo(GDUserInfo.IDX_nHeroCard, 20);
 		Assert.Equal("2/20", bag.m_BagNum.text);
-			}
+		NoErrors();
+	}
 
 	// the screen's tweens, still until played (UITweener is abstract: the placeholder makes none)
 	static UITweener[] Tweens(Component prefab, string name)
