@@ -146,6 +146,14 @@ public class HeroJobsTests : SignedInTests
 		Engine.Errors.Clear();
 	}
 
+	// the player's fields these tests set go back to none (the next player's screens read them)
+	public override void Dispose()
+	{
+		UserInfo(GDUserInfo.IDX_nHeroActived, 0, GDUserInfo.IDX_nHeroCard, 0, GDUserInfo.IDX_nItemSoul, 0, GDUserInfo.IDX_nItemEquip, 0,
+			GDUserInfo.IDX_gold, 0, GDUserInfo.IDX_jade, 0, GDUserInfo.IDX_soulexp, 0);
+		base.Dispose();
+	}
+
 	static void NoErrors()
 	{
 		// the heroes' 3D models come from asset bundles, which the tests do not load: no model, no action to play;
@@ -256,14 +264,22 @@ public class HeroJobsTests : SignedInTests
 		NoErrors();
 	}
 
+	// the hero screen's prefab, with the counts a placeholder cannot know
+	static GUIHero HeroPrefab()
+	{
+		Engine.PlaceholderArrayLengths["GUIHero.m_ToInterface"] = 6;	// its 6 tabs
+		Engine.PlaceholderArrayLengths["GUIDevelop.m_DevelopSelect"] = 4;	// 4 ways of fostering (Foster table)
+		Engine.PlaceholderArrayLengths["GUIDevelop.m_Cost"] = 4;
+		Engine.PlaceholderArrayLengths["GUIWarriorSoul.m_Slots"] = 6;	// a hero's 6 war souls
+		return ((GameObject)Resources.Load("GUI/GUIHero", typeof(GameObject))).GetComponent<GUIHero>();
+	}
+
 	// the hero screen (GDUnit.SelectHero, as the hero list opens it) on one of its tabs
 	GUIHero HeroTab(int tab)
 	{
 		UserInfo(GDUserInfo.IDX_nHeroActived, 4, GDUserInfo.IDX_gold, 5000, GDUserInfo.IDX_jade, 500);
 		HeroList(701, 3, 702, 5);
-		Engine.PlaceholderArrayLengths["GUIHero.m_ToInterface"] = 6;	// its 6 tabs
-		Engine.PlaceholderArrayLengths["GUIDevelop.m_DevelopSelect"] = 4;	// 4 ways of fostering (Foster table)
-		Engine.PlaceholderArrayLengths["GUIDevelop.m_Cost"] = 4;
+		HeroPrefab();
 		Click(Open("GUIHeroList").transform.Find("m_HeroLists_0"));
 		GUIHero hero = GUISystem.getCurrentLayer().GetComponent<GUIHero>();
 		// as in the prefab: the heroes (numbered) lie in the centring list of the scrolled panel, which picks the first
@@ -706,6 +722,119 @@ public class HeroJobsTests : SignedInTests
 		Assert.Equal(1, Request(Protocol.CW_BATTLE_SKILL, GDWarriorSkill.OP_DECOMPOSE).getInt(8));
 		Click(skill.m_Sort);
 		Assert.Equal(GDBag.Bag_Equip, Request(Protocol.CW_ITEM, GDBag.OP_SORT).getInt(2));
+		NoErrors();
+	}
+
+	[Fact]
+	public void J21_WarSoulsAreMountedUnmountedFusedAndRefinedAtTheStove()
+	{
+		UserInfo(GDUserInfo.IDX_nItemSoul, 15, GDUserInfo.IDX_soulexp, 40);
+		Items(GDBag.SoulOffset, 110001, GDBag.SoulOffset + 1, 110002);	// the bag, as the start fetches it
+		BagPage("GUIBagSoul");
+		GUIWarriorSoul prefab = HeroPrefab().m_GUISoul;
+		for (int i = 0; i < prefab.m_Slots.Length; i++)
+			Mark(prefab.m_Slots[i], i, false);
+		GUIWarriorSoul soul = HeroTab(3).m_GUISoul;
+		GameObject slot = soul.m_Slots[0];
+
+		Drag(soul.GetCurrentPageItemTrans(0, 0).gameObject, slot);
+		NetEvent req = Request(Protocol.CW_ITEM, GDBag.OP_MOUNT_SOUL);
+		Assert.Equal(new[] { 0, 701, 0 }, new[] { req.getInt(8), req.getInt(32), req.getInt(4) });
+		Reply(Protocol.WC_ITEM_RES, e =>
+		{
+			Ok(e, GDBag.OP_MOUNT_SOUL);
+			e.putInt(GDBag.SoulOffset, 10);
+			e.putInt(701, 32);
+			e.putInt(0, 10);
+		});
+		Assert.Equal(110001, GameData.Unit.GetSelfHeroInfoByID(701).getSoul(0).code);
+		Assert.False(Shown(soul, 0));
+
+		Drag(slot, soul.m_DropBag.gameObject);
+		req = Request(Protocol.CW_ITEM, GDBag.OP_UNMOUNT_SOUL);
+		Assert.Equal(new[] { 701, 0 }, new[] { req.getInt(32), req.getInt(4) });
+		Reply(Protocol.WC_ITEM_RES, e =>
+		{
+			Ok(e, GDBag.OP_UNMOUNT_SOUL);
+			e.putInt(701, 32);
+			e.putInt(0, 10);
+			e.putInt(GDBag.SoulOffset, 10);
+		});
+		Assert.True(Shown(soul, 0));
+		Assert.Null(GameData.Unit.GetSelfHeroInfoByID(701).getSoul(0));
+
+		// the other one fused into soul value (a double click, agreed), then all of the lowest rank; the bag sorted
+		Tap(soul.GetCurrentPageItemTrans(0, 1).gameObject, 2);
+		Assert.Equal(6, GameData.Message._MessageID);
+		GameData.Message.MessageOK();
+		Assert.Equal(1, Request(Protocol.CW_BATTLE_SOUL, GDWarriorSoul.OP_FUSE).getInt(8));
+		Reply(Protocol.WC_BATTLE_SOUL_RES, e =>
+		{
+			Ok(e, GDWarriorSoul.OP_FUSE);
+			e.putInt(GDBag.SoulOffset + 1, 10);
+			e.putInt(5, 32);
+		});
+		UserInfo(GDUserInfo.IDX_soulexp, 45);
+		Assert.EndsWith(" 45", soul.m_TotalSoulValue.text);
+		Click(soul.m_FuseOneKey);
+		Assert.Equal(0, Request(Protocol.CW_BATTLE_SOUL, GDWarriorSoul.OP_FUSE_ALL).getInt(3));
+		Click(soul.m_Sort);
+		Assert.Equal(GDBag.Bag_Soul, Request(Protocol.CW_ITEM, GDBag.OP_SORT).getInt(2));
+
+		// to the stove: one soul refined into the temporary bag
+		Click(soul.m_ToAlche);
+		GUIAlchemy alchemy = GUISystem.getCurrentLayer().GetComponent<GUIAlchemy>();
+		Click(alchemy.m_Alche);
+		Request(Protocol.CW_BATTLE_SOUL, GDWarriorSoul.OP_REFINE);
+		Reply(Protocol.WC_BATTLE_SOUL_RES, e =>
+		{
+			e.putInt(GDWarriorSoul.OP_REFINE, 8);
+			e.putInt(GDBag.TempOffset + 0, 10);
+			e.putInt(950, 32);
+			e.putInt(110003, 20);
+			e.putInt(1, 10);
+		});
+		Engine.Run(20, 0.1f);
+		Assert.Equal(110003, GameData.Bag.getTemp(0).code);
+		Assert.True(Shown(alchemy, 0));
+
+		// refined until the stove stops (two more), then all picked into the soul bag (the server moves them) or sold
+		Click(alchemy.m_AlcheOneKey);
+		Request(Protocol.CW_BATTLE_SOUL, GDWarriorSoul.OP_REFINE_ALL);
+		Reply(Protocol.WC_BATTLE_SOUL_RES, e =>
+		{
+			e.putInt(GDWarriorSoul.OP_REFINE_ALL, 8);
+			e.putInt(0, 3);
+			e.putInt(2, 8);
+			for (int i = 1; i <= 2; i++)
+			{
+				e.putInt(GDBag.TempOffset + i, 10);
+				e.putInt(950 + i, 32);
+				e.putInt(110001, 20);
+				e.putInt(0, 4);
+			}
+		});
+		Engine.Run(30, 0.1f);
+		Assert.True(Shown(alchemy, 2));
+		Assert.True(alchemy.m_PickUpOneKey.isEnabled);
+		Click(alchemy.m_PickUpOneKey);
+		Request(Protocol.CW_BATTLE_SOUL, GDWarriorSoul.OP_PICK);
+		Reply(Protocol.WC_ITEM_RES, e =>
+		{
+			e.putInt(ActionItemData.OP_UPDATE, 8);
+			e.putInt(GDBag.TempOffset, 10);
+			e.putInt(0, 1);
+		});
+		Assert.False(Shown(alchemy, 0));
+		Click(alchemy.m_SellOneKey);
+		Request(Protocol.CW_BATTLE_SOUL, GDWarriorSoul.OP_SALE);
+		Reply(Protocol.WC_BATTLE_SOUL_RES, e =>
+		{
+			e.putInt(GDWarriorSoul.OP_SALE, 8);
+			e.putInt(GDBag.TempOffset + 1, 10);
+			e.putInt(5, 32);
+		});
+		Assert.Contains(alchemy.m_SoulTemplate.transform.parent.GetComponentsInChildren<UILabel>(), l => l.text == "+5");	// what it earned flies up
 		NoErrors();
 	}
 }

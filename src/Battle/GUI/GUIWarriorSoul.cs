@@ -338,6 +338,6 @@ public class GUIWarriorSoul : GUIEquipBag
 
     private void ToAlche(object arg)
     {
-        
+        GUISystem.Open("GUIAlchemy");
     }
 }
