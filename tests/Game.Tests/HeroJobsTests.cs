@@ -139,8 +139,83 @@ public abstract class JobsTestBase : System.IDisposable
 	}
 }
 
-public class HeroJobsTests : JobsTestBase
+public class HeroJobsTests : SignedInTests
 {
+	public HeroJobsTests()
+	{
+		Engine.Errors.Clear();
+	}
+
+	// the player's fields these tests set go back to none (the next player's screens read them)
+	public override void Dispose()
+	{
+		UserInfo(GDUserInfo.IDX_nHeroActived, 0, GDUserInfo.IDX_nHeroCard, 0, GDUserInfo.IDX_nItemSoul, 0, GDUserInfo.IDX_nItemEquip, 0,
+			GDUserInfo.IDX_gold, 0, GDUserInfo.IDX_jade, 0, GDUserInfo.IDX_soulexp, 0);
+		base.Dispose();
+	}
+
+	static void NoErrors()
+	{
+		// the heroes' 3D models come from asset bundles, which the tests do not load: no model, no action to play;
+		// a DelayExecute on a placeholder of the main city (GUITarget, Effect_New) has no target: only a prefab sets one
+		string[] errors = Engine.Errors.FindAll(e => !e.Contains("load Model fail") && !e.Contains("Generator UI Model")
+			&& !e.Contains("Command.PushCommand") && !e.Contains("DelayExecute")).ToArray();
+		Assert.True(errors.Length == 0, string.Join("\n", errors));
+	}
+
+	static void Click(Component button)
+	{
+		button.gameObject.SendMessage("OnClick");
+	}
+
+	static string Text(GameObject screen, string path)
+	{
+		return screen.transform.Find(path).GetComponent<UILabel>().text;
+	}
+
+	// one active hero as HeroInfo.unpack reads it (2 training points spent on the first training item)
+	static void PutHero(NetEvent evt, int sid, int level)
+	{
+		evt.putInt(sid, GDUnit.Bit_ServerID);
+		evt.putInt(1, GDUnit.Bit_HeroID);
+		evt.putInt(10001, GDUnit.Bit_AiID);
+		evt.putInt(0, GDUnit.Bit_WeaponID);
+		evt.putInt(0, 8);
+		evt.putInt(level, 8);
+		evt.putInt(0, 4);
+		evt.putInt(1000, 32);	// combat, unchanged (no power effect)
+		evt.putInt(0, 32);
+		for (int i = 0; i < 8; i++)
+			evt.putInt(10, 16);
+		evt.putInt(5, 16);
+		for (int i = 0; i < 4; i++)
+			evt.putInt(1, 7);
+		for (int i = 0; i < HeroInfo.MaxTacticNum; i++)
+			evt.putInt(0, 4);
+		evt.putInt(10, 9);
+		for (int i = 0; i < HeroInfo.MaxTrainNum; i++)
+			evt.putInt(i == 0 ? 2 : 0, 4);
+		for (int i = 0; i < HeroInfo.MaxItemNum; i++)
+			evt.putInt(0, 1);
+		for (int i = 0; i < HeroInfo.MaxAttributeNum; i++)
+			evt.putInt(1, 32);
+		evt.putString("");
+	}
+
+	void HeroList(params int[] sidLevel)
+	{
+		NetEvent evt = new NetEvent(Protocol.WC_HERO_RES);
+		evt.putInt(ActionHeroData.OP_LIST, 8);
+		evt.putInt(1, 1);
+		for (int i = 0; i < GDUnit.MaxActiveHero; i++)
+		{
+			evt.putInt(i * 2 < sidLevel.Length ? 1 : 0, 1);
+			if (i * 2 < sidLevel.Length)
+				PutHero(evt, sidLevel[i * 2], sidLevel[i * 2 + 1]);
+		}
+		Send(evt);
+	}
+
 	// the hero in slot 0 of the reply, as ResSelfHeroData reads it
 	void HeroData(int slot, int sid, int level)
 	{
@@ -149,7 +224,7 @@ public class HeroJobsTests : JobsTestBase
 		evt.putInt(slot, 8);
 		evt.putInt(1, 1);
 		PutHero(evt, sid, level);
-		Reply(evt);
+		Send(evt);
 	}
 
 	[Fact]
@@ -163,7 +238,7 @@ public class HeroJobsTests : JobsTestBase
 
 		Click(list.transform.Find("m_HeroLists_1/GUIHeroPanel/GUIHeroLIst_Rankup"));
 		GameData.Message.MessageOK();
-		GameServerStub.Request req = m_Server.WaitFor(Protocol.CW_HERO, GDUnit.OP_LEVEL_UP);
+		GameServerStub.Request req = WaitFor(Protocol.CW_HERO, GDUnit.OP_LEVEL_UP);
 		Assert.Equal(702, req.Event.getInt(GDUnit.Bit_ServerID));
 		HeroData(1, 702, 6);
 		Assert.Equal(6, GameData.Unit.GetSelfHeroInfoBySlot(1).level);
@@ -178,15 +253,25 @@ public class HeroJobsTests : JobsTestBase
 		GameObject list = Open("GUIHeroList");
 		Engine.PlaceholderArrayLength = 11;	// the promotion window shows 11 attributes
 		Click(list.transform.Find("m_HeroLists_0/GUIHeroPanel/GUIHeroLIst_Rankup"));
-		GUIHeroList_GradeUp gradeUp = (GUIHeroList_GradeUp)Object.FindObjectOfType(typeof(GUIHeroList_GradeUp));
+		GUIHeroList_GradeUp gradeUp = (GUIHeroList_GradeUp)UnityEngine.Object.FindObjectOfType(typeof(GUIHeroList_GradeUp));
 		Assert.EndsWith("5", gradeUp.m_Attributes[0].text);	// force after the promotion (Grade table)
 		Assert.StartsWith("[FF0000]", gradeUp.m_CostGold.text);	// 10 gold is not enough: shown in red
 
 		Click(gradeUp.m_GradeUp);
-		Assert.Equal(701, m_Server.WaitFor(Protocol.CW_HERO, GDUnit.OP_GRADE_UP).Event.getInt(GDUnit.Bit_ServerID));
+		Assert.Equal(701, WaitFor(Protocol.CW_HERO, GDUnit.OP_GRADE_UP).Event.getInt(GDUnit.Bit_ServerID));
 		HeroData(0, 701, 10);
 		Assert.Equal(10, GameData.Unit.GetSelfHeroInfoBySlot(0).level);
 		NoErrors();
+	}
+
+	// the hero screen's prefab, with the counts a placeholder cannot know
+	static GUIHero HeroPrefab()
+	{
+		Engine.PlaceholderArrayLengths["GUIHero.m_ToInterface"] = 6;	// its 6 tabs
+		Engine.PlaceholderArrayLengths["GUIDevelop.m_DevelopSelect"] = 4;	// 4 ways of fostering (Foster table)
+		Engine.PlaceholderArrayLengths["GUIDevelop.m_Cost"] = 4;
+		Engine.PlaceholderArrayLengths["GUIWarriorSoul.m_Slots"] = 6;	// a hero's 6 war souls
+		return ((GameObject)Resources.Load("GUI/GUIHero", typeof(GameObject))).GetComponent<GUIHero>();
 	}
 
 	// the hero screen (GDUnit.SelectHero, as the hero list opens it) on one of its tabs
@@ -194,9 +279,7 @@ public class HeroJobsTests : JobsTestBase
 	{
 		UserInfo(GDUserInfo.IDX_nHeroActived, 4, GDUserInfo.IDX_gold, 5000, GDUserInfo.IDX_jade, 500);
 		HeroList(701, 3, 702, 5);
-		Engine.PlaceholderArrayLengths["GUIHero.m_ToInterface"] = 6;	// its 6 tabs
-		Engine.PlaceholderArrayLengths["GUIDevelop.m_DevelopSelect"] = 4;	// 4 ways of fostering (Foster table)
-		Engine.PlaceholderArrayLengths["GUIDevelop.m_Cost"] = 4;
+		HeroPrefab();
 		Click(Open("GUIHeroList").transform.Find("m_HeroLists_0"));
 		GUIHero hero = GUISystem.getCurrentLayer().GetComponent<GUIHero>();
 		// as in the prefab: the heroes (numbered) lie in the centring list of the scrolled panel, which picks the first
@@ -232,7 +315,7 @@ public class HeroJobsTests : JobsTestBase
 		GUITrain train = HeroTab(1).m_GUITrain;
 		Click(train.m_ResetPotential);
 		GameData.Message.MessageOK();
-		Assert.Equal(701, m_Server.WaitFor(Protocol.CW_TRAIN, GDTrain.OP_RESET).Event.getInt(32));
+		Assert.Equal(701, WaitFor(Protocol.CW_TRAIN, GDTrain.OP_RESET).Event.getInt(32));
 		NetEvent res = new NetEvent(Protocol.WC_TRAIN_RES);
 		res.putInt(GDTrain.OP_RESET, 8);
 		res.putInt(1, 1);
@@ -240,12 +323,12 @@ public class HeroJobsTests : JobsTestBase
 		res.putInt(12, 9);
 		for (int i = 0; i < HeroInfo.MaxTrainNum; i++)
 			res.putInt(0, 4);
-		Reply(res);
+		Send(res);
 		Assert.Equal("12", train.m_Potential.text);
 
 		int sent = m_Server.Requests.Length;
 		Click(train.m_ResetPotential);	// nothing spent now: the button is off, nothing goes
-		Assert.Null(m_Server.WaitFor(Protocol.CW_TRAIN, GDTrain.OP_RESET, 200, sent));
+		Assert.Null(WaitFor(Protocol.CW_TRAIN, GDTrain.OP_RESET, 200, sent));
 		NoErrors();
 	}
 
@@ -255,18 +338,18 @@ public class HeroJobsTests : JobsTestBase
 		GUISkill skill = HeroTab(0).m_GUISkill;
 		Click(skill.m_Skills[2]);
 		Click(skill.m_SkillLevelUp);
-		NetEvent up = m_Server.WaitFor(Protocol.CW_HERO, GDUnit.OP_SKILL_LEVEL_UP).Event;
+		NetEvent up = WaitFor(Protocol.CW_HERO, GDUnit.OP_SKILL_LEVEL_UP).Event;
 		Assert.Equal(new[] { 701, 2 }, new[] { up.getInt(GDUnit.Bit_ServerID), up.getInt(4) });
 		NetEvent res = new NetEvent(Protocol.WC_HERO_RES);
 		res.putInt(ActionHeroData.OP_SKILL_LEVEL_UP, 8);
 		res.putInt(0, 1);
 		res.putInt(9, 10);	// refused: the server's message
-		Reply(res);
+		Send(res);
 		Assert.Equal(Dic.get(DBCManager.getDBC("Message").findValue("desc", "id", "9").strVal()), GameData.Message.getMessage());
 
 		Click(skill.m_Reset);
 		GameData.Message.MessageOK();
-		Assert.Equal(701, m_Server.WaitFor(Protocol.CW_HERO, GDUnit.OP_SKILL_RESET).Event.getInt(GDUnit.Bit_ServerID));
+		Assert.Equal(701, WaitFor(Protocol.CW_HERO, GDUnit.OP_SKILL_RESET).Event.getInt(GDUnit.Bit_ServerID));
 		NoErrors();
 	}
 
@@ -279,7 +362,7 @@ public class HeroJobsTests : JobsTestBase
 		res.putInt(701, GDUnit.Bit_ServerID);
 		foreach (int g in growth)
 			res.putInt(g, 16);
-		Reply(res);
+		Send(res);
 	}
 
 	[Fact]
@@ -288,14 +371,14 @@ public class HeroJobsTests : JobsTestBase
 		GUIDevelop develop = HeroTab(2).m_GUIDevelop;
 		Click(develop.m_DevelopSelect[1]);
 		Click(develop.m_Again);
-		NetEvent again = m_Server.WaitFor(Protocol.CW_HERO, GDUnit.OP_FOSTER).Event;
+		NetEvent again = WaitFor(Protocol.CW_HERO, GDUnit.OP_FOSTER).Event;
 		Assert.Equal(new[] { 701, 1 }, new[] { again.getInt(GDUnit.Bit_ServerID), again.getInt(GDUnit.Bit_HeroFoster) });
 		Foster(ActionHeroData.OP_FOSTER, 12, 4, 5, 6);
 		Assert.EndsWith("[00FF00]12[-]", develop.m_AptitudeNew[0].text);	// better than the 10 it has: green
 		Assert.EndsWith("[FF0000]4[-]", develop.m_AptitudeNew[1].text);		// worse: red
 
 		Click(develop.m_Save);
-		Assert.Equal(701, m_Server.WaitFor(Protocol.CW_HERO, GDUnit.OP_FOSTER_OK).Event.getInt(GDUnit.Bit_ServerID));
+		Assert.Equal(701, WaitFor(Protocol.CW_HERO, GDUnit.OP_FOSTER_OK).Event.getInt(GDUnit.Bit_ServerID));
 		Foster(ActionHeroData.OP_FOSTER_OK, 12, 4, 5, 6);
 		Assert.Equal(12, GameData.Unit.GetSelfHeroInfoByID(701).forceEx);
 		Assert.EndsWith("[00FF00]+12[-]", develop.m_AptitudeCurrent[0].text);
@@ -309,22 +392,449 @@ public class HeroJobsTests : JobsTestBase
 		Click(tactics.m_SwitchState);	// from the learned tactics (none) to those to learn
 		Click(tactics.m_TacticsList[2]);
 		Click(tactics.m_Learn);
-		NetEvent learn = m_Server.WaitFor(Protocol.CW_HERO, GDUnit.OP_FORMATION_OPEN).Event;
+		NetEvent learn = WaitFor(Protocol.CW_HERO, GDUnit.OP_FORMATION_OPEN).Event;
 		Assert.Equal(new[] { 701, 2 }, new[] { learn.getInt(GDUnit.Bit_ServerID), learn.getInt(4) });
 		NetEvent res = new NetEvent(Protocol.WC_HERO_RES);
 		res.putInt(ActionHeroData.OP_FORMATION_OPEN, 8);
 		res.putInt(701, 32);
 		res.putInt(2, 4);
 		res.putInt(1, 4);
-		Reply(res);
+		Send(res);
 		Assert.Equal(1, GameData.Unit.GetSelfHeroInfoByID(701).tacticLevel[2]);
 
 		Click(tactics.m_SwitchState);	// to the learned tactics
 		Assert.EndsWith("Lv.1", tactics.m_TacticsList[0].Find("GUIEmbattle_Tactics_Name").GetComponent<UILabel>().text);
 		Click(tactics.m_TacticsList[0]);
 		Click(tactics.m_LevelUp);
-		NetEvent up = m_Server.WaitFor(Protocol.CW_HERO, GDUnit.OP_TACTIC_LEVEL_UP).Event;
+		NetEvent up = WaitFor(Protocol.CW_HERO, GDUnit.OP_TACTIC_LEVEL_UP).Event;
 		Assert.Equal(new[] { 701, 2 }, new[] { up.getInt(GDUnit.Bit_ServerID), up.getInt(4) });
+		NoErrors();
+	}
+
+	// WC_HERO_RES OP_LIST of the bag: hero cards (sid, level) in slots 9, 10... as ResSelfHeroInfoList and unpackCard read them
+	void HeroCards(params int[] sidLevel)
+	{
+		NetEvent evt = new NetEvent(Protocol.WC_HERO_RES);
+		evt.putInt(ActionHeroData.OP_LIST, 8);
+		evt.putInt(0, 1);
+		for (int i = GDUnit.MaxActiveHero; i < GDUnit.MaxHeroCount; i++)
+		{
+			int n = (i - GDUnit.MaxActiveHero) * 2;
+			evt.putInt(n < sidLevel.Length ? 1 : 0, 1);
+			if (n < sidLevel.Length)
+				PutCard(evt, sidLevel[n], sidLevel[n + 1], 0);
+		}
+		Send(evt);
+	}
+
+	// one hero card (quality 1) as ResSelfHeroInfoList and unpackCard read it
+	static void PutCard(NetEvent evt, int sid, int level, int rebuilt)
+	{
+		evt.putInt(sid, GDUnit.Bit_ServerID);
+		evt.putInt(1, GDUnit.Bit_HeroID);
+		evt.putInt(10001, GDUnit.Bit_AiID);
+		evt.putInt(0, GDUnit.Bit_WeaponID);
+		evt.putInt(0, 8);
+		evt.putInt(level, 8);
+		evt.putInt(1, 4);
+		evt.putInt(1000, 32);
+		evt.putInt(rebuilt, 32);
+		for (int j = 0; j < 8; j++)
+			evt.putInt(10, 16);
+	}
+
+	// WC_HERO_RES activate / to card / sort: the slots moved (and the hero data when it comes to an active slot)
+	void HeroMoved(int op, int from, int to, int sid = 0)
+	{
+		NetEvent evt = new NetEvent(Protocol.WC_HERO_RES);
+		evt.putInt(op, 8);
+		if (op == ActionHeroData.OP_SORT)
+			evt.putInt(2, 16);
+		else
+			evt.putInt(1, 1);
+		evt.putInt(from, 8);
+		evt.putInt(to, 8);
+		if (sid != 0)
+			PutHero(evt, sid, 4);
+		Send(evt);
+	}
+
+	// as in the prefab: the active slots and the bag's slots hold their index and whether they lie in the bag
+	static void Mark(GameObject obj, int index, bool inBag)
+	{
+		ExtendData data = obj.AddComponent<ExtendData>();
+		data.intData = new[] { index };
+		data.boolData = new[] { inBag };
+	}
+
+	// a hero held (half a second: the drag starts) and dropped on another slot or the bag
+	static void Drag(GameObject from, GameObject to)
+	{
+		from.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+		Engine.Run(8, 0.1f);
+		from.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);	// as NGUI: released, then dropped
+		to.SendMessage("OnDrop", from, SendMessageOptions.DontRequireReceiver);
+		Pump(() => false, 3);
+	}
+
+	static string Level(Transform slot)
+	{
+		return slot.FindChild("GUIBag_Suffix").GetComponent<UILabel>().text;
+	}
+
+	[Fact]
+	public void J19_ACardIsActivatedAHeroTurnedIntoACardTheBagSortedAndEnlarged()
+	{
+		UserInfo(GDUserInfo.IDX_nHeroActived, 2, GDUserInfo.IDX_nHeroCard, 15, GDUserInfo.IDX_level, 5);
+		Engine.Errors.Clear();	// the main city's placeholder lacks the buttons and task rows a new level shows
+		HeroList(701, 3);
+		GUIHeroBag prefab = ((GameObject)Resources.Load("GUI/GUIHeroBag", typeof(GameObject))).GetComponent<GUIHeroBag>();
+		for (int i = 0; i < prefab.m_Slots.Length; i++)
+			Mark(prefab.m_Slots[i], i, false);
+		Mark(prefab._HeroBagModel, 0, false);
+		for (int i = 0; i < 15; i++)
+			Mark(prefab._HeroBagModel.transform.FindChild("GUIBag_" + i).gameObject, 0, true);
+		GameObject list = Open("GUIHeroList");
+		int sent = m_Server.Requests.Length;
+		Click(list.GetComponent<GUIHeroList>().m_ToHeroBag);
+		Pump(() => false, 3);
+		GUIHeroBag bag = GUISystem.getCurrentLayer().GetComponent<GUIHeroBag>();
+		Assert.Equal(0, WaitFor(Protocol.CW_HERO, GDUnit.OP_LIST, 5000, sent).Event.getInt(1));
+		HeroCards(801, 4, 802, 7);
+		Assert.Equal("Lv.7", Level(bag.GetCurrentPageItemTrans(0, 1)));
+		Assert.Equal("2/15", bag.m_BagNum.text);
+
+		// the first card dragged onto the free active slot
+		Drag(bag.GetCurrentPageItemTrans(0, 0).gameObject, bag.m_Slots[1]);
+		Assert.Equal(0, Request(Protocol.CW_HERO, GDUnit.OP_ACTIVE).getInt(8));
+		HeroMoved(ActionHeroData.OP_ACTIVE, 9, 1, 801);
+		Assert.Equal("Lv.4", Level(bag.m_Slots[1].transform));
+		Assert.False(bag.GetCurrentPageItemTrans(0, 0).FindChild("GUIBag_Icon").gameObject.activeSelf);
+		Assert.Equal("1/15", bag.m_BagNum.text);
+
+		// the hero of the first slot dropped on the bag: a card again
+		Drag(bag.m_Slots[0], bag.m_DropBag.gameObject);
+		Assert.Equal(0, Request(Protocol.CW_HERO, GDUnit.OP_TO_CARD).getInt(8));
+		HeroMoved(ActionHeroData.OP_TO_CARD, 0, 9);
+		Assert.Equal("Lv.3", Level(bag.GetCurrentPageItemTrans(0, 0)));
+
+		Click(bag.m_Sort);
+		Request(Protocol.CW_HERO, GDUnit.OP_SORT);
+		HeroMoved(ActionHeroData.OP_SORT, 9, 10);
+		Assert.Equal("Lv.7", Level(bag.GetCurrentPageItemTrans(0, 0)));
+		Assert.Equal("Lv.3", Level(bag.GetCurrentPageItemTrans(0, 1)));
+
+		// a locked slot of the next page: five more cards for the price the player agrees to
+		Click(bag.GetCurrentPageItemTrans(1, 0));
+		GameData.Message.MessageOK();
+		Request(Protocol.CW_LIMIT, 5);	// op 5: the hero cards
+		UserInfo(GDUserInfo.IDX_nHeroCard, 20);
+		Assert.Equal("2/20", bag.m_BagNum.text);
+		NoErrors();
+	}
+
+	// the screen's tweens, still until played (UITweener is abstract: the placeholder makes none)
+	static UITweener[] Tweens(Component prefab, string name)
+	{
+		UITweener tween = prefab.transform.Find(name).gameObject.AddComponent<TweenScale>();
+		tween.enabled = false;
+		return new[] { tween };
+	}
+
+	// WC_HERO_RES combine, rebuild or inherit: done
+	void Done(int op)
+	{
+		NetEvent evt = Reply(Protocol.WC_HERO_RES, op, 1);
+		evt.putInt(1, 1);	// (combine: it succeeded)
+		Send(evt);
+		Engine.Run(15, 0.1f);
+	}
+
+	static bool Shown(Transform slot)
+	{
+		return slot.FindChild("GUICombine_Level").gameObject.activeSelf;
+	}
+
+	[Fact]
+	public void J20_HeroesAreCombinedRebuiltAndInherited()
+	{
+		UserInfo(GDUserInfo.IDX_nHeroActived, 2, GDUserInfo.IDX_nHeroCard, 15, GDUserInfo.IDX_gold, 5000);
+		HeroList(701, 3);
+		GUICombine prefab = ((GameObject)Resources.Load("GUI/GUICombine", typeof(GameObject))).GetComponent<GUICombine>();
+		Mark(prefab._CombineListModel, 0, true);	// the list's heroes go into the slots
+		foreach (Transform[] slots in new[] { prefab.m_CombineSlots, prefab.m_RebuildSlots, prefab.m_InheritSlots })
+			slots[0].name = "GUICombine_HeroList_0";	// the main hero's slot
+		prefab.m_TweenCombine = Tweens(prefab, "m_TweenCombine");
+		prefab.m_TweenRebuild = Tweens(prefab, "m_TweenRebuild");
+		prefab.m_TweenInherit = Tweens(prefab, "m_TweenInherit");
+		Click(((GUIMain)UnityEngine.Object.FindObjectOfType(typeof(GUIMain))).m_SystemButton[1]);
+		Pump(() => false, 3);
+		GUICombine combine = GUISystem.getCurrentLayer().GetComponent<GUICombine>();
+		Request(Protocol.CW_HERO, GDUnit.OP_SORT);
+		HeroCards(801, 4, 802, 4, 803, 4, 804, 4, 805, 5);
+		Transform list = combine.m_HeroListDragger.transform;
+
+		// the main hero put in, four cards of its kind and quality fill the other slots
+		Drag(Item(list, "_CombineListModel", 5).gameObject, combine.m_CombineSlots[0].gameObject);
+		Click(combine.m_Combine);
+		NetEvent req = Request(Protocol.CW_HERO, GDUnit.OP_COMBINE);
+		Assert.Equal(new[] { 13, 9, 10, 11, 12 }, new[] { req.getInt(8), req.getInt(8), req.getInt(8), req.getInt(8), req.getInt(8) });
+		Done(ActionHeroData.OP_COMBINE);
+		Assert.True(combine.m_Rolling.gameObject.activeSelf);
+		Assert.False(Shown(combine.m_CombineSlots[1]));
+
+		// rebuilt with a card of its kind (put in at once); the hero's new data shows when the effect ends
+		Click(combine.m_ToRebuild);
+		Drag(Item(list, "_CombineListModel", 1).gameObject, combine.m_RebuildSlots[0].gameObject);
+		Click(combine.m_Rebuild);
+		req = Request(Protocol.CW_HERO, GDUnit.OP_RESPAWN);
+		Assert.Equal(new[] { 9, 13 }, new[] { req.getInt(8), req.getInt(8) });
+		NetEvent card = new NetEvent(Protocol.WC_HERO_RES);
+		card.putInt(ActionHeroData.OP_HERO, 8);
+		card.putInt(9, 8);
+		card.putInt(1, 1);
+		PutCard(card, 801, 1, 1);	// rebuilt once
+		Send(card);
+		Done(ActionHeroData.OP_RESPAWN);
+		Assert.Equal("+1", combine.m_RebuildSlots[0].FindChild("GUICombine_RebuildLevel").GetComponent<UILabel>().text);
+
+		// a lower hero's growth passed on to the main one: asked first, then sent with the share chosen (80%)
+		Click(combine.m_ToInherit);
+		Drag(Item(list, "_CombineListModel", 5).gameObject, combine.m_InheritSlots[0].gameObject);
+		Drag(Item(list, "_CombineListModel", 1).gameObject, combine.m_InheritSlots[1].gameObject);
+		Click(combine.m_Inherit);
+		Assert.Equal(56, GameData.Message._MessageID);
+		GameData.Message.MessageOK();
+		GameServerStub.Request inherit = WaitFor(Protocol.CW_HERO, GDUnit.OP_INHERIT);
+		Assert.Equal(5, inherit.Size);	// protocol, op, the two slots and the share: 33 bits
+		Assert.Equal(new[] { 13, 10, 0 }, new[] { inherit.Event.getInt(8), inherit.Event.getInt(8), inherit.Event.getInt(1) });
+		Done(ActionHeroData.OP_INHERIT);
+		Assert.False(Shown(combine.m_InheritSlots[1]));
+		NoErrors();
+	}
+
+	// WC_ITEM_RES OP_LIST: items (bag position, code) as GDBag.ResBagList reads them (item id 900 + position)
+	void Items(params int[] posCode)
+	{
+		NetEvent evt = new NetEvent(Protocol.WC_ITEM_RES);
+		evt.putInt(GDBag.OP_LIST, 8);
+		evt.putInt(1, 1);
+		evt.putInt(posCode.Length / 2, 10);
+		for (int i = 0; i < posCode.Length; i += 2)
+		{
+			evt.putInt(posCode[i], 10);
+			evt.putInt(1, 1);
+			evt.putInt(900 + posCode[i], 32);
+			evt.putInt(posCode[i + 1], 20);
+			evt.putInt(1, 10);
+		}
+		Send(evt);
+	}
+
+	// a bag page's prefab ("GUIBag", "GUIBagSoul"): it and its 15 slots hold their index, the slots lie in the bag
+	static void BagPage(string name)
+	{
+		GameObject page = (GameObject)Resources.Load("GUI/" + name, typeof(GameObject));
+		Mark(page, 0, true);
+		for (int i = 0; i < 15; i++)
+			Mark(page.transform.FindChild("GUIBag_" + i).gameObject, 0, true);
+	}
+
+	// pressed and released: once a click, twice a double click
+	static void Tap(GameObject obj, int times = 1)
+	{
+		for (int i = 0; i < times; i++)
+		{
+			obj.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+			obj.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+		}
+		Pump(() => false, 3);
+	}
+
+	static bool Shown(GUIBagBase bag, int index)
+	{
+		return bag.GetCurrentPageItemTrans(0, index).FindChild("GUIBag_Icon").gameObject.activeSelf;
+	}
+
+	[Fact]
+	public void J22_AnArtifactIsMountedLevelledUnmountedAndDecomposed()
+	{
+		UserInfo(GDUserInfo.IDX_nHeroActived, 2, GDUserInfo.IDX_nItemEquip, 15);
+		HeroList(701, 3);
+		Items(GDBag.EquipOffset, 120001, GDBag.EquipOffset + 1, 120003);	// the bag, as the start fetches it
+		BagPage("GUIBag");
+		GUIWarriorSkill prefab = ((GameObject)Resources.Load("GUI/GUIWarriorSkill")).GetComponent<GUIWarriorSkill>();
+		foreach (GameObject hero in prefab.m_HeroList)
+		{
+			for (int j = 0; j < 4; j++)
+				Mark(hero.transform.FindChild("GUIEquipSlot_" + j).gameObject, j, false);
+		}
+		int sent = m_Server.Requests.Length;
+		GUIWarriorSkill skill = Screen<GUIWarriorSkill>();	// nothing in src opens it: the prefab as it is
+		Assert.Equal(GDBag.Bag_Equip, WaitFor(Protocol.CW_ITEM, GDBag.OP_LIST, 5000, sent).Event.getInt(4));
+		GameObject slot = skill.m_HeroList[0].transform.FindChild("GUIEquipSlot_0").gameObject;
+
+		Drag(skill.GetCurrentPageItemTrans(0, 0).gameObject, slot);
+		NetEvent req = Request(Protocol.CW_ITEM, GDBag.OP_MOUNT_EQUIP);
+		Assert.Equal(new[] { 0, 701, 0 }, new[] { req.getInt(8), req.getInt(32), req.getInt(4) });
+		Reply(Protocol.WC_ITEM_RES, e =>
+		{
+			Ok(e, GDBag.OP_MOUNT_EQUIP);
+			e.putInt(GDBag.EquipOffset, 10);
+			e.putInt(701, 32);
+			e.putInt(HeroInfo.EquipOffset, 10);
+		});
+		Assert.Equal(120001, GameData.Unit.GetSelfHeroInfoByID(701).getEquip(0).code);
+		Assert.False(Shown(skill, 0));
+
+		// picked on the hero, levelled: the server's answer is the next artifact (quality 1)
+		Tap(slot);
+		Click(skill.m_LevelUp);
+		req = Request(Protocol.CW_BATTLE_SKILL, GDWarriorSkill.OP_LEVEL_UP);
+		Assert.Equal(new[] { 701, HeroInfo.EquipOffset }, new[] { req.getInt(32), req.getInt(4) });
+		Reply(Protocol.WC_BATTLE_SKILL_RES, e =>
+		{
+			Ok(e, GDWarriorSkill.OP_LEVEL_UP);
+			e.putInt(701, 32);
+			e.putInt(HeroInfo.EquipOffset, 4);
+			e.putInt(120002, 32);
+		});
+		Assert.Equal(GameData.ItemQuality[1] + "Lv.1[-]", slot.transform.FindChild("GUIBag_Suffix").GetComponent<UILabel>().text);
+
+		// back to the bag
+		Drag(slot, skill.m_DropBag.gameObject);
+		req = Request(Protocol.CW_ITEM, GDBag.OP_UNMOUNT_EQUIP);
+		Assert.Equal(new[] { 701, 0 }, new[] { req.getInt(32), req.getInt(4) });
+		Reply(Protocol.WC_ITEM_RES, e =>
+		{
+			Ok(e, GDBag.OP_UNMOUNT_EQUIP);
+			e.putInt(701, 32);
+			e.putInt(HeroInfo.EquipOffset, 10);
+			e.putInt(GDBag.EquipOffset, 10);
+		});
+		Assert.True(Shown(skill, 0));
+		Assert.Null(GameData.Unit.GetSelfHeroInfoByID(701).getEquip(0));
+
+		// the other one decomposed (a double click, agreed), the bag sorted
+		Tap(skill.GetCurrentPageItemTrans(0, 1).gameObject, 2);
+		Assert.Equal(20, GameData.Message._MessageID);
+		GameData.Message.MessageOK();
+		Assert.Equal(1, Request(Protocol.CW_BATTLE_SKILL, GDWarriorSkill.OP_DECOMPOSE).getInt(8));
+		Click(skill.m_Sort);
+		Assert.Equal(GDBag.Bag_Equip, Request(Protocol.CW_ITEM, GDBag.OP_SORT).getInt(2));
+		NoErrors();
+	}
+
+	[Fact]
+	public void J21_WarSoulsAreMountedUnmountedFusedAndRefinedAtTheStove()
+	{
+		UserInfo(GDUserInfo.IDX_nItemSoul, 15, GDUserInfo.IDX_soulexp, 40);
+		Items(GDBag.SoulOffset, 110001, GDBag.SoulOffset + 1, 110002);	// the bag, as the start fetches it
+		BagPage("GUIBagSoul");
+		GUIWarriorSoul prefab = HeroPrefab().m_GUISoul;
+		for (int i = 0; i < prefab.m_Slots.Length; i++)
+			Mark(prefab.m_Slots[i], i, false);
+		GUIWarriorSoul soul = HeroTab(3).m_GUISoul;
+		GameObject slot = soul.m_Slots[0];
+
+		Drag(soul.GetCurrentPageItemTrans(0, 0).gameObject, slot);
+		NetEvent req = Request(Protocol.CW_ITEM, GDBag.OP_MOUNT_SOUL);
+		Assert.Equal(new[] { 0, 701, 0 }, new[] { req.getInt(8), req.getInt(32), req.getInt(4) });
+		Reply(Protocol.WC_ITEM_RES, e =>
+		{
+			Ok(e, GDBag.OP_MOUNT_SOUL);
+			e.putInt(GDBag.SoulOffset, 10);
+			e.putInt(701, 32);
+			e.putInt(0, 10);
+		});
+		Assert.Equal(110001, GameData.Unit.GetSelfHeroInfoByID(701).getSoul(0).code);
+		Assert.False(Shown(soul, 0));
+
+		Drag(slot, soul.m_DropBag.gameObject);
+		req = Request(Protocol.CW_ITEM, GDBag.OP_UNMOUNT_SOUL);
+		Assert.Equal(new[] { 701, 0 }, new[] { req.getInt(32), req.getInt(4) });
+		Reply(Protocol.WC_ITEM_RES, e =>
+		{
+			Ok(e, GDBag.OP_UNMOUNT_SOUL);
+			e.putInt(701, 32);
+			e.putInt(0, 10);
+			e.putInt(GDBag.SoulOffset, 10);
+		});
+		Assert.True(Shown(soul, 0));
+		Assert.Null(GameData.Unit.GetSelfHeroInfoByID(701).getSoul(0));
+
+		// the other one fused into soul value (a double click, agreed), then all of the lowest rank; the bag sorted
+		Tap(soul.GetCurrentPageItemTrans(0, 1).gameObject, 2);
+		Assert.Equal(6, GameData.Message._MessageID);
+		GameData.Message.MessageOK();
+		Assert.Equal(1, Request(Protocol.CW_BATTLE_SOUL, GDWarriorSoul.OP_FUSE).getInt(8));
+		Reply(Protocol.WC_BATTLE_SOUL_RES, e =>
+		{
+			Ok(e, GDWarriorSoul.OP_FUSE);
+			e.putInt(GDBag.SoulOffset + 1, 10);
+			e.putInt(5, 32);
+		});
+		UserInfo(GDUserInfo.IDX_soulexp, 45);
+		Assert.EndsWith(" 45", soul.m_TotalSoulValue.text);
+		Click(soul.m_FuseOneKey);
+		Assert.Equal(0, Request(Protocol.CW_BATTLE_SOUL, GDWarriorSoul.OP_FUSE_ALL).getInt(3));
+		Click(soul.m_Sort);
+		Assert.Equal(GDBag.Bag_Soul, Request(Protocol.CW_ITEM, GDBag.OP_SORT).getInt(2));
+
+		// to the stove: one soul refined into the temporary bag
+		Click(soul.m_ToAlche);
+		GUIAlchemy alchemy = GUISystem.getCurrentLayer().GetComponent<GUIAlchemy>();
+		Click(alchemy.m_Alche);
+		Request(Protocol.CW_BATTLE_SOUL, GDWarriorSoul.OP_REFINE);
+		Reply(Protocol.WC_BATTLE_SOUL_RES, e =>
+		{
+			e.putInt(GDWarriorSoul.OP_REFINE, 8);
+			e.putInt(GDBag.TempOffset + 0, 10);
+			e.putInt(950, 32);
+			e.putInt(110003, 20);
+			e.putInt(1, 10);
+		});
+		Engine.Run(20, 0.1f);
+		Assert.Equal(110003, GameData.Bag.getTemp(0).code);
+		Assert.True(Shown(alchemy, 0));
+
+		// refined until the stove stops (two more), then all picked into the soul bag (the server moves them) or sold
+		Click(alchemy.m_AlcheOneKey);
+		Request(Protocol.CW_BATTLE_SOUL, GDWarriorSoul.OP_REFINE_ALL);
+		Reply(Protocol.WC_BATTLE_SOUL_RES, e =>
+		{
+			e.putInt(GDWarriorSoul.OP_REFINE_ALL, 8);
+			e.putInt(0, 3);
+			e.putInt(2, 8);
+			for (int i = 1; i <= 2; i++)
+			{
+				e.putInt(GDBag.TempOffset + i, 10);
+				e.putInt(950 + i, 32);
+				e.putInt(110001, 20);
+				e.putInt(0, 4);
+			}
+		});
+		Engine.Run(30, 0.1f);
+		Assert.True(Shown(alchemy, 2));
+		Assert.True(alchemy.m_PickUpOneKey.isEnabled);
+		Click(alchemy.m_PickUpOneKey);
+		Request(Protocol.CW_BATTLE_SOUL, GDWarriorSoul.OP_PICK);
+		Reply(Protocol.WC_ITEM_RES, e =>
+		{
+			e.putInt(ActionItemData.OP_UPDATE, 8);
+			e.putInt(GDBag.TempOffset, 10);
+			e.putInt(0, 1);
+		});
+		Assert.False(Shown(alchemy, 0));
+		Click(alchemy.m_SellOneKey);
+		Request(Protocol.CW_BATTLE_SOUL, GDWarriorSoul.OP_SALE);
+		Reply(Protocol.WC_BATTLE_SOUL_RES, e =>
+		{
+			e.putInt(GDWarriorSoul.OP_SALE, 8);
+			e.putInt(GDBag.TempOffset + 1, 10);
+			e.putInt(5, 32);
+		});
+		Assert.Contains(alchemy.m_SoulTemplate.transform.parent.GetComponentsInChildren<UILabel>(), l => l.text == "+5");	// what it earned flies up
 		NoErrors();
 	}
 }
