@@ -182,6 +182,12 @@ public static class HostMain
 		gui.Find("BackPanel").parent = camera;
 		gui.Find("BasePanel").parent = camera;
 		gui.Find("GamePanel").name = "GameCamera";
+		// the main city's bar: 24 system buttons, 9 across, 3 down, 3 top right (one per place the code has for them),
+		// 3 tweens, 3 resources, 2 battle labels; its task notice one row per task it notices (NoticeTasks: 3)
+		foreach (string field in new[] { "GUIMain.m_SystemButton:24", "GUIMain.m_HorizonButtons:9", "GUIMain.m_VerticalButtons:3",
+			"GUIMain.m_TopRightButtons:3", "GUIMain.m_ButtonTween:3", "GUIMain.m_Resource:3", "GUIMain.m_BattleOpenLabels:2",
+			"GUITaskNotice.NoticeActions:3", "GUITaskNotice.NoticeDescs:3" })
+			Engine.PlaceholderArrayLengths[field.Split(':')[0]] = int.Parse(field.Split(':')[1]);
 		Prefab("GUI/GUIMainInLevel").Find("GUIMainBar").GetComponent<GUIMain>();
 		// the register and first-hero screens hold one icon per Hero_Show row
 		Engine.PlaceholderArrayLengths["GUIRegister._RegisterIcons"] = 8;

@@ -7,6 +7,7 @@
 // fill. Children made this way get their own fields filled down to MaxDepth levels; deeper, what is asked for is
 // made on demand (a real prefab would have held it): Transform.Find/FindChild make missing children (and GetChild(i)
 // children "Child_<n>" up to i), GetComponent(InChildren)<T> adds a T when T is concrete and none is there.
+// Their null serialized strings are "", as Unity's serializer leaves a prefab's unset string.
 using System;
 using System.Reflection;
 
@@ -80,14 +81,17 @@ namespace UnityEngine
 
 		internal static void FillFields(MonoBehaviour b, int depth)
 		{
-			if (depth >= MaxDepth)
-				return;
 			for (Type t = b.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					if (!IsSerialized(f) || f.GetValue(b) != null)
 						continue;
 					Type ft = f.FieldType;
+					// Unity's serializer keeps no null string: a prefab's unset string is ""
+					if (ft == typeof(string))
+						f.SetValue(b, "");
+					if (depth >= MaxDepth)
+						continue;
 					Component above = typeof(MonoBehaviour).IsAssignableFrom(ft) ? Above(b.m_GameObject, ft) : null;
 					// A script the owner sits under (a screen's link back to its procedure) is that script.
 					if (above != null)

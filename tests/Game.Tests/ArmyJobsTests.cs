@@ -1,9 +1,83 @@
-// Jobs J23-J28 (army and formations): the game's screens and GameData against the server stand-in on loopback.
+// Jobs J23-J28 (army and formations): from the program's start, the game's screens and GameData against the server stand-in.
 using UnityEngine;
 using Xunit;
 
-public class ArmyJobsTests : JobsTestBase
+public class ArmyJobsTests : SignedInTests
 {
+	public ArmyJobsTests()
+	{
+		Engine.Errors.Clear();
+	}
+
+	// the user info these tests set goes back to none (the next sign-in keeps it; troops and heroes it resets)
+	public override void Dispose()
+	{
+		UserInfo(GDUserInfo.IDX_gold, 0, GDUserInfo.IDX_jade, 0, GDUserInfo.IDX_nTactic, 0, GDUserInfo.IDX_nTactic0Vice, 0);
+		base.Dispose();
+	}
+
+	static void NoErrors()
+	{
+		// the heroes' 3D models come from asset bundles, which the tests do not load: no model, no action to play
+		string[] errors = Engine.Errors.FindAll(e => !e.Contains("load Model fail") && !e.Contains("Generator UI Model")
+			&& !e.Contains("Command.PushCommand")).ToArray();
+		Assert.True(errors.Length == 0, string.Join("\n", errors));
+	}
+
+	static void Click(Component button)
+	{
+		button.gameObject.SendMessage("OnClick");
+	}
+
+	static string Text(GameObject screen, string path)
+	{
+		return screen.transform.Find(path).GetComponent<UILabel>().text;
+	}
+
+	// one active hero as HeroInfo.unpack reads it
+	static void PutHero(NetEvent evt, int sid, int level)
+	{
+		evt.putInt(sid, GDUnit.Bit_ServerID);
+		evt.putInt(1, GDUnit.Bit_HeroID);
+		evt.putInt(10001, GDUnit.Bit_AiID);
+		evt.putInt(0, GDUnit.Bit_WeaponID);
+		evt.putInt(0, 8);
+		evt.putInt(level, 8);
+		evt.putInt(0, 4);
+		evt.putInt(1000, 32);
+		evt.putInt(0, 32);
+		for (int i = 0; i < 8; i++)
+			evt.putInt(10, 16);
+		evt.putInt(5, 16);
+		for (int i = 0; i < 4; i++)
+			evt.putInt(1, 7);
+		for (int i = 0; i < HeroInfo.MaxTacticNum; i++)
+			evt.putInt(0, 4);
+		evt.putInt(10, 9);
+		for (int i = 0; i < HeroInfo.MaxTrainNum; i++)
+			evt.putInt(0, 4);
+		for (int i = 0; i < HeroInfo.MaxItemNum; i++)
+			evt.putInt(0, 1);
+		for (int i = 0; i < HeroInfo.MaxAttributeNum; i++)
+			evt.putInt(1, 32);
+		evt.putString("");
+	}
+
+	// the player's active heroes (WC_HERO_RES OP_LIST): server id and level of each
+	void HeroList(params int[] sidLevel)
+	{
+		NetEvent evt = new NetEvent(Protocol.WC_HERO_RES);
+		evt.putInt(ActionHeroData.OP_LIST, 8);
+		evt.putInt(1, 1);
+		for (int i = 0; i < GDUnit.MaxActiveHero; i++)
+		{
+			evt.putInt(i * 2 < sidLevel.Length ? 1 : 0, 1);
+			if (i * 2 < sidLevel.Length)
+				PutHero(evt, sidLevel[i * 2], sidLevel[i * 2 + 1]);
+		}
+		Send(evt);
+	}
+
 	// the player's troops (WC_TACTIC_RES OP_UNIT, as GDUnit.ResSelfArmInfo reads it): id, level, number
 	void Arms(params int[] idLevelNum)
 	{
@@ -16,7 +90,7 @@ public class ArmyJobsTests : JobsTestBase
 			evt.putInt(idLevelNum[i + 1], GDUnit.Bit_ArmSKILL);
 			evt.putInt(idLevelNum[i + 2], GDUnit.Bit_ArmNum);
 		}
-		Reply(evt);
+		Send(evt);
 	}
 
 	// where the research list shows a troop type: the Unit table's order, foot soldiers of types 0..2
@@ -47,13 +121,13 @@ public class ArmyJobsTests : JobsTestBase
 		Assert.Equal("Lv.0", research.m_Level.text);
 
 		Click(research.m_LevelUp);
-		Assert.Equal(102, m_Server.WaitFor(Protocol.CW_BARRACK, GDBarrack.OP_RESEARCH).Event.getInt(14));
+		Assert.Equal(102, WaitFor(Protocol.CW_BARRACK, GDBarrack.OP_RESEARCH).Event.getInt(14));
 		NetEvent res = new NetEvent(Protocol.WC_BARRACK_RES);
 		res.putInt((int)BARRACK_OP.RESEARCH, 8);
 		res.putInt(1, 1);
 		res.putInt(102, 14);
 		res.putInt(1, 6);
-		Reply(res);
+		Send(res);
 		Assert.Equal("Lv.1", research.m_Level.text);
 		NoErrors();
 	}
@@ -72,7 +146,7 @@ public class ArmyJobsTests : JobsTestBase
 			evt.putInt(idNum[i], 14);
 			evt.putInt(idNum[i + 1], 16);
 		}
-		Reply(evt);
+		Send(evt);
 	}
 
 	static void Press(Transform button)
@@ -87,26 +161,26 @@ public class ArmyJobsTests : JobsTestBase
 		UserInfo(GDUserInfo.IDX_level, 10, GDUserInfo.IDX_gold, 5000, GDUserInfo.IDX_jade, 500);
 		Arms(101, 1, 20, 105, 2, 0);
 		GUIArmyProduce produce = Open("GUIArmy").GetComponent<GUIArmy>().m_Army;
-		Assert.NotNull(m_Server.WaitFor(Protocol.CW_BARRACK, GDBarrack.OP_PRODUCE_LIST));
+		Assert.NotNull(WaitFor(Protocol.CW_BARRACK, GDBarrack.OP_PRODUCE_LIST));
 		Queue((int)BARRACK_OP.PRODUCELIST, 0);
 
 		Assert.Equal(2, produce.m_CampContainer.childCount);
 		Press(produce.m_CampContainer.GetChild(1));
-		GameServerStub.Request add = m_Server.WaitFor(Protocol.CW_BARRACK, GDBarrack.OP_ADD_PRODUCE);
+		GameServerStub.Request add = WaitFor(Protocol.CW_BARRACK, GDBarrack.OP_ADD_PRODUCE);
 		Assert.Equal(105, add.Event.getInt(14));
 		Assert.Equal(1, add.Event.getInt(10));
 		Queue((int)BARRACK_OP.PRODUCE, 1, 105, 1);
 		Assert.Equal("x1", produce.m_SoldierContainer.GetChild(0).Find("GUISoliderList_Num").GetComponent<UILabel>().text);
 
 		Press(produce.m_SoldierContainer.GetChild(0));
-		Assert.Equal(105, m_Server.WaitFor(Protocol.CW_BARRACK, GDBarrack.OP_SUB_PRODUCE).Event.getInt(14));
+		Assert.Equal(105, WaitFor(Protocol.CW_BARRACK, GDBarrack.OP_SUB_PRODUCE).Event.getInt(14));
 		Queue((int)BARRACK_OP.PRODUCECLEAR, 0);
 		Assert.Equal(0, GameData.Barrack.getBarrackCount());
 
 		Queue((int)BARRACK_OP.PRODUCE, 2, 101, 2);
 		Click(produce.m_FinishAll);
 		GameData.Message.MessageOK();
-		Assert.NotNull(m_Server.WaitFor(Protocol.CW_BARRACK, GDBarrack.OP_FINISH_ALL));
+		Assert.NotNull(WaitFor(Protocol.CW_BARRACK, GDBarrack.OP_FINISH_ALL));
 		Queue((int)BARRACK_OP.PRODUCELIST, 0);	// no reply of its own: the queue comes again, empty
 		Assert.Equal(0, GameData.Barrack.getBarrackCount());
 		NoErrors();
@@ -118,7 +192,7 @@ public class ArmyJobsTests : JobsTestBase
 		UserInfo(GDUserInfo.IDX_level, 10);
 		GUIArmy army = Open("GUIArmy").GetComponent<GUIArmy>();
 		Click(army.m_ToDisband);
-		Assert.NotNull(m_Server.WaitFor(Protocol.CW_TACTIC, GDTactic.OP_UNIT));
+		Assert.NotNull(WaitFor(Protocol.CW_TACTIC, GDTactic.OP_UNIT));
 		Arms(101, 1, 20, 104, 1, 5);
 		GUIArmyManager manager = army.m_ArmyManager;
 		Transform camp = manager.m_CampContainer.GetChild(0);
@@ -129,7 +203,7 @@ public class ArmyJobsTests : JobsTestBase
 		Assert.Equal("x18", camp.Find("GUISoliderList_Num").GetComponent<UILabel>().text);
 		Click(manager.m_Disband);
 		GameData.Message.MessageOK();
-		NetEvent remove = m_Server.WaitFor(Protocol.CW_BARRACK, GDBarrack.OP_REMOVE).Event;
+		NetEvent remove = WaitFor(Protocol.CW_BARRACK, GDBarrack.OP_REMOVE).Event;
 		Assert.Equal(1, remove.getInt(8));
 		Assert.Equal(101, remove.getInt(14));
 		Assert.Equal(2, remove.getInt(16));
@@ -153,7 +227,7 @@ public class ArmyJobsTests : JobsTestBase
 	public void J28_AnotherPlayersHeroesAreShownAndAnUnknownPlayerIsTold()
 	{
 		Click(FriendOP().m_WatchHeros);
-		Assert.Equal(42, m_Server.WaitFor(Protocol.CW_VIEW, GDUnit.OP_VIEW_HEROLIST).Event.getInt(GDUnit.Bit_ServerID));
+		Assert.Equal(42, WaitFor(Protocol.CW_VIEW, GDUnit.OP_VIEW_HEROLIST).Event.getInt(GDUnit.Bit_ServerID));
 		NetEvent res = new NetEvent(Protocol.WC_VIEW_RES);
 		res.putInt(ActionViewRes.OP_VIEW_HEROLIST, 8);
 		res.putInt(1, 1);
@@ -163,7 +237,7 @@ public class ArmyJobsTests : JobsTestBase
 			if (i < 2)
 				PutHero(res, 901 + i, 7 + i);
 		}
-		Reply(res);
+		Send(res);
 		GUIOtherHeroList list = GUISystem.getCurrentLayer().GetComponent<GUIOtherHeroList>();
 		Assert.Equal("曹操", list.m_UserName.text);
 		Assert.Equal("8", Text(list.gameObject, "m_HeroLists_1/GUIHeroPanel/GUIHeroList_Level/GUIHeroList_Level"));
@@ -174,7 +248,7 @@ public class ArmyJobsTests : JobsTestBase
 		res.putInt(ActionViewRes.OP_VIEW_HEROLIST, 8);
 		res.putInt(0, 1);
 		res.putInt(9, 10);	// no such player: the server's message
-		Reply(res);
+		Send(res);
 		Assert.Equal(Dic.get(DBCManager.getDBC("Message").findValue("desc", "id", "9").strVal()), GameData.Message.getMessage());
 		NoErrors();
 	}
@@ -189,7 +263,7 @@ public class ArmyJobsTests : JobsTestBase
 		Click(selector.m_SlotLists[0].transform);
 		Assert.True(selector.m_HeroListWindow.activeSelf);
 		Click(selector.m_HeroLists[1].transform.Find("GUIEmbattle_HeroList_Background"));
-		NetEvent add = m_Server.WaitFor(Protocol.CW_HERO, GDUnit.OP_TACTIC).Event;
+		NetEvent add = WaitFor(Protocol.CW_HERO, GDUnit.OP_TACTIC).Event;
 		Assert.Equal(new[] { 702, 0, 0 }, new[] { add.getInt(GDUnit.Bit_ServerID), add.getInt(3), add.getInt(2) });
 		NetEvent res = new NetEvent(Protocol.WC_HERO_RES);
 		res.putInt(ActionHeroData.OP_TACTIC, 8);
@@ -202,14 +276,14 @@ public class ArmyJobsTests : JobsTestBase
 		res.putInt(702, 32);
 		res.putInt(0, 1);
 		res.putInt(0, 1);
-		Reply(res);
+		Send(res);
 		Assert.Same(GameData.Unit.GetSelfHeroInfoByID(702), GameData.Tactic.GetTacticInfo(0).units[0].info);
 
 		Click(selector.m_SlotLists[2].transform);	// the second vice slot wants a higher level: a message, nothing sent
-		Assert.Null(m_Server.WaitFor(Protocol.CW_LIMIT, 6, 200));
+		Assert.Null(WaitFor(Protocol.CW_LIMIT, 6, 200));
 		Click(selector.m_SlotLists[1].transform);
 		GameData.Message.MessageOK();
-		Assert.Equal(0, m_Server.WaitFor(Protocol.CW_LIMIT, 6).Event.getInt(3));
+		Assert.Equal(0, WaitFor(Protocol.CW_LIMIT, 6).Event.getInt(3));
 		NoErrors();
 	}
 }
