@@ -109,6 +109,10 @@ public static class HostMain
 		{ "GameLevel_LeagueStrike", MT_TYPE.MT_LEAGUEINVADE }, { "GameLevel_LeagueSiege", MT_TYPE.MT_LEAGUESIEGE },
 	};
 
+	// the formation scenes' grid: the 5 x 5 cells a Tactic row's code marks (TacticInfo.calculateCellType); the other
+	// levels' Matrix_NN cells are not written (only the city stands)
+	const int TacticGrid = 25;
+
 	// one frame; then a level scene just loaded gets its scene's data before its first Start
 	public static void Frame()
 	{
@@ -117,7 +121,11 @@ public static class HostMain
 		foreach (GameObject root in Engine.Roots())
 			foreach (GameLevel level in root.GetComponents<GameLevel>())
 				if (level.m_MatrixContainer != null && s_Matrix.TryGetValue(level.GetType().Name, out type))
+				{
 					level.m_MatrixContainer.matrixType = type;
+					if (type == MT_TYPE.MT_SELF || type == MT_TYPE.MT_OTHERTACTIC)
+						level.m_MatrixContainer.matrixSize = TacticGrid;
+				}
 	}
 
 	// Game.cfg under persistentDataPath: the game reaches the server only through Config_UseServerUrl/Config_ServerUrl
@@ -189,6 +197,20 @@ public static class HostMain
 			"GUITaskNotice.NoticeActions:3", "GUITaskNotice.NoticeDescs:3" })
 			Engine.PlaceholderArrayLengths[field.Split(':')[0]] = int.Parse(field.Split(':')[1]);
 		Prefab("GUI/GUIMainInLevel").Find("GUIMainBar").GetComponent<GUIMain>();
+		// the formation editor's screen holds its bar GUIEmBattle (Task_8 finds ".../GUITacticInLevel(Clone)/GUIEmBattleBar"):
+		// 4 rows of a grid cell, the 8 tactics a hero learns, a main and 2 vice tactics, the troop counts of Arm1..Arm4;
+		// each tactic's name and attribute sit in a row of their own, the trap list in a panel of its own (the bar hides those)
+		foreach (string field in new[] { "GUIEmBattle.m_ArrangeUnits:4", "GUIEmBattle.m_Tactics:8", "GUIEmBattle.m_TacticsName:3",
+			"GUIEmBattle.m_TacticsAttribute:3", "GUIEmBattle.m_ArmNumCount:4" })
+			Engine.PlaceholderArrayLengths[field.Split(':')[0]] = int.Parse(field.Split(':')[1]);
+		Transform emBattleBar = Prefab("GUI/GUITacticInLevel").Find("GUIEmBattleBar");
+		GUIEmBattle emBattle = emBattleBar.GetComponent<GUIEmBattle>();
+		for (int i = 0; i < emBattle.m_TacticsName.Length; i++)
+		{
+			emBattle.m_TacticsName[i].transform.parent = emBattleBar.Find("Tactics_" + i);
+			emBattle.m_TacticsAttribute[i].transform.parent = emBattleBar.Find("Tactics_" + i);
+		}
+		emBattle.m_BombContrainer.parent = emBattleBar.Find("BombPanel");
 		// the register and first-hero screens hold one icon per Hero_Show row
 		Engine.PlaceholderArrayLengths["GUIRegister._RegisterIcons"] = 8;
 		Engine.PlaceholderArrayLengths["GUISelectHero._HeroIcons"] = 8;

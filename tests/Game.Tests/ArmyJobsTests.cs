@@ -1,4 +1,5 @@
 // Jobs J23-J28 (army and formations): from the program's start, the game's screens and GameData against the server stand-in.
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -34,7 +35,7 @@ public class ArmyJobsTests : SignedInTests
 		return screen.transform.Find(path).GetComponent<UILabel>().text;
 	}
 
-	// one active hero as HeroInfo.unpack reads it
+	// one active hero as HeroInfo.unpack reads it, tactic 0 learnt (level 1)
 	static void PutHero(NetEvent evt, int sid, int level)
 	{
 		evt.putInt(sid, GDUnit.Bit_ServerID);
@@ -52,7 +53,7 @@ public class ArmyJobsTests : SignedInTests
 		for (int i = 0; i < 4; i++)
 			evt.putInt(1, 7);
 		for (int i = 0; i < HeroInfo.MaxTacticNum; i++)
-			evt.putInt(0, 4);
+			evt.putInt(i == 0 ? 1 : 0, 4);
 		evt.putInt(10, 9);
 		for (int i = 0; i < HeroInfo.MaxTrainNum; i++)
 			evt.putInt(0, 4);
@@ -284,6 +285,72 @@ public class ArmyJobsTests : SignedInTests
 		Click(selector.m_SlotLists[1].transform);
 		GameData.Message.MessageOK();
 		Assert.Equal(0, WaitFor(Protocol.CW_LIMIT, 6).Event.getInt(3));
+		NoErrors();
+	}
+
+	// a formation as GDTactic.ResSelfTacticCells reads it: hero 701 its main, tactic 0 (not reversed), one troop in a cell
+	void Formation(int scene, int cell, int arm)
+	{
+		Reply(Protocol.WC_TACTIC_RES, e =>
+		{
+			e.putInt(ActionTacticRes.OP_REQUEST, 8);
+			e.putInt(scene, 3);
+			e.putInt(1500, 32);
+			e.putInt(1, 1);
+			e.putInt(BaseInfo.TYPE_HERO, 2);
+			e.putInt(701, 32);
+			e.putInt(1, TacticInfo.FLAG_REVERSE);
+			e.putInt(0, 1);
+			e.putInt(0, 1);
+			e.putInt(TacticInfo.FLAG_ACTIVE_MAIN, 8);
+			e.putInt(0, 4);
+			e.putInt(0, 1);
+			e.putInt(1, 7);
+			e.putInt(cell, 7);
+			e.putInt(1, 3);
+			e.putInt(BaseInfo.TYPE_ARM, 2);
+			e.putInt(arm, 14);
+			e.putInt(1, 4);
+		});
+	}
+
+	[Fact]
+	public void J27_ATroopIsPlacedOnTheGridAndTheFormationSaved()
+	{
+		UserInfo(GDUserInfo.IDX_nTactic, 3, GDUserInfo.IDX_level, 10);
+		HeroList(701, 5);
+		Arms(101, 1, 20, 102, 1, 20);
+		// the three formations are asked for at the start (CW_TACTIC 2); the first has troop 102 in cell 7
+		Assert.Equal(new[] { 0, 1, 2 }, new[] { 0, 1, 2 }.Select(s => Request(Protocol.CW_TACTIC, GDTactic.OP_REQUEST).getInt(3)));
+		Formation(0, 7, 102);
+		Engine.PlaceholderArrayLengths["GUIEmbattleSelector.m_SceneSelect"] = 3;
+		Click(Open("GUIEmbattleSelector").GetComponent<GUIEmbattleSelector>().m_SceneSelect[0]);
+		Assert.True(m_Game.Until(() => MainProcedure.GetGameLevel() is GameLevel_Tactic && GameObject.Find("GUIEmBattleBar") != null));
+		Assert.NotNull(Request(Protocol.CW_TACTIC, GDTactic.OP_UNIT));	// scene 300 asks for the troops again
+		Arms(101, 1, 20, 102, 1, 20);
+		m_Game.Until(() => false, 30);
+		GameLevel_Tactic level = (GameLevel_Tactic)MainProcedure.GetGameLevel();
+		GUIEmBattle bar = GameObject.Find("GUIEmBattleBar").GetComponent<GUIEmBattle>();
+		Assert.Equal(1, level.getMatrixObject(7).getAICount());
+
+		// cell 12 tapped (what onMouseUp does with the cell its ray hits), troop 101 pressed in the list: it stands there
+		level.selectMatrixObject(level.getMatrixObject(12));
+		Pump(() => false, 2);
+		Press(Item(bar.m_WarriorContainer, "m_WarriorBase", 1));
+		Assert.Equal(1, level.getMatrixObject(12).getAICount());
+		// a second troop of type 1 (102, one already in cell 7) is more than the tactic holds: Message 2005
+		Press(Item(bar.m_WarriorContainer, "m_WarriorBase", 2));
+		Assert.Equal(2005, GameData.Message._MessageID);
+		Assert.Equal(1, level.getMatrixObject(12).getAICount());
+		// cell 7's troop dragged onto cell 8 (what onMouseDragEnd does with the cell it ends on), then saved
+		Assert.True(level.SwapMatrix(level.getMatrixObject(7), level.getMatrixObject(8)));
+		Click(bar.m_Return);
+		NetEvent save = Request(Protocol.CW_TACTIC, GDTactic.OP_SAVE_CHANGES);
+		Assert.Equal(new[] { 0, TacticInfo.FLAG_ACTIVE_MAIN, 0, 0, 3 }, new[] { save.getInt(3), save.getInt(8), save.getInt(4), save.getInt(1), save.getInt(7) });
+		Assert.Equal(new[] { 7, 0, 8, 1, BaseInfo.TYPE_ARM, 102, 1 }, new[] { save.getInt(7), save.getInt(3), save.getInt(7), save.getInt(3), save.getInt(2), save.getInt(14), save.getInt(4) });
+		Assert.Equal(new[] { 12, 1, BaseInfo.TYPE_ARM, 101, 1 }, new[] { save.getInt(7), save.getInt(3), save.getInt(2), save.getInt(14), save.getInt(4) });
+		Send(Reply(Protocol.WC_TACTIC_RES, GDTactic.OP_SAVE_CHANGES, 1));
+		Assert.Equal("GUIEmbattleSelector", GUISystem.getCurrentLayer().LayerName);	// back where the player came from
 		NoErrors();
 	}
 }
