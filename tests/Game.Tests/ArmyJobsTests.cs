@@ -7,6 +7,7 @@ public class ArmyJobsTests : SignedInTests
 {
 	public ArmyJobsTests()
 	{
+		DBCManager.singleton = null;	// the tables as shipped (other tests add rows)
 		Engine.Errors.Clear();
 	}
 
@@ -351,6 +352,124 @@ public class ArmyJobsTests : SignedInTests
 		Assert.Equal(new[] { 12, 1, BaseInfo.TYPE_ARM, 101, 1 }, new[] { save.getInt(7), save.getInt(3), save.getInt(2), save.getInt(14), save.getInt(4) });
 		Send(Reply(Protocol.WC_TACTIC_RES, GDTactic.OP_SAVE_CHANGES, 1));
 		Assert.Equal("GUIEmbattleSelector", GUISystem.getCurrentLayer().LayerName);	// back where the player came from
+		NoErrors();
+	}
+
+	[Fact]
+	public void J28_AnotherPlayersFormationIsShownInItsOwnScene()
+	{
+		Click(FriendOP().m_WatchTactics);
+		Assert.Equal(42, Request(Protocol.CW_VIEW, ActionViewRes.OP_VIEW_TACTIC).getInt(32));
+		// as GDTactic.ResOtherTacticList reads it: the player, its heroes, 3 formations, its troops, the formations' cells
+		NetEvent e = new NetEvent(Protocol.WC_VIEW_RES);
+		Put(e, ActionViewRes.OP_VIEW_TACTIC, 8, 1, 1, 42, 32);
+		e.putString("曹操");
+		e.putInt(1, 4);
+		e.putString("");
+		Put(e, 30, 7, 7, 32, 0, 32, 0, 32, 9000, 32, 2, 3, 1, 1);	// level, rank, wins, honour, power, 2 formations; a hero
+		PutHero(e, 901, 20);
+		e.putInt(0, GDUnit.MaxActiveHero - 1);
+		for (int scene = 0; scene < GDTactic.MaxTacticNum; scene++)
+			Put(e, TacticInfo.FLAG_ACTIVE_MAIN, 8, 4000, 32, 0, 3);
+		Put(e, 1, 8, 103, GDUnit.Bit_ArmID, 2, GDUnit.Bit_ArmSKILL);	// his troop 103
+		for (int scene = 0; scene < GDTactic.MaxTacticNum; scene++)
+		{
+			Put(e, 0, 3, TacticInfo.FLAG_ACTIVE_MAIN, 8, 0, 5, scene == 0 ? 1 : 0, 7);
+			if (scene == 0)
+				Put(e, 3, 7, 1, 3, BaseInfo.TYPE_ARM, 2, 103, 14, 4, 4);	// four of troop 103 in cell 3
+		}
+		e.flip();
+		m_Server.Send(e);	// (the host's frames, not the pumped ones, give scene 301 its grid)
+		Assert.True(m_Game.Until(() => MainProcedure.GetGameLevel() is GameLevel_OtherTactic));
+		m_Game.Until(() => false, 30);
+		GameLevel level = MainProcedure.GetGameLevel();
+		Assert.Equal(4, level.getMatrixObject(3).getAICount());
+		Assert.Equal("曹操", GameData.Tactic.GetOtherPlayerName());
+		NoErrors();
+	}
+
+	[Fact]
+	public void J28_AnotherPlayersCitiesAreShownFromHisInfo()
+	{
+		Click(FriendOP().m_WatchInfo);
+		Assert.Equal(42, Request(Protocol.CW_SNS, GDPersonalInfo.OP_SITUATION_QUERY).getInt(32));
+		Reply(Protocol.WC_SNS_RES, e =>
+		{
+			Ok(e, GDPersonalInfo.OP_SITUATION_QUERY);
+			e.putString("曹操");
+			e.putInt(1, 4);
+			e.putInt(2, 4);
+			e.putString("");
+			e.putInt(30, 8);
+			e.putInt(9000, 32);
+		});
+		GUIPersonalInfo info = (GUIPersonalInfo)Object.FindObjectOfType(typeof(GUIPersonalInfo));
+		Assert.Equal("Sign:", info.m_SignCaption.text);	// not his to edit
+		Click(info.m_ShowCity);
+		Assert.Equal(42, Request(Protocol.CW_VIEW, ActionViewRes.OP_VIEW_CITY).getInt(32));
+		// as GDCity.ResOtherCityList reads it: the first city his, the second taken from him
+		Reply(Protocol.WC_VIEW_RES, e =>
+		{
+			Ok(e, ActionViewRes.OP_VIEW_CITY);
+			e.putInt(2, 6);
+			for (int i = 0; i < 2; i++)
+			{
+				e.putInt(GameData.City.getByIndex(i).cityID, 10);
+				e.putInt(i == 0 ? CopyCity.STATE_CAPTURE : CopyCity.STATE_LOSE, 3);
+				e.putInt(0, 2 + 4 * 3);
+				for (int v = 0; v < 3; v++)
+					e.putInt(0, 32);
+				e.putString("");
+				e.putInt(0, 4);
+			}
+		});
+		GUIOtherCity cities = GUISystem.getCurrentLayer().GetComponent<GUIOtherCity>();
+		Assert.Equal(Dic.get("city_geted") + "1/" + GameData.City.getCitySize(), cities.m_GetCount.text);
+		Assert.Equal(Dic.get("city_lost") + "1/" + GameData.City.getCitySize(), cities.m_LostCount.text);
+		NoErrors();
+	}
+
+	static void Put(NetEvent e, params int[] valueBits)
+	{
+		for (int i = 0; i < valueBits.Length; i += 2)
+			e.putInt(valueBits[i], valueBits[i + 1]);
+	}
+
+	[Fact]
+	public void J28_AFallenHeroOfTheAttackerIsViewedFromADefenceReport()
+	{
+		// the defence report as GDMail.ResDefReport reads it: attacker 42 "曹操", read, his hero 901 fell, no troops
+		Reply(Protocol.WC_REPORT_RES, e =>
+		{
+			Put(e, (int)ACTION_REPORT_OP.LISTDEF, 8, 1, 8, 77, 32);
+			e.putString("2026-12-01 10:00");
+			Put(e, 0, 4, 0, 4, 0, 1, 60, 32, 0, 32, 0, 32, 0, 32, 0, 4, 0, 32);	// state, mode, lost, time, ruin, city; defender
+			e.putString("");
+			Put(e, 0, 4, 0, 4, 42, 32);
+			e.putString("曹操");
+			Put(e, 1, 4, 30, 8, 9000, 32, 0, 32, 1, 8, 901, 32, 1, 32, 1, 4, 1, 8, 0, 8, 0, 8);
+			for (int i = 0; i < 9; i++)
+				e.putInt(0, 32);
+			Put(e, 1, 1, 0, 1, 0, 32);	// read; the attacker's side
+			e.putString("");
+			Put(e, 0, 4, 0, 32);
+			for (int i = 0; i < 8 + 3 + 9; i++)
+				e.putInt(0, i < 8 || i >= 11 ? 32 : 8);
+			Put(e, 1, 1, 0, 4);
+		});
+		GameData.Mail.OpenMail(0, 0);	// as the mail list opens a defence report
+		GUIMailReport report = Screen<GUIMailReport>();
+		Assert.Equal("曹操", report.m_ReportInfo[0].text);
+		Click(report.m_ReportHeroParent.GetChild(0));
+		NetEvent view = Request(Protocol.CW_VIEW, GDUnit.OP_VIEW_HERO);
+		Assert.Equal(new[] { 42, 901 }, new[] { view.getInt(GDUnit.Bit_ServerID), view.getInt(GDUnit.Bit_ServerID) });
+		Reply(Protocol.WC_VIEW_RES, e =>
+		{
+			Ok(e, ActionViewRes.OP_VIEW_HERO);
+			PutHero(e, 901, 20);
+		});
+		HeroInfo hero = (HeroInfo)GameData.Tooltip.GetTipObject();	// his hero's card, level 20
+		Assert.Equal(new[] { 901, 20 }, new[] { hero.serverID, hero.level });
 		NoErrors();
 	}
 }
