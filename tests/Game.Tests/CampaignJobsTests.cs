@@ -232,4 +232,96 @@ public class CampaignJobsTests : BattleJobsTests
 		Send(refused);
 		Assert.Equal(923, GameData.Message._MessageID);
 	}
+
+	[Fact]
+	public void StageStoryShowsItsLinesThenTheBattleGoesOn()
+	{
+		// Copy 2 asked for and let start; its first stage opens with a dialogue of two lines (Copy_2.xml).
+		GameData.Copy.GoCopy(2, 0);
+		GameData.Copy.RequestCopyPlay();
+		Assert.Equal(2, Request(Protocol.CW_COPY, GDCopy.OP_COPY_PLAY).getInt(8));
+		NetEvent res = Reply(Protocol.WC_COPY_RES, GDCopy.OP_COPY_PLAY, 1);
+		res.putInt(2, 32);
+		res.putInt(0, 1);
+		Send(res);
+		// The story panels that GUIStory's prefab holds by story state: Intrada, Dialogue, Game, Animation.
+		GUIStory story = null;
+		Pump(() => (story = (GUIStory)UnityEngine.Object.FindObjectOfType(typeof(GUIStory))) != null, 100);
+		Transform t = story.transform;
+		story.m_StoryList = new Story_Base[] { t.Find("Story_Intrada").GetComponent<Story_Intrada>(), t.Find("Story_Dailogue").GetComponent<Story_Dailogue>(),
+			t.Find("Story_Game").GetComponent<Story_Game>(), t.Find("Story_Animation").GetComponent<Story_Animation>() };
+		Story_Dailogue dialogue = (Story_Dailogue)story.m_StoryList[1];
+		Pump(() => dialogue.m_DialogueLabel.text != "", 200);
+		GameLevel level = MainProcedure.GetGameLevel();
+
+		// The lines come one click after the other; the battle waits.
+		Assert.Equal("The city gate is shut. Send in the soldiers!", dialogue.m_DialogueLabel.text);
+		Assert.False(level.IsGameRunning());
+		Click(dialogue.m_DialogueBack);
+		Assert.Equal("Who dares to come to my city?", dialogue.m_DialogueLabel.text);
+		Assert.Equal("UI_ICON_jutuan_wei", dialogue.m_DialogueSpeeker.spriteNameEx);
+		Assert.False(level.IsGameRunning());
+
+		// The last click ends the dialogue: its panel goes, the stage's "Game" story starts the battle.
+		Click(dialogue.m_DialogueBack);
+		Pump(() => false, 2);
+		Assert.False(dialogue.gameObject.activeSelf);
+		Assert.True(level.IsGameRunning());
+	}
+
+	[Fact]
+	public void ScoredStageShowsItsScoreThenItsReport()
+	{
+		// Copy 1 in copy mode (as GDCopy.GoCopy sets it), entered on the server's answer (scene 400).
+		GameData.Invade.battleMode = GDInvade.modeCopy;
+		NetEvent play = Reply(Protocol.WC_COPY_RES, GDCopy.OP_COPY_PLAY, 1);
+		play.putInt(1, 32);
+		play.putInt(0, 1);
+		Send(play);
+		Assert.True(m_Game.Until(() => MainProcedure.GetGameLevel() is GameLevel_Copy));
+		// The in-battle screen's score form holds the score screen, hidden until the score comes.
+		OnBattleInCopy onBattle = Screen<OnBattleInCopy>();
+		onBattle.gameObject.SetActive(true);
+		onBattle.m_ScoreForm.SetActive(false);
+		GUIBattleScore score = Screen<GUIBattleScore>();
+		score.transform.parent = onBattle.m_ScoreForm.transform;
+
+		// The won stage's score (CW_COPY 6): 75 s, the four gains in the reply's order, one item.
+		GameData.Mission.CopyMission.SendScoreEvent();
+		Request(Protocol.CW_COPY, GDCopy.OP_COPY_SCORE);
+		Reply(Protocol.WC_COPY_RES, e =>
+		{
+			e.putInt(GDCopy.OP_COPY_SCORE, 8);
+			e.putInt(1, 32);
+			e.putInt(1, 1);
+			e.putInt(75, 32);
+			e.putString("S");
+			foreach (int gain in new int[] { 30, 40, 10, 20 })
+				e.putInt(gain, 32);
+			e.putInt(1, 3);
+			e.putInt(100001, 32);
+		});
+		// The score screen: the time, all of it left (S); nothing killed or taken, so the total grade is D.
+		Assert.True(onBattle.m_ScoreForm.activeSelf);
+		Assert.Equal("01:15", score.m_ScoreList[0].text);
+		Assert.Equal("UI_jiangli_s", score.m_ScoreIcon[0].spriteName);
+		Assert.Equal("UI_jiangli_D", score.m_ScoreIcon[3].spriteName);
+		// Its parts come one after the other; then its confirm opens the report, in its copy form.
+		Pump(() => score.m_Dap.isEnabled, 200);
+		Assert.True(score.m_Confirm.activeSelf);
+		Click(score.m_Dap);
+		GUIBattleReport report = null;
+		Pump(() => (report = (GUIBattleReport)UnityEngine.Object.FindObjectOfType(typeof(GUIBattleReport))) != null && !report.BattleLucky.activeSelf);
+		Assert.True(report.CopyReport.activeSelf);
+		Assert.False(report.BattleReport.activeSelf);
+
+		// The copy report that it holds counts the gains up and shows the grade and the one item.
+		GUICopyReport copy = Screen<GUICopyReport>();
+		copy.transform.parent = report.CopyReport.transform;
+		Pump(() => copy.m_Gain[3].text == "40", 100);
+		Assert.Equal(new[] { "10", "20", "30", "40" }, Array.ConvertAll(copy.m_Gain, g => g.text)[0..4]);
+		Assert.Equal("UI_jiangli_D", copy.m_valucation.spriteName);
+		Assert.Equal("[ffffff]" + Dic.get("item_normal_dic_name_100001") + "[-]", copy.m_ItemName[0].text);
+		Assert.False(copy.m_item[1].gameObject.activeSelf);
+	}
 }
