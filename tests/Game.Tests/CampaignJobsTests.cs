@@ -324,4 +324,72 @@ public class CampaignJobsTests : BattleJobsTests
 		Assert.Equal("[ffffff]" + Dic.get("item_normal_dic_name_100001") + "[-]", copy.m_ItemName[0].text);
 		Assert.False(copy.m_item[1].gameObject.activeSelf);
 	}
+
+	[Fact]
+	public void HeroIsSentToBattleAndHisLeadershipChecked()
+	{
+		// One hero and no leadership; the copy's preparation screen lists him.
+		UserInfo(GDUserInfo.IDX_level, 5, GDUserInfo.IDX_leadership, 0, GDUserInfo.IDX_energy, 10);
+		SendHero();
+		GameData.Copy.GoCopy(1, 0);
+		Pump(() => false, 10);
+		GUIBattle battle = (GUIBattle)UnityEngine.Object.FindObjectOfType(typeof(GUIBattle));
+		HeroInfo hero = GameData.Unit.GetSelfHeroInfoByID(7001);
+
+		// A click on his row sends him to battle (CW_TACTIC 7, hero 7001, one); the reply marks him so.
+		Click(battle.m_HeroList[0].GetComponent<UIButton>());
+		NetEvent req = Request(Protocol.CW_TACTIC, GDInvade.OP_TO_BATTLE);
+		Assert.Equal(BaseInfo.TYPE_HERO, req.getInt(2));
+		Assert.Equal(7001, req.getInt(32));
+		Assert.Equal(1, req.getInt(16));
+		Reply(Protocol.WC_TACTIC_RES, e =>
+		{
+			Ok(e, GDInvade.OP_TO_BATTLE);
+			e.putInt(BaseInfo.TYPE_HERO, 2);
+			e.putInt(7001, 32);
+			e.putInt(HeroInfo.FLAG_BATTLE, 32);
+		});
+		Assert.True(hero.isInvade());
+		Assert.Equal("[ff0000]" + hero.getLeaderShip() + "/0", battle.m_CurrentCost.text);
+
+		// His cost is over the leadership: to battle opens the leadership purchase instead.
+		Click(battle.m_BattleAction);
+		Assert.NotNull(UnityEngine.Object.FindObjectOfType(typeof(GUIBuyLeaderShip)));
+		Assert.Null(WaitFor(Protocol.CW_RELATION, ActionFriend.OP_PUSH_HERO, 200));
+
+		// Clicked again, he goes home (CW_TACTIC 8).
+		Click(battle.m_HeroList[0].GetComponent<UIButton>());
+		NetEvent home = Request(Protocol.CW_TACTIC, GDInvade.OP_TO_HOME);
+		home.getInt(2);
+		Assert.Equal(7001, home.getInt(32));
+	}
+
+	[Fact]
+	public void HeroInBattleFiresHisFinalSkillWithEnoughAnger()
+	{
+		SendHero();
+		Assert.True(GameData.Copy.loadCopy(1));
+		GameData.Mission.CopyMission.StartMission();
+		Assert.True(m_Game.Until(() => MainProcedure.GetGameLevel() is GameLevel_Copy));
+		GameLevel level = MainProcedure.GetGameLevel();
+		m_Game.Until(() => false, 30);
+		level.StartGame();
+		GUIExSkill exSkill = Screen<GUIExSkill>();
+
+		// The hero thrown in (where ThrowAI's ray hit): his final skill's button comes to the bar.
+		level.GenUnit(new RaycastHit { point = new Vector3(20, 0, 0) }, GameData.Unit.GetSelfHeroInfoByID(7001));
+		Pump(() => false, 5);
+		Transform button = Item(exSkill.m_HeroList, "m_HeroBaseUnit", 0);
+		Assert.NotNull(button);
+
+		// Not enough anger (500): nothing. With it: the skill fires, the anger is spent, the button goes, the game slows.
+		Click(button.GetComponent<UIButton>());
+		Assert.NotNull(Item(exSkill.m_HeroList, "m_HeroBaseUnit", 0));
+		GameData.Mission.Now.AngryIncrease(500);
+		Click(button.GetComponent<UIButton>());
+		Assert.True(GameData.Mission.Now.GetAngryValue() < 500);
+		Assert.Equal(0.3f, Time.timeScale);
+		Pump(() => false, 2);
+		Assert.Null(Item(exSkill.m_HeroList, "m_HeroBaseUnit", 0));
+	}
 }
