@@ -69,6 +69,35 @@ public abstract class BattleJobsTests : SignedInTests
 
 public class CampaignJobsTests : BattleJobsTests
 {
+	// The city list reply (GDCity.ResCityList): the first city in that state for an hour, taken by "Caocao" (uid 7).
+	CopyCity SendCity(int state)
+	{
+		CopyCity city = GameData.City.getByIndex(0);
+		NetEvent list = new NetEvent(Protocol.WC_COPY_RES);
+		list.putInt(GDCity.OP_LIST, 8);
+		list.putInt(1, 6);
+		list.putInt(city.cityID, 10);
+		list.putInt(state, 3);
+		list.putInt(0, 2 + 4 * 3);
+		int hourAgo = (int)((MainProcedure.getServerTime().AddHours(-1) - MainProcedure.ConvertTime(0)).TotalSeconds);
+		list.putInt(hourAgo, 32);
+		list.putInt(hourAgo, 32);
+		list.putInt(7, 32);
+		list.putString("Caocao");
+		list.putInt(1, 4);
+		Send(list);
+		return city;
+	}
+
+	// The campaign map as GUIMain.SelectGame(16) opens it (its first city and its count panel where its prefab holds them).
+	GUICopy Map()
+	{
+		GUICopy prefab = ((GameObject)Resources.Load("GUI/GUICopy", typeof(GameObject))).GetComponent<GUICopy>();
+		prefab.m_CityList.Find("GUICopy_City_0");
+		prefab.m_GetCount.transform.parent = prefab.transform.Find("Counts");
+		return Open<GUICopy>("GUICopy");
+	}
+
 	[Fact]
 	public void CopyStageIsPreparedStartedAndScored()
 	{
@@ -133,21 +162,33 @@ public class CampaignJobsTests : BattleJobsTests
 	[Fact]
 	public void ClearedStageIsSweptForItsRewards()
 	{
-		// The cool-down asked for as GUICopy.ToRush does (CW_COPY 7); its reply opens the sweep screen of the city's first stage.
-		GameData.Copy.RequestRushCD();
+		// A city of ours chosen on the map: its sweep asks for the cool-down (CW_COPY 7); the reply (10 minutes left) opens
+		// the sweep screen of its first stage with it.
+		CopyCity city = SendCity(CopyCity.STATE_CAPTURE);
+		GUICopy map = Map();
+		map.m_CityList.Find("GUICopy_City_0").gameObject.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+		Click(map.m_Rush);
 		Assert.NotNull(WaitFor(Protocol.CW_COPY, GDCopy.OP_RUSH));
-		CopyCity city = GameData.City.getByIndex(0);
-		GameData.Copy.setRushData(city, 0, MainProcedure.getServerTime());
-		GUIRush rush = Open<GUIRush>("GUIRush");
+		Reply(Protocol.WC_COPY_RES, e =>
+		{
+			Ok(e, GDCopy.OP_RUSH);
+			e.putLong((long)(MainProcedure.getServerTime() - MainProcedure.ConvertTime(0)).TotalMilliseconds);
+			e.putInt(600500, 32);
+		});
+		GUIRush rush = (GUIRush)UnityEngine.Object.FindObjectOfType(typeof(GUIRush));
+		Assert.Equal(Dic.get("city_rushcd") + "10:0", rush.m_CD.text);
 
 		// No stamina: Message 60, nothing leaves.
 		UserInfo(GDUserInfo.IDX_energy, 0, GDUserInfo.IDX_maxenergy, 100);
 		Click(rush.m_Rush);
 		Assert.Equal(60, GameData.Message._MessageID);
 
-		// Enough for one sweep: CW_COPY 8 for the stage's copy, once; the two rewards come one after the other.
+		// Enough for one sweep: the cool-down is to be cleared first (Message 59); once confirmed, CW_COPY 8 for the
+		// stage's copy, once; the two rewards come one after the other.
 		UserInfo(GDUserInfo.IDX_energy, city.GetStaminaCost(0));
 		Click(rush.m_Rush);
+		Assert.Equal(59, GameData.Message._MessageID);
+		GameData.Message.MessageOK();
 		GameServerStub.Request req = WaitFor(Protocol.CW_COPY, GDCopy.OP_RUSH_INFO);
 		Assert.Equal(city.cityCopys[0].get("id").intVal(), req.Event.getInt(32));
 		Assert.Equal(1, req.Event.getInt(8));
@@ -202,30 +243,26 @@ public class CampaignJobsTests : BattleJobsTests
 	[Fact]
 	public void CityIncomeIsCollectedAndATakenCityRansomed()
 	{
-		// The city list: the first city taken by "Caocao" (uid 7) an hour ago.
-		CopyCity city = GameData.City.getByIndex(0);
-		NetEvent list = new NetEvent(Protocol.WC_COPY_RES);
-		list.putInt(GDCity.OP_LIST, 8);
-		list.putInt(1, 6);
-		list.putInt(city.cityID, 10);
-		list.putInt(CopyCity.STATE_LOSE, 3);
-		list.putInt(0, 2 + 4 * 3);
-		int hourAgo = (int)((MainProcedure.getServerTime().AddHours(-1) - MainProcedure.ConvertTime(0)).TotalSeconds);
-		list.putInt(hourAgo, 32);
-		list.putInt(hourAgo, 32);
-		list.putInt(7, 32);
-		list.putString("Caocao");
-		list.putInt(1, 4);
-		Send(list);
+		// The city list asked for at sign-in (CW_COPY 0); its reply: the first city taken by "Caocao" (uid 7) an hour ago.
+		Assert.NotNull(WaitFor(Protocol.CW_COPY, GDCity.OP_LIST));
+		CopyCity city = SendCity(CopyCity.STATE_LOSE);
 		Assert.Equal(CopyCity.STATE_LOSE, city.cityState);
 		Assert.Equal("Caocao", city.cityAtkerName);
 
-		// Income of one city and of all (CW_COPY 1, 2); the ransom (CW_COPY 9) refused with its Message.
+		// On the campaign map the city's ransom time (its "ransom" seconds) is over: the map tells the server (CW_COPY 10).
+		GUICopy map = Map();
+		Assert.Equal(city.cityID, WaitFor(Protocol.CW_COPY, GDCopy.OP_RANSOM_TIME_UP).Event.getInt(8));
+
+		// Income of one city and of all (CW_COPY 1, 2).
 		GameData.City.RequestGetResource(city.cityID);
 		Assert.Equal(city.cityID, WaitFor(Protocol.CW_COPY, GDCity.OP_HARVEST).Event.getInt(10));
-		GameData.City.RequestGetResourceOneKey();
+		Click(map.m_GetResourceOneKey);
 		Assert.NotNull(WaitFor(Protocol.CW_COPY, GDCity.OP_HARVEST_ONEKEY));
-		GameData.Copy.RequestRansom(city.cityID);
+
+		// The city chosen shows who took it; its ransom (CW_COPY 9) is refused with its Message.
+		map.m_CityList.Find("GUICopy_City_0").gameObject.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+		Assert.Equal(Dic.get("copy_atker") + "Caocao", map.m_InfoName1.text);
+		Click(map.m_Ransom);
 		Assert.Equal(city.cityID, WaitFor(Protocol.CW_COPY, GDCopy.OP_RANSOM).Event.getInt(8));
 		NetEvent refused = Reply(Protocol.WC_COPY_RES, GDCopy.OP_RANSOM, 0);
 		refused.putInt(923, 10);
