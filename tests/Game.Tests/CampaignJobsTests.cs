@@ -101,6 +101,17 @@ public class CampaignJobsTests : BattleJobsTests
 	[Fact]
 	public void CopyStageIsPreparedStartedAndScored()
 	{
+		// On the campaign map, a city's first stage without the stamina it costs: Message 923 and the stamina purchase.
+		SendCity(CopyCity.STATE_CAPTURE);
+		GUICopy map = Map();
+		map.m_CityList.Find("GUICopy_City_0").gameObject.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+		UserInfo(GDUserInfo.IDX_energy, 0);
+		Click(map.m_StartBattle);
+		Assert.Equal(923, GameData.Message._MessageID);
+		Pump(() => false, 3);
+		Assert.NotNull(UnityEngine.Object.FindObjectOfType(typeof(GUIBuyStamina)));
+
+		// With it, copy 1 is prepared (GDCopy.GoCopy).
 		HeroRows();
 		UserInfo(GDUserInfo.IDX_level, 5, GDUserInfo.IDX_leadership, 20, GDUserInfo.IDX_energy, 10);
 		GameData.Copy.GoCopy(1, 0);
@@ -231,10 +242,19 @@ public class CampaignJobsTests : BattleJobsTests
 			Assert.Equal(icon, onBattle.m_SpeedIcon.spriteName);
 		}
 
-		// Retreat asks first (Message 14); confirmed, the stage is lost.
+		// Retreat asks first (Message 14), from the screen's button as from the back key: cancelled, the battle goes on;
+		// confirmed, the stage is lost.
 		Click(onBattle.m_Retreat);
 		Assert.Equal(14, GameData.Message._MessageID);
+		GameData.Message.MessageCancel();
+		Pump(() => false, 2);
+		Assert.Null(UnityEngine.Object.FindObjectOfType(typeof(GUIMessage)));
 		Assert.True(level.IsGameRunning());
+		Engine.SetKey(KeyCode.Escape, true);
+		Pump(() => false, 2);
+		Engine.SetKey(KeyCode.Escape, false);
+		Assert.NotNull(UnityEngine.Object.FindObjectOfType(typeof(GUIMessage)));
+		Assert.Equal(14, GameData.Message._MessageID);
 		GameData.Message.MessageOK();
 		Assert.False(level.IsGameRunning());
 		Assert.False(GameData.Mission.CopyMission.getWin());

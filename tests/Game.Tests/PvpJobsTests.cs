@@ -97,12 +97,19 @@ public class PvpJobsTests : BattleJobsTests
 
 		// A reward card flipped (CW_PVP 19, card 2): the reply opens it and no chance is left.
 		GUIBattleLucky lucky = Screen<GUIBattleLucky>();
+		lucky.CardList[2].GetComponent<TweenRotation>().ToFrom();	// the card's turn at rest, as the prefab holds it
 		Click(lucky.CardList[2].GetComponent<UIButton>());
 		Assert.Equal(2, WaitFor(Protocol.CW_PVP, GDInvade.OP_LOOT_OPEN_BOX).Event.getInt(3));
 		NetEvent card = Reply(Protocol.WC_PVP_RES, GDInvade.OP_LOOT_OPEN_BOX, 1);
 		card.putInt(2, 3);
 		Send(card);
 		Assert.Equal("0", lucky._LuckChanceLabel.text);
+		// The card turns over: its face shows what it holds (the score's card 2: money), marked as got.
+		Transform face = lucky.CardList[2].transform;
+		Pump(() => face.Find("GUIBag_Back").GetComponent<UISprite>().spriteName == "UI_BK_kapian02", 50);
+		Assert.True(face.Find("GUIBag_Name").gameObject.activeSelf);
+		Assert.Equal(Dic.get("money"), face.Find("GUIBag_Name").GetComponent<UILabel>().text);
+		Assert.True(face.Find("Get").gameObject.activeSelf);
 	}
 
 	[Fact]
