@@ -291,7 +291,7 @@ public class CampaignJobsTests : BattleJobsTests
 	}
 
 	[Fact]
-	public void StageStoryShowsItsLinesThenTheBattleGoesOn()
+	public void StageStoriesShowTheirLinesLetTheBattleGoOnAndEndTheCopy()
 	{
 		// Copy 2 asked for and let start; its first stage opens with a dialogue of two lines (Copy_2.xml).
 		GameData.Copy.GoCopy(2, 0);
@@ -301,12 +301,7 @@ public class CampaignJobsTests : BattleJobsTests
 		res.putInt(2, 32);
 		res.putInt(0, 1);
 		Send(res);
-		// The story panels that GUIStory's prefab holds by story state: Intrada, Dialogue, Game, Animation.
-		GUIStory story = null;
-		Pump(() => (story = (GUIStory)UnityEngine.Object.FindObjectOfType(typeof(GUIStory))) != null, 100);
-		Transform t = story.transform;
-		story.m_StoryList = new Story_Base[] { t.Find("Story_Intrada").GetComponent<Story_Intrada>(), t.Find("Story_Dailogue").GetComponent<Story_Dailogue>(),
-			t.Find("Story_Game").GetComponent<Story_Game>(), t.Find("Story_Animation").GetComponent<Story_Animation>() };
+		GUIStory story = Story(null);
 		Story_Dailogue dialogue = (Story_Dailogue)story.m_StoryList[1];
 		Pump(() => dialogue.m_DialogueLabel.text != "", 200);
 		GameLevel level = MainProcedure.GetGameLevel();
@@ -324,6 +319,35 @@ public class CampaignJobsTests : BattleJobsTests
 		Pump(() => false, 2);
 		Assert.False(dialogue.gameObject.activeSelf);
 		Assert.True(level.IsGameRunning());
+
+		// The stages won go on to the next (GSCopyMission.PlayNextMission); the last opens with its own "Game" story.
+		for (int scene = 1; scene < 3; scene++)
+		{
+			GameData.Mission.CopyMission.PlayNextMission();
+			story = Story(story);
+			Pump(() => !ReferenceEquals(MainProcedure.GetGameLevel(), level) && MainProcedure.GetGameLevel().IsGameRunning(), 200);
+			level = MainProcedure.GetGameLevel();
+		}
+		Assert.True(level.IsGameRunning());
+		// Its city taken, the story ends (Story_FinishCopyMission): the story goes and the copy's score goes out, won.
+		level.onBuildDestroy(level.gameObject);
+		Assert.True(m_Game.Until(() => m_Game.Got(Protocol.CW_COPY, GDCopy.OP_COPY_SCORE)));
+		Assert.False(story.gameObject.activeSelf);
+		NetEvent score = Request(Protocol.CW_COPY, GDCopy.OP_COPY_SCORE);
+		Assert.Equal(2, score.getInt(32));
+		Assert.Equal(1, score.getInt(1));
+	}
+
+	// The story screen of the next level loaded, with the panels that its prefab holds by story state: Intrada,
+	// Dialogue, Game, Animation.
+	static GUIStory Story(GUIStory last)
+	{
+		GUIStory story = null;
+		Pump(() => (story = (GUIStory)UnityEngine.Object.FindObjectOfType(typeof(GUIStory))) != null && !ReferenceEquals(story, last), 200);
+		Transform t = story.transform;
+		story.m_StoryList = new Story_Base[] { t.Find("Story_Intrada").GetComponent<Story_Intrada>(), t.Find("Story_Dailogue").GetComponent<Story_Dailogue>(),
+			t.Find("Story_Game").GetComponent<Story_Game>(), t.Find("Story_Animation").GetComponent<Story_Animation>() };
+		return story;
 	}
 
 	[Fact]
