@@ -44,10 +44,10 @@ public class PvpJobsTests : BattleJobsTests
 
 	// The plunder's score as GSInvadeMission.ResScoreEvent reads it (widths in order, -1 a string): 500 gold from
 	// "Caocao", no heroes, troops or items, then the five reward cards (zeros: resources).
-	static NetEvent Score()
+	static NetEvent Score(int op)
 	{
 		NetEvent evt = new NetEvent(Protocol.WC_PVP_RES);
-		evt.putInt(GDInvade.OP_LOOT_SCORE, 8);
+		evt.putInt(op, 8);
 		int[] widths = { 32, -1, 4, 4, 1, 32, 32, 32, 32, 4, 32, -1, 4, 4, 32, -1, 4, 8, 32, 32, 8, 8, 8,
 			32, 32, 32, 32, 32, 32, 32, 32, 32, 1, 1, 32, -1, 4, 32, 32, 32, 32, 32, 32, 32, 32, 32, 8, 8, 8,
 			32, 32, 32, 32, 32, 32, 32, 32, 32, 1, 1, 1, 1, 1, 8 };
@@ -87,13 +87,13 @@ public class PvpJobsTests : BattleJobsTests
 		Assert.IsType<GameLevel_Invade>(MainProcedure.GetGameLevel());
 		Assert.Equal(2, GameData.Invade.GetSceneID());
 
-		// Its score goes out with the match state as op (18); the reply opens the report with the plunder.
+		// Its score goes out with the match state as op (18); the reply opens the report, its plunder shown.
 		GameData.Mission.InvadeMission.SendScoreEvent();
 		Assert.NotNull(WaitFor(Protocol.CW_PVP, GDInvade.OP_LOOT_SCORE));
-		Send(Score());
-		Assert.Equal(500, GameData.Mission.InvadeMission.GoldValue);
+		Send(Score(GDInvade.OP_LOOT_SCORE));
 		Assert.Equal("Caocao", GameData.Mission.InvadeMission.getPlayerName());
 		Assert.NotNull(Object.FindObjectOfType(typeof(GUIBattleReport)));
+		Assert.Equal("500", Screen<GUIReportResource>().GoldTrans.Find("GoldValue").GetComponent<UILabel>().text);
 
 		// A reward card flipped (CW_PVP 19, card 2): the reply opens it and no chance is left.
 		GUIBattleLucky lucky = Screen<GUIBattleLucky>();
@@ -130,10 +130,24 @@ public class PvpJobsTests : BattleJobsTests
 			Assert.NotNull(WaitFor(Protocol.CW_PVP, matchOps[i], 5000, from));
 			Send(Match(matchOps[i]));
 			GUIFindOpponet opponent = (GUIFindOpponet)Object.FindObjectOfType(typeof(GUIFindOpponet));
+			Assert.Equal(matchOps[i] + 1, GameData.Invade.GetMatchState());	// the op its score goes out with
 			Click(opponent.m_Attack);
 			Assert.NotNull(WaitFor(Protocol.CW_PVP, beginOps[i], 5000, from));
-			Send(Reply(Protocol.WC_PVP_RES, beginOps[i], 0));
+			// revenge and suppress refused with the server's Message; the revolt begins
+			NetEvent begin = Reply(Protocol.WC_PVP_RES, beginOps[i], i < 2 ? 0 : 1);
+			begin.putInt(50 + i, 10);
+			Send(begin);
+			if (i < 2)
+				Assert.Equal(50 + i, GameData.Message._MessageID);
 		}
+
+		// The revolt's score (CW_PVP 66) comes back through its own reply op: its report shows no gold or jade.
+		Engine.Run(10, 0.1f);
+		GameData.Mission.InvadeMission.SendScoreEvent();
+		Assert.NotNull(WaitFor(Protocol.CW_PVP, GDInvade.OP_REVOLT_SCORE));
+		Send(Score(GDInvade.OP_REVOLT_SCORE));
+		Assert.Equal("Caocao", GameData.Mission.InvadeMission.getPlayerName());
+		Assert.False(Screen<GUIReportResource>().GoldTrans.gameObject.activeSelf);
 	}
 
 	// A bounty as WantedInfo.Unpack reads it (posted by "Liubei" on "Caocao", uid 7).
@@ -197,5 +211,81 @@ public class PvpJobsTests : BattleJobsTests
 		Assert.Equal(1, publish.Event.getInt(4));
 		Send(Reply(Protocol.WC_PVP_RES, GDWanted.OP_REWARD_SEND, 1));
 		Assert.Equal(37, GameData.Message._MessageID);
+	}
+
+	// A player as FriendInfo.Unpack reads it (level 20, no heroes shown).
+	static void Player(NetEvent e, int uid, string name)
+	{
+		e.putInt(uid, 32);
+		e.putString(name);
+		foreach (int[] v in new[] { new[] { 1, 4 }, new[] { 0, 4 }, new[] { 20, 7 }, new[] { 5000, 32 }, new[] { 0, 32 }, new[] { 1, 1 }, new[] { 0, 3 } })
+			e.putInt(v[0], v[1]);
+	}
+
+	[Fact]
+	public void HelpIsAskedOfAFriendAndAFriendsRequestIsAnswered()
+	{
+		// On entering the world the game asked who asks me for help (CW_PVP 80, type 1).
+		Assert.Equal(1, WaitFor(Protocol.CW_PVP, GDWanted.OP_ASSIST_LIST).Event.getInt(2));
+
+		// From the plunder's blacklist: ask friend guanyu (8) to help against Caocao (7).
+		GUIBattle battle = Prepare(GDInvade.modeMatch);
+		((GameObject)Resources.Load("GUI/GUIBlackList", typeof(GameObject))).GetComponent<GUIBlacklist>();	// the prefab carries the class
+		Click(battle.m_ShowBlackList);
+		Pump(() => false, 3);
+		Request(Protocol.CW_RELATION, GDFriend.OP_BLACKLIST_LIST);
+		Reply(Protocol.WC_RELATION_RES, e => { e.putInt(GDFriend.OP_BLACKLIST_LIST, 8); e.putInt(1, 8); Player(e, 7, "Caocao"); });
+		GUIBlacklist blacklist = (GUIBlacklist)Object.FindObjectOfType(typeof(GUIBlacklist));
+		Click(blacklist.m_List.transform.GetChild(0).gameObject, "GUIBlackList_ToHelp");
+		Request(Protocol.CW_RELATION, GDFriend.OP_LIST_MEMBER);
+		GUIFriendList friends = (GUIFriendList)Object.FindObjectOfType(typeof(GUIFriendList));
+		friends.m_List.GetComponent<UIPanel>().clipRange = new Vector4(0, 0, 600, 400);	// the prefab's list window
+		Reply(Protocol.WC_RELATION_RES, e => { e.putInt(GDFriend.OP_LIST_MEMBER, 8); e.putInt(1, 8); Player(e, 8, "guanyu"); });
+		Click(friends.m_List.transform.GetChild(0).gameObject, "");
+		Click(friends.m_Confirm);
+		NetEvent ask = Request(Protocol.CW_PVP, GDWanted.OP_ASSIST_SEND);
+		Assert.Equal(new object[] { 8, 7, "Caocao" }, new object[] { ask.getInt(32), ask.getInt(32), ask.getString() });
+		Send(Reply(Protocol.WC_PVP_RES, GDWanted.OP_ASSIST_SEND, 1));
+		Assert.Equal(47, GameData.Message._MessageID);
+
+		// Zhangfei's request comes (push 82): the mail's help tab shows it.
+		GameObject mail = Open("GUIMail");
+		Click(mail, "m_OptionButton_3");
+		Reply(Protocol.WC_PVP_RES, e =>
+		{
+			e.putInt(GDWanted.OP_ASSIST_RECEIVE, 8);
+			e.putInt(1, 2);
+			e.putLong(55);
+			e.putLong(5);
+			foreach (object v in new object[] { 0, 0, 9, "zhangfei", 1, 0, "", 0, 7, "Caocao", 1, 9, 3000 })
+			{
+				if (v is string)
+					e.putString((string)v);
+				else
+					e.putInt((int)v, 32);
+			}
+		});
+		Transform row = mail.GetComponent<GUIMail>().m_MailList.GetChild(0);
+		Assert.Equal("zhangfei", row.Find("MailListInfo/GUIMain_Mail_ResPlayerName").GetComponent<UILabel>().text);
+		Assert.Equal(Dic.get("Mail_Help") + "Caocao", row.Find("MailNormalInfo/NormalContent").GetComponent<UILabel>().text);
+
+		// Answer it: Caocao is looked up, his page offers to suppress him; the match goes out for zhangfei's request (55).
+		Click(row.gameObject, "");
+		Assert.Equal("Caocao", Request(Protocol.CW_RELATION, GDFriend.OP_SEARCH_PLAYER).getString());
+		Reply(Protocol.WC_RELATION_RES, e => { Ok(e, GDFriend.OP_SEARCH_PLAYER); Player(e, 7, "Caocao"); });
+		Click(GameObject.Find("GUIFriendOP(Clone)"), "m_OPSuppress");
+		Click(battle.m_BattleAction);
+		NetEvent suppress = Request(Protocol.CW_PVP, GDInvade.OP_SUPPRESS_MATCH);
+		Assert.Equal(new object[] { 7, null, GDInvade.BattleType_Assist, 55L }, new object[] { suppress.getInt(32), suppress.getString(), suppress.getInt(4), suppress.getLong() });
+
+		// Back in the mail, drop it (CW_PVP 84): the reply takes it off the list.
+		Click(Open("GUIMail"), "m_OptionButton_3");
+		Click(row.gameObject, "GUIMain_Mail_Delete");
+		NetEvent remove = Request(Protocol.CW_PVP, GDWanted.OP_ASSIST_REMOVE);
+		Assert.Equal(1, remove.getInt(2));
+		Assert.Equal(55L, remove.getLong());
+		Reply(Protocol.WC_PVP_RES, e => { e.putInt(GDWanted.OP_ASSIST_REMOVE, 8); e.putInt(1, 1); e.putInt(1, 2); e.putLong(55); });
+		Assert.Empty(GameData.Wanted.assistMeList);
+		Assert.False(row.gameObject.activeSelf);
 	}
 }
