@@ -230,7 +230,7 @@ public class PvpJobsTests : BattleJobsTests
 
 		// From the plunder's blacklist: ask friend guanyu (8) to help against Caocao (7).
 		GUIBattle battle = Prepare(GDInvade.modeMatch);
-		((GameObject)Resources.Load("GUI/GUIBlackList", typeof(GameObject))).GetComponent<GUIBlacklist>();	// the prefab carries the class
+		Carry<GUIBlacklist>("GUIBlackList");
 		Click(battle.m_ShowBlackList);
 		Pump(() => false, 3);
 		Request(Protocol.CW_RELATION, GDFriend.OP_BLACKLIST_LIST);

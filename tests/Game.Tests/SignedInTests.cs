@@ -164,4 +164,20 @@ public abstract class SignedInTests : IDisposable
 		t.gameObject.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
 		Pump(() => false, 3);
 	}
+
+	protected static GameObject Prefab(string name)
+	{
+		return (GameObject)Resources.Load("GUI/" + name, typeof(GameObject));
+	}
+
+	// A screen whose class has another name than its UI row: its prefab carries the class, as the real one does.
+	protected static void Carry<T>(string name) where T : Component
+	{
+		Prefab(name).GetComponent<T>();
+	}
+
+	protected static string Label(GameObject root, string path)
+	{
+		return root.transform.Find(path).GetComponent<UILabel>().text;
+	}
 }
