@@ -182,6 +182,10 @@ public static class HostMain
 		gui.Find("BackPanel").parent = camera;
 		gui.Find("BasePanel").parent = camera;
 		gui.Find("GamePanel").name = "GameCamera";
+		// the hub bar's buttons: 24 system buttons, 9 across, 3 down, 3 top right (GUIMain places them at its locations), 3 task rows
+		foreach (string field in new[] { "GUIMain.m_SystemButton:24", "GUIMain.m_HorizonButtons:9", "GUIMain.m_VerticalButtons:3",
+			"GUIMain.m_TopRightButtons:3", "GUITaskNotice.NoticeActions:3", "GUITaskNotice.NoticeDescs:3" })
+			Engine.PlaceholderArrayLengths[field.Split(':')[0]] = int.Parse(field.Split(':')[1]);
 		Prefab("GUI/GUIMainInLevel").Find("GUIMainBar").GetComponent<GUIMain>();
 		// the register and first-hero screens hold one icon per Hero_Show row
 		Engine.PlaceholderArrayLengths["GUIRegister._RegisterIcons"] = 8;
