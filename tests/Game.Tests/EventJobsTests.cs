@@ -165,10 +165,22 @@ public abstract class ScreenJobsTests : IDisposable
 
 }
 
-public class EventJobsTests : ScreenJobsTests
+public class EventJobsTests : SignedInTests
 {
-	public EventJobsTests() : base("events")
+	// WC_USER_INFO_RES with the daily counters: one daily mark set, one daily int (GDUserInfo.unpackDaily)
+	void Daily(int mark, int intVar = -1, int value = 0)
 	{
+		Reply(Protocol.WC_USER_INFO_RES, e =>
+		{
+			e.putInt(0, 1);
+			e.putInt(1, 1);
+			for (int i = 0; i < 198; i++)
+				e.putInt(i == mark || i == 146 + intVar ? 1 : 0, 1);
+			if (mark >= 0)
+				e.putInt(1, 1);
+			if (intVar >= 0)
+				e.putInt(value, 32);
+		});
 	}
 
 	// The events hub with its tabs (a real GUIEvent prefab holds them, inactive, in the order of switches 23..30).
@@ -304,7 +316,8 @@ public class EventJobsTests : ScreenJobsTests
 	[Fact]
 	public void RewardCentreClaimsALoginRewardOnce()
 	{
-		GUIRward screen = Open<GUIRward>("GUIReward").GetComponent<GUIRward>();
+		Carry<GUIRward>("GUIReward");
+		GUIRward screen = Open<GUIRward>("GUIReward");
 		Assert.Equal(2, screen.m_AwardList.Count);	// Bonus 10000 and 10001
 		Transform first = screen.m_AwardListForm.GetChild(0);
 		Assert.Equal("Bonus 10000", first.Find("UnitName/Label").GetComponent<UILabel>().text);
@@ -326,7 +339,8 @@ public class EventJobsTests : ScreenJobsTests
 	[Fact]
 	public void GiftCodeGivesItsRewardsOrSaysWhyNot()
 	{
-		GameObject ui = Open<GUIRward>("GUIReward");
+		Carry<GUIRward>("GUIReward");
+		GameObject ui = Open("GUIReward");
 		Click(ui, "m_TypeSelect_4");
 		Assert.True(ui.transform.Find("_ActivatePanel").gameObject.activeSelf);
 		ui.transform.Find("m_ActivateInput").GetComponent<UIInput>().text = "GIFT-2026";

@@ -1,14 +1,10 @@
-// Jobs J67-J73, friends, blacklist, support heroes, mail and reports, chat, ranks, personal page (helpers in EventJobsTests.cs).
+// Jobs J67-J73, friends, blacklist, support heroes, mail and reports, chat, ranks, personal page.
 using System;
 using UnityEngine;
 using Xunit;
 
-public class SocialJobsTests : ScreenJobsTests
+public class SocialJobsTests : SignedInTests
 {
-	public SocialJobsTests() : base("social")
-	{
-	}
-
 	// a player as FriendInfo.Unpack reads it (no heroes shown)
 	static void Player(NetEvent e, int uid, string name, bool online)
 	{
@@ -51,7 +47,7 @@ public class SocialJobsTests : ScreenJobsTests
 
 		// open guanyu, delete him
 		Row(screen.m_MyFriendList, 0).gameObject.SendMessage("OnClick");
-		Tick();
+		Pump(() => false, 3);
 		GameObject op = GameObject.Find("GUIFriendOP(Clone)");
 		Click(op, "m_OPDeleteFriend");
 		Assert.Equal(7, Request(Protocol.CW_RELATION, 4).getInt(32));
@@ -90,7 +86,7 @@ public class SocialJobsTests : ScreenJobsTests
 		Click(screen.gameObject, "m_ToRequestFriend");
 		Assert.Equal("Friend requesetnum1/30", screen.m_RequestListNum.text);
 		Row(screen.m_RequestFriendList, 0).gameObject.SendMessage("OnClick");
-		Tick();
+		Pump(() => false, 3);
 		Click(GameObject.Find("GUIFriendOP(Clone)"), "m_OPAcceptFriend");
 		NetEvent answer = Request(Protocol.CW_RELATION, GDFriend.OP_ANSWER);
 		Assert.Equal(31, answer.getInt(32));
@@ -104,7 +100,8 @@ public class SocialJobsTests : ScreenJobsTests
 	[Fact]
 	public void BlacklistAPlayerByNameAndTakeOneOff()
 	{
-		GUIBlacklist screen = Open<GUIBlacklist>("GUIBlackList").GetComponent<GUIBlacklist>();
+		Carry<GUIBlacklist>("GUIBlackList");
+		GUIBlacklist screen = Open<GUIBlacklist>("GUIBlackList");
 		Request(Protocol.CW_RELATION, GDFriend.OP_BLACKLIST_LIST);
 		Reply(Protocol.WC_RELATION_RES, e => { e.putInt(19, 8); e.putInt(1, 8); Player(e, 12, "caocao", false); });
 		Assert.Equal("caocao  Lv.20", screen.m_List.transform.GetChild(0).Find("GUIBlackList_Name").GetComponent<UILabel>().text);
@@ -127,7 +124,7 @@ public class SocialJobsTests : ScreenJobsTests
 		friends.m_BlacklistList.GetComponent<UIPanel>().clipRange = new Vector4(0, 0, 600, 400);
 		Click(friends.gameObject, "m_ToBlacklist");
 		friends.m_BlacklistList.GetChild(0).gameObject.SendMessage("OnClick");
-		Tick();
+		Pump(() => false, 3);
 		Click(GameObject.Find("GUIFriendOP(Clone)"), "m_OPDeleteBlack");
 		Assert.Equal(12, Request(Protocol.CW_RELATION, GDFriend.OP_BLACKLIST_REMOVE).getInt(32));
 		Reply(Protocol.WC_RELATION_RES, e => { Ok(e, 18); e.putInt(12, 32); });
@@ -156,7 +153,7 @@ public class SocialJobsTests : ScreenJobsTests
 	{
 		GUIFriendSupport window = ((GameObject)UnityEngine.Object.Instantiate(Prefab("GUIFriendSupport"))).GetComponent<GUIFriendSupport>();
 		EventSystem.PushEvent("GUI_FRIENDSUPPORT_GET");	// GUIBattle.GoBattle in copy mode
-		Tick();
+		Pump(() => false, 3);
 		Request(Protocol.CW_RELATION, GDFriend.OP_PUSH_HERO);
 		Reply(Protocol.WC_RELATION_RES, e => { e.putInt(14, 8); e.putInt(2, 8); Support(e, 7, "guanyu", 701); Support(e, 8, "zhangfei", 801); });
 		Assert.True(window.m_Window.activeSelf);
@@ -224,7 +221,7 @@ public class SocialJobsTests : ScreenJobsTests
 	public void PersonalPageSetsTheSignatureAndLeavesAMessage()
 	{
 		GameObject bar = (GameObject)UnityEngine.Object.Instantiate(Prefab("GUIPlayerInfoBar"));
-		Tick();
+		Pump(() => false, 3);
 		Click(bar, "m_PlayerHeadAction");
 		Assert.Equal(GameData.Login.mUID, Request(Protocol.CW_SNS, GDPersonalInfo.OP_SITUATION_QUERY).getInt(32));
 		Reply(Protocol.WC_SNS_RES, e => { Ok(e, 11); e.putString("liubei"); e.putInt(1, 4); e.putInt(0, 4); e.putString("peach garden"); e.putInt(30, 8); e.putInt(900, 32); });
@@ -284,7 +281,7 @@ public class SocialJobsTests : ScreenJobsTests
 		form.title = form.transform.Find("TitleInput/Info").GetComponent<UILabel>();
 		form.content = form.transform.Find("GUIMain_MailSend_Input/Label").GetComponent<UILabel>();
 		mail.m_MailList.GetChild(1).gameObject.SendMessage("OnClick");
-		Tick();
+		Pump(() => false, 3);
 		Assert.Equal(41, Request(Protocol.CW_MAIL, GDMail.OP_VIEW).getInt(32));
 		GUIMailNormal gift = GameObject.Find("GUIMain_MailRes(Clone)").GetComponent<GUIMailNormal>();
 		Assert.Equal("Gift...", Label(gift.gameObject, "GUIMain_MailRes_NormalInfo/GUIMain_MailRes_Content"));
@@ -296,7 +293,7 @@ public class SocialJobsTests : ScreenJobsTests
 		// answer guanyu: an empty text is refused, then the mail goes out
 		Click(gift.gameObject, "m_Close");
 		mail.m_MailList.GetChild(0).gameObject.SendMessage("OnClick");
-		Tick();
+		Pump(() => false, 3);
 		GUIMailNormal hello = GameObject.Find("GUIMain_MailRes(Clone)").GetComponent<GUIMailNormal>();
 		Click(hello.gameObject, "m_ReturnMailButton");
 		GameObject write = GameObject.Find("GUIMailWrite(Clone)");
