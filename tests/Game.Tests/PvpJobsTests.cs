@@ -93,7 +93,7 @@ public class PvpJobsTests : BattleJobsTests
 		Send(Score(GDInvade.OP_LOOT_SCORE));
 		Assert.Equal("Caocao", GameData.Mission.InvadeMission.getPlayerName());
 		Assert.NotNull(Object.FindObjectOfType(typeof(GUIBattleReport)));
-		Assert.Equal("500", Screen<GUIReportResource>().GoldTrans.Find("GoldValue").GetComponent<UILabel>().text);
+		Assert.Equal("500", Label(Screen<GUIReportResource>().GoldTrans.gameObject, "GoldValue"));
 
 		// A reward card flipped (CW_PVP 19, card 2): the reply opens it and no chance is left.
 		GUIBattleLucky lucky = Screen<GUIBattleLucky>();
@@ -105,41 +105,83 @@ public class PvpJobsTests : BattleJobsTests
 		Assert.Equal("0", lucky._LuckChanceLabel.text);
 	}
 
+	// A defence report as GDMail.ResDefReport reads it (widths in order, -1 a string): report 41, a plunder by
+	// "Caocao" (7) that I lost, revenge still open.
+	static NetEvent DefenceReport()
+	{
+		NetEvent evt = new NetEvent(Protocol.WC_REPORT_RES);
+		evt.putInt((int)ACTION_REPORT_OP.LISTDEF, 8);
+		evt.putInt(1, 8);
+		int[] widths = { 32, -1, 4, 4, 1, 32, 32, 32, 32, 4, 32, -1, 4, 4, 32, -1, 4, 8, 32, 32, 8, 8, 8, 32, 32, 32, 32, 32,
+			32, 32, 32, 32, 1, 1, 32, -1, 4, 32, 32, 32, 32, 32, 32, 32, 32, 32, 8, 8, 8, 32, 32, 32, 32, 32, 32, 32, 32, 32, 1, 1, 1, 1, 1 };
+		for (int i = 0; i < widths.Length; i++)
+		{
+			if (widths[i] < 0)
+				evt.putString(i == 1 ? "2026-12-10 12:30:00" : i == 15 ? "Caocao" : "");
+			else
+				evt.putInt(i == 0 ? 41 : i == 4 ? 1 : i == 14 ? 7 : 0, widths[i]);
+		}
+		return evt;
+	}
+
+	// The plunder's blacklist, holding Caocao (7).
+	GUIBlacklist Blacklist()
+	{
+		Carry<GUIBlacklist>("GUIBlackList");
+		Click(Prepare(GDInvade.modeMatch).m_ShowBlackList);
+		Pump(() => false, 3);
+		Request(Protocol.CW_RELATION, GDFriend.OP_BLACKLIST_LIST);
+		Reply(Protocol.WC_RELATION_RES, e => { e.putInt(GDFriend.OP_BLACKLIST_LIST, 8); e.putInt(1, 8); Player(e, 7, "Caocao"); });
+		return (GUIBlacklist)Object.FindObjectOfType(typeof(GUIBlacklist));
+	}
+
+	// The matched opponent attacked: the begin request goes out with its own op, its reply refuses with Message 50
+	// or begins.
+	void Attack(int matchOp, int beginOp, int result)
+	{
+		Send(Match(matchOp));
+		Assert.Equal(matchOp + 1, GameData.Invade.GetMatchState());	// the op its score goes out with
+		Click(((GUIFindOpponet)Object.FindObjectOfType(typeof(GUIFindOpponet))).m_Attack);
+		Request(Protocol.CW_PVP, beginOp);
+		NetEvent begin = Reply(Protocol.WC_PVP_RES, beginOp, result);
+		begin.putInt(50, 10);
+		GameData.Message._MessageID = 0;
+		Send(begin);
+		Assert.Equal(result == 0 ? 50 : 0, GameData.Message._MessageID);
+	}
+
 	[Fact]
 	public void RevengeSuppressAndRevoltMatchThenBeginWithTheirOwnOps()
 	{
-		// A failed match shows the server's Message and no opponent.
-		GUIBattle battle = Prepare(GDInvade.modeRevenge);
+		// Revenge from a defence report: its revenge button prepares the battle on Caocao for report 41.
+		UserInfo(GDUserInfo.IDX_level, 5, GDUserInfo.IDX_leadership, 20, GDUserInfo.IDX_energy, 10);
+		Send(DefenceReport());
+		Click(Open("GUIMail").GetComponent<GUIMail>().m_MailList.GetChild(0).gameObject, "GUIMain_Mail_UnKnown");
+		SendArms(10);
+		GUIBattle battle = (GUIBattle)Object.FindObjectOfType(typeof(GUIBattle));
 		Click(battle.m_BattleAction);
-		GameServerStub.Request revenge = WaitFor(Protocol.CW_PVP, GDInvade.OP_REVENGE_MATCH);
-		Assert.Equal(7, revenge.Event.getInt(32));
+		NetEvent revenge = Request(Protocol.CW_PVP, GDInvade.OP_REVENGE_MATCH);
+		Assert.Equal(new object[] { 7, 0, -1L, 41 }, new object[] { revenge.getInt(32), revenge.getInt(4), revenge.getLong(), revenge.getInt(32) });
+		// A failed match shows the server's Message and no opponent; the next one is attacked.
 		NetEvent fail = Reply(Protocol.WC_PVP_RES, GDInvade.OP_REVENGE_MATCH, 0);
 		fail.putInt(923, 10);
 		Send(fail);
 		Assert.Equal(923, GameData.Message._MessageID);
 		Assert.Null(Object.FindObjectOfType(typeof(GUIFindOpponet)));
+		Click(battle.m_BattleAction);
+		Request(Protocol.CW_PVP, GDInvade.OP_REVENGE_MATCH);
+		Attack(GDInvade.OP_REVENGE_MATCH, GDInvade.OP_REVENGE, 0);
 
-		int[] modes = { GDInvade.modeRevenge, GDInvade.modeSuppress, GDInvade.modeRevolt };
-		int[] matchOps = { GDInvade.OP_REVENGE_MATCH, GDInvade.OP_SUPPRESS_MATCH, GDInvade.OP_REVOLT_MATCH };
-		int[] beginOps = { GDInvade.OP_REVENGE, GDInvade.OP_SUPPRESS, GDInvade.OP_REVOLT };
-		for (int i = 0; i < modes.Length; i++)
-		{
-			int from = m_Server.Requests.Length;
-			battle = Prepare(modes[i]);
-			Click(battle.m_BattleAction);
-			Assert.NotNull(WaitFor(Protocol.CW_PVP, matchOps[i], 5000, from));
-			Send(Match(matchOps[i]));
-			GUIFindOpponet opponent = (GUIFindOpponet)Object.FindObjectOfType(typeof(GUIFindOpponet));
-			Assert.Equal(matchOps[i] + 1, GameData.Invade.GetMatchState());	// the op its score goes out with
-			Click(opponent.m_Attack);
-			Assert.NotNull(WaitFor(Protocol.CW_PVP, beginOps[i], 5000, from));
-			// revenge and suppress refused with the server's Message; the revolt begins
-			NetEvent begin = Reply(Protocol.WC_PVP_RES, beginOps[i], i < 2 ? 0 : 1);
-			begin.putInt(50 + i, 10);
-			Send(begin);
-			if (i < 2)
-				Assert.Equal(50 + i, GameData.Message._MessageID);
-		}
+		// Suppress a blacklisted player: his row in the plunder's blacklist.
+		Click(Blacklist().m_List.transform.GetChild(0).gameObject, "GUIBlackList_ToSuppress");
+		NetEvent suppress = Request(Protocol.CW_PVP, GDInvade.OP_SUPPRESS_MATCH);
+		Assert.Equal(new object[] { 7, "Caocao", GDInvade.BattleType_Direct, -1L }, new object[] { suppress.getInt(32), suppress.getString(), suppress.getInt(4), suppress.getLong() });
+		Attack(GDInvade.OP_SUPPRESS_MATCH, GDInvade.OP_SUPPRESS, 0);
+
+		// Revolt (GUICopy.ToAttack prepares it for an own city held by another): it begins, scene 500 is entered.
+		Click(Prepare(GDInvade.modeRevolt).m_BattleAction);
+		Request(Protocol.CW_PVP, GDInvade.OP_REVOLT_MATCH);
+		Attack(GDInvade.OP_REVOLT_MATCH, GDInvade.OP_REVOLT, 1);
 
 		// The revolt's score (CW_PVP 66) comes back through its own reply op: its report shows no gold or jade.
 		Engine.Run(10, 0.1f);
@@ -170,6 +212,11 @@ public class PvpJobsTests : BattleJobsTests
 	[Fact]
 	public void BountiesAreListedTakenAndPosted()
 	{
+		// The main city asked whether bounties wait (CW_PVP 101): they do, the bounties' mark is lit.
+		Assert.NotNull(WaitFor(Protocol.CW_PVP, GDWanted.OP_REWARD_CHECK));
+		Send(Reply(Protocol.WC_PVP_RES, GDWanted.OP_REWARD_CHECK, 1));
+		Assert.True(GameData.NewEvent.CheckNewEvent(16));
+
 		GUIWanted wanted = Open<GUIWanted>("GUIWanted");
 		Assert.NotNull(WaitFor(Protocol.CW_PVP, GDWanted.OP_REWARD_LIST));
 
@@ -229,14 +276,7 @@ public class PvpJobsTests : BattleJobsTests
 		Assert.Equal(1, WaitFor(Protocol.CW_PVP, GDWanted.OP_ASSIST_LIST).Event.getInt(2));
 
 		// From the plunder's blacklist: ask friend guanyu (8) to help against Caocao (7).
-		GUIBattle battle = Prepare(GDInvade.modeMatch);
-		Carry<GUIBlacklist>("GUIBlackList");
-		Click(battle.m_ShowBlackList);
-		Pump(() => false, 3);
-		Request(Protocol.CW_RELATION, GDFriend.OP_BLACKLIST_LIST);
-		Reply(Protocol.WC_RELATION_RES, e => { e.putInt(GDFriend.OP_BLACKLIST_LIST, 8); e.putInt(1, 8); Player(e, 7, "Caocao"); });
-		GUIBlacklist blacklist = (GUIBlacklist)Object.FindObjectOfType(typeof(GUIBlacklist));
-		Click(blacklist.m_List.transform.GetChild(0).gameObject, "GUIBlackList_ToHelp");
+		Click(Blacklist().m_List.transform.GetChild(0).gameObject, "GUIBlackList_ToHelp");
 		Request(Protocol.CW_RELATION, GDFriend.OP_LIST_MEMBER);
 		GUIFriendList friends = (GUIFriendList)Object.FindObjectOfType(typeof(GUIFriendList));
 		friends.m_List.GetComponent<UIPanel>().clipRange = new Vector4(0, 0, 600, 400);	// the prefab's list window
@@ -266,15 +306,15 @@ public class PvpJobsTests : BattleJobsTests
 			}
 		});
 		Transform row = mail.GetComponent<GUIMail>().m_MailList.GetChild(0);
-		Assert.Equal("zhangfei", row.Find("MailListInfo/GUIMain_Mail_ResPlayerName").GetComponent<UILabel>().text);
-		Assert.Equal(Dic.get("Mail_Help") + "Caocao", row.Find("MailNormalInfo/NormalContent").GetComponent<UILabel>().text);
+		Assert.Equal("zhangfei", Label(row.gameObject, "MailListInfo/GUIMain_Mail_ResPlayerName"));
+		Assert.Equal(Dic.get("Mail_Help") + "Caocao", Label(row.gameObject, "MailNormalInfo/NormalContent"));
 
 		// Answer it: Caocao is looked up, his page offers to suppress him; the match goes out for zhangfei's request (55).
 		Click(row.gameObject, "");
 		Assert.Equal("Caocao", Request(Protocol.CW_RELATION, GDFriend.OP_SEARCH_PLAYER).getString());
 		Reply(Protocol.WC_RELATION_RES, e => { Ok(e, GDFriend.OP_SEARCH_PLAYER); Player(e, 7, "Caocao"); });
 		Click(GameObject.Find("GUIFriendOP(Clone)"), "m_OPSuppress");
-		Click(battle.m_BattleAction);
+		Click(((GUIBattle)Object.FindObjectOfType(typeof(GUIBattle))).m_BattleAction);
 		NetEvent suppress = Request(Protocol.CW_PVP, GDInvade.OP_SUPPRESS_MATCH);
 		Assert.Equal(new object[] { 7, null, GDInvade.BattleType_Assist, 55L }, new object[] { suppress.getInt(32), suppress.getString(), suppress.getInt(4), suppress.getLong() });
 
@@ -282,8 +322,7 @@ public class PvpJobsTests : BattleJobsTests
 		Click(Open("GUIMail"), "m_OptionButton_3");
 		Click(row.gameObject, "GUIMain_Mail_Delete");
 		NetEvent remove = Request(Protocol.CW_PVP, GDWanted.OP_ASSIST_REMOVE);
-		Assert.Equal(1, remove.getInt(2));
-		Assert.Equal(55L, remove.getLong());
+		Assert.Equal(new object[] { 1, 55L }, new object[] { remove.getInt(2), remove.getLong() });
 		Reply(Protocol.WC_PVP_RES, e => { e.putInt(GDWanted.OP_ASSIST_REMOVE, 8); e.putInt(1, 1); e.putInt(1, 2); e.putLong(55); });
 		Assert.Empty(GameData.Wanted.assistMeList);
 		Assert.False(row.gameObject.activeSelf);
