@@ -4,11 +4,18 @@ using Xunit;
 
 public class PvpJobsTests : BattleJobsTests
 {
-	// The preparation screen of a battle mode, with 10 of arm 101 to send.
+	// The preparation screen of a battle mode, with 10 of arm 101 to send: the plunder's from the main city's button
+	// (GUIMain.SelectGame(15), back in the main city), the others' as GDInvade.EnterBattle opens them.
 	GUIBattle Prepare(int mode)
 	{
 		UserInfo(GDUserInfo.IDX_level, 5, GDUserInfo.IDX_leadership, 20, GDUserInfo.IDX_energy, 10);
-		GameData.Invade.EnterBattle(mode, 7, GDInvade.BattleType_Direct, -1, 3, 2);
+		if (mode == GDInvade.modeMatch)
+		{
+			GUISystem.GoBackToMain();
+			Click(((GUIMain)Object.FindObjectOfType(typeof(GUIMain))).m_SystemButton[15]);
+		}
+		else
+			GameData.Invade.EnterBattle(mode, 7, GDInvade.BattleType_Direct, -1, 3, 2);
 		Pump(() => false, 10);
 		SendArms(10);
 		return (GUIBattle)Object.FindObjectOfType(typeof(GUIBattle));
