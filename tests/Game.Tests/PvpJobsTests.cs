@@ -4,11 +4,18 @@ using Xunit;
 
 public class PvpJobsTests : BattleJobsTests
 {
-	// The preparation screen of a battle mode, with 10 of arm 101 to send.
+	// The preparation screen of a battle mode, with 10 of arm 101 to send: the plunder's from the main city's button
+	// (GUIMain.SelectGame(15), back in the main city), the others' as GDInvade.EnterBattle opens them.
 	GUIBattle Prepare(int mode)
 	{
 		UserInfo(GDUserInfo.IDX_level, 5, GDUserInfo.IDX_leadership, 20, GDUserInfo.IDX_energy, 10);
-		GameData.Invade.EnterBattle(mode, 7, GDInvade.BattleType_Direct, -1, 3, 2);
+		if (mode == GDInvade.modeMatch)
+		{
+			GUISystem.GoBackToMain();
+			Click(((GUIMain)Object.FindObjectOfType(typeof(GUIMain))).m_SystemButton[15]);
+		}
+		else
+			GameData.Invade.EnterBattle(mode, 7, GDInvade.BattleType_Direct, -1, 3, 2);
 		Pump(() => false, 10);
 		SendArms(10);
 		return (GUIBattle)Object.FindObjectOfType(typeof(GUIBattle));
@@ -44,10 +51,10 @@ public class PvpJobsTests : BattleJobsTests
 
 	// The plunder's score as GSInvadeMission.ResScoreEvent reads it (widths in order, -1 a string): 500 gold from
 	// "Caocao", no heroes, troops or items, then the five reward cards (zeros: resources).
-	static NetEvent Score()
+	static NetEvent Score(int op)
 	{
 		NetEvent evt = new NetEvent(Protocol.WC_PVP_RES);
-		evt.putInt(GDInvade.OP_LOOT_SCORE, 8);
+		evt.putInt(op, 8);
 		int[] widths = { 32, -1, 4, 4, 1, 32, 32, 32, 32, 4, 32, -1, 4, 4, 32, -1, 4, 8, 32, 32, 8, 8, 8,
 			32, 32, 32, 32, 32, 32, 32, 32, 32, 1, 1, 32, -1, 4, 32, 32, 32, 32, 32, 32, 32, 32, 32, 8, 8, 8,
 			32, 32, 32, 32, 32, 32, 32, 32, 32, 1, 1, 1, 1, 1, 8 };
@@ -87,13 +94,13 @@ public class PvpJobsTests : BattleJobsTests
 		Assert.IsType<GameLevel_Invade>(MainProcedure.GetGameLevel());
 		Assert.Equal(2, GameData.Invade.GetSceneID());
 
-		// Its score goes out with the match state as op (18); the reply opens the report with the plunder.
+		// Its score goes out with the match state as op (18); the reply opens the report, its plunder shown.
 		GameData.Mission.InvadeMission.SendScoreEvent();
 		Assert.NotNull(WaitFor(Protocol.CW_PVP, GDInvade.OP_LOOT_SCORE));
-		Send(Score());
-		Assert.Equal(500, GameData.Mission.InvadeMission.GoldValue);
+		Send(Score(GDInvade.OP_LOOT_SCORE));
 		Assert.Equal("Caocao", GameData.Mission.InvadeMission.getPlayerName());
 		Assert.NotNull(Object.FindObjectOfType(typeof(GUIBattleReport)));
+		Assert.Equal("500", Label(Screen<GUIReportResource>().GoldTrans.gameObject, "GoldValue"));
 
 		// A reward card flipped (CW_PVP 19, card 2): the reply opens it and no chance is left.
 		GUIBattleLucky lucky = Screen<GUIBattleLucky>();
@@ -112,35 +119,91 @@ public class PvpJobsTests : BattleJobsTests
 		Assert.True(face.Find("Get").gameObject.activeSelf);
 	}
 
+	// A defence report as GDMail.ResDefReport reads it (widths in order, -1 a string): report 41, a plunder by
+	// "Caocao" (7) that I lost, revenge still open.
+	static NetEvent DefenceReport()
+	{
+		NetEvent evt = new NetEvent(Protocol.WC_REPORT_RES);
+		evt.putInt((int)ACTION_REPORT_OP.LISTDEF, 8);
+		evt.putInt(1, 8);
+		int[] widths = { 32, -1, 4, 4, 1, 32, 32, 32, 32, 4, 32, -1, 4, 4, 32, -1, 4, 8, 32, 32, 8, 8, 8, 32, 32, 32, 32, 32,
+			32, 32, 32, 32, 1, 1, 32, -1, 4, 32, 32, 32, 32, 32, 32, 32, 32, 32, 8, 8, 8, 32, 32, 32, 32, 32, 32, 32, 32, 32, 1, 1, 1, 1, 1 };
+		for (int i = 0; i < widths.Length; i++)
+		{
+			if (widths[i] < 0)
+				evt.putString(i == 1 ? "2026-12-10 12:30:00" : i == 15 ? "Caocao" : "");
+			else
+				evt.putInt(i == 0 ? 41 : i == 4 ? 1 : i == 14 ? 7 : 0, widths[i]);
+		}
+		return evt;
+	}
+
+	// The plunder's blacklist, holding Caocao (7).
+	GUIBlacklist Blacklist()
+	{
+		Carry<GUIBlacklist>("GUIBlackList");
+		Click(Prepare(GDInvade.modeMatch).m_ShowBlackList);
+		Pump(() => false, 3);
+		Request(Protocol.CW_RELATION, GDFriend.OP_BLACKLIST_LIST);
+		Reply(Protocol.WC_RELATION_RES, e => { e.putInt(GDFriend.OP_BLACKLIST_LIST, 8); e.putInt(1, 8); Player(e, 7, "Caocao"); });
+		return (GUIBlacklist)Object.FindObjectOfType(typeof(GUIBlacklist));
+	}
+
+	// The matched opponent attacked: the begin request goes out with its own op, its reply refuses with Message 50
+	// or begins.
+	void Attack(int matchOp, int beginOp, int result)
+	{
+		Send(Match(matchOp));
+		Assert.Equal(matchOp + 1, GameData.Invade.GetMatchState());	// the op its score goes out with
+		Click(((GUIFindOpponet)Object.FindObjectOfType(typeof(GUIFindOpponet))).m_Attack);
+		Request(Protocol.CW_PVP, beginOp);
+		NetEvent begin = Reply(Protocol.WC_PVP_RES, beginOp, result);
+		begin.putInt(50, 10);
+		GameData.Message._MessageID = 0;
+		Send(begin);
+		Assert.Equal(result == 0 ? 50 : 0, GameData.Message._MessageID);
+	}
+
 	[Fact]
 	public void RevengeSuppressAndRevoltMatchThenBeginWithTheirOwnOps()
 	{
-		// A failed match shows the server's Message and no opponent.
-		GUIBattle battle = Prepare(GDInvade.modeRevenge);
+		// Revenge from a defence report: its revenge button prepares the battle on Caocao for report 41.
+		UserInfo(GDUserInfo.IDX_level, 5, GDUserInfo.IDX_leadership, 20, GDUserInfo.IDX_energy, 10);
+		Send(DefenceReport());
+		Click(Open("GUIMail").GetComponent<GUIMail>().m_MailList.GetChild(0).gameObject, "GUIMain_Mail_UnKnown");
+		SendArms(10);
+		GUIBattle battle = (GUIBattle)Object.FindObjectOfType(typeof(GUIBattle));
 		Click(battle.m_BattleAction);
-		GameServerStub.Request revenge = WaitFor(Protocol.CW_PVP, GDInvade.OP_REVENGE_MATCH);
-		Assert.Equal(7, revenge.Event.getInt(32));
+		NetEvent revenge = Request(Protocol.CW_PVP, GDInvade.OP_REVENGE_MATCH);
+		Assert.Equal(new object[] { 7, 0, -1L, 41 }, new object[] { revenge.getInt(32), revenge.getInt(4), revenge.getLong(), revenge.getInt(32) });
+		// A failed match shows the server's Message and no opponent; the next one is attacked.
 		NetEvent fail = Reply(Protocol.WC_PVP_RES, GDInvade.OP_REVENGE_MATCH, 0);
 		fail.putInt(923, 10);
 		Send(fail);
 		Assert.Equal(923, GameData.Message._MessageID);
 		Assert.Null(Object.FindObjectOfType(typeof(GUIFindOpponet)));
+		Click(battle.m_BattleAction);
+		Request(Protocol.CW_PVP, GDInvade.OP_REVENGE_MATCH);
+		Attack(GDInvade.OP_REVENGE_MATCH, GDInvade.OP_REVENGE, 0);
 
-		int[] modes = { GDInvade.modeRevenge, GDInvade.modeSuppress, GDInvade.modeRevolt };
-		int[] matchOps = { GDInvade.OP_REVENGE_MATCH, GDInvade.OP_SUPPRESS_MATCH, GDInvade.OP_REVOLT_MATCH };
-		int[] beginOps = { GDInvade.OP_REVENGE, GDInvade.OP_SUPPRESS, GDInvade.OP_REVOLT };
-		for (int i = 0; i < modes.Length; i++)
-		{
-			int from = m_Server.Requests.Length;
-			battle = Prepare(modes[i]);
-			Click(battle.m_BattleAction);
-			Assert.NotNull(WaitFor(Protocol.CW_PVP, matchOps[i], 5000, from));
-			Send(Match(matchOps[i]));
-			GUIFindOpponet opponent = (GUIFindOpponet)Object.FindObjectOfType(typeof(GUIFindOpponet));
-			Click(opponent.m_Attack);
-			Assert.NotNull(WaitFor(Protocol.CW_PVP, beginOps[i], 5000, from));
-			Send(Reply(Protocol.WC_PVP_RES, beginOps[i], 0));
-		}
+		// Suppress a blacklisted player: his row in the plunder's blacklist.
+		Click(Blacklist().m_List.transform.GetChild(0).gameObject, "GUIBlackList_ToSuppress");
+		NetEvent suppress = Request(Protocol.CW_PVP, GDInvade.OP_SUPPRESS_MATCH);
+		Assert.Equal(new object[] { 7, "Caocao", GDInvade.BattleType_Direct, -1L }, new object[] { suppress.getInt(32), suppress.getString(), suppress.getInt(4), suppress.getLong() });
+		Attack(GDInvade.OP_SUPPRESS_MATCH, GDInvade.OP_SUPPRESS, 0);
+
+		// Revolt (GUICopy.ToAttack prepares it for an own city held by another): it begins, scene 500 is entered.
+		Click(Prepare(GDInvade.modeRevolt).m_BattleAction);
+		Request(Protocol.CW_PVP, GDInvade.OP_REVOLT_MATCH);
+		Attack(GDInvade.OP_REVOLT_MATCH, GDInvade.OP_REVOLT, 1);
+
+		// The revolt's score (CW_PVP 66) comes back through its own reply op: its report shows no gold or jade.
+		Engine.Run(10, 0.1f);
+		GameData.Mission.InvadeMission.SendScoreEvent();
+		Assert.NotNull(WaitFor(Protocol.CW_PVP, GDInvade.OP_REVOLT_SCORE));
+		Send(Score(GDInvade.OP_REVOLT_SCORE));
+		Assert.Equal("Caocao", GameData.Mission.InvadeMission.getPlayerName());
+		Assert.False(Screen<GUIReportResource>().GoldTrans.gameObject.activeSelf);
 	}
 
 	// A bounty as WantedInfo.Unpack reads it (posted by "Liubei" on "Caocao", uid 7).
@@ -163,6 +226,11 @@ public class PvpJobsTests : BattleJobsTests
 	[Fact]
 	public void BountiesAreListedTakenAndPosted()
 	{
+		// The main city asked whether bounties wait (CW_PVP 101): they do, the bounties' mark is lit.
+		Assert.NotNull(WaitFor(Protocol.CW_PVP, GDWanted.OP_REWARD_CHECK));
+		Send(Reply(Protocol.WC_PVP_RES, GDWanted.OP_REWARD_CHECK, 1));
+		Assert.True(GameData.NewEvent.CheckNewEvent(16));
+
 		GUIWanted wanted = Open<GUIWanted>("GUIWanted");
 		Assert.NotNull(WaitFor(Protocol.CW_PVP, GDWanted.OP_REWARD_LIST));
 
@@ -204,5 +272,73 @@ public class PvpJobsTests : BattleJobsTests
 		Assert.Equal(1, publish.Event.getInt(4));
 		Send(Reply(Protocol.WC_PVP_RES, GDWanted.OP_REWARD_SEND, 1));
 		Assert.Equal(37, GameData.Message._MessageID);
+	}
+
+	// A player as FriendInfo.Unpack reads it (level 20, no heroes shown).
+	static void Player(NetEvent e, int uid, string name)
+	{
+		e.putInt(uid, 32);
+		e.putString(name);
+		foreach (int[] v in new[] { new[] { 1, 4 }, new[] { 0, 4 }, new[] { 20, 7 }, new[] { 5000, 32 }, new[] { 0, 32 }, new[] { 1, 1 }, new[] { 0, 3 } })
+			e.putInt(v[0], v[1]);
+	}
+
+	[Fact]
+	public void HelpIsAskedOfAFriendAndAFriendsRequestIsAnswered()
+	{
+		// On entering the world the game asked who asks me for help (CW_PVP 80, type 1).
+		Assert.Equal(1, WaitFor(Protocol.CW_PVP, GDWanted.OP_ASSIST_LIST).Event.getInt(2));
+
+		// From the plunder's blacklist: ask friend guanyu (8) to help against Caocao (7).
+		Click(Blacklist().m_List.transform.GetChild(0).gameObject, "GUIBlackList_ToHelp");
+		Request(Protocol.CW_RELATION, GDFriend.OP_LIST_MEMBER);
+		GUIFriendList friends = (GUIFriendList)Object.FindObjectOfType(typeof(GUIFriendList));
+		friends.m_List.GetComponent<UIPanel>().clipRange = new Vector4(0, 0, 600, 400);	// the prefab's list window
+		Reply(Protocol.WC_RELATION_RES, e => { e.putInt(GDFriend.OP_LIST_MEMBER, 8); e.putInt(1, 8); Player(e, 8, "guanyu"); });
+		Click(friends.m_List.transform.GetChild(0).gameObject, "");
+		Click(friends.m_Confirm);
+		NetEvent ask = Request(Protocol.CW_PVP, GDWanted.OP_ASSIST_SEND);
+		Assert.Equal(new object[] { 8, 7, "Caocao" }, new object[] { ask.getInt(32), ask.getInt(32), ask.getString() });
+		Send(Reply(Protocol.WC_PVP_RES, GDWanted.OP_ASSIST_SEND, 1));
+		Assert.Equal(47, GameData.Message._MessageID);
+
+		// Zhangfei's request comes (push 82): the mail's help tab shows it.
+		GameObject mail = Open("GUIMail");
+		Click(mail, "m_OptionButton_3");
+		Reply(Protocol.WC_PVP_RES, e =>
+		{
+			e.putInt(GDWanted.OP_ASSIST_RECEIVE, 8);
+			e.putInt(1, 2);
+			e.putLong(55);
+			e.putLong(5);
+			foreach (object v in new object[] { 0, 0, 9, "zhangfei", 1, 0, "", 0, 7, "Caocao", 1, 9, 3000 })
+			{
+				if (v is string)
+					e.putString((string)v);
+				else
+					e.putInt((int)v, 32);
+			}
+		});
+		Transform row = mail.GetComponent<GUIMail>().m_MailList.GetChild(0);
+		Assert.Equal("zhangfei", Label(row.gameObject, "MailListInfo/GUIMain_Mail_ResPlayerName"));
+		Assert.Equal(Dic.get("Mail_Help") + "Caocao", Label(row.gameObject, "MailNormalInfo/NormalContent"));
+
+		// Answer it: Caocao is looked up, his page offers to suppress him; the match goes out for zhangfei's request (55).
+		Click(row.gameObject, "");
+		Assert.Equal("Caocao", Request(Protocol.CW_RELATION, GDFriend.OP_SEARCH_PLAYER).getString());
+		Reply(Protocol.WC_RELATION_RES, e => { Ok(e, GDFriend.OP_SEARCH_PLAYER); Player(e, 7, "Caocao"); });
+		Click(GameObject.Find("GUIFriendOP(Clone)"), "m_OPSuppress");
+		Click(((GUIBattle)Object.FindObjectOfType(typeof(GUIBattle))).m_BattleAction);
+		NetEvent suppress = Request(Protocol.CW_PVP, GDInvade.OP_SUPPRESS_MATCH);
+		Assert.Equal(new object[] { 7, null, GDInvade.BattleType_Assist, 55L }, new object[] { suppress.getInt(32), suppress.getString(), suppress.getInt(4), suppress.getLong() });
+
+		// Back in the mail, drop it (CW_PVP 84): the reply takes it off the list.
+		Click(Open("GUIMail"), "m_OptionButton_3");
+		Click(row.gameObject, "GUIMain_Mail_Delete");
+		NetEvent remove = Request(Protocol.CW_PVP, GDWanted.OP_ASSIST_REMOVE);
+		Assert.Equal(new object[] { 1, 55L }, new object[] { remove.getInt(2), remove.getLong() });
+		Reply(Protocol.WC_PVP_RES, e => { e.putInt(GDWanted.OP_ASSIST_REMOVE, 8); e.putInt(1, 1); e.putInt(1, 2); e.putLong(55); });
+		Assert.Empty(GameData.Wanted.assistMeList);
+		Assert.False(row.gameObject.activeSelf);
 	}
 }
