@@ -21,12 +21,21 @@ namespace UnityEngine
 	{
 	}
 
-	// Immediate-mode GUI of debug screens: nothing is drawn and no button is ever pressed.
+	// Immediate-mode GUI of debug screens (OnGUI, once a frame): nothing is drawn; the texts of a pass are kept
+	// (Engine.GUIText), and a button answers true in the pass after the host clicked a point inside it (Engine.ClickGUI).
 	public static class GUI
 	{
-		public static bool Button(Rect position, string text, GUIStyle style) { return false; }
-		public static void Box(Rect position, string text) { }
-		public static void Label(Rect position, string text, GUIStyle style) { }
+		internal static Vector2? s_Click;
+		internal static List<string> s_Drawn = new List<string>();
+
+		public static bool Button(Rect position, string text, GUIStyle style)
+		{
+			s_Drawn.Add(text);
+			return s_Click.HasValue && s_Click.Value.x >= position.x && s_Click.Value.x < position.x + position.width
+				&& s_Click.Value.y >= position.y && s_Click.Value.y < position.y + position.height;
+		}
+		public static void Box(Rect position, string text) { s_Drawn.Add(text); }
+		public static void Label(Rect position, string text, GUIStyle style) { s_Drawn.Add(text); }
 	}
 
 	public class Camera : Behaviour

@@ -8,12 +8,15 @@
 //   Engine.Tick(deltaTime)                            runs one frame; Engine.Run(frames, deltaTime) runs several
 //   Engine.SetMouse(position) / SetMouseButton(button, down) / SetKey(key, down) / SetTouches(touches...) / SetAxis(name, v)
 //                                                     input as Input reports it from the next frame on
+//   Engine.ClickGUI(point)                            a click at a point of the OnGUI screen (pixels from the top left),
+//                                                     answered by the GUI.Button there in the next frame's OnGUI pass
+//   Engine.GUIText                                    the texts the last OnGUI pass drew (labels, boxes, buttons)
 //   Engine.Roots()                                    the root objects of the loaded scenes (to walk what is on screen)
 //   Engine.Reset()                                    forgets the whole world (objects, scenes, coroutines, time, input)
 //   Engine.QuitRequested                              true once the game called Application.Quit
 //   Engine.Errors                                     every Debug.LogError / exception logged since the last Reset
 //
-// A frame: Start (for scripts not yet started), Update, Invokes, coroutines, LateUpdate, scene loads, destruction.
+// A frame: Start (for scripts not yet started), Update, Invokes, coroutines, LateUpdate, OnGUI, scene loads, destruction.
 using System;
 using System.Collections.Generic;
 
@@ -56,6 +59,11 @@ namespace UnityEngine
 			foreach (MonoBehaviour b in all)
 				if (b.m_Started && Live(b))
 					World.Call(b, "LateUpdate");
+			GUI.s_Drawn = new List<string>();
+			foreach (MonoBehaviour b in all)
+				if (b.m_Started && Live(b))
+					World.Call(b, "OnGUI");
+			GUI.s_Click = null;
 			foreach (AsyncOperation op in s_PendingLoads.ToArray())
 			{
 				s_PendingLoads.Remove(op);
@@ -78,6 +86,9 @@ namespace UnityEngine
 		public static void SetTouches(params Touch[] touches) { Input.s_Touches = touches ?? new Touch[0]; }
 		public static void SetAxis(string name, float value) { Input.s_Axes[name] = value; }
 
+		public static void ClickGUI(Vector2 point) { GUI.s_Click = point; }
+		public static string[] GUIText { get { return GUI.s_Drawn.ToArray(); } }
+
 		public static GameObject[] Roots() { return World.Roots.ToArray(); }
 		// how many elements a placeholder's serialized array gets (a real prefab holds its own count)
 		public static int PlaceholderArrayLength
@@ -96,6 +107,8 @@ namespace UnityEngine
 			s_PendingLoads.Clear();
 			Time.Reset();
 			Input.Reset();
+			GUI.s_Click = null;
+			GUI.s_Drawn.Clear();
 			Resources.Reset();
 			Application.s_LoadedLevelName = "";
 			QualitySettings.SetQualityLevel(3);

@@ -1,5 +1,7 @@
 // Event battle jobs (J36-J38, J42): tower defence, personal boss, world boss, developer tools.
+using System;
 using UnityEngine;
+using Object = UnityEngine.Object;
 using Xunit;
 
 public class EventBattleJobsTests : BattleJobsTests
@@ -96,6 +98,69 @@ public class EventBattleJobsTests : BattleJobsTests
 	}
 
 	[Fact]
+	public void WorldBossNoticesStartAndEndItAndTheRankRewardIsClaimed()
+	{
+		UserInfo(GDUserInfo.IDX_level, 50);
+		GameData.Event.WorldBoss.Clear();
+		// The tab (its prefab holds three boss slots) asks the player's rank (CW_ACT_WBOSS 1) and the boss (5).
+		Engine.PlaceholderArrayLengths["GUIEvent_WorldBoss.m_Bosses"] = 3;
+		GUIEvent_WorldBoss boss = Screen<GUIEvent_WorldBoss>();
+		boss.gameObject.SetActive(true);
+		Request(Protocol.CW_ACT_WBOSS, Event_WorldBoss.OP_RANK);
+		Reply(Protocol.WC_ACT_WBOSS_RES, e => { Ok(e, Event_WorldBoss.OP_RANK); e.putInt(3, 8); });
+		Assert.Equal(3, GameData.Event.WorldBoss.myRank);
+		Request(Protocol.CW_ACT_WBOSS, Event_WorldBoss.OP_BOSSID);
+
+		// The start notice (WC_NOTICE type 3, "0"): the boss is asked again and shown with its HP.
+		int before = m_Server.Requests.Length;
+		Reply(Protocol.WC_NOTICE, e => { e.putInt(GDNotice.TYPE_WORLDBOSS, 4); e.putInt(1, 3); e.putString("0"); });
+		Assert.NotNull(WaitFor(Protocol.CW_ACT_WBOSS, Event_WorldBoss.OP_BOSSID, 5000, before));
+		Reply(Protocol.WC_ACT_WBOSS_RES, e => { e.putInt(Event_WorldBoss.OP_BOSSID, 8); e.putInt(1, 8); e.putInt(1000, 32); e.putInt(500, 32); });
+		Assert.Equal("HP:50%", boss.m_HP.text);
+		Assert.False(GameData.Event.WorldBoss.IsEnd());
+
+		// No rank reward before the day's boss is over (Message 317); once it is (daily mark 22), it is claimed
+		// (CW_ACT_WBOSS 4) and the reward of the rank the reply gives is shown.
+		Click(boss.m_GetReward);
+		Assert.Equal(317, GameData.Message._MessageID);
+		Daily(new[] { 22 }, true);
+		Engine.PlaceholderArrayLengths["GUIEventAward.m_Items"] = 3;
+		Click(boss.m_GetReward);
+		Request(Protocol.CW_ACT_WBOSS, Event_WorldBoss.OP_REWARD);
+		Reply(Protocol.WC_ACT_WBOSS_RES, e => { Ok(e, Event_WorldBoss.OP_REWARD); e.putInt(1, 8); });
+		Assert.NotNull(Object.FindObjectOfType(typeof(GUIEventAward)));
+
+		// The end notice ("1"): the boss is over; starting is refused (killed, or out of its hours).
+		Reply(Protocol.WC_NOTICE, e => { e.putInt(GDNotice.TYPE_WORLDBOSS, 4); e.putInt(1, 3); e.putString("1"); });
+		Assert.True(GameData.Event.WorldBoss.IsEnd());
+		Click(boss.m_StartGame);
+		Assert.Contains(GameData.Message._MessageID, new[] { 328, 361 });
+		GameData.Event.WorldBoss.Clear();
+		Daily(new[] { 22 }, false);
+	}
+
+	[Fact]
+	public void CharacterViewerShowsEachModelAndPlaysTheChosenAction()
+	{
+		// The viewer's object as its scene holds it; it loads the resources from where the game got them (the server list).
+		Editor_Character viewer = new GameObject("Editor_Character").AddComponent<Editor_Character>();
+		Pump(() => Array.IndexOf(Engine.GUIText, "Model_1") >= 0, 200);
+		Assert.Equal(new[] { "<", "Model_1", ">", "<", ">", "Action: 1", "<", ">", "Effect: 1" }, Engine.GUIText);
+
+		// ">" of the model row makes the next model; ">" of the action row and the action button play action 2 on it.
+		Engine.ClickGUI(new Vector2(200, 30));
+		Pump(() => Array.IndexOf(Engine.GUIText, "Model_2") >= 0, 100);
+		Assert.Single(viewer.GetComponentsInChildren<Hero>());
+		Engine.ClickGUI(new Vector2(200, 60));
+		Engine.Tick(0.1f);
+		Assert.Contains("Action: 2", Engine.GUIText);
+		Engine.ClickGUI(new Vector2(100, 60));
+		Engine.Tick(0.1f);
+		GameCommand hero = viewer.GetComponentInChildren<GameCommand>();
+		Assert.Equal(2, ((ActionCommand)hero.getCurrentCommand()).actionID);
+	}
+
+	[Fact]
 	public void DefenceBeginGiveUpAndFastPassRepliesReachTheirHandlers()
 	{
 		GUIEventDefend defend = Screen<GUIEventDefend>();
@@ -112,6 +177,145 @@ public class EventBattleJobsTests : BattleJobsTests
 			Send(res);
 			Assert.Equal(messages[i], GameData.Message._MessageID);
 		}
+	}
+
+	// WC_USER_INFO_RES with the daily part (GDUserInfo.unpackDaily): the given marks set (or cleared), the given
+	// (int index, value) pairs.
+	void Daily(int[] marks, bool on, params int[] ints)
+	{
+		Reply(Protocol.WC_USER_INFO_RES, e =>
+		{
+			e.putInt(0, 1);
+			e.putInt(1, 1);
+			for (int i = 0; i < 198; i++)
+				e.putInt(Array.IndexOf(marks, i) >= 0 || Dirty(ints, i - 146) ? 1 : 0, 1);
+			foreach (int m in marks)
+				e.putInt(on ? 1 : 0, 1);
+			for (int i = 0; i < ints.Length; i += 2)
+				e.putInt(ints[i + 1], 32);
+		});
+	}
+
+	static bool Dirty(int[] pairs, int index)
+	{
+		for (int i = 0; i < pairs.Length; i += 2)
+		{
+			if (pairs[i] == index)
+				return true;
+		}
+		return false;
+	}
+
+	// The defence scene as Unity holds it: its formation of 66 cells on a 9 x 11 grid (GSDefendMission.m_MapCell), 5 apart,
+	// the last four the gates the waves come from; the formation starts before the level that reads it (script order).
+	static void DefendScene(GameLevel level)
+	{
+		MatrixContainer container = level.m_MatrixContainer;
+		container.matrixType = MT_TYPE.MT_DEFEND;
+		container.matrixSize = 66;
+		int[,] cells = GameData.Mission.DefendMission.m_MapCell;
+		for (int i = 0; i < 66; i++)
+			container.transform.Find("Matrix_" + i.ToString("00")).position = new Vector3(5 * (cells[i, 0] - 4), 0, 5 * (cells[i, 1] - 5));
+		level.enabled = false;
+		Engine.Tick(0.1f);
+		level.enabled = true;
+	}
+
+	[Fact]
+	public void DefenceFloorIsFoughtWaveByWaveScoredAndRanked()
+	{
+		SendHero();
+		Daily(new[] { 63 }, true, GDUserInfo.TOWER_SCORE, 5);
+		// The in-level screen's parts: the battle bar (its bomb bar in a panel of its own), the shop it opens, the score.
+		Transform ui = ((GameObject)Resources.Load("GUI/GUIDefendInLevel", typeof(GameObject))).transform;
+		GUIDefendBattle shape = ui.Find("DefendBattle").GetComponent<GUIDefendBattle>();
+		shape._ShopForm = ui.Find("DefendShop").gameObject;
+		shape.m_BombContrainer.parent = ui.Find("DefendBattle/BombPanel");
+		ui.Find("DefendShop").GetComponent<GUIDefendShop>();
+		ui.Find("DefendScore").GetComponent<GUIDefendScore>();
+
+		// The events tab's defence: its ranking (CW_ACT_TOWER 9) lists the floor and time reached.
+		GUIevent_Defend defend = Screen<GUIevent_Defend>();
+		defend.gameObject.SetActive(true);
+		defend.Open();
+		Click(defend.m_Rank);
+		NetEvent asked = Request(Protocol.CW_ACT_TOWER, GDDefend.OP_RANKLIST);
+		Assert.Equal(20, asked.getInt(8) + asked.getInt(8));
+		Reply(Protocol.WC_ACT_TOWER_RES, e =>
+		{
+			Ok(e, GDDefend.OP_RANKLIST);
+			e.putInt(0, 8);
+			e.putInt(1, 8);
+			e.putInt(7001, 32);
+			e.putString("Liubei");
+			e.putInt(30, 7);
+			e.putInt(2, 4);
+			e.putString("Shu");
+			e.putInt(4, 32);
+			e.putInt(65, 32);
+			e.putInt(0, 32);
+		});
+		Transform row = ((GUIDefendRank)Object.FindObjectOfType(typeof(GUIDefendRank))).m_List.GetChild(0);
+		Assert.Equal("Liubei 4 01:05", row.Find("GUIDefendRankList_Name").GetComponent<UILabel>().text + " "
+			+ row.Find("GUIDefendRankList_Level").GetComponent<UILabel>().text + " " + row.Find("GUIDefendRankList_Time").GetComponent<UILabel>().text);
+
+		// The heroes chosen, the activated floor begun (CW_ACT_TOWER 1): its reply enters scene 1000.
+		Click(defend.m_SelectHero);
+		Click(((GUIEvent_HeroSelector)Object.FindObjectOfType(typeof(GUIEvent_HeroSelector))).m_StartBattle);
+		Assert.Equal(new[] { 0 }, GameData.Defend.GetHeroSelectList());
+		Click(defend.m_BeginDefend);
+		Request(Protocol.CW_ACT_TOWER, GDDefend.OP_START);
+		NetEvent begun = new NetEvent(Protocol.WC_ACT_TOWER_RES);
+		Ok(begun, GDDefend.OP_START);
+		begun.flip();
+		m_Server.Send(begun);
+		Pump(() => MainProcedure.GetGameLevel() is GameLevel_Defend);
+		GameLevel_Defend level = (GameLevel_Defend)MainProcedure.GetGameLevel();
+		DefendScene(level);
+		Pump(() => level.m_MatrixContainer.getMatrixCity().getAI(0) != null, 200);
+
+		// The fight (CW_ACT_TOWER 3): the reply names the floor's waves (Config/DefendCopy/DefendCopy_1), 12 attackers
+		// in all; they come from the gates at their times and take the city: the floor is lost and its score goes out (4).
+		GUIDefendBattle fight = (GUIDefendBattle)Object.FindObjectOfType(typeof(GUIDefendBattle));
+		Click(fight.m_BeginFight);
+		Request(Protocol.CW_ACT_TOWER, GDDefend.OP_PLAY);
+		Reply(Protocol.WC_ACT_TOWER_RES, e => { Ok(e, GDDefend.OP_PLAY); e.putInt(1, 8); });
+		Assert.True(level.IsGameRunning());
+		Assert.Equal(12, GameData.Defend.GetArmNum());
+		Pump(() => level.m_AtkContainer.GetCount() > 0, 200);
+		Assert.Equal(2, level.m_AtkContainer.GetCount());
+		Pump(() => level.m_AtkContainer.GetCount() > 2, 400);
+		Assert.Equal(8, level.m_AtkContainer.GetCount());
+		Pump(() => !level.IsGameRunning(), 400);
+		Assert.Equal(0, Request(Protocol.CW_ACT_TOWER, GDDefend.OP_SCORE).getInt(1));
+		Reply(Protocol.WC_ACT_TOWER_RES, e => { Ok(e, GDDefend.OP_SCORE); e.putInt(1, 8); e.putInt(0, 1); e.putInt(0, 32); });
+		GUIDefendScore score = (GUIDefendScore)Object.FindObjectOfType(typeof(GUIDefendScore));
+		Assert.True(score.m_NextLose.gameObject.activeSelf);
+		Assert.Equal("0", score.m_DefendScore.text);
+
+		// The shop: 2 of the second arm bought (CW_ACT_TOWER 6) and its count taken from the reply.
+		Click(fight.m_Shop);
+		GUIDefendShop shop = (GUIDefendShop)Object.FindObjectOfType(typeof(GUIDefendShop));
+		Click(Item(shop.m_DefendArm.transform.parent, shop.m_DefendArm.name + "(Clone)", 1).GetComponent<UIButton>());
+		GUINumSelect number = (GUINumSelect)Object.FindObjectOfType(typeof(GUINumSelect));
+		Click(number.m_Plus);
+		Click(number.m_Confirm);
+		NetEvent buy = Request(Protocol.CW_ACT_TOWER, GDDefend.OP_BUY);
+		Assert.Equal(new[] { 1, 2 }, new[] { buy.getInt(8), buy.getInt(8) });
+		Reply(Protocol.WC_ACT_TOWER_RES, e => { Ok(e, GDDefend.OP_BUY); e.putInt(1, 8); e.putInt(2, 8); e.putInt(0, 32); });
+		Assert.Equal(2, GameData.Defend.GetArmList().GetUnit(1).num);
+
+		// Skill up: the tower's level (10 points) is more than the 5 the player has (Message 3104); the first skill's
+		// (1 point) goes out (CW_ACT_TOWER 7) and its refusal shows the server's Message.
+		Click(shop.m_SkillTab);
+		Click(shop.m_SkillLevelUp);
+		Assert.Equal((int)Message.FixedString.SCORE_NOT_ENOUGH, GameData.Message._MessageID);
+		Click(shop.m_SkillList[1]);
+		Click(shop.m_SkillLevelUp);
+		Assert.Equal(0, Request(Protocol.CW_ACT_TOWER, GDDefend.OP_SKILLUP).getInt(8));
+		Reply(Protocol.WC_ACT_TOWER_RES, e => Fail(e, GDDefend.OP_SKILLUP, 923));
+		Assert.Equal(923, GameData.Message._MessageID);
+		Daily(new[] { 63 }, false, GDUserInfo.TOWER_SCORE, 0);
 	}
 
 	[Fact]

@@ -63,8 +63,6 @@ public class Editor_Character : MonoBehaviour {
 		Generator.Generate(info,(GameObject obj)=>
 		{
 			mHero = obj;
-		}
-		);
 
 		mHero.AddComponent("Movement");
 		mHero.AddComponent("GameCommand");
@@ -73,6 +71,8 @@ public class Editor_Character : MonoBehaviour {
 		mHero.AddComponent<Hero>();
 		
 		mHeroName = mModelDBC.findValue("name","id",modelid.ToString()).strVal();
+		}
+		);
 	}
 
 
@@ -169,7 +169,14 @@ public class Editor_Character : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 
-		ResourceManager.getSingleton().initialize("http://203.0.113.10/Game/Res/",this);
+		EventSystem.NotifyEvent("RESOURCE_INITIALIZE", OnEvent);
+		ResourceManager.getSingleton().initialize(GameData.Login.mResourceUrl,this);
+	}
+
+	void OnEvent(string evtStr, System.Collections.ArrayList args)
+	{
+		EventSystem.RemoveEvent("RESOURCE_INITIALIZE", OnEvent);
+		onResourceManagerInitialize();
 	}
 
 	void onStreamNodeLoaded()

@@ -268,7 +268,8 @@ public abstract class GSMission
 	{
 		_AtkImpact.Clear();
 		MissionData data = getCurrentMissionData();
-		if (data == null || data._TacticInfo == null)
+		// a formation with no tactic of the Tactic table (code 0: the defence's, TacticInfo.refreshDefend) gives no buff
+		if (data == null || data._TacticInfo == null || data._TacticInfo.code == 0)
 			return;
 		int buff = data._TacticInfo.getBuffID();
 		if (buff > 0)
