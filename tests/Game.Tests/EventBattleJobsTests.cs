@@ -54,6 +54,7 @@ public class EventBattleJobsTests : BattleJobsTests
 	{
 		UserInfo(GDUserInfo.IDX_level, 50);
 		SendHero();
+		Engine.PlaceholderArrayLengths["GUIEvent_WorldBoss.m_Bosses"] = 3;
 		GUIEvent_WorldBoss boss = Screen<GUIEvent_WorldBoss>();
 		boss.gameObject.SetActive(true);
 		boss.Open();
@@ -71,8 +72,10 @@ public class EventBattleJobsTests : BattleJobsTests
 		list.putInt(800, 32);
 		Send(list);
 		Assert.Equal(2, GameData.Event.WorldBoss.rankList[1].rank);
+		GUIEvent_WorldBoss_Rank ranks = (GUIEvent_WorldBoss_Rank)Object.FindObjectOfType(typeof(GUIEvent_WorldBoss_Rank));
+		Assert.Equal("Caocao", Item(ranks.m_List, ranks.m_RankTemplate.name, 1).Find("WorldBoss_RankList_Name").GetComponent<UILabel>().text);
 
-		// Start as the tab confirms it (its three boss slots are more than a placeholder holds), choose a hero:
+		// Start as the tab confirms it (ConfirmStartGame, for the boss the tab shows), choose a hero:
 		// CW_ACT_WBOSS 2; the reply enters scene 900.
 		GameData.Event.OpenHeroSelector(1, 0, 5, GameData.Event.WorldBoss.selectedHeros);
 		Pump(() => false, 2);
@@ -222,19 +225,9 @@ public class EventBattleJobsTests : BattleJobsTests
 	}
 
 	[Fact]
-	public void DefenceFloorIsFoughtWaveByWaveScoredAndRanked()
+	public void DefenceRankingListsFloorAndTimeReached()
 	{
-		SendHero();
-		Daily(new[] { 63 }, true, GDUserInfo.TOWER_SCORE, 5);
-		// The in-level screen's parts: the battle bar (its bomb bar in a panel of its own), the shop it opens, the score.
-		Transform ui = ((GameObject)Resources.Load("GUI/GUIDefendInLevel", typeof(GameObject))).transform;
-		GUIDefendBattle shape = ui.Find("DefendBattle").GetComponent<GUIDefendBattle>();
-		shape._ShopForm = ui.Find("DefendShop").gameObject;
-		shape.m_BombContrainer.parent = ui.Find("DefendBattle/BombPanel");
-		ui.Find("DefendShop").GetComponent<GUIDefendShop>();
-		ui.Find("DefendScore").GetComponent<GUIDefendScore>();
-
-		// The events tab's defence: its ranking (CW_ACT_TOWER 9) lists the floor and time reached.
+		// The events tab's defence: its ranking screen asks the first 20 (CW_ACT_TOWER 9) and lists each one's floor and time.
 		GUIevent_Defend defend = Screen<GUIevent_Defend>();
 		defend.gameObject.SetActive(true);
 		defend.Open();
@@ -258,7 +251,24 @@ public class EventBattleJobsTests : BattleJobsTests
 		Transform row = ((GUIDefendRank)Object.FindObjectOfType(typeof(GUIDefendRank))).m_List.GetChild(0);
 		Assert.Equal("Liubei 4 01:05", row.Find("GUIDefendRankList_Name").GetComponent<UILabel>().text + " "
 			+ row.Find("GUIDefendRankList_Level").GetComponent<UILabel>().text + " " + row.Find("GUIDefendRankList_Time").GetComponent<UILabel>().text);
+	}
 
+	[Fact]
+	public void DefenceFloorIsFoughtWaveByWaveScoredAndTheShopSells()
+	{
+		SendHero();
+		Daily(new[] { 63 }, true, GDUserInfo.TOWER_SCORE, 5);
+		// The in-level screen's parts: the battle bar (its bomb bar in a panel of its own), the shop it opens, the score.
+		Transform ui = ((GameObject)Resources.Load("GUI/GUIDefendInLevel", typeof(GameObject))).transform;
+		GUIDefendBattle shape = ui.Find("DefendBattle").GetComponent<GUIDefendBattle>();
+		shape._ShopForm = ui.Find("DefendShop").gameObject;
+		shape.m_BombContrainer.parent = ui.Find("DefendBattle/BombPanel");
+		ui.Find("DefendShop").GetComponent<GUIDefendShop>();
+		ui.Find("DefendScore").GetComponent<GUIDefendScore>();
+
+		GUIevent_Defend defend = Screen<GUIevent_Defend>();
+		defend.gameObject.SetActive(true);
+		defend.Open();
 		// The heroes chosen, the activated floor begun (CW_ACT_TOWER 1): its reply enters scene 1000.
 		Click(defend.m_SelectHero);
 		Click(((GUIEvent_HeroSelector)Object.FindObjectOfType(typeof(GUIEvent_HeroSelector))).m_StartBattle);
@@ -274,9 +284,17 @@ public class EventBattleJobsTests : BattleJobsTests
 		DefendScene(level);
 		Pump(() => level.m_MatrixContainer.getMatrixCity().getAI(0) != null, 200);
 
+		// The chosen hero put in the cell before the first gate: the cell tapped, then the hero's button of the battle bar.
+		GUIDefendBattle fight = (GUIDefendBattle)Object.FindObjectOfType(typeof(GUIDefendBattle));
+		MatrixObject cell = level.m_MatrixContainer.getMatrixObject(3);
+		level.selectMatrixObject(cell);
+		Pump(() => false, 2);
+		Item(fight.m_WarriorContainer, fight.m_WarriorBase.name + "(Clone)", 0).gameObject.SendMessage("OnPress", false, SendMessageOptions.RequireReceiver);
+		Pump(() => cell.getAI(0) != null);
+		Assert.IsType<DefHeroAi>(cell.getAI(0));
+
 		// The fight (CW_ACT_TOWER 3): the reply names the floor's waves (Config/DefendCopy/DefendCopy_1), 12 attackers
 		// in all; they come from the gates at their times and take the city: the floor is lost and its score goes out (4).
-		GUIDefendBattle fight = (GUIDefendBattle)Object.FindObjectOfType(typeof(GUIDefendBattle));
 		Click(fight.m_BeginFight);
 		Request(Protocol.CW_ACT_TOWER, GDDefend.OP_PLAY);
 		Reply(Protocol.WC_ACT_TOWER_RES, e => { Ok(e, GDDefend.OP_PLAY); e.putInt(1, 8); });
@@ -292,6 +310,16 @@ public class EventBattleJobsTests : BattleJobsTests
 		GUIDefendScore score = (GUIDefendScore)Object.FindObjectOfType(typeof(GUIDefendScore));
 		Assert.True(score.m_NextLose.gameObject.activeSelf);
 		Assert.Equal("0", score.m_DefendScore.text);
+
+		// The floor again (the score's next, CW_ACT_TOWER 1): in the same scene the attackers go and the formation as it
+		// was before the fight comes back.
+		Click(score.m_NextLose);
+		Request(Protocol.CW_ACT_TOWER, GDDefend.OP_START);
+		Reply(Protocol.WC_ACT_TOWER_RES, e => Ok(e, GDDefend.OP_START));
+		Pump(() => cell.getAI(0) != null);
+		Assert.Same(level, MainProcedure.GetGameLevel());
+		Assert.Equal(0, level.m_AtkContainer.GetCount());
+		Assert.IsType<DefHeroAi>(cell.getAI(0));
 
 		// The shop: 2 of the second arm bought (CW_ACT_TOWER 6) and its count taken from the reply.
 		Click(fight.m_Shop);

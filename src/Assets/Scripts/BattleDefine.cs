@@ -60,9 +60,11 @@ public enum CellState
 	eCellFrist = TacticCell.Cell_Adapter,
 }
 
+//格子状态: a cell the player's units may not take (the defence's gates, TacticInfo.refreshDefend; a copy's field cells
+//outside the formation, where the defender's walls stand)
 public enum enMatrixObjectState
 {
-	ENEMY = TacticCell.Cell_Adapter,
+	ENEMY = TacticCell.Cell_UnAdapter,
 }
 
 public enum TacticCellState
