@@ -1,12 +1,26 @@
-// Jobs J43-J51, leagues (helpers in EventJobsTests.cs).
+// Jobs J43-J51, leagues: from the program's start, the league screens as the game opens them, the requests the
+// stand-in gets, the replies built as the Res* handlers read them.
 using System;
 using UnityEngine;
 using Xunit;
 
-public class LeagueJobsTests : ScreenJobsTests
+public class LeagueJobsTests : SignedInTests
 {
-	public LeagueJobsTests() : base("league")
+	public override void Dispose()
 	{
+		UserInfo(GDUserInfo.IDX_leagueID, 0);
+		base.Dispose();
+	}
+
+	static void Tick()
+	{
+		Pump(() => false, 3);
+	}
+
+	// A screen whose class has another name than its UI row: its prefab carries the class, as the real one does.
+	static void Carry<T>(string name) where T : Component
+	{
+		((GameObject)Resources.Load("GUI/" + name, typeof(GameObject))).GetComponent<T>();
 	}
 
 	// a league row as LeagueListInfo.Unpack reads it
