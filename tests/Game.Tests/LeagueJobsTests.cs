@@ -177,6 +177,27 @@ public class LeagueJobsTests : SignedInTests
 	}
 
 	[Fact]
+	public void ClaimTheDailyAndWeeklyRewardsOfMyRole()
+	{
+		OpenMine();
+		GameObject reward = Open("GUILeagueReward");
+		Click(reward, "_TabList_0");
+		Transform leader = reward.transform.Find("GUILeagueRewardUnit_0");
+		Assert.Equal("5", leader.Find("RewardItem/Num").GetComponent<UILabel>().text);
+		Assert.True(leader.Find("RewardButton").GetComponent<UIButton>().isEnabled);
+		Assert.False(reward.transform.Find("GUILeagueRewardUnit_1/RewardButton").GetComponent<UIButton>().isEnabled);
+		Click(leader.gameObject, "RewardButton");
+		Request(Protocol.CW_LEAGUE_BENEFIT, GDLeague_Event.OP_DAILY_REWARD);
+		Reply(Protocol.WC_LEAGUE_BENEFIT_RES, e => { e.putInt(0, 8); e.putInt(0, 1); e.putInt(2131, 16); });
+		Assert.Equal(2131, GameData.Message._MessageID);
+
+		Click(reward, "_TabList_1");
+		Assert.Equal("25", leader.Find("RewardItem/Num").GetComponent<UILabel>().text);
+		Click(leader.gameObject, "RewardButton");
+		Request(Protocol.CW_LEAGUE_BENEFIT, GDLeague_Event.OP_WEEKDAY_REWARD);
+	}
+
+	[Fact]
 	public void LevelUpALeagueCreepUntilTheFundRunsOut()
 	{
 		OpenMine();

@@ -84,6 +84,19 @@ public class GUILeagueReward : GUIBase
 		_CurrentTab = tabIndex;
 		switch (tabIndex)
 		{
+			case 0:
+			case 1:
+				{
+					_ShopParent.gameObject.SetActive(false);
+					_PointParent.gameObject.SetActive(false);
+					DBCItem rewardDBC = DBCManager.getDBC("League_reward");
+					for (int i = 0; i < rewardDBC.getRecordCount(); i++)
+					{
+						DBCRecord rec = rewardDBC.getRecord(i);
+						new LeagueRewardUnit(transform.Find("GUILeagueRewardUnit_" + i), rec.get("id").intVal(), rec).Reset(tabIndex);
+					}
+				}
+				break;
 			case 2:
 				{
 					_ShopParent.gameObject.SetActive(true);
