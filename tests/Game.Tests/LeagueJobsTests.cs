@@ -4,7 +4,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-public class LeagueJobsTests : SignedInTests
+public class LeagueJobsTests : BattleJobsTests
 {
 	public override void Dispose()
 	{
@@ -197,11 +197,75 @@ public class LeagueJobsTests : SignedInTests
 		Request(Protocol.CW_LEAGUE_BENEFIT, GDLeague_Event.OP_WEEKDAY_REWARD);
 	}
 
-	[Fact]
-	public void LevelUpALeagueCreepUntilTheFundRunsOut()
+	// a boss hero as GDLeague_Unit.ResHeroList reads it: its exp, GeneratorHeroInfo's ids, HeroInfo.unpack
+	static void Boss(NetEvent e, int exp, int level)
 	{
-		OpenMine();
-		GUILeagueUnit_Arm arms = Open("GUILeagueUnit_Arm").GetComponent<GUILeagueUnit_Arm>();
+		e.putInt(exp, 32);
+		e.putInt(7001, 32);
+		e.putInt(1, 11);
+		e.putInt(10001, 27);
+		e.putInt(0, 16);
+		e.putInt(0, 8);
+		e.putInt(level, 8);
+		e.putInt(1, 4);
+		e.putInt(900, 32);
+		e.putInt(0, 32);
+		for (int i = 0; i < 9; i++)
+			e.putInt(10, 16);
+		for (int i = 0; i < 4; i++)
+			e.putInt(1, 7);
+		e.putInt(0, HeroInfo.MaxTacticNum * 4 + 9 + HeroInfo.MaxTrainNum * 4 + HeroInfo.MaxItemNum);
+		for (int i = 0; i < HeroInfo.MaxAttributeNum; i++)
+			e.putInt(0, 32);
+		e.putString("");
+	}
+
+	[Fact]
+	public void SummonAndTrainTheLeagueBossHeroes()
+	{
+		HeroRows();
+		Engine.PlaceholderArrayLengths["GUILeagueUnit_Hero.m_Rewards"] = 3;	// its prefab's three reward kinds
+		GUILeagueMine mine = OpenMine();
+		Click(mine.gameObject, "m_ArmyOP_1");
+		Request(Protocol.CW_LEAGUE, GDLeague_Unit.OP_BOSS_LIST);
+		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 41); Boss(e, 1, 1); Boss(e, 0, 2); Boss(e, 0, 3); });
+		GUILeagueUnit_Hero boss = GameObject.Find("GUILeagueUnit_Hero(Clone)").GetComponent<GUILeagueUnit_Hero>();
+		Assert.Equal(Dic.get("league_cfund") + "500", boss.m_HeroSummonCost.text);	// 100 + 8 summoned * 50
+		Click(boss.m_HeroSummon);
+		Assert.Equal(0, Request(Protocol.CW_LEAGUE, GDLeague_Unit.OP_BOSS_SUMMON).getInt(2));
+		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 63); e.putInt(2900, 32); e.putInt(1, 32); });
+		Assert.Equal("2900", boss.m_Fund.text);
+
+		// the third skill of the second hero: not enough fund
+		Click(boss.m_ToPos[1]);
+		Click(boss.m_Skills[2]);
+		Click(boss.m_SkillLevelUp);
+		NetEvent skill = Request(Protocol.CW_LEAGUE, GDLeague_Unit.OP_BOSS_SKILL_LEVEL_UP);
+		Assert.Equal(1, skill.getInt(2));
+		Assert.Equal(2, skill.getInt(2));
+		Reply(Protocol.WC_LEAGUE_RES, e => Fail(e, 64, 60));
+		Assert.Equal(60, GameData.Message._MessageID);
+
+		// the first hero's rewards: a member sends it out; its exp is full, so it may rank up (and fail)
+		Click(boss.m_Switch[0]);
+		Click(boss.m_ToPos[0]);
+		Assert.Equal(Dic.get("league_herolv") + "1/" + GameData.League.Unit.getSelfHero(0).GetMaxLevel(), boss.m_HeroLevel.text);
+		Click(boss.m_Rewards[1].gameObject, "GUILeagueUnit_Hero_Reward");
+		NetEvent reward = Request(Protocol.CW_LEAGUE, GDLeague_Unit.OP_BOSS_REWARD);
+		Assert.Equal(0, reward.getInt(2));
+		Assert.Equal(1, reward.getInt(2));
+		Assert.True(boss.m_HeroRankUp.gameObject.activeSelf);
+		Click(boss.m_HeroRankUp);
+		Request(Protocol.CW_LEAGUE, GDLeague_Unit.OP_BOSS_GRADE_UP);
+		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 62); e.putInt(0, 1); });
+		Assert.Equal(2133, GameData.Message._MessageID);
+	}
+
+	[Fact]
+	public void LevelUpALeagueCreepAndItsSkillUntilTheFundRunsOut()
+	{
+		Click(OpenMine().gameObject, "m_ArmyOP_0");
+		GUILeagueUnit_Arm arms = GameObject.Find("GUILeagueUnit_Arm(Clone)").GetComponent<GUILeagueUnit_Arm>();
 		Request(Protocol.CW_LEAGUE, GDLeague_Unit.OP_CREEP_LIST);
 		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 40); e.putInt(1, 8); e.putInt(101, 14); e.putInt(3, 6); for (int i = 0; i < 4; i++) e.putInt(1, 6); });
 		Transform row = arms.m_UIArmList.GetChild(0);
@@ -211,6 +275,13 @@ public class LeagueJobsTests : SignedInTests
 		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 65); e.putInt(101, 14); e.putInt(4, 6); for (int i = 0; i < 4; i++) e.putInt(1, 6); e.putInt(2900, 32); });
 		Assert.Equal("4", row.Find("Level").GetComponent<UILabel>().text);
 		Assert.Equal(2900, GameData.League.Manager.myLeague.fund);
+		Click(arms.m_UIArmIntensify, "Action");
+		NetEvent skill = Request(Protocol.CW_LEAGUE, GDLeague_Unit.OP_CREEP_SKILL_LEVEL_UP);
+		Assert.Equal(101, skill.getInt(14));
+		Assert.Equal(0, skill.getInt(6));
+		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 66); e.putInt(101, 14); e.putInt(4, 6); e.putInt(2, 6); for (int i = 0; i < 3; i++) e.putInt(1, 6); e.putInt(2800, 32); });
+		Assert.Equal(2, GameData.League.Unit.getSelfArm(101).skills[0]);
+		Assert.Equal("2800", arms.m_UILeagueFound.text);
 
 		Click(arms.m_UIArmInfo, "Action");
 		Request(Protocol.CW_LEAGUE, GDLeague_Unit.OP_CREEP_LEVEL_UP);
