@@ -214,7 +214,9 @@ public class LeagueJobsTests : BattleJobsTests
 			e.putInt(10, 16);
 		for (int i = 0; i < 4; i++)
 			e.putInt(1, 7);
-		e.putInt(0, HeroInfo.MaxTacticNum * 4 + 9 + HeroInfo.MaxTrainNum * 4 + HeroInfo.MaxItemNum);
+		for (int i = 0; i < HeroInfo.MaxTacticNum + 1 + HeroInfo.MaxTrainNum; i++)	// tactic levels, train points, train levels
+			e.putInt(0, i == HeroInfo.MaxTacticNum ? 9 : 4);
+		e.putInt(0, HeroInfo.MaxItemNum);
 		for (int i = 0; i < HeroInfo.MaxAttributeNum; i++)
 			e.putInt(0, 32);
 		e.putString("");
@@ -287,6 +289,106 @@ public class LeagueJobsTests : BattleJobsTests
 		Request(Protocol.CW_LEAGUE, GDLeague_Unit.OP_CREEP_LEVEL_UP);
 		Reply(Protocol.WC_LEAGUE_RES, e => { e.putInt(65, 8); e.putInt(0, 1); e.putInt(60, 10); });
 		Assert.Equal(60, GameData.Message._MessageID);
+	}
+
+	// the league's formations as the tactic list reply (ResTacticList) holds them: the three creep 101 and the
+	// scene's boss hero in cell 5, then the formation's power and army size
+	void Formations()
+	{
+		Request(Protocol.CW_LEAGUE, GDLeague_Unit.OP_CREEP_LIST);
+		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 40); e.putInt(1, 8); e.putInt(101, 14); e.putInt(3, 6); for (int i = 0; i < 4; i++) e.putInt(1, 6); });
+		Request(Protocol.CW_LEAGUE, GDLeague_Unit.OP_BOSS_LIST);
+		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 41); Boss(e, 0, 1); Boss(e, 0, 2); Boss(e, 0, 3); });
+		Request(Protocol.CW_LEAGUE, GDLeague_Battle.OP_TACTIC_LIST);
+		Reply(Protocol.WC_LEAGUE_RES, e =>
+		{
+			Ok(e, 43);
+			for (int scene = 0; scene < 3; scene++)
+			{
+				e.putInt(1, 8);
+				e.putInt(5, NetEvent.Tactic);
+				e.putInt(2, 3);
+				e.putInt(BaseInfo.TYPE_HERO, 2);
+				e.putInt(scene + 1, 32);
+				e.putInt(1, 4);
+				e.putInt(BaseInfo.TYPE_ARM, 2);
+				e.putInt(101, 14);
+				e.putInt(3, 4);
+				e.putInt(1500 + scene, 32);
+				e.putInt(3, 32);
+			}
+		});
+	}
+
+	[Fact]
+	public void OfficersEditTheLeagueDefenceOthersOnlyViewIt()
+	{
+		HeroRows();
+		foreach (string field in new[] { "m_Embattle", "m_Power", "m_Population", "m_HeroIcon", "m_QualityIcon" })
+			Engine.PlaceholderArrayLengths["GUILeagueTactic." + field] = 3;	// its prefab's three formations
+		Engine.PlaceholderArrayLengths["GUILeagueBattle.m_ArmNumCount"] = 4;	// and four arm kinds
+		GUILeagueMine mine = OpenMine();
+		Click(mine.gameObject, "m_ArmyOP_2");
+		Formations();
+		GUILeagueTactic tactic = GameObject.Find("GUILeagueTactic(Clone)").GetComponent<GUILeagueTactic>();
+		Assert.Equal(Dic.get("league_tactic_power") + "1501", tactic.m_Power[1].text);
+
+		// the leader edits the second: scene 1200 on City_1, the formation as the server keeps it; back, it is sent
+		Click(tactic.m_Embattle[1]);
+		Assert.True(m_Game.Until(() => MainProcedure.GetGameLevel() is GameLevel_LeagueTactic, 600));
+		m_Game.Until(() => false, 30);
+		GameLevel_LeagueTactic level = (GameLevel_LeagueTactic)MainProcedure.GetGameLevel();
+		Assert.Equal(1, GameData.League.Battle.GetSceneID());
+		Assert.Equal(3, level.GetTacticTemp().cells[5].GetUnit(1).num);
+		// (With no bombs the screen hides the bomb panel, which is the screen itself in a placeholder: shown again,
+		// with the four unit slots its prefab holds.)
+		GUILeagueBattle edit = Screen<GUILeagueBattle>();
+		for (int i = 0; i < 4; i++)
+			edit.m_ArrangeUnits[i] = edit.transform.Find("m_ArrangeUnits_" + i);
+		edit.gameObject.SetActive(true);
+		Pump(() => false, 2);
+		// the player taps cell 5 (the scene's Matrix_05: made here, a raycast hits nothing) and takes the hero out
+		GameObject matrix = new GameObject("Matrix_05");
+		matrix.AddComponent<Renderer>();
+		matrix.transform.parent = level.m_MatrixContainer.transform;
+		MatrixObject cell = matrix.AddComponent<MatrixObject>();
+		cell.RefreshMatrix(level.GetTacticTemp().cells[5]);
+		level.selectMatrixObject(cell);
+		Pump(() => false, 2);
+		edit.m_ArrangeUnits[0].gameObject.SendMessage("OnPress", false, SendMessageOptions.RequireReceiver);
+		Assert.Equal(1, level.GetHeroUnit().num);
+		Click(edit.m_Return);
+		NetEvent submit = Request(Protocol.CW_LEAGUE, GDLeague_Battle.OP_TACTIC_MODIFY);
+		Assert.Equal(1, submit.getInt(2));
+		Assert.Equal(1, submit.getInt(8));
+		Assert.Equal(5, submit.getInt(NetEvent.Tactic));
+		Assert.Equal(1, submit.getInt(3));
+		Assert.Equal(BaseInfo.TYPE_ARM, submit.getInt(2));
+		Reply(Protocol.WC_LEAGUE_RES, e =>
+		{
+			Ok(e, 45);
+			e.putInt(1, 2);
+			Boss(e, 1, 2);	// one hero (the count in front of it), its GeneratorHeroInfo and unpack
+			e.putInt(1, 8);
+			e.putInt(5, NetEvent.Tactic);
+			e.putInt(1, 3);
+			e.putInt(BaseInfo.TYPE_ARM, 2);
+			e.putInt(101, 14);
+			e.putInt(3, 4);
+			e.putInt(1400, 32);
+			e.putInt(3, 32);
+		});
+		Assert.Equal(1400, GameData.League.Battle.GetLeagueTactic(1).FightPower);
+		Assert.Equal(1, GameData.League.Battle.GetLeagueTactic(1).cells[5].GetUnitCount());
+
+		// a plain member only looks at the third: scene 1400
+		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 3); e.putInt(GDLeague_Manager.ROLE_NORMAL, 7); e.putInt(500, 32); });
+		tactic = GameObject.Find("GUILeagueTactic(Clone)").GetComponent<GUILeagueTactic>();	// back to the list (GUISystem.Return)
+		Click(tactic.m_Embattle[2]);
+		Assert.True(m_Game.Until(() => MainProcedure.GetGameLevel() is GameLevel_ViewLeagueTactic, 600));
+		Assert.Equal(2, GameData.League.Battle.GetSceneID());
+		m_Game.Until(() => false, 30);
+		Assert.Same(GameData.League.Battle.GetLeagueTactic(2), MainProcedure.GetGameLevel().m_MatrixContainer.tacticInfo);
 	}
 
 	// a kingdom as KingdomInfoList.Unpack reads it (and, for KingdomInfo, its seven towns)
