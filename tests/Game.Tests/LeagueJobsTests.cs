@@ -438,6 +438,93 @@ public class LeagueJobsTests : BattleJobsTests
 	}
 
 	[Fact]
+	public void StrikeATownOfAnotherLeaguesKingdom()
+	{
+		UserInfo(GDUserInfo.IDX_level, 5, GDUserInfo.IDX_leadership, 20, GDUserInfo.IDX_energy, 10);
+		Engine.PlaceholderArrayLengths["GUILeagueKingdom_World.m_Towns"] = 7;	// the prefabs' seven kingdoms, seven towns
+		Engine.PlaceholderArrayLengths["GUILeagueKingdom_Kingdom.m_Towns"] = 7;
+		Click(OpenMine().gameObject, "m_KingdomOP_0");
+		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 30); for (int i = 0; i < 7; i++) Kingdom(e, i, i == 2 ? 11 : 0, false); });
+		Click(GameObject.Find("GUILeagueKingdom_World(Clone)").GetComponent<GUILeagueKingdom_World>().m_Towns[2].gameObject, "");
+		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 31); Kingdom(e, 2, 11, true); });
+		GUILeagueKingdom_Kingdom kingdom = GameObject.Find("GUILeagueKingdom_Kingdom(Clone)").GetComponent<GUILeagueKingdom_Kingdom>();
+
+		// its third town, to strike: the town's garrison comes as a matched opponent (one formation, no heroes or troops)
+		Click(kingdom.m_Towns[2].gameObject, "");
+		Click(kingdom.m_ToStrike);
+		NetEvent town = Request(Protocol.CW_LEAGUE, GDLeague_Kingdom.OP_TOWN_INFO);
+		Assert.Equal(2, town.getInt(3));
+		int tid = town.getInt(7);
+		Reply(Protocol.WC_LEAGUE_RES, e =>
+		{
+			Ok(e, 33);
+			e.putInt(2, 3);
+			e.putInt(tid, 7);
+			e.putInt(800, 32);
+			e.putInt(21, 32);
+			e.putString("zhangfei");
+			e.putInt(1, 4);
+			e.putString("");
+			e.putInt(30, 7);
+			foreach (int v in new int[] { 0, 0, 0, 1300 })
+				e.putInt(v, 32);
+			e.putInt(1, 3);
+			e.putInt(0, GDUnit.MaxActiveHero);
+			for (int i = 0; i < 3; i++)
+			{
+				e.putInt(0, 8);
+				e.putInt(1300, 32);
+				e.putInt(0, 3);
+			}
+			e.putInt(0, 8);
+			for (int i = 0; i < 3; i++)
+			{
+				e.putInt(0, 3);
+				e.putInt(0, 8 + 4 + 1 + 7);
+			}
+		});
+		Assert.Equal(800, GameData.League.Kingdom.strikeMoney);
+		Assert.Equal(GDInvade.modeStrike, GameData.Invade.battleMode);
+		SendArms(10);
+		GUIBattle battle = (GUIBattle)UnityEngine.Object.FindObjectOfType(typeof(GUIBattle));
+		Click(battle.m_BattleAction);
+		Pump(() => false, 3);
+		GUIFindOpponet opponent = (GUIFindOpponet)UnityEngine.Object.FindObjectOfType(typeof(GUIFindOpponet));
+		Assert.Equal("zhangfei", opponent.m_OpponetName.text);
+
+		// attack: the strike begins (CW_LEAGUE 34), scene 1100; two soldiers take the town, the score goes out (35)
+		Click(opponent.m_Attack);
+		NetEvent strike = Request(Protocol.CW_LEAGUE, GDLeague_Kingdom.OP_TOWN_STRIKE);
+		Assert.Equal(2, strike.getInt(3));
+		Assert.Equal(tid, strike.getInt(7));
+		// (the reply is read in the host's frames: the level scene gets its scene's data as it loads)
+		NetEvent begin = new NetEvent(Protocol.WC_LEAGUE_RES);
+		Ok(begin, 34);
+		begin.flip();
+		m_Server.Send(begin);
+		GameLevel played = null;
+		Assert.True(m_Game.Until(() =>
+		{
+			GameLevel level = MainProcedure.GetGameLevel();
+			if (level is GameLevel_LeagueStrike && level.IsGameRunning() && level != played)
+			{
+				played = level;
+				level.GenUnit(new RaycastHit { point = new Vector3(20, 0, 0) }, BaseInfo.Gen(BaseInfo.TYPE_ARM, 101, 1));
+				level.GenUnit(new RaycastHit { point = new Vector3(20, 0, 5) }, BaseInfo.Gen(BaseInfo.TYPE_ARM, 102, 1));
+				level.endDispatch(true);
+			}
+			return m_Game.Got(Protocol.CW_LEAGUE, GDLeague_Kingdom.OP_TOWN_STRIKE_SCORE);
+		}, 9000));
+		NetEvent score = Request(Protocol.CW_LEAGUE, GDLeague_Kingdom.OP_TOWN_STRIKE_SCORE);
+		Assert.Equal(2, score.getInt(3));
+		Assert.Equal(tid, score.getInt(7));
+		Assert.True(GameData.Mission.LeagueStrike.getWin());
+		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 35); foreach (int[] v in new[] { new[] { 0, 3 }, new[] { 100, 7 }, new[] { 100, 7 }, new[] { 1, 3 }, new[] { 50, 32 }, new[] { 800, 32 }, new[] { 30, 32 } }) e.putInt(v[0], v[1]); });
+		Assert.Equal(800, GameData.Mission.LeagueStrike.GetGold());
+		Assert.Equal(30, GameData.Mission.LeagueStrike.GetContribute());
+	}
+
+	[Fact]
 	public void RegisterTheLeagueForASiegeWar()
 	{
 		GUILeagueMine mine = OpenMine();
