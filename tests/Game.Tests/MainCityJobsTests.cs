@@ -17,7 +17,7 @@ public class MainCityJobsTests : SignedInTests
 	{
 		if (Application.loadedLevelName != "Main")
 		{
-			m_Game.Dispose();	// the world left (J77): no player data to put back
+			m_Game.Dispose();	// the world left (J77 log out): no player data to put back
 			return;
 		}
 		GUISystem.GoBackToMain();
@@ -242,27 +242,39 @@ public class MainCityJobsTests : SignedInTests
 	}
 
 	[Fact]
-	public void J77_TheBackKeyAsksPerSceneLogOutGoesToLoginAndTheHostsQuitLeavesTheWorld()
+	public void J77_TheBackKeyAsksToQuitInTheCityToRetreatInABattleAndElsewhereToGoBackToTheCity()
 	{
-		// in the main city the back key asks to quit the game
 		BackKey();
 		GUIMessage1 box = UnityEngine.Object.FindObjectOfType(typeof(GUIMessage1)) as GUIMessage1;
 		Assert.Equal("Message 0", box.m_Message.text);
 		Click(box.m_OK.gameObject);
 		Assert.True(box == null);
 
-		// in a battle, to retreat; elsewhere (the formation scene), to go back to the main city
-		Engine.LoadScene("Level_Copy");
+		// in a battle (a campaign stage): confirmed, the stage is lost
+		UserInfo(GDUserInfo.IDX_level, 1);
+		Assert.True(GameData.Copy.loadCopy(1));
+		GameData.Mission.CopyMission.StartMission();
+		Assert.True(m_Game.Until(() => MainProcedure.GetGameLevel() is GameLevel_Copy));
+		GameLevel level = MainProcedure.GetGameLevel();
+		m_Game.Until(() => false, 30);
+		level.StartGame();
 		BackKey();
 		Assert.Equal(14, GameData.Message._MessageID);
+		GameData.Message.MessageOK();
+		Assert.False(level.IsGameRunning());
+
+		// elsewhere (the formation scene)
 		Engine.LoadScene("Level_Tactic");
 		BackKey();
 		Assert.Equal(1, GameData.Message._MessageID);
 		Click(((GUIMessage1)UnityEngine.Object.FindObjectOfType(typeof(GUIMessage1))).m_OK.gameObject);
 		Pump(() => Application.loadedLevelName == "Main" && GameObject.Find("Main") != null);
 		Assert.Equal("Main", Application.loadedLevelName);
+	}
 
-		// log out from the settings: the login scene, where the back key shows the login's own quit panel
+	[Fact]
+	public void J77_LogOutGoesToLoginWhereTheBackKeyShowsItsQuitPanelAndTheHostsQuitLeavesTheWorld()
+	{
 		GUISystem.Open("GUIConfiguration");
 		Tick();
 		Click(((GUIConfiguration)GUISystem.getCurrentLayer()).m_ToInterface[3].gameObject);
