@@ -55,7 +55,7 @@ public class MainCityJobsTests : SignedInTests
 	}
 
 	[Fact]
-	public void J10_ServerMessageOpensItsDialogAndOkClosesIt()
+	public void J10_ServerMessageOpensItsDialogAndYesNoDialogsCallTheAnswerGiven()
 	{
 		NetEvent evt = new NetEvent(Protocol.WC_RESPONSE);
 		evt.putInt(4, 16);
