@@ -1,7 +1,8 @@
 // The host example: does Unity's part and no more. It sets the settings folder, makes sure Game.cfg points the game
 // at the game server stand-in on 127.0.0.1, registers each scene's root objects, gives scenes and prefabs the little
 // of their content that the code shows (which Login popups start hidden, the GUI system's layers, a level's formation
-// kind), loads the first scene ("Login") and ticks frames, 30 per second. Being the engine, it is also the screen and
+// kind and the formation scenes' grid, how many buttons and rows a screen holds), loads the first scene ("Login") and
+// ticks frames, 30 per second. Being the engine, it is also the screen and
 // the pointer: between frames it reads commands on standard input:
 //   screen               the active UI: each active UILabel's path and text, each active UIButton's and UIInput's path
 //                        (a path is "root/child/..."; "name#2" is the second sibling of that name)
