@@ -385,6 +385,15 @@ public class ArmyJobsTests : SignedInTests
 		GameLevel level = MainProcedure.GetGameLevel();
 		Assert.Equal(4, level.getMatrixObject(3).getAICount());
 		Assert.Equal("曹操", GameData.Tactic.GetOtherPlayerName());
+
+		// the level's list of his formations (3 places, 2 his): the second one chosen, scene 301 shows it (an empty one)
+		Engine.PlaceholderArrayLengths["GUIOtherTactic.m_EmbattleList"] = 3;
+		GUIOtherTactic list = Screen<GUIOtherTactic>();
+		Assert.False(list.m_EmbattleList[2].gameObject.activeSelf);
+		Click(list.m_EmbattleList[1]);
+		Assert.True(m_Game.Until(() => MainProcedure.GetGameLevel() != level && MainProcedure.GetGameLevel() is GameLevel_OtherTactic));
+		m_Game.Until(() => false, 30);
+		Assert.Equal(new[] { 1, 0 }, new[] { MainProcedure.GetGameLevel().m_SceneID, MainProcedure.GetGameLevel().getMatrixObject(3).getAICount() });
 		NoErrors();
 	}
 
