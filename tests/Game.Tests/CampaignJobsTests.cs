@@ -69,9 +69,49 @@ public abstract class BattleJobsTests : SignedInTests
 
 public class CampaignJobsTests : BattleJobsTests
 {
+	// The city list reply (GDCity.ResCityList): the first city in that state for an hour, taken by "Caocao" (uid 7).
+	CopyCity SendCity(int state)
+	{
+		CopyCity city = GameData.City.getByIndex(0);
+		NetEvent list = new NetEvent(Protocol.WC_COPY_RES);
+		list.putInt(GDCity.OP_LIST, 8);
+		list.putInt(1, 6);
+		list.putInt(city.cityID, 10);
+		list.putInt(state, 3);
+		list.putInt(0, 2 + 4 * 3);
+		int hourAgo = (int)((MainProcedure.getServerTime().AddHours(-1) - MainProcedure.ConvertTime(0)).TotalSeconds);
+		list.putInt(hourAgo, 32);
+		list.putInt(hourAgo, 32);
+		list.putInt(7, 32);
+		list.putString("Caocao");
+		list.putInt(1, 4);
+		Send(list);
+		return city;
+	}
+
+	// The campaign map as GUIMain.SelectGame(16) opens it (its first city and its count panel where its prefab holds them).
+	GUICopy Map()
+	{
+		GUICopy prefab = ((GameObject)Resources.Load("GUI/GUICopy", typeof(GameObject))).GetComponent<GUICopy>();
+		prefab.m_CityList.Find("GUICopy_City_0");
+		prefab.m_GetCount.transform.parent = prefab.transform.Find("Counts");
+		return Open<GUICopy>("GUICopy");
+	}
+
 	[Fact]
 	public void CopyStageIsPreparedStartedAndScored()
 	{
+		// On the campaign map, a city's first stage without the stamina it costs: Message 923 and the stamina purchase.
+		SendCity(CopyCity.STATE_CAPTURE);
+		GUICopy map = Map();
+		map.m_CityList.Find("GUICopy_City_0").gameObject.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+		UserInfo(GDUserInfo.IDX_energy, 0);
+		Click(map.m_StartBattle);
+		Assert.Equal(923, GameData.Message._MessageID);
+		Pump(() => false, 3);
+		Assert.NotNull(UnityEngine.Object.FindObjectOfType(typeof(GUIBuyStamina)));
+
+		// With it, copy 1 is prepared (GDCopy.GoCopy).
 		HeroRows();
 		UserInfo(GDUserInfo.IDX_level, 5, GDUserInfo.IDX_leadership, 20, GDUserInfo.IDX_energy, 10);
 		GameData.Copy.GoCopy(1, 0);
@@ -133,21 +173,33 @@ public class CampaignJobsTests : BattleJobsTests
 	[Fact]
 	public void ClearedStageIsSweptForItsRewards()
 	{
-		// The cool-down asked for as GUICopy.ToRush does (CW_COPY 7); its reply opens the sweep screen of the city's first stage.
-		GameData.Copy.RequestRushCD();
+		// A city of ours chosen on the map: its sweep asks for the cool-down (CW_COPY 7); the reply (10 minutes left) opens
+		// the sweep screen of its first stage with it.
+		CopyCity city = SendCity(CopyCity.STATE_CAPTURE);
+		GUICopy map = Map();
+		map.m_CityList.Find("GUICopy_City_0").gameObject.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+		Click(map.m_Rush);
 		Assert.NotNull(WaitFor(Protocol.CW_COPY, GDCopy.OP_RUSH));
-		CopyCity city = GameData.City.getByIndex(0);
-		GameData.Copy.setRushData(city, 0, MainProcedure.getServerTime());
-		GUIRush rush = Open<GUIRush>("GUIRush");
+		Reply(Protocol.WC_COPY_RES, e =>
+		{
+			Ok(e, GDCopy.OP_RUSH);
+			e.putLong((long)(MainProcedure.getServerTime() - MainProcedure.ConvertTime(0)).TotalMilliseconds);
+			e.putInt(600500, 32);
+		});
+		GUIRush rush = (GUIRush)UnityEngine.Object.FindObjectOfType(typeof(GUIRush));
+		Assert.Equal(Dic.get("city_rushcd") + "10:0", rush.m_CD.text);
 
 		// No stamina: Message 60, nothing leaves.
 		UserInfo(GDUserInfo.IDX_energy, 0, GDUserInfo.IDX_maxenergy, 100);
 		Click(rush.m_Rush);
 		Assert.Equal(60, GameData.Message._MessageID);
 
-		// Enough for one sweep: CW_COPY 8 for the stage's copy, once; the two rewards come one after the other.
+		// Enough for one sweep: the cool-down is to be cleared first (Message 59); once confirmed, CW_COPY 8 for the
+		// stage's copy, once; the two rewards come one after the other.
 		UserInfo(GDUserInfo.IDX_energy, city.GetStaminaCost(0));
 		Click(rush.m_Rush);
+		Assert.Equal(59, GameData.Message._MessageID);
+		GameData.Message.MessageOK();
 		GameServerStub.Request req = WaitFor(Protocol.CW_COPY, GDCopy.OP_RUSH_INFO);
 		Assert.Equal(city.cityCopys[0].get("id").intVal(), req.Event.getInt(32));
 		Assert.Equal(1, req.Event.getInt(8));
@@ -190,10 +242,19 @@ public class CampaignJobsTests : BattleJobsTests
 			Assert.Equal(icon, onBattle.m_SpeedIcon.spriteName);
 		}
 
-		// Retreat asks first (Message 14); confirmed, the stage is lost.
+		// Retreat asks first (Message 14), from the screen's button as from the back key: cancelled, the battle goes on;
+		// confirmed, the stage is lost.
 		Click(onBattle.m_Retreat);
 		Assert.Equal(14, GameData.Message._MessageID);
+		GameData.Message.MessageCancel();
+		Pump(() => false, 2);
+		Assert.Null(UnityEngine.Object.FindObjectOfType(typeof(GUIMessage)));
 		Assert.True(level.IsGameRunning());
+		Engine.SetKey(KeyCode.Escape, true);
+		Pump(() => false, 2);
+		Engine.SetKey(KeyCode.Escape, false);
+		Assert.NotNull(UnityEngine.Object.FindObjectOfType(typeof(GUIMessage)));
+		Assert.Equal(14, GameData.Message._MessageID);
 		GameData.Message.MessageOK();
 		Assert.False(level.IsGameRunning());
 		Assert.False(GameData.Mission.CopyMission.getWin());
@@ -202,34 +263,214 @@ public class CampaignJobsTests : BattleJobsTests
 	[Fact]
 	public void CityIncomeIsCollectedAndATakenCityRansomed()
 	{
-		// The city list: the first city taken by "Caocao" (uid 7) an hour ago.
-		CopyCity city = GameData.City.getByIndex(0);
-		NetEvent list = new NetEvent(Protocol.WC_COPY_RES);
-		list.putInt(GDCity.OP_LIST, 8);
-		list.putInt(1, 6);
-		list.putInt(city.cityID, 10);
-		list.putInt(CopyCity.STATE_LOSE, 3);
-		list.putInt(0, 2 + 4 * 3);
-		int hourAgo = (int)((MainProcedure.getServerTime().AddHours(-1) - MainProcedure.ConvertTime(0)).TotalSeconds);
-		list.putInt(hourAgo, 32);
-		list.putInt(hourAgo, 32);
-		list.putInt(7, 32);
-		list.putString("Caocao");
-		list.putInt(1, 4);
-		Send(list);
+		// The city list asked for at sign-in (CW_COPY 0); its reply: the first city taken by "Caocao" (uid 7) an hour ago.
+		Assert.NotNull(WaitFor(Protocol.CW_COPY, GDCity.OP_LIST));
+		CopyCity city = SendCity(CopyCity.STATE_LOSE);
 		Assert.Equal(CopyCity.STATE_LOSE, city.cityState);
 		Assert.Equal("Caocao", city.cityAtkerName);
 
-		// Income of one city and of all (CW_COPY 1, 2); the ransom (CW_COPY 9) refused with its Message.
+		// On the campaign map the city's ransom time (its "ransom" seconds) is over: the map tells the server (CW_COPY 10).
+		GUICopy map = Map();
+		Assert.Equal(city.cityID, WaitFor(Protocol.CW_COPY, GDCopy.OP_RANSOM_TIME_UP).Event.getInt(8));
+
+		// Income of one city and of all (CW_COPY 1, 2).
 		GameData.City.RequestGetResource(city.cityID);
 		Assert.Equal(city.cityID, WaitFor(Protocol.CW_COPY, GDCity.OP_HARVEST).Event.getInt(10));
-		GameData.City.RequestGetResourceOneKey();
+		Click(map.m_GetResourceOneKey);
 		Assert.NotNull(WaitFor(Protocol.CW_COPY, GDCity.OP_HARVEST_ONEKEY));
-		GameData.Copy.RequestRansom(city.cityID);
+
+		// The city chosen shows who took it; its ransom (CW_COPY 9) is refused with its Message.
+		map.m_CityList.Find("GUICopy_City_0").gameObject.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+		Assert.Equal(Dic.get("copy_atker") + "Caocao", map.m_InfoName1.text);
+		Click(map.m_Ransom);
 		Assert.Equal(city.cityID, WaitFor(Protocol.CW_COPY, GDCopy.OP_RANSOM).Event.getInt(8));
 		NetEvent refused = Reply(Protocol.WC_COPY_RES, GDCopy.OP_RANSOM, 0);
 		refused.putInt(923, 10);
 		Send(refused);
 		Assert.Equal(923, GameData.Message._MessageID);
+	}
+
+	[Fact]
+	public void StageStoriesShowTheirLinesLetTheBattleGoOnAndEndTheCopy()
+	{
+		// Copy 2 asked for and let start; its first stage opens with a dialogue of two lines (Copy_2.xml).
+		GameData.Copy.GoCopy(2, 0);
+		GameData.Copy.RequestCopyPlay();
+		Assert.Equal(2, Request(Protocol.CW_COPY, GDCopy.OP_COPY_PLAY).getInt(8));
+		NetEvent res = Reply(Protocol.WC_COPY_RES, GDCopy.OP_COPY_PLAY, 1);
+		res.putInt(2, 32);
+		res.putInt(0, 1);
+		Send(res);
+		GUIStory story = Story(null);
+		Story_Dailogue dialogue = (Story_Dailogue)story.m_StoryList[1];
+		Pump(() => dialogue.m_DialogueLabel.text != "", 200);
+		GameLevel level = MainProcedure.GetGameLevel();
+
+		// The lines come one click after the other; the battle waits.
+		Assert.Equal("The city gate is shut. Send in the soldiers!", dialogue.m_DialogueLabel.text);
+		Assert.False(level.IsGameRunning());
+		Click(dialogue.m_DialogueBack);
+		Assert.Equal("Who dares to come to my city?", dialogue.m_DialogueLabel.text);
+		Assert.Equal("UI_ICON_jutuan_wei", dialogue.m_DialogueSpeeker.spriteNameEx);
+		Assert.False(level.IsGameRunning());
+
+		// The last click ends the dialogue: its panel goes, the stage's "Game" story starts the battle.
+		Click(dialogue.m_DialogueBack);
+		Pump(() => false, 2);
+		Assert.False(dialogue.gameObject.activeSelf);
+		Assert.True(level.IsGameRunning());
+
+		// The stages won go on to the next (GSCopyMission.PlayNextMission); the last opens with its own "Game" story.
+		for (int scene = 1; scene < 3; scene++)
+		{
+			GameData.Mission.CopyMission.PlayNextMission();
+			story = Story(story);
+			Pump(() => !ReferenceEquals(MainProcedure.GetGameLevel(), level) && MainProcedure.GetGameLevel().IsGameRunning(), 200);
+			level = MainProcedure.GetGameLevel();
+		}
+		Assert.True(level.IsGameRunning());
+		// Its city taken, the story ends (Story_FinishCopyMission): the story goes and the copy's score goes out, won.
+		level.onBuildDestroy(level.gameObject);
+		Assert.True(m_Game.Until(() => m_Game.Got(Protocol.CW_COPY, GDCopy.OP_COPY_SCORE)));
+		Assert.False(story.gameObject.activeSelf);
+		NetEvent score = Request(Protocol.CW_COPY, GDCopy.OP_COPY_SCORE);
+		Assert.Equal(2, score.getInt(32));
+		Assert.Equal(1, score.getInt(1));
+	}
+
+	// The story screen of the next level loaded, with the panels that its prefab holds by story state: Intrada,
+	// Dialogue, Game, Animation.
+	static GUIStory Story(GUIStory last)
+	{
+		GUIStory story = null;
+		Pump(() => (story = (GUIStory)UnityEngine.Object.FindObjectOfType(typeof(GUIStory))) != null && !ReferenceEquals(story, last), 200);
+		Transform t = story.transform;
+		story.m_StoryList = new Story_Base[] { t.Find("Story_Intrada").GetComponent<Story_Intrada>(), t.Find("Story_Dailogue").GetComponent<Story_Dailogue>(),
+			t.Find("Story_Game").GetComponent<Story_Game>(), t.Find("Story_Animation").GetComponent<Story_Animation>() };
+		return story;
+	}
+
+	[Fact]
+	public void ScoredStageShowsItsScoreThenItsReport()
+	{
+		// Copy 1 in copy mode (as GDCopy.GoCopy sets it), entered on the server's answer (scene 400).
+		GameData.Invade.battleMode = GDInvade.modeCopy;
+		NetEvent play = Reply(Protocol.WC_COPY_RES, GDCopy.OP_COPY_PLAY, 1);
+		play.putInt(1, 32);
+		play.putInt(0, 1);
+		Send(play);
+		Assert.True(m_Game.Until(() => MainProcedure.GetGameLevel() is GameLevel_Copy));
+		// The in-battle screen's score form holds the score screen, hidden until the score comes.
+		OnBattleInCopy onBattle = Screen<OnBattleInCopy>();
+		onBattle.gameObject.SetActive(true);
+		onBattle.m_ScoreForm.SetActive(false);
+		GUIBattleScore score = Screen<GUIBattleScore>();
+		score.transform.parent = onBattle.m_ScoreForm.transform;
+
+		// The won stage's score (CW_COPY 6): 75 s, the four gains in the reply's order, one item.
+		GameData.Mission.CopyMission.SendScoreEvent();
+		Request(Protocol.CW_COPY, GDCopy.OP_COPY_SCORE);
+		Reply(Protocol.WC_COPY_RES, e =>
+		{
+			e.putInt(GDCopy.OP_COPY_SCORE, 8);
+			e.putInt(1, 32);
+			e.putInt(1, 1);
+			e.putInt(75, 32);
+			e.putString("S");
+			foreach (int gain in new int[] { 30, 40, 10, 20 })
+				e.putInt(gain, 32);
+			e.putInt(1, 3);
+			e.putInt(100001, 32);
+		});
+		// The score screen: the time, all of it left (S); nothing killed or taken, so the total grade is D.
+		Assert.True(onBattle.m_ScoreForm.activeSelf);
+		Assert.Equal("01:15", score.m_ScoreList[0].text);
+		Assert.Equal("UI_jiangli_s", score.m_ScoreIcon[0].spriteName);
+		Assert.Equal("UI_jiangli_D", score.m_ScoreIcon[3].spriteName);
+		// Its parts come one after the other; then its confirm opens the report, in its copy form.
+		Pump(() => score.m_Dap.isEnabled, 200);
+		Assert.True(score.m_Confirm.activeSelf);
+		Click(score.m_Dap);
+		GUIBattleReport report = null;
+		Pump(() => (report = (GUIBattleReport)UnityEngine.Object.FindObjectOfType(typeof(GUIBattleReport))) != null && !report.BattleLucky.activeSelf);
+		Assert.True(report.CopyReport.activeSelf);
+		Assert.False(report.BattleReport.activeSelf);
+
+		// The copy report that it holds counts the gains up and shows the grade and the one item.
+		GUICopyReport copy = Screen<GUICopyReport>();
+		copy.transform.parent = report.CopyReport.transform;
+		Pump(() => copy.m_Gain[3].text == "40", 100);
+		Assert.Equal(new[] { "10", "20", "30", "40" }, Array.ConvertAll(copy.m_Gain, g => g.text)[0..4]);
+		Assert.Equal("UI_jiangli_D", copy.m_valucation.spriteName);
+		Assert.Equal("[ffffff]" + Dic.get("item_normal_dic_name_100001") + "[-]", copy.m_ItemName[0].text);
+		Assert.False(copy.m_item[1].gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void HeroIsSentToBattleAndHisLeadershipChecked()
+	{
+		// One hero and no leadership; the copy's preparation screen lists him.
+		UserInfo(GDUserInfo.IDX_level, 5, GDUserInfo.IDX_leadership, 0, GDUserInfo.IDX_energy, 10);
+		SendHero();
+		GameData.Copy.GoCopy(1, 0);
+		Pump(() => false, 10);
+		GUIBattle battle = (GUIBattle)UnityEngine.Object.FindObjectOfType(typeof(GUIBattle));
+		HeroInfo hero = GameData.Unit.GetSelfHeroInfoByID(7001);
+
+		// A click on his row sends him to battle (CW_TACTIC 7, hero 7001, one); the reply marks him so.
+		Click(battle.m_HeroList[0].GetComponent<UIButton>());
+		NetEvent req = Request(Protocol.CW_TACTIC, GDInvade.OP_TO_BATTLE);
+		Assert.Equal(BaseInfo.TYPE_HERO, req.getInt(2));
+		Assert.Equal(7001, req.getInt(32));
+		Assert.Equal(1, req.getInt(16));
+		Reply(Protocol.WC_TACTIC_RES, e =>
+		{
+			Ok(e, GDInvade.OP_TO_BATTLE);
+			e.putInt(BaseInfo.TYPE_HERO, 2);
+			e.putInt(7001, 32);
+			e.putInt(HeroInfo.FLAG_BATTLE, 32);
+		});
+		Assert.True(hero.isInvade());
+		Assert.Equal("[ff0000]" + hero.getLeaderShip() + "/0", battle.m_CurrentCost.text);
+
+		// His cost is over the leadership: to battle opens the leadership purchase instead.
+		Click(battle.m_BattleAction);
+		Assert.NotNull(UnityEngine.Object.FindObjectOfType(typeof(GUIBuyLeaderShip)));
+		Assert.Null(WaitFor(Protocol.CW_RELATION, ActionFriend.OP_PUSH_HERO, 200));
+
+		// Clicked again, he goes home (CW_TACTIC 8).
+		Click(battle.m_HeroList[0].GetComponent<UIButton>());
+		NetEvent home = Request(Protocol.CW_TACTIC, GDInvade.OP_TO_HOME);
+		home.getInt(2);
+		Assert.Equal(7001, home.getInt(32));
+	}
+
+	[Fact]
+	public void HeroInBattleFiresHisFinalSkillWithEnoughAnger()
+	{
+		SendHero();
+		Assert.True(GameData.Copy.loadCopy(1));
+		GameData.Mission.CopyMission.StartMission();
+		Assert.True(m_Game.Until(() => MainProcedure.GetGameLevel() is GameLevel_Copy));
+		GameLevel level = MainProcedure.GetGameLevel();
+		m_Game.Until(() => false, 30);
+		level.StartGame();
+		GUIExSkill exSkill = Screen<GUIExSkill>();
+
+		// The hero thrown in (where ThrowAI's ray hit): his final skill's button comes to the bar.
+		level.GenUnit(new RaycastHit { point = new Vector3(20, 0, 0) }, GameData.Unit.GetSelfHeroInfoByID(7001));
+		Pump(() => false, 5);
+		Transform button = Item(exSkill.m_HeroList, "m_HeroBaseUnit", 0);
+		Assert.NotNull(button);
+
+		// Not enough anger (500): nothing. With it: the skill fires, the anger is spent, the button goes, the game slows.
+		Click(button.GetComponent<UIButton>());
+		Assert.NotNull(Item(exSkill.m_HeroList, "m_HeroBaseUnit", 0));
+		GameData.Mission.Now.AngryIncrease(500);
+		Click(button.GetComponent<UIButton>());
+		Assert.True(GameData.Mission.Now.GetAngryValue() < 500);
+		Assert.Equal(0.3f, Time.timeScale);
+		Pump(() => false, 2);
+		Assert.Null(Item(exSkill.m_HeroList, "m_HeroBaseUnit", 0));
 	}
 }
