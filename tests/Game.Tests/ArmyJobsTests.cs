@@ -466,8 +466,10 @@ public class ArmyJobsTests : SignedInTests
 				e.putInt(0, i < 8 || i >= 11 ? 32 : 8);
 			Put(e, 1, 1, 0, 4);
 		});
+		Carry<GUIMailReport>("GUIMain_MailReport");
 		GameData.Mail.OpenMail(0, 0);	// as the mail list opens a defence report
-		GUIMailReport report = Screen<GUIMailReport>();
+		Pump(() => false, 5);
+		GUIMailReport report = (GUIMailReport)Object.FindObjectOfType(typeof(GUIMailReport));
 		Assert.Equal("曹操", report.m_ReportInfo[0].text);
 		Click(report.m_ReportHeroParent.GetChild(0));
 		NetEvent view = Request(Protocol.CW_VIEW, GDUnit.OP_VIEW_HERO);
