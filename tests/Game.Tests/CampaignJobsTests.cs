@@ -438,11 +438,20 @@ public class CampaignJobsTests : BattleJobsTests
 		Assert.NotNull(UnityEngine.Object.FindObjectOfType(typeof(GUIBuyLeaderShip)));
 		Assert.Null(WaitFor(Protocol.CW_RELATION, ActionFriend.OP_PUSH_HERO, 200));
 
-		// Clicked again, he goes home (CW_TACTIC 8).
+		// Clicked again, he goes home (CW_TACTIC 8); the reply marks him so.
 		Click(battle.m_HeroList[0].GetComponent<UIButton>());
 		NetEvent home = Request(Protocol.CW_TACTIC, GDInvade.OP_TO_HOME);
 		home.getInt(2);
 		Assert.Equal(7001, home.getInt(32));
+		Reply(Protocol.WC_TACTIC_RES, e =>
+		{
+			Ok(e, GDInvade.OP_TO_HOME);
+			e.putInt(BaseInfo.TYPE_HERO, 2);
+			e.putInt(7001, 32);
+			e.putInt(0, 32);
+		});
+		Assert.False(hero.isInvade());
+		Assert.Equal("[48eb57]0/0", battle.m_CurrentCost.text);
 	}
 
 	[Fact]
