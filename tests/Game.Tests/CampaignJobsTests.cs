@@ -216,9 +216,10 @@ public class CampaignJobsTests : BattleJobsTests
 	}
 
 	[Fact]
-	public void InBattleSpeedIsGatedAndRetreatLosesTheStage()
+	public void InBattleTroopsAreSentSpeedIsGatedAndRetreatLosesTheStage()
 	{
 		UserInfo(GDUserInfo.IDX_level, 1, GDUserInfo.IDX_vip, 0);
+		SendArms(10);
 		Assert.True(GameData.Copy.loadCopy(1));
 		GameData.Mission.CopyMission.StartMission();
 		Assert.True(m_Game.Until(() => MainProcedure.GetGameLevel() is GameLevel_Copy));
@@ -229,6 +230,16 @@ public class CampaignJobsTests : BattleJobsTests
 		OnBattleInCopy onBattle = Screen<OnBattleInCopy>();
 		onBattle.gameObject.SetActive(true);
 		Pump(() => false, 2);
+
+		// The troops to send (10 of arm 101) are listed; pressed, they are chosen; one thrown in where the ray hits (as
+		// ThrowAI does with the chosen unit), 9 are left.
+		Transform row = Item(onBattle.m_WarriorContainer, "m_WarriorBase", 0);
+		Assert.Equal("x10", row.Find("GUIWarrior_Name").GetComponent<UILabel>().text);
+		row.gameObject.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+		Assert.Equal(Color.red, row.Find("GUIWarrior_Background1").GetComponent<UISprite>().color);
+		level.GenUnit(new RaycastHit { point = new Vector3(20, 0, 0) }, GameData.Invade.InvadeArm.GetUnitByIndex(0).info);
+		Pump(() => false, 2);
+		Assert.Equal("x9", row.Find("GUIWarrior_Name").GetComponent<UILabel>().text);
 
 		// Faster play needs VIP 1 or level 10: Message 38 until then; then normal, fast, super fast, normal.
 		Click(onBattle.m_ChangeSpeed);
