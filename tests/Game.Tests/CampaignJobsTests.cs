@@ -69,6 +69,13 @@ public abstract class BattleJobsTests : SignedInTests
 
 public class CampaignJobsTests : BattleJobsTests
 {
+	// The first city goes back to not taken (a taken current city would skip the stories of the next tutorial).
+	public override void Dispose()
+	{
+		SendCity(CopyCity.STATE_DEFAULT);
+		base.Dispose();
+	}
+
 	// The city list reply (GDCity.ResCityList): the first city in that state for an hour, taken by "Caocao" (uid 7).
 	CopyCity SendCity(int state)
 	{
@@ -153,6 +160,7 @@ public class CampaignJobsTests : BattleJobsTests
 		// (With no bombs the screen hides the bomb panel, which is the screen itself in a placeholder: shown again.)
 		OnBattleInCopy onBattle = Screen<OnBattleInCopy>();
 		onBattle.gameObject.SetActive(true);
+		onBattle.m_ScoreForm.SetActive(false);
 		Pump(() => false, 2);
 		GameData.Mission.CopyMission.SendScoreEvent();
 		Assert.Equal(1, WaitFor(Protocol.CW_COPY, GDCopy.OP_COPY_SCORE).Event.getInt(32));
