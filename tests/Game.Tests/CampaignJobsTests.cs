@@ -69,6 +69,13 @@ public abstract class BattleJobsTests : SignedInTests
 
 public class CampaignJobsTests : BattleJobsTests
 {
+	// The first city goes back to not taken (a taken current city would skip the stories of the next tutorial).
+	public override void Dispose()
+	{
+		SendCity(CopyCity.STATE_DEFAULT);
+		base.Dispose();
+	}
+
 	// The city list reply (GDCity.ResCityList): the first city in that state for an hour, taken by "Caocao" (uid 7).
 	CopyCity SendCity(int state)
 	{
@@ -153,6 +160,7 @@ public class CampaignJobsTests : BattleJobsTests
 		// (With no bombs the screen hides the bomb panel, which is the screen itself in a placeholder: shown again.)
 		OnBattleInCopy onBattle = Screen<OnBattleInCopy>();
 		onBattle.gameObject.SetActive(true);
+		onBattle.m_ScoreForm.SetActive(false);
 		Pump(() => false, 2);
 		GameData.Mission.CopyMission.SendScoreEvent();
 		Assert.Equal(1, WaitFor(Protocol.CW_COPY, GDCopy.OP_COPY_SCORE).Event.getInt(32));
@@ -216,9 +224,10 @@ public class CampaignJobsTests : BattleJobsTests
 	}
 
 	[Fact]
-	public void InBattleSpeedIsGatedAndRetreatLosesTheStage()
+	public void InBattleTroopsAreSentSpeedIsGatedAndRetreatLosesTheStage()
 	{
 		UserInfo(GDUserInfo.IDX_level, 1, GDUserInfo.IDX_vip, 0);
+		SendArms(10);
 		Assert.True(GameData.Copy.loadCopy(1));
 		GameData.Mission.CopyMission.StartMission();
 		Assert.True(m_Game.Until(() => MainProcedure.GetGameLevel() is GameLevel_Copy));
@@ -229,6 +238,16 @@ public class CampaignJobsTests : BattleJobsTests
 		OnBattleInCopy onBattle = Screen<OnBattleInCopy>();
 		onBattle.gameObject.SetActive(true);
 		Pump(() => false, 2);
+
+		// The troops to send (10 of arm 101) are listed; pressed, they are chosen; one thrown in where the ray hits (as
+		// ThrowAI does with the chosen unit), 9 are left.
+		Transform row = Item(onBattle.m_WarriorContainer, "m_WarriorBase", 0);
+		Assert.Equal("x10", row.Find("GUIWarrior_Name").GetComponent<UILabel>().text);
+		row.gameObject.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+		Assert.Equal(Color.red, row.Find("GUIWarrior_Background1").GetComponent<UISprite>().color);
+		level.GenUnit(new RaycastHit { point = new Vector3(20, 0, 0) }, GameData.Invade.InvadeArm.GetUnitByIndex(0).info);
+		Pump(() => false, 2);
+		Assert.Equal("x9", row.Find("GUIWarrior_Name").GetComponent<UILabel>().text);
 
 		// Faster play needs VIP 1 or level 10: Message 38 until then; then normal, fast, super fast, normal.
 		Click(onBattle.m_ChangeSpeed);
@@ -438,11 +457,20 @@ public class CampaignJobsTests : BattleJobsTests
 		Assert.NotNull(UnityEngine.Object.FindObjectOfType(typeof(GUIBuyLeaderShip)));
 		Assert.Null(WaitFor(Protocol.CW_RELATION, ActionFriend.OP_PUSH_HERO, 200));
 
-		// Clicked again, he goes home (CW_TACTIC 8).
+		// Clicked again, he goes home (CW_TACTIC 8); the reply marks him so.
 		Click(battle.m_HeroList[0].GetComponent<UIButton>());
 		NetEvent home = Request(Protocol.CW_TACTIC, GDInvade.OP_TO_HOME);
 		home.getInt(2);
 		Assert.Equal(7001, home.getInt(32));
+		Reply(Protocol.WC_TACTIC_RES, e =>
+		{
+			Ok(e, GDInvade.OP_TO_HOME);
+			e.putInt(BaseInfo.TYPE_HERO, 2);
+			e.putInt(7001, 32);
+			e.putInt(0, 32);
+		});
+		Assert.False(hero.isInvade());
+		Assert.Equal("[48eb57]0/0", battle.m_CurrentCost.text);
 	}
 
 	[Fact]
