@@ -200,10 +200,10 @@ public class PvpJobsTests : BattleJobsTests
 	}
 
 	// A bounty as WantedInfo.Unpack reads it (posted by "Liubei" on "Caocao", uid 7).
-	static void PutWanted(NetEvent evt, long id, int type)
+	static void PutWanted(NetEvent evt, long id, int type, int state = GDWanted.STATE_SENDOUT)
 	{
 		evt.putLong(id);
-		foreach (int v in new int[] { type + 1, 0, 2, 0, 5 })
+		foreach (int v in new int[] { type + 1, 0, 2, state, 5 })
 			evt.putInt(v, 32);
 		evt.putString("Liubei");
 		foreach (int v in new int[] { 1, 2, 3, 0 })
@@ -227,7 +227,13 @@ public class PvpJobsTests : BattleJobsTests
 		GUIWanted wanted = Open<GUIWanted>("GUIWanted");
 		Assert.NotNull(WaitFor(Protocol.CW_PVP, GDWanted.OP_REWARD_LIST));
 
-		// Others' bounties: one suppress bounty on Caocao; taking it prepares a suppress battle for the bounty.
+		// My own bounty (6), sent out; others' bounties: one suppress bounty on Caocao.
+		NetEvent mine = new NetEvent(Protocol.WC_PVP_RES);
+		mine.putInt(GDWanted.OP_REWARD_LIST, 8);
+		mine.putInt(0, 2);
+		mine.putInt(1, 8);
+		PutWanted(mine, 6, GDWanted.WANTED_REVENGE);
+		Send(mine);
 		NetEvent list = new NetEvent(Protocol.WC_PVP_RES);
 		list.putInt(GDWanted.OP_REWARD_LIST, 8);
 		list.putInt(1, 2);
@@ -236,6 +242,18 @@ public class PvpJobsTests : BattleJobsTests
 		PutWanted(list, 5, GDWanted.WANTED_SUPPRESS);
 		Send(list);
 		Assert.Equal(1, GameData.Wanted.wantedCount[GDWanted.WANTED_SUPPRESS]);
+		UISprite state = Item(wanted.m_ListMine.transform, wanted._WantedModel.name, 0).FindChild("GUIWanted_List_State").GetComponent<UISprite>();
+		Assert.Equal("UI_ICONS_xuanshang_0", state.spriteName);
+
+		// The push (98) that my bounty was fulfilled: its row shows so.
+		NetEvent done = new NetEvent(Protocol.WC_PVP_RES);
+		done.putInt(GDWanted.OP_REWARD_RECEIVE, 8);
+		done.putInt(0, 2);
+		PutWanted(done, 6, GDWanted.WANTED_REVENGE, GDWanted.STATE_BONUS);
+		Send(done);
+		Assert.Equal("UI_ICONS_xuanshang_2", state.spriteName);
+
+		// Taking Caocao's bounty prepares a suppress battle for it.
 		Click(Item(wanted.m_ListAll.transform, wanted._WantedModel.name, 0).FindChild("GUIWanted_List_Action").GetComponent<UIButton>());
 		Assert.Equal(GDInvade.modeSuppress, GameData.Invade.battleMode);
 		Assert.Equal(GDInvade.BattleType_Wanted, GameData.Invade.battleType);
