@@ -139,7 +139,6 @@ public class EventBattleJobsTests : BattleJobsTests
 		Click(boss.m_StartGame);
 		Assert.Contains(GameData.Message._MessageID, new[] { 328, 361 });
 		GameData.Event.WorldBoss.Clear();
-		Daily(new[] { 22 }, false);
 	}
 
 	[Fact]
@@ -253,8 +252,9 @@ public class EventBattleJobsTests : BattleJobsTests
 			+ row.Find("GUIDefendRankList_Level").GetComponent<UILabel>().text + " " + row.Find("GUIDefendRankList_Time").GetComponent<UILabel>().text);
 	}
 
-	[Fact]
-	public void DefenceFloorIsFoughtWaveByWaveScoredAndTheShopSells()
+	// From the events tab's defence: the heroes chosen (the selector in its defence mode), the activated floor begun
+	// (CW_ACT_TOWER 1); its reply enters scene 1000 and the formation's city stands.
+	GameLevel_Defend BeginDefence()
 	{
 		SendHero();
 		Daily(new[] { 63 }, true, GDUserInfo.TOWER_SCORE, 5);
@@ -269,7 +269,6 @@ public class EventBattleJobsTests : BattleJobsTests
 		GUIevent_Defend defend = Screen<GUIevent_Defend>();
 		defend.gameObject.SetActive(true);
 		defend.Open();
-		// The heroes chosen, the activated floor begun (CW_ACT_TOWER 1): its reply enters scene 1000.
 		Click(defend.m_SelectHero);
 		Click(((GUIEvent_HeroSelector)Object.FindObjectOfType(typeof(GUIEvent_HeroSelector))).m_StartBattle);
 		Assert.Equal(new[] { 0 }, GameData.Defend.GetHeroSelectList());
@@ -283,7 +282,19 @@ public class EventBattleJobsTests : BattleJobsTests
 		GameLevel_Defend level = (GameLevel_Defend)MainProcedure.GetGameLevel();
 		DefendScene(level);
 		Pump(() => level.m_MatrixContainer.getMatrixCity().getAI(0) != null, 200);
+		return level;
+	}
 
+	public override void Dispose()
+	{
+		Daily(new[] { 22, 63 }, false, GDUserInfo.TOWER_SCORE, 0);
+		base.Dispose();
+	}
+
+	[Fact]
+	public void DefenceFloorIsFoughtWaveByWaveScoredAndBegunAgain()
+	{
+		GameLevel_Defend level = BeginDefence();
 		// The chosen hero put in the cell before the first gate: the cell tapped, then the hero's button of the battle bar.
 		GUIDefendBattle fight = (GUIDefendBattle)Object.FindObjectOfType(typeof(GUIDefendBattle));
 		MatrixObject cell = level.m_MatrixContainer.getMatrixObject(3);
@@ -320,9 +331,14 @@ public class EventBattleJobsTests : BattleJobsTests
 		Assert.Same(level, MainProcedure.GetGameLevel());
 		Assert.Equal(0, level.m_AtkContainer.GetCount());
 		Assert.IsType<DefHeroAi>(cell.getAI(0));
+	}
 
-		// The shop: 2 of the second arm bought (CW_ACT_TOWER 6) and its count taken from the reply.
-		Click(fight.m_Shop);
+	[Fact]
+	public void DefenceShopSellsArmsAndRaisesSkillsForScore()
+	{
+		// The battle bar's shop: 2 of the second arm bought (CW_ACT_TOWER 6), its count taken from the reply.
+		BeginDefence();
+		Click(((GUIDefendBattle)Object.FindObjectOfType(typeof(GUIDefendBattle))).m_Shop);
 		GUIDefendShop shop = (GUIDefendShop)Object.FindObjectOfType(typeof(GUIDefendShop));
 		Click(Item(shop.m_DefendArm.transform.parent, shop.m_DefendArm.name + "(Clone)", 1).GetComponent<UIButton>());
 		GUINumSelect number = (GUINumSelect)Object.FindObjectOfType(typeof(GUINumSelect));
@@ -343,7 +359,6 @@ public class EventBattleJobsTests : BattleJobsTests
 		Assert.Equal(0, Request(Protocol.CW_ACT_TOWER, GDDefend.OP_SKILLUP).getInt(8));
 		Reply(Protocol.WC_ACT_TOWER_RES, e => Fail(e, GDDefend.OP_SKILLUP, 923));
 		Assert.Equal(923, GameData.Message._MessageID);
-		Daily(new[] { 63 }, false, GDUserInfo.TOWER_SCORE, 0);
 	}
 
 	[Fact]
