@@ -252,11 +252,34 @@ public class EventBattleJobsTests : BattleJobsTests
 			+ row.Find("GUIDefendRankList_Level").GetComponent<UILabel>().text + " " + row.Find("GUIDefendRankList_Time").GetComponent<UILabel>().text);
 	}
 
+	// SendHero's hero with the fighting attributes a server gives it (HeroInfo.unpack: 431 bits before them; HP 4,
+	// attack 5-6, attack speed 16 in 1/10000).
+	void SendFightingHero()
+	{
+		HeroRows();
+		NetEvent evt = new NetEvent(Protocol.WC_HERO_RES);
+		evt.putInt((int)ACTION_HERO_OP.OP_LIST, 8);
+		evt.putInt(1, 1);
+		evt.putInt(1, 1);
+		evt.putInt(7001, GDUnit.Bit_ServerID);
+		evt.putInt(1, GDUnit.Bit_HeroID);
+		evt.putInt(10001, GDUnit.Bit_AiID);
+		evt.putInt(0, GDUnit.Bit_WeaponID);
+		evt.putInt(0, 8);
+		evt.putInt(1, 8);
+		for (int i = 0; i < 431; i++)
+			evt.putInt(0, 1);
+		for (int i = 0; i < HeroInfo.MaxAttributeNum; i++)
+			evt.putInt(i == 4 ? 1000 : i == 5 || i == 6 ? 60 : i == 16 ? 10000 : 0, 32);
+		evt.putString("");
+		Send(evt);
+	}
+
 	// From the events tab's defence: the heroes chosen (the selector in its defence mode), the activated floor begun
 	// (CW_ACT_TOWER 1); its reply enters scene 1000 and the formation's city stands.
 	GameLevel_Defend BeginDefence()
 	{
-		SendHero();
+		SendFightingHero();
 		Daily(new[] { 63 }, true, GDUserInfo.TOWER_SCORE, 5);
 		// The in-level screen's parts: the battle bar (its bomb bar in a panel of its own), the shop it opens, the score.
 		Transform ui = ((GameObject)Resources.Load("GUI/GUIDefendInLevel", typeof(GameObject))).transform;
@@ -305,7 +328,8 @@ public class EventBattleJobsTests : BattleJobsTests
 		Assert.IsType<DefHeroAi>(cell.getAI(0));
 
 		// The fight (CW_ACT_TOWER 3): the reply names the floor's waves (Config/DefendCopy/DefendCopy_1), 12 attackers
-		// in all; they come from the gates at their times and take the city: the floor is lost and its score goes out (4).
+		// in all; they come from the gates at their times, beat the hero in their way and take the city: the floor is
+		// lost and its score goes out (4).
 		Click(fight.m_BeginFight);
 		Request(Protocol.CW_ACT_TOWER, GDDefend.OP_PLAY);
 		Reply(Protocol.WC_ACT_TOWER_RES, e => { Ok(e, GDDefend.OP_PLAY); e.putInt(1, 8); });
@@ -316,6 +340,7 @@ public class EventBattleJobsTests : BattleJobsTests
 		Pump(() => level.m_AtkContainer.GetCount() > 2, 400);
 		Assert.Equal(8, level.m_AtkContainer.GetCount());
 		Pump(() => !level.IsGameRunning(), 400);
+		Assert.True(cell.getAI(0) == null);
 		Assert.Equal(0, Request(Protocol.CW_ACT_TOWER, GDDefend.OP_SCORE).getInt(1));
 		Reply(Protocol.WC_ACT_TOWER_RES, e => { Ok(e, GDDefend.OP_SCORE); e.putInt(1, 8); e.putInt(0, 1); e.putInt(0, 32); });
 		GUIDefendScore score = (GUIDefendScore)Object.FindObjectOfType(typeof(GUIDefendScore));
