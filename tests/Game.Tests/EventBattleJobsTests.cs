@@ -16,6 +16,13 @@ public class EventBattleJobsTests : BattleJobsTests
 		bosses.Open();
 		UIButton start = Item(bosses.m_AlphaList.transform, bosses.m_BossTemplate.name, 0).FindChild("PersonalBoss_StartBattle").GetComponent<UIButton>();
 
+		// The boss row itself opens its tip (ShowTip): the boss's name (its three rewards in the prefab).
+		Engine.PlaceholderArrayLengths["GUIEvent_PersonalBoss_Tip.m_Items"] = 3;
+		Click(Item(bosses.m_AlphaList.transform, bosses.m_BossTemplate.name, 0).GetComponent<UIButton>());
+		Pump(() => false, 3);
+		GUIEvent_PersonalBoss_Tip tip = (GUIEvent_PersonalBoss_Tip)Object.FindObjectOfType(typeof(GUIEvent_PersonalBoss_Tip));
+		Assert.Equal("PersonalBoss 1", tip.m_BossName.text);
+
 		// No hero to choose: Message 62, nothing leaves.
 		Click(start);
 		GUIEvent_HeroSelector selector = (GUIEvent_HeroSelector)Object.FindObjectOfType(typeof(GUIEvent_HeroSelector));
