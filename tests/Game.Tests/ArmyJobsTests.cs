@@ -1,9 +1,85 @@
-// Jobs J23-J28 (army and formations): the game's screens and GameData against the server stand-in on loopback.
+// Jobs J23-J28 (army and formations): from the program's start, the game's screens and GameData against the server stand-in.
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class ArmyJobsTests : JobsTestBase
+public class ArmyJobsTests : SignedInTests
 {
+	public ArmyJobsTests()
+	{
+		DBCManager.singleton = null;	// the tables as shipped (other tests add rows)
+		Engine.Errors.Clear();
+	}
+
+	// the user info these tests set goes back to none (the next sign-in keeps it; troops and heroes it resets)
+	public override void Dispose()
+	{
+		UserInfo(GDUserInfo.IDX_gold, 0, GDUserInfo.IDX_jade, 0, GDUserInfo.IDX_nTactic, 0, GDUserInfo.IDX_nTactic0Vice, 0);
+		base.Dispose();
+	}
+
+	static void NoErrors()
+	{
+		// the heroes' 3D models come from asset bundles, which the tests do not load: no model, no action to play
+		string[] errors = Engine.Errors.FindAll(e => !e.Contains("load Model fail") && !e.Contains("Generator UI Model")
+			&& !e.Contains("Command.PushCommand")).ToArray();
+		Assert.True(errors.Length == 0, string.Join("\n", errors));
+	}
+
+	static void Click(Component button)
+	{
+		button.gameObject.SendMessage("OnClick");
+	}
+
+	static string Text(GameObject screen, string path)
+	{
+		return screen.transform.Find(path).GetComponent<UILabel>().text;
+	}
+
+	// one active hero as HeroInfo.unpack reads it, tactic 0 learnt (level 1)
+	static void PutHero(NetEvent evt, int sid, int level)
+	{
+		evt.putInt(sid, GDUnit.Bit_ServerID);
+		evt.putInt(1, GDUnit.Bit_HeroID);
+		evt.putInt(10001, GDUnit.Bit_AiID);
+		evt.putInt(0, GDUnit.Bit_WeaponID);
+		evt.putInt(0, 8);
+		evt.putInt(level, 8);
+		evt.putInt(0, 4);
+		evt.putInt(1000, 32);
+		evt.putInt(0, 32);
+		for (int i = 0; i < 8; i++)
+			evt.putInt(10, 16);
+		evt.putInt(5, 16);
+		for (int i = 0; i < 4; i++)
+			evt.putInt(1, 7);
+		for (int i = 0; i < HeroInfo.MaxTacticNum; i++)
+			evt.putInt(i == 0 ? 1 : 0, 4);
+		evt.putInt(10, 9);
+		for (int i = 0; i < HeroInfo.MaxTrainNum; i++)
+			evt.putInt(0, 4);
+		for (int i = 0; i < HeroInfo.MaxItemNum; i++)
+			evt.putInt(0, 1);
+		for (int i = 0; i < HeroInfo.MaxAttributeNum; i++)
+			evt.putInt(1, 32);
+		evt.putString("");
+	}
+
+	// the player's active heroes (WC_HERO_RES OP_LIST): server id and level of each
+	void HeroList(params int[] sidLevel)
+	{
+		NetEvent evt = new NetEvent(Protocol.WC_HERO_RES);
+		evt.putInt(ActionHeroData.OP_LIST, 8);
+		evt.putInt(1, 1);
+		for (int i = 0; i < GDUnit.MaxActiveHero; i++)
+		{
+			evt.putInt(i * 2 < sidLevel.Length ? 1 : 0, 1);
+			if (i * 2 < sidLevel.Length)
+				PutHero(evt, sidLevel[i * 2], sidLevel[i * 2 + 1]);
+		}
+		Send(evt);
+	}
+
 	// the player's troops (WC_TACTIC_RES OP_UNIT, as GDUnit.ResSelfArmInfo reads it): id, level, number
 	void Arms(params int[] idLevelNum)
 	{
@@ -16,7 +92,7 @@ public class ArmyJobsTests : JobsTestBase
 			evt.putInt(idLevelNum[i + 1], GDUnit.Bit_ArmSKILL);
 			evt.putInt(idLevelNum[i + 2], GDUnit.Bit_ArmNum);
 		}
-		Reply(evt);
+		Send(evt);
 	}
 
 	// where the research list shows a troop type: the Unit table's order, foot soldiers of types 0..2
@@ -47,13 +123,13 @@ public class ArmyJobsTests : JobsTestBase
 		Assert.Equal("Lv.0", research.m_Level.text);
 
 		Click(research.m_LevelUp);
-		Assert.Equal(102, m_Server.WaitFor(Protocol.CW_BARRACK, GDBarrack.OP_RESEARCH).Event.getInt(14));
+		Assert.Equal(102, WaitFor(Protocol.CW_BARRACK, GDBarrack.OP_RESEARCH).Event.getInt(14));
 		NetEvent res = new NetEvent(Protocol.WC_BARRACK_RES);
 		res.putInt((int)BARRACK_OP.RESEARCH, 8);
 		res.putInt(1, 1);
 		res.putInt(102, 14);
 		res.putInt(1, 6);
-		Reply(res);
+		Send(res);
 		Assert.Equal("Lv.1", research.m_Level.text);
 		NoErrors();
 	}
@@ -72,7 +148,7 @@ public class ArmyJobsTests : JobsTestBase
 			evt.putInt(idNum[i], 14);
 			evt.putInt(idNum[i + 1], 16);
 		}
-		Reply(evt);
+		Send(evt);
 	}
 
 	static void Press(Transform button)
@@ -87,26 +163,26 @@ public class ArmyJobsTests : JobsTestBase
 		UserInfo(GDUserInfo.IDX_level, 10, GDUserInfo.IDX_gold, 5000, GDUserInfo.IDX_jade, 500);
 		Arms(101, 1, 20, 105, 2, 0);
 		GUIArmyProduce produce = Open("GUIArmy").GetComponent<GUIArmy>().m_Army;
-		Assert.NotNull(m_Server.WaitFor(Protocol.CW_BARRACK, GDBarrack.OP_PRODUCE_LIST));
+		Assert.NotNull(WaitFor(Protocol.CW_BARRACK, GDBarrack.OP_PRODUCE_LIST));
 		Queue((int)BARRACK_OP.PRODUCELIST, 0);
 
 		Assert.Equal(2, produce.m_CampContainer.childCount);
 		Press(produce.m_CampContainer.GetChild(1));
-		GameServerStub.Request add = m_Server.WaitFor(Protocol.CW_BARRACK, GDBarrack.OP_ADD_PRODUCE);
+		GameServerStub.Request add = WaitFor(Protocol.CW_BARRACK, GDBarrack.OP_ADD_PRODUCE);
 		Assert.Equal(105, add.Event.getInt(14));
 		Assert.Equal(1, add.Event.getInt(10));
 		Queue((int)BARRACK_OP.PRODUCE, 1, 105, 1);
 		Assert.Equal("x1", produce.m_SoldierContainer.GetChild(0).Find("GUISoliderList_Num").GetComponent<UILabel>().text);
 
 		Press(produce.m_SoldierContainer.GetChild(0));
-		Assert.Equal(105, m_Server.WaitFor(Protocol.CW_BARRACK, GDBarrack.OP_SUB_PRODUCE).Event.getInt(14));
+		Assert.Equal(105, WaitFor(Protocol.CW_BARRACK, GDBarrack.OP_SUB_PRODUCE).Event.getInt(14));
 		Queue((int)BARRACK_OP.PRODUCECLEAR, 0);
 		Assert.Equal(0, GameData.Barrack.getBarrackCount());
 
 		Queue((int)BARRACK_OP.PRODUCE, 2, 101, 2);
 		Click(produce.m_FinishAll);
 		GameData.Message.MessageOK();
-		Assert.NotNull(m_Server.WaitFor(Protocol.CW_BARRACK, GDBarrack.OP_FINISH_ALL));
+		Assert.NotNull(WaitFor(Protocol.CW_BARRACK, GDBarrack.OP_FINISH_ALL));
 		Queue((int)BARRACK_OP.PRODUCELIST, 0);	// no reply of its own: the queue comes again, empty
 		Assert.Equal(0, GameData.Barrack.getBarrackCount());
 		NoErrors();
@@ -118,7 +194,7 @@ public class ArmyJobsTests : JobsTestBase
 		UserInfo(GDUserInfo.IDX_level, 10);
 		GUIArmy army = Open("GUIArmy").GetComponent<GUIArmy>();
 		Click(army.m_ToDisband);
-		Assert.NotNull(m_Server.WaitFor(Protocol.CW_TACTIC, GDTactic.OP_UNIT));
+		Assert.NotNull(WaitFor(Protocol.CW_TACTIC, GDTactic.OP_UNIT));
 		Arms(101, 1, 20, 104, 1, 5);
 		GUIArmyManager manager = army.m_ArmyManager;
 		Transform camp = manager.m_CampContainer.GetChild(0);
@@ -129,7 +205,7 @@ public class ArmyJobsTests : JobsTestBase
 		Assert.Equal("x18", camp.Find("GUISoliderList_Num").GetComponent<UILabel>().text);
 		Click(manager.m_Disband);
 		GameData.Message.MessageOK();
-		NetEvent remove = m_Server.WaitFor(Protocol.CW_BARRACK, GDBarrack.OP_REMOVE).Event;
+		NetEvent remove = WaitFor(Protocol.CW_BARRACK, GDBarrack.OP_REMOVE).Event;
 		Assert.Equal(1, remove.getInt(8));
 		Assert.Equal(101, remove.getInt(14));
 		Assert.Equal(2, remove.getInt(16));
@@ -153,7 +229,7 @@ public class ArmyJobsTests : JobsTestBase
 	public void J28_AnotherPlayersHeroesAreShownAndAnUnknownPlayerIsTold()
 	{
 		Click(FriendOP().m_WatchHeros);
-		Assert.Equal(42, m_Server.WaitFor(Protocol.CW_VIEW, GDUnit.OP_VIEW_HEROLIST).Event.getInt(GDUnit.Bit_ServerID));
+		Assert.Equal(42, WaitFor(Protocol.CW_VIEW, GDUnit.OP_VIEW_HEROLIST).Event.getInt(GDUnit.Bit_ServerID));
 		NetEvent res = new NetEvent(Protocol.WC_VIEW_RES);
 		res.putInt(ActionViewRes.OP_VIEW_HEROLIST, 8);
 		res.putInt(1, 1);
@@ -163,7 +239,7 @@ public class ArmyJobsTests : JobsTestBase
 			if (i < 2)
 				PutHero(res, 901 + i, 7 + i);
 		}
-		Reply(res);
+		Send(res);
 		GUIOtherHeroList list = GUISystem.getCurrentLayer().GetComponent<GUIOtherHeroList>();
 		Assert.Equal("曹操", list.m_UserName.text);
 		Assert.Equal("8", Text(list.gameObject, "m_HeroLists_1/GUIHeroPanel/GUIHeroList_Level/GUIHeroList_Level"));
@@ -174,7 +250,7 @@ public class ArmyJobsTests : JobsTestBase
 		res.putInt(ActionViewRes.OP_VIEW_HEROLIST, 8);
 		res.putInt(0, 1);
 		res.putInt(9, 10);	// no such player: the server's message
-		Reply(res);
+		Send(res);
 		Assert.Equal(Dic.get(DBCManager.getDBC("Message").findValue("desc", "id", "9").strVal()), GameData.Message.getMessage());
 		NoErrors();
 	}
@@ -189,7 +265,7 @@ public class ArmyJobsTests : JobsTestBase
 		Click(selector.m_SlotLists[0].transform);
 		Assert.True(selector.m_HeroListWindow.activeSelf);
 		Click(selector.m_HeroLists[1].transform.Find("GUIEmbattle_HeroList_Background"));
-		NetEvent add = m_Server.WaitFor(Protocol.CW_HERO, GDUnit.OP_TACTIC).Event;
+		NetEvent add = WaitFor(Protocol.CW_HERO, GDUnit.OP_TACTIC).Event;
 		Assert.Equal(new[] { 702, 0, 0 }, new[] { add.getInt(GDUnit.Bit_ServerID), add.getInt(3), add.getInt(2) });
 		NetEvent res = new NetEvent(Protocol.WC_HERO_RES);
 		res.putInt(ActionHeroData.OP_TACTIC, 8);
@@ -202,14 +278,198 @@ public class ArmyJobsTests : JobsTestBase
 		res.putInt(702, 32);
 		res.putInt(0, 1);
 		res.putInt(0, 1);
-		Reply(res);
+		Send(res);
 		Assert.Same(GameData.Unit.GetSelfHeroInfoByID(702), GameData.Tactic.GetTacticInfo(0).units[0].info);
 
 		Click(selector.m_SlotLists[2].transform);	// the second vice slot wants a higher level: a message, nothing sent
-		Assert.Null(m_Server.WaitFor(Protocol.CW_LIMIT, 6, 200));
+		Assert.Null(WaitFor(Protocol.CW_LIMIT, 6, 200));
 		Click(selector.m_SlotLists[1].transform);
 		GameData.Message.MessageOK();
-		Assert.Equal(0, m_Server.WaitFor(Protocol.CW_LIMIT, 6).Event.getInt(3));
+		Assert.Equal(0, WaitFor(Protocol.CW_LIMIT, 6).Event.getInt(3));
+		NoErrors();
+	}
+
+	// a formation as GDTactic.ResSelfTacticCells reads it: hero 701 its main, tactic 0 (not reversed), one troop in a cell
+	void Formation(int scene, int cell, int arm)
+	{
+		Reply(Protocol.WC_TACTIC_RES, e =>
+		{
+			e.putInt(ActionTacticRes.OP_REQUEST, 8);
+			e.putInt(scene, 3);
+			e.putInt(1500, 32);
+			e.putInt(1, 1);
+			e.putInt(BaseInfo.TYPE_HERO, 2);
+			e.putInt(701, 32);
+			e.putInt(1, TacticInfo.FLAG_REVERSE);
+			e.putInt(0, 1);
+			e.putInt(0, 1);
+			e.putInt(TacticInfo.FLAG_ACTIVE_MAIN, 8);
+			e.putInt(0, 4);
+			e.putInt(0, 1);
+			e.putInt(1, 7);
+			e.putInt(cell, 7);
+			e.putInt(1, 3);
+			e.putInt(BaseInfo.TYPE_ARM, 2);
+			e.putInt(arm, 14);
+			e.putInt(1, 4);
+		});
+	}
+
+	[Fact]
+	public void J27_ATroopIsPlacedOnTheGridAndTheFormationSaved()
+	{
+		UserInfo(GDUserInfo.IDX_nTactic, 3, GDUserInfo.IDX_level, 10);
+		HeroList(701, 5);
+		Arms(101, 1, 20, 102, 1, 20);
+		// the three formations are asked for at the start (CW_TACTIC 2); the first has troop 102 in cell 7
+		Assert.Equal(new[] { 0, 1, 2 }, new[] { 0, 1, 2 }.Select(s => Request(Protocol.CW_TACTIC, GDTactic.OP_REQUEST).getInt(3)));
+		Formation(0, 7, 102);
+		Engine.PlaceholderArrayLengths["GUIEmbattleSelector.m_SceneSelect"] = 3;
+		Click(Open("GUIEmbattleSelector").GetComponent<GUIEmbattleSelector>().m_SceneSelect[0]);
+		Assert.True(m_Game.Until(() => MainProcedure.GetGameLevel() is GameLevel_Tactic && GameObject.Find("GUIEmBattleBar") != null));
+		Assert.NotNull(Request(Protocol.CW_TACTIC, GDTactic.OP_UNIT));	// scene 300 asks for the troops again
+		Arms(101, 1, 20, 102, 1, 20);
+		m_Game.Until(() => false, 30);
+		GameLevel_Tactic level = (GameLevel_Tactic)MainProcedure.GetGameLevel();
+		GUIEmBattle bar = GameObject.Find("GUIEmBattleBar").GetComponent<GUIEmBattle>();
+		Assert.Equal(1, level.getMatrixObject(7).getAICount());
+
+		// cell 12 tapped (what onMouseUp does with the cell its ray hits), troop 101 pressed in the list: it stands there
+		level.selectMatrixObject(level.getMatrixObject(12));
+		Pump(() => false, 2);
+		Press(Item(bar.m_WarriorContainer, "m_WarriorBase", 1));
+		Assert.Equal(1, level.getMatrixObject(12).getAICount());
+		// a second troop of type 1 (102, one already in cell 7) is more than the tactic holds: Message 2005
+		Press(Item(bar.m_WarriorContainer, "m_WarriorBase", 2));
+		Assert.Equal(2005, GameData.Message._MessageID);
+		Assert.Equal(1, level.getMatrixObject(12).getAICount());
+		// cell 7's troop dragged onto cell 8 (what onMouseDragEnd does with the cell it ends on), then saved
+		Assert.True(level.SwapMatrix(level.getMatrixObject(7), level.getMatrixObject(8)));
+		Click(bar.m_Return);
+		NetEvent save = Request(Protocol.CW_TACTIC, GDTactic.OP_SAVE_CHANGES);
+		Assert.Equal(new[] { 0, TacticInfo.FLAG_ACTIVE_MAIN, 0, 0, 3 }, new[] { save.getInt(3), save.getInt(8), save.getInt(4), save.getInt(1), save.getInt(7) });
+		Assert.Equal(new[] { 7, 0, 8, 1, BaseInfo.TYPE_ARM, 102, 1 }, new[] { save.getInt(7), save.getInt(3), save.getInt(7), save.getInt(3), save.getInt(2), save.getInt(14), save.getInt(4) });
+		Assert.Equal(new[] { 12, 1, BaseInfo.TYPE_ARM, 101, 1 }, new[] { save.getInt(7), save.getInt(3), save.getInt(2), save.getInt(14), save.getInt(4) });
+		Send(Reply(Protocol.WC_TACTIC_RES, GDTactic.OP_SAVE_CHANGES, 1));
+		Assert.Equal("GUIEmbattleSelector", GUISystem.getCurrentLayer().LayerName);	// back where the player came from
+		NoErrors();
+	}
+
+	[Fact]
+	public void J28_AnotherPlayersFormationIsShownInItsOwnScene()
+	{
+		Click(FriendOP().m_WatchTactics);
+		Assert.Equal(42, Request(Protocol.CW_VIEW, ActionViewRes.OP_VIEW_TACTIC).getInt(32));
+		// as GDTactic.ResOtherTacticList reads it: the player, its heroes, 3 formations, its troops, the formations' cells
+		NetEvent e = new NetEvent(Protocol.WC_VIEW_RES);
+		Put(e, ActionViewRes.OP_VIEW_TACTIC, 8, 1, 1, 42, 32);
+		e.putString("曹操");
+		e.putInt(1, 4);
+		e.putString("");
+		Put(e, 30, 7, 7, 32, 0, 32, 0, 32, 9000, 32, 2, 3, 1, 1);	// level, rank, wins, honour, power, 2 formations; a hero
+		PutHero(e, 901, 20);
+		e.putInt(0, GDUnit.MaxActiveHero - 1);
+		for (int scene = 0; scene < GDTactic.MaxTacticNum; scene++)
+			Put(e, TacticInfo.FLAG_ACTIVE_MAIN, 8, 4000, 32, 0, 3);
+		Put(e, 1, 8, 103, GDUnit.Bit_ArmID, 2, GDUnit.Bit_ArmSKILL);	// his troop 103
+		for (int scene = 0; scene < GDTactic.MaxTacticNum; scene++)
+		{
+			Put(e, 0, 3, TacticInfo.FLAG_ACTIVE_MAIN, 8, 0, 5, scene == 0 ? 1 : 0, 7);
+			if (scene == 0)
+				Put(e, 3, 7, 1, 3, BaseInfo.TYPE_ARM, 2, 103, 14, 4, 4);	// four of troop 103 in cell 3
+		}
+		e.flip();
+		m_Server.Send(e);	// (the host's frames, not the pumped ones, give scene 301 its grid)
+		Assert.True(m_Game.Until(() => MainProcedure.GetGameLevel() is GameLevel_OtherTactic));
+		m_Game.Until(() => false, 30);
+		GameLevel level = MainProcedure.GetGameLevel();
+		Assert.Equal(4, level.getMatrixObject(3).getAICount());
+		Assert.Equal("曹操", GameData.Tactic.GetOtherPlayerName());
+		NoErrors();
+	}
+
+	[Fact]
+	public void J28_AnotherPlayersCitiesAreShownFromHisInfo()
+	{
+		Click(FriendOP().m_WatchInfo);
+		Assert.Equal(42, Request(Protocol.CW_SNS, GDPersonalInfo.OP_SITUATION_QUERY).getInt(32));
+		Reply(Protocol.WC_SNS_RES, e =>
+		{
+			Ok(e, GDPersonalInfo.OP_SITUATION_QUERY);
+			e.putString("曹操");
+			e.putInt(1, 4);
+			e.putInt(2, 4);
+			e.putString("");
+			e.putInt(30, 8);
+			e.putInt(9000, 32);
+		});
+		GUIPersonalInfo info = (GUIPersonalInfo)Object.FindObjectOfType(typeof(GUIPersonalInfo));
+		Assert.Equal("Sign:", info.m_SignCaption.text);	// not his to edit
+		Click(info.m_ShowCity);
+		Assert.Equal(42, Request(Protocol.CW_VIEW, ActionViewRes.OP_VIEW_CITY).getInt(32));
+		// as GDCity.ResOtherCityList reads it: the first city his, the second taken from him
+		Reply(Protocol.WC_VIEW_RES, e =>
+		{
+			Ok(e, ActionViewRes.OP_VIEW_CITY);
+			e.putInt(2, 6);
+			for (int i = 0; i < 2; i++)
+			{
+				e.putInt(GameData.City.getByIndex(i).cityID, 10);
+				e.putInt(i == 0 ? CopyCity.STATE_CAPTURE : CopyCity.STATE_LOSE, 3);
+				e.putInt(0, 2 + 4 * 3);
+				for (int v = 0; v < 3; v++)
+					e.putInt(0, 32);
+				e.putString("");
+				e.putInt(0, 4);
+			}
+		});
+		GUIOtherCity cities = GUISystem.getCurrentLayer().GetComponent<GUIOtherCity>();
+		Assert.Equal(Dic.get("city_geted") + "1/" + GameData.City.getCitySize(), cities.m_GetCount.text);
+		Assert.Equal(Dic.get("city_lost") + "1/" + GameData.City.getCitySize(), cities.m_LostCount.text);
+		NoErrors();
+	}
+
+	static void Put(NetEvent e, params int[] valueBits)
+	{
+		for (int i = 0; i < valueBits.Length; i += 2)
+			e.putInt(valueBits[i], valueBits[i + 1]);
+	}
+
+	[Fact]
+	public void J28_AFallenHeroOfTheAttackerIsViewedFromADefenceReport()
+	{
+		// the defence report as GDMail.ResDefReport reads it: attacker 42 "曹操", read, his hero 901 fell, no troops
+		Reply(Protocol.WC_REPORT_RES, e =>
+		{
+			Put(e, (int)ACTION_REPORT_OP.LISTDEF, 8, 1, 8, 77, 32);
+			e.putString("2026-12-01 10:00");
+			Put(e, 0, 4, 0, 4, 0, 1, 60, 32, 0, 32, 0, 32, 0, 32, 0, 4, 0, 32);	// state, mode, lost, time, ruin, city; defender
+			e.putString("");
+			Put(e, 0, 4, 0, 4, 42, 32);
+			e.putString("曹操");
+			Put(e, 1, 4, 30, 8, 9000, 32, 0, 32, 1, 8, 901, 32, 1, 32, 1, 4, 1, 8, 0, 8, 0, 8);
+			for (int i = 0; i < 9; i++)
+				e.putInt(0, 32);
+			Put(e, 1, 1, 0, 1, 0, 32);	// read; the attacker's side
+			e.putString("");
+			Put(e, 0, 4, 0, 32);
+			for (int i = 0; i < 8 + 3 + 9; i++)
+				e.putInt(0, i < 8 || i >= 11 ? 32 : 8);
+			Put(e, 1, 1, 0, 4);
+		});
+		GameData.Mail.OpenMail(0, 0);	// as the mail list opens a defence report
+		GUIMailReport report = Screen<GUIMailReport>();
+		Assert.Equal("曹操", report.m_ReportInfo[0].text);
+		Click(report.m_ReportHeroParent.GetChild(0));
+		NetEvent view = Request(Protocol.CW_VIEW, GDUnit.OP_VIEW_HERO);
+		Assert.Equal(new[] { 42, 901 }, new[] { view.getInt(GDUnit.Bit_ServerID), view.getInt(GDUnit.Bit_ServerID) });
+		Reply(Protocol.WC_VIEW_RES, e =>
+		{
+			Ok(e, ActionViewRes.OP_VIEW_HERO);
+			PutHero(e, 901, 20);
+		});
+		HeroInfo hero = (HeroInfo)GameData.Tooltip.GetTipObject();	// his hero's card, level 20
+		Assert.Equal(new[] { 901, 20 }, new[] { hero.serverID, hero.level });
 		NoErrors();
 	}
 }

@@ -1,12 +1,26 @@
-// Jobs J43-J51, leagues (helpers in EventJobsTests.cs).
+// Jobs J43-J51, leagues: from the program's start, the league screens as the game opens them, the requests the
+// stand-in gets, the replies built as the Res* handlers read them.
 using System;
 using UnityEngine;
 using Xunit;
 
-public class LeagueJobsTests : ScreenJobsTests
+public class LeagueJobsTests : BattleJobsTests
 {
-	public LeagueJobsTests() : base("league")
+	public override void Dispose()
 	{
+		UserInfo(GDUserInfo.IDX_leagueID, 0);
+		base.Dispose();
+	}
+
+	static void Tick()
+	{
+		Pump(() => false, 3);
+	}
+
+	// A screen whose class has another name than its UI row: its prefab carries the class, as the real one does.
+	static void Carry<T>(string name) where T : Component
+	{
+		((GameObject)Resources.Load("GUI/" + name, typeof(GameObject))).GetComponent<T>();
 	}
 
 	// a league row as LeagueListInfo.Unpack reads it
@@ -163,10 +177,97 @@ public class LeagueJobsTests : ScreenJobsTests
 	}
 
 	[Fact]
-	public void LevelUpALeagueCreepUntilTheFundRunsOut()
+	public void ClaimTheDailyAndWeeklyRewardsOfMyRole()
 	{
 		OpenMine();
-		GUILeagueUnit_Arm arms = Open("GUILeagueUnit_Arm").GetComponent<GUILeagueUnit_Arm>();
+		GameObject reward = Open("GUILeagueReward");
+		Click(reward, "_TabList_0");
+		Transform leader = reward.transform.Find("GUILeagueRewardUnit_0");
+		Assert.Equal("5", leader.Find("RewardItem/Num").GetComponent<UILabel>().text);
+		Assert.True(leader.Find("RewardButton").GetComponent<UIButton>().isEnabled);
+		Assert.False(reward.transform.Find("GUILeagueRewardUnit_1/RewardButton").GetComponent<UIButton>().isEnabled);
+		Click(leader.gameObject, "RewardButton");
+		Request(Protocol.CW_LEAGUE_BENEFIT, GDLeague_Event.OP_DAILY_REWARD);
+		Reply(Protocol.WC_LEAGUE_BENEFIT_RES, e => { e.putInt(0, 8); e.putInt(0, 1); e.putInt(2131, 16); });
+		Assert.Equal(2131, GameData.Message._MessageID);
+
+		Click(reward, "_TabList_1");
+		Assert.Equal("25", leader.Find("RewardItem/Num").GetComponent<UILabel>().text);
+		Click(leader.gameObject, "RewardButton");
+		Request(Protocol.CW_LEAGUE_BENEFIT, GDLeague_Event.OP_WEEKDAY_REWARD);
+	}
+
+	// a boss hero as GDLeague_Unit.ResHeroList reads it: its exp, GeneratorHeroInfo's ids, HeroInfo.unpack
+	static void Boss(NetEvent e, int exp, int level)
+	{
+		e.putInt(exp, 32);
+		e.putInt(7001, 32);
+		e.putInt(1, 11);
+		e.putInt(10001, 27);
+		e.putInt(0, 16);
+		e.putInt(0, 8);
+		e.putInt(level, 8);
+		e.putInt(1, 4);
+		e.putInt(900, 32);
+		e.putInt(0, 32);
+		for (int i = 0; i < 9; i++)
+			e.putInt(10, 16);
+		for (int i = 0; i < 4; i++)
+			e.putInt(1, 7);
+		for (int i = 0; i < HeroInfo.MaxTacticNum + 1 + HeroInfo.MaxTrainNum; i++)	// tactic levels, train points, train levels
+			e.putInt(0, i == HeroInfo.MaxTacticNum ? 9 : 4);
+		e.putInt(0, HeroInfo.MaxItemNum);
+		for (int i = 0; i < HeroInfo.MaxAttributeNum; i++)
+			e.putInt(0, 32);
+		e.putString("");
+	}
+
+	[Fact]
+	public void SummonAndTrainTheLeagueBossHeroes()
+	{
+		HeroRows();
+		Engine.PlaceholderArrayLengths["GUILeagueUnit_Hero.m_Rewards"] = 3;	// its prefab's three reward kinds
+		GUILeagueMine mine = OpenMine();
+		Click(mine.gameObject, "m_ArmyOP_1");
+		Request(Protocol.CW_LEAGUE, GDLeague_Unit.OP_BOSS_LIST);
+		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 41); Boss(e, 1, 1); Boss(e, 0, 2); Boss(e, 0, 3); });
+		GUILeagueUnit_Hero boss = GameObject.Find("GUILeagueUnit_Hero(Clone)").GetComponent<GUILeagueUnit_Hero>();
+		Assert.Equal(Dic.get("league_cfund") + "500", boss.m_HeroSummonCost.text);	// 100 + 8 summoned * 50
+		Click(boss.m_HeroSummon);
+		Assert.Equal(0, Request(Protocol.CW_LEAGUE, GDLeague_Unit.OP_BOSS_SUMMON).getInt(2));
+		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 63); e.putInt(2900, 32); e.putInt(1, 32); });
+		Assert.Equal("2900", boss.m_Fund.text);
+
+		// the third skill of the second hero: not enough fund
+		Click(boss.m_ToPos[1]);
+		Click(boss.m_Skills[2]);
+		Click(boss.m_SkillLevelUp);
+		NetEvent skill = Request(Protocol.CW_LEAGUE, GDLeague_Unit.OP_BOSS_SKILL_LEVEL_UP);
+		Assert.Equal(1, skill.getInt(2));
+		Assert.Equal(2, skill.getInt(2));
+		Reply(Protocol.WC_LEAGUE_RES, e => Fail(e, 64, 60));
+		Assert.Equal(60, GameData.Message._MessageID);
+
+		// the first hero's rewards: a member sends it out; its exp is full, so it may rank up (and fail)
+		Click(boss.m_Switch[0]);
+		Click(boss.m_ToPos[0]);
+		Assert.Equal(Dic.get("league_herolv") + "1/" + GameData.League.Unit.getSelfHero(0).GetMaxLevel(), boss.m_HeroLevel.text);
+		Click(boss.m_Rewards[1].gameObject, "GUILeagueUnit_Hero_Reward");
+		NetEvent reward = Request(Protocol.CW_LEAGUE, GDLeague_Unit.OP_BOSS_REWARD);
+		Assert.Equal(0, reward.getInt(2));
+		Assert.Equal(1, reward.getInt(2));
+		Assert.True(boss.m_HeroRankUp.gameObject.activeSelf);
+		Click(boss.m_HeroRankUp);
+		Request(Protocol.CW_LEAGUE, GDLeague_Unit.OP_BOSS_GRADE_UP);
+		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 62); e.putInt(0, 1); });
+		Assert.Equal(2133, GameData.Message._MessageID);
+	}
+
+	[Fact]
+	public void LevelUpALeagueCreepAndItsSkillUntilTheFundRunsOut()
+	{
+		Click(OpenMine().gameObject, "m_ArmyOP_0");
+		GUILeagueUnit_Arm arms = GameObject.Find("GUILeagueUnit_Arm(Clone)").GetComponent<GUILeagueUnit_Arm>();
 		Request(Protocol.CW_LEAGUE, GDLeague_Unit.OP_CREEP_LIST);
 		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 40); e.putInt(1, 8); e.putInt(101, 14); e.putInt(3, 6); for (int i = 0; i < 4; i++) e.putInt(1, 6); });
 		Transform row = arms.m_UIArmList.GetChild(0);
@@ -176,11 +277,118 @@ public class LeagueJobsTests : ScreenJobsTests
 		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 65); e.putInt(101, 14); e.putInt(4, 6); for (int i = 0; i < 4; i++) e.putInt(1, 6); e.putInt(2900, 32); });
 		Assert.Equal("4", row.Find("Level").GetComponent<UILabel>().text);
 		Assert.Equal(2900, GameData.League.Manager.myLeague.fund);
+		Click(arms.m_UIArmIntensify, "Action");
+		NetEvent skill = Request(Protocol.CW_LEAGUE, GDLeague_Unit.OP_CREEP_SKILL_LEVEL_UP);
+		Assert.Equal(101, skill.getInt(14));
+		Assert.Equal(0, skill.getInt(6));
+		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 66); e.putInt(101, 14); e.putInt(4, 6); e.putInt(2, 6); for (int i = 0; i < 3; i++) e.putInt(1, 6); e.putInt(2800, 32); });
+		Assert.Equal(2, GameData.League.Unit.getSelfArm(101).skills[0]);
+		Assert.Equal("2800", arms.m_UILeagueFound.text);
 
 		Click(arms.m_UIArmInfo, "Action");
 		Request(Protocol.CW_LEAGUE, GDLeague_Unit.OP_CREEP_LEVEL_UP);
 		Reply(Protocol.WC_LEAGUE_RES, e => { e.putInt(65, 8); e.putInt(0, 1); e.putInt(60, 10); });
 		Assert.Equal(60, GameData.Message._MessageID);
+	}
+
+	// the league's formations as the tactic list reply (ResTacticList) holds them: the three creep 101 and the
+	// scene's boss hero in cell 5, then the formation's power and army size
+	void Formations()
+	{
+		Request(Protocol.CW_LEAGUE, GDLeague_Unit.OP_CREEP_LIST);
+		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 40); e.putInt(1, 8); e.putInt(101, 14); e.putInt(3, 6); for (int i = 0; i < 4; i++) e.putInt(1, 6); });
+		Request(Protocol.CW_LEAGUE, GDLeague_Unit.OP_BOSS_LIST);
+		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 41); Boss(e, 0, 1); Boss(e, 0, 2); Boss(e, 0, 3); });
+		Request(Protocol.CW_LEAGUE, GDLeague_Battle.OP_TACTIC_LIST);
+		Reply(Protocol.WC_LEAGUE_RES, e =>
+		{
+			Ok(e, 43);
+			for (int scene = 0; scene < 3; scene++)
+			{
+				e.putInt(1, 8);
+				e.putInt(5, NetEvent.Tactic);
+				e.putInt(2, 3);
+				e.putInt(BaseInfo.TYPE_HERO, 2);
+				e.putInt(scene + 1, 32);
+				e.putInt(1, 4);
+				e.putInt(BaseInfo.TYPE_ARM, 2);
+				e.putInt(101, 14);
+				e.putInt(3, 4);
+				e.putInt(1500 + scene, 32);
+				e.putInt(3, 32);
+			}
+		});
+	}
+
+	[Fact]
+	public void OfficersEditTheLeagueDefenceOthersOnlyViewIt()
+	{
+		HeroRows();
+		foreach (string field in new[] { "m_Embattle", "m_Power", "m_Population", "m_HeroIcon", "m_QualityIcon" })
+			Engine.PlaceholderArrayLengths["GUILeagueTactic." + field] = 3;	// its prefab's three formations
+		Engine.PlaceholderArrayLengths["GUILeagueBattle.m_ArmNumCount"] = 4;	// and four arm kinds
+		GUILeagueMine mine = OpenMine();
+		Click(mine.gameObject, "m_ArmyOP_2");
+		Formations();
+		GUILeagueTactic tactic = GameObject.Find("GUILeagueTactic(Clone)").GetComponent<GUILeagueTactic>();
+		Assert.Equal(Dic.get("league_tactic_power") + "1501", tactic.m_Power[1].text);
+
+		// the leader edits the second: scene 1200 on City_1, the formation as the server keeps it; back, it is sent
+		Click(tactic.m_Embattle[1]);
+		Assert.True(m_Game.Until(() => MainProcedure.GetGameLevel() is GameLevel_LeagueTactic, 600));
+		m_Game.Until(() => false, 30);
+		GameLevel_LeagueTactic level = (GameLevel_LeagueTactic)MainProcedure.GetGameLevel();
+		Assert.Equal(1, GameData.League.Battle.GetSceneID());
+		Assert.Equal(3, level.GetTacticTemp().cells[5].GetUnit(1).num);
+		// (With no bombs the screen hides the bomb panel, which is the screen itself in a placeholder: shown again,
+		// with the four unit slots its prefab holds.)
+		GUILeagueBattle edit = Screen<GUILeagueBattle>();
+		for (int i = 0; i < 4; i++)
+			edit.m_ArrangeUnits[i] = edit.transform.Find("m_ArrangeUnits_" + i);
+		edit.gameObject.SetActive(true);
+		Pump(() => false, 2);
+		// the player taps cell 5 (the scene's Matrix_05: made here, a raycast hits nothing) and takes the hero out
+		GameObject matrix = new GameObject("Matrix_05");
+		matrix.AddComponent<Renderer>();
+		matrix.transform.parent = level.m_MatrixContainer.transform;
+		MatrixObject cell = matrix.AddComponent<MatrixObject>();
+		cell.RefreshMatrix(level.GetTacticTemp().cells[5]);
+		level.selectMatrixObject(cell);
+		Pump(() => false, 2);
+		edit.m_ArrangeUnits[0].gameObject.SendMessage("OnPress", false, SendMessageOptions.RequireReceiver);
+		Assert.Equal(1, level.GetHeroUnit().num);
+		Click(edit.m_Return);
+		NetEvent submit = Request(Protocol.CW_LEAGUE, GDLeague_Battle.OP_TACTIC_MODIFY);
+		Assert.Equal(1, submit.getInt(2));
+		Assert.Equal(1, submit.getInt(8));
+		Assert.Equal(5, submit.getInt(NetEvent.Tactic));
+		Assert.Equal(1, submit.getInt(3));
+		Assert.Equal(BaseInfo.TYPE_ARM, submit.getInt(2));
+		Reply(Protocol.WC_LEAGUE_RES, e =>
+		{
+			Ok(e, 45);
+			e.putInt(1, 2);
+			Boss(e, 1, 2);	// one hero (the count in front of it), its GeneratorHeroInfo and unpack
+			e.putInt(1, 8);
+			e.putInt(5, NetEvent.Tactic);
+			e.putInt(1, 3);
+			e.putInt(BaseInfo.TYPE_ARM, 2);
+			e.putInt(101, 14);
+			e.putInt(3, 4);
+			e.putInt(1400, 32);
+			e.putInt(3, 32);
+		});
+		Assert.Equal(1400, GameData.League.Battle.GetLeagueTactic(1).FightPower);
+		Assert.Equal(1, GameData.League.Battle.GetLeagueTactic(1).cells[5].GetUnitCount());
+
+		// a plain member only looks at the third: scene 1400
+		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 3); e.putInt(GDLeague_Manager.ROLE_NORMAL, 7); e.putInt(500, 32); });
+		tactic = GameObject.Find("GUILeagueTactic(Clone)").GetComponent<GUILeagueTactic>();	// back to the list (GUISystem.Return)
+		Click(tactic.m_Embattle[2]);
+		Assert.True(m_Game.Until(() => MainProcedure.GetGameLevel() is GameLevel_ViewLeagueTactic, 600));
+		Assert.Equal(2, GameData.League.Battle.GetSceneID());
+		m_Game.Until(() => false, 30);
+		Assert.Same(GameData.League.Battle.GetLeagueTactic(2), MainProcedure.GetGameLevel().m_MatrixContainer.tacticInfo);
 	}
 
 	// a kingdom as KingdomInfoList.Unpack reads it (and, for KingdomInfo, its seven towns)
@@ -227,6 +435,93 @@ public class LeagueJobsTests : ScreenJobsTests
 		Assert.Equal(11, town.getInt(7));
 		Reply(Protocol.WC_LEAGUE_RES, e => { e.putInt(33, 8); e.putInt(0, 1); e.putInt(2134, 16); });
 		Assert.Equal(2134, GameData.Message._MessageID);
+	}
+
+	[Fact]
+	public void StrikeATownOfAnotherLeaguesKingdom()
+	{
+		UserInfo(GDUserInfo.IDX_level, 5, GDUserInfo.IDX_leadership, 20, GDUserInfo.IDX_energy, 10);
+		Engine.PlaceholderArrayLengths["GUILeagueKingdom_World.m_Towns"] = 7;	// the prefabs' seven kingdoms, seven towns
+		Engine.PlaceholderArrayLengths["GUILeagueKingdom_Kingdom.m_Towns"] = 7;
+		Click(OpenMine().gameObject, "m_KingdomOP_0");
+		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 30); for (int i = 0; i < 7; i++) Kingdom(e, i, i == 2 ? 11 : 0, false); });
+		Click(GameObject.Find("GUILeagueKingdom_World(Clone)").GetComponent<GUILeagueKingdom_World>().m_Towns[2].gameObject, "");
+		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 31); Kingdom(e, 2, 11, true); });
+		GUILeagueKingdom_Kingdom kingdom = GameObject.Find("GUILeagueKingdom_Kingdom(Clone)").GetComponent<GUILeagueKingdom_Kingdom>();
+
+		// its third town, to strike: the town's garrison comes as a matched opponent (one formation, no heroes or troops)
+		Click(kingdom.m_Towns[2].gameObject, "");
+		Click(kingdom.m_ToStrike);
+		NetEvent town = Request(Protocol.CW_LEAGUE, GDLeague_Kingdom.OP_TOWN_INFO);
+		Assert.Equal(2, town.getInt(3));
+		int tid = town.getInt(7);
+		Reply(Protocol.WC_LEAGUE_RES, e =>
+		{
+			Ok(e, 33);
+			e.putInt(2, 3);
+			e.putInt(tid, 7);
+			e.putInt(800, 32);
+			e.putInt(21, 32);
+			e.putString("zhangfei");
+			e.putInt(1, 4);
+			e.putString("");
+			e.putInt(30, 7);
+			foreach (int v in new int[] { 0, 0, 0, 1300 })
+				e.putInt(v, 32);
+			e.putInt(1, 3);
+			e.putInt(0, GDUnit.MaxActiveHero);
+			for (int i = 0; i < 3; i++)
+			{
+				e.putInt(0, 8);
+				e.putInt(1300, 32);
+				e.putInt(0, 3);
+			}
+			e.putInt(0, 8);
+			for (int i = 0; i < 3; i++)
+			{
+				e.putInt(0, 3);
+				e.putInt(0, 8 + 4 + 1 + 7);
+			}
+		});
+		Assert.Equal(800, GameData.League.Kingdom.strikeMoney);
+		Assert.Equal(GDInvade.modeStrike, GameData.Invade.battleMode);
+		SendArms(10);
+		GUIBattle battle = (GUIBattle)UnityEngine.Object.FindObjectOfType(typeof(GUIBattle));
+		Click(battle.m_BattleAction);
+		Pump(() => false, 3);
+		GUIFindOpponet opponent = (GUIFindOpponet)UnityEngine.Object.FindObjectOfType(typeof(GUIFindOpponet));
+		Assert.Equal("zhangfei", opponent.m_OpponetName.text);
+
+		// attack: the strike begins (CW_LEAGUE 34), scene 1100; two soldiers take the town, the score goes out (35)
+		Click(opponent.m_Attack);
+		NetEvent strike = Request(Protocol.CW_LEAGUE, GDLeague_Kingdom.OP_TOWN_STRIKE);
+		Assert.Equal(2, strike.getInt(3));
+		Assert.Equal(tid, strike.getInt(7));
+		// (the reply is read in the host's frames: the level scene gets its scene's data as it loads)
+		NetEvent begin = new NetEvent(Protocol.WC_LEAGUE_RES);
+		Ok(begin, 34);
+		begin.flip();
+		m_Server.Send(begin);
+		GameLevel played = null;
+		Assert.True(m_Game.Until(() =>
+		{
+			GameLevel level = MainProcedure.GetGameLevel();
+			if (level is GameLevel_LeagueStrike && level.IsGameRunning() && level != played)
+			{
+				played = level;
+				level.GenUnit(new RaycastHit { point = new Vector3(20, 0, 0) }, BaseInfo.Gen(BaseInfo.TYPE_ARM, 101, 1));
+				level.GenUnit(new RaycastHit { point = new Vector3(20, 0, 5) }, BaseInfo.Gen(BaseInfo.TYPE_ARM, 102, 1));
+				level.endDispatch(true);
+			}
+			return m_Game.Got(Protocol.CW_LEAGUE, GDLeague_Kingdom.OP_TOWN_STRIKE_SCORE);
+		}, 9000));
+		NetEvent score = Request(Protocol.CW_LEAGUE, GDLeague_Kingdom.OP_TOWN_STRIKE_SCORE);
+		Assert.Equal(2, score.getInt(3));
+		Assert.Equal(tid, score.getInt(7));
+		Assert.True(GameData.Mission.LeagueStrike.getWin());
+		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 35); foreach (int[] v in new[] { new[] { 0, 3 }, new[] { 100, 7 }, new[] { 100, 7 }, new[] { 1, 3 }, new[] { 50, 32 }, new[] { 800, 32 }, new[] { 30, 32 } }) e.putInt(v[0], v[1]); });
+		Assert.Equal(800, GameData.Mission.LeagueStrike.GetGold());
+		Assert.Equal(30, GameData.Mission.LeagueStrike.GetContribute());
 	}
 
 	[Fact]
