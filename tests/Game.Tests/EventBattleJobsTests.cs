@@ -16,6 +16,13 @@ public class EventBattleJobsTests : BattleJobsTests
 		bosses.Open();
 		UIButton start = Item(bosses.m_AlphaList.transform, bosses.m_BossTemplate.name, 0).FindChild("PersonalBoss_StartBattle").GetComponent<UIButton>();
 
+		// The boss row itself opens its tip (ShowTip): the boss's name (its three rewards in the prefab).
+		Engine.PlaceholderArrayLengths["GUIEvent_PersonalBoss_Tip.m_Items"] = 3;
+		Click(Item(bosses.m_AlphaList.transform, bosses.m_BossTemplate.name, 0).GetComponent<UIButton>());
+		Pump(() => false, 3);
+		GUIEvent_PersonalBoss_Tip tip = (GUIEvent_PersonalBoss_Tip)Object.FindObjectOfType(typeof(GUIEvent_PersonalBoss_Tip));
+		Assert.Equal("PersonalBoss 1", tip.m_BossName.text);
+
 		// No hero to choose: Message 62, nothing leaves.
 		Click(start);
 		GUIEvent_HeroSelector selector = (GUIEvent_HeroSelector)Object.FindObjectOfType(typeof(GUIEvent_HeroSelector));
@@ -139,7 +146,6 @@ public class EventBattleJobsTests : BattleJobsTests
 		Click(boss.m_StartGame);
 		Assert.Contains(GameData.Message._MessageID, new[] { 328, 361 });
 		GameData.Event.WorldBoss.Clear();
-		Daily(new[] { 22 }, false);
 	}
 
 	[Fact]
@@ -253,10 +259,34 @@ public class EventBattleJobsTests : BattleJobsTests
 			+ row.Find("GUIDefendRankList_Level").GetComponent<UILabel>().text + " " + row.Find("GUIDefendRankList_Time").GetComponent<UILabel>().text);
 	}
 
-	[Fact]
-	public void DefenceFloorIsFoughtWaveByWaveScoredAndTheShopSells()
+	// SendHero's hero with the fighting attributes a server gives it (HeroInfo.unpack: 431 bits before them; HP 4,
+	// attack 5-6, attack speed 16 in 1/10000).
+	void SendFightingHero()
 	{
-		SendHero();
+		HeroRows();
+		NetEvent evt = new NetEvent(Protocol.WC_HERO_RES);
+		evt.putInt((int)ACTION_HERO_OP.OP_LIST, 8);
+		evt.putInt(1, 1);
+		evt.putInt(1, 1);
+		evt.putInt(7001, GDUnit.Bit_ServerID);
+		evt.putInt(1, GDUnit.Bit_HeroID);
+		evt.putInt(10001, GDUnit.Bit_AiID);
+		evt.putInt(0, GDUnit.Bit_WeaponID);
+		evt.putInt(0, 8);
+		evt.putInt(1, 8);
+		for (int i = 0; i < 431; i++)
+			evt.putInt(0, 1);
+		for (int i = 0; i < HeroInfo.MaxAttributeNum; i++)
+			evt.putInt(i == 4 ? 1000 : i == 5 || i == 6 ? 60 : i == 16 ? 10000 : 0, 32);
+		evt.putString("");
+		Send(evt);
+	}
+
+	// From the events tab's defence: the heroes chosen (the selector in its defence mode), the activated floor begun
+	// (CW_ACT_TOWER 1); its reply enters scene 1000 and the formation's city stands.
+	GameLevel_Defend BeginDefence()
+	{
+		SendFightingHero();
 		Daily(new[] { 63 }, true, GDUserInfo.TOWER_SCORE, 5);
 		// The in-level screen's parts: the battle bar (its bomb bar in a panel of its own), the shop it opens, the score.
 		Transform ui = ((GameObject)Resources.Load("GUI/GUIDefendInLevel", typeof(GameObject))).transform;
@@ -269,7 +299,6 @@ public class EventBattleJobsTests : BattleJobsTests
 		GUIevent_Defend defend = Screen<GUIevent_Defend>();
 		defend.gameObject.SetActive(true);
 		defend.Open();
-		// The heroes chosen, the activated floor begun (CW_ACT_TOWER 1): its reply enters scene 1000.
 		Click(defend.m_SelectHero);
 		Click(((GUIEvent_HeroSelector)Object.FindObjectOfType(typeof(GUIEvent_HeroSelector))).m_StartBattle);
 		Assert.Equal(new[] { 0 }, GameData.Defend.GetHeroSelectList());
@@ -283,7 +312,19 @@ public class EventBattleJobsTests : BattleJobsTests
 		GameLevel_Defend level = (GameLevel_Defend)MainProcedure.GetGameLevel();
 		DefendScene(level);
 		Pump(() => level.m_MatrixContainer.getMatrixCity().getAI(0) != null, 200);
+		return level;
+	}
 
+	public override void Dispose()
+	{
+		Daily(new[] { 22, 63 }, false, GDUserInfo.TOWER_SCORE, 0);
+		base.Dispose();
+	}
+
+	[Fact]
+	public void DefenceFloorIsFoughtWaveByWaveScoredAndBegunAgain()
+	{
+		GameLevel_Defend level = BeginDefence();
 		// The chosen hero put in the cell before the first gate: the cell tapped, then the hero's button of the battle bar.
 		GUIDefendBattle fight = (GUIDefendBattle)Object.FindObjectOfType(typeof(GUIDefendBattle));
 		MatrixObject cell = level.m_MatrixContainer.getMatrixObject(3);
@@ -294,7 +335,8 @@ public class EventBattleJobsTests : BattleJobsTests
 		Assert.IsType<DefHeroAi>(cell.getAI(0));
 
 		// The fight (CW_ACT_TOWER 3): the reply names the floor's waves (Config/DefendCopy/DefendCopy_1), 12 attackers
-		// in all; they come from the gates at their times and take the city: the floor is lost and its score goes out (4).
+		// in all; they come from the gates at their times, beat the hero in their way and take the city: the floor is
+		// lost and its score goes out (4).
 		Click(fight.m_BeginFight);
 		Request(Protocol.CW_ACT_TOWER, GDDefend.OP_PLAY);
 		Reply(Protocol.WC_ACT_TOWER_RES, e => { Ok(e, GDDefend.OP_PLAY); e.putInt(1, 8); });
@@ -305,6 +347,7 @@ public class EventBattleJobsTests : BattleJobsTests
 		Pump(() => level.m_AtkContainer.GetCount() > 2, 400);
 		Assert.Equal(8, level.m_AtkContainer.GetCount());
 		Pump(() => !level.IsGameRunning(), 400);
+		Assert.True(cell.getAI(0) == null);
 		Assert.Equal(0, Request(Protocol.CW_ACT_TOWER, GDDefend.OP_SCORE).getInt(1));
 		Reply(Protocol.WC_ACT_TOWER_RES, e => { Ok(e, GDDefend.OP_SCORE); e.putInt(1, 8); e.putInt(0, 1); e.putInt(0, 32); });
 		GUIDefendScore score = (GUIDefendScore)Object.FindObjectOfType(typeof(GUIDefendScore));
@@ -320,9 +363,14 @@ public class EventBattleJobsTests : BattleJobsTests
 		Assert.Same(level, MainProcedure.GetGameLevel());
 		Assert.Equal(0, level.m_AtkContainer.GetCount());
 		Assert.IsType<DefHeroAi>(cell.getAI(0));
+	}
 
-		// The shop: 2 of the second arm bought (CW_ACT_TOWER 6) and its count taken from the reply.
-		Click(fight.m_Shop);
+	[Fact]
+	public void DefenceShopSellsArmsAndRaisesSkillsForScore()
+	{
+		// The battle bar's shop: 2 of the second arm bought (CW_ACT_TOWER 6), its count taken from the reply.
+		BeginDefence();
+		Click(((GUIDefendBattle)Object.FindObjectOfType(typeof(GUIDefendBattle))).m_Shop);
 		GUIDefendShop shop = (GUIDefendShop)Object.FindObjectOfType(typeof(GUIDefendShop));
 		Click(Item(shop.m_DefendArm.transform.parent, shop.m_DefendArm.name + "(Clone)", 1).GetComponent<UIButton>());
 		GUINumSelect number = (GUINumSelect)Object.FindObjectOfType(typeof(GUINumSelect));
@@ -343,7 +391,6 @@ public class EventBattleJobsTests : BattleJobsTests
 		Assert.Equal(0, Request(Protocol.CW_ACT_TOWER, GDDefend.OP_SKILLUP).getInt(8));
 		Reply(Protocol.WC_ACT_TOWER_RES, e => Fail(e, GDDefend.OP_SKILLUP, 923));
 		Assert.Equal(923, GameData.Message._MessageID);
-		Daily(new[] { 63 }, false, GDUserInfo.TOWER_SCORE, 0);
 	}
 
 	[Fact]
