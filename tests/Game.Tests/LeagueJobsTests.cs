@@ -201,6 +201,11 @@ public class LeagueJobsTests : BattleJobsTests
 	static void Boss(NetEvent e, int exp, int level)
 	{
 		e.putInt(exp, 32);
+		Hero(e, level);
+	}
+
+	static void Hero(NetEvent e, int level)
+	{
 		e.putInt(7001, 32);
 		e.putInt(1, 11);
 		e.putInt(10001, 27);
@@ -437,6 +442,26 @@ public class LeagueJobsTests : BattleJobsTests
 		Assert.Equal(2134, GameData.Message._MessageID);
 	}
 
+	// The battle the reply begins, read in the host's frames (the level gets its scene's data as it loads): in the
+	// level of type T two soldiers are thrown in and walk to the city; until the score request (CW_LEAGUE scoreOp).
+	NetEvent Play<T>(int scoreOp) where T : GameLevel
+	{
+		GameLevel played = null;
+		Assert.True(m_Game.Until(() =>
+		{
+			GameLevel level = MainProcedure.GetGameLevel();
+			if (level is T && level.IsGameRunning() && level != played)
+			{
+				played = level;
+				level.GenUnit(new RaycastHit { point = new Vector3(20, 0, 0) }, BaseInfo.Gen(BaseInfo.TYPE_ARM, 101, 1));
+				level.GenUnit(new RaycastHit { point = new Vector3(20, 0, 5) }, BaseInfo.Gen(BaseInfo.TYPE_ARM, 102, 1));
+				level.endDispatch(true);
+			}
+			return m_Game.Got(Protocol.CW_LEAGUE, scoreOp);
+		}, 9000));
+		return Request(Protocol.CW_LEAGUE, scoreOp);
+	}
+
 	[Fact]
 	public void StrikeATownOfAnotherLeaguesKingdom()
 	{
@@ -497,31 +522,109 @@ public class LeagueJobsTests : BattleJobsTests
 		NetEvent strike = Request(Protocol.CW_LEAGUE, GDLeague_Kingdom.OP_TOWN_STRIKE);
 		Assert.Equal(2, strike.getInt(3));
 		Assert.Equal(tid, strike.getInt(7));
-		// (the reply is read in the host's frames: the level scene gets its scene's data as it loads)
 		NetEvent begin = new NetEvent(Protocol.WC_LEAGUE_RES);
 		Ok(begin, 34);
 		begin.flip();
 		m_Server.Send(begin);
-		GameLevel played = null;
-		Assert.True(m_Game.Until(() =>
-		{
-			GameLevel level = MainProcedure.GetGameLevel();
-			if (level is GameLevel_LeagueStrike && level.IsGameRunning() && level != played)
-			{
-				played = level;
-				level.GenUnit(new RaycastHit { point = new Vector3(20, 0, 0) }, BaseInfo.Gen(BaseInfo.TYPE_ARM, 101, 1));
-				level.GenUnit(new RaycastHit { point = new Vector3(20, 0, 5) }, BaseInfo.Gen(BaseInfo.TYPE_ARM, 102, 1));
-				level.endDispatch(true);
-			}
-			return m_Game.Got(Protocol.CW_LEAGUE, GDLeague_Kingdom.OP_TOWN_STRIKE_SCORE);
-		}, 9000));
-		NetEvent score = Request(Protocol.CW_LEAGUE, GDLeague_Kingdom.OP_TOWN_STRIKE_SCORE);
+		NetEvent score = Play<GameLevel_LeagueStrike>(GDLeague_Kingdom.OP_TOWN_STRIKE_SCORE);
 		Assert.Equal(2, score.getInt(3));
 		Assert.Equal(tid, score.getInt(7));
 		Assert.True(GameData.Mission.LeagueStrike.getWin());
 		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 35); foreach (int[] v in new[] { new[] { 0, 3 }, new[] { 100, 7 }, new[] { 100, 7 }, new[] { 1, 3 }, new[] { 50, 32 }, new[] { 800, 32 }, new[] { 30, 32 } }) e.putInt(v[0], v[1]); });
 		Assert.Equal(800, GameData.Mission.LeagueStrike.GetGold());
 		Assert.Equal(30, GameData.Mission.LeagueStrike.GetContribute());
+	}
+
+	// the war (state 2) on kingdom 2, whose capital league 11 holds (level 1, its three stages); its defence info
+	GameObject SiegeView(int holder)
+	{
+		Engine.PlaceholderArrayLengths["GUILeagueBattle_Main.m_To"] = 7;	// the prefabs' seven kingdoms, four creep kinds
+		foreach (string field in new[] { "GUILeagueBattle_SiegeView.m_Arms", "GUILeagueBattle_SiegeAdd.m_Arms", "GUILeagueBattle_SiegeAdd.m_ArmSliders" })
+			Engine.PlaceholderArrayLengths[field] = 4;
+		Click(OpenMine().gameObject, "m_EventOP_4");
+		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 55); e.putInt(2, 3); e.putInt(GDLeague_Battle.STATE_WARING, 8); });
+		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 30); for (int i = 0; i < 7; i++) Kingdom(e, i, i == 2 ? holder : 0, false); });
+		Click(GameObject.Find("GUILeagueBattle_Main(Clone)"), "m_Action");
+		Request(Protocol.CW_LEAGUE, GDLeague_Battle.OP_WAR_ATTACK_VIEW);
+		Reply(Protocol.WC_LEAGUE_RES, e =>
+		{
+			Ok(e, 48);
+			e.putInt(holder, 32);
+			e.putString("Wei");
+			e.putInt(1, 7);
+			for (int i = 0; i < 3; i++)
+			{
+				e.putInt(0, 1);
+				foreach (int v in new int[] { 500, 1200, 30 })
+					e.putInt(v, 32);
+			}
+		});
+		Click(GameObject.Find("GUILeagueBattle_Stage(Clone)"), "m_StartBattle");
+		Request(Protocol.CW_LEAGUE, GDLeague_Battle.OP_WAR_DEF_INFO);
+		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 52); e.putInt(0, 2); e.putInt(0, 1); e.putInt(600, 32); for (int i = 0; i < 8; i++) { e.putInt(i < 4 ? 40 : 0, 32); e.putInt(i < 4 ? 100 : 0, 32); } });
+		return GameObject.Find("GUILeagueBattle_SiegeView(Clone)");
+	}
+
+	[Fact]
+	public void SiegeTheCapitalOfAnotherLeagueInTheWar()
+	{
+		UserInfo(GDUserInfo.IDX_level, 5, GDUserInfo.IDX_leadership, 20, GDUserInfo.IDX_energy, 0);
+		GameObject view = SiegeView(11);
+		Assert.Equal("600/1000", view.GetComponent<GUILeagueBattle_SiegeView>().m_HP.text);
+		Click(view, "m_ToBattle");
+		SendArms(10);
+		GUIBattle battle = (GUIBattle)UnityEngine.Object.FindObjectOfType(typeof(GUIBattle));
+		Assert.Equal(GDInvade.modeSiege, GameData.Invade.battleMode);
+
+		// the siege begins (no stamina needed): the town's creeps and hero, one creep in cell 5; scene 1300, its score (50)
+		Click(battle.m_BattleAction);
+		Request(Protocol.CW_LEAGUE, GDLeague_Battle.OP_WAR_ATTACK);
+		NetEvent begin = new NetEvent(Protocol.WC_LEAGUE_RES);
+		Ok(begin, 49);
+		begin.putInt(0, 2);
+		begin.putInt(1, 8);
+		begin.putInt(101, 14);
+		begin.putInt(1, 6);
+		for (int i = 0; i < 4; i++)
+			begin.putInt(1, 6);
+		Hero(begin, 1);
+		begin.putInt(1, 8);
+		begin.putInt(5, NetEvent.Tactic);
+		begin.putInt(1, 3);
+		begin.putInt(BaseInfo.TYPE_ARM, 2);
+		begin.putInt(101, 14);
+		begin.putInt(1, 4);
+		begin.flip();
+		m_Server.Send(begin);
+		NetEvent score = Play<GameLevel_LeagueSiege>(GDLeague_Battle.OP_WAR_ATTACK_SCORE);
+		Assert.Equal(2, score.getInt(8));
+		Assert.Equal(0, GameData.League.Battle.GetSiegeScene());
+		Assert.True(GameData.Mission.LeagueSiege.getWin());
+		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 50); foreach (int v in new int[] { 30, 200, 900 }) e.putInt(v, 32); });
+		Assert.Equal(30, GameData.Mission.LeagueSiege.GetContribute());
+	}
+
+	[Fact]
+	public void ReinforceMyLeaguesBesiegedCapitalWithTroops()
+	{
+		SendArms(10);
+		GameObject view = SiegeView(14);
+		Assert.False(view.transform.Find("m_ToBattle").gameObject.activeSelf);
+		Click(view, "m_ToAdd");
+		SendArms(10);	// the army it asks for (CW_TACTIC 1)
+		GameObject add = GameObject.Find("GUILeagueBattle_SiegeAdd(Clone)");
+
+		// none chosen: Message 2137, nothing leaves; one of arm 101: sent (CW_LEAGUE 51), Message 2130
+		Click(add, "m_Confrim");
+		Assert.Equal(2137, GameData.Message._MessageID);
+		Click(add, "m_ArmSliders_0/Increase");
+		Assert.Equal("1/10", add.transform.Find("m_ArmSliders_0/Num").GetComponent<UILabel>().text);
+		Click(add, "m_Confrim");
+		NetEvent aid = Request(Protocol.CW_LEAGUE, GDLeague_Battle.OP_WAR_AID);
+		Assert.Equal(1, aid.getInt(16));
+		Assert.Equal(0, aid.getInt(16));
+		Reply(Protocol.WC_LEAGUE_RES, e => Ok(e, 51));
+		Assert.Equal(2130, GameData.Message._MessageID);
 	}
 
 	[Fact]
