@@ -17,12 +17,6 @@ public class LeagueJobsTests : BattleJobsTests
 		Pump(() => false, 3);
 	}
 
-	// A screen whose class has another name than its UI row: its prefab carries the class, as the real one does.
-	static void Carry<T>(string name) where T : Component
-	{
-		((GameObject)Resources.Load("GUI/" + name, typeof(GameObject))).GetComponent<T>();
-	}
-
 	// a league row as LeagueListInfo.Unpack reads it
 	static void ListRow(NetEvent e, int id, int rank, string name)
 	{
@@ -274,7 +268,7 @@ public class LeagueJobsTests : BattleJobsTests
 		Click(OpenMine().gameObject, "m_ArmyOP_0");
 		GUILeagueUnit_Arm arms = GameObject.Find("GUILeagueUnit_Arm(Clone)").GetComponent<GUILeagueUnit_Arm>();
 		Request(Protocol.CW_LEAGUE, GDLeague_Unit.OP_CREEP_LIST);
-		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 40); e.putInt(1, 8); e.putInt(101, 14); e.putInt(3, 6); for (int i = 0; i < 4; i++) e.putInt(1, 6); });
+		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 40); Creeps(e, 3); });
 		Transform row = arms.m_UIArmList.GetChild(0);
 		Assert.Equal("3", row.Find("Level").GetComponent<UILabel>().text);
 		Click(arms.m_UIArmInfo, "Action");
@@ -296,12 +290,38 @@ public class LeagueJobsTests : BattleJobsTests
 		Assert.Equal(60, GameData.Message._MessageID);
 	}
 
+	// the league's creeps as ResCreepList reads them: creep 101 at `level`, its four skills at 1
+	static void Creeps(NetEvent e, int level)
+	{
+		e.putInt(1, 8);
+		e.putInt(101, 14);
+		e.putInt(level, 6);
+		for (int i = 0; i < 4; i++)
+			e.putInt(1, 6);
+	}
+
+	// a formation cell as TacticCell.Leagueunpack/Siegeunpack read it: its index, a boss hero (server id) if any, creep 101
+	static void Cell(NetEvent e, int index, int hero, int creeps)
+	{
+		e.putInt(index, NetEvent.Tactic);
+		e.putInt(hero > 0 ? 2 : 1, 3);
+		if (hero > 0)
+		{
+			e.putInt(BaseInfo.TYPE_HERO, 2);
+			e.putInt(hero, 32);
+			e.putInt(1, 4);
+		}
+		e.putInt(BaseInfo.TYPE_ARM, 2);
+		e.putInt(101, 14);
+		e.putInt(creeps, 4);
+	}
+
 	// the league's formations as the tactic list reply (ResTacticList) holds them: the three creep 101 and the
 	// scene's boss hero in cell 5, then the formation's power and army size
 	void Formations()
 	{
 		Request(Protocol.CW_LEAGUE, GDLeague_Unit.OP_CREEP_LIST);
-		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 40); e.putInt(1, 8); e.putInt(101, 14); e.putInt(3, 6); for (int i = 0; i < 4; i++) e.putInt(1, 6); });
+		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 40); Creeps(e, 3); });
 		Request(Protocol.CW_LEAGUE, GDLeague_Unit.OP_BOSS_LIST);
 		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 41); Boss(e, 0, 1); Boss(e, 0, 2); Boss(e, 0, 3); });
 		Request(Protocol.CW_LEAGUE, GDLeague_Battle.OP_TACTIC_LIST);
@@ -311,14 +331,7 @@ public class LeagueJobsTests : BattleJobsTests
 			for (int scene = 0; scene < 3; scene++)
 			{
 				e.putInt(1, 8);
-				e.putInt(5, NetEvent.Tactic);
-				e.putInt(2, 3);
-				e.putInt(BaseInfo.TYPE_HERO, 2);
-				e.putInt(scene + 1, 32);
-				e.putInt(1, 4);
-				e.putInt(BaseInfo.TYPE_ARM, 2);
-				e.putInt(101, 14);
-				e.putInt(3, 4);
+				Cell(e, 5, scene + 1, 3);
 				e.putInt(1500 + scene, 32);
 				e.putInt(3, 32);
 			}
@@ -375,11 +388,7 @@ public class LeagueJobsTests : BattleJobsTests
 			e.putInt(1, 2);
 			Boss(e, 1, 2);	// one hero (the count in front of it), its GeneratorHeroInfo and unpack
 			e.putInt(1, 8);
-			e.putInt(5, NetEvent.Tactic);
-			e.putInt(1, 3);
-			e.putInt(BaseInfo.TYPE_ARM, 2);
-			e.putInt(101, 14);
-			e.putInt(3, 4);
+			Cell(e, 5, 0, 3);
 			e.putInt(1400, 32);
 			e.putInt(3, 32);
 		});
@@ -582,18 +591,10 @@ public class LeagueJobsTests : BattleJobsTests
 		NetEvent begin = new NetEvent(Protocol.WC_LEAGUE_RES);
 		Ok(begin, 49);
 		begin.putInt(0, 2);
-		begin.putInt(1, 8);
-		begin.putInt(101, 14);
-		begin.putInt(1, 6);
-		for (int i = 0; i < 4; i++)
-			begin.putInt(1, 6);
+		Creeps(begin, 1);
 		Hero(begin, 1);
 		begin.putInt(1, 8);
-		begin.putInt(5, NetEvent.Tactic);
-		begin.putInt(1, 3);
-		begin.putInt(BaseInfo.TYPE_ARM, 2);
-		begin.putInt(101, 14);
-		begin.putInt(1, 4);
+		Cell(begin, 5, 0, 1);
 		begin.flip();
 		m_Server.Send(begin);
 		NetEvent score = Play<GameLevel_LeagueSiege>(GDLeague_Battle.OP_WAR_ATTACK_SCORE);
