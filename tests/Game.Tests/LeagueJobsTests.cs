@@ -43,7 +43,7 @@ public class LeagueJobsTests : BattleJobsTests
 	public void BrowseSearchApplyToAndCreateALeague()
 	{
 		UserInfo(GDUserInfo.IDX_leagueID, 0);
-		GameData.League.Manager.RequestList();	// GUIMain.SelectGame(8) without a league
+		Click(((GUIMain)UnityEngine.Object.FindObjectOfType(typeof(GUIMain))).m_SystemButton[8]);	// the main city's league button
 		Request(Protocol.CW_LEAGUE, GDLeague_Manager.OP_LIST);
 		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 0); e.putInt(0, 14); e.putInt(2, 7); ListRow(e, 11, 1, "Wei"); ListRow(e, 12, 2, "Wu"); });
 		GUILeagueRank rank = GameObject.Find("GUILeagueRank(Clone)").GetComponent<GUILeagueRank>();
@@ -101,7 +101,8 @@ public class LeagueJobsTests : BattleJobsTests
 	GUILeagueMine OpenMine()
 	{
 		UserInfo(GDUserInfo.IDX_leagueID, 14);
-		GameData.League.Manager.RequestLeagueInfo(14);	// GUIMain.SelectGame(8) in a league
+		Click(((GUIMain)UnityEngine.Object.FindObjectOfType(typeof(GUIMain))).m_SystemButton[8]);	// the main city's league button
+		Assert.Equal(14, Request(Protocol.CW_LEAGUE, GDLeague_Manager.OP_LEAGUE_INFO).getInt(32));
 		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 2); League(e, 14, "Shu"); });
 		GUILeagueMine mine = GameObject.Find("GUILeagueMine(Clone)").GetComponent<GUILeagueMine>();
 		Request(Protocol.CW_LEAGUE, GDLeague_Manager.OP_MY_INFO);
