@@ -108,20 +108,22 @@ public class CampaignJobsTests : BattleJobsTests
 	[Fact]
 	public void CopyStageIsPreparedStartedAndScored()
 	{
-		// On the campaign map, a city's first stage without the stamina it costs: Message 923 and the stamina purchase.
+		// On the campaign map (first city taken), the second city's first stage without the stamina it costs: Message 923 and the stamina purchase.
 		SendCity(CopyCity.STATE_CAPTURE);
+		UserInfo(GDUserInfo.IDX_level, 5, GDUserInfo.IDX_energy, 0);
+		Prefab("GUICopy").GetComponent<GUICopy>().m_CityList.Find("GUICopy_City_1");
 		GUICopy map = Map();
-		map.m_CityList.Find("GUICopy_City_0").gameObject.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
-		UserInfo(GDUserInfo.IDX_energy, 0);
+		map.m_CityList.Find("GUICopy_City_1").gameObject.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+		Assert.True(map.m_StartBattle.gameObject.activeSelf);
 		Click(map.m_StartBattle);
 		Assert.Equal(923, GameData.Message._MessageID);
 		Pump(() => false, 3);
 		Assert.NotNull(UnityEngine.Object.FindObjectOfType(typeof(GUIBuyStamina)));
 
-		// With it, copy 1 is prepared (GDCopy.GoCopy).
+		// With it, the same start prepares that city's stage (GDCopy.GoCopy).
 		HeroRows();
-		UserInfo(GDUserInfo.IDX_level, 5, GDUserInfo.IDX_leadership, 20, GDUserInfo.IDX_energy, 10);
-		GameData.Copy.GoCopy(1, 0);
+		UserInfo(GDUserInfo.IDX_leadership, 20, GDUserInfo.IDX_energy, 10);
+		Click(map.m_StartBattle);
 		Pump(() => false, 10);
 		GUIBattle battle = (GUIBattle)UnityEngine.Object.FindObjectOfType(typeof(GUIBattle));
 		// The friend-support window that the screen holds (path as Task_9 finds it).
@@ -145,25 +147,28 @@ public class CampaignJobsTests : BattleJobsTests
 		Assert.True(support.m_Window.activeSelf);
 		Click(support.m_Comfirm);
 		GameServerStub.Request play = WaitFor(Protocol.CW_COPY, GDCopy.OP_COPY_PLAY);
-		Assert.Equal(1, play.Event.getInt(8));
+		CopyCity city = GameData.City.getByIndex(1);
+		Assert.Equal(city.cityID, play.Event.getInt(8));
+		Assert.Equal(0, play.Event.getInt(3));
 
-		// The server lets it start (no support hero): scene 400.
+		// The server lets that city's first copy start (no support hero): scene 400.
+		int copy = city.cityCopys[0].get("id").intVal();
 		NetEvent res = Reply(Protocol.WC_COPY_RES, GDCopy.OP_COPY_PLAY, 1);
-		res.putInt(1, 32);
+		res.putInt(copy, 32);
 		res.putInt(0, 1);
 		Send(res);
 		Engine.Run(10, 0.1f);
 		GameLevel level = MainProcedure.GetGameLevel();
 		Assert.IsType<GameLevel_Copy>(level);
 
-		// The stage's score goes out (CW_COPY 6, copy 1); the won reply shows the score form of the in-battle screen.
+		// The stage's score goes out (CW_COPY 6, that copy); the won reply shows the score form of the in-battle screen.
 		// (With no bombs the screen hides the bomb panel, which is the screen itself in a placeholder: shown again.)
 		OnBattleInCopy onBattle = Screen<OnBattleInCopy>();
 		onBattle.gameObject.SetActive(true);
 		onBattle.m_ScoreForm.SetActive(false);
 		Pump(() => false, 2);
 		GameData.Mission.CopyMission.SendScoreEvent();
-		Assert.Equal(1, WaitFor(Protocol.CW_COPY, GDCopy.OP_COPY_SCORE).Event.getInt(32));
+		Assert.Equal(copy, WaitFor(Protocol.CW_COPY, GDCopy.OP_COPY_SCORE).Event.getInt(32));
 		NetEvent score = new NetEvent(Protocol.WC_COPY_RES);
 		score.putInt(GDCopy.OP_COPY_SCORE, 8);
 		score.putInt(1, 32);
@@ -372,7 +377,10 @@ public class CampaignJobsTests : BattleJobsTests
 	[Fact]
 	public void ScoredStageShowsItsScoreThenItsReport()
 	{
-		// Copy 1 in copy mode (as GDCopy.GoCopy sets it), entered on the server's answer (scene 400).
+		// From the campaign map (screens opened before cleared), copy 1 in copy mode (as GDCopy.GoCopy sets it),
+		// entered on the server's answer (scene 400).
+		GUISystem.GoBackToMain();
+		Map();
 		GameData.Invade.battleMode = GDInvade.modeCopy;
 		NetEvent play = Reply(Protocol.WC_COPY_RES, GDCopy.OP_COPY_PLAY, 1);
 		play.putInt(1, 32);
@@ -423,6 +431,12 @@ public class CampaignJobsTests : BattleJobsTests
 		Assert.Equal("UI_jiangli_D", copy.m_valucation.spriteName);
 		Assert.Equal("[ffffff]" + Dic.get("item_normal_dic_name_100001") + "[-]", copy.m_ItemName[0].text);
 		Assert.False(copy.m_item[1].gameObject.activeSelf);
+
+		// Its return button goes back past the battle to the campaign map.
+		Assert.IsNotType<GUICopy>(GUISystem.getCurrentLayer());
+		Click(report.CopyReturn);
+		Pump(() => false, 3);
+		Assert.IsType<GUICopy>(GUISystem.getCurrentLayer());
 	}
 
 	[Fact]
