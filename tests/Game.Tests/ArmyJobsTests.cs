@@ -334,17 +334,21 @@ public class ArmyJobsTests : SignedInTests
 		GUIEmBattle bar = GameObject.Find("GUIEmBattleBar").GetComponent<GUIEmBattle>();
 		Assert.Equal(1, level.getMatrixObject(7).getAICount());
 
-		// cell 12 tapped (what onMouseUp does with the cell its ray hits), troop 101 pressed in the list: it stands there
-		level.selectMatrixObject(level.getMatrixObject(12));
-		Pump(() => false, 2);
+		// the grid's cells as the scene holds them (colliders on layer 11); cell 12 tapped, troop 101 pressed in the
+		// list: it stands there
+		Grid(level, 0, 25);
+		Pointer(level, level.getMatrixObject(12), level.getMatrixObject(12));
+		Assert.Same(level.getMatrixObject(12), level.getSelectMatrix());
 		Press(Item(bar.m_WarriorContainer, "m_WarriorBase", 1));
 		Assert.Equal(1, level.getMatrixObject(12).getAICount());
 		// a second troop of type 1 (102, one already in cell 7) is more than the tactic holds: Message 2005
 		Press(Item(bar.m_WarriorContainer, "m_WarriorBase", 2));
 		Assert.Equal(2005, GameData.Message._MessageID);
 		Assert.Equal(1, level.getMatrixObject(12).getAICount());
-		// cell 7's troop dragged onto cell 8 (what onMouseDragEnd does with the cell it ends on), then saved
-		Assert.True(level.SwapMatrix(level.getMatrixObject(7), level.getMatrixObject(8)));
+		// cell 7 tapped, its troop dragged onto cell 8, then saved
+		Pointer(level, level.getMatrixObject(7), level.getMatrixObject(7));
+		Pointer(level, level.getMatrixObject(7), level.getMatrixObject(8));
+		Assert.Same(level.getMatrixObject(8), level.getSelectMatrix());
 		Click(bar.m_Return);
 		NetEvent save = Request(Protocol.CW_TACTIC, GDTactic.OP_SAVE_CHANGES);
 		Assert.Equal(new[] { 0, TacticInfo.FLAG_ACTIVE_MAIN, 0, 0, 3 }, new[] { save.getInt(3), save.getInt(8), save.getInt(4), save.getInt(1), save.getInt(7) });

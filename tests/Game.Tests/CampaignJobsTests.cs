@@ -232,20 +232,26 @@ public class CampaignJobsTests : BattleJobsTests
 		GameData.Mission.CopyMission.StartMission();
 		Assert.True(m_Game.Until(() => MainProcedure.GetGameLevel() is GameLevel_Copy));
 		GameLevel level = MainProcedure.GetGameLevel();
+		// the stage's grid as its scene holds it before its first frame: the enemy's 25 cells, then the player's side,
+		// where ThrowAI lets soldiers down
+		level.m_MatrixContainer.matrixSize = TacticInfo.MaxTacticCellNum;
 		m_Game.Until(() => false, 30);
 		level.StartGame();
+		// the first tap (on no cell) ends the camera's opening path; then the cells of the player's side
+		Pointer(level, level, level);
+		Grid(level, 25, 5);
 		// (With no bombs the screen hides the bomb panel, which is the screen itself in a placeholder: shown again.)
 		OnBattleInCopy onBattle = Screen<OnBattleInCopy>();
 		onBattle.gameObject.SetActive(true);
 		Pump(() => false, 2);
 
-		// The troops to send (10 of arm 101) are listed; pressed, they are chosen; one thrown in where the ray hits (as
-		// ThrowAI does with the chosen unit), 9 are left.
+		// The troops to send (10 of arm 101) are listed; pressed, they are chosen; a tap on a cell of the player's side
+		// throws one in, 9 are left.
 		Transform row = Item(onBattle.m_WarriorContainer, "m_WarriorBase", 0);
 		Assert.Equal("x10", row.Find("GUIWarrior_Name").GetComponent<UILabel>().text);
 		row.gameObject.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 		Assert.Equal(Color.red, row.Find("GUIWarrior_Background1").GetComponent<UISprite>().color);
-		level.GenUnit(new RaycastHit { point = new Vector3(20, 0, 0) }, GameData.Invade.InvadeArm.GetUnitByIndex(0).info);
+		Pointer(level, level.getMatrixObject(27), level.getMatrixObject(27));
 		Pump(() => false, 2);
 		Assert.Equal("x9", row.Find("GUIWarrior_Name").GetComponent<UILabel>().text);
 
