@@ -509,7 +509,7 @@ public class HeroJobsTests : SignedInTests
 		Assert.Equal(0, Request(Protocol.CW_HERO, GDUnit.OP_ACTIVE).getInt(8));
 		HeroMoved(ActionHeroData.OP_ACTIVE, 9, 1, 801);
 		Assert.Equal("Lv.4", Level(bag.m_Slots[1].transform));
-		Assert.False(bag.GetCurrentPageItemTrans(0, 0).FindChild("GUIBag_Icon").gameObject.activeSelf);
+		Assert.False(Shown(bag, 0));
 		Assert.Equal("1/15", bag.m_BagNum.text);
 
 		// the hero of the first slot dropped on the bag: a card again
@@ -545,7 +545,8 @@ public class HeroJobsTests : SignedInTests
 	void Done(int op)
 	{
 		NetEvent evt = Reply(Protocol.WC_HERO_RES, op, 1);
-		evt.putInt(1, 1);	// (combine: it succeeded)
+		if (op == ActionHeroData.OP_COMBINE)
+			evt.putInt(1, 1);	// it succeeded
 		Send(evt);
 		Engine.Run(15, 0.1f);
 	}
@@ -725,16 +726,22 @@ public class HeroJobsTests : SignedInTests
 		NoErrors();
 	}
 
-	[Fact]
-	public void J21_WarSoulsAreMountedUnmountedFusedAndRefinedAtTheStove()
+	// the hero screen's war soul tab, two souls in the bag (as the start fetches it)
+	GUIWarriorSoul SoulTab()
 	{
 		UserInfo(GDUserInfo.IDX_nItemSoul, 15, GDUserInfo.IDX_soulexp, 40);
-		Items(GDBag.SoulOffset, 110001, GDBag.SoulOffset + 1, 110002);	// the bag, as the start fetches it
+		Items(GDBag.SoulOffset, 110001, GDBag.SoulOffset + 1, 110002);
 		BagPage("GUIBagSoul");
 		GUIWarriorSoul prefab = HeroPrefab().m_GUISoul;
 		for (int i = 0; i < prefab.m_Slots.Length; i++)
 			Mark(prefab.m_Slots[i], i, false);
-		GUIWarriorSoul soul = HeroTab(3).m_GUISoul;
+		return HeroTab(3).m_GUISoul;
+	}
+
+	[Fact]
+	public void J21_WarSoulsAreMountedUnmountedFusedAndSorted()
+	{
+		GUIWarriorSoul soul = SoulTab();
 		GameObject slot = soul.m_Slots[0];
 
 		Drag(soul.GetCurrentPageItemTrans(0, 0).gameObject, slot);
@@ -780,9 +787,14 @@ public class HeroJobsTests : SignedInTests
 		Assert.Equal(0, Request(Protocol.CW_BATTLE_SOUL, GDWarriorSoul.OP_FUSE_ALL).getInt(3));
 		Click(soul.m_Sort);
 		Assert.Equal(GDBag.Bag_Soul, Request(Protocol.CW_ITEM, GDBag.OP_SORT).getInt(2));
+		NoErrors();
+	}
 
-		// to the stove: one soul refined into the temporary bag
-		Click(soul.m_ToAlche);
+	[Fact]
+	public void J21_TheStoveRefinesOneOrAllAndTheSoulsArePickedUpOrSold()
+	{
+		// from the soul tab to the stove: one soul refined into the temporary bag
+		Click(SoulTab().m_ToAlche);
 		GUIAlchemy alchemy = GUISystem.getCurrentLayer().GetComponent<GUIAlchemy>();
 		Click(alchemy.m_Alche);
 		Request(Protocol.CW_BATTLE_SOUL, GDWarriorSoul.OP_REFINE);
