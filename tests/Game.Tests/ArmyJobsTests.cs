@@ -385,6 +385,15 @@ public class ArmyJobsTests : SignedInTests
 		GameLevel level = MainProcedure.GetGameLevel();
 		Assert.Equal(4, level.getMatrixObject(3).getAICount());
 		Assert.Equal("曹操", GameData.Tactic.GetOtherPlayerName());
+
+		// the level's list of his formations (3 places, 2 his): the second one chosen, scene 301 shows it (an empty one)
+		Engine.PlaceholderArrayLengths["GUIOtherTactic.m_EmbattleList"] = 3;
+		GUIOtherTactic list = Screen<GUIOtherTactic>();
+		Assert.False(list.m_EmbattleList[2].gameObject.activeSelf);
+		Click(list.m_EmbattleList[1]);
+		Assert.True(m_Game.Until(() => MainProcedure.GetGameLevel() != level && MainProcedure.GetGameLevel() is GameLevel_OtherTactic));
+		m_Game.Until(() => false, 30);
+		Assert.Equal(new[] { 1, 0 }, new[] { MainProcedure.GetGameLevel().m_SceneID, MainProcedure.GetGameLevel().getMatrixObject(3).getAICount() });
 		NoErrors();
 	}
 
@@ -457,8 +466,10 @@ public class ArmyJobsTests : SignedInTests
 				e.putInt(0, i < 8 || i >= 11 ? 32 : 8);
 			Put(e, 1, 1, 0, 4);
 		});
+		Carry<GUIMailReport>("GUIMain_MailReport");
 		GameData.Mail.OpenMail(0, 0);	// as the mail list opens a defence report
-		GUIMailReport report = Screen<GUIMailReport>();
+		Pump(() => false, 5);
+		GUIMailReport report = (GUIMailReport)Object.FindObjectOfType(typeof(GUIMailReport));
 		Assert.Equal("曹操", report.m_ReportInfo[0].text);
 		Click(report.m_ReportHeroParent.GetChild(0));
 		NetEvent view = Request(Protocol.CW_VIEW, GDUnit.OP_VIEW_HERO);

@@ -17,12 +17,6 @@ public class LeagueJobsTests : BattleJobsTests
 		Pump(() => false, 3);
 	}
 
-	// A screen whose class has another name than its UI row: its prefab carries the class, as the real one does.
-	static void Carry<T>(string name) where T : Component
-	{
-		((GameObject)Resources.Load("GUI/" + name, typeof(GameObject))).GetComponent<T>();
-	}
-
 	// a league row as LeagueListInfo.Unpack reads it
 	static void ListRow(NetEvent e, int id, int rank, string name)
 	{
@@ -49,7 +43,7 @@ public class LeagueJobsTests : BattleJobsTests
 	public void BrowseSearchApplyToAndCreateALeague()
 	{
 		UserInfo(GDUserInfo.IDX_leagueID, 0);
-		GameData.League.Manager.RequestList();	// GUIMain.SelectGame(8) without a league
+		Click(((GUIMain)UnityEngine.Object.FindObjectOfType(typeof(GUIMain))).m_SystemButton[8]);	// the main city's league button
 		Request(Protocol.CW_LEAGUE, GDLeague_Manager.OP_LIST);
 		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 0); e.putInt(0, 14); e.putInt(2, 7); ListRow(e, 11, 1, "Wei"); ListRow(e, 12, 2, "Wu"); });
 		GUILeagueRank rank = GameObject.Find("GUILeagueRank(Clone)").GetComponent<GUILeagueRank>();
@@ -107,7 +101,8 @@ public class LeagueJobsTests : BattleJobsTests
 	GUILeagueMine OpenMine()
 	{
 		UserInfo(GDUserInfo.IDX_leagueID, 14);
-		GameData.League.Manager.RequestLeagueInfo(14);	// GUIMain.SelectGame(8) in a league
+		Click(((GUIMain)UnityEngine.Object.FindObjectOfType(typeof(GUIMain))).m_SystemButton[8]);	// the main city's league button
+		Assert.Equal(14, Request(Protocol.CW_LEAGUE, GDLeague_Manager.OP_LEAGUE_INFO).getInt(32));
 		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 2); League(e, 14, "Shu"); });
 		GUILeagueMine mine = GameObject.Find("GUILeagueMine(Clone)").GetComponent<GUILeagueMine>();
 		Request(Protocol.CW_LEAGUE, GDLeague_Manager.OP_MY_INFO);
@@ -201,6 +196,11 @@ public class LeagueJobsTests : BattleJobsTests
 	static void Boss(NetEvent e, int exp, int level)
 	{
 		e.putInt(exp, 32);
+		Hero(e, level);
+	}
+
+	static void Hero(NetEvent e, int level)
+	{
 		e.putInt(7001, 32);
 		e.putInt(1, 11);
 		e.putInt(10001, 27);
@@ -269,7 +269,7 @@ public class LeagueJobsTests : BattleJobsTests
 		Click(OpenMine().gameObject, "m_ArmyOP_0");
 		GUILeagueUnit_Arm arms = GameObject.Find("GUILeagueUnit_Arm(Clone)").GetComponent<GUILeagueUnit_Arm>();
 		Request(Protocol.CW_LEAGUE, GDLeague_Unit.OP_CREEP_LIST);
-		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 40); e.putInt(1, 8); e.putInt(101, 14); e.putInt(3, 6); for (int i = 0; i < 4; i++) e.putInt(1, 6); });
+		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 40); Creeps(e, 3); });
 		Transform row = arms.m_UIArmList.GetChild(0);
 		Assert.Equal("3", row.Find("Level").GetComponent<UILabel>().text);
 		Click(arms.m_UIArmInfo, "Action");
@@ -291,12 +291,38 @@ public class LeagueJobsTests : BattleJobsTests
 		Assert.Equal(60, GameData.Message._MessageID);
 	}
 
+	// the league's creeps as ResCreepList reads them: creep 101 at `level`, its four skills at 1
+	static void Creeps(NetEvent e, int level)
+	{
+		e.putInt(1, 8);
+		e.putInt(101, 14);
+		e.putInt(level, 6);
+		for (int i = 0; i < 4; i++)
+			e.putInt(1, 6);
+	}
+
+	// a formation cell as TacticCell.Leagueunpack/Siegeunpack read it: its index, a boss hero (server id) if any, creep 101
+	static void Cell(NetEvent e, int index, int hero, int creeps)
+	{
+		e.putInt(index, NetEvent.Tactic);
+		e.putInt(hero > 0 ? 2 : 1, 3);
+		if (hero > 0)
+		{
+			e.putInt(BaseInfo.TYPE_HERO, 2);
+			e.putInt(hero, 32);
+			e.putInt(1, 4);
+		}
+		e.putInt(BaseInfo.TYPE_ARM, 2);
+		e.putInt(101, 14);
+		e.putInt(creeps, 4);
+	}
+
 	// the league's formations as the tactic list reply (ResTacticList) holds them: the three creep 101 and the
 	// scene's boss hero in cell 5, then the formation's power and army size
 	void Formations()
 	{
 		Request(Protocol.CW_LEAGUE, GDLeague_Unit.OP_CREEP_LIST);
-		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 40); e.putInt(1, 8); e.putInt(101, 14); e.putInt(3, 6); for (int i = 0; i < 4; i++) e.putInt(1, 6); });
+		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 40); Creeps(e, 3); });
 		Request(Protocol.CW_LEAGUE, GDLeague_Unit.OP_BOSS_LIST);
 		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 41); Boss(e, 0, 1); Boss(e, 0, 2); Boss(e, 0, 3); });
 		Request(Protocol.CW_LEAGUE, GDLeague_Battle.OP_TACTIC_LIST);
@@ -306,14 +332,7 @@ public class LeagueJobsTests : BattleJobsTests
 			for (int scene = 0; scene < 3; scene++)
 			{
 				e.putInt(1, 8);
-				e.putInt(5, NetEvent.Tactic);
-				e.putInt(2, 3);
-				e.putInt(BaseInfo.TYPE_HERO, 2);
-				e.putInt(scene + 1, 32);
-				e.putInt(1, 4);
-				e.putInt(BaseInfo.TYPE_ARM, 2);
-				e.putInt(101, 14);
-				e.putInt(3, 4);
+				Cell(e, 5, scene + 1, 3);
 				e.putInt(1500 + scene, 32);
 				e.putInt(3, 32);
 			}
@@ -370,11 +389,7 @@ public class LeagueJobsTests : BattleJobsTests
 			e.putInt(1, 2);
 			Boss(e, 1, 2);	// one hero (the count in front of it), its GeneratorHeroInfo and unpack
 			e.putInt(1, 8);
-			e.putInt(5, NetEvent.Tactic);
-			e.putInt(1, 3);
-			e.putInt(BaseInfo.TYPE_ARM, 2);
-			e.putInt(101, 14);
-			e.putInt(3, 4);
+			Cell(e, 5, 0, 3);
 			e.putInt(1400, 32);
 			e.putInt(3, 32);
 		});
@@ -437,6 +452,26 @@ public class LeagueJobsTests : BattleJobsTests
 		Assert.Equal(2134, GameData.Message._MessageID);
 	}
 
+	// The battle the reply begins, read in the host's frames (the level gets its scene's data as it loads): in the
+	// level of type T two soldiers are thrown in and walk to the city; until the score request (CW_LEAGUE scoreOp).
+	NetEvent Play<T>(int scoreOp) where T : GameLevel
+	{
+		GameLevel played = null;
+		Assert.True(m_Game.Until(() =>
+		{
+			GameLevel level = MainProcedure.GetGameLevel();
+			if (level is T && level.IsGameRunning() && level != played)
+			{
+				played = level;
+				level.GenUnit(new RaycastHit { point = new Vector3(20, 0, 0) }, BaseInfo.Gen(BaseInfo.TYPE_ARM, 101, 1));
+				level.GenUnit(new RaycastHit { point = new Vector3(20, 0, 5) }, BaseInfo.Gen(BaseInfo.TYPE_ARM, 102, 1));
+				level.endDispatch(true);
+			}
+			return m_Game.Got(Protocol.CW_LEAGUE, scoreOp);
+		}, 9000));
+		return Request(Protocol.CW_LEAGUE, scoreOp);
+	}
+
 	[Fact]
 	public void StrikeATownOfAnotherLeaguesKingdom()
 	{
@@ -497,31 +532,101 @@ public class LeagueJobsTests : BattleJobsTests
 		NetEvent strike = Request(Protocol.CW_LEAGUE, GDLeague_Kingdom.OP_TOWN_STRIKE);
 		Assert.Equal(2, strike.getInt(3));
 		Assert.Equal(tid, strike.getInt(7));
-		// (the reply is read in the host's frames: the level scene gets its scene's data as it loads)
 		NetEvent begin = new NetEvent(Protocol.WC_LEAGUE_RES);
 		Ok(begin, 34);
 		begin.flip();
 		m_Server.Send(begin);
-		GameLevel played = null;
-		Assert.True(m_Game.Until(() =>
-		{
-			GameLevel level = MainProcedure.GetGameLevel();
-			if (level is GameLevel_LeagueStrike && level.IsGameRunning() && level != played)
-			{
-				played = level;
-				level.GenUnit(new RaycastHit { point = new Vector3(20, 0, 0) }, BaseInfo.Gen(BaseInfo.TYPE_ARM, 101, 1));
-				level.GenUnit(new RaycastHit { point = new Vector3(20, 0, 5) }, BaseInfo.Gen(BaseInfo.TYPE_ARM, 102, 1));
-				level.endDispatch(true);
-			}
-			return m_Game.Got(Protocol.CW_LEAGUE, GDLeague_Kingdom.OP_TOWN_STRIKE_SCORE);
-		}, 9000));
-		NetEvent score = Request(Protocol.CW_LEAGUE, GDLeague_Kingdom.OP_TOWN_STRIKE_SCORE);
+		NetEvent score = Play<GameLevel_LeagueStrike>(GDLeague_Kingdom.OP_TOWN_STRIKE_SCORE);
 		Assert.Equal(2, score.getInt(3));
 		Assert.Equal(tid, score.getInt(7));
 		Assert.True(GameData.Mission.LeagueStrike.getWin());
 		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 35); foreach (int[] v in new[] { new[] { 0, 3 }, new[] { 100, 7 }, new[] { 100, 7 }, new[] { 1, 3 }, new[] { 50, 32 }, new[] { 800, 32 }, new[] { 30, 32 } }) e.putInt(v[0], v[1]); });
 		Assert.Equal(800, GameData.Mission.LeagueStrike.GetGold());
 		Assert.Equal(30, GameData.Mission.LeagueStrike.GetContribute());
+	}
+
+	// the war (state 2) on kingdom 2, whose capital league 11 holds (level 1, its three stages); its defence info
+	GameObject SiegeView(int holder)
+	{
+		Engine.PlaceholderArrayLengths["GUILeagueBattle_Main.m_To"] = 7;	// the prefabs' seven kingdoms, four creep kinds
+		foreach (string field in new[] { "GUILeagueBattle_SiegeView.m_Arms", "GUILeagueBattle_SiegeAdd.m_Arms", "GUILeagueBattle_SiegeAdd.m_ArmSliders" })
+			Engine.PlaceholderArrayLengths[field] = 4;
+		Click(OpenMine().gameObject, "m_EventOP_4");
+		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 55); e.putInt(2, 3); e.putInt(GDLeague_Battle.STATE_WARING, 8); });
+		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 30); for (int i = 0; i < 7; i++) Kingdom(e, i, i == 2 ? holder : 0, false); });
+		Click(GameObject.Find("GUILeagueBattle_Main(Clone)"), "m_Action");
+		Request(Protocol.CW_LEAGUE, GDLeague_Battle.OP_WAR_ATTACK_VIEW);
+		Reply(Protocol.WC_LEAGUE_RES, e =>
+		{
+			Ok(e, 48);
+			e.putInt(holder, 32);
+			e.putString("Wei");
+			e.putInt(1, 7);
+			for (int i = 0; i < 3; i++)
+			{
+				e.putInt(0, 1);
+				foreach (int v in new int[] { 500, 1200, 30 })
+					e.putInt(v, 32);
+			}
+		});
+		Click(GameObject.Find("GUILeagueBattle_Stage(Clone)"), "m_StartBattle");
+		Request(Protocol.CW_LEAGUE, GDLeague_Battle.OP_WAR_DEF_INFO);
+		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 52); e.putInt(0, 2); e.putInt(0, 1); e.putInt(600, 32); for (int i = 0; i < 8; i++) { e.putInt(i < 4 ? 40 : 0, 32); e.putInt(i < 4 ? 100 : 0, 32); } });
+		return GameObject.Find("GUILeagueBattle_SiegeView(Clone)");
+	}
+
+	[Fact]
+	public void SiegeTheCapitalOfAnotherLeagueInTheWar()
+	{
+		UserInfo(GDUserInfo.IDX_level, 5, GDUserInfo.IDX_leadership, 20, GDUserInfo.IDX_energy, 0);
+		GameObject view = SiegeView(11);
+		Assert.Equal("600/1000", view.GetComponent<GUILeagueBattle_SiegeView>().m_HP.text);
+		Click(view, "m_ToBattle");
+		SendArms(10);
+		GUIBattle battle = (GUIBattle)UnityEngine.Object.FindObjectOfType(typeof(GUIBattle));
+		Assert.Equal(GDInvade.modeSiege, GameData.Invade.battleMode);
+
+		// the siege begins (no stamina needed): the town's creeps and hero, one creep in cell 5; scene 1300, its score (50)
+		Click(battle.m_BattleAction);
+		Request(Protocol.CW_LEAGUE, GDLeague_Battle.OP_WAR_ATTACK);
+		NetEvent begin = new NetEvent(Protocol.WC_LEAGUE_RES);
+		Ok(begin, 49);
+		begin.putInt(0, 2);
+		Creeps(begin, 1);
+		Hero(begin, 1);
+		begin.putInt(1, 8);
+		Cell(begin, 5, 0, 1);
+		begin.flip();
+		m_Server.Send(begin);
+		NetEvent score = Play<GameLevel_LeagueSiege>(GDLeague_Battle.OP_WAR_ATTACK_SCORE);
+		Assert.Equal(2, score.getInt(8));
+		Assert.Equal(0, GameData.League.Battle.GetSiegeScene());
+		Assert.True(GameData.Mission.LeagueSiege.getWin());
+		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 50); foreach (int v in new int[] { 30, 200, 900 }) e.putInt(v, 32); });
+		Assert.Equal(30, GameData.Mission.LeagueSiege.GetContribute());
+	}
+
+	[Fact]
+	public void ReinforceMyLeaguesBesiegedCapitalWithTroops()
+	{
+		SendArms(10);
+		GameObject view = SiegeView(14);
+		Assert.False(view.transform.Find("m_ToBattle").gameObject.activeSelf);
+		Click(view, "m_ToAdd");
+		SendArms(10);	// the army it asks for (CW_TACTIC 1)
+		GameObject add = GameObject.Find("GUILeagueBattle_SiegeAdd(Clone)");
+
+		// none chosen: Message 2137, nothing leaves; one of arm 101: sent (CW_LEAGUE 51), Message 2130
+		Click(add, "m_Confrim");
+		Assert.Equal(2137, GameData.Message._MessageID);
+		Click(add, "m_ArmSliders_0/Increase");
+		Assert.Equal("1/10", add.transform.Find("m_ArmSliders_0/Num").GetComponent<UILabel>().text);
+		Click(add, "m_Confrim");
+		NetEvent aid = Request(Protocol.CW_LEAGUE, GDLeague_Battle.OP_WAR_AID);
+		Assert.Equal(1, aid.getInt(16));
+		Assert.Equal(0, aid.getInt(16));
+		Reply(Protocol.WC_LEAGUE_RES, e => Ok(e, 51));
+		Assert.Equal(2130, GameData.Message._MessageID);
 	}
 
 	[Fact]
