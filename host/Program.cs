@@ -41,6 +41,7 @@ public static class HostMain
 		new[] { "Level_LeagueTactic", "GameLevel_LeagueTactic", "GameLevel_LeagueTactic" },
 		new[] { "Level_LeagueSiege", "GameLevel_LeagueSiege", "GameLevel_LeagueSiege" },
 		new[] { "Level_ViewLeagueTactic", "GameLevel_ViewLeagueTactic", "GameLevel_ViewLeagueTactic" },
+		new[] { "Editor_Copy", "Editor_Copy", "Editor_Copy" },
 	};
 
 	// what the Login scene holds hidden until the code shows it: the popups and the PC login panel
@@ -110,7 +111,7 @@ public static class HostMain
 		{ "GameLevel_LeagueStrike", MT_TYPE.MT_LEAGUEINVADE }, { "GameLevel_LeagueSiege", MT_TYPE.MT_LEAGUESIEGE },
 	};
 
-	// the formation scenes' grid: the 5 x 5 cells a Tactic row's code marks (TacticInfo.calculateCellType); the other
+	// the formation scenes' (and the copy editor's) grid: the 5 x 5 cells a Tactic row's code marks (TacticInfo.calculateCellType); the other
 	// levels' Matrix_NN cells are not written (only the city stands)
 	const int TacticGrid = 25;
 
@@ -124,7 +125,7 @@ public static class HostMain
 				if (level.m_MatrixContainer != null && s_Matrix.TryGetValue(level.GetType().Name, out type))
 				{
 					level.m_MatrixContainer.matrixType = type;
-					if (type == MT_TYPE.MT_SELF || type == MT_TYPE.MT_OTHERTACTIC)
+					if (type == MT_TYPE.MT_SELF || type == MT_TYPE.MT_OTHERTACTIC || type == MT_TYPE.MT_COPYEDITOR)
 						level.m_MatrixContainer.matrixSize = TacticGrid;
 				}
 	}

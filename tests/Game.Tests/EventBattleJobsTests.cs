@@ -396,11 +396,19 @@ public class EventBattleJobsTests : BattleJobsTests
 	[Fact]
 	public void CopyEditorChangesACopyAndSavesItUnderTheSettingsFolder()
 	{
-		// What Editor_Copy's load, add-unit and save buttons do: a unit of the copy's list put in a new cell of scene 0.
-		Assert.True(GameData.Copy.loadCopy(1));
-		GameData.Copy.addInfoToXml(0, 60, 0);
-		GameData.Copy.saveXml();
+		// The editor's scene starts it once the resources are in; its name field and load button load copy 1.
+		Application.LoadLevel("Editor_Copy");
+		HostMain.Frame();
+		Editor_Copy editor = (Editor_Copy)Object.FindObjectOfType(typeof(Editor_Copy));
+		Pump(() => editor._SaveButton.onClick != null, 200);
+		editor._CopyNameInput.text = "1";
+		Click(editor._LoadButton);
+		Pump(() => editor.getMatrixObject(6).getTacticCell() != null, 200);
+		// Cell 6 tapped, then the copy's first unit: it is put in the cell; save writes the copy under persistentDataPath.
+		editor.selectMatrixObject(editor.getMatrixObject(6));
+		Click(Item(editor._WarriorsSelectPanel.transform, "GUIWarrior", 0).GetComponent<UIButton>());
+		Click(editor._SaveButton);
 		string saved = System.IO.File.ReadAllText(Application.persistentDataPath + "/Resources/" + GameData.Copy.GetCode() + ".txt");
-		Assert.Contains("<Cell id=\"60\">", saved.Replace(" />", "/>"));
+		Assert.Contains("<Cell id=\"6\">\n      <Unit info=\"0\" num=\"1\"/>", saved.Replace(" />", "/>"));
 	}
 }

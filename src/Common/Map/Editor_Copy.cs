@@ -25,7 +25,14 @@ public class Editor_Copy : GameLevel
 
     public override void onCreate()
     {
-        ResourceManager.getSingleton().initialize("http://assets.example/Game/Res/", this);
+        EventSystem.NotifyEvent("RESOURCE_INITIALIZE", OnEvent);
+        ResourceManager.getSingleton().initialize(GameData.Login.mResourceUrl, this);
+    }
+
+    void OnEvent(string evtStr, System.Collections.ArrayList args)
+    {
+        EventSystem.RemoveEvent("RESOURCE_INITIALIZE", OnEvent);
+        onResourceManagerInitialize();
     }
 
     void onStreamNodeLoaded()
@@ -373,6 +380,7 @@ public class Editor_Copy : GameLevel
 
         string city_scene = GameData.Copy.GetCityScene(0);
         ChangeCity(city_scene);
+        EventSystem.PushEvent("GameLevel_UI_LoadFinish");
 
         for (int i = 0, max = GameData.Copy.Container.getCount(); i < max; ++i)
         {
