@@ -9,6 +9,7 @@ public class ArmyJobsTests : SignedInTests
 	{
 		DBCManager.singleton = null;	// the tables as shipped (other tests add rows)
 		Engine.Errors.Clear();
+		m_FirstTactic = 1;	// the heroes have learnt their first tactic
 	}
 
 	// the user info these tests set goes back to none (the next sign-in keeps it; troops and heroes it resets)
@@ -16,68 +17,6 @@ public class ArmyJobsTests : SignedInTests
 	{
 		UserInfo(GDUserInfo.IDX_gold, 0, GDUserInfo.IDX_jade, 0, GDUserInfo.IDX_nTactic, 0, GDUserInfo.IDX_nTactic0Vice, 0);
 		base.Dispose();
-	}
-
-	static void NoErrors()
-	{
-		// the heroes' 3D models come from asset bundles, which the tests do not load: no model, no action to play
-		string[] errors = Engine.Errors.FindAll(e => !e.Contains("load Model fail") && !e.Contains("Generator UI Model")
-			&& !e.Contains("Command.PushCommand")).ToArray();
-		Assert.True(errors.Length == 0, string.Join("\n", errors));
-	}
-
-	static void Click(Component button)
-	{
-		button.gameObject.SendMessage("OnClick");
-	}
-
-	static string Text(GameObject screen, string path)
-	{
-		return screen.transform.Find(path).GetComponent<UILabel>().text;
-	}
-
-	// one active hero as HeroInfo.unpack reads it, tactic 0 learnt (level 1)
-	static void PutHero(NetEvent evt, int sid, int level)
-	{
-		evt.putInt(sid, GDUnit.Bit_ServerID);
-		evt.putInt(1, GDUnit.Bit_HeroID);
-		evt.putInt(10001, GDUnit.Bit_AiID);
-		evt.putInt(0, GDUnit.Bit_WeaponID);
-		evt.putInt(0, 8);
-		evt.putInt(level, 8);
-		evt.putInt(0, 4);
-		evt.putInt(1000, 32);
-		evt.putInt(0, 32);
-		for (int i = 0; i < 8; i++)
-			evt.putInt(10, 16);
-		evt.putInt(5, 16);
-		for (int i = 0; i < 4; i++)
-			evt.putInt(1, 7);
-		for (int i = 0; i < HeroInfo.MaxTacticNum; i++)
-			evt.putInt(i == 0 ? 1 : 0, 4);
-		evt.putInt(10, 9);
-		for (int i = 0; i < HeroInfo.MaxTrainNum; i++)
-			evt.putInt(0, 4);
-		for (int i = 0; i < HeroInfo.MaxItemNum; i++)
-			evt.putInt(0, 1);
-		for (int i = 0; i < HeroInfo.MaxAttributeNum; i++)
-			evt.putInt(1, 32);
-		evt.putString("");
-	}
-
-	// the player's active heroes (WC_HERO_RES OP_LIST): server id and level of each
-	void HeroList(params int[] sidLevel)
-	{
-		NetEvent evt = new NetEvent(Protocol.WC_HERO_RES);
-		evt.putInt(ActionHeroData.OP_LIST, 8);
-		evt.putInt(1, 1);
-		for (int i = 0; i < GDUnit.MaxActiveHero; i++)
-		{
-			evt.putInt(i * 2 < sidLevel.Length ? 1 : 0, 1);
-			if (i * 2 < sidLevel.Length)
-				PutHero(evt, sidLevel[i * 2], sidLevel[i * 2 + 1]);
-		}
-		Send(evt);
 	}
 
 	// the player's troops (WC_TACTIC_RES OP_UNIT, as GDUnit.ResSelfArmInfo reads it): id, level, number
@@ -242,7 +181,7 @@ public class ArmyJobsTests : SignedInTests
 		Send(res);
 		GUIOtherHeroList list = GUISystem.getCurrentLayer().GetComponent<GUIOtherHeroList>();
 		Assert.Equal("曹操", list.m_UserName.text);
-		Assert.Equal("8", Text(list.gameObject, "m_HeroLists_1/GUIHeroPanel/GUIHeroList_Level/GUIHeroList_Level"));
+		Assert.Equal("8", Label(list.gameObject, "m_HeroLists_1/GUIHeroPanel/GUIHeroList_Level/GUIHeroList_Level"));
 		Assert.False(list.m_HeroLists[2].activeSelf);
 
 		Click(FriendOP().m_WatchHeros);

@@ -8,6 +8,7 @@ public class HeroJobsTests : SignedInTests
 	public HeroJobsTests()
 	{
 		Engine.Errors.Clear();
+		m_FirstTrain = 2;	// 2 training points spent on the first training item
 	}
 
 	// the player's fields these tests set go back to none (the next player's screens read them)
@@ -16,68 +17,6 @@ public class HeroJobsTests : SignedInTests
 		UserInfo(GDUserInfo.IDX_nHeroActived, 0, GDUserInfo.IDX_nHeroCard, 0, GDUserInfo.IDX_nItemSoul, 0, GDUserInfo.IDX_nItemEquip, 0,
 			GDUserInfo.IDX_gold, 0, GDUserInfo.IDX_jade, 0, GDUserInfo.IDX_soulexp, 0);
 		base.Dispose();
-	}
-
-	static void NoErrors()
-	{
-		// the heroes' 3D models come from asset bundles, which the tests do not load: no model, no action to play;
-		// a DelayExecute on a placeholder of the main city (GUITarget, Effect_New) has no target: only a prefab sets one
-		string[] errors = Engine.Errors.FindAll(e => !e.Contains("load Model fail") && !e.Contains("Generator UI Model")
-			&& !e.Contains("Command.PushCommand") && !e.Contains("DelayExecute")).ToArray();
-		Assert.True(errors.Length == 0, string.Join("\n", errors));
-	}
-
-	static void Click(Component button)
-	{
-		button.gameObject.SendMessage("OnClick");
-	}
-
-	static string Text(GameObject screen, string path)
-	{
-		return screen.transform.Find(path).GetComponent<UILabel>().text;
-	}
-
-	// one active hero as HeroInfo.unpack reads it (2 training points spent on the first training item)
-	static void PutHero(NetEvent evt, int sid, int level)
-	{
-		evt.putInt(sid, GDUnit.Bit_ServerID);
-		evt.putInt(1, GDUnit.Bit_HeroID);
-		evt.putInt(10001, GDUnit.Bit_AiID);
-		evt.putInt(0, GDUnit.Bit_WeaponID);
-		evt.putInt(0, 8);
-		evt.putInt(level, 8);
-		evt.putInt(0, 4);
-		evt.putInt(1000, 32);	// combat, unchanged (no power effect)
-		evt.putInt(0, 32);
-		for (int i = 0; i < 8; i++)
-			evt.putInt(10, 16);
-		evt.putInt(5, 16);
-		for (int i = 0; i < 4; i++)
-			evt.putInt(1, 7);
-		for (int i = 0; i < HeroInfo.MaxTacticNum; i++)
-			evt.putInt(0, 4);
-		evt.putInt(10, 9);
-		for (int i = 0; i < HeroInfo.MaxTrainNum; i++)
-			evt.putInt(i == 0 ? 2 : 0, 4);
-		for (int i = 0; i < HeroInfo.MaxItemNum; i++)
-			evt.putInt(0, 1);
-		for (int i = 0; i < HeroInfo.MaxAttributeNum; i++)
-			evt.putInt(1, 32);
-		evt.putString("");
-	}
-
-	void HeroList(params int[] sidLevel)
-	{
-		NetEvent evt = new NetEvent(Protocol.WC_HERO_RES);
-		evt.putInt(ActionHeroData.OP_LIST, 8);
-		evt.putInt(1, 1);
-		for (int i = 0; i < GDUnit.MaxActiveHero; i++)
-		{
-			evt.putInt(i * 2 < sidLevel.Length ? 1 : 0, 1);
-			if (i * 2 < sidLevel.Length)
-				PutHero(evt, sidLevel[i * 2], sidLevel[i * 2 + 1]);
-		}
-		Send(evt);
 	}
 
 	// the hero in slot 0 of the reply, as ResSelfHeroData reads it
@@ -97,8 +36,8 @@ public class HeroJobsTests : SignedInTests
 		UserInfo(GDUserInfo.IDX_nHeroActived, 4, GDUserInfo.IDX_gold, 5000);
 		HeroList(701, 3, 702, 5);
 		GameObject list = Open("GUIHeroList");
-		Assert.Equal("3", Text(list, "m_HeroLists_0/GUIHeroPanel/GUIHeroList_Level/GUIHeroList_Level"));
-		Assert.Equal("5", Text(list, "m_HeroLists_1/GUIHeroPanel/GUIHeroList_Level/GUIHeroList_Level"));
+		Assert.Equal("3", Label(list, "m_HeroLists_0/GUIHeroPanel/GUIHeroList_Level/GUIHeroList_Level"));
+		Assert.Equal("5", Label(list, "m_HeroLists_1/GUIHeroPanel/GUIHeroList_Level/GUIHeroList_Level"));
 
 		Click(list.transform.Find("m_HeroLists_1/GUIHeroPanel/GUIHeroLIst_Rankup"));
 		GameData.Message.MessageOK();

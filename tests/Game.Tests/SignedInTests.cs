@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -141,7 +142,7 @@ public abstract class SignedInTests : IDisposable
 		return null;
 	}
 
-	protected static void Click(UIButton button)
+	protected static void Click(Component button)
 	{
 		button.gameObject.SendMessage("OnClick");
 	}
@@ -207,5 +208,61 @@ public abstract class SignedInTests : IDisposable
 	protected static string Label(GameObject root, string path)
 	{
 		return root.transform.Find(path).GetComponent<UILabel>().text;
+	}
+
+	// the heroes' 3D models come from asset bundles, which the tests do not load: no model, no action to play;
+	// a DelayExecute on a placeholder of the main city (GUITarget, Effect_New) has no target: only a prefab sets one
+	protected static void NoErrors()
+	{
+		string[] errors = Engine.Errors.FindAll(e => !e.Contains("load Model fail") && !e.Contains("Generator UI Model")
+			&& !e.Contains("Command.PushCommand") && !e.Contains("DelayExecute")).ToArray();
+		Assert.True(errors.Length == 0, string.Join("\n", errors));
+	}
+
+	// the level of the first tactic and the training points spent on the first training item of a hero PutHero writes
+	protected int m_FirstTactic, m_FirstTrain;
+
+	// one active hero as HeroInfo.unpack reads it
+	protected void PutHero(NetEvent evt, int sid, int level)
+	{
+		evt.putInt(sid, GDUnit.Bit_ServerID);
+		evt.putInt(1, GDUnit.Bit_HeroID);
+		evt.putInt(10001, GDUnit.Bit_AiID);
+		evt.putInt(0, GDUnit.Bit_WeaponID);
+		evt.putInt(0, 8);
+		evt.putInt(level, 8);
+		evt.putInt(0, 4);
+		evt.putInt(1000, 32);	// combat, unchanged (no power effect)
+		evt.putInt(0, 32);
+		for (int i = 0; i < 8; i++)
+			evt.putInt(10, 16);
+		evt.putInt(5, 16);
+		for (int i = 0; i < 4; i++)
+			evt.putInt(1, 7);
+		for (int i = 0; i < HeroInfo.MaxTacticNum; i++)
+			evt.putInt(i == 0 ? m_FirstTactic : 0, 4);
+		evt.putInt(10, 9);
+		for (int i = 0; i < HeroInfo.MaxTrainNum; i++)
+			evt.putInt(i == 0 ? m_FirstTrain : 0, 4);
+		for (int i = 0; i < HeroInfo.MaxItemNum; i++)
+			evt.putInt(0, 1);
+		for (int i = 0; i < HeroInfo.MaxAttributeNum; i++)
+			evt.putInt(1, 32);
+		evt.putString("");
+	}
+
+	// the player's active heroes (WC_HERO_RES OP_LIST): server id and level of each
+	protected void HeroList(params int[] sidLevel)
+	{
+		NetEvent evt = new NetEvent(Protocol.WC_HERO_RES);
+		evt.putInt(ActionHeroData.OP_LIST, 8);
+		evt.putInt(1, 1);
+		for (int i = 0; i < GDUnit.MaxActiveHero; i++)
+		{
+			evt.putInt(i * 2 < sidLevel.Length ? 1 : 0, 1);
+			if (i * 2 < sidLevel.Length)
+				PutHero(evt, sidLevel[i * 2], sidLevel[i * 2 + 1]);
+		}
+		Send(evt);
 	}
 }
