@@ -260,8 +260,8 @@ public class EventBattleJobsTests : BattleJobsTests
 	}
 
 	// SendHero's hero with the fighting attributes a server gives it (HeroInfo.unpack: 431 bits before them; HP 4,
-	// attack 5-6, attack speed 16 in 1/10000).
-	void SendFightingHero()
+	// attack 5-6, attack speed 16, dodge 18 and hit 19 in 1/10000).
+	void SendFightingHero(int hit)
 	{
 		HeroRows();
 		NetEvent evt = new NetEvent(Protocol.WC_HERO_RES);
@@ -277,16 +277,16 @@ public class EventBattleJobsTests : BattleJobsTests
 		for (int i = 0; i < 431; i++)
 			evt.putInt(0, 1);
 		for (int i = 0; i < HeroInfo.MaxAttributeNum; i++)
-			evt.putInt(i == 4 ? 1000 : i == 5 || i == 6 ? 60 : i == 16 ? 10000 : 0, 32);
+			evt.putInt(i == 4 ? 1000 : i == 5 || i == 6 ? 60 : i == 16 ? 10000 : i == 18 || i == 19 ? hit : 0, 32);
 		evt.putString("");
 		Send(evt);
 	}
 
 	// From the events tab's defence: the heroes chosen (the selector in its defence mode), the activated floor begun
 	// (CW_ACT_TOWER 1); its reply enters scene 1000 and the formation's city stands.
-	GameLevel_Defend BeginDefence()
+	GameLevel_Defend BeginDefence(int hit = 0)
 	{
-		SendFightingHero();
+		SendFightingHero(hit);
 		Daily(new[] { 63 }, true, GDUserInfo.TOWER_SCORE, 5);
 		// The in-level screen's parts: the battle bar (its bomb bar in a panel of its own), the shop it opens, the score.
 		Transform ui = ((GameObject)Resources.Load("GUI/GUIDefendInLevel", typeof(GameObject))).transform;
@@ -325,14 +325,8 @@ public class EventBattleJobsTests : BattleJobsTests
 	public void DefenceFloorIsFoughtWaveByWaveScoredAndBegunAgain()
 	{
 		GameLevel_Defend level = BeginDefence();
-		// The chosen hero put in the cell before the first gate: the cell tapped, then the hero's button of the battle bar.
 		GUIDefendBattle fight = (GUIDefendBattle)Object.FindObjectOfType(typeof(GUIDefendBattle));
-		MatrixObject cell = level.m_MatrixContainer.getMatrixObject(3);
-		level.selectMatrixObject(cell);
-		Pump(() => false, 2);
-		Item(fight.m_WarriorContainer, fight.m_WarriorBase.name + "(Clone)", 0).gameObject.SendMessage("OnPress", false, SendMessageOptions.RequireReceiver);
-		Pump(() => cell.getAI(0) != null);
-		Assert.IsType<DefHeroAi>(cell.getAI(0));
+		MatrixObject cell = PlaceHero(level, fight);
 
 		// The fight (CW_ACT_TOWER 3): the reply names the floor's waves (Config/DefendCopy/DefendCopy_1), 12 attackers
 		// in all; they come from the gates at their times, beat the hero in their way and take the city: the floor is
@@ -363,6 +357,42 @@ public class EventBattleJobsTests : BattleJobsTests
 		Assert.Same(level, MainProcedure.GetGameLevel());
 		Assert.Equal(0, level.m_AtkContainer.GetCount());
 		Assert.IsType<DefHeroAi>(cell.getAI(0));
+	}
+
+	// The chosen hero put in the cell before the first gate: the cell tapped, then the hero's button of the battle bar.
+	MatrixObject PlaceHero(GameLevel_Defend level, GUIDefendBattle fight)
+	{
+		MatrixObject cell = level.m_MatrixContainer.getMatrixObject(3);
+		level.selectMatrixObject(cell);
+		Pump(() => false, 2);
+		Item(fight.m_WarriorContainer, fight.m_WarriorBase.name + "(Clone)", 0).gameObject.SendMessage("OnPress", false, SendMessageOptions.RequireReceiver);
+		Pump(() => cell.getAI(0) != null);
+		Assert.IsType<DefHeroAi>(cell.getAI(0));
+		return cell;
+	}
+
+	[Fact]
+	public void DefenceFloorWonByAStrongHeroIsScoredAndTheNextBegun()
+	{
+		// A hero that always hits and is never hit (its reply's dodge and hit 20000: 2) holds floor 3, whose 9 attackers
+		// all come from the first gate (each hit takes 10% of the health): the floor is won (CW_ACT_TOWER 4 sent as won).
+		GameLevel_Defend level = BeginDefence(20000);
+		GUIDefendBattle fight = (GUIDefendBattle)Object.FindObjectOfType(typeof(GUIDefendBattle));
+		MatrixObject cell = PlaceHero(level, fight);
+		Click(fight.m_BeginFight);
+		Request(Protocol.CW_ACT_TOWER, GDDefend.OP_PLAY);
+		Reply(Protocol.WC_ACT_TOWER_RES, e => { Ok(e, GDDefend.OP_PLAY); e.putInt(3, 8); });
+		Pump(() => !level.IsGameRunning(), 6000);
+		Assert.IsType<DefHeroAi>(cell.getAI(0));
+		Assert.Equal(1, Request(Protocol.CW_ACT_TOWER, GDDefend.OP_SCORE).getInt(1));
+
+		// The reply (floor 3, won, no items) shows the floor's score (TowerReward) and the next floor is begun (1).
+		Reply(Protocol.WC_ACT_TOWER_RES, e => { Ok(e, GDDefend.OP_SCORE); e.putInt(3, 8); e.putInt(1, 1); e.putInt(0, 32); });
+		GUIDefendScore score = (GUIDefendScore)Object.FindObjectOfType(typeof(GUIDefendScore));
+		Assert.True(score.m_Next.gameObject.activeSelf);
+		Assert.Equal("1", score.m_DefendScore.text);
+		Click(score.m_Next);
+		Request(Protocol.CW_ACT_TOWER, GDDefend.OP_START);
 	}
 
 	[Fact]
