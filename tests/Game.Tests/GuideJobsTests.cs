@@ -7,12 +7,6 @@ using Xunit;
 
 public class GuideJobsTests : SignedInTests
 {
-	// GUISystem keeps its queue of screens in a static: none left from an earlier test, none left for the next
-	public GuideJobsTests()
-	{
-		GUISystem.GoBackToMain();
-	}
-
 	public override void Dispose()
 	{
 		GUISystem.GoBackToMain();

@@ -7,12 +7,6 @@ using Xunit;
 
 public class MainCityJobsTests : SignedInTests
 {
-	// GUISystem keeps its queue of screens in a static: none left from an earlier test, none left for the next
-	public MainCityJobsTests()
-	{
-		GUISystem.GoBackToMain();
-	}
-
 	public override void Dispose()
 	{
 		if (Application.loadedLevelName != "Main")

@@ -27,6 +27,7 @@ public abstract class SignedInTests : IDisposable
 		m_Game.SignIn(name, "pw");
 		Assert.True(m_Game.Until(() => Application.loadedLevelName == "Main" && GameObject.Find("Main") != null, 1000));
 		Pump(() => false, 5);
+		GUISystem.GoBackToMain();	// GUISystem keeps its queue of screens in a static: none left from an earlier test
 	}
 
 	// The player's data these tests set goes back to none (the game keeps it in statics for the next tests).
