@@ -25,7 +25,7 @@ public class ItemJobsTests : SignedInTests
 	}
 
 	// clicked, and a frame run
-	static void Click(Component button)
+	new static void Click(Component button)
 	{
 		button.gameObject.SendMessage("OnClick");
 		Pump(() => false, 1);
