@@ -47,8 +47,9 @@ public abstract class BattleJobsTests : SignedInTests
 		Send(arms);
 	}
 
-	// The active hero list (ActionHeroData OP_LIST): one level-1 hero (AI 10001) in slot 0.
-	protected void SendHero()
+	// The active hero list (ActionHeroData OP_LIST): one level-1 hero (AI 10001) in slot 0, with the fighting
+	// attributes a server gives it (HeroInfo.unpack: 431 bits before them), none unless given.
+	protected void SendHero(Func<int, int> attribute = null)
 	{
 		HeroRows();
 		NetEvent evt = new NetEvent(Protocol.WC_HERO_RES);
@@ -61,8 +62,11 @@ public abstract class BattleJobsTests : SignedInTests
 		evt.putInt(0, GDUnit.Bit_WeaponID);
 		evt.putInt(0, 8);
 		evt.putInt(1, 8);
-		for (int i = 0; i < 80; i++)
-			evt.putInt(0, 32);
+		for (int i = 0; i < 431; i++)
+			evt.putInt(0, 1);
+		for (int i = 0; i < HeroInfo.MaxAttributeNum; i++)
+			evt.putInt(attribute == null ? 0 : attribute(i), 32);
+		evt.putString("");
 		Send(evt);
 	}
 }

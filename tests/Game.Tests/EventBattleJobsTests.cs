@@ -259,34 +259,12 @@ public class EventBattleJobsTests : BattleJobsTests
 			+ row.Find("GUIDefendRankList_Level").GetComponent<UILabel>().text + " " + row.Find("GUIDefendRankList_Time").GetComponent<UILabel>().text);
 	}
 
-	// SendHero's hero with the fighting attributes a server gives it (HeroInfo.unpack: 431 bits before them; HP 4,
-	// attack 5-6, attack speed 16, dodge 18 and hit 19 in 1/10000).
-	void SendFightingHero(int hit)
-	{
-		HeroRows();
-		NetEvent evt = new NetEvent(Protocol.WC_HERO_RES);
-		evt.putInt((int)ACTION_HERO_OP.OP_LIST, 8);
-		evt.putInt(1, 1);
-		evt.putInt(1, 1);
-		evt.putInt(7001, GDUnit.Bit_ServerID);
-		evt.putInt(1, GDUnit.Bit_HeroID);
-		evt.putInt(10001, GDUnit.Bit_AiID);
-		evt.putInt(0, GDUnit.Bit_WeaponID);
-		evt.putInt(0, 8);
-		evt.putInt(1, 8);
-		for (int i = 0; i < 431; i++)
-			evt.putInt(0, 1);
-		for (int i = 0; i < HeroInfo.MaxAttributeNum; i++)
-			evt.putInt(i == 4 ? 1000 : i == 5 || i == 6 ? 60 : i == 16 ? 10000 : i == 18 || i == 19 ? hit : 0, 32);
-		evt.putString("");
-		Send(evt);
-	}
-
 	// From the events tab's defence: the heroes chosen (the selector in its defence mode), the activated floor begun
 	// (CW_ACT_TOWER 1); its reply enters scene 1000 and the formation's city stands.
 	GameLevel_Defend BeginDefence(int hit = 0)
 	{
-		SendFightingHero(hit);
+		// HP 4, attack 5-6, attack speed 16, dodge 18 and hit 19 in 1/10000
+		SendHero(i => i == 4 ? 1000 : i == 5 || i == 6 ? 60 : i == 16 ? 10000 : i == 18 || i == 19 ? hit : 0);
 		Daily(new[] { 63 }, true, GDUserInfo.TOWER_SCORE, 5);
 		// The in-level screen's parts: the battle bar (its bomb bar in a panel of its own), the shop it opens, the score.
 		Transform ui = ((GameObject)Resources.Load("GUI/GUIDefendInLevel", typeof(GameObject))).transform;
