@@ -20,7 +20,7 @@ using System.Text;
 using System.Threading;
 using UnityEngine;
 
-public static class HostMain
+public static partial class HostMain
 {
 	public const float FrameTime = 1f / 30f;
 
@@ -226,6 +226,11 @@ public static class HostMain
 				story.Find("Dailogue").GetComponent<Story_Dailogue>(), story.Find("Game").GetComponent<Story_Game>(),
 				story.Find("Animation").GetComponent<Story_Animation>() };
 		}
+		// each area's screens, as their prefabs hold them (one file each)
+		ShapeCityScreens();
+		ShapeBattleScreens();
+		ShapeItemScreens();
+		ShapeLeagueScreens();
 	}
 
 	static Transform Prefab(string path)
