@@ -126,7 +126,6 @@ public class LeagueJobsTests : BattleJobsTests
 		Reply(Protocol.WC_LEAGUE_RES, e => Ok(e, 14));
 		Assert.Equal(2117, GameData.Message._MessageID);
 
-		Carry<GUILeague_OP>("GUILeague_OP_0");
 		zhangfei.gameObject.SendMessage("OnClick");
 		Tick();
 		Click(GameObject.Find("GUILeague_OP_0(Clone)"), "m_OPs_4");
@@ -226,7 +225,6 @@ public class LeagueJobsTests : BattleJobsTests
 	public void SummonAndTrainTheLeagueBossHeroes()
 	{
 		HeroRows();
-		Engine.PlaceholderArrayLengths["GUILeagueUnit_Hero.m_Rewards"] = 3;	// its prefab's three reward kinds
 		GUILeagueMine mine = OpenMine();
 		Click(mine.gameObject, "m_ArmyOP_1");
 		Request(Protocol.CW_LEAGUE, GDLeague_Unit.OP_BOSS_LIST);
@@ -343,9 +341,6 @@ public class LeagueJobsTests : BattleJobsTests
 	public void OfficersEditTheLeagueDefenceOthersOnlyViewIt()
 	{
 		HeroRows();
-		foreach (string field in new[] { "m_Embattle", "m_Power", "m_Population", "m_HeroIcon", "m_QualityIcon" })
-			Engine.PlaceholderArrayLengths["GUILeagueTactic." + field] = 3;	// its prefab's three formations
-		Engine.PlaceholderArrayLengths["GUILeagueBattle.m_ArmNumCount"] = 4;	// and four arm kinds
 		GUILeagueMine mine = OpenMine();
 		Click(mine.gameObject, "m_ArmyOP_2");
 		Formations();
@@ -359,13 +354,7 @@ public class LeagueJobsTests : BattleJobsTests
 		GameLevel_LeagueTactic level = (GameLevel_LeagueTactic)MainProcedure.GetGameLevel();
 		Assert.Equal(1, GameData.League.Battle.GetSceneID());
 		Assert.Equal(3, level.GetTacticTemp().cells[5].GetUnit(1).num);
-		// (With no bombs the screen hides the bomb panel, which is the screen itself in a placeholder: shown again,
-		// with the four unit slots its prefab holds.)
-		GUILeagueBattle edit = Screen<GUILeagueBattle>();
-		for (int i = 0; i < 4; i++)
-			edit.m_ArrangeUnits[i] = edit.transform.Find("m_ArrangeUnits_" + i);
-		edit.gameObject.SetActive(true);
-		Pump(() => false, 2);
+		GUILeagueBattle edit = (GUILeagueBattle)UnityEngine.Object.FindObjectOfType(typeof(GUILeagueBattle));	// the scene's screen
 		// the player taps cell 5 (the scene's Matrix_05: made here, a raycast hits nothing) and takes the hero out
 		GameObject matrix = new GameObject("Matrix_05");
 		matrix.AddComponent<Renderer>();
@@ -476,8 +465,6 @@ public class LeagueJobsTests : BattleJobsTests
 	public void StrikeATownOfAnotherLeaguesKingdom()
 	{
 		UserInfo(GDUserInfo.IDX_level, 5, GDUserInfo.IDX_leadership, 20, GDUserInfo.IDX_energy, 10);
-		Engine.PlaceholderArrayLengths["GUILeagueKingdom_World.m_Towns"] = 7;	// the prefabs' seven kingdoms, seven towns
-		Engine.PlaceholderArrayLengths["GUILeagueKingdom_Kingdom.m_Towns"] = 7;
 		Click(OpenMine().gameObject, "m_KingdomOP_0");
 		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 30); for (int i = 0; i < 7; i++) Kingdom(e, i, i == 2 ? 11 : 0, false); });
 		Click(GameObject.Find("GUILeagueKingdom_World(Clone)").GetComponent<GUILeagueKingdom_World>().m_Towns[2].gameObject, "");
@@ -496,27 +483,7 @@ public class LeagueJobsTests : BattleJobsTests
 			e.putInt(2, 3);
 			e.putInt(tid, 7);
 			e.putInt(800, 32);
-			e.putInt(21, 32);
-			e.putString("zhangfei");
-			e.putInt(1, 4);
-			e.putString("");
-			e.putInt(30, 7);
-			foreach (int v in new int[] { 0, 0, 0, 1300 })
-				e.putInt(v, 32);
-			e.putInt(1, 3);
-			e.putInt(0, GDUnit.MaxActiveHero);
-			for (int i = 0; i < 3; i++)
-			{
-				e.putInt(0, 8);
-				e.putInt(1300, 32);
-				e.putInt(0, 3);
-			}
-			e.putInt(0, 8);
-			for (int i = 0; i < 3; i++)
-			{
-				e.putInt(0, 3);
-				e.putInt(0, 8 + 4 + 1 + 7);
-			}
+			Opponent(e, 21, "zhangfei", 0, 1);
 		});
 		Assert.Equal(800, GameData.League.Kingdom.strikeMoney);
 		Assert.Equal(GDInvade.modeStrike, GameData.Invade.battleMode);
@@ -548,9 +515,6 @@ public class LeagueJobsTests : BattleJobsTests
 	// the war (state 2) on kingdom 2, whose capital league 11 holds (level 1, its three stages); its defence info
 	GameObject SiegeView(int holder)
 	{
-		Engine.PlaceholderArrayLengths["GUILeagueBattle_Main.m_To"] = 7;	// the prefabs' seven kingdoms, four creep kinds
-		foreach (string field in new[] { "GUILeagueBattle_SiegeView.m_Arms", "GUILeagueBattle_SiegeAdd.m_Arms", "GUILeagueBattle_SiegeAdd.m_ArmSliders" })
-			Engine.PlaceholderArrayLengths[field] = 4;
 		Click(OpenMine().gameObject, "m_EventOP_4");
 		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 55); e.putInt(2, 3); e.putInt(GDLeague_Battle.STATE_WARING, 8); });
 		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 30); for (int i = 0; i < 7; i++) Kingdom(e, i, i == 2 ? holder : 0, false); });

@@ -21,31 +21,11 @@ public class PvpJobsTests : BattleJobsTests
 		return (GUIBattle)Object.FindObjectOfType(typeof(GUIBattle));
 	}
 
-	// The matched opponent as ResInvadeMatch reads it: "Caocao", level 9, 3 formations of 1200, 1300, 1400 power, no heroes or troops.
+	// The matched opponent as ResInvadeMatch reads it: "Caocao", 500 gold, 3 formations (SignedInTests.Opponent).
 	NetEvent Match(int op)
 	{
 		NetEvent evt = Reply(Protocol.WC_PVP_RES, op, 1);
-		evt.putInt(7, 32);
-		evt.putString("Caocao");
-		evt.putInt(1, 4);
-		evt.putString("sign");
-		evt.putInt(9, 7);
-		foreach (int v in new int[] { 500, 60, 70, 3000 })
-			evt.putInt(v, 32);
-		evt.putInt(3, 3);
-		evt.putInt(0, GDUnit.MaxActiveHero);
-		for (int i = 0; i < 3; i++)
-		{
-			evt.putInt(0, 8);
-			evt.putInt(1200 + 100 * i, 32);
-			evt.putInt(0, 3);
-		}
-		evt.putInt(0, 8);
-		for (int i = 0; i < 3; i++)
-		{
-			evt.putInt(0, 3);
-			evt.putInt(0, 8 + 4 + 1 + 7);
-		}
+		Opponent(evt, 7, "Caocao", 500, 3);
 		return evt;
 	}
 

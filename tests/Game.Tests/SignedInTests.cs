@@ -101,6 +101,33 @@ public abstract class SignedInTests : IDisposable
 		Send(evt);
 	}
 
+	// a matched opponent as GDInvade reads it (ResInvadeMatchInfo, the hero list, ResInvadeTacticList, the cells): his uid,
+	// name, level 9, gold, how many formations he shows, of 1200, 1300, 1400 power, no heroes or troops
+	protected static void Opponent(NetEvent e, int uid, string name, int gold, int formations)
+	{
+		e.putInt(uid, 32);
+		e.putString(name);
+		e.putInt(1, 4);
+		e.putString("sign");
+		e.putInt(9, 7);
+		foreach (int v in new int[] { gold, 60, 70, 3000 })
+			e.putInt(v, 32);
+		e.putInt(formations, 3);
+		e.putInt(0, GDUnit.MaxActiveHero);
+		for (int i = 0; i < 3; i++)
+		{
+			e.putInt(0, 8);
+			e.putInt(1200 + 100 * i, 32);
+			e.putInt(0, 3);
+		}
+		e.putInt(0, 8);
+		for (int i = 0; i < 3; i++)
+		{
+			e.putInt(0, 3);
+			e.putInt(0, 8 + 4 + 1 + 7);
+		}
+	}
+
 	protected static NetEvent Reply(Protocol protocol, int op, int result)
 	{
 		NetEvent evt = new NetEvent(protocol);

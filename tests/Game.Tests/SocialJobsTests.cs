@@ -20,6 +20,14 @@ public class SocialJobsTests : SignedInTests
 			e.putInt(0, 1);
 	}
 
+	// the screen a button of the main city's bar opens (GUIMain.SelectGame)
+	static GameObject FromCity(int button, string screen)
+	{
+		Click(((GUIMain)UnityEngine.Object.FindObjectOfType(typeof(GUIMain))).m_SystemButton[button]);
+		Pump(() => false, 3);
+		return GameObject.Find(screen + "(Clone)");
+	}
+
 	static Transform Row(Transform list, int i)
 	{
 		return list.GetChild(i);
@@ -33,8 +41,7 @@ public class SocialJobsTests : SignedInTests
 	[Fact]
 	public void FriendListComesOnlineFirstAndAFriendCanBeDeleted()
 	{
-		GUIFriend screen = Open("GUIFriend").GetComponent<GUIFriend>();
-		screen.m_MyFriendList.GetComponent<UIPanel>().clipRange = new Vector4(0, 0, 600, 400);	// the prefab's list window
+		GUIFriend screen = FromCity(19, "GUIFriend").GetComponent<GUIFriend>();
 		Request(Protocol.CW_RELATION, GDFriend.OP_LIST_MEMBER);
 		Reply(Protocol.WC_RELATION_RES, e => { e.putInt(8, 8); e.putInt(2, 8); Player(e, 7, "guanyu", false); Player(e, 8, "zhangfei", true); });
 		Assert.Equal(new[] { "zhangfei", "guanyu" }, GameData.Friend.myFriendList.ConvertAll(f => f.name).ToArray());
@@ -59,7 +66,7 @@ public class SocialJobsTests : SignedInTests
 	[Fact]
 	public void SearchAPlayerAskHimAndAcceptAnotherOnesRequest()
 	{
-		GUIFriend screen = Open("GUIFriend").GetComponent<GUIFriend>();
+		GUIFriend screen = FromCity(19, "GUIFriend").GetComponent<GUIFriend>();
 		Click(screen.gameObject, "m_ToSearchFriend");
 		Request(Protocol.CW_RELATION, GDFriend.OP_PUSH_MEMBER);
 		Reply(Protocol.WC_RELATION_RES, e => { e.putInt(9, 8); e.putInt(1, 8); Player(e, 5, "zhaoyun", true); });
@@ -100,7 +107,6 @@ public class SocialJobsTests : SignedInTests
 	[Fact]
 	public void BlacklistAPlayerByNameAndTakeOneOff()
 	{
-		Carry<GUIBlacklist>("GUIBlackList");
 		GUIBlacklist screen = Open<GUIBlacklist>("GUIBlackList");
 		Request(Protocol.CW_RELATION, GDFriend.OP_BLACKLIST_LIST);
 		Reply(Protocol.WC_RELATION_RES, e => { e.putInt(19, 8); e.putInt(1, 8); Player(e, 12, "caocao", false); });
@@ -121,7 +127,6 @@ public class SocialJobsTests : SignedInTests
 
 		// from the friends screen's blacklist tab: take caocao off
 		GUIFriend friends = Open("GUIFriend").GetComponent<GUIFriend>();
-		friends.m_BlacklistList.GetComponent<UIPanel>().clipRange = new Vector4(0, 0, 600, 400);
 		Click(friends.gameObject, "m_ToBlacklist");
 		friends.m_BlacklistList.GetChild(0).gameObject.SendMessage("OnClick");
 		Pump(() => false, 3);
@@ -170,9 +175,9 @@ public class SocialJobsTests : SignedInTests
 	[Fact]
 	public void ChatInTheWorldChannelButNotInALeagueOneWithoutALeague()
 	{
-		GUIChat chat = ((GameObject)UnityEngine.Object.Instantiate(Prefab("GUIChat"))).GetComponent<GUIChat>();	// GUIMain.ShowChatUI
-		chat._ChannelAction.items.AddRange(new[] { "World", "League", "Private", "Speaker" });	// the prefab's channels
-		chat._ChannelAction.selection = "World";
+		Click(((GUIMain)UnityEngine.Object.FindObjectOfType(typeof(GUIMain))).m_ChatAction);	// the main city's chat button
+		Pump(() => false, 3);
+		GUIChat chat = (GUIChat)UnityEngine.Object.FindObjectOfType(typeof(GUIChat));
 		chat._ChatContext.text = "hello";
 		Click(chat.gameObject, "_SendAction");
 		NetEvent say = Request(Protocol.CW_CHAT, GDChat.CHN_WORLD);
@@ -184,7 +189,7 @@ public class SocialJobsTests : SignedInTests
 		Assert.Equal(2, chat._ChatPanel.transform.childCount);	// the help line and this one
 
 		UserInfo(GDUserInfo.IDX_leagueID, 0);
-		chat._ChannelAction.selection = "League";
+		chat._ChannelAction.selection = chat._ChannelAction.items[1];
 		chat._ChatContext.text = "anyone?";
 		Click(chat.gameObject, "_SendAction");
 		Assert.Equal(369, GameData.Message._MessageID);
@@ -193,7 +198,7 @@ public class SocialJobsTests : SignedInTests
 	[Fact]
 	public void RankingsShowAPageAndAnotherKind()
 	{
-		GUIRank rank = Open("GUIRank").GetComponent<GUIRank>();
+		GUIRank rank = FromCity(10, "GUIRank").GetComponent<GUIRank>();
 		// the stand-in takes the first 8 bits for an op: the type (3 bits) and the low 5 bits of the start (0)
 		NetEvent ask = Request(Protocol.CW_RANK, GDRank.Type_Honour);
 		Assert.Equal(0, ask.getInt(5));
@@ -220,9 +225,7 @@ public class SocialJobsTests : SignedInTests
 	[Fact]
 	public void PersonalPageSetsTheSignatureAndLeavesAMessage()
 	{
-		GameObject bar = (GameObject)UnityEngine.Object.Instantiate(Prefab("GUIPlayerInfoBar"));
-		Pump(() => false, 3);
-		Click(bar, "m_PlayerHeadAction");
+		Click(((GUIPlayerInfoBar)UnityEngine.Object.FindObjectOfType(typeof(GUIPlayerInfoBar))).gameObject, "m_PlayerHeadAction");	// the main city's
 		Assert.Equal(GameData.Login.mUID, Request(Protocol.CW_SNS, GDPersonalInfo.OP_SITUATION_QUERY).getInt(32));
 		Reply(Protocol.WC_SNS_RES, e => { Ok(e, 11); e.putString("liubei"); e.putInt(1, 4); e.putInt(0, 4); e.putString("peach garden"); e.putInt(30, 8); e.putInt(900, 32); });
 		GUIPersonalInfo page = GameObject.Find("GUIPersonalInfo(Clone)").GetComponent<GUIPersonalInfo>();
@@ -270,16 +273,11 @@ public class SocialJobsTests : SignedInTests
 	public void MailIsReadCollectedAnsweredAndDeleted()
 	{
 		Reply(Protocol.WC_MAIL_RES, e => { e.putInt(GDMail.OP_LIST, 8); e.putInt(2, 8); Mail(e, 41, true, "", "Gift"); Mail(e, 42, false, "guanyu", "Hello"); });
-		GUIMail mail = Open("GUIMail").GetComponent<GUIMail>();
+		GUIMail mail = FromCity(20, "GUIMail").GetComponent<GUIMail>();
 		Click(mail.gameObject, "m_OptionButton_2");
 		Assert.Equal("Hello", mail.m_MailList.GetChild(0).Find("MailNormalInfo/NormalTitle").GetComponent<UILabel>().text);
 
 		// the gift: reading it tells the server, its gold is collected
-		Carry<GUIMailNormal>("GUIMain_MailRes");
-		GUIWriteMail form = Prefab("GUIMailWrite").GetComponent<GUIWriteMail>();	// its labels are the inputs' (as in the prefab)
-		form.playerName = form.transform.Find("PlayerInput/Info").GetComponent<UILabel>();
-		form.title = form.transform.Find("TitleInput/Info").GetComponent<UILabel>();
-		form.content = form.transform.Find("GUIMain_MailSend_Input/Label").GetComponent<UILabel>();
 		mail.m_MailList.GetChild(1).gameObject.SendMessage("OnClick");
 		Pump(() => false, 3);
 		Assert.Equal(41, Request(Protocol.CW_MAIL, GDMail.OP_VIEW).getInt(32));
