@@ -24,9 +24,11 @@ public static partial class HostMain
 		Prefab("GUI/GUIBlackList").GetComponent<GUIBlacklist>();
 		Prefab("GUI/GUIMain_MailRes").GetComponent<GUIMailNormal>();
 		Prefab("GUI/GUIMain_MailReport").GetComponent<GUIMailReport>();
-		// the league shop's page sits in the grid that centres its pages (_ShopCenter), numbered 0 (ExtendData)
+		// the league shop's page sits in the grid that centres its pages (_ShopCenter) in the shop's panel, numbered 0
 		GUILeagueReward reward = Prefab("GUI/GUILeagueReward").GetComponent<GUILeagueReward>();
 		reward._ShopParent = reward._ShopCenter.transform;
+		reward._ShopParent.parent = reward.transform.Find("ShopPanel");
+		reward._ShopParent.parent.GetComponent<UIPanel>();
 		reward._ShopPage.parent = reward._ShopParent;
 		reward._ShopPage.GetComponent<ExtendData>().intData = new int[1];
 		// scene 1200's screen holds the formation bar GUILeagueBattle: its 4 unit slots, its bomb list in a panel of its own

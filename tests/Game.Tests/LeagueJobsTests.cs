@@ -82,6 +82,7 @@ public class LeagueJobsTests : BattleJobsTests
 		UserInfo(GDUserInfo.IDX_leagueID, 14);
 		Click(rank.gameObject, "m_Action0");
 		Assert.Equal(14, Request(Protocol.CW_LEAGUE, GDLeague_Manager.OP_LEAGUE_INFO).getInt(32));
+		NoErrors();
 	}
 
 	static void Member(NetEvent e, int uid, string name, int job)
@@ -141,6 +142,7 @@ public class LeagueJobsTests : BattleJobsTests
 		Assert.Equal(60, GameData.Message._MessageID);
 		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 19); e.putInt(2, 7); e.putInt(1000, 32); });
 		Assert.Equal("League level2", mine.m_Level.text);
+		NoErrors();
 	}
 
 	[Fact]
@@ -168,6 +170,7 @@ public class LeagueJobsTests : BattleJobsTests
 		Assert.Equal("20", gold._GoldEggs[1].Find("jade/value").GetComponent<UILabel>().text);
 		Click(gold._GoldEggs[1].gameObject, "action");
 		Assert.Equal(398, GameData.Message._MessageID);
+		NoErrors();
 	}
 
 	[Fact]
@@ -189,6 +192,7 @@ public class LeagueJobsTests : BattleJobsTests
 		Assert.Equal("25", leader.Find("RewardItem/Num").GetComponent<UILabel>().text);
 		Click(leader.gameObject, "RewardButton");
 		Request(Protocol.CW_LEAGUE_BENEFIT, GDLeague_Event.OP_WEEKDAY_REWARD);
+		NoErrors();
 	}
 
 	// a boss hero as GDLeague_Unit.ResHeroList reads it: its exp, GeneratorHeroInfo's ids, HeroInfo.unpack
@@ -259,6 +263,7 @@ public class LeagueJobsTests : BattleJobsTests
 		Request(Protocol.CW_LEAGUE, GDLeague_Unit.OP_BOSS_GRADE_UP);
 		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 62); e.putInt(0, 1); });
 		Assert.Equal(2133, GameData.Message._MessageID);
+		NoErrors();
 	}
 
 	[Fact]
@@ -287,6 +292,7 @@ public class LeagueJobsTests : BattleJobsTests
 		Request(Protocol.CW_LEAGUE, GDLeague_Unit.OP_CREEP_LEVEL_UP);
 		Reply(Protocol.WC_LEAGUE_RES, e => { e.putInt(65, 8); e.putInt(0, 1); e.putInt(60, 10); });
 		Assert.Equal(60, GameData.Message._MessageID);
+		NoErrors();
 	}
 
 	// the league's creeps as ResCreepList reads them: creep 101 at `level`, its four skills at 1
@@ -393,6 +399,7 @@ public class LeagueJobsTests : BattleJobsTests
 		Assert.Equal(2, GameData.League.Battle.GetSceneID());
 		m_Game.Until(() => false, 30);
 		Assert.Same(GameData.League.Battle.GetLeagueTactic(2), MainProcedure.GetGameLevel().m_MatrixContainer.tacticInfo);
+		NoErrors();
 	}
 
 	// a kingdom as KingdomInfoList.Unpack reads it (and, for KingdomInfo, its seven towns)
@@ -439,6 +446,7 @@ public class LeagueJobsTests : BattleJobsTests
 		Assert.Equal(11, town.getInt(7));
 		Reply(Protocol.WC_LEAGUE_RES, e => { e.putInt(33, 8); e.putInt(0, 1); e.putInt(2134, 16); });
 		Assert.Equal(2134, GameData.Message._MessageID);
+		NoErrors();
 	}
 
 	// The battle the reply begins, read in the host's frames (the level gets its scene's data as it loads): in the
@@ -510,6 +518,7 @@ public class LeagueJobsTests : BattleJobsTests
 		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 35); foreach (int[] v in new[] { new[] { 0, 3 }, new[] { 100, 7 }, new[] { 100, 7 }, new[] { 1, 3 }, new[] { 50, 32 }, new[] { 800, 32 }, new[] { 30, 32 } }) e.putInt(v[0], v[1]); });
 		Assert.Equal(800, GameData.Mission.LeagueStrike.GetGold());
 		Assert.Equal(30, GameData.Mission.LeagueStrike.GetContribute());
+		NoErrors();
 	}
 
 	// the war (state 2) on kingdom 2, whose capital league 11 holds (level 1, its three stages); its defence info
@@ -568,6 +577,7 @@ public class LeagueJobsTests : BattleJobsTests
 		Assert.True(GameData.Mission.LeagueSiege.getWin());
 		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 50); foreach (int v in new int[] { 30, 200, 900 }) e.putInt(v, 32); });
 		Assert.Equal(30, GameData.Mission.LeagueSiege.GetContribute());
+		NoErrors();
 	}
 
 	[Fact]
@@ -591,6 +601,7 @@ public class LeagueJobsTests : BattleJobsTests
 		Assert.Equal(0, aid.getInt(16));
 		Reply(Protocol.WC_LEAGUE_RES, e => Ok(e, 51));
 		Assert.Equal(2130, GameData.Message._MessageID);
+		NoErrors();
 	}
 
 	[Fact]
@@ -621,5 +632,6 @@ public class LeagueJobsTests : BattleJobsTests
 		Assert.Equal(2125, GameData.Message._MessageID);
 		Assert.True(GameData.League.Battle.applied);
 		Request(Protocol.CW_LEAGUE, GDLeague_Battle.OP_WAR_REG_LIST);
+		NoErrors();
 	}
 }

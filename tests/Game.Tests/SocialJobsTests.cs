@@ -61,6 +61,7 @@ public class SocialJobsTests : SignedInTests
 		Reply(Protocol.WC_RELATION_RES, e => { e.putInt(4, 8); e.putInt(7, 32); });
 		Assert.Single(GameData.Friend.myFriendList);
 		Assert.Equal("Friend friendnum1/0", screen.m_FriendListNum.text);
+		NoErrors();
 	}
 
 	[Fact]
@@ -102,6 +103,7 @@ public class SocialJobsTests : SignedInTests
 		Reply(Protocol.WC_RELATION_RES, e => { e.putInt(3, 8); Player(e, 10, "huangzhong", true); });
 		Assert.Empty(GameData.Friend.requestFriendList);
 		Assert.Equal("huangzhong", GameData.Friend.myFriendList[0].name);
+		NoErrors();
 	}
 
 	[Fact]
@@ -135,6 +137,7 @@ public class SocialJobsTests : SignedInTests
 		Reply(Protocol.WC_RELATION_RES, e => { Ok(e, 18); e.putInt(12, 32); });
 		Assert.Equal("lvbu", GameData.Friend.blacklistList[0].name);
 		Assert.Equal("lvbu  Lv.20", screen.m_List.transform.GetChild(0).Find("GUIBlackList_Name").GetComponent<UILabel>().text);
+		NoErrors();
 	}
 
 	// a friend's hero as SupportHeroInfo.Unpack reads it
@@ -170,6 +173,7 @@ public class SocialJobsTests : SignedInTests
 		Assert.Equal(801, set.getInt(32));
 		Reply(Protocol.WC_RELATION_RES, e => { Ok(e, 15); Player(e, 8, "zhangfei", true); });
 		Assert.Equal("zhangfei", GameData.Friend.supportUser.name);
+		NoErrors();
 	}
 
 	[Fact]
@@ -193,6 +197,7 @@ public class SocialJobsTests : SignedInTests
 		chat._ChatContext.text = "anyone?";
 		Click(chat.gameObject, "_SendAction");
 		Assert.Equal(369, GameData.Message._MessageID);
+		NoErrors();
 	}
 
 	[Fact]
@@ -220,6 +225,7 @@ public class SocialJobsTests : SignedInTests
 		Request(Protocol.CW_RANK, GDRank.Type_HeroPower);
 		Reply(Protocol.WC_RANK_RES, e => { e.putInt(GDRank.Type_HeroPower, 3); e.putInt(0, 10); e.putInt(0, 10); });
 		Assert.Equal(0, GameData.Rank.GetRankCount(GDRank.Type_HeroPower));
+		NoErrors();
 	}
 
 	[Fact]
@@ -246,6 +252,7 @@ public class SocialJobsTests : SignedInTests
 		Assert.Equal("see you", leave.getString());
 		Reply(Protocol.WC_SNS_RES, e => Fail(e, 20, 60));
 		Assert.Equal(60, GameData.Message._MessageID);
+		NoErrors();
 	}
 
 	// a mail as GDMail.ResNormalMail reads it; a system mail (type 0) carries 100 gold
@@ -311,5 +318,6 @@ public class SocialJobsTests : SignedInTests
 		Assert.Equal(42, Request(Protocol.CW_MAIL, GDMail.OP_MAILREMOVE).getInt(32));
 		Reply(Protocol.WC_MAIL_RES, e => { e.putInt(GDMail.OP_MAILREMOVE, 8); e.putInt(1, 1); e.putInt(42, 32); });
 		Assert.Single(GameData.Mail.getNormalMail());
+		NoErrors();
 	}
 }
