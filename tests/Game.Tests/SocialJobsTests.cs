@@ -46,6 +46,7 @@ public class SocialJobsTests : SignedInTests
 		Reply(Protocol.WC_RELATION_RES, e => { e.putInt(8, 8); e.putInt(2, 8); Player(e, 7, "guanyu", false); Player(e, 8, "zhangfei", true); });
 		Assert.Equal(new[] { "zhangfei", "guanyu" }, GameData.Friend.myFriendList.ConvertAll(f => f.name).ToArray());
 		Assert.Equal("zhangfei", Name(Row(screen.m_MyFriendList, 0)));
+		Assert.True(Row(screen.m_MyFriendList, 1).gameObject.activeSelf);	// both rows in the list's window
 
 		// guanyu comes online, zhangfei leaves
 		Reply(Protocol.WC_RELATION_RES, e => { e.putInt(10, 8); e.putInt(7, 32); });
@@ -56,6 +57,7 @@ public class SocialJobsTests : SignedInTests
 		Row(screen.m_MyFriendList, 0).gameObject.SendMessage("OnClick");
 		Pump(() => false, 3);
 		GameObject op = GameObject.Find("GUIFriendOP(Clone)");
+		Assert.False(op.GetComponent<GUIFriendOP>().m_OPAddFriend.gameObject.activeSelf);	// a friend's actions only
 		Click(op, "m_OPDeleteFriend");
 		Assert.Equal(7, Request(Protocol.CW_RELATION, 4).getInt(32));
 		Reply(Protocol.WC_RELATION_RES, e => { e.putInt(4, 8); e.putInt(7, 32); });
@@ -318,6 +320,52 @@ public class SocialJobsTests : SignedInTests
 		Assert.Equal(42, Request(Protocol.CW_MAIL, GDMail.OP_MAILREMOVE).getInt(32));
 		Reply(Protocol.WC_MAIL_RES, e => { e.putInt(GDMail.OP_MAILREMOVE, 8); e.putInt(1, 1); e.putInt(42, 32); });
 		Assert.Single(GameData.Mail.getNormalMail());
+		NoErrors();
+	}
+
+	// a defence report as GDMail.ResDefReport reads it (widths in order; 0 an empty string, -1 the attacker's name):
+	// a plunder (mode 0) I held off, unread, its loot box not yet taken
+	static void Report(NetEvent e, int id, string from)
+	{
+		e.putInt(id, 32);
+		e.putString("2026-12-10 12:30:00");
+		foreach (int w in new[] { 4, 4, 1, 32, 32, 32, 32, 4, 32, 0, 4, 4, 32, -1, 4, 8, 32, 32, 8, 8, 8, 32, 32, 32, 32, 32, 32, 32, 32, 32,
+			1, 1, 32, 0, 4, 32, 32, 32, 32, 32, 32, 32, 32, 32, 8, 8, 8, 32, 32, 32, 32, 32, 32, 32, 32, 32, 1, 1, 1, 1, 1 })
+		{
+			if (w > 0)
+				e.putInt(0, w);
+			else
+				e.putString(w < 0 ? from : "");
+		}
+	}
+
+	[Fact]
+	public void ADefenceReportIsReadAndItsLootBoxShowsTheFlippedCard()
+	{
+		Reply(Protocol.WC_REPORT_RES, e => { e.putInt(GDMail.OP_LIST_DEFENCE, 8); e.putInt(1, 8); Report(e, 51, "caocao"); });
+		GUIMail mail = FromCity(20, "GUIMail").GetComponent<GUIMail>();
+		Click(mail.gameObject, "m_OptionButton_0");
+		Transform row = mail.m_MailList.GetChild(0);
+		Assert.Equal("caocao", row.Find("MailListInfo/GUIMain_Mail_ResPlayerName").GetComponent<UILabel>().text);
+		Click(row.gameObject, "");
+		NetEvent read = Request(Protocol.CW_REPORT, 2);
+		Assert.Equal(51, read.getInt(32));
+		Assert.Equal(1, read.getInt(1));
+		GameObject report = GameObject.Find("GUIMain_MailReport(Clone)");
+		Assert.True(report.GetComponent<GUIMailReport>().m_AddBlackButton.gameObject.activeSelf);
+		Click(report, "m_Close");
+
+		// its loot box: five cards; the second, flipped, shows its reward, the others stay face down
+		Click(row.gameObject, "GUIMain_Mail_Avenge");
+		Assert.Equal(51, Request(Protocol.CW_REPORT, GDMail.OP_BOX_QUERY).getInt(32));
+		Reply(Protocol.WC_REPORT_RES, e => { e.putInt(GDMail.OP_BOX_QUERY, 8); e.putInt(1, 1); e.putInt(51, 32); for (int i = 0; i < 25; i++) e.putInt(0, 8); });
+		GUIMailLucky box = GameObject.Find("GUIMailLucky(Clone)").GetComponent<GUIMailLucky>();
+		Click(box.CardList[1], "");
+		Assert.Equal(1, Request(Protocol.CW_REPORT, GDMail.OP_BOX_GET_ONE).getInt(3));
+		Reply(Protocol.WC_REPORT_RES, e => { e.putInt(GDMail.OP_BOX_GET_ONE, 8); e.putInt(1, 1); e.putInt(1, 3); });
+		Pump(() => false, 50);
+		Assert.True(box.CardList[1].transform.Find("GUIBag_Icon").gameObject.activeSelf);
+		Assert.False(box.CardList[0].transform.Find("GUIBag_Icon").gameObject.activeSelf);
 		NoErrors();
 	}
 }
