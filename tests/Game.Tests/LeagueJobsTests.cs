@@ -446,7 +446,26 @@ public class LeagueJobsTests : BattleJobsTests
 		Assert.Equal(11, town.getInt(7));
 		Reply(Protocol.WC_LEAGUE_RES, e => { e.putInt(33, 8); e.putInt(0, 1); e.putInt(2134, 16); });
 		Assert.Equal(2134, GameData.Message._MessageID);
+
+		// its capital: the leader's defence manager; a town's view shows its garrison
+		Click(kingdom.m_Capital.gameObject, "");
+		Transform row = GameObject.Find("GUILeagueDefencer_Manager(Clone)").GetComponent<GUILeagueDefencer_Manager>().m_Towns[2];
+		Click(row.gameObject, "GUILeague_Defencer_View");
+		Assert.Equal(1, Request(Protocol.CW_LEAGUE, GDLeague_Kingdom.OP_TOWN_INFO).getInt(3));
+		Reply(Protocol.WC_LEAGUE_RES, e => Town(e, 1, 11));
+		Assert.Equal("zhangfei", ((GUILeagueKingdom_View)UnityEngine.Object.FindObjectOfType(typeof(GUILeagueKingdom_View))).m_OpponetName.text);
 		NoErrors();
+	}
+
+	// a town's info as ResTownInfo reads it: its kingdom and town, 800 gold to take, its garrison a matched opponent
+	// (one formation, no heroes or troops)
+	static void Town(NetEvent e, int kingdom, int tid)
+	{
+		Ok(e, 33);
+		e.putInt(kingdom, 3);
+		e.putInt(tid, 7);
+		e.putInt(800, 32);
+		Opponent(e, 21, "zhangfei", 0, 1);
 	}
 
 	// The battle the reply begins, read in the host's frames (the level gets its scene's data as it loads): in the
@@ -479,20 +498,13 @@ public class LeagueJobsTests : BattleJobsTests
 		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 31); Kingdom(e, 2, 11, true); });
 		GUILeagueKingdom_Kingdom kingdom = GameObject.Find("GUILeagueKingdom_Kingdom(Clone)").GetComponent<GUILeagueKingdom_Kingdom>();
 
-		// its third town, to strike: the town's garrison comes as a matched opponent (one formation, no heroes or troops)
+		// its third town, to strike: the town's garrison comes as a matched opponent
 		Click(kingdom.m_Towns[2].gameObject, "");
 		Click(kingdom.m_ToStrike);
 		NetEvent town = Request(Protocol.CW_LEAGUE, GDLeague_Kingdom.OP_TOWN_INFO);
 		Assert.Equal(2, town.getInt(3));
 		int tid = town.getInt(7);
-		Reply(Protocol.WC_LEAGUE_RES, e =>
-		{
-			Ok(e, 33);
-			e.putInt(2, 3);
-			e.putInt(tid, 7);
-			e.putInt(800, 32);
-			Opponent(e, 21, "zhangfei", 0, 1);
-		});
+		Reply(Protocol.WC_LEAGUE_RES, e => Town(e, 2, tid));
 		Assert.Equal(800, GameData.League.Kingdom.strikeMoney);
 		Assert.Equal(GDInvade.modeStrike, GameData.Invade.battleMode);
 		SendArms(10);
