@@ -148,8 +148,9 @@ public class LeagueJobsTests : BattleJobsTests
 	[Fact]
 	public void BuyInTheLeagueShopAndCrackAGoldEgg()
 	{
-		OpenMine();
-		GUILeagueReward reward = Open("GUILeagueReward").GetComponent<GUILeagueReward>();
+		GUILeagueMine mine = OpenMine();
+		Click(mine.gameObject, "m_EventOP_1");	// its benefits
+		GUILeagueReward reward = GameObject.Find("GUILeagueReward(Clone)").GetComponent<GUILeagueReward>();
 		Transform unit = reward._ShopPage.Find("GUILeagueRewardShopUnit_0");
 		Assert.Equal("10", unit.Find("Cost").GetComponent<UILabel>().text);
 		unit.gameObject.SendMessage("OnClick");
@@ -162,7 +163,9 @@ public class LeagueJobsTests : BattleJobsTests
 		Assert.Equal(2131, GameData.Message._MessageID);
 
 		UserInfo(GDUserInfo.IDX_vip, 0);
-		GUILeagueGold gold = Open("GUILeagueGold").GetComponent<GUILeagueGold>();
+		GUISystem.Return();
+		Click(mine.gameObject, "m_EventOP_0");	// its gold
+		GUILeagueGold gold = GameObject.Find("GUILeagueGold(Clone)").GetComponent<GUILeagueGold>();
 		Assert.Equal("3", gold._GoldCountLabel.text);
 		Click(gold._GoldEggs[1].gameObject, "action");
 		Request(Protocol.CW_LEAGUE_BENEFIT, GDLeague_Event.OP_GOLD);
@@ -176,8 +179,8 @@ public class LeagueJobsTests : BattleJobsTests
 	[Fact]
 	public void ClaimTheDailyAndWeeklyRewardsOfMyRole()
 	{
-		OpenMine();
-		GameObject reward = Open("GUILeagueReward");
+		Click(OpenMine().gameObject, "m_EventOP_1");	// its benefits
+		GameObject reward = GameObject.Find("GUILeagueReward(Clone)");
 		Click(reward, "_TabList_0");
 		Transform leader = reward.transform.Find("GUILeagueRewardUnit_0");
 		Assert.Equal("5", leader.Find("RewardItem/Num").GetComponent<UILabel>().text);

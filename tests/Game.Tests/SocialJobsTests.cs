@@ -3,7 +3,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-public class SocialJobsTests : SignedInTests
+public class SocialJobsTests : BattleJobsTests
 {
 	// a player as FriendInfo.Unpack reads it (no heroes shown)
 	static void Player(NetEvent e, int uid, string name, bool online)
@@ -161,9 +161,14 @@ public class SocialJobsTests : SignedInTests
 	[Fact]
 	public void BorrowAFriendsHeroBeforeACopyBattle()
 	{
-		GUIFriendSupport window = ((GameObject)UnityEngine.Object.Instantiate(Prefab("GUIFriendSupport"))).GetComponent<GUIFriendSupport>();
-		EventSystem.PushEvent("GUI_FRIENDSUPPORT_GET");	// GUIBattle.GoBattle in copy mode
-		Pump(() => false, 3);
+		// a copy stage's preparation (as the campaign map opens it) with 10 troops; to battle asks for the friends' heroes
+		UserInfo(GDUserInfo.IDX_level, 5, GDUserInfo.IDX_leadership, 20, GDUserInfo.IDX_energy, 10);
+		GameData.Copy.GoCopy(1, 0);
+		Pump(() => false, 10);
+		SendArms(10);
+		GUIFriendSupport window = (GUIFriendSupport)UnityEngine.Object.FindObjectOfType(typeof(GUIFriendSupport));
+		Assert.False(window.m_Window.activeSelf);
+		Click(((GUIBattle)UnityEngine.Object.FindObjectOfType(typeof(GUIBattle))).m_BattleAction);
 		Request(Protocol.CW_RELATION, GDFriend.OP_PUSH_HERO);
 		Reply(Protocol.WC_RELATION_RES, e => { e.putInt(14, 8); e.putInt(2, 8); Support(e, 7, "guanyu", 701); Support(e, 8, "zhangfei", 801); });
 		Assert.True(window.m_Window.activeSelf);
