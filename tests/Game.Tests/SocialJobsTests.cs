@@ -111,7 +111,10 @@ public class SocialJobsTests : BattleJobsTests
 	[Fact]
 	public void BlacklistAPlayerByNameAndTakeOneOff()
 	{
-		GUIBlacklist screen = Open<GUIBlacklist>("GUIBlackList");
+		UserInfo(GDUserInfo.IDX_level, 5);
+		Click(FromCity(15, "GUIBattle").GetComponent<GUIBattle>().m_ShowBlackList);	// the plunder's preparation
+		Pump(() => false, 3);
+		GUIBlacklist screen = (GUIBlacklist)UnityEngine.Object.FindObjectOfType(typeof(GUIBlacklist));
 		Request(Protocol.CW_RELATION, GDFriend.OP_BLACKLIST_LIST);
 		Reply(Protocol.WC_RELATION_RES, e => { e.putInt(19, 8); e.putInt(1, 8); Player(e, 12, "caocao", false); });
 		Assert.Equal("caocao  Lv.20", screen.m_List.transform.GetChild(0).Find("GUIBlackList_Name").GetComponent<UILabel>().text);
