@@ -82,6 +82,7 @@ public class LeagueJobsTests : BattleJobsTests
 		UserInfo(GDUserInfo.IDX_leagueID, 14);
 		Click(rank.gameObject, "m_Action0");
 		Assert.Equal(14, Request(Protocol.CW_LEAGUE, GDLeague_Manager.OP_LEAGUE_INFO).getInt(32));
+		NoErrors();
 	}
 
 	static void Member(NetEvent e, int uid, string name, int job)
@@ -126,7 +127,6 @@ public class LeagueJobsTests : BattleJobsTests
 		Reply(Protocol.WC_LEAGUE_RES, e => Ok(e, 14));
 		Assert.Equal(2117, GameData.Message._MessageID);
 
-		Carry<GUILeague_OP>("GUILeague_OP_0");
 		zhangfei.gameObject.SendMessage("OnClick");
 		Tick();
 		Click(GameObject.Find("GUILeague_OP_0(Clone)"), "m_OPs_4");
@@ -142,13 +142,15 @@ public class LeagueJobsTests : BattleJobsTests
 		Assert.Equal(60, GameData.Message._MessageID);
 		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 19); e.putInt(2, 7); e.putInt(1000, 32); });
 		Assert.Equal("League level2", mine.m_Level.text);
+		NoErrors();
 	}
 
 	[Fact]
 	public void BuyInTheLeagueShopAndCrackAGoldEgg()
 	{
-		OpenMine();
-		GUILeagueReward reward = Open("GUILeagueReward").GetComponent<GUILeagueReward>();
+		GUILeagueMine mine = OpenMine();
+		Click(mine.gameObject, "m_EventOP_1");	// its benefits
+		GUILeagueReward reward = GameObject.Find("GUILeagueReward(Clone)").GetComponent<GUILeagueReward>();
 		Transform unit = reward._ShopPage.Find("GUILeagueRewardShopUnit_0");
 		Assert.Equal("10", unit.Find("Cost").GetComponent<UILabel>().text);
 		unit.gameObject.SendMessage("OnClick");
@@ -161,7 +163,9 @@ public class LeagueJobsTests : BattleJobsTests
 		Assert.Equal(2131, GameData.Message._MessageID);
 
 		UserInfo(GDUserInfo.IDX_vip, 0);
-		GUILeagueGold gold = Open("GUILeagueGold").GetComponent<GUILeagueGold>();
+		GUISystem.Return();
+		Click(mine.gameObject, "m_EventOP_0");	// its gold
+		GUILeagueGold gold = GameObject.Find("GUILeagueGold(Clone)").GetComponent<GUILeagueGold>();
 		Assert.Equal("3", gold._GoldCountLabel.text);
 		Click(gold._GoldEggs[1].gameObject, "action");
 		Request(Protocol.CW_LEAGUE_BENEFIT, GDLeague_Event.OP_GOLD);
@@ -169,13 +173,14 @@ public class LeagueJobsTests : BattleJobsTests
 		Assert.Equal("20", gold._GoldEggs[1].Find("jade/value").GetComponent<UILabel>().text);
 		Click(gold._GoldEggs[1].gameObject, "action");
 		Assert.Equal(398, GameData.Message._MessageID);
+		NoErrors();
 	}
 
 	[Fact]
 	public void ClaimTheDailyAndWeeklyRewardsOfMyRole()
 	{
-		OpenMine();
-		GameObject reward = Open("GUILeagueReward");
+		Click(OpenMine().gameObject, "m_EventOP_1");	// its benefits
+		GameObject reward = GameObject.Find("GUILeagueReward(Clone)");
 		Click(reward, "_TabList_0");
 		Transform leader = reward.transform.Find("GUILeagueRewardUnit_0");
 		Assert.Equal("5", leader.Find("RewardItem/Num").GetComponent<UILabel>().text);
@@ -190,6 +195,7 @@ public class LeagueJobsTests : BattleJobsTests
 		Assert.Equal("25", leader.Find("RewardItem/Num").GetComponent<UILabel>().text);
 		Click(leader.gameObject, "RewardButton");
 		Request(Protocol.CW_LEAGUE_BENEFIT, GDLeague_Event.OP_WEEKDAY_REWARD);
+		NoErrors();
 	}
 
 	// a boss hero as GDLeague_Unit.ResHeroList reads it: its exp, GeneratorHeroInfo's ids, HeroInfo.unpack
@@ -226,7 +232,6 @@ public class LeagueJobsTests : BattleJobsTests
 	public void SummonAndTrainTheLeagueBossHeroes()
 	{
 		HeroRows();
-		Engine.PlaceholderArrayLengths["GUILeagueUnit_Hero.m_Rewards"] = 3;	// its prefab's three reward kinds
 		GUILeagueMine mine = OpenMine();
 		Click(mine.gameObject, "m_ArmyOP_1");
 		Request(Protocol.CW_LEAGUE, GDLeague_Unit.OP_BOSS_LIST);
@@ -261,6 +266,7 @@ public class LeagueJobsTests : BattleJobsTests
 		Request(Protocol.CW_LEAGUE, GDLeague_Unit.OP_BOSS_GRADE_UP);
 		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 62); e.putInt(0, 1); });
 		Assert.Equal(2133, GameData.Message._MessageID);
+		NoErrors();
 	}
 
 	[Fact]
@@ -289,6 +295,7 @@ public class LeagueJobsTests : BattleJobsTests
 		Request(Protocol.CW_LEAGUE, GDLeague_Unit.OP_CREEP_LEVEL_UP);
 		Reply(Protocol.WC_LEAGUE_RES, e => { e.putInt(65, 8); e.putInt(0, 1); e.putInt(60, 10); });
 		Assert.Equal(60, GameData.Message._MessageID);
+		NoErrors();
 	}
 
 	// the league's creeps as ResCreepList reads them: creep 101 at `level`, its four skills at 1
@@ -343,9 +350,6 @@ public class LeagueJobsTests : BattleJobsTests
 	public void OfficersEditTheLeagueDefenceOthersOnlyViewIt()
 	{
 		HeroRows();
-		foreach (string field in new[] { "m_Embattle", "m_Power", "m_Population", "m_HeroIcon", "m_QualityIcon" })
-			Engine.PlaceholderArrayLengths["GUILeagueTactic." + field] = 3;	// its prefab's three formations
-		Engine.PlaceholderArrayLengths["GUILeagueBattle.m_ArmNumCount"] = 4;	// and four arm kinds
 		GUILeagueMine mine = OpenMine();
 		Click(mine.gameObject, "m_ArmyOP_2");
 		Formations();
@@ -359,13 +363,7 @@ public class LeagueJobsTests : BattleJobsTests
 		GameLevel_LeagueTactic level = (GameLevel_LeagueTactic)MainProcedure.GetGameLevel();
 		Assert.Equal(1, GameData.League.Battle.GetSceneID());
 		Assert.Equal(3, level.GetTacticTemp().cells[5].GetUnit(1).num);
-		// (With no bombs the screen hides the bomb panel, which is the screen itself in a placeholder: shown again,
-		// with the four unit slots its prefab holds.)
-		GUILeagueBattle edit = Screen<GUILeagueBattle>();
-		for (int i = 0; i < 4; i++)
-			edit.m_ArrangeUnits[i] = edit.transform.Find("m_ArrangeUnits_" + i);
-		edit.gameObject.SetActive(true);
-		Pump(() => false, 2);
+		GUILeagueBattle edit = (GUILeagueBattle)UnityEngine.Object.FindObjectOfType(typeof(GUILeagueBattle));	// the scene's screen
 		// the player taps cell 5 (the scene's Matrix_05: made here, a raycast hits nothing) and takes the hero out
 		GameObject matrix = new GameObject("Matrix_05");
 		matrix.AddComponent<Renderer>();
@@ -404,6 +402,7 @@ public class LeagueJobsTests : BattleJobsTests
 		Assert.Equal(2, GameData.League.Battle.GetSceneID());
 		m_Game.Until(() => false, 30);
 		Assert.Same(GameData.League.Battle.GetLeagueTactic(2), MainProcedure.GetGameLevel().m_MatrixContainer.tacticInfo);
+		NoErrors();
 	}
 
 	// a kingdom as KingdomInfoList.Unpack reads it (and, for KingdomInfo, its seven towns)
@@ -450,6 +449,26 @@ public class LeagueJobsTests : BattleJobsTests
 		Assert.Equal(11, town.getInt(7));
 		Reply(Protocol.WC_LEAGUE_RES, e => { e.putInt(33, 8); e.putInt(0, 1); e.putInt(2134, 16); });
 		Assert.Equal(2134, GameData.Message._MessageID);
+
+		// its capital: the leader's defence manager; a town's view shows its garrison
+		Click(kingdom.m_Capital.gameObject, "");
+		Transform row = GameObject.Find("GUILeagueDefencer_Manager(Clone)").GetComponent<GUILeagueDefencer_Manager>().m_Towns[2];
+		Click(row.gameObject, "GUILeague_Defencer_View");
+		Assert.Equal(1, Request(Protocol.CW_LEAGUE, GDLeague_Kingdom.OP_TOWN_INFO).getInt(3));
+		Reply(Protocol.WC_LEAGUE_RES, e => Town(e, 1, 11));
+		Assert.Equal("zhangfei", ((GUILeagueKingdom_View)UnityEngine.Object.FindObjectOfType(typeof(GUILeagueKingdom_View))).m_OpponetName.text);
+		NoErrors();
+	}
+
+	// a town's info as ResTownInfo reads it: its kingdom and town, 800 gold to take, its garrison a matched opponent
+	// (one formation, no heroes or troops)
+	static void Town(NetEvent e, int kingdom, int tid)
+	{
+		Ok(e, 33);
+		e.putInt(kingdom, 3);
+		e.putInt(tid, 7);
+		e.putInt(800, 32);
+		Opponent(e, 21, "zhangfei", 0, 1);
 	}
 
 	// The battle the reply begins, read in the host's frames (the level gets its scene's data as it loads): in the
@@ -476,48 +495,19 @@ public class LeagueJobsTests : BattleJobsTests
 	public void StrikeATownOfAnotherLeaguesKingdom()
 	{
 		UserInfo(GDUserInfo.IDX_level, 5, GDUserInfo.IDX_leadership, 20, GDUserInfo.IDX_energy, 10);
-		Engine.PlaceholderArrayLengths["GUILeagueKingdom_World.m_Towns"] = 7;	// the prefabs' seven kingdoms, seven towns
-		Engine.PlaceholderArrayLengths["GUILeagueKingdom_Kingdom.m_Towns"] = 7;
 		Click(OpenMine().gameObject, "m_KingdomOP_0");
 		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 30); for (int i = 0; i < 7; i++) Kingdom(e, i, i == 2 ? 11 : 0, false); });
 		Click(GameObject.Find("GUILeagueKingdom_World(Clone)").GetComponent<GUILeagueKingdom_World>().m_Towns[2].gameObject, "");
 		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 31); Kingdom(e, 2, 11, true); });
 		GUILeagueKingdom_Kingdom kingdom = GameObject.Find("GUILeagueKingdom_Kingdom(Clone)").GetComponent<GUILeagueKingdom_Kingdom>();
 
-		// its third town, to strike: the town's garrison comes as a matched opponent (one formation, no heroes or troops)
+		// its third town, to strike: the town's garrison comes as a matched opponent
 		Click(kingdom.m_Towns[2].gameObject, "");
 		Click(kingdom.m_ToStrike);
 		NetEvent town = Request(Protocol.CW_LEAGUE, GDLeague_Kingdom.OP_TOWN_INFO);
 		Assert.Equal(2, town.getInt(3));
 		int tid = town.getInt(7);
-		Reply(Protocol.WC_LEAGUE_RES, e =>
-		{
-			Ok(e, 33);
-			e.putInt(2, 3);
-			e.putInt(tid, 7);
-			e.putInt(800, 32);
-			e.putInt(21, 32);
-			e.putString("zhangfei");
-			e.putInt(1, 4);
-			e.putString("");
-			e.putInt(30, 7);
-			foreach (int v in new int[] { 0, 0, 0, 1300 })
-				e.putInt(v, 32);
-			e.putInt(1, 3);
-			e.putInt(0, GDUnit.MaxActiveHero);
-			for (int i = 0; i < 3; i++)
-			{
-				e.putInt(0, 8);
-				e.putInt(1300, 32);
-				e.putInt(0, 3);
-			}
-			e.putInt(0, 8);
-			for (int i = 0; i < 3; i++)
-			{
-				e.putInt(0, 3);
-				e.putInt(0, 8 + 4 + 1 + 7);
-			}
-		});
+		Reply(Protocol.WC_LEAGUE_RES, e => Town(e, 2, tid));
 		Assert.Equal(800, GameData.League.Kingdom.strikeMoney);
 		Assert.Equal(GDInvade.modeStrike, GameData.Invade.battleMode);
 		SendArms(10);
@@ -543,14 +533,12 @@ public class LeagueJobsTests : BattleJobsTests
 		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 35); foreach (int[] v in new[] { new[] { 0, 3 }, new[] { 100, 7 }, new[] { 100, 7 }, new[] { 1, 3 }, new[] { 50, 32 }, new[] { 800, 32 }, new[] { 30, 32 } }) e.putInt(v[0], v[1]); });
 		Assert.Equal(800, GameData.Mission.LeagueStrike.GetGold());
 		Assert.Equal(30, GameData.Mission.LeagueStrike.GetContribute());
+		NoErrors();
 	}
 
 	// the war (state 2) on kingdom 2, whose capital league 11 holds (level 1, its three stages); its defence info
 	GameObject SiegeView(int holder)
 	{
-		Engine.PlaceholderArrayLengths["GUILeagueBattle_Main.m_To"] = 7;	// the prefabs' seven kingdoms, four creep kinds
-		foreach (string field in new[] { "GUILeagueBattle_SiegeView.m_Arms", "GUILeagueBattle_SiegeAdd.m_Arms", "GUILeagueBattle_SiegeAdd.m_ArmSliders" })
-			Engine.PlaceholderArrayLengths[field] = 4;
 		Click(OpenMine().gameObject, "m_EventOP_4");
 		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 55); e.putInt(2, 3); e.putInt(GDLeague_Battle.STATE_WARING, 8); });
 		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 30); for (int i = 0; i < 7; i++) Kingdom(e, i, i == 2 ? holder : 0, false); });
@@ -604,6 +592,7 @@ public class LeagueJobsTests : BattleJobsTests
 		Assert.True(GameData.Mission.LeagueSiege.getWin());
 		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 50); foreach (int v in new int[] { 30, 200, 900 }) e.putInt(v, 32); });
 		Assert.Equal(30, GameData.Mission.LeagueSiege.GetContribute());
+		NoErrors();
 	}
 
 	[Fact]
@@ -627,6 +616,7 @@ public class LeagueJobsTests : BattleJobsTests
 		Assert.Equal(0, aid.getInt(16));
 		Reply(Protocol.WC_LEAGUE_RES, e => Ok(e, 51));
 		Assert.Equal(2130, GameData.Message._MessageID);
+		NoErrors();
 	}
 
 	[Fact]
@@ -657,5 +647,6 @@ public class LeagueJobsTests : BattleJobsTests
 		Assert.Equal(2125, GameData.Message._MessageID);
 		Assert.True(GameData.League.Battle.applied);
 		Request(Protocol.CW_LEAGUE, GDLeague_Battle.OP_WAR_REG_LIST);
+		NoErrors();
 	}
 }

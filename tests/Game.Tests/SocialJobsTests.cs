@@ -3,7 +3,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-public class SocialJobsTests : SignedInTests
+public class SocialJobsTests : BattleJobsTests
 {
 	// a player as FriendInfo.Unpack reads it (no heroes shown)
 	static void Player(NetEvent e, int uid, string name, bool online)
@@ -20,6 +20,14 @@ public class SocialJobsTests : SignedInTests
 			e.putInt(0, 1);
 	}
 
+	// the screen a button of the main city's bar opens (GUIMain.SelectGame)
+	static GameObject FromCity(int button, string screen)
+	{
+		Click(((GUIMain)UnityEngine.Object.FindObjectOfType(typeof(GUIMain))).m_SystemButton[button]);
+		Pump(() => false, 3);
+		return GameObject.Find(screen + "(Clone)");
+	}
+
 	static Transform Row(Transform list, int i)
 	{
 		return list.GetChild(i);
@@ -33,12 +41,12 @@ public class SocialJobsTests : SignedInTests
 	[Fact]
 	public void FriendListComesOnlineFirstAndAFriendCanBeDeleted()
 	{
-		GUIFriend screen = Open("GUIFriend").GetComponent<GUIFriend>();
-		screen.m_MyFriendList.GetComponent<UIPanel>().clipRange = new Vector4(0, 0, 600, 400);	// the prefab's list window
+		GUIFriend screen = FromCity(19, "GUIFriend").GetComponent<GUIFriend>();
 		Request(Protocol.CW_RELATION, GDFriend.OP_LIST_MEMBER);
 		Reply(Protocol.WC_RELATION_RES, e => { e.putInt(8, 8); e.putInt(2, 8); Player(e, 7, "guanyu", false); Player(e, 8, "zhangfei", true); });
 		Assert.Equal(new[] { "zhangfei", "guanyu" }, GameData.Friend.myFriendList.ConvertAll(f => f.name).ToArray());
 		Assert.Equal("zhangfei", Name(Row(screen.m_MyFriendList, 0)));
+		Assert.True(Row(screen.m_MyFriendList, 1).gameObject.activeSelf);	// both rows in the list's window
 
 		// guanyu comes online, zhangfei leaves
 		Reply(Protocol.WC_RELATION_RES, e => { e.putInt(10, 8); e.putInt(7, 32); });
@@ -49,17 +57,19 @@ public class SocialJobsTests : SignedInTests
 		Row(screen.m_MyFriendList, 0).gameObject.SendMessage("OnClick");
 		Pump(() => false, 3);
 		GameObject op = GameObject.Find("GUIFriendOP(Clone)");
+		Assert.False(op.GetComponent<GUIFriendOP>().m_OPAddFriend.gameObject.activeSelf);	// a friend's actions only
 		Click(op, "m_OPDeleteFriend");
 		Assert.Equal(7, Request(Protocol.CW_RELATION, 4).getInt(32));
 		Reply(Protocol.WC_RELATION_RES, e => { e.putInt(4, 8); e.putInt(7, 32); });
 		Assert.Single(GameData.Friend.myFriendList);
 		Assert.Equal("Friend friendnum1/0", screen.m_FriendListNum.text);
+		NoErrors();
 	}
 
 	[Fact]
 	public void SearchAPlayerAskHimAndAcceptAnotherOnesRequest()
 	{
-		GUIFriend screen = Open("GUIFriend").GetComponent<GUIFriend>();
+		GUIFriend screen = FromCity(19, "GUIFriend").GetComponent<GUIFriend>();
 		Click(screen.gameObject, "m_ToSearchFriend");
 		Request(Protocol.CW_RELATION, GDFriend.OP_PUSH_MEMBER);
 		Reply(Protocol.WC_RELATION_RES, e => { e.putInt(9, 8); e.putInt(1, 8); Player(e, 5, "zhaoyun", true); });
@@ -95,13 +105,16 @@ public class SocialJobsTests : SignedInTests
 		Reply(Protocol.WC_RELATION_RES, e => { e.putInt(3, 8); Player(e, 10, "huangzhong", true); });
 		Assert.Empty(GameData.Friend.requestFriendList);
 		Assert.Equal("huangzhong", GameData.Friend.myFriendList[0].name);
+		NoErrors();
 	}
 
 	[Fact]
 	public void BlacklistAPlayerByNameAndTakeOneOff()
 	{
-		Carry<GUIBlacklist>("GUIBlackList");
-		GUIBlacklist screen = Open<GUIBlacklist>("GUIBlackList");
+		UserInfo(GDUserInfo.IDX_level, 5);
+		Click(FromCity(15, "GUIBattle").GetComponent<GUIBattle>().m_ShowBlackList);	// the plunder's preparation
+		Pump(() => false, 3);
+		GUIBlacklist screen = (GUIBlacklist)UnityEngine.Object.FindObjectOfType(typeof(GUIBlacklist));
 		Request(Protocol.CW_RELATION, GDFriend.OP_BLACKLIST_LIST);
 		Reply(Protocol.WC_RELATION_RES, e => { e.putInt(19, 8); e.putInt(1, 8); Player(e, 12, "caocao", false); });
 		Assert.Equal("caocao  Lv.20", screen.m_List.transform.GetChild(0).Find("GUIBlackList_Name").GetComponent<UILabel>().text);
@@ -121,7 +134,6 @@ public class SocialJobsTests : SignedInTests
 
 		// from the friends screen's blacklist tab: take caocao off
 		GUIFriend friends = Open("GUIFriend").GetComponent<GUIFriend>();
-		friends.m_BlacklistList.GetComponent<UIPanel>().clipRange = new Vector4(0, 0, 600, 400);
 		Click(friends.gameObject, "m_ToBlacklist");
 		friends.m_BlacklistList.GetChild(0).gameObject.SendMessage("OnClick");
 		Pump(() => false, 3);
@@ -130,6 +142,7 @@ public class SocialJobsTests : SignedInTests
 		Reply(Protocol.WC_RELATION_RES, e => { Ok(e, 18); e.putInt(12, 32); });
 		Assert.Equal("lvbu", GameData.Friend.blacklistList[0].name);
 		Assert.Equal("lvbu  Lv.20", screen.m_List.transform.GetChild(0).Find("GUIBlackList_Name").GetComponent<UILabel>().text);
+		NoErrors();
 	}
 
 	// a friend's hero as SupportHeroInfo.Unpack reads it
@@ -151,9 +164,14 @@ public class SocialJobsTests : SignedInTests
 	[Fact]
 	public void BorrowAFriendsHeroBeforeACopyBattle()
 	{
-		GUIFriendSupport window = ((GameObject)UnityEngine.Object.Instantiate(Prefab("GUIFriendSupport"))).GetComponent<GUIFriendSupport>();
-		EventSystem.PushEvent("GUI_FRIENDSUPPORT_GET");	// GUIBattle.GoBattle in copy mode
-		Pump(() => false, 3);
+		// a copy stage's preparation (as the campaign map opens it) with 10 troops; to battle asks for the friends' heroes
+		UserInfo(GDUserInfo.IDX_level, 5, GDUserInfo.IDX_leadership, 20, GDUserInfo.IDX_energy, 10);
+		GameData.Copy.GoCopy(1, 0);
+		Pump(() => false, 10);
+		SendArms(10);
+		GUIFriendSupport window = (GUIFriendSupport)UnityEngine.Object.FindObjectOfType(typeof(GUIFriendSupport));
+		Assert.False(window.m_Window.activeSelf);
+		Click(((GUIBattle)UnityEngine.Object.FindObjectOfType(typeof(GUIBattle))).m_BattleAction);
 		Request(Protocol.CW_RELATION, GDFriend.OP_PUSH_HERO);
 		Reply(Protocol.WC_RELATION_RES, e => { e.putInt(14, 8); e.putInt(2, 8); Support(e, 7, "guanyu", 701); Support(e, 8, "zhangfei", 801); });
 		Assert.True(window.m_Window.activeSelf);
@@ -165,14 +183,15 @@ public class SocialJobsTests : SignedInTests
 		Assert.Equal(801, set.getInt(32));
 		Reply(Protocol.WC_RELATION_RES, e => { Ok(e, 15); Player(e, 8, "zhangfei", true); });
 		Assert.Equal("zhangfei", GameData.Friend.supportUser.name);
+		NoErrors();
 	}
 
 	[Fact]
 	public void ChatInTheWorldChannelButNotInALeagueOneWithoutALeague()
 	{
-		GUIChat chat = ((GameObject)UnityEngine.Object.Instantiate(Prefab("GUIChat"))).GetComponent<GUIChat>();	// GUIMain.ShowChatUI
-		chat._ChannelAction.items.AddRange(new[] { "World", "League", "Private", "Speaker" });	// the prefab's channels
-		chat._ChannelAction.selection = "World";
+		Click(((GUIMain)UnityEngine.Object.FindObjectOfType(typeof(GUIMain))).m_ChatAction);	// the main city's chat button
+		Pump(() => false, 3);
+		GUIChat chat = (GUIChat)UnityEngine.Object.FindObjectOfType(typeof(GUIChat));
 		chat._ChatContext.text = "hello";
 		Click(chat.gameObject, "_SendAction");
 		NetEvent say = Request(Protocol.CW_CHAT, GDChat.CHN_WORLD);
@@ -184,16 +203,17 @@ public class SocialJobsTests : SignedInTests
 		Assert.Equal(2, chat._ChatPanel.transform.childCount);	// the help line and this one
 
 		UserInfo(GDUserInfo.IDX_leagueID, 0);
-		chat._ChannelAction.selection = "League";
+		chat._ChannelAction.selection = chat._ChannelAction.items[1];
 		chat._ChatContext.text = "anyone?";
 		Click(chat.gameObject, "_SendAction");
 		Assert.Equal(369, GameData.Message._MessageID);
+		NoErrors();
 	}
 
 	[Fact]
 	public void RankingsShowAPageAndAnotherKind()
 	{
-		GUIRank rank = Open("GUIRank").GetComponent<GUIRank>();
+		GUIRank rank = FromCity(10, "GUIRank").GetComponent<GUIRank>();
 		// the stand-in takes the first 8 bits for an op: the type (3 bits) and the low 5 bits of the start (0)
 		NetEvent ask = Request(Protocol.CW_RANK, GDRank.Type_Honour);
 		Assert.Equal(0, ask.getInt(5));
@@ -215,14 +235,13 @@ public class SocialJobsTests : SignedInTests
 		Request(Protocol.CW_RANK, GDRank.Type_HeroPower);
 		Reply(Protocol.WC_RANK_RES, e => { e.putInt(GDRank.Type_HeroPower, 3); e.putInt(0, 10); e.putInt(0, 10); });
 		Assert.Equal(0, GameData.Rank.GetRankCount(GDRank.Type_HeroPower));
+		NoErrors();
 	}
 
 	[Fact]
 	public void PersonalPageSetsTheSignatureAndLeavesAMessage()
 	{
-		GameObject bar = (GameObject)UnityEngine.Object.Instantiate(Prefab("GUIPlayerInfoBar"));
-		Pump(() => false, 3);
-		Click(bar, "m_PlayerHeadAction");
+		Click(((GUIPlayerInfoBar)UnityEngine.Object.FindObjectOfType(typeof(GUIPlayerInfoBar))).gameObject, "m_PlayerHeadAction");	// the main city's
 		Assert.Equal(GameData.Login.mUID, Request(Protocol.CW_SNS, GDPersonalInfo.OP_SITUATION_QUERY).getInt(32));
 		Reply(Protocol.WC_SNS_RES, e => { Ok(e, 11); e.putString("liubei"); e.putInt(1, 4); e.putInt(0, 4); e.putString("peach garden"); e.putInt(30, 8); e.putInt(900, 32); });
 		GUIPersonalInfo page = GameObject.Find("GUIPersonalInfo(Clone)").GetComponent<GUIPersonalInfo>();
@@ -243,6 +262,7 @@ public class SocialJobsTests : SignedInTests
 		Assert.Equal("see you", leave.getString());
 		Reply(Protocol.WC_SNS_RES, e => Fail(e, 20, 60));
 		Assert.Equal(60, GameData.Message._MessageID);
+		NoErrors();
 	}
 
 	// a mail as GDMail.ResNormalMail reads it; a system mail (type 0) carries 100 gold
@@ -270,16 +290,11 @@ public class SocialJobsTests : SignedInTests
 	public void MailIsReadCollectedAnsweredAndDeleted()
 	{
 		Reply(Protocol.WC_MAIL_RES, e => { e.putInt(GDMail.OP_LIST, 8); e.putInt(2, 8); Mail(e, 41, true, "", "Gift"); Mail(e, 42, false, "guanyu", "Hello"); });
-		GUIMail mail = Open("GUIMail").GetComponent<GUIMail>();
+		GUIMail mail = FromCity(20, "GUIMail").GetComponent<GUIMail>();
 		Click(mail.gameObject, "m_OptionButton_2");
 		Assert.Equal("Hello", mail.m_MailList.GetChild(0).Find("MailNormalInfo/NormalTitle").GetComponent<UILabel>().text);
 
 		// the gift: reading it tells the server, its gold is collected
-		Carry<GUIMailNormal>("GUIMain_MailRes");
-		GUIWriteMail form = Prefab("GUIMailWrite").GetComponent<GUIWriteMail>();	// its labels are the inputs' (as in the prefab)
-		form.playerName = form.transform.Find("PlayerInput/Info").GetComponent<UILabel>();
-		form.title = form.transform.Find("TitleInput/Info").GetComponent<UILabel>();
-		form.content = form.transform.Find("GUIMain_MailSend_Input/Label").GetComponent<UILabel>();
 		mail.m_MailList.GetChild(1).gameObject.SendMessage("OnClick");
 		Pump(() => false, 3);
 		Assert.Equal(41, Request(Protocol.CW_MAIL, GDMail.OP_VIEW).getInt(32));
@@ -313,5 +328,52 @@ public class SocialJobsTests : SignedInTests
 		Assert.Equal(42, Request(Protocol.CW_MAIL, GDMail.OP_MAILREMOVE).getInt(32));
 		Reply(Protocol.WC_MAIL_RES, e => { e.putInt(GDMail.OP_MAILREMOVE, 8); e.putInt(1, 1); e.putInt(42, 32); });
 		Assert.Single(GameData.Mail.getNormalMail());
+		NoErrors();
+	}
+
+	// a defence report as GDMail.ResDefReport reads it (widths in order; 0 an empty string, -1 the attacker's name):
+	// a plunder (mode 0) I held off, unread, its loot box not yet taken
+	static void Report(NetEvent e, int id, string from)
+	{
+		e.putInt(id, 32);
+		e.putString("2026-12-10 12:30:00");
+		foreach (int w in new[] { 4, 4, 1, 32, 32, 32, 32, 4, 32, 0, 4, 4, 32, -1, 4, 8, 32, 32, 8, 8, 8, 32, 32, 32, 32, 32, 32, 32, 32, 32,
+			1, 1, 32, 0, 4, 32, 32, 32, 32, 32, 32, 32, 32, 32, 8, 8, 8, 32, 32, 32, 32, 32, 32, 32, 32, 32, 1, 1, 1, 1, 1 })
+		{
+			if (w > 0)
+				e.putInt(0, w);
+			else
+				e.putString(w < 0 ? from : "");
+		}
+	}
+
+	[Fact]
+	public void ADefenceReportIsReadAndItsLootBoxShowsTheFlippedCard()
+	{
+		Reply(Protocol.WC_REPORT_RES, e => { e.putInt(GDMail.OP_LIST_DEFENCE, 8); e.putInt(1, 8); Report(e, 51, "caocao"); });
+		GUIMail mail = FromCity(20, "GUIMail").GetComponent<GUIMail>();
+		Click(mail.gameObject, "m_OptionButton_0");
+		Transform row = mail.m_MailList.GetChild(0);
+		Assert.Equal("caocao", row.Find("MailListInfo/GUIMain_Mail_ResPlayerName").GetComponent<UILabel>().text);
+		Click(row.gameObject, "");
+		NetEvent read = Request(Protocol.CW_REPORT, 2);
+		Assert.Equal(51, read.getInt(32));
+		Assert.Equal(1, read.getInt(1));
+		GameObject report = GameObject.Find("GUIMain_MailReport(Clone)");
+		Assert.True(report.GetComponent<GUIMailReport>().m_AddBlackButton.gameObject.activeSelf);
+		Click(report, "m_Close");
+
+		// its loot box: five cards; the second, flipped, shows its reward, the others stay face down
+		Click(row.gameObject, "GUIMain_Mail_Avenge");
+		Assert.Equal(51, Request(Protocol.CW_REPORT, GDMail.OP_BOX_QUERY).getInt(32));
+		Reply(Protocol.WC_REPORT_RES, e => { e.putInt(GDMail.OP_BOX_QUERY, 8); e.putInt(1, 1); e.putInt(51, 32); for (int i = 0; i < 25; i++) e.putInt(0, 8); });
+		GUIMailLucky box = GameObject.Find("GUIMailLucky(Clone)").GetComponent<GUIMailLucky>();
+		Click(box.CardList[1], "");
+		Assert.Equal(1, Request(Protocol.CW_REPORT, GDMail.OP_BOX_GET_ONE).getInt(3));
+		Reply(Protocol.WC_REPORT_RES, e => { e.putInt(GDMail.OP_BOX_GET_ONE, 8); e.putInt(1, 1); e.putInt(1, 3); });
+		Pump(() => false, 50);
+		Assert.True(box.CardList[1].transform.Find("GUIBag_Icon").gameObject.activeSelf);
+		Assert.False(box.CardList[0].transform.Find("GUIBag_Icon").gameObject.activeSelf);
+		NoErrors();
 	}
 }
