@@ -197,10 +197,10 @@ public class ArmyJobsTests : SignedInTests
 	[Fact]
 	public void J26_AHeroDefendsTheFirstFormationAndSlotsOpenByLevel()
 	{
-		UserInfo(GDUserInfo.IDX_nTactic, 3, GDUserInfo.IDX_nTactic0Vice, 0, GDUserInfo.IDX_level, 1, GDUserInfo.IDX_gold, 500);
+		UserInfo(GDUserInfo.IDX_nTactic, 2, GDUserInfo.IDX_nTactic0Vice, 0, GDUserInfo.IDX_level, 1, GDUserInfo.IDX_gold, 500);
 		HeroList(701, 3, 702, 5);
-		Engine.PlaceholderArrayLengths["GUIEmbattleSelector.m_SceneSelect"] = 3;	// the 3 formations
 		GUIEmbattleSelector selector = Open("GUIEmbattleSelector").GetComponent<GUIEmbattleSelector>();
+		Assert.Equal(new[] { true, false }, new[] { selector.m_SceneSelect[1], selector.m_SceneSelect[2] }.Select(b => b.transform.parent.parent.gameObject.activeSelf));	// 2 formations open
 		Click(selector.m_SlotLists[0].transform);
 		Assert.True(selector.m_HeroListWindow.activeSelf);
 		Click(selector.m_HeroLists[1].transform.Find("GUIEmbattle_HeroList_Background"));
@@ -263,7 +263,6 @@ public class ArmyJobsTests : SignedInTests
 		// the three formations are asked for at the start (CW_TACTIC 2); the first has troop 102 in cell 7
 		Assert.Equal(new[] { 0, 1, 2 }, new[] { 0, 1, 2 }.Select(s => Request(Protocol.CW_TACTIC, GDTactic.OP_REQUEST).getInt(3)));
 		Formation(0, 7, 102);
-		Engine.PlaceholderArrayLengths["GUIEmbattleSelector.m_SceneSelect"] = 3;
 		Click(Open("GUIEmbattleSelector").GetComponent<GUIEmbattleSelector>().m_SceneSelect[0]);
 		Assert.True(m_Game.Until(() => MainProcedure.GetGameLevel() is GameLevel_Tactic && GameObject.Find("GUIEmBattleBar") != null));
 		Assert.NotNull(Request(Protocol.CW_TACTIC, GDTactic.OP_UNIT));	// scene 300 asks for the troops again
@@ -330,8 +329,7 @@ public class ArmyJobsTests : SignedInTests
 		Assert.Equal("曹操", GameData.Tactic.GetOtherPlayerName());
 
 		// the level's list of his formations (3 places, 2 his): the second one chosen, scene 301 shows it (an empty one)
-		Engine.PlaceholderArrayLengths["GUIOtherTactic.m_EmbattleList"] = 3;
-		GUIOtherTactic list = Screen<GUIOtherTactic>();
+		GUIOtherTactic list = (GUIOtherTactic)Object.FindObjectOfType(typeof(GUIOtherTactic));
 		Assert.False(list.m_EmbattleList[2].gameObject.activeSelf);
 		Click(list.m_EmbattleList[1]);
 		Assert.True(m_Game.Until(() => MainProcedure.GetGameLevel() != level && MainProcedure.GetGameLevel() is GameLevel_OtherTactic));
@@ -409,7 +407,6 @@ public class ArmyJobsTests : SignedInTests
 				e.putInt(0, i < 8 || i >= 11 ? 32 : 8);
 			Put(e, 1, 1, 0, 4);
 		});
-		Carry<GUIMailReport>("GUIMain_MailReport");
 		GameData.Mail.OpenMail(0, 0);	// as the mail list opens a defence report
 		Pump(() => false, 5);
 		GUIMailReport report = (GUIMailReport)Object.FindObjectOfType(typeof(GUIMailReport));

@@ -100,12 +100,9 @@ public class CampaignJobsTests : BattleJobsTests
 		return city;
 	}
 
-	// The campaign map as GUIMain.SelectGame(16) opens it (its first city and its count panel where its prefab holds them).
+	// The campaign map as GUIMain.SelectGame(16) opens it.
 	GUICopy Map()
 	{
-		GUICopy prefab = ((GameObject)Resources.Load("GUI/GUICopy", typeof(GameObject))).GetComponent<GUICopy>();
-		prefab.m_CityList.Find("GUICopy_City_0");
-		prefab.m_GetCount.transform.parent = prefab.transform.Find("Counts");
 		return Open<GUICopy>("GUICopy");
 	}
 
@@ -115,7 +112,6 @@ public class CampaignJobsTests : BattleJobsTests
 		// On the campaign map (first city taken), the second city's first stage without the stamina it costs: Message 923 and the stamina purchase.
 		SendCity(CopyCity.STATE_CAPTURE);
 		UserInfo(GDUserInfo.IDX_level, 5, GDUserInfo.IDX_energy, 0);
-		Prefab("GUICopy").GetComponent<GUICopy>().m_CityList.Find("GUICopy_City_1");
 		GUICopy map = Map();
 		map.m_CityList.Find("GUICopy_City_1").gameObject.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 		Assert.True(map.m_StartBattle.gameObject.activeSelf);
@@ -130,9 +126,7 @@ public class CampaignJobsTests : BattleJobsTests
 		Click(map.m_StartBattle);
 		Pump(() => false, 10);
 		GUIBattle battle = (GUIBattle)UnityEngine.Object.FindObjectOfType(typeof(GUIBattle));
-		// The friend-support window that the screen holds (path as Task_9 finds it).
-		GUIFriendSupport support = Screen<GUIFriendSupport>();
-		support.transform.parent = battle.transform;
+		GUIFriendSupport support = battle.transform.Find("GUIBattle_FriendSupport").GetComponent<GUIFriendSupport>();
 		Assert.NotNull(WaitFor(Protocol.CW_TACTIC, ActionTacticRes.OP_UNIT));
 
 		// No hero and no troops to send: Message 16, nothing leaves.
@@ -166,11 +160,7 @@ public class CampaignJobsTests : BattleJobsTests
 		Assert.IsType<GameLevel_Copy>(level);
 
 		// The stage's score goes out (CW_COPY 6, that copy); the won reply shows the score form of the in-battle screen.
-		// (With no bombs the screen hides the bomb panel, which is the screen itself in a placeholder: shown again.)
-		OnBattleInCopy onBattle = Screen<OnBattleInCopy>();
-		onBattle.gameObject.SetActive(true);
-		onBattle.m_ScoreForm.SetActive(false);
-		Pump(() => false, 2);
+		OnBattleInCopy onBattle = (OnBattleInCopy)UnityEngine.Object.FindObjectOfType(typeof(OnBattleInCopy));
 		GameData.Mission.CopyMission.SendScoreEvent();
 		Assert.Equal(copy, WaitFor(Protocol.CW_COPY, GDCopy.OP_COPY_SCORE).Event.getInt(32));
 		NetEvent score = new NetEvent(Protocol.WC_COPY_RES);
@@ -185,6 +175,7 @@ public class CampaignJobsTests : BattleJobsTests
 		Send(score);
 		Assert.Equal(60, GameData.Mission.CopyMission.fightTime);
 		Assert.True(onBattle.m_ScoreForm.activeSelf);
+		NoErrors();
 	}
 
 	[Fact]
@@ -249,10 +240,7 @@ public class CampaignJobsTests : BattleJobsTests
 		// the first tap (on no cell) ends the camera's opening path; then the cells of the player's side
 		Pointer(level, level, level);
 		Grid(level, 25, 5);
-		// (With no bombs the screen hides the bomb panel, which is the screen itself in a placeholder: shown again.)
-		OnBattleInCopy onBattle = Screen<OnBattleInCopy>();
-		onBattle.gameObject.SetActive(true);
-		Pump(() => false, 2);
+		OnBattleInCopy onBattle = (OnBattleInCopy)UnityEngine.Object.FindObjectOfType(typeof(OnBattleInCopy));
 
 		// The troops to send (10 of arm 101) are listed; pressed, they are chosen; a tap on a cell of the player's side
 		// throws one in, 9 are left.
@@ -292,6 +280,7 @@ public class CampaignJobsTests : BattleJobsTests
 		GameData.Message.MessageOK();
 		Assert.False(level.IsGameRunning());
 		Assert.False(GameData.Mission.CopyMission.getWin());
+		NoErrors();
 	}
 
 	[Fact]
@@ -307,8 +296,8 @@ public class CampaignJobsTests : BattleJobsTests
 		GUICopy map = Map();
 		Assert.Equal(city.cityID, WaitFor(Protocol.CW_COPY, GDCopy.OP_RANSOM_TIME_UP).Event.getInt(8));
 
-		// Income of one city and of all (CW_COPY 1, 2).
-		GameData.City.RequestGetResource(city.cityID);
+		// Income of one city (its resource bar pressed) and of all (CW_COPY 1, 2).
+		map.m_CityList.Find("GUICopy_City_0/GUICopy_City_ResourceBar").gameObject.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 		Assert.Equal(city.cityID, WaitFor(Protocol.CW_COPY, GDCity.OP_HARVEST).Event.getInt(10));
 		Click(map.m_GetResourceOneKey);
 		Assert.NotNull(WaitFor(Protocol.CW_COPY, GDCity.OP_HARVEST_ONEKEY));
@@ -322,6 +311,7 @@ public class CampaignJobsTests : BattleJobsTests
 		refused.putInt(923, 10);
 		Send(refused);
 		Assert.Equal(923, GameData.Message._MessageID);
+		NoErrors();
 	}
 
 	[Fact]
@@ -370,6 +360,7 @@ public class CampaignJobsTests : BattleJobsTests
 		NetEvent score = Request(Protocol.CW_COPY, GDCopy.OP_COPY_SCORE);
 		Assert.Equal(2, score.getInt(32));
 		Assert.Equal(1, score.getInt(1));
+		NoErrors();
 	}
 
 	// The story screen of the next level loaded, with the panels that its prefab holds by story state: Intrada,
@@ -398,11 +389,8 @@ public class CampaignJobsTests : BattleJobsTests
 		Send(play);
 		Assert.True(m_Game.Until(() => MainProcedure.GetGameLevel() is GameLevel_Copy));
 		// The in-battle screen's score form holds the score screen, hidden until the score comes.
-		OnBattleInCopy onBattle = Screen<OnBattleInCopy>();
-		onBattle.gameObject.SetActive(true);
-		onBattle.m_ScoreForm.SetActive(false);
-		GUIBattleScore score = Screen<GUIBattleScore>();
-		score.transform.parent = onBattle.m_ScoreForm.transform;
+		OnBattleInCopy onBattle = (OnBattleInCopy)UnityEngine.Object.FindObjectOfType(typeof(OnBattleInCopy));
+		Assert.False(onBattle.m_ScoreForm.activeSelf);
 
 		// The won stage's score (CW_COPY 6): 75 s, the four gains in the reply's order, one item.
 		GameData.Mission.CopyMission.SendScoreEvent();
@@ -421,6 +409,7 @@ public class CampaignJobsTests : BattleJobsTests
 		});
 		// The score screen: the time, all of it left (S); nothing killed or taken, so the total grade is D.
 		Assert.True(onBattle.m_ScoreForm.activeSelf);
+		GUIBattleScore score = (GUIBattleScore)UnityEngine.Object.FindObjectOfType(typeof(GUIBattleScore));
 		Assert.Equal("01:15", score.m_ScoreList[0].text);
 		Assert.Equal("UI_jiangli_s", score.m_ScoreIcon[0].spriteName);
 		Assert.Equal("UI_jiangli_D", score.m_ScoreIcon[3].spriteName);
@@ -434,8 +423,7 @@ public class CampaignJobsTests : BattleJobsTests
 		Assert.False(report.BattleReport.activeSelf);
 
 		// The copy report that it holds counts the gains up and shows the grade and the one item.
-		GUICopyReport copy = Screen<GUICopyReport>();
-		copy.transform.parent = report.CopyReport.transform;
+		GUICopyReport copy = report.CopyReport.GetComponentInChildren<GUICopyReport>();
 		Pump(() => copy.m_Gain[3].text == "40", 100);
 		Assert.Equal(new[] { "10", "20", "30", "40" }, Array.ConvertAll(copy.m_Gain, g => g.text)[0..4]);
 		Assert.Equal("UI_jiangli_D", copy.m_valucation.spriteName);
@@ -447,6 +435,7 @@ public class CampaignJobsTests : BattleJobsTests
 		Click(report.CopyReturn);
 		Pump(() => false, 3);
 		Assert.IsType<GUICopy>(GUISystem.getCurrentLayer());
+		NoErrors();
 	}
 
 	[Fact]
@@ -495,19 +484,15 @@ public class CampaignJobsTests : BattleJobsTests
 		});
 		Assert.False(hero.isInvade());
 		Assert.Equal("[48eb57]0/0", battle.m_CurrentCost.text);
+		NoErrors();
 	}
 
 	[Fact]
 	public void HeroInBattleFiresHisFinalSkillWithEnoughAnger()
 	{
-		SendHero();
-		Assert.True(GameData.Copy.loadCopy(1));
-		GameData.Mission.CopyMission.StartMission();
-		Assert.True(m_Game.Until(() => MainProcedure.GetGameLevel() is GameLevel_Copy));
-		GameLevel level = MainProcedure.GetGameLevel();
-		m_Game.Until(() => false, 30);
-		level.StartGame();
-		GUIExSkill exSkill = Screen<GUIExSkill>();
+		SendHero(i => i == 4 ? 1000 : 0);	// HP 1000
+		GameLevel level = StartStage();
+		GUIExSkill exSkill = (GUIExSkill)UnityEngine.Object.FindObjectOfType(typeof(GUIExSkill));
 
 		// The hero thrown in (where ThrowAI's ray hit): his final skill's button comes to the bar.
 		level.GenUnit(new RaycastHit { point = new Vector3(20, 0, 0) }, GameData.Unit.GetSelfHeroInfoByID(7001));
@@ -524,5 +509,6 @@ public class CampaignJobsTests : BattleJobsTests
 		Assert.Equal(0.3f, Time.timeScale);
 		Pump(() => false, 2);
 		Assert.Null(Item(exSkill.m_HeroList, "m_HeroBaseUnit", 0));
+		NoErrors();
 	}
 }

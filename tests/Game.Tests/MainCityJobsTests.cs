@@ -246,12 +246,7 @@ public class MainCityJobsTests : SignedInTests
 
 		// in a battle (a campaign stage): confirmed, the stage is lost
 		UserInfo(GDUserInfo.IDX_level, 1);
-		Assert.True(GameData.Copy.loadCopy(1));
-		GameData.Mission.CopyMission.StartMission();
-		Assert.True(m_Game.Until(() => MainProcedure.GetGameLevel() is GameLevel_Copy));
-		GameLevel level = MainProcedure.GetGameLevel();
-		m_Game.Until(() => false, 30);
-		level.StartGame();
+		GameLevel level = StartStage();
 		BackKey();
 		Assert.Equal(14, GameData.Message._MessageID);
 		GameData.Message.MessageOK();

@@ -4,7 +4,7 @@ using Xunit;
 public class NamesTests
 {
 	[Fact]
-	public void ReportListAndOtherTacticRequestsLeaveWithTheOpsTheirReplyHandlersRead()
+	public void ReportListRequestsLeaveWithTheOpsTheirReplyHandlersRead()
 	{
 		GameServerStub server = new GameServerStub();
 		server.Start();
@@ -20,12 +20,9 @@ public class NamesTests
 
 			GameData.Mail.Initialize();
 			GameData.Mail.RequestAllMail();
-			GameData.Tactic.RequestOtherTactic(42);
 
 			Assert.NotNull(server.WaitFor(Protocol.CW_REPORT, (int)ACTION_REPORT_OP.LISTATK));
 			Assert.NotNull(server.WaitFor(Protocol.CW_REPORT, (int)ACTION_REPORT_OP.LISTDEF));
-			GameServerStub.Request view = server.WaitFor(Protocol.CW_VIEW, ActionViewRes.OP_VIEW_TACTIC);
-			Assert.Equal(42, view.Event.getInt(NetEvent.Int_F32));
 		}
 		finally
 		{

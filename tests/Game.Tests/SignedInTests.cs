@@ -43,6 +43,18 @@ public abstract class SignedInTests : IDisposable
 		return m_Server.WaitFor(protocol, op, timeoutMs, from < 0 ? m_Game.FirstRequest : from);
 	}
 
+	// copy 1's first stage started as GDCopy.ResCopyPlay starts it (scene 400), its battle begun
+	protected GameLevel StartStage()
+	{
+		Assert.True(GameData.Copy.loadCopy(1));
+		GameData.Mission.CopyMission.StartMission();
+		Assert.True(m_Game.Until(() => MainProcedure.GetGameLevel() is GameLevel_Copy));
+		GameLevel level = MainProcedure.GetGameLevel();
+		m_Game.Until(() => false, 30);
+		level.StartGame();
+		return level;
+	}
+
 	// the cells of a level's grid as its scene holds them: box colliders on layer 11, here rows of 5 around the point
 	// the level's camera looks at (and no target for it to follow, whose empty slot a placeholder filled)
 	protected static void Grid(GameLevel level, int first, int count)

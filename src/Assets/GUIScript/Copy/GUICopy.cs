@@ -89,6 +89,8 @@ public class GUICopy : GUIBase
             info.button.onPressArg = i;
             info.button.onDrag = MoveMap;
             info.button.onDragArg = i;
+            info.resourceBar.GetComponent<UIButton>().onPress = GetResource;
+            info.resourceBar.GetComponent<UIButton>().onPressArg = i;
         }
 
         _CityData = DBCManager.getDBC("City");
