@@ -289,7 +289,7 @@ public class BattleTests
 		{
 			game.SignIn(GameDriver.NewName(), "pw");
 			// Each stage starts with its story "Game" (Copy_1000.xml); the last one's end opens the register screen.
-			List<GameLevel> stages = PlayUntil(game, MT_TYPE.MT_EXPERIENCE, () => StoryPanels() && GameObject.Find("GUIRegister(Clone)") != null, delegate(GameLevel level)
+			List<GameLevel> stages = PlayUntil(game, MT_TYPE.MT_EXPERIENCE, () => GameObject.Find("GUIRegister(Clone)") != null, delegate(GameLevel level)
 			{
 				level.GenUnit(new RaycastHit { point = new Vector3(20, 0, 0) }, BaseInfo.Gen(BaseInfo.TYPE_ARM, 4, 1));
 				level.GenUnit(new RaycastHit { point = new Vector3(20, 0, 5) }, BaseInfo.Gen(BaseInfo.TYPE_ARM, 5, 1));
@@ -299,14 +299,5 @@ public class BattleTests
 			Assert.IsType<GameLevel_Experience>(stages[0]);
 			Assert.True(GameData.Mission.ExperienceMission.getWin());
 		}
-	}
-
-	// The story panels that GUIStory's prefab holds by story state (Intrada, Dialogue, Game, Animation): the Game one.
-	static bool StoryPanels()
-	{
-		GUIStory story = (GUIStory)Object.FindObjectOfType(typeof(GUIStory));
-		if (story != null && story.m_StoryList == null)
-			story.m_StoryList = new Story_Base[] { null, null, story.transform.Find("Story_Game").GetComponent<Story_Game>() };
-		return true;
 	}
 }

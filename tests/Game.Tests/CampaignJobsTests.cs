@@ -363,15 +363,11 @@ public class CampaignJobsTests : BattleJobsTests
 		NoErrors();
 	}
 
-	// The story screen of the next level loaded, with the panels that its prefab holds by story state: Intrada,
-	// Dialogue, Game, Animation.
+	// The story screen of the next level loaded.
 	static GUIStory Story(GUIStory last)
 	{
 		GUIStory story = null;
 		Pump(() => (story = (GUIStory)UnityEngine.Object.FindObjectOfType(typeof(GUIStory))) != null && !ReferenceEquals(story, last), 200);
-		Transform t = story.transform;
-		story.m_StoryList = new Story_Base[] { t.Find("Story_Intrada").GetComponent<Story_Intrada>(), t.Find("Story_Dailogue").GetComponent<Story_Dailogue>(),
-			t.Find("Story_Game").GetComponent<Story_Game>(), t.Find("Story_Animation").GetComponent<Story_Animation>() };
 		return story;
 	}
 
