@@ -80,8 +80,8 @@ public class CampaignJobsTests : BattleJobsTests
 		base.Dispose();
 	}
 
-	// The city list reply (GDCity.ResCityList): the first city in that state for an hour, taken by "Caocao" (uid 7).
-	CopyCity SendCity(int state)
+	// The city list reply (GDCity.ResCityList): the first city in that state and harvested `hours` ago, taken by "Caocao" (uid 7).
+	CopyCity SendCity(int state, int hours = 1)
 	{
 		CopyCity city = GameData.City.getByIndex(0);
 		NetEvent list = new NetEvent(Protocol.WC_COPY_RES);
@@ -90,7 +90,7 @@ public class CampaignJobsTests : BattleJobsTests
 		list.putInt(city.cityID, 10);
 		list.putInt(state, 3);
 		list.putInt(0, 2 + 4 * 3);
-		int hourAgo = (int)((MainProcedure.getServerTime().AddHours(-1) - MainProcedure.ConvertTime(0)).TotalSeconds);
+		int hourAgo = (int)((MainProcedure.getServerTime().AddHours(-hours) - MainProcedure.ConvertTime(0)).TotalSeconds);
 		list.putInt(hourAgo, 32);
 		list.putInt(hourAgo, 32);
 		list.putInt(7, 32);
@@ -296,9 +296,7 @@ public class CampaignJobsTests : BattleJobsTests
 		GUICopy map = Map();
 		Assert.Equal(city.cityID, WaitFor(Protocol.CW_COPY, GDCopy.OP_RANSOM_TIME_UP).Event.getInt(8));
 
-		// Income of one city (its resource bar pressed) and of all (CW_COPY 1, 2).
-		map.m_CityList.Find("GUICopy_City_0/GUICopy_City_ResourceBar").gameObject.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
-		Assert.Equal(city.cityID, WaitFor(Protocol.CW_COPY, GDCity.OP_HARVEST).Event.getInt(10));
+		// Income of all cities (CW_COPY 2).
 		Click(map.m_GetResourceOneKey);
 		Assert.NotNull(WaitFor(Protocol.CW_COPY, GDCity.OP_HARVEST_ONEKEY));
 
@@ -311,6 +309,16 @@ public class CampaignJobsTests : BattleJobsTests
 		refused.putInt(923, 10);
 		Send(refused);
 		Assert.Equal(923, GameData.Message._MessageID);
+
+		// Taken back, harvested an hour ago: its bar holds its most (100 gold, its "lmt"); pressed, it collects (CW_COPY 1)
+		// and the city list that follows (harvested now) empties it.
+		SendCity(CopyCity.STATE_CAPTURE);
+		Transform bar = map.m_CityList.Find("GUICopy_City_0/GUICopy_City_ResourceBar");
+		Assert.Equal("100", Label(bar.gameObject, "GUICopy_City_Resource"));
+		bar.gameObject.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+		Assert.Equal(city.cityID, WaitFor(Protocol.CW_COPY, GDCity.OP_HARVEST).Event.getInt(10));
+		SendCity(CopyCity.STATE_CAPTURE, 0);
+		Assert.Equal("0", Label(bar.gameObject, "GUICopy_City_Resource"));
 		NoErrors();
 	}
 
