@@ -42,7 +42,7 @@ public static partial class HostMain
 		GameObject copyReport = Prefab("GUI/GUIBattleReport").GetComponent<GUIBattleReport>().CopyReport;
 		copyReport.transform.Find("GUICopyReport").GetComponent<GUICopyReport>();
 		copyReport.SetActive(false);
-		// a defence report's screen
+		// the report screen of a mail (its prefab named otherwise than its class)
 		Prefab("GUI/GUIMain_MailReport").GetComponent<GUIMailReport>();
 	}
 }

@@ -134,8 +134,9 @@ public class CampaignJobsTests : BattleJobsTests
 		Click(battle.m_BattleAction);
 		Assert.Null(WaitFor(Protocol.CW_RELATION, ActionFriend.OP_PUSH_HERO, 200));
 
-		// The army reply (10 of arm 101); the friends' support heroes are asked for, none is chosen.
+		// The army reply (10 of arm 101); the friends' support heroes are asked for (the window shown with them), none is chosen.
 		SendArms(10);
+		Assert.False(support.m_Window.activeSelf);
 		Click(battle.m_BattleAction);
 		Assert.NotNull(WaitFor(Protocol.CW_RELATION, ActionFriend.OP_PUSH_HERO));
 		NetEvent heroes = new NetEvent(Protocol.WC_RELATION_RES);
