@@ -80,8 +80,8 @@ public class CampaignJobsTests : BattleJobsTests
 		base.Dispose();
 	}
 
-	// The city list reply (GDCity.ResCityList): the first city in that state for an hour, taken by "Caocao" (uid 7).
-	CopyCity SendCity(int state)
+	// The city list reply (GDCity.ResCityList): the first city in that state and harvested `hours` ago, taken by "Caocao" (uid 7).
+	CopyCity SendCity(int state, int hours = 1)
 	{
 		CopyCity city = GameData.City.getByIndex(0);
 		NetEvent list = new NetEvent(Protocol.WC_COPY_RES);
@@ -90,7 +90,7 @@ public class CampaignJobsTests : BattleJobsTests
 		list.putInt(city.cityID, 10);
 		list.putInt(state, 3);
 		list.putInt(0, 2 + 4 * 3);
-		int hourAgo = (int)((MainProcedure.getServerTime().AddHours(-1) - MainProcedure.ConvertTime(0)).TotalSeconds);
+		int hourAgo = (int)((MainProcedure.getServerTime().AddHours(-hours) - MainProcedure.ConvertTime(0)).TotalSeconds);
 		list.putInt(hourAgo, 32);
 		list.putInt(hourAgo, 32);
 		list.putInt(7, 32);
@@ -100,12 +100,9 @@ public class CampaignJobsTests : BattleJobsTests
 		return city;
 	}
 
-	// The campaign map as GUIMain.SelectGame(16) opens it (its first city and its count panel where its prefab holds them).
+	// The campaign map as GUIMain.SelectGame(16) opens it.
 	GUICopy Map()
 	{
-		GUICopy prefab = ((GameObject)Resources.Load("GUI/GUICopy", typeof(GameObject))).GetComponent<GUICopy>();
-		prefab.m_CityList.Find("GUICopy_City_0");
-		prefab.m_GetCount.transform.parent = prefab.transform.Find("Counts");
 		return Open<GUICopy>("GUICopy");
 	}
 
@@ -115,7 +112,6 @@ public class CampaignJobsTests : BattleJobsTests
 		// On the campaign map (first city taken), the second city's first stage without the stamina it costs: Message 923 and the stamina purchase.
 		SendCity(CopyCity.STATE_CAPTURE);
 		UserInfo(GDUserInfo.IDX_level, 5, GDUserInfo.IDX_energy, 0);
-		Prefab("GUICopy").GetComponent<GUICopy>().m_CityList.Find("GUICopy_City_1");
 		GUICopy map = Map();
 		map.m_CityList.Find("GUICopy_City_1").gameObject.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 		Assert.True(map.m_StartBattle.gameObject.activeSelf);
@@ -130,9 +126,7 @@ public class CampaignJobsTests : BattleJobsTests
 		Click(map.m_StartBattle);
 		Pump(() => false, 10);
 		GUIBattle battle = (GUIBattle)UnityEngine.Object.FindObjectOfType(typeof(GUIBattle));
-		// The friend-support window that the screen holds (path as Task_9 finds it).
-		GUIFriendSupport support = Screen<GUIFriendSupport>();
-		support.transform.parent = battle.transform;
+		GUIFriendSupport support = battle.transform.Find("GUIBattle_FriendSupport").GetComponent<GUIFriendSupport>();
 		Assert.NotNull(WaitFor(Protocol.CW_TACTIC, ActionTacticRes.OP_UNIT));
 
 		// No hero and no troops to send: Message 16, nothing leaves.
@@ -140,8 +134,9 @@ public class CampaignJobsTests : BattleJobsTests
 		Click(battle.m_BattleAction);
 		Assert.Null(WaitFor(Protocol.CW_RELATION, ActionFriend.OP_PUSH_HERO, 200));
 
-		// The army reply (10 of arm 101); the friends' support heroes are asked for, none is chosen.
+		// The army reply (10 of arm 101); the friends' support heroes are asked for (the window shown with them), none is chosen.
 		SendArms(10);
+		Assert.False(support.m_Window.activeSelf);
 		Click(battle.m_BattleAction);
 		Assert.NotNull(WaitFor(Protocol.CW_RELATION, ActionFriend.OP_PUSH_HERO));
 		NetEvent heroes = new NetEvent(Protocol.WC_RELATION_RES);
@@ -166,11 +161,7 @@ public class CampaignJobsTests : BattleJobsTests
 		Assert.IsType<GameLevel_Copy>(level);
 
 		// The stage's score goes out (CW_COPY 6, that copy); the won reply shows the score form of the in-battle screen.
-		// (With no bombs the screen hides the bomb panel, which is the screen itself in a placeholder: shown again.)
-		OnBattleInCopy onBattle = Screen<OnBattleInCopy>();
-		onBattle.gameObject.SetActive(true);
-		onBattle.m_ScoreForm.SetActive(false);
-		Pump(() => false, 2);
+		OnBattleInCopy onBattle = (OnBattleInCopy)UnityEngine.Object.FindObjectOfType(typeof(OnBattleInCopy));
 		GameData.Mission.CopyMission.SendScoreEvent();
 		Assert.Equal(copy, WaitFor(Protocol.CW_COPY, GDCopy.OP_COPY_SCORE).Event.getInt(32));
 		NetEvent score = new NetEvent(Protocol.WC_COPY_RES);
@@ -185,6 +176,7 @@ public class CampaignJobsTests : BattleJobsTests
 		Send(score);
 		Assert.Equal(60, GameData.Mission.CopyMission.fightTime);
 		Assert.True(onBattle.m_ScoreForm.activeSelf);
+		NoErrors();
 	}
 
 	[Fact]
@@ -249,10 +241,7 @@ public class CampaignJobsTests : BattleJobsTests
 		// the first tap (on no cell) ends the camera's opening path; then the cells of the player's side
 		Pointer(level, level, level);
 		Grid(level, 25, 5);
-		// (With no bombs the screen hides the bomb panel, which is the screen itself in a placeholder: shown again.)
-		OnBattleInCopy onBattle = Screen<OnBattleInCopy>();
-		onBattle.gameObject.SetActive(true);
-		Pump(() => false, 2);
+		OnBattleInCopy onBattle = (OnBattleInCopy)UnityEngine.Object.FindObjectOfType(typeof(OnBattleInCopy));
 
 		// The troops to send (10 of arm 101) are listed; pressed, they are chosen; a tap on a cell of the player's side
 		// throws one in, 9 are left.
@@ -292,6 +281,7 @@ public class CampaignJobsTests : BattleJobsTests
 		GameData.Message.MessageOK();
 		Assert.False(level.IsGameRunning());
 		Assert.False(GameData.Mission.CopyMission.getWin());
+		NoErrors();
 	}
 
 	[Fact]
@@ -307,9 +297,7 @@ public class CampaignJobsTests : BattleJobsTests
 		GUICopy map = Map();
 		Assert.Equal(city.cityID, WaitFor(Protocol.CW_COPY, GDCopy.OP_RANSOM_TIME_UP).Event.getInt(8));
 
-		// Income of one city and of all (CW_COPY 1, 2).
-		GameData.City.RequestGetResource(city.cityID);
-		Assert.Equal(city.cityID, WaitFor(Protocol.CW_COPY, GDCity.OP_HARVEST).Event.getInt(10));
+		// Income of all cities (CW_COPY 2).
 		Click(map.m_GetResourceOneKey);
 		Assert.NotNull(WaitFor(Protocol.CW_COPY, GDCity.OP_HARVEST_ONEKEY));
 
@@ -322,6 +310,17 @@ public class CampaignJobsTests : BattleJobsTests
 		refused.putInt(923, 10);
 		Send(refused);
 		Assert.Equal(923, GameData.Message._MessageID);
+
+		// Taken back, harvested an hour ago: its bar holds its most (100 gold, its "lmt"); pressed, it collects (CW_COPY 1)
+		// and the city list that follows (harvested now) empties it.
+		SendCity(CopyCity.STATE_CAPTURE);
+		Transform bar = map.m_CityList.Find("GUICopy_City_0/GUICopy_City_ResourceBar");
+		Assert.Equal("100", Label(bar.gameObject, "GUICopy_City_Resource"));
+		bar.gameObject.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+		Assert.Equal(city.cityID, WaitFor(Protocol.CW_COPY, GDCity.OP_HARVEST).Event.getInt(10));
+		SendCity(CopyCity.STATE_CAPTURE, 0);
+		Assert.Equal("0", Label(bar.gameObject, "GUICopy_City_Resource"));
+		NoErrors();
 	}
 
 	[Fact]
@@ -370,17 +369,14 @@ public class CampaignJobsTests : BattleJobsTests
 		NetEvent score = Request(Protocol.CW_COPY, GDCopy.OP_COPY_SCORE);
 		Assert.Equal(2, score.getInt(32));
 		Assert.Equal(1, score.getInt(1));
+		NoErrors();
 	}
 
-	// The story screen of the next level loaded, with the panels that its prefab holds by story state: Intrada,
-	// Dialogue, Game, Animation.
+	// The story screen of the next level loaded.
 	static GUIStory Story(GUIStory last)
 	{
 		GUIStory story = null;
 		Pump(() => (story = (GUIStory)UnityEngine.Object.FindObjectOfType(typeof(GUIStory))) != null && !ReferenceEquals(story, last), 200);
-		Transform t = story.transform;
-		story.m_StoryList = new Story_Base[] { t.Find("Story_Intrada").GetComponent<Story_Intrada>(), t.Find("Story_Dailogue").GetComponent<Story_Dailogue>(),
-			t.Find("Story_Game").GetComponent<Story_Game>(), t.Find("Story_Animation").GetComponent<Story_Animation>() };
 		return story;
 	}
 
@@ -398,11 +394,8 @@ public class CampaignJobsTests : BattleJobsTests
 		Send(play);
 		Assert.True(m_Game.Until(() => MainProcedure.GetGameLevel() is GameLevel_Copy));
 		// The in-battle screen's score form holds the score screen, hidden until the score comes.
-		OnBattleInCopy onBattle = Screen<OnBattleInCopy>();
-		onBattle.gameObject.SetActive(true);
-		onBattle.m_ScoreForm.SetActive(false);
-		GUIBattleScore score = Screen<GUIBattleScore>();
-		score.transform.parent = onBattle.m_ScoreForm.transform;
+		OnBattleInCopy onBattle = (OnBattleInCopy)UnityEngine.Object.FindObjectOfType(typeof(OnBattleInCopy));
+		Assert.False(onBattle.m_ScoreForm.activeSelf);
 
 		// The won stage's score (CW_COPY 6): 75 s, the four gains in the reply's order, one item.
 		GameData.Mission.CopyMission.SendScoreEvent();
@@ -421,6 +414,7 @@ public class CampaignJobsTests : BattleJobsTests
 		});
 		// The score screen: the time, all of it left (S); nothing killed or taken, so the total grade is D.
 		Assert.True(onBattle.m_ScoreForm.activeSelf);
+		GUIBattleScore score = (GUIBattleScore)UnityEngine.Object.FindObjectOfType(typeof(GUIBattleScore));
 		Assert.Equal("01:15", score.m_ScoreList[0].text);
 		Assert.Equal("UI_jiangli_s", score.m_ScoreIcon[0].spriteName);
 		Assert.Equal("UI_jiangli_D", score.m_ScoreIcon[3].spriteName);
@@ -434,8 +428,7 @@ public class CampaignJobsTests : BattleJobsTests
 		Assert.False(report.BattleReport.activeSelf);
 
 		// The copy report that it holds counts the gains up and shows the grade and the one item.
-		GUICopyReport copy = Screen<GUICopyReport>();
-		copy.transform.parent = report.CopyReport.transform;
+		GUICopyReport copy = report.CopyReport.GetComponentInChildren<GUICopyReport>();
 		Pump(() => copy.m_Gain[3].text == "40", 100);
 		Assert.Equal(new[] { "10", "20", "30", "40" }, Array.ConvertAll(copy.m_Gain, g => g.text)[0..4]);
 		Assert.Equal("UI_jiangli_D", copy.m_valucation.spriteName);
@@ -447,6 +440,7 @@ public class CampaignJobsTests : BattleJobsTests
 		Click(report.CopyReturn);
 		Pump(() => false, 3);
 		Assert.IsType<GUICopy>(GUISystem.getCurrentLayer());
+		NoErrors();
 	}
 
 	[Fact]
@@ -495,19 +489,15 @@ public class CampaignJobsTests : BattleJobsTests
 		});
 		Assert.False(hero.isInvade());
 		Assert.Equal("[48eb57]0/0", battle.m_CurrentCost.text);
+		NoErrors();
 	}
 
 	[Fact]
 	public void HeroInBattleFiresHisFinalSkillWithEnoughAnger()
 	{
-		SendHero();
-		Assert.True(GameData.Copy.loadCopy(1));
-		GameData.Mission.CopyMission.StartMission();
-		Assert.True(m_Game.Until(() => MainProcedure.GetGameLevel() is GameLevel_Copy));
-		GameLevel level = MainProcedure.GetGameLevel();
-		m_Game.Until(() => false, 30);
-		level.StartGame();
-		GUIExSkill exSkill = Screen<GUIExSkill>();
+		SendHero(i => i == 4 ? 1000 : 0);	// HP 1000
+		GameLevel level = StartStage();
+		GUIExSkill exSkill = (GUIExSkill)UnityEngine.Object.FindObjectOfType(typeof(GUIExSkill));
 
 		// The hero thrown in (where ThrowAI's ray hit): his final skill's button comes to the bar.
 		level.GenUnit(new RaycastHit { point = new Vector3(20, 0, 0) }, GameData.Unit.GetSelfHeroInfoByID(7001));
@@ -524,5 +514,6 @@ public class CampaignJobsTests : BattleJobsTests
 		Assert.Equal(0.3f, Time.timeScale);
 		Pump(() => false, 2);
 		Assert.Null(Item(exSkill.m_HeroList, "m_HeroBaseUnit", 0));
+		NoErrors();
 	}
 }
