@@ -42,7 +42,5 @@ public static partial class HostMain
 		GameObject copyReport = Prefab("GUI/GUIBattleReport").GetComponent<GUIBattleReport>().CopyReport;
 		copyReport.transform.Find("GUICopyReport").GetComponent<GUICopyReport>();
 		copyReport.SetActive(false);
-		// the report screen of a mail (its prefab named otherwise than its class)
-		Prefab("GUI/GUIMain_MailReport").GetComponent<GUIMailReport>();
 	}
 }

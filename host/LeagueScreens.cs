@@ -48,9 +48,6 @@ public static partial class HostMain
 		foreach (UIButton b in new[] { op.m_OPAddFriend, op.m_OPDeleteFriend, op.m_OPAddBlack, op.m_OPDeleteBlack, op.m_OPMail,
 			op.m_OPSuppress, op.m_OPAcceptFriend, op.m_OPRejectFriend, op.m_OPToWanted, op.m_WatchTactics, op.m_WatchHeros, op.m_WatchInfo })
 			b.gameObject.SetActive(false);
-		// a copy's preparation screen holds the friends' support window (hidden until their heroes come), as Task_9 finds it
-		GUIFriendSupport support = Prefab("GUI/GUIBattle").Find("GUIBattle_FriendSupport").GetComponent<GUIFriendSupport>();
-		support.m_Window.SetActive(false);
 		// the mail form's name, title and text are its inputs' labels; a loot box's cards turn only when flipped
 		GUIWriteMail write = Prefab("GUI/GUIMailWrite").GetComponent<GUIWriteMail>();
 		write.playerName = write.transform.Find("PlayerInput/Info").GetComponent<UILabel>();
