@@ -4,6 +4,10 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using UnityEngine;
+using Xunit;
+
+// The engine is one world per process: no two tests run at once.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 // Drives the real start in one process, as the host does: the game server stand-in on loopback, the settings folder
 // (a temp folder with Game.cfg pointing at the stand-in), the scene roots, frames ticked until a condition holds.
