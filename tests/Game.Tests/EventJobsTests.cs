@@ -108,7 +108,7 @@ public class EventJobsTests : SignedInTests
 		Click(row.gameObject, "Task_Accept");
 		Assert.Equal(1, Request(Protocol.CW_ACT_DAILYTASK, Event_DailyTask.OP_ACCEPT).getInt(8));
 		Reply(Protocol.WC_ACT_DAILYTASK_RES, e => Ok(e, 0));
-		Daily(1);	// the task's accept mark (Daily_Task target_accept)
+		Daily(100);	// the first task's accept mark (Daily_Task target_accept)
 		Assert.True(row.Find("Task_Abandon").gameObject.activeSelf);
 		Click(row.gameObject, "Task_Abandon");
 		Request(Protocol.CW_ACT_DAILYTASK, Event_DailyTask.OP_ABANDON);

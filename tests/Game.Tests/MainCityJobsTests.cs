@@ -346,6 +346,10 @@ public class MainCityJobsTests : SignedInTests
 		Assert.Equal("1", GameData.Message.getParam(0));
 		UserInfo(GDUserInfo.IDX_level, 1);
 		Assert.True(GameData.GUISwitch.CheckSwitch(31));
+		// each system the level opens waits as a "function opened" icon; tapped, it shows the system's name
+		GUISysNotice notices = Screen<GUISysNotice>();
+		Click(notices.m_Contrainer.GetChild(0).gameObject);
+		Assert.Equal(Dic.get("ui_limit_dic_name_0"), notices.m_NewSystem.m_SysName.text);
 
 		// the tips: a random one, and shortcuts to the systems open at this level (here to combining)
 		Click(main.m_ShowAdvice.gameObject);

@@ -34,6 +34,7 @@ public abstract class SignedInTests : IDisposable
 	public virtual void Dispose()
 	{
 		UserInfo(GDUserInfo.IDX_level, 0, GDUserInfo.IDX_leadership, 0, GDUserInfo.IDX_energy, 0, GDUserInfo.IDX_maxenergy, 0, GDUserInfo.IDX_vip, 0);
+		GameData.SysNotice.noticeList.Clear();	// the systems a level opened wait there as icons
 		m_Game.Dispose();
 	}
 
@@ -216,7 +217,7 @@ public abstract class SignedInTests : IDisposable
 	protected static void NoErrors()
 	{
 		string[] errors = Engine.Errors.FindAll(e => !e.Contains("load Model fail") && !e.Contains("Generator UI Model")
-			&& !e.Contains("Command.PushCommand") && !e.Contains("DelayExecute")).ToArray();
+			&& !e.Contains("DelayExecute")).ToArray();
 		Assert.True(errors.Length == 0, string.Join("\n", errors));
 	}
 
