@@ -7,5 +7,56 @@ public static partial class HostMain
 {
 	static void ShapeItemScreens()
 	{
+		// one pay button per Money row, the gifts bonus0..bonus7 of a VIP row, a turntable slot each 45 degrees, an award's
+		// 3 entries (GUIEventAward.SetData's pos 0..2), a boss tip's 3 rewards, the world boss tab's 3 bosses, a report's 5 cards
+		foreach (string field in new[] { "GUIPay.m_Money:8", "GUIPay.m_RMB:8", "GUIPay.m_Pay:8", "GUIVIP.m_RewardItems:8",
+			"GUITurnTable.m_TurnPanels:8", "GUIEventAward.m_Items:3", "GUIEvent_PersonalBoss_Tip.m_Items:3",
+			"GUIEvent_WorldBoss.m_Bosses:3", "GUIEvent._EventButtons:8", "GUIBattleLucky.CardList:5" })
+			Engine.PlaceholderArrayLengths[field.Split(':')[0]] = int.Parse(field.Split(':')[1]);
+		// the VIP screen's next cost is hidden with its bar at the top level
+		GUIVIP vip = Prefab("GUI/GUIVIP").GetComponent<GUIVIP>();
+		vip.m_NextCost.transform.parent = vip.m_NextLevelBar.transform;
+		// a bag page of 21 slots: it and each slot hold their index
+		GameObject page = Prefab("GUI/GUIItemBag").GetComponent<GUIItemBag>()._BagItemModel;
+		page.AddComponent<ExtendData>().intData = new int[1];
+		for (int i = 0; i < 21; i++)
+			page.transform.FindChild("GUIBag_" + i).gameObject.AddComponent<ExtendData>().intData = new int[1];
+		// the recruit screen shows its results in a list of its own
+		Prefab("GUI/GUIGacha").Find("GUIGacha_HeroList").GetComponent<GUIGacha_HeroList>();
+		// the events hub holds its tabs, hidden until chosen
+		Transform hub = Prefab("GUI/GUIEvent");
+		// (one per switch 23..30: sign-in, shake, energy, turntable, daily tasks, personal boss, defence, world boss)
+		hub.GetComponent<GUIEvent>()._EventItems = new GUIEvent_Base[] { Tab<GUIEvent_DailyReward>(hub, "GUIEvent_DailyReward"),
+			Tab<GUIEvent_Shake>(hub, "GUIEvent_Shake"), Tab<GUIEvent_Energy>(hub, "GUIEvent_Energy"), Tab<GUIEvent_TurnTable>(hub, "GUIEvent_TurnTable"),
+			Tab<GUIEvent_DailyTask>(hub, "GUIEvent_DailyTask"), Tab<GUIEvent_PersonalBoss>(hub, "GUIEvent_PersonalBoss"),
+			Tab<GUIevent_Defend>(hub, "GUIEvent_Defend"), Tab<GUIEvent_WorldBoss>(hub, "GUIEvent_WorldBoss") };
+		// the turntable's award window, closed, lets the wheel go on (its tween calls PopNext at either end)
+		GUITurnTable table = Prefab("GUI/GUITurnTable").GetComponent<GUITurnTable>();
+		table.m_Reward.m_ScaleWindow.eventReceiver = table.gameObject;
+		table.m_Reward.m_ScaleWindow.callWhenFinished = "PopNext";
+		// screens whose prefab names differ from their classes
+		Prefab("GUI/GUIReward").GetComponent<GUIRward>();
+		Prefab("GUI/GUIBlackList").GetComponent<GUIBlacklist>();
+		// the friend list's window
+		Prefab("GUI/GUIFriendList").GetComponent<GUIFriendList>().m_List.GetComponent<UIPanel>().clipRange = new Vector4(0, 0, 600, 400);
+		// a battle's report: its resources in the report part, its reward cards (at rest) in the lucky part
+		GUIBattleReport report = Prefab("GUI/GUIBattleReport").GetComponent<GUIBattleReport>();
+		report.BattleReport.transform.Find("GUIReportResource").GetComponent<GUIReportResource>();
+		foreach (GameObject card in report.BattleLucky.transform.Find("GUIBattleLucky").GetComponent<GUIBattleLucky>().CardList)
+			card.GetComponent<TweenRotation>().enabled = false;
+		// the defence level's screen: the battle bar (its bomb bar in a panel of its own), the shop it opens, the score
+		Transform defend = Prefab("GUI/GUIDefendInLevel");
+		GUIDefendBattle battle = defend.Find("DefendBattle").GetComponent<GUIDefendBattle>();
+		battle._ShopForm = defend.Find("DefendShop").gameObject;
+		battle.m_BombContrainer.parent = defend.Find("DefendBattle/BombPanel");
+		defend.Find("DefendShop").GetComponent<GUIDefendShop>();
+		defend.Find("DefendScore").GetComponent<GUIDefendScore>();
+	}
+
+	static T Tab<T>(Transform hub, string name) where T : Component
+	{
+		Transform t = hub.Find(name);
+		t.gameObject.SetActive(false);
+		return t.GetComponent<T>();
 	}
 }

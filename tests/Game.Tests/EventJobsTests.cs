@@ -25,21 +25,11 @@ public class EventJobsTests : SignedInTests
 		});
 	}
 
-	// The events hub with its tabs (a real GUIEvent prefab holds them, inactive, in the order of switches 23..30).
+	// The events hub from the main city's button, at the tab of that button.
 	static GameObject OpenEvents(int tab)
 	{
-		GUIEvent hub = Prefab("GUIEvent").GetComponent<GUIEvent>();
-		string[] tabs = { "GUIEvent_DailyReward", "GUIEvent_Shake", "GUIEvent_Energy", "GUIEvent_TurnTable", "GUIEvent_DailyTask" };
-		hub._EventItems = new GUIEvent_Base[tabs.Length];
-		for (int i = 0; i < tabs.Length; i++)
-		{
-			GameObject t = Prefab(tabs[i]);
-			t.transform.parent = hub.transform;
-			t.SetActive(false);
-			hub._EventItems[i] = t.GetComponent<GUIEvent_Base>();
-		}
 		GameData.Event.lastInterface = 0;
-		GameObject ui = Open("GUIEvent");
+		GameObject ui = City<GUIEvent>(14).gameObject;
 		if (tab != 0)
 			Click(ui, "_EventButtons_" + tab);
 		return ui;
@@ -158,8 +148,7 @@ public class EventJobsTests : SignedInTests
 	[Fact]
 	public void RewardCentreClaimsALoginRewardOnce()
 	{
-		Carry<GUIRward>("GUIReward");
-		GUIRward screen = Open<GUIRward>("GUIReward");
+		GUIRward screen = City<GUIRward>(17);
 		Assert.Equal(2, screen.m_AwardList.Count);	// Bonus 10000 and 10001
 		Transform first = screen.m_AwardListForm.GetChild(0);
 		Assert.Equal("Bonus 10000", first.Find("UnitName/Label").GetComponent<UILabel>().text);
@@ -181,16 +170,15 @@ public class EventJobsTests : SignedInTests
 	[Fact]
 	public void GiftCodeGivesItsRewardsOrSaysWhyNot()
 	{
-		Carry<GUIRward>("GUIReward");
-		GameObject ui = Open("GUIReward");
+		GameObject ui = City<GUIRward>(17).gameObject;
 		Click(ui, "m_TypeSelect_4");
 		Assert.True(ui.transform.Find("_ActivatePanel").gameObject.activeSelf);
 		ui.transform.Find("m_ActivateInput").GetComponent<UIInput>().text = "GIFT-2026";
 		Click(ui, "m_ActivateButton");
 		Assert.Equal("GIFT-2026", Request(Protocol.CW_ACT_CODE).getString());
 		Reply(Protocol.WC_ACT_CODE_RES, e => { e.putInt(1, 1); e.putInt(2, 4); e.putInt(0, 3); e.putInt(1, 5); e.putInt(5000, 32); e.putInt(1, 3); e.putInt(100001, 20); e.putInt(3, 10); e.putInt(0, 7); });
-		GameObject reward = GameObject.Find("GUIGetReward(Clone)");
-		Assert.NotNull(reward);
+		GameObject reward = GameObject.Find("GUIGetReward(Clone)");	// 5000 of resource 1, 3 of item 100001
+		Assert.Equal(new[] { "5000", "3" }, new[] { Label(reward, "_RewardResources/Resource_0/Value"), Label(reward, "_RewardItems/RewardItem_0/Num") });
 
 		Click(ui, "m_ActivateButton");
 		Reply(Protocol.WC_ACT_CODE_RES, e => { e.putInt(0, 1); e.putInt(51, 10); });

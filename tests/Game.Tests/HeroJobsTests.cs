@@ -225,25 +225,9 @@ public class HeroJobsTests : SignedInTests
 			int n = (i - GDUnit.MaxActiveHero) * 2;
 			evt.putInt(n < sidLevel.Length ? 1 : 0, 1);
 			if (n < sidLevel.Length)
-				PutCard(evt, sidLevel[n], sidLevel[n + 1], 0);
+				PutCard(evt, sidLevel[n], sidLevel[n + 1], 1, 0);
 		}
 		Send(evt);
-	}
-
-	// one hero card (quality 1) as ResSelfHeroInfoList and unpackCard read it
-	static void PutCard(NetEvent evt, int sid, int level, int rebuilt)
-	{
-		evt.putInt(sid, GDUnit.Bit_ServerID);
-		evt.putInt(1, GDUnit.Bit_HeroID);
-		evt.putInt(10001, GDUnit.Bit_AiID);
-		evt.putInt(0, GDUnit.Bit_WeaponID);
-		evt.putInt(0, 8);
-		evt.putInt(level, 8);
-		evt.putInt(1, 4);
-		evt.putInt(1000, 32);
-		evt.putInt(rebuilt, 32);
-		for (int j = 0; j < 8; j++)
-			evt.putInt(10, 16);
 	}
 
 	// WC_HERO_RES activate / to card / sort: the slots moved (and the hero data when it comes to an active slot)
@@ -397,7 +381,7 @@ public class HeroJobsTests : SignedInTests
 		card.putInt(ActionHeroData.OP_HERO, 8);
 		card.putInt(9, 8);
 		card.putInt(1, 1);
-		PutCard(card, 801, 1, 1);	// rebuilt once
+		PutCard(card, 801, 1, 1, 1);	// rebuilt once
 		Send(card);
 		Done(ActionHeroData.OP_RESPAWN);
 		Assert.Equal("+1", combine.m_RebuildSlots[0].FindChild("GUICombine_RebuildLevel").GetComponent<UILabel>().text);
@@ -415,24 +399,6 @@ public class HeroJobsTests : SignedInTests
 		Done(ActionHeroData.OP_INHERIT);
 		Assert.False(Shown(combine.m_InheritSlots[1]));
 		NoErrors();
-	}
-
-	// WC_ITEM_RES OP_LIST: items (bag position, code) as GDBag.ResBagList reads them (item id 900 + position)
-	void Items(params int[] posCode)
-	{
-		NetEvent evt = new NetEvent(Protocol.WC_ITEM_RES);
-		evt.putInt(GDBag.OP_LIST, 8);
-		evt.putInt(1, 1);
-		evt.putInt(posCode.Length / 2, 10);
-		for (int i = 0; i < posCode.Length; i += 2)
-		{
-			evt.putInt(posCode[i], 10);
-			evt.putInt(1, 1);
-			evt.putInt(900 + posCode[i], 32);
-			evt.putInt(posCode[i + 1], 20);
-			evt.putInt(1, 10);
-		}
-		Send(evt);
 	}
 
 	// a bag page's prefab ("GUIBag", "GUIBagSoul"): it and its 15 slots hold their index, the slots lie in the bag
@@ -465,7 +431,7 @@ public class HeroJobsTests : SignedInTests
 	{
 		UserInfo(GDUserInfo.IDX_nHeroActived, 2, GDUserInfo.IDX_nItemEquip, 15);
 		HeroList(701, 3);
-		Items(GDBag.EquipOffset, 120001, GDBag.EquipOffset + 1, 120003);	// the bag, as the start fetches it
+		ItemList(GDBag.EquipOffset, 120001, 1, GDBag.EquipOffset + 1, 120003, 1);	// the bag, as the start fetches it
 		BagPage("GUIBag");
 		GUIWarriorSkill prefab = ((GameObject)Resources.Load("GUI/GUIWarriorSkill")).GetComponent<GUIWarriorSkill>();
 		foreach (GameObject hero in prefab.m_HeroList)
@@ -533,7 +499,7 @@ public class HeroJobsTests : SignedInTests
 	GUIWarriorSoul SoulTab()
 	{
 		UserInfo(GDUserInfo.IDX_nItemSoul, 15, GDUserInfo.IDX_soulexp, 40);
-		Items(GDBag.SoulOffset, 110001, GDBag.SoulOffset + 1, 110002);
+		ItemList(GDBag.SoulOffset, 110001, 1, GDBag.SoulOffset + 1, 110002, 1);
 		BagPage("GUIBagSoul");
 		GUIWarriorSoul prefab = HeroPrefab().m_GUISoul;
 		for (int i = 0; i < prefab.m_Slots.Length; i++)

@@ -42,35 +42,11 @@ public class ItemJobsTests : SignedInTests
 		Assert.Null(WaitFor(request.Protocol, -1, 200, Array.IndexOf(m_Server.Requests, request) + 1));
 	}
 
-	// WC_ITEM_RES OP_LIST: bag slots (pos, id, code, tile)
-	static NetEvent BagList(params int[] slots)
-	{
-		NetEvent evt = new NetEvent(Protocol.WC_ITEM_RES);
-		evt.putInt(GDBag.OP_LIST, 8);
-		evt.putInt(1, 1);
-		evt.putInt(slots.Length / 4, 10);
-		for (int i = 0; i < slots.Length; i += 4)
-		{
-			evt.putInt(slots[i], 10);
-			evt.putInt(1, 1);
-			evt.putInt(slots[i + 1], 32);
-			evt.putInt(slots[i + 2], 20);
-			evt.putInt(slots[i + 3], 10);
-		}
-		return evt;
-	}
-
-	// the screen's prefab as GUISystem loads it, for a layout the placeholder cannot know
-	static T Prefab<T>() where T : Component
-	{
-		return ((GameObject)Resources.Load("GUI/" + typeof(T).Name, typeof(GameObject))).GetComponent<T>();
-	}
-
 	[Fact]
 	public void J57_HarvestInfoOpensTheScreenAFullJadeTreeIsPickedAndAnExtraGoldPickIsPaid()
 	{
 		UserInfo(GDUserInfo.IDX_level, 0);	// a tree fills in (1 + level) minutes
-		GameData.Resource.RequestResourceInfo();
+		City<GUIMain>(6);
 		Request(Protocol.CW_MISSION, GDResource.OP_HARVEST_INFO);
 		NetEvent evt = new NetEvent(Protocol.WC_MISSION_RES);
 		evt.putInt(ActionAward.OP_HARVEST_INFO, 8);
@@ -115,7 +91,7 @@ public class ItemJobsTests : SignedInTests
 	[Fact]
 	public void J53_MallBuysTheChosenNumberOfAnItemShowsItHadAndARefusal()
 	{
-		GUIMall mall = Open<GUIMall>("GUIMall");
+		GUIMall mall = City<GUIMall>(13);
 		Click(mall.m_ToItem);
 		Transform row = mall.m_ListItem.transform.GetChild(2);	// after the tween's blank receiver: row 2
 		Click(row.GetComponent<UIButton>());
@@ -143,10 +119,7 @@ public class ItemJobsTests : SignedInTests
 	public void J56_VipGetsItsDailyGiftOnceAndTheSecondClaimShowsTheRefusal()
 	{
 		UserInfo(GDUserInfo.IDX_vip, 11, GDUserInfo.IDX_rechargeAmount, 1100);
-		Engine.PlaceholderArrayLengths["GUIVIP.m_RewardItems"] = 4;	// the gifts bonus0..bonus3 of a VIP row
-		GUIVIP prefab = Prefab<GUIVIP>();
-		prefab.m_NextCost.transform.parent = prefab.m_NextLevelBar.transform;	// hidden with the bar at the top level
-		GUIVIP vip = Open<GUIVIP>("GUIVIP");
+		GUIVIP vip = City<GUIVIP>(23);
 		Assert.True(vip.m_MaxLevel.gameObject.activeSelf);
 		Click(vip.m_GetReward);
 		Assert.Equal(11, Request(Protocol.CW_BONUS, GDBonus.OP_VIP).getInt(4));
@@ -172,8 +145,9 @@ public class ItemJobsTests : SignedInTests
 	[Fact]
 	public void J58_RecruitOnceAndTenWithTokensOrFriendPointsAndTenTokensShortOffersToBuy()
 	{
-		Send(BagList(0, 501, 100009, 10));
-		GUIGacha gacha = Open<GUIGacha>("GUIGacha");
+		HeroList(701, 3, 702, 5);
+		ItemList(0, 100009, 10);
+		GUIGacha gacha = City<GUIGacha>(5);
 		Click(gacha.GachaTen);
 		Assert.Equal("Message 325", Find<GUIMessage5>().m_Message.text);
 		Assert.Equal("890", Find<GUINumSelect>().m_PriceTotal.text);	// the 89 tokens short, at 10 yuanbao
@@ -181,26 +155,28 @@ public class ItemJobsTests : SignedInTests
 
 		Click(gacha.GachaOnce);
 		Request(Protocol.CW_LOTTERY, GDGacha.OP_HERO_1);
-		Send(Drawn(GDGacha.OP_HERO_1, 3));
-		Assert.Single(GameData.Gacha.heroList);
+		Send(Drawn(GDGacha.OP_HERO_1, 1));	// the hero of slot 1 (702)
+		Pump(() => false, 30);
+		GUIGacha_HeroList shown = Find<GUIGacha_HeroList>();
+		Assert.Equal("Hero Show 0", shown.m_Desc.text);	// its code's detail (Hero_Show)
+		Assert.Equal(GameData.Unit.GetSelfHeroInfoByID(702).GetName(), Item(shown.m_GachaFlash.transform, "_HeroListModel", 0).FindChild("GUICombine_Name").GetComponent<UILabel>().text);
 		Click(gacha.GachaFriendTen);
 		Request(Protocol.CW_LOTTERY, GDGacha.OP_HEROFRIEND_ten);
-		Send(Drawn(GDGacha.OP_HEROFRIEND_ten, 4, 5, 6, 7, 8, 9, 10, 11, 12, 13));
-		Assert.Equal(11, GameData.Gacha.heroList.Count);
+		Send(Drawn(GDGacha.OP_HEROFRIEND_ten, 0, 1, 0, 1, 0, 1, 0, 1, 0, 1));
 		Click(gacha.GachaFriendOnce);
 		Request(Protocol.CW_LOTTERY, GDGacha.OP_HEROFRIEND_one);
-		Send(Drawn(GDGacha.OP_HEROFRIEND_one, 14));
-		SendSlot(0, 501, 100009, 99);
+		Send(Drawn(GDGacha.OP_HEROFRIEND_one, 0));
+		SendSlot(0, 900, 100009, 99);
 		Click(gacha.GachaTen);
 		Request(Protocol.CW_LOTTERY, GDGacha.OP_HERO_10);
-		Send(Drawn(GDGacha.OP_HERO_10, 4, 5, 6, 7, 8, 9, 10, 11, 12, 13));
+		Send(Drawn(GDGacha.OP_HERO_10, 0, 1, 0, 1, 0, 1, 0, 1, 0, 1));
 		Assert.Equal(20, GameData.Gacha.heroList.Count);	// the last 20 are kept
+		Assert.DoesNotContain(null, GameData.Gacha.heroList);
 	}
 
 	[Fact]
 	public void J59_TurntableSpinsOnceAndTenShowsTheWinAndOthersWinsAndWaitsForTheReply()
 	{
-		Engine.PlaceholderArrayLengths["GUITurnTable.m_TurnPanels"] = 8;	// a slot each 45 degrees
 		GUITurnTable table = Open<GUITurnTable>("GUITurnTable");
 		Assert.True(table.m_CostOnceFree.gameObject.activeSelf);
 		Click(table.m_TurnOnce);
@@ -287,9 +263,7 @@ public class ItemJobsTests : SignedInTests
 	public void J55_RechargeAsksForAnOrderOnceAndTheFirstRechargeGiftIsRefusedBeforeAnyPayment()
 	{
 		UserInfo(GDUserInfo.IDX_rmb, 50);
-		foreach (string field in new[] { "m_Money", "m_RMB", "m_Pay" })
-			Engine.PlaceholderArrayLengths["GUIPay." + field] = 8;	// the 8 packages of the Money table
-		GUIPay pay = Open<GUIPay>("GUIPay");
+		GUIPay pay = City<GUIPay>(21);
 		Assert.Equal("60", pay.m_Money[1].text);
 		Assert.Equal("6", pay.m_RMB[1].text);
 		Click(pay.m_Pay[1]);
@@ -309,16 +283,12 @@ public class ItemJobsTests : SignedInTests
 		ReplyFailure(Protocol.WC_RECHARGE_RES, GDRecharge.OP_GET_FIRST_RECHARGE_PRIZE, 47);
 	}
 
-	// the bag with a count of open slots (IDX_nItemMain) and its items; its pages hold their index, as the prefab's do
+	// the bag with a count of open slots (IDX_nItemMain) and its items (position, code, count)
 	GUIItemBag Bag(int open, params int[] slots)
 	{
 		UserInfo(GDUserInfo.IDX_level, 1, GDUserInfo.IDX_nItemMain, open);
-		Send(BagList(slots));
-		GameObject page = Prefab<GUIItemBag>()._BagItemModel;	// a page of 21 slots; it and each slot hold their index
-		page.AddComponent<ExtendData>().intData = new int[1];
-		for (int i = 0; i < 21; i++)
-			page.transform.FindChild("GUIBag_" + i).gameObject.AddComponent<ExtendData>().intData = new int[1];
-		return Open<GUIItemBag>("GUIItemBag");
+		ItemList(slots);
+		return City<GUIItemBag>(7);
 	}
 
 	// a slot pressed and let go: the item's tip
@@ -344,7 +314,7 @@ public class ItemJobsTests : SignedInTests
 	[Fact]
 	public void J52_BagShowsItsItemsSortsAndALockedSlotIsOpenedFromItsLevelOn()
 	{
-		GUIItemBag bag = Bag(20, 0, 501, 150001, 5, 3, 502, 100001, 3);
+		GUIItemBag bag = Bag(20, 0, 150001, 5, 3, 100001, 3);
 		Assert.Equal("2 / 20", bag.m_BagNum.text);
 		Assert.Equal("x5", Suffix(bag, 0).text);
 
@@ -378,7 +348,7 @@ public class ItemJobsTests : SignedInTests
 	[Fact]
 	public void J52_ItemsAreSoldAndUsedFromTheirTipsAndOneWithoutAScriptHasNoUse()
 	{
-		GUIItemBag bag = Bag(20, 0, 501, 150004, 5, 1, 502, 140000, 1, 2, 503, 100001, 3);
+		GUIItemBag bag = Bag(20, 0, 150004, 5, 1, 140000, 1, 2, 100001, 3);
 		Press(bag.GetCurrentPageItemTrans(0, 2));
 		GUIToolTip_ItemNormal normal = Find<GUIToolTip_ItemNormal>();
 		Assert.True(normal.m_Sell.gameObject.activeSelf);

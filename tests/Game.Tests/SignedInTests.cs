@@ -125,6 +125,14 @@ public abstract class SignedInTests : IDisposable
 		return obj.GetComponent<T>();
 	}
 
+	// the screen a button of the main city opens (GUIMain.SelectGame)
+	protected static T City<T>(int button) where T : Component
+	{
+		Click(((GUIMain)UnityEngine.Object.FindObjectOfType(typeof(GUIMain))).m_SystemButton[button]);
+		Pump(() => false, 10);
+		return (T)UnityEngine.Object.FindObjectOfType(typeof(T));
+	}
+
 	protected static T Open<T>(string name) where T : Component
 	{
 		GUISystem.Open(name);
@@ -223,8 +231,8 @@ public abstract class SignedInTests : IDisposable
 	// the level of the first tactic and the training points spent on the first training item of a hero PutHero writes
 	protected int m_FirstTactic, m_FirstTrain;
 
-	// one active hero as HeroInfo.unpack reads it
-	protected void PutHero(NetEvent evt, int sid, int level)
+	// one hero card as ResSelfHeroInfoList and unpackCard read it: its quality, combat 1000 and times rebuilt
+	protected static void PutCard(NetEvent evt, int sid, int level, int quality, int rebuilt)
 	{
 		evt.putInt(sid, GDUnit.Bit_ServerID);
 		evt.putInt(1, GDUnit.Bit_HeroID);
@@ -232,11 +240,17 @@ public abstract class SignedInTests : IDisposable
 		evt.putInt(0, GDUnit.Bit_WeaponID);
 		evt.putInt(0, 8);
 		evt.putInt(level, 8);
-		evt.putInt(0, 4);
-		evt.putInt(1000, 32);	// combat, unchanged (no power effect)
-		evt.putInt(0, 32);
+		evt.putInt(quality, 4);
+		evt.putInt(1000, 32);
+		evt.putInt(rebuilt, 32);
 		for (int i = 0; i < 8; i++)
 			evt.putInt(10, 16);
+	}
+
+	// one active hero as HeroInfo.unpack reads it (quality 0, its combat unchanged: no power effect)
+	protected void PutHero(NetEvent evt, int sid, int level)
+	{
+		PutCard(evt, sid, level, 0, 0);
 		evt.putInt(5, 16);
 		for (int i = 0; i < 4; i++)
 			evt.putInt(1, 7);
@@ -250,6 +264,24 @@ public abstract class SignedInTests : IDisposable
 		for (int i = 0; i < HeroInfo.MaxAttributeNum; i++)
 			evt.putInt(1, 32);
 		evt.putString("");
+	}
+
+	// the bag's items (WC_ITEM_RES OP_LIST, as GDBag.ResBagList reads them): position, code and count of each (item id 900 + position)
+	protected void ItemList(params int[] slots)
+	{
+		NetEvent evt = new NetEvent(Protocol.WC_ITEM_RES);
+		evt.putInt(GDBag.OP_LIST, 8);
+		evt.putInt(1, 1);
+		evt.putInt(slots.Length / 3, 10);
+		for (int i = 0; i < slots.Length; i += 3)
+		{
+			evt.putInt(slots[i], 10);
+			evt.putInt(1, 1);
+			evt.putInt(900 + slots[i], 32);
+			evt.putInt(slots[i + 1], 20);
+			evt.putInt(slots[i + 2], 10);
+		}
+		Send(evt);
 	}
 
 	// the player's active heroes (WC_HERO_RES OP_LIST): server id and level of each
