@@ -60,6 +60,7 @@ public class EventJobsTests : SignedInTests
 			limit.mData[cell] = level;
 			GameData.GUISwitch.RefreshSwitchByLevel();
 		}
+		NoErrors();
 	}
 
 	[Fact]
@@ -86,6 +87,7 @@ public class EventJobsTests : SignedInTests
 		Assert.Equal(1, Request(Protocol.CW_ACT_DAILYREWARD, Event_DailyReward.OP_REWARD).getInt(8));
 		Reply(Protocol.WC_ACT_DAILYREWARD_RES, e => Fail(e, 1, 50));
 		Assert.Equal(50, GameData.Message._MessageID);
+		NoErrors();
 	}
 
 	[Fact]
@@ -109,6 +111,7 @@ public class EventJobsTests : SignedInTests
 		Assert.Equal(1, Request(Protocol.CW_ACT_DAILYTASK, Event_DailyTask.OP_SUBMIT).getInt(8));
 		Reply(Protocol.WC_ACT_DAILYTASK_RES, e => Fail(e, 2, 50));
 		Assert.Equal(50, GameData.Message._MessageID);
+		NoErrors();
 	}
 
 	[Fact]
@@ -125,6 +128,7 @@ public class EventJobsTests : SignedInTests
 		Request(Protocol.CW_ACT_ENERGY);
 		Reply(Protocol.WC_ACT_ENERGY_RES, e => e.putInt(1, 1));
 		Assert.Equal(801, GameData.Message._MessageID);
+		NoErrors();
 	}
 
 	[Fact]
@@ -143,6 +147,7 @@ public class EventJobsTests : SignedInTests
 		Daily(-1, GDUserInfo.DAILY_NUM_SHAKETIME, 3);
 		Click(tab, "m_Shake");
 		Assert.Equal(EGUIMessage.MO_SHAKE_COST, GameData.Message._MessageID);
+		NoErrors();
 	}
 
 	[Fact]
@@ -165,6 +170,7 @@ public class EventJobsTests : SignedInTests
 		Assert.Equal(10001, Request(Protocol.CW_BONUS, 1).getInt(32));
 		Reply(Protocol.WC_BONUS_RES, e => Fail(e, 1, 50));
 		Assert.Equal(50, GameData.Message._MessageID);
+		NoErrors();
 	}
 
 	[Fact]
@@ -183,5 +189,6 @@ public class EventJobsTests : SignedInTests
 		Click(ui, "m_ActivateButton");
 		Reply(Protocol.WC_ACT_CODE_RES, e => { e.putInt(0, 1); e.putInt(51, 10); });
 		Assert.Equal(51, GameData.Message._MessageID);
+		NoErrors();
 	}
 }

@@ -78,6 +78,7 @@ public class ItemJobsTests : SignedInTests
 		int coins = flying.GetChildCount();
 		Reply(Protocol.WC_MISSION_RES, e => { Ok(e, ActionAward.OP_HARVEST_GOLD); e.putInt(2, 3); });
 		Assert.Equal(coins + 1, flying.GetChildCount());	// the gold flies to the purse
+		NoErrors();
 	}
 
 	// a failed reply: op, the 1-bit failure and the 10-bit Message id; the dialog shows that Message
@@ -113,6 +114,7 @@ public class ItemJobsTests : SignedInTests
 		Click(Find<GUINumSelect>().m_Confirm);
 		Request(Protocol.CW_MALL, GDMall.OP_MALL_BUY);
 		ReplyFailure(Protocol.WC_MALL_RES, (int)ACTION_MALL_OP.BUY, 41);
+		NoErrors();
 	}
 
 	[Fact]
@@ -130,6 +132,7 @@ public class ItemJobsTests : SignedInTests
 		ReplyFailure(Protocol.WC_BONUS_RES, GDBonus.OP_VIP, 46);
 		Click(vip.m_Pay);
 		Assert.NotNull(Find<GUIPay>());
+		NoErrors();
 	}
 
 	static NetEvent Drawn(int op, params int[] slots)
@@ -172,12 +175,17 @@ public class ItemJobsTests : SignedInTests
 		Send(Drawn(GDGacha.OP_HERO_10, 0, 1, 0, 1, 0, 1, 0, 1, 0, 1));
 		Assert.Equal(20, GameData.Gacha.heroList.Count);	// the last 20 are kept
 		Assert.DoesNotContain(null, GameData.Gacha.heroList);
+		NoErrors();
 	}
 
 	[Fact]
 	public void J59_TurntableSpinsOnceAndTenShowsTheWinAndOthersWinsAndWaitsForTheReply()
 	{
-		GUITurnTable table = Open<GUITurnTable>("GUITurnTable");
+		GUIEvent hub = City<GUIEvent>(14);	// the events' turntable tab shows it
+		Click(hub._EventButtons[3]);
+		Click(((GUIEvent_TurnTable)hub._EventItems[3]).m_Show);
+		Pump(() => false, 5);
+		GUITurnTable table = Find<GUITurnTable>();
 		Assert.True(table.m_CostOnceFree.gameObject.activeSelf);
 		Click(table.m_TurnOnce);
 		Click(table.m_TurnOnce);	// locked until the reply
@@ -198,14 +206,17 @@ public class ItemJobsTests : SignedInTests
 		Send(notice);
 		Assert.EndsWith("张飞抽中赤兔\n", table.m_Message.text);
 
-		Click(table.m_Close);	// opened again, for the other kind of spin
-		table = Open<GUITurnTable>("GUITurnTable");
+		Click(table.m_Reward.m_Close);	// the won spin's window closed, the other kind of spin
+		Engine.Run(30, 0.05f);
 		Click(table.m_ToType1);
 		Assert.Equal(new[] { "20", "180" }, new[] { table.m_CostOnce.text, table.m_CostTen.text });
 		Click(table.m_TurnTen);
 		Assert.Equal(1, Request(Protocol.CW_LOTTERY, GDGacha.OP_TURNTABLE_10).getInt(2));
 		Send(Spun(GDGacha.OP_TURNTABLE_10, 1, 1, 4));
 		Assert.Equal("Turntable left6", table.m_LeftChance.text);	// 10 a day, 4 spun
+		Engine.Run(60, 0.05f);
+		Assert.EndsWith("张飞抽中赤兔\nTurntable rewardRes 1x500\n", table.m_Message.text);	// the first of the ten wins
+		NoErrors();
 	}
 
 	// WC_LOTTERY_RES of a turntable spin: type, free and all spins used today, each win (its slot, 500 gold)
@@ -256,6 +267,7 @@ public class ItemJobsTests : SignedInTests
 		Assert.Equal(4, Request(Protocol.CW_MALL, GDMall.OP_HUFU_BUY).getInt(32));
 		Reply(Protocol.WC_MALL_RES, e => Ok(e, (int)ACTION_MALL_OP.BUY_HU_FU));
 		Assert.Equal(804, GameData.Message._MessageID);
+		NoErrors();
 	}
 
 	// only up to the pay request: the order id goes to the desktop Device, whose StartPay does nothing
@@ -281,6 +293,7 @@ public class ItemJobsTests : SignedInTests
 		Click(pay.m_GetFirstPay);
 		Request(Protocol.CW_RECHARGE, GDRecharge.OP_GET_FIRST_RECHARGE_PRIZE);
 		ReplyFailure(Protocol.WC_RECHARGE_RES, GDRecharge.OP_GET_FIRST_RECHARGE_PRIZE, 47);
+		NoErrors();
 	}
 
 	// the bag with a count of open slots (IDX_nItemMain) and its items (position, code, count)
@@ -343,6 +356,7 @@ public class ItemJobsTests : SignedInTests
 		UserInfo(GDUserInfo.IDX_nItemMain, 25);
 		Assert.Equal("2 / 25", bag.m_BagNum.text);
 		Assert.NotNull(bag.GetCurrentPageItemTrans(1, 3));	// the five slots open over a new page
+		NoErrors();
 	}
 
 	[Fact]
@@ -390,5 +404,6 @@ public class ItemJobsTests : SignedInTests
 		global::Item.Gen(0, 150004, 1).tooltip(GDToolTip.NoSale | GDToolTip.NoAction);	// a reward's tip, as GUICopy shows it
 		GUIToolTip_ItemRes reward = Find<GUIToolTip_ItemRes>();
 		Assert.False(reward.m_Sell.gameObject.activeSelf || reward.m_Use.gameObject.activeSelf);
+		NoErrors();
 	}
 }
