@@ -39,9 +39,10 @@ public static partial class HostMain
 		Prefab("GUI/GUIBlackList").GetComponent<GUIBlacklist>();
 		// the friend list's window
 		Prefab("GUI/GUIFriendList").GetComponent<GUIFriendList>().m_List.GetComponent<UIPanel>().clipRange = new Vector4(0, 0, 600, 400);
-		// a battle's report: its resources in the report part, its reward cards (at rest) in the lucky part
+		// a battle's report: its resources and return in the report part, its reward cards (at rest) in the lucky part
 		GUIBattleReport report = Prefab("GUI/GUIBattleReport").GetComponent<GUIBattleReport>();
 		report.BattleReport.transform.Find("GUIReportResource").GetComponent<GUIReportResource>();
+		report.BattleReport.transform.Find("ReportReturn").GetComponent<GUIReportReturn>();
 		foreach (GameObject card in report.BattleLucky.transform.Find("GUIBattleLucky").GetComponent<GUIBattleLucky>().CardList)
 			card.GetComponent<TweenRotation>().enabled = false;
 		// the defence level's screen: the battle bar (its bomb bar in a panel of its own), the shop it opens, the score

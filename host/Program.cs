@@ -42,6 +42,7 @@ public static partial class HostMain
 		new[] { "Level_LeagueSiege", "GameLevel_LeagueSiege", "GameLevel_LeagueSiege" },
 		new[] { "Level_ViewLeagueTactic", "GameLevel_ViewLeagueTactic", "GameLevel_ViewLeagueTactic" },
 		new[] { "Editor_Copy", "Editor_Copy", "Editor_Copy" },
+		new[] { "Editor_Character", "Editor_Character", "Editor_Character" },
 	};
 
 	// what the Login scene holds hidden until the code shows it: the popups and the PC login panel

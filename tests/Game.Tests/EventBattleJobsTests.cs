@@ -6,18 +6,24 @@ using Xunit;
 
 public class EventBattleJobsTests : BattleJobsTests
 {
+	// a tab of the events screen, from the main city's events button (5 the personal boss, 6 the defence, 7 the world boss)
+	static T EventTab<T>(int tab) where T : GUIEvent_Base
+	{
+		GUIEvent hub = City<GUIEvent>(14);
+		Click(hub._EventButtons[tab]);
+		Pump(() => false, 3);
+		return (T)hub._EventItems[tab];
+	}
+
 	[Fact]
 	public void PersonalBossIsFoughtWithChosenHeroesAndScored()
 	{
 		UserInfo(GDUserInfo.IDX_level, 50);
-		// The events screen's personal boss tab, opened as GUIEvent.ChangeEvent does; the first boss's start button.
-		GUIEvent_PersonalBoss bosses = Screen<GUIEvent_PersonalBoss>();
-		bosses.gameObject.SetActive(true);
-		bosses.Open();
+		// The events screen's personal boss tab; the first boss's start button.
+		GUIEvent_PersonalBoss bosses = EventTab<GUIEvent_PersonalBoss>(5);
 		UIButton start = Item(bosses.m_AlphaList.transform, bosses.m_BossTemplate.name, 0).FindChild("PersonalBoss_StartBattle").GetComponent<UIButton>();
 
-		// The boss row itself opens its tip (ShowTip): the boss's name (its three rewards in the prefab).
-		Engine.PlaceholderArrayLengths["GUIEvent_PersonalBoss_Tip.m_Items"] = 3;
+		// The boss row itself opens its tip (ShowTip): the boss's name.
 		Click(Item(bosses.m_AlphaList.transform, bosses.m_BossTemplate.name, 0).GetComponent<UIButton>());
 		Pump(() => false, 3);
 		GUIEvent_PersonalBoss_Tip tip = (GUIEvent_PersonalBoss_Tip)Object.FindObjectOfType(typeof(GUIEvent_PersonalBoss_Tip));
@@ -54,6 +60,7 @@ public class EventBattleJobsTests : BattleJobsTests
 		refused.putInt(923, 10);
 		Send(refused);
 		Assert.Equal(923, GameData.Message._MessageID);
+		NoErrors();
 	}
 
 	[Fact]
@@ -61,10 +68,7 @@ public class EventBattleJobsTests : BattleJobsTests
 	{
 		UserInfo(GDUserInfo.IDX_level, 50);
 		SendHero();
-		Engine.PlaceholderArrayLengths["GUIEvent_WorldBoss.m_Bosses"] = 3;
-		GUIEvent_WorldBoss boss = Screen<GUIEvent_WorldBoss>();
-		boss.gameObject.SetActive(true);
-		boss.Open();
+		GUIEvent_WorldBoss boss = EventTab<GUIEvent_WorldBoss>(7);
 
 		// The ranking: its first page (CW_ACT_WBOSS 0, ranks 0..10).
 		Click(boss.m_ShowRank);
@@ -105,6 +109,7 @@ public class EventBattleJobsTests : BattleJobsTests
 		score.putInt(5, 8);
 		Send(score);
 		Assert.Equal(5, GameData.Event.WorldBoss.myRank);
+		NoErrors();
 	}
 
 	[Fact]
@@ -112,10 +117,8 @@ public class EventBattleJobsTests : BattleJobsTests
 	{
 		UserInfo(GDUserInfo.IDX_level, 50);
 		GameData.Event.WorldBoss.Clear();
-		// The tab (its prefab holds three boss slots) asks the player's rank (CW_ACT_WBOSS 1) and the boss (5).
-		Engine.PlaceholderArrayLengths["GUIEvent_WorldBoss.m_Bosses"] = 3;
-		GUIEvent_WorldBoss boss = Screen<GUIEvent_WorldBoss>();
-		boss.gameObject.SetActive(true);
+		// The tab asks the player's rank (CW_ACT_WBOSS 1) and the boss (5).
+		GUIEvent_WorldBoss boss = EventTab<GUIEvent_WorldBoss>(7);
 		Request(Protocol.CW_ACT_WBOSS, Event_WorldBoss.OP_RANK);
 		Reply(Protocol.WC_ACT_WBOSS_RES, e => { Ok(e, Event_WorldBoss.OP_RANK); e.putInt(3, 8); });
 		Assert.Equal(3, GameData.Event.WorldBoss.myRank);
@@ -134,7 +137,6 @@ public class EventBattleJobsTests : BattleJobsTests
 		Click(boss.m_GetReward);
 		Assert.Equal(317, GameData.Message._MessageID);
 		Daily(new[] { 22 }, true);
-		Engine.PlaceholderArrayLengths["GUIEventAward.m_Items"] = 3;
 		Click(boss.m_GetReward);
 		Request(Protocol.CW_ACT_WBOSS, Event_WorldBoss.OP_REWARD);
 		Reply(Protocol.WC_ACT_WBOSS_RES, e => { Ok(e, Event_WorldBoss.OP_REWARD); e.putInt(1, 8); });
@@ -146,13 +148,16 @@ public class EventBattleJobsTests : BattleJobsTests
 		Click(boss.m_StartGame);
 		Assert.Contains(GameData.Message._MessageID, new[] { 328, 361 });
 		GameData.Event.WorldBoss.Clear();
+		NoErrors();
 	}
 
 	[Fact]
 	public void CharacterViewerShowsEachModelAndPlaysTheChosenAction()
 	{
-		// The viewer's object as its scene holds it; it loads the resources from where the game got them (the server list).
-		Editor_Character viewer = new GameObject("Editor_Character").AddComponent<Editor_Character>();
+		// The viewer's scene; it loads the resources from where the game got them (the server list).
+		Application.LoadLevel("Editor_Character");
+		HostMain.Frame();
+		Editor_Character viewer = (Editor_Character)Object.FindObjectOfType(typeof(Editor_Character));
 		Pump(() => Array.IndexOf(Engine.GUIText, "Model_1") >= 0, 200);
 		Assert.Equal(new[] { "<", "Model_1", ">", "<", ">", "Action: 1", "<", ">", "Effect: 1" }, Engine.GUIText);
 
@@ -167,12 +172,15 @@ public class EventBattleJobsTests : BattleJobsTests
 		Engine.Tick(0.1f);
 		GameCommand hero = viewer.GetComponentInChildren<GameCommand>();
 		Assert.Equal(2, ((ActionCommand)hero.getCurrentCommand()).actionID);
+		NoErrors();
 	}
 
 	[Fact]
 	public void DefenceBeginGiveUpAndFastPassRepliesReachTheirHandlers()
 	{
-		GUIEventDefend defend = Screen<GUIEventDefend>();
+		// The events' defence tab, activated today (daily mark 63), at floor 2.
+		GUIevent_Defend defend = EventTab<GUIevent_Defend>(6);
+		Daily(new[] { 63 }, true, GDUserInfo.TOWER_CURRENT_FLOOR, 2);
 		UIButton[] buttons = { defend.m_BeginDefend, defend.m_GiveUp, defend.m_Rush };
 		int[] ops = { GDDefend.OP_START, GDDefend.OP_END, GDDefend.OP_FAST_PASS };
 		int[] messages = { 923, 60, 62 };
@@ -180,12 +188,18 @@ public class EventBattleJobsTests : BattleJobsTests
 		{
 			// Each refused reply (CW_ACT_TOWER op -> WC_ACT_TOWER_RES same op) shows the server's Message.
 			Click(buttons[i]);
+			if (ops[i] == GDDefend.OP_FAST_PASS)
+			{
+				Assert.Equal(65, GameData.Message._MessageID);	// the pass costs the floor's price (TowerReward): asked first
+				GameData.Message.MessageOK();
+			}
 			Assert.NotNull(WaitFor(Protocol.CW_ACT_TOWER, ops[i]));
 			NetEvent res = Reply(Protocol.WC_ACT_TOWER_RES, ops[i], 0);
 			res.putInt(messages[i], 10);
 			Send(res);
 			Assert.Equal(messages[i], GameData.Message._MessageID);
 		}
+		NoErrors();
 	}
 
 	// WC_USER_INFO_RES with the daily part (GDUserInfo.unpackDaily): the given marks set (or cleared), the given
@@ -234,9 +248,7 @@ public class EventBattleJobsTests : BattleJobsTests
 	public void DefenceRankingListsFloorAndTimeReached()
 	{
 		// The events tab's defence: its ranking screen asks the first 20 (CW_ACT_TOWER 9) and lists each one's floor and time.
-		GUIevent_Defend defend = Screen<GUIevent_Defend>();
-		defend.gameObject.SetActive(true);
-		defend.Open();
+		GUIevent_Defend defend = EventTab<GUIevent_Defend>(6);
 		Click(defend.m_Rank);
 		NetEvent asked = Request(Protocol.CW_ACT_TOWER, GDDefend.OP_RANKLIST);
 		Assert.Equal(20, asked.getInt(8) + asked.getInt(8));
@@ -257,26 +269,22 @@ public class EventBattleJobsTests : BattleJobsTests
 		Transform row = ((GUIDefendRank)Object.FindObjectOfType(typeof(GUIDefendRank))).m_List.GetChild(0);
 		Assert.Equal("Liubei 4 01:05", row.Find("GUIDefendRankList_Name").GetComponent<UILabel>().text + " "
 			+ row.Find("GUIDefendRankList_Level").GetComponent<UILabel>().text + " " + row.Find("GUIDefendRankList_Time").GetComponent<UILabel>().text);
+		NoErrors();
 	}
 
 	// From the events tab's defence: the heroes chosen (the selector in its defence mode), the activated floor begun
 	// (CW_ACT_TOWER 1); its reply enters scene 1000 and the formation's city stands.
+	// the defending hero's attributes: HP 4, attack 5-6, attack speed 16, dodge 18 and hit 19 in 1/10000
+	static Func<int, int> Defender(int hit)
+	{
+		return i => i == 4 ? 1000 : i == 5 || i == 6 ? 60 : i == 16 ? 10000 : i == 18 || i == 19 ? hit : 0;
+	}
+
 	GameLevel_Defend BeginDefence(int hit = 0)
 	{
-		// HP 4, attack 5-6, attack speed 16, dodge 18 and hit 19 in 1/10000
-		SendHero(i => i == 4 ? 1000 : i == 5 || i == 6 ? 60 : i == 16 ? 10000 : i == 18 || i == 19 ? hit : 0);
+		SendHero(Defender(hit));
 		Daily(new[] { 63 }, true, GDUserInfo.TOWER_SCORE, 5);
-		// The in-level screen's parts: the battle bar (its bomb bar in a panel of its own), the shop it opens, the score.
-		Transform ui = ((GameObject)Resources.Load("GUI/GUIDefendInLevel", typeof(GameObject))).transform;
-		GUIDefendBattle shape = ui.Find("DefendBattle").GetComponent<GUIDefendBattle>();
-		shape._ShopForm = ui.Find("DefendShop").gameObject;
-		shape.m_BombContrainer.parent = ui.Find("DefendBattle/BombPanel");
-		ui.Find("DefendShop").GetComponent<GUIDefendShop>();
-		ui.Find("DefendScore").GetComponent<GUIDefendScore>();
-
-		GUIevent_Defend defend = Screen<GUIevent_Defend>();
-		defend.gameObject.SetActive(true);
-		defend.Open();
+		GUIevent_Defend defend = EventTab<GUIevent_Defend>(6);
 		Click(defend.m_SelectHero);
 		Click(((GUIEvent_HeroSelector)Object.FindObjectOfType(typeof(GUIEvent_HeroSelector))).m_StartBattle);
 		Assert.Equal(new[] { 0 }, GameData.Defend.GetHeroSelectList());
@@ -295,12 +303,12 @@ public class EventBattleJobsTests : BattleJobsTests
 
 	public override void Dispose()
 	{
-		Daily(new[] { 22, 63 }, false, GDUserInfo.TOWER_SCORE, 0);
+		Daily(new[] { 22, 63 }, false, GDUserInfo.TOWER_SCORE, 0, GDUserInfo.TOWER_CURRENT_FLOOR, 0);
 		base.Dispose();
 	}
 
 	[Fact]
-	public void DefenceFloorIsFoughtWaveByWaveScoredAndBegunAgain()
+	public void DefenceFloorIsLostScoredAndBegunAgainThenWonAndTheNextBegun()
 	{
 		GameLevel_Defend level = BeginDefence();
 		GUIDefendBattle fight = (GUIDefendBattle)Object.FindObjectOfType(typeof(GUIDefendBattle));
@@ -327,7 +335,8 @@ public class EventBattleJobsTests : BattleJobsTests
 		Assert.Equal("0", score.m_DefendScore.text);
 
 		// The floor again (the score's next, CW_ACT_TOWER 1): in the same scene the attackers go and the formation as it
-		// was before the fight comes back.
+		// was before the fight comes back, its hero now one that always hits and is never hit (dodge and hit 20000: 2).
+		SendHero(Defender(20000));
 		Click(score.m_NextLose);
 		Request(Protocol.CW_ACT_TOWER, GDDefend.OP_START);
 		Reply(Protocol.WC_ACT_TOWER_RES, e => Ok(e, GDDefend.OP_START));
@@ -335,6 +344,21 @@ public class EventBattleJobsTests : BattleJobsTests
 		Assert.Same(level, MainProcedure.GetGameLevel());
 		Assert.Equal(0, level.m_AtkContainer.GetCount());
 		Assert.IsType<DefHeroAi>(cell.getAI(0));
+
+		// Floor 3, whose 9 attackers all come from the first gate (each hit takes 10% of the health), is won (4 sent as
+		// won); the reply (floor 3, won, no items) shows the floor's score (TowerReward) and the next floor is begun (1).
+		Click(fight.m_BeginFight);
+		Request(Protocol.CW_ACT_TOWER, GDDefend.OP_PLAY);
+		Reply(Protocol.WC_ACT_TOWER_RES, e => { Ok(e, GDDefend.OP_PLAY); e.putInt(3, 8); });
+		Pump(() => !level.IsGameRunning(), 6000);
+		Assert.IsType<DefHeroAi>(cell.getAI(0));
+		Assert.Equal(1, Request(Protocol.CW_ACT_TOWER, GDDefend.OP_SCORE).getInt(1));
+		Reply(Protocol.WC_ACT_TOWER_RES, e => { Ok(e, GDDefend.OP_SCORE); e.putInt(3, 8); e.putInt(1, 1); e.putInt(0, 32); });
+		Assert.True(score.m_Next.gameObject.activeSelf);
+		Assert.Equal("1", score.m_DefendScore.text);
+		Click(score.m_Next);
+		Request(Protocol.CW_ACT_TOWER, GDDefend.OP_START);
+		NoErrors();
 	}
 
 	// The chosen hero put in the cell before the first gate: the cell tapped, then the hero's button of the battle bar.
@@ -347,30 +371,6 @@ public class EventBattleJobsTests : BattleJobsTests
 		Pump(() => cell.getAI(0) != null);
 		Assert.IsType<DefHeroAi>(cell.getAI(0));
 		return cell;
-	}
-
-	[Fact]
-	public void DefenceFloorWonByAStrongHeroIsScoredAndTheNextBegun()
-	{
-		// A hero that always hits and is never hit (its reply's dodge and hit 20000: 2) holds floor 3, whose 9 attackers
-		// all come from the first gate (each hit takes 10% of the health): the floor is won (CW_ACT_TOWER 4 sent as won).
-		GameLevel_Defend level = BeginDefence(20000);
-		GUIDefendBattle fight = (GUIDefendBattle)Object.FindObjectOfType(typeof(GUIDefendBattle));
-		MatrixObject cell = PlaceHero(level, fight);
-		Click(fight.m_BeginFight);
-		Request(Protocol.CW_ACT_TOWER, GDDefend.OP_PLAY);
-		Reply(Protocol.WC_ACT_TOWER_RES, e => { Ok(e, GDDefend.OP_PLAY); e.putInt(3, 8); });
-		Pump(() => !level.IsGameRunning(), 6000);
-		Assert.IsType<DefHeroAi>(cell.getAI(0));
-		Assert.Equal(1, Request(Protocol.CW_ACT_TOWER, GDDefend.OP_SCORE).getInt(1));
-
-		// The reply (floor 3, won, no items) shows the floor's score (TowerReward) and the next floor is begun (1).
-		Reply(Protocol.WC_ACT_TOWER_RES, e => { Ok(e, GDDefend.OP_SCORE); e.putInt(3, 8); e.putInt(1, 1); e.putInt(0, 32); });
-		GUIDefendScore score = (GUIDefendScore)Object.FindObjectOfType(typeof(GUIDefendScore));
-		Assert.True(score.m_Next.gameObject.activeSelf);
-		Assert.Equal("1", score.m_DefendScore.text);
-		Click(score.m_Next);
-		Request(Protocol.CW_ACT_TOWER, GDDefend.OP_START);
 	}
 
 	[Fact]
@@ -399,6 +399,7 @@ public class EventBattleJobsTests : BattleJobsTests
 		Assert.Equal(0, Request(Protocol.CW_ACT_TOWER, GDDefend.OP_SKILLUP).getInt(8));
 		Reply(Protocol.WC_ACT_TOWER_RES, e => Fail(e, GDDefend.OP_SKILLUP, 923));
 		Assert.Equal(923, GameData.Message._MessageID);
+		NoErrors();
 	}
 
 	[Fact]

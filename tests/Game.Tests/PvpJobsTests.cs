@@ -94,17 +94,20 @@ public class PvpJobsTests : BattleJobsTests
 		Assert.IsType<GameLevel_Invade>(MainProcedure.GetGameLevel());
 		Assert.Equal(2, GameData.Invade.GetSceneID());
 
-		// Its score goes out with the match state as op (18); the reply opens the report, its plunder shown.
+		// The won fight's score goes out with the match state as op (18); the reply opens the report, its plunder shown.
+		GameData.Mission.InvadeMission.SetWin(true);
 		GameData.Mission.InvadeMission.SendScoreEvent();
 		Assert.NotNull(WaitFor(Protocol.CW_PVP, GDInvade.OP_LOOT_SCORE));
 		Send(Score(GDInvade.OP_LOOT_SCORE));
 		Assert.Equal("Caocao", GameData.Mission.InvadeMission.getPlayerName());
-		Assert.NotNull(Object.FindObjectOfType(typeof(GUIBattleReport)));
-		Assert.Equal("500", Label(Screen<GUIReportResource>().GoldTrans.gameObject, "GoldValue"));
+		GUIBattleReport report = (GUIBattleReport)Object.FindObjectOfType(typeof(GUIBattleReport));
+		Assert.Equal("500", Label(report.BattleReport.GetComponentInChildren<GUIReportResource>().GoldTrans.gameObject, "GoldValue"));
 
-		// A reward card flipped (CW_PVP 19, card 2): the reply opens it and no chance is left.
-		GUIBattleLucky lucky = Screen<GUIBattleLucky>();
-		lucky.CardList[2].GetComponent<TweenRotation>().ToFrom();	// the card's turn at rest, as the prefab holds it
+		// Past the report (its return), the won plunder's reward cards: one flipped (CW_PVP 19, card 2), the reply opens
+		// it and no chance is left.
+		Click(report.BattleReport.GetComponentInChildren<GUIReportReturn>().GetComponent<UIButton>());
+		Pump(() => false, 2);
+		GUIBattleLucky lucky = report.BattleLucky.GetComponentInChildren<GUIBattleLucky>();
 		Click(lucky.CardList[2].GetComponent<UIButton>());
 		Assert.Equal(2, WaitFor(Protocol.CW_PVP, GDInvade.OP_LOOT_OPEN_BOX).Event.getInt(3));
 		NetEvent card = Reply(Protocol.WC_PVP_RES, GDInvade.OP_LOOT_OPEN_BOX, 1);
@@ -117,6 +120,7 @@ public class PvpJobsTests : BattleJobsTests
 		Assert.True(face.Find("GUIBag_Name").gameObject.activeSelf);
 		Assert.Equal(Dic.get("money"), face.Find("GUIBag_Name").GetComponent<UILabel>().text);
 		Assert.True(face.Find("Get").gameObject.activeSelf);
+		NoErrors();
 	}
 
 	// A defence report as GDMail.ResDefReport reads it (widths in order, -1 a string): report 41, a plunder by
@@ -141,7 +145,6 @@ public class PvpJobsTests : BattleJobsTests
 	// The plunder's blacklist, holding Caocao (7).
 	GUIBlacklist Blacklist()
 	{
-		Carry<GUIBlacklist>("GUIBlackList");
 		Click(Prepare(GDInvade.modeMatch).m_ShowBlackList);
 		Pump(() => false, 3);
 		Request(Protocol.CW_RELATION, GDFriend.OP_BLACKLIST_LIST);
@@ -203,7 +206,8 @@ public class PvpJobsTests : BattleJobsTests
 		Assert.NotNull(WaitFor(Protocol.CW_PVP, GDInvade.OP_REVOLT_SCORE));
 		Send(Score(GDInvade.OP_REVOLT_SCORE));
 		Assert.Equal("Caocao", GameData.Mission.InvadeMission.getPlayerName());
-		Assert.False(Screen<GUIReportResource>().GoldTrans.gameObject.activeSelf);
+		Assert.False(((GUIReportResource)Object.FindObjectOfType(typeof(GUIReportResource))).GoldTrans.gameObject.activeSelf);
+		NoErrors();
 	}
 
 	// A bounty as WantedInfo.Unpack reads it (posted by "Liubei" on "Caocao", uid 7).
@@ -274,22 +278,14 @@ public class PvpJobsTests : BattleJobsTests
 		Click(select.m_Level[0]);
 		Click(select.m_Confirm);
 		Assert.Equal(325, GameData.Message._MessageID);
-		NetEvent bag = new NetEvent(Protocol.WC_ITEM_RES);
-		bag.putInt(ActionItemData.OP_LIST, 8);
-		bag.putInt(1, 1);
-		bag.putInt(1, 10);
-		bag.putInt(0, 10);
-		bag.putInt(1, 1);
-		bag.putInt(900, 32);
-		bag.putInt(100008, 20);
-		bag.putInt(1, 10);
-		Send(bag);
+		ItemList(0, 100008, 1);
 		Click(select.m_Confirm);
 		GameServerStub.Request publish = WaitFor(Protocol.CW_PVP, GDWanted.OP_REWARD_SEND);
 		Assert.Equal(GDWanted.WANTED_REVENGE + 1, publish.Event.getInt(4));
 		Assert.Equal(1, publish.Event.getInt(4));
 		Send(Reply(Protocol.WC_PVP_RES, GDWanted.OP_REWARD_SEND, 1));
 		Assert.Equal(37, GameData.Message._MessageID);
+		NoErrors();
 	}
 
 	// A player as FriendInfo.Unpack reads it (level 20, no heroes shown).
@@ -311,7 +307,6 @@ public class PvpJobsTests : BattleJobsTests
 		Click(Blacklist().m_List.transform.GetChild(0).gameObject, "GUIBlackList_ToHelp");
 		Request(Protocol.CW_RELATION, GDFriend.OP_LIST_MEMBER);
 		GUIFriendList friends = (GUIFriendList)Object.FindObjectOfType(typeof(GUIFriendList));
-		friends.m_List.GetComponent<UIPanel>().clipRange = new Vector4(0, 0, 600, 400);	// the prefab's list window
 		Reply(Protocol.WC_RELATION_RES, e => { e.putInt(GDFriend.OP_LIST_MEMBER, 8); e.putInt(1, 8); Player(e, 8, "guanyu"); });
 		Click(friends.m_List.transform.GetChild(0).gameObject, "");
 		Click(friends.m_Confirm);
@@ -358,5 +353,6 @@ public class PvpJobsTests : BattleJobsTests
 		Reply(Protocol.WC_PVP_RES, e => { e.putInt(GDWanted.OP_ASSIST_REMOVE, 8); e.putInt(1, 1); e.putInt(1, 2); e.putLong(55); });
 		Assert.Empty(GameData.Wanted.assistMeList);
 		Assert.False(row.gameObject.activeSelf);
+		NoErrors();
 	}
 }
