@@ -23,15 +23,16 @@ public static partial class HostMain
 			page.transform.FindChild("GUIBag_" + i).gameObject.AddComponent<ExtendData>().intData = new int[1];
 		// the recruit screen shows its results in a list of its own
 		Prefab("GUI/GUIGacha").Find("GUIGacha_HeroList").GetComponent<GUIGacha_HeroList>();
-		// the events hub holds its tabs, hidden until chosen
+		// the events hub holds its tabs, hidden until chosen, one per switch 23..30 (sign-in, shake, energy, turntable,
+		// daily tasks, personal boss, defence, world boss)
 		Transform hub = Prefab("GUI/GUIEvent");
-		// (one per switch 23..30: sign-in, shake, energy, turntable, daily tasks, personal boss, defence, world boss)
 		hub.GetComponent<GUIEvent>()._EventItems = new GUIEvent_Base[] { Tab<GUIEvent_DailyReward>(hub, "GUIEvent_DailyReward"),
 			Tab<GUIEvent_Shake>(hub, "GUIEvent_Shake"), Tab<GUIEvent_Energy>(hub, "GUIEvent_Energy"), Tab<GUIEvent_TurnTable>(hub, "GUIEvent_TurnTable"),
 			Tab<GUIEvent_DailyTask>(hub, "GUIEvent_DailyTask"), Tab<GUIEvent_PersonalBoss>(hub, "GUIEvent_PersonalBoss"),
 			Tab<GUIevent_Defend>(hub, "GUIEvent_Defend"), Tab<GUIEvent_WorldBoss>(hub, "GUIEvent_WorldBoss") };
-		// the turntable's award window, closed, lets the wheel go on (its tween calls PopNext at either end)
+		// the turntable's award window, hidden until a win; closed, it lets the wheel go on (its tween calls PopNext at either end)
 		GUITurnTable table = Prefab("GUI/GUITurnTable").GetComponent<GUITurnTable>();
+		table.m_Reward.gameObject.SetActive(false);
 		table.m_Reward.m_ScaleWindow.eventReceiver = table.gameObject;
 		table.m_Reward.m_ScaleWindow.callWhenFinished = "PopNext";
 		// screens whose prefab names differ from their classes

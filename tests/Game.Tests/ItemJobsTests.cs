@@ -195,6 +195,7 @@ public class ItemJobsTests : SignedInTests
 
 		Send(Spun(GDGacha.OP_TURNTABLE_1, 0, 1, 1));
 		Engine.Run(60, 0.05f);
+		Assert.True(table.m_Reward.gameObject.activeSelf);	// the win's award window
 		Assert.Equal("Turntable rewardRes 1x500\n", table.m_Message.text);
 		Assert.False(table.m_CostOnceFree.gameObject.activeSelf);
 		Assert.Equal("10", table.m_CostOnce.text);
