@@ -8,10 +8,10 @@ public static partial class HostMain
 	static void ShapeItemScreens()
 	{
 		// one pay button per Money row, the gifts bonus0..bonus7 of a VIP row, a turntable slot each 45 degrees, an award's
-		// 3 entries (GUIEventAward.SetData's pos 0..2), a boss tip's 3 rewards, the world boss tab's 3 bosses, a report's 5 cards
+		// 3 entries (GUIEventAward.SetData's pos 0..2), a boss tip's 3 rewards, the world boss tab's 3 bosses
 		foreach (string field in new[] { "GUIPay.m_Money:8", "GUIPay.m_RMB:8", "GUIPay.m_Pay:8", "GUIVIP.m_RewardItems:8",
 			"GUITurnTable.m_TurnPanels:8", "GUIEventAward.m_Items:3", "GUIEvent_PersonalBoss_Tip.m_Items:3",
-			"GUIEvent_WorldBoss.m_Bosses:3", "GUIEvent._EventButtons:8", "GUIBattleLucky.CardList:5" })
+			"GUIEvent_WorldBoss.m_Bosses:3", "GUIEvent._EventButtons:8" })
 			Engine.PlaceholderArrayLengths[field.Split(':')[0]] = int.Parse(field.Split(':')[1]);
 		// the VIP screen's next cost is hidden with its bar at the top level
 		GUIVIP vip = Prefab("GUI/GUIVIP").GetComponent<GUIVIP>();
@@ -37,9 +37,6 @@ public static partial class HostMain
 		table.m_Reward.m_ScaleWindow.callWhenFinished = "PopNext";
 		// screens whose prefab names differ from their classes
 		Prefab("GUI/GUIReward").GetComponent<GUIRward>();
-		Prefab("GUI/GUIBlackList").GetComponent<GUIBlacklist>();
-		// the friend list's window
-		Prefab("GUI/GUIFriendList").GetComponent<GUIFriendList>().m_List.GetComponent<UIPanel>().clipRange = new Vector4(0, 0, 600, 400);
 		// a battle's report: its resources and return in the report part, its reward cards (at rest) in the lucky part
 		GUIBattleReport report = Prefab("GUI/GUIBattleReport").GetComponent<GUIBattleReport>();
 		report.BattleReport.transform.Find("GUIReportResource").GetComponent<GUIReportResource>();
