@@ -37,8 +37,10 @@ public static partial class HostMain
 		table.m_Reward.m_ScaleWindow.callWhenFinished = "PopNext";
 		// screens whose prefab names differ from their classes
 		Prefab("GUI/GUIReward").GetComponent<GUIRward>();
-		// a battle's report: its resources and return in the report part, its reward cards (at rest) in the lucky part
+		// a battle's report: its resources and return in the report part, its reward cards (at rest) in the lucky part,
+		// hidden until the report returns to it
 		GUIBattleReport report = Prefab("GUI/GUIBattleReport").GetComponent<GUIBattleReport>();
+		report.BattleLucky.SetActive(false);
 		report.BattleReport.transform.Find("GUIReportResource").GetComponent<GUIReportResource>();
 		report.BattleReport.transform.Find("ReportReturn").GetComponent<GUIReportReturn>();
 		foreach (GameObject card in report.BattleLucky.transform.Find("GUIBattleLucky").GetComponent<GUIBattleLucky>().CardList)
