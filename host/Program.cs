@@ -1,12 +1,16 @@
 // The host example: does Unity's part and no more. It sets the settings folder, makes sure Game.cfg points the game
 // at the game server stand-in on 127.0.0.1, registers each scene's root objects, gives scenes and prefabs the little
 // of their content that the code shows (which Login popups start hidden, the GUI system's layers, a level's formation
-// kind and the formation scenes' grid, how many buttons and rows a screen holds), loads the first scene ("Login") and
+// kind and its grid cells, how many buttons and rows a screen holds), loads the first scene ("Login") and
 // ticks frames, 30 per second. Being the engine, it is also the screen and
 // the pointer: between frames it reads commands on standard input:
-//   screen               the active UI: each active UILabel's path and text, each active UIButton's and UIInput's path
+//   screen               the active UI: each active UILabel's path and text, each active UIButton's and UIInput's path,
+//                        each grid cell of the level
 //                        (a path is "root/child/..."; "name#2" is the second sibling of that name)
 //   click <path>         sends "OnClick" to the object at that path
+//   press <path>         sends "OnPress" (down, then up) to it, as NGUI does for a finger on it (a battle's troop rows)
+//   drag <from> <to>     the pointer on a level: pressed at the first object's screen point, moved to the second's, let
+//                        go (a tap when they are one); `screen` lists the level's cells ("cell") to tap
 //   type <path> <text>   sets the text of the UIInput at that path
 //   frames <n>           lets n frames pass before the next command
 //   quit                 (also at the end of the input)
@@ -23,6 +27,7 @@ using UnityEngine;
 public static partial class HostMain
 {
 	public const float FrameTime = 1f / 30f;
+	const string Commands = "screen, click <path>, press <path>, drag <path> <path>, type <path> <text>, frames <n>, quit";
 
 	// scene -> its roots (name, the game's script); each scene also holds MainBehaviour, which the game's
 	// MainProcedure prefab would carry (Pro_Base.Start and GameLevel.Start instantiate it in every scene)
@@ -53,7 +58,7 @@ public static partial class HostMain
 		if (args.Length > 1)
 			Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.GetFullPath(args[1]));
 		WriteConfig("http://127.0.0.1:" + int.Parse(port) + "/miletix/worlds.xml");
-		System.Console.WriteLine("host: settings in " + Application.persistentDataPath + ", commands: screen, click <path>, type <path> <text>, frames <n>, quit");
+		System.Console.WriteLine("host: settings in " + Application.persistentDataPath + ", commands: " + Commands);
 		RegisterScenes();
 		LoadLogin();
 
@@ -111,23 +116,73 @@ public static partial class HostMain
 		{ "GameLevel_LeagueStrike", MT_TYPE.MT_LEAGUEINVADE }, { "GameLevel_LeagueSiege", MT_TYPE.MT_LEAGUESIEGE },
 	};
 
-	// the formation scenes' (and the copy editor's) grid: the 5 x 5 cells a Tactic row's code marks (TacticInfo.calculateCellType); the other
-	// levels' Matrix_NN cells are not written (only the city stands)
+	// the formation scenes' (and the copy editor's) grid: the 5 x 5 cells a Tactic row's code marks (TacticInfo.calculateCellType)
 	const int TacticGrid = 25;
 
-	// one frame; then a level scene just loaded gets its scene's data before its first Start
+	// one frame
 	public static void Frame()
 	{
 		Engine.Tick(FrameTime);
+	}
+
+	// what a scene holds when it loads: the Login scene its hidden parts; a level its formation kind and its grid
+	static void SceneLoaded(string scene)
+	{
+		if (scene == "Login")
+			HideLogin();
+		string[] roots = s_Scenes.FirstOrDefault(s => s[0] == scene);
+		GameObject root = roots == null ? null : Resolve(roots[1]);
+		GameLevel level = root == null ? null : root.GetComponent<GameLevel>();
 		MT_TYPE type;
-		foreach (GameObject root in Engine.Roots())
-			foreach (GameLevel level in root.GetComponents<GameLevel>())
-				if (level.m_MatrixContainer != null && s_Matrix.TryGetValue(level.GetType().Name, out type))
-				{
-					level.m_MatrixContainer.matrixType = type;
-					if (type == MT_TYPE.MT_SELF || type == MT_TYPE.MT_OTHERTACTIC || type == MT_TYPE.MT_COPYEDITOR)
-						level.m_MatrixContainer.matrixSize = TacticGrid;
-				}
+		if (level != null && level.m_MatrixContainer != null && s_Matrix.TryGetValue(roots[2], out type))
+			Cells(level, type);
+		// the tutorial's screen takes its troop rows (SelectBase) from the level: its OnBattleInExperience
+		if (level is GameLevel_Experience)
+			Prefab("GUI/GUIExperienceInLevel").GetComponent<GUIExperienceInLevel>().SelectBase = ((GameLevel_Experience)level).m_OnBattle.gameObject;
+	}
+
+	// a level's grid cells Matrix_NN, as its scene holds them: box colliders on layer 11, in rows of 5, 2 apart, facing the
+	// camera around the point it looks at (the defence's on the ground, its 9 x 11 map 5 apart, as GSDefendMission.m_MapCell
+	// numbers it); the camera follows no target (the placeholder's is empty)
+	static void Cells(GameLevel level, MT_TYPE type)
+	{
+		MatrixContainer grid = level.m_MatrixContainer;
+		grid.matrixType = type;
+		// the camps: the attackers "c0", the defenders "c1"; the level's is the player's side (AtkHeroAi, DefHeroAi: "c0" is one's own)
+		level.m_AtkContainer.mCamp = "c0";
+		level.m_DefContainer.mCamp = "c1";
+		level.mCamp = type == MT_TYPE.MT_DEFEND ? "c1" : "c0";
+		if (type == MT_TYPE.MT_MAIN)
+			return;
+		grid.matrixSize = type == MT_TYPE.MT_SELF || type == MT_TYPE.MT_OTHERTACTIC || type == MT_TYPE.MT_COPYEDITOR
+			|| type == MT_TYPE.MT_LEAGUETACTIC || type == MT_TYPE.MT_LEAGUETACTICVIEW ? TacticGrid
+			: type == MT_TYPE.MT_DEFEND ? TacticInfo.MaxDefendCellNum : TacticInfo.MaxTacticCellNum;
+		CameraMain camera = level.m_Camera.GetComponent<CameraMain>();
+		camera.m_Target = null;
+		int[,] map = GameData.Mission.DefendMission.m_MapCell;
+		for (int i = 0; i < grid.matrixSize; i++)
+		{
+			Transform cell = grid.transform.Find("Matrix_" + i.ToString("00"));
+			cell.position = type == MT_TYPE.MT_DEFEND ? new Vector3(5 * (map[i, 0] - 4), 0, 5 * (map[i, 1] - 5))
+				: camera.m_LookAt + camera.transform.rotation * new Vector3(i % 5 * 2 - 4, i / 5 * 2 - 4, 0);
+			cell.rotation = type == MT_TYPE.MT_DEFEND ? Quaternion.identity : camera.transform.rotation;
+			cell.gameObject.layer = 11;
+			cell.gameObject.AddComponent<BoxCollider>().size = type == MT_TYPE.MT_DEFEND ? new Vector3(4, 0.1f, 4) : new Vector3(1.8f, 1.8f, 0.1f);
+		}
+	}
+
+	// the player's finger on a level: pressed at one object's screen point, moved to another's and let go (a tap when
+	// they are one), a frame each
+	public static void Drag(GameObject from, GameObject to)
+	{
+		Camera camera = MainProcedure.GetGameLevel().m_Camera;
+		Engine.SetMouse(camera.WorldToScreenPoint(from.transform.position));
+		Engine.SetMouseButton(0, true);
+		Frame();
+		Engine.SetMouse(camera.WorldToScreenPoint(to.transform.position));
+		Frame();
+		Engine.SetMouseButton(0, false);
+		Frame();
 	}
 
 	// Game.cfg under persistentDataPath: the game reaches the server only through Config_UseServerUrl/Config_ServerUrl
@@ -146,6 +201,7 @@ public static partial class HostMain
 	{
 		for (int id = 0; id < 10; id++)
 			Engine.AddSceneRoot("City_" + id, "City_" + id, GameType("City"));
+		Engine.SceneLoaded = SceneLoaded;
 		Type main = GameType("MainBehaviour");
 		foreach (string[] s in s_Scenes)
 		{
@@ -163,6 +219,10 @@ public static partial class HostMain
 	{
 		ShapePrefabs();
 		Engine.LoadScene("Login");
+	}
+
+	static void HideLogin()
+	{
 		GameObject login = Resolve("Pro_Login");
 		if (login == null)
 			return;
@@ -225,6 +285,8 @@ public static partial class HostMain
 			story.GetComponent<GUIStory>().m_StoryList = new Story_Base[] { story.Find("Intrada").GetComponent<Story_Intrada>(),
 				story.Find("Dailogue").GetComponent<Story_Dailogue>(), story.Find("Game").GetComponent<Story_Game>(),
 				story.Find("Animation").GetComponent<Story_Animation>() };
+			foreach (Story_Base panel in story.GetComponent<GUIStory>().m_StoryList)
+				panel.gameObject.SetActive(false);
 		}
 		// each area's screens, as their prefabs hold them (one file each)
 		ShapeCityScreens();
@@ -255,6 +317,18 @@ public static partial class HostMain
 				return "no such object\n";
 			Resolve(word[1]).SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
 			return "";
+		case "press":
+			if (word.Length < 2 || Resolve(word[1]) == null)
+				return "no such object\n";
+			Resolve(word[1]).SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+			Resolve(word[1]).SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+			return "";
+		case "drag":
+			string[] ends = word.Length < 3 ? new[] { "" } : word[2].Split(' ');
+			if (word.Length < 2 || Resolve(word[1]) == null || Resolve(ends[0]) == null || MainProcedure.GetGameLevel() == null)
+				return "no such object\n";
+			Drag(Resolve(word[1]), Resolve(ends[0]));
+			return "";
 		case "type":
 			UIInput[] input = word.Length < 2 || Resolve(word[1]) == null ? new UIInput[0] : Resolve(word[1]).GetComponents<UIInput>();
 			if (input.Length == 0)
@@ -262,7 +336,7 @@ public static partial class HostMain
 			input[0].text = word.Length > 2 ? word[2] : "";
 			return "";
 		}
-		return "commands: screen, click <path>, type <path> <text>, frames <n>, quit\n";
+		return Commands + "\n";
 	}
 
 	public static string Screen()
@@ -277,6 +351,9 @@ public static partial class HostMain
 		foreach (GameObject root in Engine.Roots().Where(r => r.activeSelf))
 			foreach (UIButton b in root.transform.GetComponentsInChildren<UIButton>())
 				sb.Append("button " + PathOf(b.transform) + "\n");
+		foreach (GameObject root in Engine.Roots().Where(r => r.activeSelf))
+			foreach (MatrixObject c in root.transform.GetComponentsInChildren<MatrixObject>().Where(c => c.GetComponents<BoxCollider>().Length > 0))
+				sb.Append("cell   " + PathOf(c.transform) + "\n");
 		return sb.ToString();
 	}
 

@@ -3,7 +3,7 @@
 //    the resource version file and bundles), with {HTTP_PORT} and {TCP_PORT} filled in;
 //  - TCP: the world server, framed by the game's own NetEvent.toFrame/fromFrame. It answers the login flow only
 //    (CW_AUTH -> WC_AUTH_RES, CW_SETTING op 2 and op 5 -> WC_SETTING_RES, CW_ENTER -> WC_ENTER_RES) and heart beats,
-//    logs every request (protocol, op, size), and sends any reply a caller builds (Send).
+//    logs every request (protocol, op, size), and sends any reply a caller builds (Send) or a person types (Typed).
 // Accounts are kept in memory for the life of the process: a new name is unregistered until it has sent a nickname
 // (op 2) and a first hero (op 5).
 using System;
@@ -43,7 +43,8 @@ public class GameServerStub
 	const int ERRNO_PASSWORD_IS_NULL = 2;
 	const int ERRNO_AUTHENTICATE_FAILED = 7;
 
-	// requests that write no op (dispatch.md)
+	// requests that write no op: GDLogin.onConectWorld (CW_AUTH), GDLogin.onEnterWorld (CW_ENTER), NetWork (heart beat,
+	// quit), GDUserInfo (CW_USER_INFO), Event_ActCode, Event_Energy, Event_Shake
 	static readonly HashSet<Protocol> s_NoOp = new HashSet<Protocol> {
 		Protocol.CW_AUTH, Protocol.CW_HEART_BEAT, Protocol.CW_ENTER, Protocol.CW_USER_INFO, Protocol.CW_QUIT,
 		Protocol.CW_ACT_CODE, Protocol.CW_ACT_ENERGY, Protocol.CW_ACT_SHAKE };
@@ -128,6 +129,35 @@ public class GameServerStub
 		byte[] frame = evt.toFrame();
 		lock (client)
 			client.Send(frame);
+	}
+
+	// a reply typed on the standard input, "send <Protocol> <field>...", each field as the Res handlers read it:
+	// "<bits>:<int>" (putInt), "l:<long>" (putLong), "s:<text>" (putString, "_" for a space), each "*<n>" for n of them;
+	// what it did, to print
+	public string Typed(string line)
+	{
+		string[] word = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+		Protocol protocol;
+		if (word.Length < 2 || word[0] != "send" || !Enum.TryParse(word[1], out protocol))
+			return "send <Protocol> <field>...   fields: <bits>:<int>  l:<long>  s:<text>, each *<n> for n of them";
+		NetEvent evt = new NetEvent(protocol);
+		for (int i = 2; i < word.Length; i++)
+		{
+			string[] field = word[i].Split(new[] { ':' }, 2);
+			string[] value = field[field.Length - 1].Split('*');
+			for (int n = value.Length > 1 ? int.Parse(value[1]) : 1; n > 0; n--)
+			{
+				if (field[0] == "s")
+					evt.putString(field.Length > 1 ? value[0].Replace('_', ' ') : "");
+				else if (field[0] == "l")
+					evt.putLong(long.Parse(value[0]));
+				else
+					evt.putInt(int.Parse(value[0]), int.Parse(field[0]));
+			}
+		}
+		evt.flip();
+		Send(evt);
+		return "sent " + protocol + " (" + (int)protocol + ")";
 	}
 
 	static void Background(ThreadStart run)

@@ -1,5 +1,6 @@
 // Stand-in for the game's servers: the program. dotnet run --project stubs/GameServer -- [httpPort] [tcpPort]
-// Serves until Ctrl+C; prints a line per request.
+// Serves until Ctrl+C; prints a line per request; sends each reply typed on its standard input
+// ("send <Protocol> <field>...", see GameServerStub.Typed).
 using System;
 using System.Threading;
 
@@ -13,6 +14,18 @@ public static class GameServerMain
 		System.Console.WriteLine("  server list: " + server.ServerListUrl);
 		System.Console.WriteLine("  world:       127.0.0.1:" + server.TcpPort);
 		System.Console.WriteLine("  Game.cfg:    Config_UseServerUrl=1 and Config_ServerUrl=" + server.ServerListUrl);
+		string line;
+		while ((line = System.Console.ReadLine()) != null)
+		{
+			try
+			{
+				System.Console.WriteLine(server.Typed(line));
+			}
+			catch (Exception e)
+			{
+				System.Console.WriteLine(e.Message);
+			}
+		}
 		Thread.Sleep(Timeout.Infinite);
 		return 0;
 	}

@@ -15,6 +15,8 @@
 //   Engine.Reset()                                    forgets the whole world (objects, scenes, coroutines, time, input)
 //   Engine.QuitRequested                              true once the game called Application.Quit
 //   Engine.Errors                                     every Debug.LogError / exception logged since the last Reset
+//   Engine.SceneLoaded                                called with a scene's name once its roots are made (the host
+//                                                     gives them the content the scene holds)
 //
 // A frame: Start (for scripts not yet started), Update, Invokes, coroutines, LateUpdate, OnGUI, scene loads, destruction.
 using System;
@@ -29,6 +31,7 @@ namespace UnityEngine
 
 		public static bool QuitRequested { get; internal set; }
 		public static readonly List<string> Errors = new List<string>();
+		public static Action<string> SceneLoaded;
 
 		public static void AddSceneRoot(string scene, string rootName, params Type[] scripts)
 		{
@@ -114,6 +117,7 @@ namespace UnityEngine
 			QualitySettings.SetQualityLevel(3);
 			RenderSettings.skybox = null;
 			QuitRequested = false;
+			SceneLoaded = null;
 			Placeholders.ArrayLength = Placeholders.DefaultArrayLength;
 			Placeholders.FieldArrayLengths.Clear();
 			lock (Errors)
@@ -152,6 +156,8 @@ namespace UnityEngine
 			}
 			foreach (KeyValuePair<string, Type[]> r in roots)
 				Placeholders.MakeRoot(r.Key, r.Value);
+			if (SceneLoaded != null)
+				SceneLoaded(scene);
 		}
 	}
 

@@ -273,10 +273,8 @@ public class ArmyJobsTests : SignedInTests
 		GUIEmBattle bar = GameObject.Find("GUIEmBattleBar").GetComponent<GUIEmBattle>();
 		Assert.Equal(1, level.getMatrixObject(7).getAICount());
 
-		// the grid's cells as the scene holds them (colliders on layer 11); cell 12 tapped, troop 101 pressed in the
-		// list: it stands there
-		Grid(level, 0, 25);
-		Pointer(level, level.getMatrixObject(12), level.getMatrixObject(12));
+		// cell 12 tapped, troop 101 pressed in the list: it stands there
+		HostMain.Drag(level.getMatrixObject(12).gameObject, level.getMatrixObject(12).gameObject);
 		Assert.Same(level.getMatrixObject(12), level.getSelectMatrix());
 		Press(Item(bar.m_WarriorContainer, "m_WarriorBase", 1));
 		Assert.Equal(1, level.getMatrixObject(12).getAICount());
@@ -285,8 +283,8 @@ public class ArmyJobsTests : SignedInTests
 		Assert.Equal(2005, GameData.Message._MessageID);
 		Assert.Equal(1, level.getMatrixObject(12).getAICount());
 		// cell 7 tapped, its troop dragged onto cell 8, then saved
-		Pointer(level, level.getMatrixObject(7), level.getMatrixObject(7));
-		Pointer(level, level.getMatrixObject(7), level.getMatrixObject(8));
+		HostMain.Drag(level.getMatrixObject(7).gameObject, level.getMatrixObject(7).gameObject);
+		HostMain.Drag(level.getMatrixObject(7).gameObject, level.getMatrixObject(8).gameObject);
 		Assert.Same(level.getMatrixObject(8), level.getSelectMatrix());
 		Click(bar.m_Return);
 		NetEvent save = Request(Protocol.CW_TACTIC, GDTactic.OP_SAVE_CHANGES);

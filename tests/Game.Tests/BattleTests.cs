@@ -233,7 +233,7 @@ public class BattleTests
 	}
 
 	// Ticks until the battle ends. Each time the level (re)loads, its matrix type is set as its Unity scene serializes
-	// it (the scene's Matrix_NN cells are not written: only the city stands); once it runs, the attackers are thrown in.
+	// it; once it runs, the attackers are thrown in.
 	static List<GameLevel> PlayUntil(GameDriver game, MT_TYPE matrix, System.Func<bool> end, System.Action<GameLevel> attack)
 	{
 		List<GameLevel> played = new List<GameLevel>();
@@ -267,11 +267,11 @@ public class BattleTests
 			GameDriver.Server.Send(play);
 			GSCopyMission mission = GameData.Mission.CopyMission;
 
-			// In each of the copy's three stages two soldiers are thrown in; they walk to the city and take it.
+			// In each of the copy's three stages eight soldiers are thrown in; they beat its defenders and take the city.
 			List<GameLevel> stages = PlayUntil(game, MT_TYPE.MT_COPY, () => game.Got(Protocol.CW_COPY, 6), delegate(GameLevel level)
 			{
-				level.GenUnit(new RaycastHit { point = new Vector3(20, 0, 0) }, BaseInfo.Gen(BaseInfo.TYPE_ARM, 101, 1));
-				level.GenUnit(new RaycastHit { point = new Vector3(20, 0, 5) }, BaseInfo.Gen(BaseInfo.TYPE_ARM, 102, 1));
+				for (int i = 0; i < 8; i++)
+					level.GenUnit(new RaycastHit { point = new Vector3(20, 0, i) }, BaseInfo.Gen(BaseInfo.TYPE_ARM, 101 + i % 2, 1));
 				level.endDispatch(true);
 			});
 			Assert.Equal(3, stages.Count);

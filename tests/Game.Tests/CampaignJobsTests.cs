@@ -241,14 +241,10 @@ public class CampaignJobsTests : BattleJobsTests
 		GameData.Mission.CopyMission.StartMission();
 		Assert.True(m_Game.Until(() => MainProcedure.GetGameLevel() is GameLevel_Copy));
 		GameLevel level = MainProcedure.GetGameLevel();
-		// the stage's grid as its scene holds it before its first frame: the enemy's 25 cells, then the player's side,
-		// where ThrowAI lets soldiers down
-		level.m_MatrixContainer.matrixSize = TacticInfo.MaxTacticCellNum;
 		m_Game.Until(() => false, 30);
 		level.StartGame();
-		// the first tap (on no cell) ends the camera's opening path; then the cells of the player's side
-		Pointer(level, level, level);
-		Grid(level, 25, 5);
+		// the first tap ends the camera's opening path
+		HostMain.Drag(level.gameObject, level.gameObject);
 		// (With no bombs the screen hides the bomb panel, which is the screen itself in a placeholder: shown again.)
 		OnBattleInCopy onBattle = Screen<OnBattleInCopy>();
 		onBattle.gameObject.SetActive(true);
@@ -260,7 +256,7 @@ public class CampaignJobsTests : BattleJobsTests
 		Assert.Equal("x10", row.Find("GUIWarrior_Name").GetComponent<UILabel>().text);
 		row.gameObject.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 		Assert.Equal(Color.red, row.Find("GUIWarrior_Background1").GetComponent<UISprite>().color);
-		Pointer(level, level.getMatrixObject(27), level.getMatrixObject(27));
+		HostMain.Drag(level.getMatrixObject(27).gameObject, level.getMatrixObject(27).gameObject);
 		Pump(() => false, 2);
 		Assert.Equal("x9", row.Find("GUIWarrior_Name").GetComponent<UILabel>().text);
 

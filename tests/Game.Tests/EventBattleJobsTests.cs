@@ -215,16 +215,9 @@ public class EventBattleJobsTests : BattleJobsTests
 		return false;
 	}
 
-	// The defence scene as Unity holds it: its formation of 66 cells on a 9 x 11 grid (GSDefendMission.m_MapCell), 5 apart,
-	// the last four the gates the waves come from; the formation starts before the level that reads it (script order).
+	// The defence scene (its cells the host's): the formation starts before the level that reads it (script order).
 	static void DefendScene(GameLevel level)
 	{
-		MatrixContainer container = level.m_MatrixContainer;
-		container.matrixType = MT_TYPE.MT_DEFEND;
-		container.matrixSize = 66;
-		int[,] cells = GameData.Mission.DefendMission.m_MapCell;
-		for (int i = 0; i < 66; i++)
-			container.transform.Find("Matrix_" + i.ToString("00")).position = new Vector3(5 * (cells[i, 0] - 4), 0, 5 * (cells[i, 1] - 5));
 		level.enabled = false;
 		Engine.Tick(0.1f);
 		level.enabled = true;

@@ -366,13 +366,8 @@ public class LeagueJobsTests : BattleJobsTests
 			edit.m_ArrangeUnits[i] = edit.transform.Find("m_ArrangeUnits_" + i);
 		edit.gameObject.SetActive(true);
 		Pump(() => false, 2);
-		// the player taps cell 5 (the scene's Matrix_05: made here, a raycast hits nothing) and takes the hero out
-		GameObject matrix = new GameObject("Matrix_05");
-		matrix.AddComponent<Renderer>();
-		matrix.transform.parent = level.m_MatrixContainer.transform;
-		MatrixObject cell = matrix.AddComponent<MatrixObject>();
-		cell.RefreshMatrix(level.GetTacticTemp().cells[5]);
-		level.selectMatrixObject(cell);
+		// the player taps cell 5 and takes the hero out
+		HostMain.Drag(level.getMatrixObject(5).gameObject, level.getMatrixObject(5).gameObject);
 		Pump(() => false, 2);
 		edit.m_ArrangeUnits[0].gameObject.SendMessage("OnPress", false, SendMessageOptions.RequireReceiver);
 		Assert.Equal(1, level.GetHeroUnit().num);

@@ -43,34 +43,6 @@ public abstract class SignedInTests : IDisposable
 		return m_Server.WaitFor(protocol, op, timeoutMs, from < 0 ? m_Game.FirstRequest : from);
 	}
 
-	// the cells of a level's grid as its scene holds them: box colliders on layer 11, here rows of 5 around the point
-	// the level's camera looks at (and no target for it to follow, whose empty slot a placeholder filled)
-	protected static void Grid(GameLevel level, int first, int count)
-	{
-		CameraMain camera = level.m_Camera.GetComponent<CameraMain>();
-		camera.setTarget(null);
-		for (int i = 0; i < count; i++)
-		{
-			MatrixObject cell = level.getMatrixObject(first + i);
-			cell.transform.position = camera.m_LookAt + camera.transform.rotation * new Vector3(i % 5 * 2 - 4, i / 5 * 2 - 4, 0f);
-			cell.gameObject.layer = 11;
-			cell.gameObject.AddComponent<BoxCollider>();
-		}
-	}
-
-	// the player's pointer pressed on one object, moved to another and let go (a tap when they are one), as the level
-	// reads the input each frame
-	protected static void Pointer(GameLevel level, Component from, Component to)
-	{
-		Engine.SetMouse(level.m_Camera.WorldToScreenPoint(from.transform.position));
-		Engine.SetMouseButton(0, true);
-		Pump(() => false, 1);
-		Engine.SetMouse(level.m_Camera.WorldToScreenPoint(to.transform.position));
-		Pump(() => false, 1);
-		Engine.SetMouseButton(0, false);
-		Pump(() => false, 1);
-	}
-
 	// Frames and network ticks until the condition holds (or `times` ticks have passed).
 	protected static void Pump(Func<bool> until, int times = 50)
 	{

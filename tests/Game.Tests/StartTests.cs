@@ -64,14 +64,21 @@ public class StartTests
 	}
 
 	[Fact]
-	public void J04_NewAccountGoesIntoTheTutorialBattle()
+	public void J04_NewAccountGoesIntoTheTutorialBattleAndThrowsTroopsOnItsCells()
 	{
 		using (GameDriver game = new GameDriver())
 		{
 			game.SignIn(GameDriver.NewName(), "pw");
-			Assert.True(game.Until(() => Application.loadedLevelName == "Level_Experience" && MainProcedure.GetGameLevel() is GameLevel_Experience));
+			Assert.True(game.Until(() => MainProcedure.GetGameLevel() is GameLevel_Experience && MainProcedure.GetGameLevel().IsGameRunning()));
+			Assert.Equal(4, GameDriver.Screen().Split('\n').Count(l => l.Contains("/GUIWarrior_Name  x")));
 			Assert.Same(GameData.Mission.ExperienceMission, GameData.Mission.Now);
+			// the first troop pressed, a cell of the player's side tapped: it is thrown there, its row goes
+			GameDriver.Press(GameDriver.PathOf("m_WarriorBase(Clone)"));
+			GameDriver.Drag(GameDriver.PathOf("Matrix_27"), GameDriver.PathOf("Matrix_27"));
+			Assert.Equal(1, MainProcedure.GetGameLevel().m_AtkContainer.GetCount());
+			Assert.Equal(3, GameDriver.Screen().Split('\n').Count(l => l.Contains("/GUIWarrior_Name  x")));	// of 4 rows
 			Assert.False(game.Got(Protocol.CW_SETTING) || game.Got(Protocol.CW_ENTER));		// the tutorial is the client's own
+			Assert.Empty(Engine.Errors);
 		}
 	}
 
@@ -114,28 +121,6 @@ public class StartTests
 	}
 
 	[Fact]
-	public void J07_ARegisteredAccountLoadsItsStateAndEntersTheMainCity()
-	{
-		string name = GameDriver.NewName();
-		using (GameDriver game = new GameDriver())
-		{
-			game.SignIn(name, "pw");
-			Assert.True(game.Until(() => GameData.Login.mUID > 0));
-			GameData.UserInfo.RequestRegisterUser(name, 0);
-			GameData.UserInfo.RequestSelectHero(1);
-			Assert.True(game.Until(() => game.Got(Protocol.CW_ENTER)));
-		}
-		using (GameDriver game = new GameDriver())
-		{
-			game.SignIn(name, "pw");
-			Assert.True(game.Until(InMain));
-			Assert.False(game.Got(Protocol.CW_SETTING));
-			Assert.True(game.Got(Protocol.CW_USER_INFO) && game.Got(Protocol.CW_HERO, 0) && game.Got(Protocol.CW_ITEM, 0) && game.Got(Protocol.CW_TACTIC, 2));
-			Assert.Equal(MainProcedure.STATEFLAG_MAIN, MainProcedure.GetStateFlag());
-		}
-	}
-
-	[Fact]
 	public void J07_WaitFormShowsUntilTheServerSignalsTheBattleSettled()
 	{
 		using (GameDriver game = new GameDriver())
@@ -162,5 +147,17 @@ public class StartTests
 			GameDriver.Server.Send(signal);
 			Assert.True(game.Until(InMain));
 		}
+	}
+}
+
+// J07: a second sign-in of a registered account (SignedInTests' start) goes straight to the main city, loading its state.
+public class SecondSignInTests : SignedInTests
+{
+	[Fact]
+	public void J07_ARegisteredAccountLoadsItsStateAndEntersTheMainCity()
+	{
+		Assert.False(m_Game.Got(Protocol.CW_SETTING));
+		Assert.True(m_Game.Got(Protocol.CW_USER_INFO) && m_Game.Got(Protocol.CW_HERO, 0) && m_Game.Got(Protocol.CW_ITEM, 0) && m_Game.Got(Protocol.CW_TACTIC, 2));
+		Assert.Equal(MainProcedure.STATEFLAG_MAIN, MainProcedure.GetStateFlag());
 	}
 }
