@@ -232,17 +232,13 @@ public class BattleTests
 		return game;
 	}
 
-	// Ticks until the battle ends. Each time the level (re)loads, its matrix type is set as its Unity scene serializes
-	// it; once it runs, the attackers are thrown in.
-	static List<GameLevel> PlayUntil(GameDriver game, MT_TYPE matrix, System.Func<bool> end, System.Action<GameLevel> attack)
+	// Ticks until the battle ends; each time a level (re)loads and runs, the attackers are thrown in.
+	static List<GameLevel> PlayUntil(GameDriver game, System.Func<bool> end, System.Action<GameLevel> attack)
 	{
 		List<GameLevel> played = new List<GameLevel>();
-		GameLevel last = null;
 		Assert.True(game.Until(() =>
 		{
 			GameLevel level = MainProcedure.GetGameLevel();
-			if (level != null && level != last)
-				(last = level).m_MatrixContainer.matrixType = matrix;
 			if (level != null && level.IsGameRunning() && !played.Contains(level))
 			{
 				played.Add(level);
@@ -268,7 +264,7 @@ public class BattleTests
 			GSCopyMission mission = GameData.Mission.CopyMission;
 
 			// In each of the copy's three stages eight soldiers are thrown in; they beat its defenders and take the city.
-			List<GameLevel> stages = PlayUntil(game, MT_TYPE.MT_COPY, () => game.Got(Protocol.CW_COPY, 6), delegate(GameLevel level)
+			List<GameLevel> stages = PlayUntil(game, () => game.Got(Protocol.CW_COPY, 6), delegate(GameLevel level)
 			{
 				for (int i = 0; i < 8; i++)
 					level.GenUnit(new RaycastHit { point = new Vector3(20, 0, i) }, BaseInfo.Gen(BaseInfo.TYPE_ARM, 101 + i % 2, 1));
@@ -289,7 +285,7 @@ public class BattleTests
 		{
 			game.SignIn(GameDriver.NewName(), "pw");
 			// Each stage starts with its story "Game" (Copy_1000.xml); the last one's end opens the register screen.
-			List<GameLevel> stages = PlayUntil(game, MT_TYPE.MT_EXPERIENCE, () => StoryPanels() && GameObject.Find("GUIRegister(Clone)") != null, delegate(GameLevel level)
+			List<GameLevel> stages = PlayUntil(game, () => StoryPanels() && GameObject.Find("GUIRegister(Clone)") != null, delegate(GameLevel level)
 			{
 				level.GenUnit(new RaycastHit { point = new Vector3(20, 0, 0) }, BaseInfo.Gen(BaseInfo.TYPE_ARM, 4, 1));
 				level.GenUnit(new RaycastHit { point = new Vector3(20, 0, 5) }, BaseInfo.Gen(BaseInfo.TYPE_ARM, 5, 1));
