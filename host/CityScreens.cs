@@ -7,5 +7,77 @@ public static partial class HostMain
 {
 	static void ShapeCityScreens()
 	{
+		// the counts a placeholder cannot know: the hero screen's 6 tabs, the 4 ways of fostering (Foster table) and their
+		// costs, a hero's 6 war souls; the promotion window's 11 attributes
+		foreach (string field in new[] { "GUIHero.m_ToInterface:6", "GUIDevelop.m_DevelopSelect:4", "GUIDevelop.m_Cost:4",
+			"GUIWarriorSoul.m_Slots:6", "GUIHeroList_GradeUp.m_Attributes:11" })
+			Engine.PlaceholderArrayLengths[field.Split(':')[0]] = int.Parse(field.Split(':')[1]);
+		// the main city's screen holds the player's info bar, the system notices' icons and the buff icons (reduced
+		// revenue: safe time, anti-addiction; hidden until they apply)
+		Transform city = Prefab("GUI/GUIMainInLevel");
+		city.Find("GUIPlayerInfoBar").GetComponent<GUIPlayerInfoBar>();
+		city.Find("GUISysNotice").GetComponent<GUISysNotice>();
+		GUIBuff buff = city.Find("GUIBuff").GetComponent<GUIBuff>();
+		for (int i = 0; i < GUIBuff.MaxBuff; i++)
+		{
+			buff.m_Buffs[i] = buff.transform.Find("m_Buffs_" + i).GetComponent<UIButton>();
+			buff.m_Buffs[i].gameObject.SetActive(false);
+		}
+		// the power effect's increment fades in and out and rises
+		GameObject increment = Prefab("GUI/Effect_Power").GetComponent<Effect_Power>().m_Increment;
+		increment.AddComponent<TweenAlpha>();
+		increment.AddComponent<TweenAlpha>();
+		increment.AddComponent<TweenPosition>();
+		// the hero screen: the heroes (numbered) lie in the centring list of the scrolled panel; the skill's item cost sits
+		// in a box of its own, the tactics' learn and level-up buttons too (one of the two boxes shows)
+		GUIHero hero = Prefab("GUI/GUIHero").GetComponent<GUIHero>();
+		hero.m_HeroDragCenter.transform.parent = hero.m_HeroListPanel.transform;
+		for (int i = 0; i < hero.m_HeroList.Length; i++)
+		{
+			hero.m_HeroList[i].parent = hero.m_HeroDragCenter.transform;
+			HoldIndex(hero.m_HeroList[i].gameObject, i, false);
+		}
+		Transform cost = hero.m_GUISkill.transform.Find("GUISkill_ItemCost");
+		hero.m_GUISkill.m_CostItemIcon.transform.parent = cost;
+		hero.m_GUISkill.m_CostItemNum.transform.parent = cost;
+		foreach (UIButton button in new[] { hero.m_GUITactics.m_Learn, hero.m_GUITactics.m_LevelUp })
+			button.transform.parent = hero.m_GUITactics.transform.Find(button.name + "_Box");
+		// the slots of the bags and of the heroes hold their index and whether they lie in the bag
+		for (int i = 0; i < hero.m_GUISoul.m_Slots.Length; i++)
+			HoldIndex(hero.m_GUISoul.m_Slots[i], i, false);
+		GUIHeroBag heroBag = Prefab("GUI/GUIHeroBag").GetComponent<GUIHeroBag>();
+		for (int i = 0; i < heroBag.m_Slots.Length; i++)
+			HoldIndex(heroBag.m_Slots[i], i, false);
+		foreach (Transform page in new[] { Prefab("GUI/GUIBag"), Prefab("GUI/GUIBagSoul"), heroBag._HeroBagModel.transform })
+		{
+			HoldIndex(page.gameObject, 0, true);
+			for (int i = 0; i < 15; i++)
+				HoldIndex(page.Find("GUIBag_" + i).gameObject, 0, true);
+		}
+		GUIWarriorSkill skill = Prefab("GUI/GUIWarriorSkill").GetComponent<GUIWarriorSkill>();
+		foreach (GameObject slots in skill.m_HeroList)
+			for (int j = 0; j < 4; j++)
+				HoldIndex(slots.transform.Find("GUIEquipSlot_" + j).gameObject, j, false);
+		// combining: the list's heroes go into the slots, the first of each row the main hero's; the tweens still until played
+		GUICombine combine = Prefab("GUI/GUICombine").GetComponent<GUICombine>();
+		HoldIndex(combine._CombineListModel, 0, true);
+		foreach (Transform[] slots in new[] { combine.m_CombineSlots, combine.m_RebuildSlots, combine.m_InheritSlots })
+			slots[0].name = "GUICombine_HeroList_0";
+		combine.m_TweenCombine = new UITweener[] { StillTween(combine.transform.Find("m_TweenCombine").gameObject.AddComponent<TweenScale>()) };
+		combine.m_TweenRebuild = new UITweener[] { StillTween(combine.transform.Find("m_TweenRebuild").gameObject.AddComponent<TweenScale>()) };
+		combine.m_TweenInherit = new UITweener[] { StillTween(combine.transform.Find("m_TweenInherit").gameObject.AddComponent<TweenScale>()) };
+	}
+
+	static void HoldIndex(GameObject obj, int index, bool inBag)
+	{
+		ExtendData data = obj.GetComponent<ExtendData>();
+		data.intData = new[] { index };
+		data.boolData = new[] { inBag };
+	}
+
+	static UITweener StillTween(UITweener tween)
+	{
+		tween.enabled = false;
+		return tween;
 	}
 }

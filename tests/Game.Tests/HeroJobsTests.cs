@@ -54,7 +54,6 @@ public class HeroJobsTests : SignedInTests
 		UserInfo(GDUserInfo.IDX_nHeroActived, 4, GDUserInfo.IDX_gold, 10);
 		HeroList(701, 9, 702, 5);
 		GameObject list = Open("GUIHeroList");
-		Engine.PlaceholderArrayLength = 11;	// the promotion window shows 11 attributes
 		Click(list.transform.Find("m_HeroLists_0/GUIHeroPanel/GUIHeroLIst_Rankup"));
 		GUIHeroList_GradeUp gradeUp = (GUIHeroList_GradeUp)UnityEngine.Object.FindObjectOfType(typeof(GUIHeroList_GradeUp));
 		Assert.EndsWith("5", gradeUp.m_Attributes[0].text);	// force after the promotion (Grade table)
@@ -67,46 +66,14 @@ public class HeroJobsTests : SignedInTests
 		NoErrors();
 	}
 
-	// the hero screen's prefab, with the counts a placeholder cannot know
-	static GUIHero HeroPrefab()
-	{
-		Engine.PlaceholderArrayLengths["GUIHero.m_ToInterface"] = 6;	// its 6 tabs
-		Engine.PlaceholderArrayLengths["GUIDevelop.m_DevelopSelect"] = 4;	// 4 ways of fostering (Foster table)
-		Engine.PlaceholderArrayLengths["GUIDevelop.m_Cost"] = 4;
-		Engine.PlaceholderArrayLengths["GUIWarriorSoul.m_Slots"] = 6;	// a hero's 6 war souls
-		return ((GameObject)Resources.Load("GUI/GUIHero", typeof(GameObject))).GetComponent<GUIHero>();
-	}
-
 	// the hero screen (GDUnit.SelectHero, as the hero list opens it) on one of its tabs
 	GUIHero HeroTab(int tab)
 	{
 		UserInfo(GDUserInfo.IDX_nHeroActived, 4, GDUserInfo.IDX_gold, 5000, GDUserInfo.IDX_jade, 500);
 		HeroList(701, 3, 702, 5);
-		HeroPrefab();
 		Click(Open("GUIHeroList").transform.Find("m_HeroLists_0"));
 		GUIHero hero = GUISystem.getCurrentLayer().GetComponent<GUIHero>();
-		// as in the prefab: the heroes (numbered) lie in the centring list of the scrolled panel, which picks the first
-		hero.m_HeroDragCenter.transform.parent = hero.m_HeroListPanel.transform;
-		for (int i = 0; i < hero.m_HeroList.Length; i++)
-		{
-			hero.m_HeroList[i].parent = hero.m_HeroDragCenter.transform;
-			hero.m_HeroList[i].gameObject.AddComponent<ExtendData>().intData = new[] { i };
-		}
-		// and the skill's item cost sits in a box of its own, shown or hidden with it
-		Transform cost = new GameObject("GUISkill_ItemCost").transform;
-		cost.parent = hero.m_GUISkill.transform;
-		hero.m_GUISkill.m_CostItemIcon.transform.parent = cost;
-		hero.m_GUISkill.m_CostItemNum.transform.parent = cost;
-		// the tactics' learn and level-up buttons too (one of the two boxes shows)
-		foreach (UIButton button in new[] { hero.m_GUITactics.m_Learn, hero.m_GUITactics.m_LevelUp })
-		{
-			Transform box = new GameObject(button.name + "_Box").transform;
-			box.parent = hero.m_GUITactics.transform;
-			button.transform.parent = box;
-		}
-		hero.m_GUITactics.gameObject.SetActive(true);
-		hero.m_HeroDragCenter.Recenter();
-		Engine.Run(20, 0.1f);
+		Engine.Run(20, 0.1f);	// the centring list picks the first hero
 		NoErrors();
 		Click(hero.m_ToInterface[tab]);
 		return hero;
@@ -262,14 +229,6 @@ public class HeroJobsTests : SignedInTests
 		Send(evt);
 	}
 
-	// as in the prefab: the active slots and the bag's slots hold their index and whether they lie in the bag
-	static void Mark(GameObject obj, int index, bool inBag)
-	{
-		ExtendData data = obj.AddComponent<ExtendData>();
-		data.intData = new[] { index };
-		data.boolData = new[] { inBag };
-	}
-
 	// a hero held (half a second: the drag starts) and dropped on another slot or the bag
 	static void Drag(GameObject from, GameObject to)
 	{
@@ -291,12 +250,6 @@ public class HeroJobsTests : SignedInTests
 		UserInfo(GDUserInfo.IDX_nHeroActived, 2, GDUserInfo.IDX_nHeroCard, 15, GDUserInfo.IDX_level, 5);
 		Engine.Errors.Clear();	// the main city's placeholder lacks the buttons and task rows a new level shows
 		HeroList(701, 3);
-		GUIHeroBag prefab = ((GameObject)Resources.Load("GUI/GUIHeroBag", typeof(GameObject))).GetComponent<GUIHeroBag>();
-		for (int i = 0; i < prefab.m_Slots.Length; i++)
-			Mark(prefab.m_Slots[i], i, false);
-		Mark(prefab._HeroBagModel, 0, false);
-		for (int i = 0; i < 15; i++)
-			Mark(prefab._HeroBagModel.transform.FindChild("GUIBag_" + i).gameObject, 0, true);
 		GameObject list = Open("GUIHeroList");
 		int sent = m_Server.Requests.Length;
 		Click(list.GetComponent<GUIHeroList>().m_ToHeroBag);
@@ -336,14 +289,6 @@ public class HeroJobsTests : SignedInTests
 		NoErrors();
 	}
 
-	// the screen's tweens, still until played (UITweener is abstract: the placeholder makes none)
-	static UITweener[] Tweens(Component prefab, string name)
-	{
-		UITweener tween = prefab.transform.Find(name).gameObject.AddComponent<TweenScale>();
-		tween.enabled = false;
-		return new[] { tween };
-	}
-
 	// WC_HERO_RES combine, rebuild or inherit: done
 	void Done(int op)
 	{
@@ -364,13 +309,6 @@ public class HeroJobsTests : SignedInTests
 	{
 		UserInfo(GDUserInfo.IDX_nHeroActived, 2, GDUserInfo.IDX_nHeroCard, 15, GDUserInfo.IDX_gold, 5000);
 		HeroList(701, 3);
-		GUICombine prefab = ((GameObject)Resources.Load("GUI/GUICombine", typeof(GameObject))).GetComponent<GUICombine>();
-		Mark(prefab._CombineListModel, 0, true);	// the list's heroes go into the slots
-		foreach (Transform[] slots in new[] { prefab.m_CombineSlots, prefab.m_RebuildSlots, prefab.m_InheritSlots })
-			slots[0].name = "GUICombine_HeroList_0";	// the main hero's slot
-		prefab.m_TweenCombine = Tweens(prefab, "m_TweenCombine");
-		prefab.m_TweenRebuild = Tweens(prefab, "m_TweenRebuild");
-		prefab.m_TweenInherit = Tweens(prefab, "m_TweenInherit");
 		Click(((GUIMain)UnityEngine.Object.FindObjectOfType(typeof(GUIMain))).m_SystemButton[1]);
 		Pump(() => false, 3);
 		GUICombine combine = GUISystem.getCurrentLayer().GetComponent<GUICombine>();
@@ -435,15 +373,6 @@ public class HeroJobsTests : SignedInTests
 		Send(evt);
 	}
 
-	// a bag page's prefab ("GUIBag", "GUIBagSoul"): it and its 15 slots hold their index, the slots lie in the bag
-	static void BagPage(string name)
-	{
-		GameObject page = (GameObject)Resources.Load("GUI/" + name, typeof(GameObject));
-		Mark(page, 0, true);
-		for (int i = 0; i < 15; i++)
-			Mark(page.transform.FindChild("GUIBag_" + i).gameObject, 0, true);
-	}
-
 	// pressed and released: once a click, twice a double click
 	static void Tap(GameObject obj, int times = 1)
 	{
@@ -466,15 +395,9 @@ public class HeroJobsTests : SignedInTests
 		UserInfo(GDUserInfo.IDX_nHeroActived, 2, GDUserInfo.IDX_nItemEquip, 15);
 		HeroList(701, 3);
 		Items(GDBag.EquipOffset, 120001, GDBag.EquipOffset + 1, 120003);	// the bag, as the start fetches it
-		BagPage("GUIBag");
-		GUIWarriorSkill prefab = ((GameObject)Resources.Load("GUI/GUIWarriorSkill")).GetComponent<GUIWarriorSkill>();
-		foreach (GameObject hero in prefab.m_HeroList)
-		{
-			for (int j = 0; j < 4; j++)
-				Mark(hero.transform.FindChild("GUIEquipSlot_" + j).gameObject, j, false);
-		}
 		int sent = m_Server.Requests.Length;
-		GUIWarriorSkill skill = Screen<GUIWarriorSkill>();	// nothing in src opens it: the prefab as it is
+		// nothing in src opens it (no UI row, no caller): the host's prefab, as the game loads its screens
+		GUIWarriorSkill skill = ((GameObject)UnityEngine.Object.Instantiate(Prefab("GUIWarriorSkill"))).GetComponent<GUIWarriorSkill>();
 		Assert.Equal(GDBag.Bag_Equip, WaitFor(Protocol.CW_ITEM, GDBag.OP_LIST, 5000, sent).Event.getInt(4));
 		GameObject slot = skill.m_HeroList[0].transform.FindChild("GUIEquipSlot_0").gameObject;
 
@@ -534,10 +457,6 @@ public class HeroJobsTests : SignedInTests
 	{
 		UserInfo(GDUserInfo.IDX_nItemSoul, 15, GDUserInfo.IDX_soulexp, 40);
 		Items(GDBag.SoulOffset, 110001, GDBag.SoulOffset + 1, 110002);
-		BagPage("GUIBagSoul");
-		GUIWarriorSoul prefab = HeroPrefab().m_GUISoul;
-		for (int i = 0; i < prefab.m_Slots.Length; i++)
-			Mark(prefab.m_Slots[i], i, false);
 		return HeroTab(3).m_GUISoul;
 	}
 

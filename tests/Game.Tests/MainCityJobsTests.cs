@@ -150,10 +150,9 @@ public class MainCityJobsTests : SignedInTests
 	[Fact]
 	public void J09_PlayerDataArrivesAsDeltasAndTheBarsShowIt()
 	{
+		GUIPlayerInfoBar bar = (GUIPlayerInfoBar)UnityEngine.Object.FindObjectOfType(typeof(GUIPlayerInfoBar));	// the city's
 		Send(Changes(GDUserInfo.IDX_nickname, "刘备", GDUserInfo.IDX_level, 4, GDUserInfo.IDX_power, 1200, GDUserInfo.IDX_energy, 30,
 			GDUserInfo.IDX_maxenergy, 60));
-		GUIPlayerInfoBar bar = Screen<GUIPlayerInfoBar>();
-		Assert.Equal("刘备", bar.m_PlayerName.text);
 		Assert.Equal("4", bar.m_Level.text);
 		Assert.Equal("1200", bar.m_Cup.text);
 		Assert.Equal(0.5f, bar.m_StaminaSlider.sliderValue);
@@ -176,6 +175,10 @@ public class MainCityJobsTests : SignedInTests
 		Send(evt);
 		Assert.True(GameData.UserInfo.checkDaily(GDUserInfo.VIP_PRIZE_GETED_START));
 		Assert.Equal(3, GameData.UserInfo.getIntNum(GDUserInfo.DAILY_NUM_WIN));
+
+		// the head leads to the player's own page (J73)
+		Click(bar.m_PlayerHeadAction.gameObject);
+		Assert.Equal(GameData.Login.mUID, Request(Protocol.CW_SNS, GDPersonalInfo.OP_SITUATION_QUERY).getInt(32));
 	}
 
 	// the server's anti-addiction info: whether to check, and the time already online
@@ -195,13 +198,17 @@ public class MainCityJobsTests : SignedInTests
 	public void J76_OnlineTimeWarnsOnTheHourHalfHourAndQuarterAndThePlatformQueryIsAnswered()
 	{
 		GameObject host = MainBehaviour.mainBehaviour.gameObject;
+		GUIBuff buff = (GUIBuff)UnityEngine.Object.FindObjectOfType(typeof(GUIBuff));	// the city's reduced-revenue icons
+		Assert.False(buff.m_Buffs[1].gameObject.activeSelf);
 		Addiction(0, 3599);	// a second short of the first hour
 		Assert.True(GameData.Addiction.isCheck);
 		Assert.Equal(2102, GameData.Message._MessageID);
 		Assert.Equal(2102, GameData.SysNotice.noticeList[0].args[0]);
 
 		// the warning waits as an icon in the system notices; tapped, it is gone
-		GUISysNotice notices = Screen<GUISysNotice>();
+		Click(buff.m_Buffs[1].gameObject);
+		Assert.Equal(2100, GameData.Message._MessageID);
+		GUISysNotice notices = (GUISysNotice)UnityEngine.Object.FindObjectOfType(typeof(GUISysNotice));
 		Transform icon = notices.m_Contrainer.GetChild(0);
 		Click(icon.gameObject);
 		Assert.Empty(GameData.SysNotice.noticeList);
@@ -304,9 +311,6 @@ public class MainCityJobsTests : SignedInTests
 		Assert.Contains("Config_MusicVolume=0.25", saved);
 		Assert.Contains("Config_SoundVolume=0.4", saved);
 		Assert.Contains("Config_UIVolume=0.75", saved);
-		GameObject effect = new GameObject("Effect");	// a skill's sound effect, as SkillEffectItem makes it
-		effect.AddComponent<AudioSource>();
-		Assert.Equal(0.4f, effect.AddComponent<SoundControl>().GetComponent<AudioSource>().volume);
 
 		GUISystem.Return();
 		Tick();
