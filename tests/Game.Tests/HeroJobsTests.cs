@@ -43,7 +43,10 @@ public class HeroJobsTests : SignedInTests
 		GameData.Message.MessageOK();
 		GameServerStub.Request req = WaitFor(Protocol.CW_HERO, GDUnit.OP_LEVEL_UP);
 		Assert.Equal(702, req.Event.getInt(GDUnit.Bit_ServerID));
+		m_Combat = 1200;	// the power rises by 200: the power effect shows "+200", the rest of the hero is read
 		HeroData(1, 702, 6);
+		Effect_Power power = (Effect_Power)UnityEngine.Object.FindObjectOfType(typeof(Effect_Power));
+		Assert.Equal(new[] { "UI_effect_shuzi2", "UI_effect_shuzi+" }, new[] { power.m_Plus[2].spriteName, power.m_Plus[3].spriteName });
 		Assert.Equal(6, GameData.Unit.GetSelfHeroInfoBySlot(1).level);
 		NoErrors();
 	}

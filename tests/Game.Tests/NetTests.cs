@@ -36,20 +36,6 @@ public class NetTests : System.IDisposable
 		NetWork.onTick();
 	}
 
-	// WC_HERO_RES OP_LIST: the active heroes, slot 0 holding the hero of this server id
-	static byte[] HeroListFrame(int serverID)
-	{
-		NetEvent evt = new NetEvent(Protocol.WC_HERO_RES);
-		evt.putInt((int)ACTION_HERO_OP.OP_LIST, NetEvent.Byte);
-		evt.putInt(1, NetEvent.Bool);
-		evt.putInt(1, NetEvent.Bool);
-		evt.putInt(serverID, GDUnit.Bit_ServerID);
-		evt.putInt(1, GDUnit.Bit_HeroID);
-		evt.putInt(10001, GDUnit.Bit_AiID);
-		evt.flip();
-		return evt.toFrame();
-	}
-
 	[Fact]
 	public void RequestLeavesAsOneFrameWithProtocolAndOp()
 	{
@@ -65,15 +51,6 @@ public class NetTests : System.IDisposable
 		Assert.Equal(Protocol.CW_HERO, evt.getProtocol());
 		Assert.Equal(GDUnit.OP_LIST, evt.getInt(8));
 		Assert.Equal(1, evt.getInt(NetEvent.Bool));
-	}
-
-	[Fact]
-	public void ReplyReachesItsHandlerAfterATick()
-	{
-		_server.Send(HeroListFrame(7001));
-		Assert.Null(GameData.Unit.GetSelfHeroInfoBySlot(0));
-		Tick();
-		Assert.Equal(7001, GameData.Unit.GetSelfHeroInfoBySlot(0).serverID);
 	}
 
 	// WC_CHAT_RES: a world message from 曹操

@@ -221,7 +221,7 @@ public abstract class SignedInTests : IDisposable
 	}
 
 	// the level of the first tactic and the training points spent on the first training item of a hero PutHero writes
-	protected int m_FirstTactic, m_FirstTrain;
+	protected int m_FirstTactic, m_FirstTrain, m_Combat = 1000;
 
 	// one active hero as HeroInfo.unpack reads it
 	protected void PutHero(NetEvent evt, int sid, int level)
@@ -233,7 +233,7 @@ public abstract class SignedInTests : IDisposable
 		evt.putInt(0, 8);
 		evt.putInt(level, 8);
 		evt.putInt(0, 4);
-		evt.putInt(1000, 32);	// combat, unchanged (no power effect)
+		evt.putInt(m_Combat, 32);	// combat (a change shows the power effect)
 		evt.putInt(0, 32);
 		for (int i = 0; i < 8; i++)
 			evt.putInt(10, 16);
