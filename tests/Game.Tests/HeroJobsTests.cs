@@ -83,9 +83,29 @@ public class HeroJobsTests : SignedInTests
 	}
 
 	[Fact]
-	public void J17_TheTrainingPointsOfAHeroAreResetOnlyWhenSomeAreSpent()
+	public void J17_TrainingPointsAreSpentThroughTheItemsTipAndResetOnlyWhenSomeAreSpent()
 	{
 		GUITrain train = HeroTab(1).m_GUITrain;
+		Click(train.m_GiftContainer.FindChild("GUITrain_GiftTree_0"));	// level 2 opens at hero level 10: not yet
+		Assert.False(((GUIToolTip_Train)UnityEngine.Object.FindObjectOfType(typeof(GUIToolTip_Train))).m_Train.isEnabled);
+		Transform item = train.m_GiftContainer.FindChild("GUITrain_GiftTree_1");	// level 0 of 5, open from hero level 1
+		Click(item.gameObject, "");
+		GUIToolTip_Train tip = (GUIToolTip_Train)UnityEngine.Object.FindObjectOfType(typeof(GUIToolTip_Train));
+		Assert.Equal("0/5", tip.m_Level.text);
+		Click(tip.m_Train);
+		NetEvent req = Request(Protocol.CW_TRAIN, GDTrain.OP_TRAIN);
+		Assert.Equal(new[] { 701, 1 }, new[] { req.getInt(32), req.getInt(8) });
+		Reply(Protocol.WC_TRAIN_RES, e =>
+		{
+			Ok(e, GDTrain.OP_TRAIN);
+			e.putInt(701, 32);
+			e.putInt(1, 7);
+			e.putInt(1, 4);
+			e.putInt(9, 9);
+		});
+		Assert.Equal("1/5", item.FindChild("GUITrain_Gift_Level").GetComponent<UILabel>().text);
+		Assert.Equal("9", train.m_Potential.text);
+
 		Click(train.m_ResetPotential);
 		GameData.Message.MessageOK();
 		Assert.Equal(701, WaitFor(Protocol.CW_TRAIN, GDTrain.OP_RESET).Event.getInt(32));
