@@ -282,6 +282,10 @@ public class HeroJobsTests : SignedInTests
 		HeroCards(801, 4, 802, 7);
 		Assert.Equal("Lv.7", Level(bag.GetCurrentPageItemTrans(0, 1)));
 		Assert.Equal("2/15", bag.m_BagNum.text);
+		Tap(bag.GetCurrentPageItemTrans(0, 1).gameObject);	// a card tapped: its tip
+		GUIToolTip_Hero tip = (GUIToolTip_Hero)UnityEngine.Object.FindObjectOfType(typeof(GUIToolTip_Hero));
+		Assert.Equal("Lv.7", tip.m_Level.text);
+		Click(tip.m_Close.gameObject, "");
 
 		// the first card dragged onto the free active slot
 		Drag(bag.GetCurrentPageItemTrans(0, 0).gameObject, bag.m_Slots[1]);

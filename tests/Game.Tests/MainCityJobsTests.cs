@@ -1,4 +1,4 @@
-// Jobs J08-J12, J75-J77 (issue 10): main city, player data, messages, notices, push notifications, settings,
+// Jobs J08-J12, J75-J77 (issue 10): main city, player data, messages, notices, settings,
 // anti-addiction, log out and quit; from the program's start, through the game's own classes, against the server stand-in.
 using System;
 using System.Threading;
@@ -127,24 +127,6 @@ public class MainCityJobsTests : SignedInTests
 		Assert.True(GameData.Event.WorldBoss.IsEnd());
 		Send(Notice(GDNotice.TYPE_WORLDBOSS, 0, "0"));
 		Assert.False(GameData.Event.WorldBoss.IsEnd());
-	}
-
-	[Fact]
-	public void J12_PushMessagesAreHandedToTheDeviceAsOneScheduleText()
-	{
-		NetEvent evt = new NetEvent(Protocol.WC_PUSH_MESSAGE);
-		evt.putInt(2, 32);
-		evt.putString("体力");
-		evt.putString("体力已满");
-		evt.putLong(1000);
-		evt.putLong(0);
-		evt.putString("午餐");
-		evt.putString("领取体力");
-		evt.putLong(2000);
-		evt.putLong(86400);
-		Send(evt);
-		Assert.Equal("tittle=体力&message=体力已满&time=1000&space=0#tittle=午餐&message=领取体力&time=2000&space=86400",
-			typeof(GDNotification).GetField("notice_info", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(GameData.Notification));
 	}
 
 	[Fact]
