@@ -63,9 +63,9 @@ public static partial class HostMain
 		HoldIndex(combine._CombineListModel, 0, true);
 		foreach (Transform[] slots in new[] { combine.m_CombineSlots, combine.m_RebuildSlots, combine.m_InheritSlots })
 			slots[0].name = "GUICombine_HeroList_0";
-		combine.m_TweenCombine = new UITweener[] { StillTween(combine.transform.Find("m_TweenCombine").gameObject.AddComponent<TweenScale>()) };
-		combine.m_TweenRebuild = new UITweener[] { StillTween(combine.transform.Find("m_TweenRebuild").gameObject.AddComponent<TweenScale>()) };
-		combine.m_TweenInherit = new UITweener[] { StillTween(combine.transform.Find("m_TweenInherit").gameObject.AddComponent<TweenScale>()) };
+		combine.m_TweenCombine = StillTween(combine.transform.Find("m_TweenCombine"));
+		combine.m_TweenRebuild = StillTween(combine.transform.Find("m_TweenRebuild"));
+		combine.m_TweenInherit = StillTween(combine.transform.Find("m_TweenInherit"));
 	}
 
 	static void HoldIndex(GameObject obj, int index, bool inBag)
@@ -75,9 +75,10 @@ public static partial class HostMain
 		data.boolData = new[] { inBag };
 	}
 
-	static UITweener StillTween(UITweener tween)
+	static UITweener[] StillTween(Transform obj)
 	{
+		UITweener tween = obj.gameObject.AddComponent<TweenScale>();
 		tween.enabled = false;
-		return tween;
+		return new[] { tween };
 	}
 }
