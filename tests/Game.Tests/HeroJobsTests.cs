@@ -7,7 +7,6 @@ public class HeroJobsTests : SignedInTests
 {
 	public HeroJobsTests()
 	{
-		Engine.Errors.Clear();
 		m_FirstTrain = 2;	// 2 training points spent on the first training item
 	}
 
@@ -271,7 +270,6 @@ public class HeroJobsTests : SignedInTests
 	public void J19_ACardIsActivatedAHeroTurnedIntoACardTheBagSortedAndEnlarged()
 	{
 		UserInfo(GDUserInfo.IDX_nHeroActived, 2, GDUserInfo.IDX_nHeroCard, 15, GDUserInfo.IDX_level, 5);
-		Engine.Errors.Clear();	// the main city's placeholder lacks the buttons and task rows a new level shows
 		HeroList(701, 3);
 		GameObject list = Open("GUIHeroList");
 		int sent = m_Server.Requests.Length;
