@@ -161,6 +161,7 @@ public class MainCityJobsTests : SignedInTests
 		// the head leads to the player's own page (J73)
 		Click(bar.m_PlayerHeadAction.gameObject);
 		Assert.Equal(GameData.Login.mUID, Request(Protocol.CW_SNS, GDPersonalInfo.OP_SITUATION_QUERY).getInt(32));
+		NoErrors();
 	}
 
 	// the server's anti-addiction info: whether to check, and the time already online
@@ -214,6 +215,7 @@ public class MainCityJobsTests : SignedInTests
 		Addiction(1, 0);
 		Assert.False(GameData.Addiction.isCheck);
 		GameData.SysNotice.noticeList.Clear();	// the warnings are not left for the next test's main city
+		NoErrors();
 	}
 
 	static void BackKey()
