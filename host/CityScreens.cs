@@ -7,6 +7,11 @@ public static partial class HostMain
 {
 	static void ShapeCityScreens()
 	{
+		// the main city's scene holds its buildings and its music, each city its ground (see MainCityScene, CityGround)
+		Engine.AddSceneRoot("Main", "MainCityScene", typeof(MainCityScene));
+		Engine.AddSceneRoot("Main", "MusicControl", typeof(MusicControl));
+		for (int id = 0; id < 10; id++)
+			Engine.AddSceneRoot("City_" + id, "Ground", typeof(CityGround));
 		// the counts a placeholder cannot know: the hero screen's 6 tabs, the 4 ways of fostering (Foster table) and their
 		// costs, a hero's 6 war souls; the promotion window's 11 attributes
 		foreach (string field in new[] { "GUIHero.m_ToInterface:6", "GUIDevelop.m_DevelopSelect:4", "GUIDevelop.m_Cost:4",
@@ -80,5 +85,39 @@ public static partial class HostMain
 		UITweener tween = obj.gameObject.AddComponent<TweenScale>();
 		tween.enabled = false;
 		return new[] { tween };
+	}
+}
+
+// The main city's scene as Unity holds it: its camera follows nothing (the empty slot a placeholder filled); the buildings
+// MainProOperate names stand in a row on the ground around the point the camera looks at, each a box collider on layer 17.
+public class MainCityScene : MonoBehaviour
+{
+	void Awake()
+	{
+		Pro_Main city = (Pro_Main)FindObjectOfType(typeof(Pro_Main));
+		city.m_Camera.GetComponent<CameraMain>().m_Target = null;
+		string[] buildings = { "ActivityPro", "ArmPro", "RankPro", "RewardPro", "BattlePro", "SoulPro", "ChallengePro", "CombinePro",
+			"GachaPro", "ResourcePro" };
+		for (int i = 0; i < buildings.Length; i++)
+		{
+			Transform building = city.m_ProOperate.transform.FindChild(buildings[i]);
+			building.position = new Vector3(i * 2 - 9, 0f, 0f);
+			building.gameObject.layer = 17;
+			building.gameObject.AddComponent<BoxCollider>();
+		}
+	}
+}
+
+// A city's ground (City_<id>, loaded into the main city): a collider on layer 8 the camera is dragged over, within the
+// city's ranges.
+public class CityGround : MonoBehaviour
+{
+	void Awake()
+	{
+		City city = (City)FindObjectOfType(typeof(City));
+		city.rangeX = new Vector2(-20f, 20f);
+		city.rangeZ = new Vector2(-20f, 20f);
+		gameObject.layer = 8;
+		gameObject.AddComponent<BoxCollider>().size = new Vector3(40f, 0f, 40f);
 	}
 }

@@ -280,7 +280,7 @@ public class MainCityJobsTests : SignedInTests
 	[Fact]
 	public void J75_SettingsSaveAndApplyTheVolumesAndOpenHelpAndTheAnnouncement()
 	{
-		MusicControl music = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefabs/MusicControl", typeof(GameObject)))).GetComponent<MusicControl>();
+		MusicControl music = (MusicControl)UnityEngine.Object.FindObjectOfType(typeof(MusicControl));	// the city's music
 		GUISystem.Open("GUIConfiguration");
 		Tick();
 		GUIConfiguration settings = (GUIConfiguration)GUISystem.getCurrentLayer();
@@ -347,17 +347,6 @@ public class MainCityJobsTests : SignedInTests
 		Assert.Equal("GUIBattle", GUISystem.getCurrentLayer().LayerName);
 	}
 
-	// one of the city's buildings as the scene holds it: a box collider on layer 17, here in front of the city's camera
-	static Transform Building(Pro_Main city, string name, float across)
-	{
-		Transform building = city.m_ProOperate.transform.FindChild(name);
-		Transform camera = city.m_Camera.transform;
-		building.position = camera.position + camera.rotation * new Vector3(across, 0f, 10f);
-		building.gameObject.layer = 17;
-		building.gameObject.AddComponent<BoxCollider>();
-		return building;
-	}
-
 	// the player's tap there: the city's check of what the camera's ray through the pointer hits
 	static void Tap(Pro_Main city, Vector3 at)
 	{
@@ -379,7 +368,7 @@ public class MainCityJobsTests : SignedInTests
 		// a tap beside the buildings hits nothing; on the battle building it shows the bar's battle choice; on the army's,
 		// the army screen
 		Pro_Main city = (Pro_Main)UnityEngine.Object.FindObjectOfType(typeof(Pro_Main));
-		Transform army = Building(city, "ArmPro", -3f), battle = Building(city, "BattlePro", 3f);
+		Transform army = city.m_ProOperate.transform.FindChild("ArmPro"), battle = city.m_ProOperate.transform.FindChild("BattlePro");
 		Click(main.m_CloseBattleSelect.gameObject);
 		Tap(city, city.m_Camera.transform.position + city.m_Camera.transform.rotation * new Vector3(0f, 3f, 10f));
 		Assert.False(main.m_BattleSelect.activeSelf);
@@ -405,17 +394,8 @@ public class MainCityJobsTests : SignedInTests
 		Engine.SetAxis("Mouse ScrollWheel", 0f);
 		Assert.InRange(camera.m_Distance, 13f, 13.1f);	// then eased back a frame's step toward 15
 
-		// a drag over the ground (a collider on layer 8 under the point looked at, within the city's ranges, as its scene
-		// holds them; and no target to follow, whose empty slot a placeholder filled) moves the point looked at
-		camera.setTarget(null);
-		City ground = (City)UnityEngine.Object.FindObjectOfType(typeof(City));
+		// a drag over the ground moves the point looked at
 		Vector3 look = camera.m_LookAt;
-		ground.rangeX = new Vector2(look.x - 20f, look.x + 20f);
-		ground.rangeZ = new Vector2(look.z - 20f, look.z + 20f);
-		ground.gameObject.layer = 8;
-		BoxCollider box = ground.gameObject.AddComponent<BoxCollider>();
-		box.center = look;
-		box.size = new Vector3(40f, 0f, 40f);
 		Engine.SetMouse(new Vector3(UnityEngine.Screen.width / 2, UnityEngine.Screen.height / 2, 0f));
 		Engine.SetMouseButton(0, true);
 		Tick();
