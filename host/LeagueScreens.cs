@@ -55,11 +55,8 @@ public static partial class HostMain
 		write.content = write.transform.Find("GUIMain_MailSend_Input/Label").GetComponent<UILabel>();
 		foreach (GameObject card in Prefab("GUI/GUIMailLucky").GetComponent<GUIMailLucky>().CardList)
 			card.GetComponent<TweenRotation>().enabled = false;
-		// the main city holds the player's bar and the chat (hidden until its button), whose channels are world, league,
-		// private and speaker
-		Transform city = Prefab("GUI/GUIMainInLevel");
-		city.Find("GUIPlayerInfoBar").GetComponent<GUIPlayerInfoBar>();
-		GUIChat chat = city.Find("GUIMainBar").GetComponent<GUIMain>().m_ChatUI.GetComponent<GUIChat>();
+		// the main city holds the chat (hidden until its button), whose channels are world, league, private and speaker
+		GUIChat chat = Prefab("GUI/GUIMainInLevel").Find("GUIMainBar").GetComponent<GUIMain>().m_ChatUI.GetComponent<GUIChat>();
 		chat._ChannelAction.items.AddRange(Enumerable.Range(0, 4).Select(i => Dic.get("chat_channel_" + i)));
 		chat._ChannelAction.selection = chat._ChannelAction.items[0];
 		chat.gameObject.SetActive(false);

@@ -7,7 +7,6 @@ public class HeroJobsTests : SignedInTests
 {
 	public HeroJobsTests()
 	{
-		Engine.Errors.Clear();
 		m_FirstTrain = 2;	// 2 training points spent on the first training item
 	}
 
@@ -43,7 +42,10 @@ public class HeroJobsTests : SignedInTests
 		GameData.Message.MessageOK();
 		GameServerStub.Request req = WaitFor(Protocol.CW_HERO, GDUnit.OP_LEVEL_UP);
 		Assert.Equal(702, req.Event.getInt(GDUnit.Bit_ServerID));
+		m_Combat = 1200;	// the power rises by 200: the power effect shows "+200", the rest of the hero is read
 		HeroData(1, 702, 6);
+		Effect_Power power = (Effect_Power)UnityEngine.Object.FindObjectOfType(typeof(Effect_Power));
+		Assert.Equal(new[] { "UI_effect_shuzi2", "UI_effect_shuzi+" }, new[] { power.m_Plus[2].spriteName, power.m_Plus[3].spriteName });
 		Assert.Equal(6, GameData.Unit.GetSelfHeroInfoBySlot(1).level);
 		NoErrors();
 	}
@@ -54,7 +56,6 @@ public class HeroJobsTests : SignedInTests
 		UserInfo(GDUserInfo.IDX_nHeroActived, 4, GDUserInfo.IDX_gold, 10);
 		HeroList(701, 9, 702, 5);
 		GameObject list = Open("GUIHeroList");
-		Engine.PlaceholderArrayLength = 11;	// the promotion window shows 11 attributes
 		Click(list.transform.Find("m_HeroLists_0/GUIHeroPanel/GUIHeroLIst_Rankup"));
 		GUIHeroList_GradeUp gradeUp = (GUIHeroList_GradeUp)UnityEngine.Object.FindObjectOfType(typeof(GUIHeroList_GradeUp));
 		Assert.EndsWith("5", gradeUp.m_Attributes[0].text);	// force after the promotion (Grade table)
@@ -67,55 +68,43 @@ public class HeroJobsTests : SignedInTests
 		NoErrors();
 	}
 
-	// the hero screen's prefab, with the counts a placeholder cannot know
-	static GUIHero HeroPrefab()
-	{
-		Engine.PlaceholderArrayLengths["GUIHero.m_ToInterface"] = 6;	// its 6 tabs
-		Engine.PlaceholderArrayLengths["GUIDevelop.m_DevelopSelect"] = 4;	// 4 ways of fostering (Foster table)
-		Engine.PlaceholderArrayLengths["GUIDevelop.m_Cost"] = 4;
-		Engine.PlaceholderArrayLengths["GUIWarriorSoul.m_Slots"] = 6;	// a hero's 6 war souls
-		return ((GameObject)Resources.Load("GUI/GUIHero", typeof(GameObject))).GetComponent<GUIHero>();
-	}
-
 	// the hero screen (GDUnit.SelectHero, as the hero list opens it) on one of its tabs
 	GUIHero HeroTab(int tab)
 	{
 		UserInfo(GDUserInfo.IDX_nHeroActived, 4, GDUserInfo.IDX_gold, 5000, GDUserInfo.IDX_jade, 500);
 		HeroList(701, 3, 702, 5);
-		HeroPrefab();
 		Click(Open("GUIHeroList").transform.Find("m_HeroLists_0"));
 		GUIHero hero = GUISystem.getCurrentLayer().GetComponent<GUIHero>();
-		// as in the prefab: the heroes (numbered) lie in the centring list of the scrolled panel, which picks the first
-		hero.m_HeroDragCenter.transform.parent = hero.m_HeroListPanel.transform;
-		for (int i = 0; i < hero.m_HeroList.Length; i++)
-		{
-			hero.m_HeroList[i].parent = hero.m_HeroDragCenter.transform;
-			hero.m_HeroList[i].gameObject.AddComponent<ExtendData>().intData = new[] { i };
-		}
-		// and the skill's item cost sits in a box of its own, shown or hidden with it
-		Transform cost = new GameObject("GUISkill_ItemCost").transform;
-		cost.parent = hero.m_GUISkill.transform;
-		hero.m_GUISkill.m_CostItemIcon.transform.parent = cost;
-		hero.m_GUISkill.m_CostItemNum.transform.parent = cost;
-		// the tactics' learn and level-up buttons too (one of the two boxes shows)
-		foreach (UIButton button in new[] { hero.m_GUITactics.m_Learn, hero.m_GUITactics.m_LevelUp })
-		{
-			Transform box = new GameObject(button.name + "_Box").transform;
-			box.parent = hero.m_GUITactics.transform;
-			button.transform.parent = box;
-		}
-		hero.m_GUITactics.gameObject.SetActive(true);
-		hero.m_HeroDragCenter.Recenter();
-		Engine.Run(20, 0.1f);
+		Engine.Run(20, 0.1f);	// the centring list picks the first hero
 		NoErrors();
 		Click(hero.m_ToInterface[tab]);
 		return hero;
 	}
 
 	[Fact]
-	public void J17_TheTrainingPointsOfAHeroAreResetOnlyWhenSomeAreSpent()
+	public void J17_TrainingPointsAreSpentThroughTheItemsTipAndResetOnlyWhenSomeAreSpent()
 	{
 		GUITrain train = HeroTab(1).m_GUITrain;
+		Click(train.m_GiftContainer.FindChild("GUITrain_GiftTree_0"));	// level 2 opens at hero level 10: not yet
+		Assert.False(((GUIToolTip_Train)UnityEngine.Object.FindObjectOfType(typeof(GUIToolTip_Train))).m_Train.isEnabled);
+		Transform item = train.m_GiftContainer.FindChild("GUITrain_GiftTree_1");	// level 0 of 5, open from hero level 1
+		Click(item.gameObject, "");
+		GUIToolTip_Train tip = (GUIToolTip_Train)UnityEngine.Object.FindObjectOfType(typeof(GUIToolTip_Train));
+		Assert.Equal("0/5", tip.m_Level.text);
+		Click(tip.m_Train);
+		NetEvent req = Request(Protocol.CW_TRAIN, GDTrain.OP_TRAIN);
+		Assert.Equal(new[] { 701, 1 }, new[] { req.getInt(32), req.getInt(8) });
+		Reply(Protocol.WC_TRAIN_RES, e =>
+		{
+			Ok(e, GDTrain.OP_TRAIN);
+			e.putInt(701, 32);
+			e.putInt(1, 7);
+			e.putInt(1, 4);
+			e.putInt(9, 9);
+		});
+		Assert.Equal("1/5", item.FindChild("GUITrain_Gift_Level").GetComponent<UILabel>().text);
+		Assert.Equal("9", train.m_Potential.text);
+
 		Click(train.m_ResetPotential);
 		GameData.Message.MessageOK();
 		Assert.Equal(701, WaitFor(Protocol.CW_TRAIN, GDTrain.OP_RESET).Event.getInt(32));
@@ -246,14 +235,6 @@ public class HeroJobsTests : SignedInTests
 		Send(evt);
 	}
 
-	// as in the prefab: the active slots and the bag's slots hold their index and whether they lie in the bag
-	static void Mark(GameObject obj, int index, bool inBag)
-	{
-		ExtendData data = obj.AddComponent<ExtendData>();
-		data.intData = new[] { index };
-		data.boolData = new[] { inBag };
-	}
-
 	// a hero held (half a second: the drag starts) and dropped on another slot or the bag
 	static void Drag(GameObject from, GameObject to)
 	{
@@ -273,14 +254,7 @@ public class HeroJobsTests : SignedInTests
 	public void J19_ACardIsActivatedAHeroTurnedIntoACardTheBagSortedAndEnlarged()
 	{
 		UserInfo(GDUserInfo.IDX_nHeroActived, 2, GDUserInfo.IDX_nHeroCard, 15, GDUserInfo.IDX_level, 5);
-		Engine.Errors.Clear();	// the main city's placeholder lacks the buttons and task rows a new level shows
 		HeroList(701, 3);
-		GUIHeroBag prefab = ((GameObject)Resources.Load("GUI/GUIHeroBag", typeof(GameObject))).GetComponent<GUIHeroBag>();
-		for (int i = 0; i < prefab.m_Slots.Length; i++)
-			Mark(prefab.m_Slots[i], i, false);
-		Mark(prefab._HeroBagModel, 0, false);
-		for (int i = 0; i < 15; i++)
-			Mark(prefab._HeroBagModel.transform.FindChild("GUIBag_" + i).gameObject, 0, true);
 		GameObject list = Open("GUIHeroList");
 		int sent = m_Server.Requests.Length;
 		Click(list.GetComponent<GUIHeroList>().m_ToHeroBag);
@@ -290,6 +264,10 @@ public class HeroJobsTests : SignedInTests
 		HeroCards(801, 4, 802, 7);
 		Assert.Equal("Lv.7", Level(bag.GetCurrentPageItemTrans(0, 1)));
 		Assert.Equal("2/15", bag.m_BagNum.text);
+		Tap(bag.GetCurrentPageItemTrans(0, 1).gameObject);	// a card tapped: its tip
+		GUIToolTip_Hero tip = (GUIToolTip_Hero)UnityEngine.Object.FindObjectOfType(typeof(GUIToolTip_Hero));
+		Assert.Equal("Lv.7", tip.m_Level.text);
+		Click(tip.m_Close.gameObject, "");
 
 		// the first card dragged onto the free active slot
 		Drag(bag.GetCurrentPageItemTrans(0, 0).gameObject, bag.m_Slots[1]);
@@ -320,14 +298,6 @@ public class HeroJobsTests : SignedInTests
 		NoErrors();
 	}
 
-	// the screen's tweens, still until played (UITweener is abstract: the placeholder makes none)
-	static UITweener[] Tweens(Component prefab, string name)
-	{
-		UITweener tween = prefab.transform.Find(name).gameObject.AddComponent<TweenScale>();
-		tween.enabled = false;
-		return new[] { tween };
-	}
-
 	// WC_HERO_RES combine, rebuild or inherit: done
 	void Done(int op)
 	{
@@ -348,13 +318,6 @@ public class HeroJobsTests : SignedInTests
 	{
 		UserInfo(GDUserInfo.IDX_nHeroActived, 2, GDUserInfo.IDX_nHeroCard, 15, GDUserInfo.IDX_gold, 5000);
 		HeroList(701, 3);
-		GUICombine prefab = ((GameObject)Resources.Load("GUI/GUICombine", typeof(GameObject))).GetComponent<GUICombine>();
-		Mark(prefab._CombineListModel, 0, true);	// the list's heroes go into the slots
-		foreach (Transform[] slots in new[] { prefab.m_CombineSlots, prefab.m_RebuildSlots, prefab.m_InheritSlots })
-			slots[0].name = "GUICombine_HeroList_0";	// the main hero's slot
-		prefab.m_TweenCombine = Tweens(prefab, "m_TweenCombine");
-		prefab.m_TweenRebuild = Tweens(prefab, "m_TweenRebuild");
-		prefab.m_TweenInherit = Tweens(prefab, "m_TweenInherit");
 		Click(((GUIMain)UnityEngine.Object.FindObjectOfType(typeof(GUIMain))).m_SystemButton[1]);
 		Pump(() => false, 3);
 		GUICombine combine = GUISystem.getCurrentLayer().GetComponent<GUICombine>();
@@ -401,15 +364,6 @@ public class HeroJobsTests : SignedInTests
 		NoErrors();
 	}
 
-	// a bag page's prefab ("GUIBag", "GUIBagSoul"): it and its 15 slots hold their index, the slots lie in the bag
-	static void BagPage(string name)
-	{
-		GameObject page = (GameObject)Resources.Load("GUI/" + name, typeof(GameObject));
-		Mark(page, 0, true);
-		for (int i = 0; i < 15; i++)
-			Mark(page.transform.FindChild("GUIBag_" + i).gameObject, 0, true);
-	}
-
 	// pressed and released: once a click, twice a double click
 	static void Tap(GameObject obj, int times = 1)
 	{
@@ -432,15 +386,9 @@ public class HeroJobsTests : SignedInTests
 		UserInfo(GDUserInfo.IDX_nHeroActived, 2, GDUserInfo.IDX_nItemEquip, 15);
 		HeroList(701, 3);
 		ItemList(GDBag.EquipOffset, 120001, 1, GDBag.EquipOffset + 1, 120003, 1);	// the bag, as the start fetches it
-		BagPage("GUIBag");
-		GUIWarriorSkill prefab = ((GameObject)Resources.Load("GUI/GUIWarriorSkill")).GetComponent<GUIWarriorSkill>();
-		foreach (GameObject hero in prefab.m_HeroList)
-		{
-			for (int j = 0; j < 4; j++)
-				Mark(hero.transform.FindChild("GUIEquipSlot_" + j).gameObject, j, false);
-		}
 		int sent = m_Server.Requests.Length;
-		GUIWarriorSkill skill = Screen<GUIWarriorSkill>();	// nothing in src opens it: the prefab as it is
+		// nothing in src opens it (no UI row, no caller): the host's prefab, as the game loads its screens
+		GUIWarriorSkill skill = ((GameObject)UnityEngine.Object.Instantiate(Prefab("GUIWarriorSkill"))).GetComponent<GUIWarriorSkill>();
 		Assert.Equal(GDBag.Bag_Equip, WaitFor(Protocol.CW_ITEM, GDBag.OP_LIST, 5000, sent).Event.getInt(4));
 		GameObject slot = skill.m_HeroList[0].transform.FindChild("GUIEquipSlot_0").gameObject;
 
@@ -500,10 +448,6 @@ public class HeroJobsTests : SignedInTests
 	{
 		UserInfo(GDUserInfo.IDX_nItemSoul, 15, GDUserInfo.IDX_soulexp, 40);
 		ItemList(GDBag.SoulOffset, 110001, 1, GDBag.SoulOffset + 1, 110002, 1);
-		BagPage("GUIBagSoul");
-		GUIWarriorSoul prefab = HeroPrefab().m_GUISoul;
-		for (int i = 0; i < prefab.m_Slots.Length; i++)
-			Mark(prefab.m_Slots[i], i, false);
 		return HeroTab(3).m_GUISoul;
 	}
 

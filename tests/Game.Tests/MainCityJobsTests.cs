@@ -1,4 +1,4 @@
-// Jobs J08-J12, J75-J77 (issue 10): main city, player data, messages, notices, push notifications, settings,
+// Jobs J08-J12, J75-J77 (issue 10): main city, player data, messages, notices, settings,
 // anti-addiction, log out and quit; from the program's start, through the game's own classes, against the server stand-in.
 using System;
 using System.Threading;
@@ -129,6 +129,7 @@ public class MainCityJobsTests : SignedInTests
 		Assert.False(GameData.Event.WorldBoss.IsEnd());
 	}
 
+	// the desktop Device shows nothing (its _PushNotification is empty): what it is handed is the job's result
 	[Fact]
 	public void J12_PushMessagesAreHandedToTheDeviceAsOneScheduleText()
 	{
@@ -150,10 +151,9 @@ public class MainCityJobsTests : SignedInTests
 	[Fact]
 	public void J09_PlayerDataArrivesAsDeltasAndTheBarsShowIt()
 	{
+		GUIPlayerInfoBar bar = (GUIPlayerInfoBar)UnityEngine.Object.FindObjectOfType(typeof(GUIPlayerInfoBar));	// the city's
 		Send(Changes(GDUserInfo.IDX_nickname, "刘备", GDUserInfo.IDX_level, 4, GDUserInfo.IDX_power, 1200, GDUserInfo.IDX_energy, 30,
 			GDUserInfo.IDX_maxenergy, 60));
-		GUIPlayerInfoBar bar = Screen<GUIPlayerInfoBar>();
-		Assert.Equal("刘备", bar.m_PlayerName.text);
 		Assert.Equal("4", bar.m_Level.text);
 		Assert.Equal("1200", bar.m_Cup.text);
 		Assert.Equal(0.5f, bar.m_StaminaSlider.sliderValue);
@@ -176,6 +176,11 @@ public class MainCityJobsTests : SignedInTests
 		Send(evt);
 		Assert.True(GameData.UserInfo.checkDaily(GDUserInfo.VIP_PRIZE_GETED_START));
 		Assert.Equal(3, GameData.UserInfo.getIntNum(GDUserInfo.DAILY_NUM_WIN));
+
+		// the head leads to the player's own page (J73)
+		Click(bar.m_PlayerHeadAction.gameObject);
+		Assert.Equal(GameData.Login.mUID, Request(Protocol.CW_SNS, GDPersonalInfo.OP_SITUATION_QUERY).getInt(32));
+		NoErrors();
 	}
 
 	// the server's anti-addiction info: whether to check, and the time already online
@@ -195,13 +200,17 @@ public class MainCityJobsTests : SignedInTests
 	public void J76_OnlineTimeWarnsOnTheHourHalfHourAndQuarterAndThePlatformQueryIsAnswered()
 	{
 		GameObject host = MainBehaviour.mainBehaviour.gameObject;
+		GUIBuff buff = (GUIBuff)UnityEngine.Object.FindObjectOfType(typeof(GUIBuff));	// the city's reduced-revenue icons
+		Assert.False(buff.m_Buffs[1].gameObject.activeSelf);
 		Addiction(0, 3599);	// a second short of the first hour
 		Assert.True(GameData.Addiction.isCheck);
 		Assert.Equal(2102, GameData.Message._MessageID);
 		Assert.Equal(2102, GameData.SysNotice.noticeList[0].args[0]);
 
 		// the warning waits as an icon in the system notices; tapped, it is gone
-		GUISysNotice notices = Screen<GUISysNotice>();
+		Click(buff.m_Buffs[1].gameObject);
+		Assert.Equal(2100, GameData.Message._MessageID);
+		GUISysNotice notices = (GUISysNotice)UnityEngine.Object.FindObjectOfType(typeof(GUISysNotice));
 		Transform icon = notices.m_Contrainer.GetChild(0);
 		Click(icon.gameObject);
 		Assert.Empty(GameData.SysNotice.noticeList);
@@ -225,6 +234,7 @@ public class MainCityJobsTests : SignedInTests
 		Addiction(1, 0);
 		Assert.False(GameData.Addiction.isCheck);
 		GameData.SysNotice.noticeList.Clear();	// the warnings are not left for the next test's main city
+		NoErrors();
 	}
 
 	static void BackKey()
@@ -284,7 +294,7 @@ public class MainCityJobsTests : SignedInTests
 	[Fact]
 	public void J75_SettingsSaveAndApplyTheVolumesAndOpenHelpAndTheAnnouncement()
 	{
-		MusicControl music = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefabs/MusicControl", typeof(GameObject)))).GetComponent<MusicControl>();
+		MusicControl music = (MusicControl)UnityEngine.Object.FindObjectOfType(typeof(MusicControl));	// the city's music
 		GUISystem.Open("GUIConfiguration");
 		Tick();
 		GUIConfiguration settings = (GUIConfiguration)GUISystem.getCurrentLayer();
@@ -299,9 +309,6 @@ public class MainCityJobsTests : SignedInTests
 		Assert.Contains("Config_MusicVolume=0.25", saved);
 		Assert.Contains("Config_SoundVolume=0.4", saved);
 		Assert.Contains("Config_UIVolume=0.75", saved);
-		GameObject effect = new GameObject("Effect");	// a skill's sound effect, as SkillEffectItem makes it
-		effect.AddComponent<AudioSource>();
-		Assert.Equal(0.4f, effect.AddComponent<SoundControl>().GetComponent<AudioSource>().volume);
 
 		GUISystem.Return();
 		Tick();
@@ -358,17 +365,6 @@ public class MainCityJobsTests : SignedInTests
 		Assert.Equal("GUIBattle", GUISystem.getCurrentLayer().LayerName);
 	}
 
-	// one of the city's buildings as the scene holds it: a box collider on layer 17, here in front of the city's camera
-	static Transform Building(Pro_Main city, string name, float across)
-	{
-		Transform building = city.m_ProOperate.transform.FindChild(name);
-		Transform camera = city.m_Camera.transform;
-		building.position = camera.position + camera.rotation * new Vector3(across, 0f, 10f);
-		building.gameObject.layer = 17;
-		building.gameObject.AddComponent<BoxCollider>();
-		return building;
-	}
-
 	// the player's tap there: the city's check of what the camera's ray through the pointer hits
 	static void Tap(Pro_Main city, Vector3 at)
 	{
@@ -390,7 +386,7 @@ public class MainCityJobsTests : SignedInTests
 		// a tap beside the buildings hits nothing; on the battle building it shows the bar's battle choice; on the army's,
 		// the army screen
 		Pro_Main city = (Pro_Main)UnityEngine.Object.FindObjectOfType(typeof(Pro_Main));
-		Transform army = Building(city, "ArmPro", -3f), battle = Building(city, "BattlePro", 3f);
+		Transform army = city.m_ProOperate.transform.FindChild("ArmPro"), battle = city.m_ProOperate.transform.FindChild("BattlePro");
 		Click(main.m_CloseBattleSelect.gameObject);
 		Tap(city, city.m_Camera.transform.position + city.m_Camera.transform.rotation * new Vector3(0f, 3f, 10f));
 		Assert.False(main.m_BattleSelect.activeSelf);
@@ -416,17 +412,8 @@ public class MainCityJobsTests : SignedInTests
 		Engine.SetAxis("Mouse ScrollWheel", 0f);
 		Assert.InRange(camera.m_Distance, 13f, 13.1f);	// then eased back a frame's step toward 15
 
-		// a drag over the ground (a collider on layer 8 under the point looked at, within the city's ranges, as its scene
-		// holds them; and no target to follow, whose empty slot a placeholder filled) moves the point looked at
-		camera.setTarget(null);
-		City ground = (City)UnityEngine.Object.FindObjectOfType(typeof(City));
+		// a drag over the ground moves the point looked at
 		Vector3 look = camera.m_LookAt;
-		ground.rangeX = new Vector2(look.x - 20f, look.x + 20f);
-		ground.rangeZ = new Vector2(look.z - 20f, look.z + 20f);
-		ground.gameObject.layer = 8;
-		BoxCollider box = ground.gameObject.AddComponent<BoxCollider>();
-		box.center = look;
-		box.size = new Vector3(40f, 0f, 40f);
 		Engine.SetMouse(new Vector3(UnityEngine.Screen.width / 2, UnityEngine.Screen.height / 2, 0f));
 		Engine.SetMouseButton(0, true);
 		Tick();

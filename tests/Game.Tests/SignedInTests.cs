@@ -241,10 +241,10 @@ public abstract class SignedInTests : IDisposable
 	}
 
 	// the level of the first tactic and the training points spent on the first training item of a hero PutHero writes
-	protected int m_FirstTactic, m_FirstTrain;
+	protected int m_FirstTactic, m_FirstTrain, m_Combat = 1000;
 
-	// one hero card as ResSelfHeroInfoList and unpackCard read it: its quality, combat 1000 and times rebuilt
-	protected static void PutCard(NetEvent evt, int sid, int level, int quality, int rebuilt)
+	// one hero card as ResSelfHeroInfoList and unpackCard read it: its quality, combat and times rebuilt
+	protected void PutCard(NetEvent evt, int sid, int level, int quality, int rebuilt)
 	{
 		evt.putInt(sid, GDUnit.Bit_ServerID);
 		evt.putInt(1, GDUnit.Bit_HeroID);
@@ -253,13 +253,13 @@ public abstract class SignedInTests : IDisposable
 		evt.putInt(0, 8);
 		evt.putInt(level, 8);
 		evt.putInt(quality, 4);
-		evt.putInt(1000, 32);
+		evt.putInt(m_Combat, 32);	// combat (a change shows the power effect)
 		evt.putInt(rebuilt, 32);
 		for (int i = 0; i < 8; i++)
 			evt.putInt(10, 16);
 	}
 
-	// one active hero as HeroInfo.unpack reads it (quality 0, its combat unchanged: no power effect)
+	// one active hero as HeroInfo.unpack reads it (quality 0)
 	protected void PutHero(NetEvent evt, int sid, int level)
 	{
 		PutCard(evt, sid, level, 0, 0);
