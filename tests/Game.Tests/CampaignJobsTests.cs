@@ -328,6 +328,7 @@ public class CampaignJobsTests : BattleJobsTests
 		GUIStory story = Story(null);
 		Story_Dailogue dialogue = (Story_Dailogue)story.m_StoryList[1];
 		Pump(() => dialogue.m_DialogueLabel.text != "", 200);
+		Pump(() => false, 1);	// the panel, shown with its first line, starts
 		GameLevel level = MainProcedure.GetGameLevel();
 
 		// The lines come one click after the other; the battle waits.
@@ -414,8 +415,9 @@ public class CampaignJobsTests : BattleJobsTests
 		Assert.True(score.m_Confirm.activeSelf);
 		Click(score.m_Dap);
 		GUIBattleReport report = null;
-		Pump(() => (report = (GUIBattleReport)UnityEngine.Object.FindObjectOfType(typeof(GUIBattleReport))) != null && !report.BattleLucky.activeSelf);
+		Pump(() => (report = (GUIBattleReport)UnityEngine.Object.FindObjectOfType(typeof(GUIBattleReport))) != null && report.CopyReport.activeSelf);
 		Assert.True(report.CopyReport.activeSelf);
+		Assert.False(report.BattleLucky.activeSelf);
 		Assert.False(report.BattleReport.activeSelf);
 
 		// The copy report that it holds counts the gains up and shows the grade and the one item.
