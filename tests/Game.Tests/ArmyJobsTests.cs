@@ -8,7 +8,6 @@ public class ArmyJobsTests : SignedInTests
 	public ArmyJobsTests()
 	{
 		DBCManager.singleton = null;	// the tables as shipped (other tests add rows)
-		Engine.Errors.Clear();
 		m_FirstTactic = 1;	// the heroes have learnt their first tactic
 	}
 

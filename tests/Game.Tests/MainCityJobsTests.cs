@@ -349,7 +349,7 @@ public class MainCityJobsTests : SignedInTests
 		UserInfo(GDUserInfo.IDX_level, 1);
 		Assert.True(GameData.GUISwitch.CheckSwitch(31));
 		// each system the level opens waits as a "function opened" icon; tapped, it shows the system's name
-		GUISysNotice notices = Screen<GUISysNotice>();
+		GUISysNotice notices = (GUISysNotice)UnityEngine.Object.FindObjectOfType(typeof(GUISysNotice));	// the city's
 		Click(notices.m_Contrainer.GetChild(0).gameObject);
 		Assert.Equal(Dic.get("ui_limit_dic_name_0"), notices.m_NewSystem.m_SysName.text);
 

@@ -129,14 +129,6 @@ public abstract class SignedInTests : IDisposable
 		Pump(() => false, 10);
 	}
 
-	// A screen that a prefab holds inside another one, as its own placeholder.
-	protected static T Screen<T>() where T : Component
-	{
-		GameObject obj = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("GUI/" + typeof(T).Name));
-		Engine.Run(2, 0.05f);
-		return obj.GetComponent<T>();
-	}
-
 	// the screen a button of the main city opens (GUIMain.SelectGame)
 	protected static T City<T>(int button) where T : Component
 	{
@@ -220,24 +212,15 @@ public abstract class SignedInTests : IDisposable
 		return (GameObject)Resources.Load("GUI/" + name, typeof(GameObject));
 	}
 
-	// A screen whose class has another name than its UI row: its prefab carries the class, as the real one does.
-	protected static void Carry<T>(string name) where T : Component
-	{
-		Prefab(name).GetComponent<T>();
-	}
-
 	protected static string Label(GameObject root, string path)
 	{
 		return root.transform.Find(path).GetComponent<UILabel>().text;
 	}
 
-	// the heroes' 3D models come from asset bundles, which the tests do not load: no model, no action to play;
-	// a DelayExecute on a placeholder of the main city (GUITarget, Effect_New) has no target: only a prefab sets one
+	// no exception or error logged
 	protected static void NoErrors()
 	{
-		string[] errors = Engine.Errors.FindAll(e => !e.Contains("load Model fail") && !e.Contains("Generator UI Model")
-			&& !e.Contains("DelayExecute")).ToArray();
-		Assert.True(errors.Length == 0, string.Join("\n", errors));
+		Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
 	}
 
 	// the level of the first tactic and the training points spent on the first training item of a hero PutHero writes
