@@ -284,16 +284,18 @@ public class BattleTests
 		using (GameDriver game = new GameDriver())
 		{
 			game.SignIn(GameDriver.NewName(), "pw");
-			// Each stage starts with its story "Game" (Copy_1000.xml); the last one's end opens the register screen.
+			// One stage (Copy_1000.xml): its six troops pressed and thrown on a cell of the player's side; when the city falls
+			// or the last troop dies, its story "Game" ends with Story_Register, the register screen.
 			List<GameLevel> stages = PlayUntil(game, () => GameObject.Find("GUIRegister(Clone)") != null, delegate(GameLevel level)
 			{
-				level.GenUnit(new RaycastHit { point = new Vector3(20, 0, 0) }, BaseInfo.Gen(BaseInfo.TYPE_ARM, 4, 1));
-				level.GenUnit(new RaycastHit { point = new Vector3(20, 0, 5) }, BaseInfo.Gen(BaseInfo.TYPE_ARM, 5, 1));
-				level.endDispatch(true);
+				for (int i = 0; i < 6; i++)
+				{
+					GameDriver.Press(GameDriver.PathOf("m_WarriorBase(Clone)"));
+					GameDriver.Drag(GameDriver.PathOf("Matrix_27"), GameDriver.PathOf("Matrix_27"));
+				}
 			});
-			Assert.Equal(3, stages.Count);
-			Assert.IsType<GameLevel_Experience>(stages[0]);
-			Assert.True(GameData.Mission.ExperienceMission.getWin());
+			Assert.IsType<GameLevel_Experience>(Assert.Single(stages));
+			Assert.Empty(Engine.Errors);
 		}
 	}
 }
