@@ -254,6 +254,21 @@ public class MainCityJobsTests : SignedInTests
 		Click(box.m_OK.gameObject);
 		Assert.True(box == null);
 
+		// elsewhere (the formation scene, from the city's formation button; one formation open)
+		UserInfo(GDUserInfo.IDX_nTactic, 1);
+		m_FirstTactic = 1;
+		HeroList(701, 5);
+		Formation(0, 7, 102);
+		Click(City<GUIEmbattleSelector>(3).m_SceneSelect[0]);
+		Assert.True(m_Game.Until(() => MainProcedure.GetGameLevel() is GameLevel_Tactic && GameObject.Find("GUIEmBattleBar") != null));
+		m_Game.Until(() => false, 30);
+		BackKey();
+		Assert.Equal(1, GameData.Message._MessageID);
+		Click(((GUIMessage1)UnityEngine.Object.FindObjectOfType(typeof(GUIMessage1))).m_OK.gameObject);
+		Pump(() => Application.loadedLevelName == "Main" && GameObject.Find("Main") != null);
+		Assert.Equal("Main", Application.loadedLevelName);
+		UserInfo(GDUserInfo.IDX_nTactic, 0);
+
 		// in a battle (a campaign stage): confirmed, the stage is lost
 		UserInfo(GDUserInfo.IDX_level, 1);
 		GameLevel level = StartStage();
@@ -261,26 +276,17 @@ public class MainCityJobsTests : SignedInTests
 		Assert.Equal(14, GameData.Message._MessageID);
 		GameData.Message.MessageOK();
 		Assert.False(level.IsGameRunning());
-
-		// elsewhere (the formation scene)
-		Engine.LoadScene("Level_Tactic");
-		BackKey();
-		Assert.Equal(1, GameData.Message._MessageID);
-		Click(((GUIMessage1)UnityEngine.Object.FindObjectOfType(typeof(GUIMessage1))).m_OK.gameObject);
-		Pump(() => Application.loadedLevelName == "Main" && GameObject.Find("Main") != null);
-		Assert.Equal("Main", Application.loadedLevelName);
+		NoErrors();
 	}
 
 	[Fact]
 	public void J77_LogOutGoesToLoginWhereTheBackKeyShowsItsQuitPanelAndTheHostsQuitLeavesTheWorld()
 	{
-		GUISystem.Open("GUIConfiguration");
-		Tick();
-		Click(((GUIConfiguration)GUISystem.getCurrentLayer()).m_ToInterface[3].gameObject);
+		Click(City<GUIConfiguration>(12).m_ToInterface[3].gameObject);
 		Tick();
 		Assert.Equal("Login", Application.loadedLevelName);
 		GameObject quit = ((Pro_Login)UnityEngine.Object.FindObjectOfType(typeof(Pro_Login)))._QuitPanel;
-		quit.SetActive(false);
+		Assert.False(quit.activeSelf);
 		BackKey();
 		Assert.True(quit.activeSelf);
 		Click(quit.transform.Find("Canel").gameObject);

@@ -293,4 +293,30 @@ public abstract class SignedInTests : IDisposable
 		}
 		Send(evt);
 	}
+
+	// a formation as GDTactic.ResSelfTacticCells reads it: hero 701 its main, tactic 0 (not reversed), one troop in a cell
+	protected void Formation(int scene, int cell, int arm)
+	{
+		Reply(Protocol.WC_TACTIC_RES, e =>
+		{
+			e.putInt(ActionTacticRes.OP_REQUEST, 8);
+			e.putInt(scene, 3);
+			e.putInt(1500, 32);
+			e.putInt(1, 1);
+			e.putInt(BaseInfo.TYPE_HERO, 2);
+			e.putInt(701, 32);
+			e.putInt(1, TacticInfo.FLAG_REVERSE);
+			e.putInt(0, 1);
+			e.putInt(0, 1);
+			e.putInt(TacticInfo.FLAG_ACTIVE_MAIN, 8);
+			e.putInt(0, 4);
+			e.putInt(0, 1);
+			e.putInt(1, 7);
+			e.putInt(cell, 7);
+			e.putInt(1, 3);
+			e.putInt(BaseInfo.TYPE_ARM, 2);
+			e.putInt(arm, 14);
+			e.putInt(1, 4);
+		});
+	}
 }
