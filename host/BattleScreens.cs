@@ -30,6 +30,10 @@ public static partial class HostMain
 		support.m_Window.name = "GUIBattle_FriendSupport_Window";
 		support.m_HeroList.parent = support.m_Window.transform;
 		support.m_HeroList.name = "GUIBattle_FriendSupport_HeroList";
+		// the window holds its confirm (the path Task_9 finds) and close buttons
+		support.m_Comfirm.transform.parent = support.m_Window.transform;
+		support.m_Comfirm.name = "GUIBattle_FriendSupport_Comfirm";
+		support.m_Close.transform.parent = support.m_Window.transform;
 		support.m_Window.SetActive(false);
 		// a stage's screen: the troops' bar (its bombs in a panel of their own), the final skills' bar, and the score form
 		// holding the score, hidden until the score comes; the battle report holds the stage's report, shown in its copy form

@@ -35,8 +35,14 @@ public static partial class HostMain
 		table.m_Reward.gameObject.SetActive(false);
 		table.m_Reward.m_ScaleWindow.eventReceiver = table.gameObject;
 		table.m_Reward.m_ScaleWindow.callWhenFinished = "PopNext";
+		// the reward centre: 5 tabs (the last the gift code); the reward list and the gift code each in a panel of its own
+		Engine.PlaceholderArrayLengths["GUIRward.m_TypeSelect"] = 5;
+		Engine.PlaceholderArrayLengths["GUIRward.m_TabIcon"] = 5;
 		// screens whose prefab names differ from their classes
-		Prefab("GUI/GUIReward").GetComponent<GUIRward>();
+		GUIRward rewards = Prefab("GUI/GUIReward").GetComponent<GUIRward>();
+		rewards.m_AwardListForm.parent = rewards._RewardListPanel.transform;
+		rewards.m_ActivateInput.transform.parent = rewards._ActivatePanel.transform;
+		rewards.m_ActivateButton.transform.parent = rewards._ActivatePanel.transform;
 		// a battle's report: its resources and return in the report part, its reward cards (at rest) in the lucky part,
 		// hidden until the report returns to it
 		GUIBattleReport report = Prefab("GUI/GUIBattleReport").GetComponent<GUIBattleReport>();

@@ -22,6 +22,7 @@ public static partial class HostMain
 		Prefab("GUI/GUILeague_OP_1").GetComponent<GUILeague_OP>();
 		Prefab("GUI/GUILeagueBattle_View").GetComponent<GUILeagueKingdom_View>();
 		Prefab("GUI/GUIBlackList").GetComponent<GUIBlacklist>();
+		Engine.PlaceholderArrayLengths["GUIMailNormal.m_ItemList"] = 4;
 		Prefab("GUI/GUIMain_MailRes").GetComponent<GUIMailNormal>();
 		Prefab("GUI/GUIMain_MailReport").GetComponent<GUIMailReport>();
 		// the league shop's page sits in the grid that centres its pages (_ShopCenter) in the shop's panel, numbered 0
@@ -40,10 +41,34 @@ public static partial class HostMain
 
 		// the friends' lists show the rows inside their window (600 x 400); a player's actions start hidden, OPOpen shows
 		// those of the player's kind
+		foreach (string field in new[] { "GUIFriend.m_MyFriend:2", "GUIFriend.m_SearchFriend:2", "GUIFriend.m_RequestFriend:2", "GUIFriend.m_Blacklist:2" })
+			Engine.PlaceholderArrayLengths[field.Split(':')[0]] = int.Parse(field.Split(':')[1]);
 		GUIFriend friend = Prefab("GUI/GUIFriend").GetComponent<GUIFriend>();
 		foreach (Transform list in new[] { friend.m_MyFriendList, friend.m_SearchFriendList, friend.m_RequestFriendList,
 			friend.m_BlacklistList, Prefab("GUI/GUIFriendList").GetComponent<GUIFriendList>().m_List.transform })
 			list.GetComponent<UIPanel>().clipRange = new Vector4(0, 0, 600, 400);
+		// each friends' tab (my friends, recommended, requests, blacklist) fades in by the first of its 2 tweens, which holds
+		// the tab's list and its controls; the other tabs hidden at start
+		Under(friend.m_MyFriend[0], friend.m_MyFriendList, friend.m_FriendListNum);
+		Under(friend.m_SearchFriend[0], friend.m_SearchFriendList, friend.m_FriendNameInput, friend.m_FriendSearch, friend.m_RefreshSearchList);
+		Under(friend.m_RequestFriend[0], friend.m_RequestFriendList, friend.m_ClearRequestList, friend.m_RequestListNum);
+		Under(friend.m_Blacklist[0], friend.m_BlacklistList, friend.m_BlackNameInput, friend.m_BlackSearch, friend.m_BlacklistListNum);
+		foreach (TweenAlpha[] tab in new[] { friend.m_SearchFriend, friend.m_RequestFriend, friend.m_Blacklist })
+			tab[0].gameObject.SetActive(false);
+		// the ranks: 5 kinds, each a tab button and its fade (2 tweens, the first holding the kind's list), the kinds other
+		// than honour hidden at start; a ranked player's 5 actions; the mail's 4 tabs (defence, attack, mail, help)
+		foreach (string field in new[] { "GUIRank.m_SwichButtons:5", "GUIRank.m_SwichButtonsBK:5", "GUIRank.m_Honour:2", "GUIRank.m_HeroPower:2",
+			"GUIRank.m_HeroKiller:2", "GUIRank.m_Wins:2", "GUIRank.m_Suppress:2", "GUIRank_OP.m_RankOPs:5", "GUIMail.m_OptionButton:4",
+			"GUIMail.m_OptionIcon:4" })
+			Engine.PlaceholderArrayLengths[field.Split(':')[0]] = int.Parse(field.Split(':')[1]);
+		GUIRank rank = Prefab("GUI/GUIRank").GetComponent<GUIRank>();
+		Under(rank.m_Honour[0], rank.m_HonourContainer);
+		Under(rank.m_HeroPower[0], rank.m_HeroPowerContainer);
+		Under(rank.m_HeroKiller[0], rank.m_HeroKillerContainer);
+		Under(rank.m_Wins[0], rank.m_WinsContainer);
+		Under(rank.m_Suppress[0], rank.m_SuppressContrainer);
+		foreach (TweenAlpha[] kind in new[] { rank.m_HeroPower, rank.m_HeroKiller, rank.m_Wins, rank.m_Suppress })
+			kind[0].gameObject.SetActive(false);
 		GUIFriendOP op = Prefab("GUI/GUIFriendOP").GetComponent<GUIFriendOP>();
 		foreach (UIButton b in new[] { op.m_OPAddFriend, op.m_OPDeleteFriend, op.m_OPAddBlack, op.m_OPDeleteBlack, op.m_OPMail,
 			op.m_OPSuppress, op.m_OPAcceptFriend, op.m_OPRejectFriend, op.m_OPToWanted, op.m_WatchTactics, op.m_WatchHeros, op.m_WatchInfo })
@@ -55,10 +80,34 @@ public static partial class HostMain
 		write.content = write.transform.Find("GUIMain_MailSend_Input/Label").GetComponent<UILabel>();
 		foreach (GameObject card in Prefab("GUI/GUIMailLucky").GetComponent<GUIMailLucky>().CardList)
 			card.GetComponent<TweenRotation>().enabled = false;
+		// a mail read: the sender's part (add friend, reply) and the system's (its 4 items, collect, the collected mark), the
+		// code shows one; a loot box's card shows its amount, frame and got mark only once turned
+		GUIMailNormal read = Prefab("GUI/GUIMain_MailRes").GetComponent<GUIMailNormal>();
+		Under(read.transform.Find("GUIMain_MailRes_PlayerInfo"), read.m_AddFriendButton, read.m_ReturnMailButton);
+		Under(read.transform.Find("GUIMain_MailRes_SystemInfo"), read.m_GetMailItem, read.m_HavePick.transform);
+		Under(read.transform.Find("GUIMain_MailRes_SystemInfo"), read.m_ItemList);
+		foreach (GameObject card in Prefab("GUI/GUIMailLucky").GetComponent<GUIMailLucky>().CardList)
+			foreach (string part in new[] { "GUIBag_ItemNum", "GUIBag_BackK", "GUIBag_Get" })
+				card.transform.Find(part).gameObject.SetActive(false);
+		// the league list's search (its input, button and the league found) in a panel of its own, hidden until searching;
+		// my league's level up (its cost) in a panel of its own, hidden on the members' tab; a member's 3 roles
+		GUILeagueRank leagues = Prefab("GUI/GUILeagueRank").GetComponent<GUILeagueRank>();
+		Under(leagues.transform.Find("SearchPanel"), leagues.m_LeagueFound, leagues.m_SearchInput, leagues.m_Search);
+		leagues.m_LeagueFound.parent.gameObject.SetActive(false);
+		GUILeagueMine mine = Prefab("GUI/GUILeagueMine").GetComponent<GUILeagueMine>();
+		Under(mine.transform.Find("LevelUpPanel"), mine.m_LevelUp, mine.m_LevelUpLevel, mine.m_LevelUpFund, mine.m_LevelUpExp);
+		Engine.PlaceholderArrayLengths["GUILeagueSetRole.m_OPs"] = 3;
 		// the main city holds the chat (hidden until its button), whose channels are world, league, private and speaker
 		GUIChat chat = Prefab("GUI/GUIMainInLevel").Find("GUIMainBar").GetComponent<GUIMain>().m_ChatUI.GetComponent<GUIChat>();
 		chat._ChannelAction.items.AddRange(Enumerable.Range(0, 4).Select(i => Dic.get("chat_channel_" + i)));
 		chat._ChannelAction.selection = chat._ChannelAction.items[0];
 		chat.gameObject.SetActive(false);
+	}
+
+	// the parts sit under the panel (a prefab's child of it)
+	static void Under(Component panel, params Component[] parts)
+	{
+		foreach (Component part in parts)
+			part.transform.parent = panel.transform;
 	}
 }

@@ -155,6 +155,8 @@ public class EventJobsTests : SignedInTests
 	{
 		GUIRward screen = City<GUIRward>(17);
 		Assert.Equal(2, screen.m_AwardList.Count);	// Bonus 10000 and 10001
+		Assert.True(OnScreen(screen.m_AwardListForm));
+		Assert.False(screen._ActivatePanel.activeSelf);	// no gift code beside the list
 		Transform first = screen.m_AwardListForm.GetChild(0);
 		Assert.Equal("Bonus 10000", first.Find("UnitName/Label").GetComponent<UILabel>().text);
 		Click(first.gameObject, "GetRewardButton");
@@ -179,14 +181,15 @@ public class EventJobsTests : SignedInTests
 		GameObject ui = City<GUIRward>(17).gameObject;
 		Click(ui, "m_TypeSelect_4");
 		Assert.True(ui.transform.Find("_ActivatePanel").gameObject.activeSelf);
-		ui.transform.Find("m_ActivateInput").GetComponent<UIInput>().text = "GIFT-2026";
-		Click(ui, "m_ActivateButton");
+		Assert.False(OnScreen(ui.GetComponent<GUIRward>().m_AwardListForm));	// the list goes
+		GameDriver.Type(GameDriver.PathOf("m_ActivateInput"), "GIFT-2026");
+		GameDriver.Click(GameDriver.PathOf("m_ActivateButton"));
 		Assert.Equal("GIFT-2026", Request(Protocol.CW_ACT_CODE).getString());
 		Reply(Protocol.WC_ACT_CODE_RES, e => { e.putInt(1, 1); e.putInt(2, 4); e.putInt(0, 3); e.putInt(1, 5); e.putInt(5000, 32); e.putInt(1, 3); e.putInt(100001, 20); e.putInt(3, 10); e.putInt(0, 7); });
 		GameObject reward = GameObject.Find("GUIGetReward(Clone)");	// 5000 of resource 1, 3 of item 100001
 		Assert.Equal(new[] { "5000", "3" }, new[] { Label(reward, "_RewardResources/Resource_0/Value"), Label(reward, "_RewardItems/RewardItem_0/Num") });
 
-		Click(ui, "m_ActivateButton");
+		GameDriver.Click(GameDriver.PathOf("m_ActivateButton"));
 		Reply(Protocol.WC_ACT_CODE_RES, e => { e.putInt(0, 1); e.putInt(51, 10); });
 		Assert.Equal(51, GameData.Message._MessageID);
 		NoErrors();

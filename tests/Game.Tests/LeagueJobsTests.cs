@@ -1,6 +1,7 @@
 // Jobs J43-J51, leagues: from the program's start, the league screens as the game opens them, the requests the
 // stand-in gets, the replies built as the Res* handlers read them.
 using System;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -62,11 +63,15 @@ public class LeagueJobsTests : BattleJobsTests
 		Tick();
 
 		Click(rank.gameObject, "m_Action1");
-		rank.m_SearchInput.text = "Shu";
-		Click(rank.gameObject, "m_Search");
+		Assert.False(rank.m_LeagueList.gameObject.activeSelf);	// the search instead of the list
+		GameDriver.Type(GameDriver.PathOf("m_SearchInput"), "Shu");
+		GameDriver.Click(GameDriver.PathOf("m_Search"));
 		Assert.Equal("Shu", Request(Protocol.CW_LEAGUE, GDLeague_Manager.OP_FIND).getString());
 		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 4); ListRow(e, 13, 3, "Shu"); });
 		Assert.Equal("Shu", rank.m_LeagueFound.Find("GUILeagueRankList_Name").GetComponent<UILabel>().text);
+		Click(rank.gameObject, "m_Action1");	// back to the list: the screen stays, the search goes
+		Assert.True(rank.gameObject.activeSelf && rank.m_LeagueList.gameObject.activeSelf);
+		Assert.False(OnScreen(rank.m_LeagueFound));
 
 		// my own: not enough gold, then founded; once the server gives me its id, the button leads to it
 		Click(rank.gameObject, "m_Action0");
@@ -121,11 +126,23 @@ public class LeagueJobsTests : BattleJobsTests
 		Transform zhangfei = mine.m_MemberList.transform.GetChild(1);
 		Assert.Equal("zhangfei", zhangfei.Find("GUILeagueMemberList_Name").GetComponent<UILabel>().text);
 		Assert.True(mine.m_ToApply.gameObject.activeSelf);
+		Assert.True(mine.gameObject.activeSelf);	// the members' tab: the screen shows, without the level up
+		Assert.False(OnScreen(mine.m_LevelUp));
 
 		mine.m_Announce.gameObject.SendMessage("OnInput", "!\n", SendMessageOptions.RequireReceiver);
 		Assert.Equal("for the Han!", Request(Protocol.CW_LEAGUE, GDLeague_Manager.OP_SET_ANNOUNCE).getString());
 		Reply(Protocol.WC_LEAGUE_RES, e => Ok(e, 14));
 		Assert.Equal(2117, GameData.Message._MessageID);
+
+		zhangfei.gameObject.SendMessage("OnClick");	// zhangfei (a plain member) made a counsellor: the roles but his own
+		Tick();
+		GameDriver.Click(GameDriver.PathOf("m_OPs_3"));
+		Tick();
+		Assert.Equal(2, GameDriver.Screen().Split('\n').Count(l => l.Contains("GUILeagueSetRole(Clone)/m_OPs_")));	// vice leader, counsellor
+		GameDriver.Click(GameDriver.PathOf("m_OPs_1"));
+		NetEvent role = Request(Protocol.CW_LEAGUE, GDLeague_Manager.OP_SET_ROLE);
+		Assert.Equal(21, role.getInt(32));
+		Assert.Equal(GDLeague_Manager.ROLE_COUNSELLOR, role.getInt(7));
 
 		zhangfei.gameObject.SendMessage("OnClick");
 		Tick();
@@ -136,7 +153,8 @@ public class LeagueJobsTests : BattleJobsTests
 		Reply(Protocol.WC_LEAGUE_RES, e => Ok(e, 11));
 		Request(Protocol.CW_LEAGUE, GDLeague_Manager.OP_MEMBER_LIST);
 
-		Click(mine.gameObject, "m_LevelUp");
+		Click(mine.gameObject, "m_ToInterface_1");
+		GameDriver.Click(GameDriver.PathOf("m_LevelUp"));
 		Request(Protocol.CW_LEAGUE, GDLeague_Manager.OP_LEVEL_UP);
 		Reply(Protocol.WC_LEAGUE_RES, e => { e.putInt(19, 8); e.putInt(0, 1); e.putInt(60, 10); });
 		Assert.Equal(60, GameData.Message._MessageID);

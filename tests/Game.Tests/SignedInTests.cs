@@ -217,6 +217,17 @@ public abstract class SignedInTests : IDisposable
 		return root.transform.Find(path).GetComponent<UILabel>().text;
 	}
 
+	// the part and every object it sits in active: shown on the screen
+	protected static bool OnScreen(Component part)
+	{
+		for (Transform t = part.transform; t != null; t = t.parent)
+		{
+			if (!t.gameObject.activeSelf)
+				return false;
+		}
+		return true;
+	}
+
 	// no exception or error logged
 	protected static void NoErrors()
 	{

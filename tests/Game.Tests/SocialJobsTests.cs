@@ -74,15 +74,18 @@ public class SocialJobsTests : BattleJobsTests
 		Request(Protocol.CW_RELATION, GDFriend.OP_PUSH_MEMBER);
 		Reply(Protocol.WC_RELATION_RES, e => { e.putInt(9, 8); e.putInt(1, 8); Player(e, 5, "zhaoyun", true); });
 		Assert.Equal("zhaoyun", Name(Row(screen.m_SearchFriendList, 0)));
+		Pump(() => !OnScreen(screen.m_MyFriendList), 40);	// my friends' tab fades out, the search's shows
+		Assert.False(OnScreen(screen.m_MyFriendList));
+		Assert.True(OnScreen(screen.m_SearchFriendList));
 
-		screen.m_FriendNameInput.text = "nobody";
-		Click(screen.gameObject, "m_FriendSearch");
+		GameDriver.Type(GameDriver.PathOf("m_FriendNameInput"), "nobody");
+		GameDriver.Click(GameDriver.PathOf("m_FriendSearch"));
 		Assert.Equal("nobody", Request(Protocol.CW_RELATION, GDFriend.OP_SEARCH_PLAYER).getString());
 		Reply(Protocol.WC_RELATION_RES, e => Fail(e, 16, 51));
 		Assert.Equal(51, GameData.Message._MessageID);
 
-		screen.m_FriendNameInput.text = "machao";
-		Click(screen.gameObject, "m_FriendSearch");
+		GameDriver.Type(GameDriver.PathOf("m_FriendNameInput"), "machao");
+		GameDriver.Click(GameDriver.PathOf("m_FriendSearch"));
 		Reply(Protocol.WC_RELATION_RES, e => { Ok(e, 16); Player(e, 9, "machao", true); });
 		Click(GameObject.Find("GUIFriendOP(Clone)"), "m_OPAddFriend");
 		NetEvent ask = Request(Protocol.CW_RELATION, GDFriend.OP_ASK);
@@ -94,6 +97,8 @@ public class SocialJobsTests : BattleJobsTests
 		// huangzhong asks me: his request shows under requests, I accept
 		Reply(Protocol.WC_RELATION_RES, e => { e.putInt(1, 8); e.putInt(31, 32); Player(e, 10, "huangzhong", true); });
 		Click(screen.gameObject, "m_ToRequestFriend");
+		Pump(() => !OnScreen(screen.m_SearchFriendList), 40);
+		Assert.False(OnScreen(screen.m_FriendSearch));	// the search's controls went with its tab
 		Assert.Equal("Friend requesetnum1/30", screen.m_RequestListNum.text);
 		Row(screen.m_RequestFriendList, 0).gameObject.SendMessage("OnClick");
 		Pump(() => false, 3);
@@ -135,6 +140,7 @@ public class SocialJobsTests : BattleJobsTests
 		// from the friends screen's blacklist tab: take caocao off
 		GUIFriend friends = Open("GUIFriend").GetComponent<GUIFriend>();
 		Click(friends.gameObject, "m_ToBlacklist");
+		Assert.True(OnScreen(friends.m_BlacklistListNum));
 		friends.m_BlacklistList.GetChild(0).gameObject.SendMessage("OnClick");
 		Pump(() => false, 3);
 		Click(GameObject.Find("GUIFriendOP(Clone)"), "m_OPDeleteBlack");
@@ -171,13 +177,14 @@ public class SocialJobsTests : BattleJobsTests
 		SendArms(10);
 		GUIFriendSupport window = (GUIFriendSupport)UnityEngine.Object.FindObjectOfType(typeof(GUIFriendSupport));
 		Assert.False(window.m_Window.activeSelf);
+		Assert.False(OnScreen(window.m_Comfirm));	// the window's buttons only with it
 		Click(((GUIBattle)UnityEngine.Object.FindObjectOfType(typeof(GUIBattle))).m_BattleAction);
 		Request(Protocol.CW_RELATION, GDFriend.OP_PUSH_HERO);
 		Reply(Protocol.WC_RELATION_RES, e => { e.putInt(14, 8); e.putInt(2, 8); Support(e, 7, "guanyu", 701); Support(e, 8, "zhangfei", 801); });
 		Assert.True(window.m_Window.activeSelf);
 		Assert.True(window.IsSelect());
 		window.m_HeroList.GetChild(1).gameObject.SendMessage("OnClick");
-		Click(window.gameObject, "m_Comfirm");
+		GameDriver.Click(GameDriver.PathOf("GUIBattle_FriendSupport_Comfirm"));
 		NetEvent set = Request(Protocol.CW_RELATION, GDFriend.OP_SET_ASSISTOR);
 		Assert.Equal(8, set.getInt(32));
 		Assert.Equal(801, set.getInt(32));
@@ -229,12 +236,20 @@ public class SocialJobsTests : BattleJobsTests
 		});
 		Assert.Equal("sunquan", GameData.Rank.GetHonourInfoByIndex(1).GetName());
 		Assert.Equal("sunquan", rank.m_HonourContainer.GetChild(1).Find("GUIRank_List_Name").GetComponent<UILabel>().text);
+		Click(rank.m_HonourContainer.GetChild(1).gameObject, "");	// sunquan's actions: ask him to be a friend
+		GameDriver.Click(GameDriver.PathOf("m_RankOPs_3"));
+		NetEvent friend = Request(Protocol.CW_RELATION, GDFriend.OP_ASK);
+		friend.getInt(2);
+		Assert.Equal(7, friend.getInt(32));
 
 		// hero power: nobody ranked yet
 		Click(rank.gameObject, "m_SwichButtons_1");
 		Request(Protocol.CW_RANK, GDRank.Type_HeroPower);
 		Reply(Protocol.WC_RANK_RES, e => { e.putInt(GDRank.Type_HeroPower, 3); e.putInt(0, 10); e.putInt(0, 10); });
 		Assert.Equal(0, GameData.Rank.GetRankCount(GDRank.Type_HeroPower));
+		Pump(() => !OnScreen(rank.m_HonourContainer), 40);	// the honour list fades out
+		Assert.False(OnScreen(rank.m_HonourContainer));
+		Assert.True(OnScreen(rank.m_HeroPowerContainer));
 		NoErrors();
 	}
 
@@ -300,7 +315,8 @@ public class SocialJobsTests : BattleJobsTests
 		Assert.Equal(41, Request(Protocol.CW_MAIL, GDMail.OP_VIEW).getInt(32));
 		GUIMailNormal gift = GameObject.Find("GUIMain_MailRes(Clone)").GetComponent<GUIMailNormal>();
 		Assert.Equal("Gift...", Label(gift.gameObject, "GUIMain_MailRes_NormalInfo/GUIMain_MailRes_Content"));
-		Click(gift.gameObject, "m_GetMailItem");
+		Assert.False(OnScreen(gift.m_ReturnMailButton));	// no reply or add friend to the system
+		GameDriver.Click(GameDriver.PathOf("m_GetMailItem"));
 		Assert.Equal(41, Request(Protocol.CW_MAIL, GDMail.OP_PICK).getInt(32));
 		Reply(Protocol.WC_MAIL_RES, e => { e.putInt(GDMail.OP_PICK, 8); e.putInt(1, 1); e.putInt(41, 32); });
 		Assert.True(gift.m_HavePick.activeSelf);
@@ -310,7 +326,8 @@ public class SocialJobsTests : BattleJobsTests
 		mail.m_MailList.GetChild(0).gameObject.SendMessage("OnClick");
 		Pump(() => false, 3);
 		GUIMailNormal hello = GameObject.Find("GUIMain_MailRes(Clone)").GetComponent<GUIMailNormal>();
-		Click(hello.gameObject, "m_ReturnMailButton");
+		Assert.False(OnScreen(hello.m_GetMailItem));	// nothing to collect from a player
+		GameDriver.Click(GameDriver.PathOf("m_ReturnMailButton"));
 		GameObject write = GameObject.Find("GUIMailWrite(Clone)");
 		Assert.Equal("guanyu", Label(write, "PlayerInput/Info"));
 		write.GetComponent<GUIWriteMail>().title.text = "Re: Hello";
@@ -368,11 +385,13 @@ public class SocialJobsTests : BattleJobsTests
 		Assert.Equal(51, Request(Protocol.CW_REPORT, GDMail.OP_BOX_QUERY).getInt(32));
 		Reply(Protocol.WC_REPORT_RES, e => { e.putInt(GDMail.OP_BOX_QUERY, 8); e.putInt(1, 1); e.putInt(51, 32); for (int i = 0; i < 25; i++) e.putInt(0, 8); });
 		GUIMailLucky box = GameObject.Find("GUIMailLucky(Clone)").GetComponent<GUIMailLucky>();
+		Assert.False(box.CardList[1].transform.Find("GUIBag_ItemNum").gameObject.activeSelf);	// face down: no amount
 		Click(box.CardList[1], "");
 		Assert.Equal(1, Request(Protocol.CW_REPORT, GDMail.OP_BOX_GET_ONE).getInt(3));
 		Reply(Protocol.WC_REPORT_RES, e => { e.putInt(GDMail.OP_BOX_GET_ONE, 8); e.putInt(1, 1); e.putInt(1, 3); });
 		Pump(() => false, 50);
 		Assert.True(box.CardList[1].transform.Find("GUIBag_Icon").gameObject.activeSelf);
+		Assert.True(box.CardList[1].transform.Find("GUIBag_ItemNum").gameObject.activeSelf);
 		Assert.False(box.CardList[0].transform.Find("GUIBag_Icon").gameObject.activeSelf);
 		NoErrors();
 	}
