@@ -22,7 +22,17 @@ public static partial class HostMain
 		for (int i = 0; i < 21; i++)
 			page.transform.FindChild("GUIBag_" + i).gameObject.AddComponent<ExtendData>().intData = new int[1];
 		// the recruit screen shows its results in a list of its own
-		Prefab("GUI/GUIGacha").Find("GUIGacha_HeroList").GetComponent<GUIGacha_HeroList>();
+		GUIGacha_HeroList drawn = Prefab("GUI/GUIGacha").Find("GUIGacha_HeroList").GetComponent<GUIGacha_HeroList>();
+		// a drawn card's tweens rest until played; its flash, hidden until the card flies in, fades its first child in (the
+		// card appears: Apear) while its sprites grow (then Finish)
+		drawn.m_MoveNew.enabled = drawn.m_ShowNew.enabled = drawn.m_MoveAll.enabled = false;
+		Effect_Gacha_Flash flash = drawn.m_GachaFlash;
+		flash.gameObject.SetActive(false);
+		TweenAlpha fade = flash.transform.GetChild(0).gameObject.AddComponent<TweenAlpha>();
+		fade.duration = 0.5f;
+		fade.eventReceiver = flash.m_TweenSpritesScale.eventReceiver = flash.gameObject;
+		fade.callWhenFinished = "Apear";
+		flash.m_TweenSpritesScale.callWhenFinished = "Finish";
 		// the events hub holds its tabs, hidden until chosen, one per switch 23..30 (sign-in, shake, energy, turntable,
 		// daily tasks, personal boss, defence, world boss)
 		Transform hub = Prefab("GUI/GUIEvent");
@@ -35,6 +45,8 @@ public static partial class HostMain
 		table.m_Reward.gameObject.SetActive(false);
 		table.m_Reward.m_ScaleWindow.eventReceiver = table.gameObject;
 		table.m_Reward.m_ScaleWindow.callWhenFinished = "PopNext";
+		// the wheel's tween rests until a spin plays it
+		table.m_TweenAngle.enabled = false;
 		// screens whose prefab names differ from their classes
 		Prefab("GUI/GUIReward").GetComponent<GUIRward>();
 		// a battle's report: its resources and return in the report part, its reward cards (at rest) in the lucky part,

@@ -159,10 +159,11 @@ public class ItemJobsTests : SignedInTests
 		Click(gacha.GachaOnce);
 		Request(Protocol.CW_LOTTERY, GDGacha.OP_HERO_1);
 		Send(Drawn(GDGacha.OP_HERO_1, 1));	// the hero of slot 1 (702)
-		Pump(() => false, 30);
+		string card = "/GUIGacha_HeroList/m_MoveAll/_HeroListModel(Clone)/GUICombine_Name  " + GameData.Unit.GetSelfHeroInfoByID(702).GetName() + "\n";
+		Pump(() => GameDriver.Screen().Contains(card), 100);
+		Assert.Contains(card, GameDriver.Screen());	// the drawn card shown in the list, after its flash
 		GUIGacha_HeroList shown = Find<GUIGacha_HeroList>();
 		Assert.Equal("Hero Show 0", shown.m_Desc.text);	// its code's detail (Hero_Show)
-		Assert.Equal(GameData.Unit.GetSelfHeroInfoByID(702).GetName(), Item(shown.m_GachaFlash.transform, "_HeroListModel", 0).FindChild("GUICombine_Name").GetComponent<UILabel>().text);
 		Click(gacha.GachaFriendTen);
 		Request(Protocol.CW_LOTTERY, GDGacha.OP_HEROFRIEND_ten);
 		Send(Drawn(GDGacha.OP_HEROFRIEND_ten, 0, 1, 0, 1, 0, 1, 0, 1, 0, 1));
@@ -187,6 +188,9 @@ public class ItemJobsTests : SignedInTests
 		Pump(() => false, 5);
 		GUITurnTable table = Find<GUITurnTable>();
 		Assert.True(table.m_CostOnceFree.gameObject.activeSelf);
+		Engine.Run(30, 0.05f);
+		Assert.False(table.m_TweenAngle.enabled);	// the wheel still until a spin
+		NoErrors();
 		Click(table.m_TurnOnce);
 		Click(table.m_TurnOnce);	// locked until the reply
 		GameServerStub.Request spin = WaitFor(Protocol.CW_LOTTERY, GDGacha.OP_TURNTABLE_1);

@@ -455,6 +455,10 @@ public class AnnouncementJobsTests : SignedInTests
 		UserInfo(GDUserInfo.IDX_level, 1);	// the lucky draw open
 		Click(announcement.m_Close.gameObject, "");
 		Assert.True(announcement == null);
-		Assert.NotNull(UnityEngine.Object.FindObjectOfType(typeof(GUITurnTable)));
+		GUITurnTable table = (GUITurnTable)UnityEngine.Object.FindObjectOfType(typeof(GUITurnTable));
+		Assert.NotNull(table);
+		Pump(() => false, 40);
+		Assert.False(table.m_TweenAngle.enabled);	// the wheel still until a spin
+		NoErrors();
 	}
 }
