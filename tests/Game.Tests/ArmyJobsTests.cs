@@ -62,14 +62,25 @@ public class ArmyJobsTests : SignedInTests
 
 		Click(research.m_LevelUp);
 		Assert.Equal(102, WaitFor(Protocol.CW_BARRACK, GDBarrack.OP_RESEARCH).Event.getInt(14));
+		Researched(102, 1);
+		Assert.Equal("Lv.1", research.m_Level.text);
+		Researched(102, 2);
+		int attack2 = int.Parse(research.m_Attack.text.Substring(Dic.get("army_attack").Length));
+		Researched(102, 5);	// the top level (max_level 5)
+		Assert.Equal("Lv.5", research.m_Level.text);
+		Assert.True(int.Parse(research.m_Attack.text.Substring(Dic.get("army_attack").Length)) > attack2, research.m_Attack.text);
+		NoErrors();
+	}
+
+	// a troop type researched to that level (WC_BARRACK_RES, as GDBarrack's research reply reads it)
+	void Researched(int id, int level)
+	{
 		NetEvent res = new NetEvent(Protocol.WC_BARRACK_RES);
 		res.putInt((int)BARRACK_OP.RESEARCH, 8);
 		res.putInt(1, 1);
-		res.putInt(102, 14);
-		res.putInt(1, 6);
+		res.putInt(id, 14);
+		res.putInt(level, 6);
 		Send(res);
-		Assert.Equal("Lv.1", research.m_Level.text);
-		NoErrors();
 	}
 
 	// the production queue (WC_BARRACK_RES, as GDBarrack.ResList reads it): population, then id and number

@@ -221,7 +221,8 @@ public class CampaignJobsTests : BattleJobsTests
 			res.putInt(0, 3);
 		}
 		Send(res);
-		Assert.Equal(Dic.get("city_leftbattle").Replace("s%", "1"), rush.m_BattleLeft.text);
+		Assert.Equal("City leftbattle 1", rush.m_BattleLeft.text);	// the stage's battles left today
+		NoErrors();
 	}
 
 	[Fact]

@@ -140,6 +140,7 @@ public class EventJobsTests : SignedInTests
 		Request(Protocol.CW_ACT_SHAKE);
 		Reply(Protocol.WC_ACT_SHAKE_RES, e => { e.putInt(1, 1); e.putInt(200, 32); e.putInt(1, 1); e.putInt(100001, 32); e.putInt(2, 8); });
 		Assert.NotNull(GameObject.Find("GUIEvent_Shake_Award(Clone)"));
+		Assert.Equal("Shake msg1 200 [ffffff]Item Normal 100001[-]x2", Label(tab, "m_Message"));	// the player's own line: the jade and the item won
 		Reply(Protocol.WC_NOTICE, e => { e.putInt(GDNotice.TYPE_SHAKE, 4); e.putInt(0, 3); e.putString("zhangfei won 500"); });
 		Assert.EndsWith("\nzhangfei won 500", Label(tab, "m_Message"));
 
