@@ -451,7 +451,11 @@ public class LeagueJobsTests : BattleJobsTests
 		Click(row.gameObject, "GUILeague_Defencer_View");
 		Assert.Equal(1, Request(Protocol.CW_LEAGUE, GDLeague_Kingdom.OP_TOWN_INFO).getInt(3));
 		Reply(Protocol.WC_LEAGUE_RES, e => Town(e, 1, 11));
-		Assert.Equal("zhangfei", ((GUILeagueKingdom_View)UnityEngine.Object.FindObjectOfType(typeof(GUILeagueKingdom_View))).m_OpponetName.text);
+		GUILeagueKingdom_View view = (GUILeagueKingdom_View)UnityEngine.Object.FindObjectOfType(typeof(GUILeagueKingdom_View));
+		Assert.Equal("zhangfei", view.m_OpponetName.text);
+		Click(view.m_ViewReturn.gameObject, "");	// the view closed by its return, back to the defence manager
+		Assert.Null(GameObject.Find("GUILeagueBattle_View(Clone)"));
+		Assert.NotNull(GameObject.Find("GUILeagueDefencer_Manager(Clone)"));
 		NoErrors();
 	}
 
