@@ -249,19 +249,27 @@ public class EventBattleJobsTests : BattleJobsTests
 		{
 			Ok(e, GDDefend.OP_RANKLIST);
 			e.putInt(0, 8);
-			e.putInt(1, 8);
-			e.putInt(7001, 32);
-			e.putString("Liubei");
-			e.putInt(30, 7);
-			e.putInt(2, 4);
-			e.putString("Shu");
-			e.putInt(4, 32);
-			e.putInt(65, 32);
-			e.putInt(0, 32);
+			e.putInt(2, 8);
+			foreach (string name in new[] { "Liubei", "Guanyu" })
+			{
+				e.putInt(7001, 32);
+				e.putString(name);
+				e.putInt(30, 7);
+				e.putInt(2, 4);
+				e.putString("Shu");
+				e.putInt(4, 32);
+				e.putInt(65, 32);
+				e.putInt(0, 32);
+			}
 		});
-		Transform row = ((GUIDefendRank)Object.FindObjectOfType(typeof(GUIDefendRank))).m_List.GetChild(0);
-		Assert.Equal("Liubei 4 01:05", row.Find("GUIDefendRankList_Name").GetComponent<UILabel>().text + " "
-			+ row.Find("GUIDefendRankList_Level").GetComponent<UILabel>().text + " " + row.Find("GUIDefendRankList_Time").GetComponent<UILabel>().text);
+		Transform list = ((GUIDefendRank)Object.FindObjectOfType(typeof(GUIDefendRank))).m_List;
+		for (int i = 0; i < 2; i++)
+		{
+			Transform row = list.GetChild(i);
+			Assert.Equal(new[] { "NO.1 Liubei 4 01:05", "NO.2 Guanyu 4 01:05" }[i], row.Find("GUIDefendRankList_Rank").GetComponent<UILabel>().text + " "
+				+ row.Find("GUIDefendRankList_Name").GetComponent<UILabel>().text + " " + row.Find("GUIDefendRankList_Level").GetComponent<UILabel>().text
+				+ " " + row.Find("GUIDefendRankList_Time").GetComponent<UILabel>().text);
+		}
 		NoErrors();
 	}
 

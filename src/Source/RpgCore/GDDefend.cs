@@ -516,6 +516,7 @@ public class GDDefend:GDBase
         for (int i = 0; i < size; i++)
         {
             DefendRankInfo rankInfo = new DefendRankInfo();
+            rankInfo.rank = RankStart + i;
             rankInfo.playerId = evt.getInt(32);
             rankInfo.name = evt.getString();
             rankInfo.level = evt.getInt(7);
