@@ -33,14 +33,23 @@ public static partial class HostMain
 		increment.AddComponent<TweenAlpha>();
 		increment.AddComponent<TweenAlpha>();
 		increment.AddComponent<TweenPosition>();
-		// the hero screen: the heroes (numbered) lie in the centring list of the scrolled panel; the skill's item cost sits
-		// in a box of its own, the tactics' learn and level-up buttons too (one of the two boxes shows)
+		// the hero screen: the heroes (numbered, 240 apart, as it scrolls to them) lie in the centring list of the scrolled
+		// panel; each tab's tween sits on its panel (skill, training, foster, souls, tactics, attributes), the first one
+		// shown; the skill's item cost sits in a box of its own, the tactics' learn and level-up buttons too (one of the two
+		// boxes shows)
 		GUIHero hero = Prefab("GUI/GUIHero").GetComponent<GUIHero>();
 		hero.m_HeroDragCenter.transform.parent = hero.m_HeroListPanel.transform;
 		for (int i = 0; i < hero.m_HeroList.Length; i++)
 		{
 			hero.m_HeroList[i].parent = hero.m_HeroDragCenter.transform;
+			hero.m_HeroList[i].localPosition = new Vector3(240 * i, 0, 0);
 			HoldIndex(hero.m_HeroList[i].gameObject, i, false);
+		}
+		Component[] tabs = { hero.m_GUISkill, hero.m_GUITrain, hero.m_GUIDevelop, hero.m_GUISoul, hero.m_GUITactics, hero.m_GUIHeroAttribute };
+		for (int i = 0; i < tabs.Length; i++)
+		{
+			hero.m_TweenInterface[i] = tabs[i].gameObject.AddComponent<TweenAlpha>();
+			tabs[i].gameObject.SetActive(i == 0);
 		}
 		Transform cost = hero.m_GUISkill.transform.Find("GUISkill_ItemCost");
 		hero.m_GUISkill.m_CostItemIcon.transform.parent = cost;

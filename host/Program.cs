@@ -10,7 +10,9 @@
 //   click <path>         sends "OnClick" to the object at that path
 //   press <path>         sends "OnPress" (down, then up) to it, as NGUI does for a finger on it (a battle's troop rows)
 //   drag <from> <to>     the pointer on a level: pressed at the first object's screen point, moved to the second's, let
-//                        go (a tap when they are one); `screen` lists the level's cells ("cell") to tap
+//                        go (a tap when they are one); `screen` lists the level's cells ("cell") to tap; from a
+//                        screen's button: pressed on it, held, moved and dropped on the second (NGUI's OnPress,
+//                        OnDrag, OnDrop: a hero card onto a slot, a war soul onto a hero)
 //   type <path> <text>   sets the text of the UIInput at that path
 //   frames <n>           lets n frames pass before the next command
 //   quit                 (also at the end of the input)
@@ -186,6 +188,21 @@ public static partial class HostMain
 		Frame();
 	}
 
+	// the player's finger on a screen, as NGUI gives it: pressed on a button and held (a bag starts dragging after half a
+	// second), moved (OnDrag to the pressed one), let go over the other: OnPress false to the pressed one, then OnDrop
+	// with it to the one under the finger; a frame after each
+	public static void DragOnScreen(GameObject from, GameObject to)
+	{
+		from.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+		for (int i = 0; i < 20; i++)
+			Frame();
+		from.SendMessage("OnDrag", (Vector2)(to.transform.position - from.transform.position), SendMessageOptions.DontRequireReceiver);
+		Frame();
+		from.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+		to.SendMessage("OnDrop", from, SendMessageOptions.DontRequireReceiver);
+		Frame();
+	}
+
 	// Game.cfg under persistentDataPath: the game reaches the server only through Config_UseServerUrl/Config_ServerUrl
 	public static void WriteConfig(string serverUrl)
 	{
@@ -326,9 +343,14 @@ public static partial class HostMain
 			return "";
 		case "drag":
 			string[] ends = word.Length < 3 ? new[] { "" } : word[2].Split(' ');
-			if (word.Length < 2 || Resolve(word[1]) == null || Resolve(ends[0]) == null || MainProcedure.GetGameLevel() == null)
+			if (word.Length < 2 || Resolve(word[1]) == null || Resolve(ends[0]) == null)
 				return "no such object\n";
-			Drag(Resolve(word[1]), Resolve(ends[0]));
+			if (Resolve(word[1]).GetComponents<UIButton>().Length > 0)
+				DragOnScreen(Resolve(word[1]), Resolve(ends[0]));
+			else if (MainProcedure.GetGameLevel() == null)
+				return "no such object\n";
+			else
+				Drag(Resolve(word[1]), Resolve(ends[0]));
 			return "";
 		case "type":
 			UIInput[] input = word.Length < 2 || Resolve(word[1]) == null ? new UIInput[0] : Resolve(word[1]).GetComponents<UIInput>();
@@ -359,7 +381,7 @@ public static partial class HostMain
 	}
 
 	// "root/child/..."; a child named like an earlier sibling gets "#2", "#3"...
-	static string PathOf(Transform t)
+	public static string PathOf(Transform t)
 	{
 		if (t.parent == null)
 			return t.name;

@@ -1,4 +1,5 @@
 // Jobs J13-J22 (heroes): the game's screens and GameData against the server stand-in on loopback.
+using System.Linq;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -47,6 +48,11 @@ public class HeroJobsTests : SignedInTests
 		Effect_Power power = (Effect_Power)UnityEngine.Object.FindObjectOfType(typeof(Effect_Power));
 		Assert.Equal(new[] { "UI_effect_shuzi2", "UI_effect_shuzi+" }, new[] { power.m_Plus[2].spriteName, power.m_Plus[3].spriteName });
 		Assert.Equal(6, GameData.Unit.GetSelfHeroInfoBySlot(1).level);
+
+		// the second hero opened: the hero screen scrolls to it and shows it
+		Click(list.transform.Find("m_HeroLists_1"));
+		Engine.Run(20, 0.1f);
+		Assert.Equal("6", GUISystem.getCurrentLayer().GetComponent<GUIHero>().m_HeroLevel.text);
 		NoErrors();
 	}
 
@@ -78,6 +84,9 @@ public class HeroJobsTests : SignedInTests
 		Engine.Run(20, 0.1f);	// the centring list picks the first hero
 		NoErrors();
 		Click(hero.m_ToInterface[tab]);
+		Engine.Run(15, 0.1f);	// the tab's panel shown, the first one faded out
+		Component[] panels = { hero.m_GUISkill, hero.m_GUITrain, hero.m_GUIDevelop, hero.m_GUISoul, hero.m_GUITactics, hero.m_GUIHeroAttribute };
+		Assert.Equal(new[] { tab }, Enumerable.Range(0, panels.Length).Where(i => panels[i].gameObject.activeSelf));
 		return hero;
 	}
 
@@ -235,13 +244,10 @@ public class HeroJobsTests : SignedInTests
 		Send(evt);
 	}
 
-	// a hero held (half a second: the drag starts) and dropped on another slot or the bag
+	// a hero or item held (half a second: the drag starts) and dropped on another slot or the bag, by the host's drag
 	static void Drag(GameObject from, GameObject to)
 	{
-		from.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
-		Engine.Run(8, 0.1f);
-		from.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);	// as NGUI: released, then dropped
-		to.SendMessage("OnDrop", from, SendMessageOptions.DontRequireReceiver);
+		GameDriver.Drag(HostMain.PathOf(from.transform), HostMain.PathOf(to.transform));
 		Pump(() => false, 3);
 	}
 
@@ -368,10 +374,7 @@ public class HeroJobsTests : SignedInTests
 	static void Tap(GameObject obj, int times = 1)
 	{
 		for (int i = 0; i < times; i++)
-		{
-			obj.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
-			obj.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
-		}
+			GameDriver.Press(HostMain.PathOf(obj.transform));
 		Pump(() => false, 3);
 	}
 
