@@ -188,9 +188,9 @@ public static partial class HostMain
 		Frame();
 	}
 
-	// the player's finger on a screen, as NGUI gives it: pressed on a button and held (a bag starts dragging after half a
-	// second), moved (OnDrag to the pressed one), let go over the other: OnPress false to the pressed one, then OnDrop
-	// with it to the one under the finger; a frame after each
+	// the player's finger on a screen, as NGUI gives it: pressed on a button and held two thirds of a second (a bag starts
+	// dragging after half a second), moved (OnDrag to the pressed one), let go over the other: OnPress false to the pressed
+	// one, then OnDrop with it to the one under the finger; a frame after each
 	public static void DragOnScreen(GameObject from, GameObject to)
 	{
 		from.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
