@@ -5,6 +5,8 @@ using UnityEngine;
 
 public static partial class HostMain
 {
+	static readonly string[] s_SenderMenu = { "Private chat", "Add friend", "Blacklist", "View heroes", "Join league" };
+
 	static void ShapeLeagueScreens()
 	{
 		// the league screens: 7 kingdoms, 7 towns a kingdom, 3 formations (one a scene), 3 boss reward kinds, 4 boss skills,
@@ -48,17 +50,31 @@ public static partial class HostMain
 		foreach (UIButton b in new[] { op.m_OPAddFriend, op.m_OPDeleteFriend, op.m_OPAddBlack, op.m_OPDeleteBlack, op.m_OPMail,
 			op.m_OPSuppress, op.m_OPAcceptFriend, op.m_OPRejectFriend, op.m_OPToWanted, op.m_WatchTactics, op.m_WatchHeros, op.m_WatchInfo })
 			b.gameObject.SetActive(false);
-		// the mail form's name, title and text are its inputs' labels; a loot box's cards turn only when flipped
+		// the mail form's name, title and text are typed into its inputs, each showing its text in its label; a loot box's
+		// cards turn only when flipped
 		GUIWriteMail write = Prefab("GUI/GUIMailWrite").GetComponent<GUIWriteMail>();
 		write.playerName = write.transform.Find("PlayerInput/Info").GetComponent<UILabel>();
 		write.title = write.transform.Find("TitleInput/Info").GetComponent<UILabel>();
 		write.content = write.transform.Find("GUIMain_MailSend_Input/Label").GetComponent<UILabel>();
+		foreach (UILabel label in new[] { write.playerName, write.title, write.content })
+			label.transform.parent.gameObject.AddComponent<UIInput>().label = label;
 		foreach (GameObject card in Prefab("GUI/GUIMailLucky").GetComponent<GUIMailLucky>().CardList)
 			card.GetComponent<TweenRotation>().enabled = false;
-		// the main city holds the chat (hidden until its button), whose channels are world, league, private and speaker
+		// the main city holds the chat (hidden until its button), whose channel list (world, league, private, speaker) tells
+		// the chat of a choice; its text input shows its text in its "Label"
 		GUIChat chat = Prefab("GUI/GUIMainInLevel").Find("GUIMainBar").GetComponent<GUIMain>().m_ChatUI.GetComponent<GUIChat>();
 		chat._ChannelAction.items.AddRange(Enumerable.Range(0, 4).Select(i => Dic.get("chat_channel_" + i)));
 		chat._ChannelAction.selection = chat._ChannelAction.items[0];
+		chat._ChannelAction.eventReceiver = chat.gameObject;
+		chat._ChatContext.label.name = "Label";
 		chat.gameObject.SetActive(false);
+		// a message row (the chat's hidden model): its sender's name opens a menu (private chat, add friend, blacklist, view
+		// heroes), the second name's also asks to join the sender's league; each menu sits on its name
+		GUIChatMessage row = chat._ChatMessageModel.GetComponent<GUIChatMessage>();
+		row._UIPopupList.items.AddRange(s_SenderMenu.Take(4));
+		row._UIPopupList2.items.AddRange(s_SenderMenu);
+		row._UIPopupList.transform.parent = row._UIPopupAction.transform;
+		row._UIPopupList2.transform.parent = row._UIPopupAction2.transform;
+		chat._ChatMessageModel.SetActive(false);
 	}
 }

@@ -5,13 +5,15 @@
 // ticks frames, 30 per second. Being the engine, it is also the screen and
 // the pointer: between frames it reads commands on standard input:
 //   screen               the active UI: each active UILabel's path and text, each active UIButton's and UIInput's path,
-//                        each grid cell of the level
+//                        each popup list's choice and items, each grid cell of the level
 //                        (a path is "root/child/..."; "name#2" is the second sibling of that name)
 //   click <path>         sends "OnClick" to the object at that path
 //   press <path>         sends "OnPress" (down, then up) to it, as NGUI does for a finger on it (a battle's troop rows)
 //   drag <from> <to>     the pointer on a level: pressed at the first object's screen point, moved to the second's, let
 //                        go (a tap when they are one); `screen` lists the level's cells ("cell") to tap
-//   type <path> <text>   sets the text of the UIInput at that path
+//   type <path> <text>   types into the UIInput at that path as keys do (its OnInput): what it holds deleted, the text
+//   submit <path>        presses Enter on that UIInput (a new line typed: it submits)
+//   choose <path> <item> chooses that item of the popup list at that path, as a tap on it and on the item does
 //   frames <n>           lets n frames pass before the next command
 //   quit                 (also at the end of the input)
 //
@@ -27,7 +29,7 @@ using UnityEngine;
 public static partial class HostMain
 {
 	public const float FrameTime = 1f / 30f;
-	const string Commands = "screen, click <path>, press <path>, drag <path> <path>, type <path> <text>, frames <n>, quit";
+	const string Commands = "screen, click <path>, press <path>, drag <path> <path>, type <path> <text>, submit <path>, choose <path> <item>, frames <n>, quit";
 
 	// scene -> its roots (name, the game's script); each scene also holds MainBehaviour, which the game's
 	// MainProcedure prefab would carry (Pro_Base.Start and GameLevel.Start instantiate it in every scene)
@@ -331,10 +333,18 @@ public static partial class HostMain
 			Drag(Resolve(word[1]), Resolve(ends[0]));
 			return "";
 		case "type":
+		case "submit":
 			UIInput[] input = word.Length < 2 || Resolve(word[1]) == null ? new UIInput[0] : Resolve(word[1]).GetComponents<UIInput>();
 			if (input.Length == 0)
 				return "no such input\n";
-			input[0].text = word.Length > 2 ? word[2] : "";
+			input[0].SendMessage("OnInput", word[0] == "submit" ? "\n" : new string('\b', input[0].text.Length) + (word.Length > 2 ? word[2] : ""),
+				SendMessageOptions.RequireReceiver);
+			return "";
+		case "choose":
+			UIPopupList list = word.Length < 3 || Resolve(word[1]) == null ? null : Resolve(word[1]).GetComponents<UIPopupList>().FirstOrDefault();
+			if (list == null || !list.items.Contains(word[2]))
+				return "no such item\n";
+			list.selection = word[2];
 			return "";
 		}
 		return Commands + "\n";
@@ -349,6 +359,9 @@ public static partial class HostMain
 		foreach (GameObject root in Engine.Roots().Where(r => r.activeSelf))
 			foreach (UIInput i in root.transform.GetComponentsInChildren<UIInput>())
 				sb.Append("input  " + PathOf(i.transform) + "  " + i.text + "\n");
+		foreach (GameObject root in Engine.Roots().Where(r => r.activeSelf))
+			foreach (UIPopupList p in root.transform.GetComponentsInChildren<UIPopupList>())
+				sb.Append("popup  " + PathOf(p.transform) + "  " + p.selection + "  (" + string.Join(" | ", p.items) + ")\n");
 		foreach (GameObject root in Engine.Roots().Where(r => r.activeSelf))
 			foreach (UIButton b in root.transform.GetComponentsInChildren<UIButton>())
 				sb.Append("button " + PathOf(b.transform) + "\n");

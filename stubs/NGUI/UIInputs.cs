@@ -1,6 +1,7 @@
 // Replaces NGUI's value controls (UISlider, UIInput, UICheckbox, UIPopupList, UIPopupListEx), written from the game's
 // callers only. Each holds its value and calls its callback when the value changes. Input comes as Unity messages:
-// a checkbox toggles on "OnClick"; an input takes typed text with "OnInput" (backspace deletes, a new line submits).
+// a checkbox toggles on "OnClick"; an input takes typed text with "OnInput" (backspace deletes, a new line submits)
+// and shows its text in its label.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -43,6 +44,7 @@ public class UIInput : MonoBehaviour
 {
 	public string defaultText = "";
 	public bool selected;
+	public UILabel label;
 	[NonSerialized] public Action<string> onSubmit;
 
 	[SerializeField] string mText = "";
@@ -50,8 +52,20 @@ public class UIInput : MonoBehaviour
 	// Shows the default text while nothing is typed.
 	public string text
 	{
-		get { return string.IsNullOrEmpty(mText) ? defaultText : mText; }
-		set { mText = value ?? ""; }
+		get { return string.IsNullOrEmpty(Typed) ? defaultText : Typed; }
+		set { Typed = value ?? ""; }
+	}
+
+	// What is typed: with a label, what the label shows (the game may set the label itself).
+	string Typed
+	{
+		get { return label != null ? label.text : mText; }
+		set
+		{
+			mText = value;
+			if (label != null)
+				label.text = value;
+		}
 	}
 
 	void OnInput(string input)
@@ -60,16 +74,16 @@ public class UIInput : MonoBehaviour
 		{
 			if (c == '\b')
 			{
-				if (mText.Length > 0)
-					mText = mText.Substring(0, mText.Length - 1);
+				if (Typed.Length > 0)
+					Typed = Typed.Substring(0, Typed.Length - 1);
 			}
 			else if (c == '\n' || c == '\r')
 			{
 				if (onSubmit != null)
-					onSubmit(mText);
+					onSubmit(Typed);
 			}
 			else
-				mText += c;
+				Typed += c;
 		}
 	}
 }

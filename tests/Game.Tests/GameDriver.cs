@@ -71,6 +71,8 @@ public class GameDriver : IDisposable
 	public static string Screen() { return HostMain.Screen(); }
 	public static void Click(string path) { Assert(Command("click", path)); }
 	public static void Type(string path, string text) { Assert(Command("type", path, text)); }
+	public static void Submit(string path) { Assert(Command("submit", path)); }
+	public static void Choose(string path, string item) { Assert(Command("choose", path, item)); }
 	public static void Press(string path) { Assert(Command("press", path)); }
 	public static void Drag(string from, string to) { Assert(Command("drag", from, to)); }
 

@@ -122,7 +122,9 @@ public class LeagueJobsTests : BattleJobsTests
 		Assert.Equal("zhangfei", zhangfei.Find("GUILeagueMemberList_Name").GetComponent<UILabel>().text);
 		Assert.True(mine.m_ToApply.gameObject.activeSelf);
 
-		mine.m_Announce.gameObject.SendMessage("OnInput", "!\n", SendMessageOptions.RequireReceiver);
+		Click(mine.gameObject, "m_Edit");	// the announcement typed and sent by Enter
+		GameDriver.Type(GameDriver.PathOf("GUILeagueMine(Clone)/m_Announce"), "for the Han!");
+		GameDriver.Submit(GameDriver.PathOf("GUILeagueMine(Clone)/m_Announce"));
 		Assert.Equal("for the Han!", Request(Protocol.CW_LEAGUE, GDLeague_Manager.OP_SET_ANNOUNCE).getString());
 		Reply(Protocol.WC_LEAGUE_RES, e => Ok(e, 14));
 		Assert.Equal(2117, GameData.Message._MessageID);

@@ -186,27 +186,59 @@ public class SocialJobsTests : BattleJobsTests
 		NoErrors();
 	}
 
+	// WC_ITEM_RES OP_UPDATE: the bag's first slot holds that many speakers (item 100010), or nothing
+	void Speakers(int n)
+	{
+		Reply(Protocol.WC_ITEM_RES, e => { e.putInt(ActionItemData.OP_UPDATE, 8); e.putInt(0, 10); e.putInt(n > 0 ? 1 : 0, 1); if (n > 0) { e.putInt(90, 32); e.putInt(GDChat.ITEM_SPEAKER, 20); e.putInt(n, 10); } });
+	}
+
+	// a line of the chat typed, sent, and the request the stand-in got on that channel (after the nickname)
+	string Say(string text, int channel)
+	{
+		GameDriver.Type(GameDriver.PathOf("_ChatContext"), text);
+		GameDriver.Click(GameDriver.PathOf("_SendAction"));
+		NetEvent say = Request(Protocol.CW_CHAT, channel);
+		return say.getString() + ":" + say.getString();
+	}
+
 	[Fact]
-	public void ChatInTheWorldChannelButNotInALeagueOneWithoutALeague()
+	public void ChatInEachChannelAndFromASendersMenu()
 	{
 		Click(((GUIMain)UnityEngine.Object.FindObjectOfType(typeof(GUIMain))).m_ChatAction);	// the main city's chat button
 		Pump(() => false, 3);
 		GUIChat chat = (GUIChat)UnityEngine.Object.FindObjectOfType(typeof(GUIChat));
-		chat._ChatContext.text = "hello";
-		Click(chat.gameObject, "_SendAction");
-		NetEvent say = Request(Protocol.CW_CHAT, GDChat.CHN_WORLD);
-		say.getString();	// no nickname
-		Assert.Equal("hello", say.getString());
+		Assert.Equal(":hello", Say("hello", GDChat.CHN_WORLD));
 		Reply(Protocol.WC_CHAT_RES, e => { e.putInt(1, 1); e.putInt(0, 8); e.putLong(0); e.putInt(1, 32); e.putString("liubei"); e.putInt(0, 32); e.putString("hello"); });
-		GSChatMessage last = GameData.Chat.messages[GameData.Chat.messages.Count - 1];
-		Assert.Equal("liubei", last.nickname);
 		Assert.Equal(2, chat._ChatPanel.transform.childCount);	// the help line and this one
 
+		// the league channel chosen: refused without a league, sent with one
 		UserInfo(GDUserInfo.IDX_leagueID, 0);
-		chat._ChannelAction.selection = chat._ChannelAction.items[1];
-		chat._ChatContext.text = "anyone?";
-		Click(chat.gameObject, "_SendAction");
+		GameDriver.Choose(GameDriver.PathOf("_ChannelAction"), Dic.get("chat_channel_1"));
+		GameDriver.Type(GameDriver.PathOf("_ChatContext"), "anyone?");
+		GameDriver.Click(GameDriver.PathOf("_SendAction"));
 		Assert.Equal(369, GameData.Message._MessageID);
+		UserInfo(GDUserInfo.IDX_leagueID, 14);
+		Assert.Equal(":for the Han", Say("for the Han", GDChat.CHN_CLAN));
+
+		// liubei's name opens his menu: a private line to him, then asked to be a friend
+		string menu = GameDriver.RowOf("[FEF564][liubei]:[-]") + "/_UIPopupAction/_UIPopupList";
+		GameDriver.Choose(menu, "Private chat");
+		Assert.Contains("/_ChatNickName  liubei\n", GameDriver.Screen());
+		Assert.Equal("liubei:brother", Say("brother", GDChat.CHN_PRIVATE));
+		GameDriver.Choose(menu, "Add friend");
+		NetEvent ask = Request(Protocol.CW_RELATION, GDFriend.OP_ASK);
+		Assert.Equal(2, ask.getInt(2));
+		Assert.Equal("liubei", ask.getString());
+
+		// the speaker: without one, offered to buy; with one, the line goes out
+		GameDriver.Choose(GameDriver.PathOf("_ChannelAction"), Dic.get("chat_channel_3"));
+		GameDriver.Type(GameDriver.PathOf("_ChatContext"), "all hail");
+		GameDriver.Click(GameDriver.PathOf("_SendAction"));
+		Assert.Equal(351, GameData.Message._MessageID);
+		Assert.NotNull(GameObject.Find("GUINumSelect(Clone)"));
+		Speakers(1);
+		Assert.Equal(":all hail", Say("all hail", GDChat.CHN_SPEAKER));
+		Speakers(0);
 		NoErrors();
 	}
 
@@ -250,12 +282,13 @@ public class SocialJobsTests : BattleJobsTests
 		Reply(Protocol.WC_SNS_RES, e => { Ok(e, 21); e.putInt(1, 8); e.putString("guanyu"); e.putInt(0, 32); e.putString("brother"); });
 		Assert.Contains("guanyu", page.m_MessageText.text);
 
-		page.m_Sign.gameObject.SendMessage("OnInput", "\b\b\b\b\b\bvow\n", SendMessageOptions.RequireReceiver);
+		GameDriver.Type(GameDriver.PathOf("m_Sign"), "peach vow");	// the signature typed and sent by Enter
+		GameDriver.Submit(GameDriver.PathOf("m_Sign"));
 		Assert.Equal("peach vow", Request(Protocol.CW_SNS, GDPersonalInfo.OP_SITUATION_SET).getString());
 		Reply(Protocol.WC_SNS_RES, e => Ok(e, 10));
 		Assert.Equal(50, GameData.Message._MessageID);
 
-		page.m_MessageSendInput.text = "see you";
+		GameDriver.Type(GameDriver.PathOf("m_MessageSendInput"), "see you");
 		Click(page.gameObject, "m_SendMessage");
 		NetEvent leave = Request(Protocol.CW_SNS, GDPersonalInfo.OP_MESSAGE_ADD);
 		Assert.Equal(GameData.Login.mUID, leave.getInt(32));
@@ -305,7 +338,7 @@ public class SocialJobsTests : BattleJobsTests
 		Reply(Protocol.WC_MAIL_RES, e => { e.putInt(GDMail.OP_PICK, 8); e.putInt(1, 1); e.putInt(41, 32); });
 		Assert.True(gift.m_HavePick.activeSelf);
 
-		// answer guanyu: an empty text is refused, then the mail goes out
+		// answer guanyu: an empty title and an empty text are refused, then the mail goes out as typed
 		Click(gift.gameObject, "m_Close");
 		mail.m_MailList.GetChild(0).gameObject.SendMessage("OnClick");
 		Pump(() => false, 3);
@@ -313,14 +346,18 @@ public class SocialJobsTests : BattleJobsTests
 		Click(hello.gameObject, "m_ReturnMailButton");
 		GameObject write = GameObject.Find("GUIMailWrite(Clone)");
 		Assert.Equal("guanyu", Label(write, "PlayerInput/Info"));
-		write.GetComponent<GUIWriteMail>().title.text = "Re: Hello";
+		Click(write, "sendMail");
+		Assert.Equal(3000, GameData.Message._MessageID);
+		GameDriver.Type(GameDriver.PathOf("TitleInput"), "Re: Hello");
+		Assert.Equal("Re: Hello", Label(write, "TitleInput/Info"));
 		Click(write, "sendMail");
 		Assert.Equal(3002, GameData.Message._MessageID);
-		write.GetComponent<GUIWriteMail>().content.text = "See you at the pass";
+		GameDriver.Type(GameDriver.PathOf("GUIMain_MailSend_Input"), "See you at the pass");
 		Click(write, "sendMail");
 		NetEvent sent = Request(Protocol.CW_MAIL, GDMail.OP_SEND);
 		Assert.Equal("guanyu", sent.getString());
 		Assert.Equal("Re: Hello", sent.getString());
+		Assert.Equal("See you at the pass", sent.getString());
 		Reply(Protocol.WC_MAIL_RES, e => { e.putInt(GDMail.OP_SEND, 8); e.putInt(1, 1); });
 		Assert.Equal(3003, GameData.Message._MessageID);
 
