@@ -61,12 +61,13 @@ public static partial class HostMain
 		foreach (GameObject card in Prefab("GUI/GUIMailLucky").GetComponent<GUIMailLucky>().CardList)
 			card.GetComponent<TweenRotation>().enabled = false;
 		// the main city holds the chat (hidden until its button), whose channel list (world, league, private, speaker) tells
-		// the chat of a choice; its text input shows its text in its "Label"
+		// the chat of a choice; its text input shows its text in its "Label", its nickname input shows for private lines
 		GUIChat chat = Prefab("GUI/GUIMainInLevel").Find("GUIMainBar").GetComponent<GUIMain>().m_ChatUI.GetComponent<GUIChat>();
 		chat._ChannelAction.items.AddRange(Enumerable.Range(0, 4).Select(i => Dic.get("chat_channel_" + i)));
 		chat._ChannelAction.selection = chat._ChannelAction.items[0];
 		chat._ChannelAction.eventReceiver = chat.gameObject;
 		chat._ChatContext.label.name = "Label";
+		chat._ChatNickName.gameObject.SetActive(false);
 		chat.gameObject.SetActive(false);
 		// a message row (the chat's hidden model): its sender's name opens a menu (private chat, add friend, blacklist, view
 		// heroes), the second name's also asks to join the sender's league; each menu sits on its name

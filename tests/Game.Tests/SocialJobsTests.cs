@@ -208,7 +208,7 @@ public class SocialJobsTests : BattleJobsTests
 		Pump(() => false, 3);
 		GUIChat chat = (GUIChat)UnityEngine.Object.FindObjectOfType(typeof(GUIChat));
 		Assert.Equal(":hello", Say("hello", GDChat.CHN_WORLD));
-		Reply(Protocol.WC_CHAT_RES, e => { e.putInt(1, 1); e.putInt(0, 8); e.putLong(0); e.putInt(1, 32); e.putString("liubei"); e.putInt(0, 32); e.putString("hello"); });
+		Reply(Protocol.WC_CHAT_RES, e => { e.putInt(1, 1); e.putInt(0, 8); e.putLong(0); e.putInt(7, 32); e.putString("liubei"); e.putInt(0, 32); e.putString("hello"); });
 		Assert.Equal(2, chat._ChatPanel.transform.childCount);	// the help line and this one
 
 		// the league channel chosen: refused without a league, sent with one
@@ -222,6 +222,7 @@ public class SocialJobsTests : BattleJobsTests
 
 		// liubei's name opens his menu: a private line to him, then asked to be a friend
 		string menu = GameDriver.RowOf("[FEF564][liubei]:[-]") + "/_UIPopupAction/_UIPopupList";
+		Assert.DoesNotContain("/_ChatNickName", GameDriver.Screen());
 		GameDriver.Choose(menu, "Private chat");
 		Assert.Contains("/_ChatNickName  liubei\n", GameDriver.Screen());
 		Assert.Equal("liubei:brother", Say("brother", GDChat.CHN_PRIVATE));
