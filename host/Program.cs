@@ -5,13 +5,20 @@
 // ticks frames, 30 per second. Being the engine, it is also the screen and
 // the pointer: between frames it reads commands on standard input:
 //   screen               the active UI: each active UILabel's path and text, each active UIButton's and UIInput's path,
-//                        each grid cell of the level
+//                        each UISlider's path and value, each grid cell of the level, each building of the main city to
+//                        tap ("house"), each control the last OnGUI pass drew ("OnGUI/<n>" and its text: developer tools)
 //                        (a path is "root/child/..."; "name#2" is the second sibling of that name)
-//   click <path>         sends "OnClick" to the object at that path
+//   click <path>         sends "OnClick" to the object at that path (an OnGUI control: a click at its middle)
 //   press <path>         sends "OnPress" (down, then up) to it, as NGUI does for a finger on it (a battle's troop rows)
 //   drag <from> <to>     the pointer on a level: pressed at the first object's screen point, moved to the second's, let
 //                        go (a tap when they are one); `screen` lists the level's cells ("cell") to tap
 //   type <path> <text>   sets the text of the UIInput at that path
+//   slide <path> <value> sets the UISlider at that path to the value (0..1), as a drag of its thumb does
+//   key <name>           presses the key (Escape, Home) for one frame
+//   platform <msg> [arg] sends the message to MainBehaviour with its string argument, as the phone's platform code does
+//                        (onAddictionQueryCallBack, onQuitGame, onEnterLogin)
+//   scene <name>         loads the scene, as the Unity editor opens one (the developer tools: Editor_Copy,
+//                        Editor_Character)
 //   frames <n>           lets n frames pass before the next command
 //   quit                 (also at the end of the input)
 //
@@ -27,7 +34,8 @@ using UnityEngine;
 public static partial class HostMain
 {
 	public const float FrameTime = 1f / 30f;
-	const string Commands = "screen, click <path>, press <path>, drag <path> <path>, type <path> <text>, frames <n>, quit";
+	const string Commands = "screen, click <path>, press <path>, drag <path> <path>, type <path> <text>, slide <path> <value>, "
+		+ "key <name>, platform <message> [text], scene <name>, frames <n>, quit";
 
 	// scene -> its roots (name, the game's script); each scene also holds MainBehaviour, which the game's
 	// MainProcedure prefab would carry (Pro_Base.Start and GameLevel.Start instantiate it in every scene)
@@ -314,6 +322,13 @@ public static partial class HostMain
 		case "screen":
 			return Screen();
 		case "click":
+			int control;
+			if (word.Length > 1 && word[1].StartsWith("OnGUI/") && int.TryParse(word[1].Substring(6), out control) && control < Engine.GUIRects.Length)
+			{
+				Rect r = Engine.GUIRects[control];
+				Engine.ClickGUI(new Vector2(r.x + r.width / 2, r.y + r.height / 2));
+				return "";
+			}
 			if (word.Length < 2 || Resolve(word[1]) == null)
 				return "no such object\n";
 			Resolve(word[1]).SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
@@ -336,6 +351,31 @@ public static partial class HostMain
 				return "no such input\n";
 			input[0].text = word.Length > 2 ? word[2] : "";
 			return "";
+		case "slide":
+			float value;
+			UISlider[] slider = word.Length < 3 || Resolve(word[1]) == null ? new UISlider[0] : Resolve(word[1]).GetComponents<UISlider>();
+			if (slider.Length == 0 || !float.TryParse(word[2], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out value))
+				return "no such slider or value\n";
+			slider[0].sliderValue = value;
+			return "";
+		case "key":
+			KeyCode key;
+			if (word.Length < 2 || !Enum.TryParse(word[1], out key))
+				return "no such key\n";
+			Engine.SetKey(key, true);
+			Frame();
+			Engine.SetKey(key, false);
+			return "";
+		case "platform":
+			if (word.Length < 2 || Resolve("MainBehaviour") == null)
+				return "no such object\n";
+			Resolve("MainBehaviour").SendMessage(word[1], word.Length > 2 ? word[2] : "", SendMessageOptions.RequireReceiver);
+			return "";
+		case "scene":
+			if (word.Length < 2 || !s_Scenes.Any(s => s[0] == word[1]))
+				return "no such scene\n";
+			Engine.LoadScene(word[1]);
+			return "";
 		}
 		return Commands + "\n";
 	}
@@ -355,6 +395,16 @@ public static partial class HostMain
 		foreach (GameObject root in Engine.Roots().Where(r => r.activeSelf))
 			foreach (MatrixObject c in root.transform.GetComponentsInChildren<MatrixObject>().Where(c => c.GetComponents<BoxCollider>().Length > 0))
 				sb.Append("cell   " + PathOf(c.transform) + "\n");
+		foreach (GameObject root in Engine.Roots().Where(r => r.activeSelf))
+			foreach (UISlider s in root.transform.GetComponentsInChildren<UISlider>())
+				sb.Append("slider " + PathOf(s.transform) + "  " + s.sliderValue + "\n");
+		foreach (GameObject root in Engine.Roots().Where(r => r.activeSelf))
+			foreach (MainProOperate p in root.transform.GetComponentsInChildren<MainProOperate>())
+				foreach (Transform b in Children(p.transform).Where(b => b.gameObject.activeSelf))
+					sb.Append("house  " + PathOf(b) + "\n");
+		string[] gui = Engine.GUIText;
+		for (int i = 0; i < gui.Length; i++)
+			sb.Append("gui    OnGUI/" + i + "  " + gui[i] + "\n");
 		return sb.ToString();
 	}
 

@@ -21,21 +21,29 @@ namespace UnityEngine
 	{
 	}
 
-	// Immediate-mode GUI of debug screens (OnGUI, once a frame): nothing is drawn; the texts of a pass are kept
-	// (Engine.GUIText), and a button answers true in the pass after the host clicked a point inside it (Engine.ClickGUI).
+	// Immediate-mode GUI of debug screens (OnGUI, once a frame): nothing is drawn; the texts of a pass and their places
+	// are kept (Engine.GUIText, GUIRects), and a button answers true in the pass after the host clicked a point inside it
+	// (Engine.ClickGUI).
 	public static class GUI
 	{
 		internal static Vector2? s_Click;
 		internal static List<string> s_Drawn = new List<string>();
+		internal static List<Rect> s_Rects = new List<Rect>();
 
 		public static bool Button(Rect position, string text, GUIStyle style)
 		{
-			s_Drawn.Add(text);
+			Draw(position, text);
 			return s_Click.HasValue && s_Click.Value.x >= position.x && s_Click.Value.x < position.x + position.width
 				&& s_Click.Value.y >= position.y && s_Click.Value.y < position.y + position.height;
 		}
-		public static void Box(Rect position, string text) { s_Drawn.Add(text); }
-		public static void Label(Rect position, string text, GUIStyle style) { s_Drawn.Add(text); }
+		public static void Box(Rect position, string text) { Draw(position, text); }
+		public static void Label(Rect position, string text, GUIStyle style) { Draw(position, text); }
+
+		static void Draw(Rect position, string text)
+		{
+			s_Drawn.Add(text);
+			s_Rects.Add(position);
+		}
 	}
 
 	public class Camera : Behaviour

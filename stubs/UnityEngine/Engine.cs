@@ -10,7 +10,8 @@
 //                                                     input as Input reports it from the next frame on
 //   Engine.ClickGUI(point)                            a click at a point of the OnGUI screen (pixels from the top left),
 //                                                     answered by the GUI.Button there in the next frame's OnGUI pass
-//   Engine.GUIText                                    the texts the last OnGUI pass drew (labels, boxes, buttons)
+//   Engine.GUIText / GUIRects                         the texts the last OnGUI pass drew (labels, boxes, buttons), and
+//                                                     where (in the same order)
 //   Engine.Roots()                                    the root objects of the loaded scenes (to walk what is on screen)
 //   Engine.Reset()                                    forgets the whole world (objects, scenes, coroutines, time, input)
 //   Engine.QuitRequested                              true once the game called Application.Quit
@@ -63,6 +64,7 @@ namespace UnityEngine
 				if (b.m_Started && Live(b))
 					World.Call(b, "LateUpdate");
 			GUI.s_Drawn = new List<string>();
+			GUI.s_Rects = new List<Rect>();
 			foreach (MonoBehaviour b in all)
 				if (b.m_Started && Live(b))
 					World.Call(b, "OnGUI");
@@ -91,6 +93,7 @@ namespace UnityEngine
 
 		public static void ClickGUI(Vector2 point) { GUI.s_Click = point; }
 		public static string[] GUIText { get { return GUI.s_Drawn.ToArray(); } }
+		public static Rect[] GUIRects { get { return GUI.s_Rects.ToArray(); } }
 
 		public static GameObject[] Roots() { return World.Roots.ToArray(); }
 		// how many elements a placeholder's serialized array gets (a real prefab holds its own count)
@@ -112,6 +115,7 @@ namespace UnityEngine
 			Input.Reset();
 			GUI.s_Click = null;
 			GUI.s_Drawn.Clear();
+			GUI.s_Rects.Clear();
 			Resources.Reset();
 			Application.s_LoadedLevelName = "";
 			QualitySettings.SetQualityLevel(3);

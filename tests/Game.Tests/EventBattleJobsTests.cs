@@ -154,21 +154,23 @@ public class EventBattleJobsTests : BattleJobsTests
 	[Fact]
 	public void CharacterViewerShowsEachModelAndPlaysTheChosenAction()
 	{
-		// The viewer's scene; it loads the resources from where the game got them (the server list).
-		Application.LoadLevel("Editor_Character");
-		HostMain.Frame();
+		// The viewer's scene, opened as the editor opens it; it loads the resources from where the game got them (the
+		// server list), then draws its rows: model, action and effect, each between its "<" and ">".
+		GameDriver.Scene("Editor_Character");
 		Editor_Character viewer = (Editor_Character)Object.FindObjectOfType(typeof(Editor_Character));
-		Pump(() => Array.IndexOf(Engine.GUIText, "Model_1") >= 0, 200);
-		Assert.Equal(new[] { "<", "Model_1", ">", "<", ">", "Action: 1", "<", ">", "Effect: 1" }, Engine.GUIText);
+		Pump(() => GameDriver.Screen().Contains("  Model_1\n"), 200);
+		string[] shown = { "<", "Model_1", ">", "<", ">", "Action: 1", "<", ">", "Effect: 1" };
+		for (int i = 0; i < shown.Length; i++)
+			Assert.Contains("gui    OnGUI/" + i + "  " + shown[i] + "\n", GameDriver.Screen());
 
 		// ">" of the model row makes the next model; ">" of the action row and the action button play action 2 on it.
-		Engine.ClickGUI(new Vector2(200, 30));
-		Pump(() => Array.IndexOf(Engine.GUIText, "Model_2") >= 0, 100);
+		GameDriver.Click("OnGUI/2");
+		Pump(() => GameDriver.Screen().Contains("  Model_2\n"), 100);
 		Assert.Single(viewer.GetComponentsInChildren<Hero>());
-		Engine.ClickGUI(new Vector2(200, 60));
+		GameDriver.Click("OnGUI/4");
 		Engine.Tick(0.1f);
-		Assert.Contains("Action: 2", Engine.GUIText);
-		Engine.ClickGUI(new Vector2(100, 60));
+		Assert.Contains("gui    OnGUI/5  Action: 2\n", GameDriver.Screen());
+		GameDriver.Click("OnGUI/5");
 		Engine.Tick(0.1f);
 		GameCommand hero = viewer.GetComponentInChildren<GameCommand>();
 		Assert.Equal(2, ((ActionCommand)hero.getCurrentCommand()).actionID);
@@ -398,19 +400,22 @@ public class EventBattleJobsTests : BattleJobsTests
 	[Fact]
 	public void CopyEditorChangesACopyAndSavesItUnderTheSettingsFolder()
 	{
-		// The editor's scene starts it once the resources are in; its name field and load button load copy 1.
-		Application.LoadLevel("Editor_Copy");
-		HostMain.Frame();
+		// The editor's scene, opened as the editor opens it, starts it once the resources are in; its name field and load
+		// button load copy 1.
+		GameDriver.Scene("Editor_Copy");
 		Editor_Copy editor = (Editor_Copy)Object.FindObjectOfType(typeof(Editor_Copy));
 		Pump(() => editor._SaveButton.onClick != null, 200);
-		editor._CopyNameInput.text = "1";
-		Click(editor._LoadButton);
+		GameDriver.Type(GameDriver.PathOf("_CopyNameInput"), "1");
+		GameDriver.Click(GameDriver.PathOf("_LoadButton"));
 		Pump(() => editor.getMatrixObject(6).getTacticCell() != null, 200);
 		// Cell 6 tapped, then the copy's first unit: it is put in the cell; save writes the copy under persistentDataPath.
-		editor.selectMatrixObject(editor.getMatrixObject(6));
+		GameDriver.Drag(GameDriver.PathOf("Matrix_06"), GameDriver.PathOf("Matrix_06"));
 		Click(Item(editor._WarriorsSelectPanel.transform, "GUIWarrior", 0).GetComponent<UIButton>());
-		Click(editor._SaveButton);
+		GameDriver.Click(GameDriver.PathOf("_SaveButton"));
 		string saved = System.IO.File.ReadAllText(Application.persistentDataPath + "/Resources/" + GameData.Copy.GetCode() + ".txt");
 		Assert.Contains("<Cell id=\"6\">\n      <Unit info=\"0\" num=\"1\"/>", saved.Replace(" />", "/>"));
+		// the one error logged is the game's own: the city's load opens the level's screen, and the editor has none (its
+		// GetUIName is empty; LoadCopy ends that load step itself)
+		Assert.Equal(new[] { "GUISystem Open Fail by name []!" }, Engine.Errors);
 	}
 }

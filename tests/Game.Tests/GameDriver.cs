@@ -73,6 +73,10 @@ public class GameDriver : IDisposable
 	public static void Type(string path, string text) { Assert(Command("type", path, text)); }
 	public static void Press(string path) { Assert(Command("press", path)); }
 	public static void Drag(string from, string to) { Assert(Command("drag", from, to)); }
+	public static void Slide(string path, string value) { Assert(Command("slide", path, value)); }
+	public static void Key(string key) { Assert(Command("key", key)); }
+	public static void Platform(string message, string text) { Assert(Command("platform", message, text)); }
+	public static void Scene(string name) { Assert(Command("scene", name)); }
 
 	// the path of the first object shown whose name is name
 	public static string PathOf(string name)

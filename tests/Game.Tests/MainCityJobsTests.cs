@@ -199,7 +199,6 @@ public class MainCityJobsTests : SignedInTests
 	[Fact]
 	public void J76_OnlineTimeWarnsOnTheHourHalfHourAndQuarterAndThePlatformQueryIsAnswered()
 	{
-		GameObject host = MainBehaviour.mainBehaviour.gameObject;
 		GUIBuff buff = (GUIBuff)UnityEngine.Object.FindObjectOfType(typeof(GUIBuff));	// the city's reduced-revenue icons
 		Assert.False(buff.m_Buffs[1].gameObject.activeSelf);
 		Addiction(0, 3599);	// a second short of the first hour
@@ -227,7 +226,7 @@ public class MainCityJobsTests : SignedInTests
 		evt.putInt((int)ADDICTION_ACTION_OP.QUERY, 8);
 		evt.putString("uid=1");
 		Send(evt);
-		host.SendMessage("onAddictionQueryCallBack", "2", SendMessageOptions.RequireReceiver);
+		GameDriver.Platform("onAddictionQueryCallBack", "2");
 		Assert.Equal(2, Request(Protocol.CW_ANTI_ADDICTION, GDAddiction.OP_CHECK_AA).getInt(2));
 
 		// no check needed: the timers stop
@@ -239,9 +238,7 @@ public class MainCityJobsTests : SignedInTests
 
 	static void BackKey()
 	{
-		Engine.SetKey(KeyCode.Escape, true);
-		Tick();
-		Engine.SetKey(KeyCode.Escape, false);
+		GameDriver.Key("Escape");
 		Tick();
 	}
 
@@ -292,7 +289,7 @@ public class MainCityJobsTests : SignedInTests
 		Click(quit.transform.Find("Canel").gameObject);
 		Assert.False(quit.activeSelf);
 
-		MainBehaviour.mainBehaviour.SendMessage("onQuitGame", "", SendMessageOptions.RequireReceiver);
+		GameDriver.Platform("onQuitGame", "");
 		Assert.NotNull(WaitFor(Protocol.CW_QUIT, -1));
 		Assert.True(Engine.QuitRequested);
 	}
@@ -305,10 +302,9 @@ public class MainCityJobsTests : SignedInTests
 		Tick();
 		GUIConfiguration settings = (GUIConfiguration)GUISystem.getCurrentLayer();
 		Click(settings.m_ToInterface[0].gameObject);
-		GUIConfig config = (GUIConfig)GUISystem.getCurrentLayer();
-		config._MusicSlider.sliderValue = 0.25f;
-		config._SoundSlider.sliderValue = 0.4f;
-		config._UISlider.sliderValue = 0.75f;
+		GameDriver.Slide(GameDriver.PathOf("_MusicSlider"), "0.25");
+		GameDriver.Slide(GameDriver.PathOf("_SoundSlider"), "0.4");
+		GameDriver.Slide(GameDriver.PathOf("_UISlider"), "0.75");
 		Assert.Equal(0.25f, music.Music.volume);
 		Assert.Equal(0.75f, UIButtonSound.volume);
 		string saved = System.IO.File.ReadAllText(System.IO.Path.Combine(Application.persistentDataPath, "Game.cfg"));
@@ -371,14 +367,6 @@ public class MainCityJobsTests : SignedInTests
 		Assert.Equal("GUIBattle", GUISystem.getCurrentLayer().LayerName);
 	}
 
-	// the player's tap there: the city's check of what the camera's ray through the pointer hits
-	static void Tap(Pro_Main city, Vector3 at)
-	{
-		Engine.SetMouse(city.m_Camera.WorldToScreenPoint(at));
-		city.m_ProOperate.hitProOperate(city.m_Camera);
-		Tick();
-	}
-
 	[Fact]
 	public void J08_TappedBuildingsOpenTheirSystemsAndRedDotsComeAndGo()
 	{
@@ -389,17 +377,17 @@ public class MainCityJobsTests : SignedInTests
 		UserInfo(GDUserInfo.IDX_stove, 0);
 		Assert.False(main.m_Events[3].gameObject.activeSelf);
 
-		// a tap beside the buildings hits nothing; on the battle building it shows the bar's battle choice; on the army's,
-		// the army screen
-		Pro_Main city = (Pro_Main)UnityEngine.Object.FindObjectOfType(typeof(Pro_Main));
-		Transform army = city.m_ProOperate.transform.FindChild("ArmPro"), battle = city.m_ProOperate.transform.FindChild("BattlePro");
+		// a tap on the ground between the buildings hits nothing; on the battle building it shows the bar's battle choice;
+		// on the army's, the army screen
 		Click(main.m_CloseBattleSelect.gameObject);
-		Tap(city, city.m_Camera.transform.position + city.m_Camera.transform.rotation * new Vector3(0f, 3f, 10f));
+		GameDriver.Drag("Ground", "Ground");
 		Assert.False(main.m_BattleSelect.activeSelf);
-		Tap(city, battle.position);
+		GameDriver.Drag(GameDriver.PathOf("BattlePro"), GameDriver.PathOf("BattlePro"));
 		Assert.True(main.m_BattleSelect.activeSelf);
-		Tap(city, army.position);
+		GameDriver.Drag(GameDriver.PathOf("ArmPro"), GameDriver.PathOf("ArmPro"));
+		Tick();
 		Assert.Equal("GUIArmy", GUISystem.getCurrentLayer().LayerName);
+		NoErrors();
 	}
 
 	[Fact]

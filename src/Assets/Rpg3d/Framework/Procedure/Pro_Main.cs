@@ -60,6 +60,7 @@ public class Pro_Main : GameLevel
 	}
 	public override void onMouseUp()
 	{
+		m_ProOperate.hitProOperate(m_Camera);
 	}
 
 	public override void onMouseDrag(UnityEngine.Vector2 delta)
