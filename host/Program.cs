@@ -25,6 +25,7 @@
 //   dotnet run --project host -- [httpPort of the stand-in, default 18080 or GAME_SERVER_PORT] [settings folder]
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -322,11 +323,13 @@ public static partial class HostMain
 		case "screen":
 			return Screen();
 		case "click":
+			// an OnGUI control (the developer tools): a click at its middle, answered in the next frame's OnGUI pass
 			int control;
-			if (word.Length > 1 && word[1].StartsWith("OnGUI/") && int.TryParse(word[1].Substring(6), out control) && control < Engine.GUIRects.Length)
+			Rect[] controls = Engine.GUIRects;
+			if (word.Length > 1 && word[1].StartsWith("OnGUI/") && int.TryParse(word[1].Substring(6), out control) && control >= 0 && control < controls.Length)
 			{
-				Rect r = Engine.GUIRects[control];
-				Engine.ClickGUI(new Vector2(r.x + r.width / 2, r.y + r.height / 2));
+				Rect place = controls[control];
+				Engine.ClickGUI(new Vector2(place.x + place.width / 2, place.y + place.height / 2));
 				return "";
 			}
 			if (word.Length < 2 || Resolve(word[1]) == null)
@@ -354,7 +357,7 @@ public static partial class HostMain
 		case "slide":
 			float value;
 			UISlider[] slider = word.Length < 3 || Resolve(word[1]) == null ? new UISlider[0] : Resolve(word[1]).GetComponents<UISlider>();
-			if (slider.Length == 0 || !float.TryParse(word[2], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out value))
+			if (slider.Length == 0 || !float.TryParse(word[2], NumberStyles.Float, CultureInfo.InvariantCulture, out value))
 				return "no such slider or value\n";
 			slider[0].sliderValue = value;
 			return "";

@@ -264,9 +264,8 @@ public class CampaignJobsTests : BattleJobsTests
 		Pump(() => false, 2);
 		Assert.Null(UnityEngine.Object.FindObjectOfType(typeof(GUIMessage)));
 		Assert.True(level.IsGameRunning());
-		Engine.SetKey(KeyCode.Escape, true);
+		GameDriver.Key("Escape");
 		Pump(() => false, 2);
-		Engine.SetKey(KeyCode.Escape, false);
 		Assert.NotNull(UnityEngine.Object.FindObjectOfType(typeof(GUIMessage)));
 		Assert.Equal(14, GameData.Message._MessageID);
 		GameData.Message.MessageOK();
