@@ -5,9 +5,11 @@
 // ticks frames, 30 per second. Being the engine, it is also the screen and
 // the pointer: between frames it reads commands on standard input:
 //   screen               the active UI: each active UILabel's path and text, each active UIButton's and UIInput's path,
-//                        each popup list's choice and items, each grid cell of the level
+//                        each popup list's choice and items, each UISlider's path and value, each grid cell of the
+//                        level, each building of the main city to tap ("house"), each control the last OnGUI pass drew
+//                        ("OnGUI/<n>" and its text: developer tools)
 //                        (a path is "root/child/..."; "name#2" is the second sibling of that name)
-//   click <path>         sends "OnClick" to the object at that path
+//   click <path>         sends "OnClick" to the object at that path (an OnGUI control: a click at its middle)
 //   press <path>         sends "OnPress" (down, then up) to it, as NGUI does for a finger on it (a battle's troop rows)
 //   drag <from> <to>     the pointer on a level: pressed at the first object's screen point, moved to the second's, let
 //                        go (a tap when they are one); `screen` lists the level's cells ("cell") to tap; from a
@@ -16,12 +18,19 @@
 //   type <path> <text>   types into the UIInput at that path as keys do (its OnInput): what it holds deleted, the text
 //   submit <path>        presses Enter on that UIInput (a new line typed: it submits)
 //   choose <path> <item> chooses that item of the popup list at that path, as a tap on it and on the item does
+//   slide <path> <value> sets the UISlider at that path to the value (0..1), as a drag of its thumb does
+//   key <name>           presses the key (Escape, Home) for one frame
+//   platform <msg> [arg] sends the message to MainBehaviour with its string argument, as the phone's platform code does
+//                        (onAddictionQueryCallBack, onQuitGame, onEnterLogin)
+//   scene <name>         loads the scene, as the Unity editor opens one (the developer tools: Editor_Copy,
+//                        Editor_Character)
 //   frames <n>           lets n frames pass before the next command
 //   quit                 (also at the end of the input)
 //
 //   dotnet run --project host -- [httpPort of the stand-in, default 18080 or GAME_SERVER_PORT] [settings folder]
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -31,7 +40,8 @@ using UnityEngine;
 public static partial class HostMain
 {
 	public const float FrameTime = 1f / 30f;
-	const string Commands = "screen, click <path>, press <path>, drag <path> <path>, type <path> <text>, submit <path>, choose <path> <item>, frames <n>, quit";
+	const string Commands = "screen, click <path>, press <path>, drag <path> <path>, type <path> <text>, submit <path>, choose <path> <item>, "
+		+ "slide <path> <value>, key <name>, platform <message> [text], scene <name>, frames <n>, quit";
 
 	// scene -> its roots (name, the game's script); each scene also holds MainBehaviour, which the game's
 	// MainProcedure prefab would carry (Pro_Base.Start and GameLevel.Start instantiate it in every scene)
@@ -333,6 +343,15 @@ public static partial class HostMain
 		case "screen":
 			return Screen();
 		case "click":
+			// an OnGUI control (the developer tools): a click at its middle, answered in the next frame's OnGUI pass
+			int control;
+			Rect[] controls = Engine.GUIRects;
+			if (word.Length > 1 && word[1].StartsWith("OnGUI/") && int.TryParse(word[1].Substring(6), out control) && control >= 0 && control < controls.Length)
+			{
+				Rect place = controls[control];
+				Engine.ClickGUI(new Vector2(place.x + place.width / 2, place.y + place.height / 2));
+				return "";
+			}
 			if (word.Length < 2 || Resolve(word[1]) == null)
 				return "no such object\n";
 			Resolve(word[1]).SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
@@ -368,6 +387,31 @@ public static partial class HostMain
 				return "no such item\n";
 			list.selection = word[2];
 			return "";
+		case "slide":
+			float value;
+			UISlider[] slider = word.Length < 3 || Resolve(word[1]) == null ? new UISlider[0] : Resolve(word[1]).GetComponents<UISlider>();
+			if (slider.Length == 0 || !float.TryParse(word[2], NumberStyles.Float, CultureInfo.InvariantCulture, out value))
+				return "no such slider or value\n";
+			slider[0].sliderValue = value;
+			return "";
+		case "key":
+			KeyCode key;
+			if (word.Length < 2 || !Enum.TryParse(word[1], out key))
+				return "no such key\n";
+			Engine.SetKey(key, true);
+			Frame();
+			Engine.SetKey(key, false);
+			return "";
+		case "platform":
+			if (word.Length < 2 || Resolve("MainBehaviour") == null)
+				return "no such object\n";
+			Resolve("MainBehaviour").SendMessage(word[1], word.Length > 2 ? word[2] : "", SendMessageOptions.RequireReceiver);
+			return "";
+		case "scene":
+			if (word.Length < 2 || !s_Scenes.Any(s => s[0] == word[1]))
+				return "no such scene\n";
+			Engine.LoadScene(word[1]);
+			return "";
 		}
 		return Commands + "\n";
 	}
@@ -390,6 +434,16 @@ public static partial class HostMain
 		foreach (GameObject root in Engine.Roots().Where(r => r.activeSelf))
 			foreach (MatrixObject c in root.transform.GetComponentsInChildren<MatrixObject>().Where(c => c.GetComponents<BoxCollider>().Length > 0))
 				sb.Append("cell   " + PathOf(c.transform) + "\n");
+		foreach (GameObject root in Engine.Roots().Where(r => r.activeSelf))
+			foreach (UISlider s in root.transform.GetComponentsInChildren<UISlider>())
+				sb.Append("slider " + PathOf(s.transform) + "  " + s.sliderValue + "\n");
+		foreach (GameObject root in Engine.Roots().Where(r => r.activeSelf))
+			foreach (MainProOperate p in root.transform.GetComponentsInChildren<MainProOperate>())
+				foreach (Transform b in Children(p.transform).Where(b => b.gameObject.activeSelf))
+					sb.Append("house  " + PathOf(b) + "\n");
+		string[] gui = Engine.GUIText;
+		for (int i = 0; i < gui.Length; i++)
+			sb.Append("gui    OnGUI/" + i + "  " + gui[i] + "\n");
 		return sb.ToString();
 	}
 
