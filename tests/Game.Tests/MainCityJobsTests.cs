@@ -387,6 +387,10 @@ public class MainCityJobsTests : SignedInTests
 		GameDriver.Drag(GameDriver.PathOf("ArmPro"), GameDriver.PathOf("ArmPro"));
 		Tick();
 		Assert.Equal("GUIArmy", GUISystem.getCurrentLayer().LayerName);
+		// the resource building asks for the harvest first, as the bar's button does (the screen reads the reply)
+		GUISystem.GoBackToMain();
+		GameDriver.Drag(GameDriver.PathOf("ResourcePro"), GameDriver.PathOf("ResourcePro"));
+		WaitFor(Protocol.CW_MISSION, GDResource.OP_HARVEST_INFO);
 		NoErrors();
 	}
 

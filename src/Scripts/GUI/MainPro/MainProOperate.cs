@@ -40,7 +40,7 @@ public class MainProOperate : MonoBehaviour {
 			case "ChallengePro":													break;
 			case "CombinePro":		GUISystem.Open("GUICombine");		break;
 			case "GachaPro":		GUISystem.Open("GUIGacha");			break;
-			case "ResourcePro":		GUISystem.Open("GUIResource");		break;
+			case "ResourcePro":		GameData.Resource.RequestResourceInfo();	break;
 			}
 
 			return;
