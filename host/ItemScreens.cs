@@ -45,13 +45,34 @@ public static partial class HostMain
 		report.BattleReport.transform.Find("ReportReturn").GetComponent<GUIReportReturn>();
 		foreach (GameObject card in report.BattleLucky.transform.Find("GUIBattleLucky").GetComponent<GUIBattleLucky>().CardList)
 			card.GetComponent<TweenRotation>().enabled = false;
-		// the defence level's screen: the battle bar (its bomb bar in a panel of its own), the shop it opens, the score
+		// the defence level's screen: the battle bar (its bomb bar in a panel of its own), the shop it opens (hidden), the score
 		Transform defend = Prefab("GUI/GUIDefendInLevel");
 		GUIDefendBattle battle = defend.Find("DefendBattle").GetComponent<GUIDefendBattle>();
 		battle._ShopForm = defend.Find("DefendShop").gameObject;
 		battle.m_BombContrainer.parent = defend.Find("DefendBattle/BombPanel");
 		defend.Find("DefendShop").GetComponent<GUIDefendShop>();
+		defend.Find("DefendShop").gameObject.SetActive(false);
 		defend.Find("DefendScore").GetComponent<GUIDefendScore>();
+		// the opponent's screen shows his 3 formations; the PVP level's screen: its battle bar (troops, countdown, speed, retreat; its bombs in a panel of their own) and the
+		// final skills' bar; the bosses' screens the same, each bar's score form hidden; the event hero selector's rows unmarked
+		Engine.PlaceholderArrayLengths["GUIFindOpponet.m_ShowDefenceInfos"] = GDInvade.MaxInvadeNum;
+		Transform invade = Prefab("GUI/GUIInvadeInLevel");
+		GUIOnBattle onInvade = invade.Find("GUIOnBattle").GetComponent<GUIOnBattle>();
+		onInvade.m_BombContrainer.parent = onInvade.transform.Find("BombPanel");
+		invade.Find("GUIExSkill").GetComponent<GUIExSkill>();
+		Transform personalBoss = Prefab("GUI/GUIPersonalBossInLevel");
+		OnBattleInPersonalBoss onPersonalBoss = personalBoss.Find("OnBattleInPersonalBoss").GetComponent<OnBattleInPersonalBoss>();
+		onPersonalBoss.m_BombContrainer.parent = onPersonalBoss.transform.Find("BombPanel");
+		onPersonalBoss.m_ScoreForm.SetActive(false);
+		personalBoss.Find("GUIExSkill").GetComponent<GUIExSkill>();
+		Transform worldBoss = Prefab("GUI/GUIWorldBossInLevel");
+		OnBattleInWorldBoss onWorldBoss = worldBoss.Find("OnBattleInWorldBoss").GetComponent<OnBattleInWorldBoss>();
+		onWorldBoss.m_BombContrainer.parent = onWorldBoss.transform.Find("BombPanel");
+		onWorldBoss.m_ScoreForm.SetActive(false);
+		worldBoss.Find("GUIExSkill").GetComponent<GUIExSkill>();
+		Transform heroes = Prefab("GUI/GUIEvent_HeroSelector").GetComponent<GUIEvent_HeroSelector>().m_List;
+		for (int i = 0; i < 9; i++)
+			heroes.Find("HeroSelector_List_" + i + "/Hero_Select").gameObject.SetActive(false);
 	}
 
 	static T Tab<T>(Transform hub, string name) where T : Component

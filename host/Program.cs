@@ -203,6 +203,9 @@ public static partial class HostMain
 		for (int id = 0; id < 10; id++)
 			Engine.AddSceneRoot("City_" + id, "City_" + id, GameType("City"));
 		Engine.SceneLoaded = SceneLoaded;
+		// the project's script execution order: a level's formation makes its cells before the level starts (the defence's
+		// onCreate reads them)
+		Engine.ExecutionOrder[GameType("MatrixContainer")] = -1;
 		Type main = GameType("MainBehaviour");
 		foreach (string[] s in s_Scenes)
 		{

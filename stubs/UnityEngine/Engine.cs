@@ -17,10 +17,13 @@
 //   Engine.Errors                                     every Debug.LogError / exception logged since the last Reset
 //   Engine.SceneLoaded                                called with a scene's name once its roots are made (the host
 //                                                     gives them the content the scene holds)
+//   Engine.ExecutionOrder                             the project's script execution order: a script type's order
+//                                                     (default 0); each frame's scripts start and update lowest first
 //
 // A frame: Start (for scripts not yet started), Update, Invokes, coroutines, LateUpdate, OnGUI, scene loads, destruction.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -32,6 +35,7 @@ namespace UnityEngine
 		public static bool QuitRequested { get; internal set; }
 		public static readonly List<string> Errors = new List<string>();
 		public static Action<string> SceneLoaded;
+		public static readonly Dictionary<Type, int> ExecutionOrder = new Dictionary<Type, int>();
 
 		public static void AddSceneRoot(string scene, string rootName, params Type[] scripts)
 		{
@@ -48,6 +52,8 @@ namespace UnityEngine
 			Time.BeginFrame(deltaTime);
 			Input.BeginFrame();
 			MonoBehaviour[] all = World.Behaviours.ToArray();
+			if (ExecutionOrder.Count > 0)
+				all = all.OrderBy(Order).ToArray();
 			foreach (MonoBehaviour b in all)
 				if (!b.m_Started && Live(b))
 				{
@@ -75,6 +81,14 @@ namespace UnityEngine
 				op.m_Done = true;
 			}
 			World.ProcessDestroyQueue();
+		}
+
+		// a script's order (stable: scripts of one order keep the order they came in)
+		static int Order(MonoBehaviour b)
+		{
+			int order;
+			ExecutionOrder.TryGetValue(b.GetType(), out order);
+			return order;
 		}
 
 		public static void Run(int frames, float deltaTime)
@@ -118,6 +132,7 @@ namespace UnityEngine
 			RenderSettings.skybox = null;
 			QuitRequested = false;
 			SceneLoaded = null;
+			ExecutionOrder.Clear();
 			Placeholders.ArrayLength = Placeholders.DefaultArrayLength;
 			Placeholders.FieldArrayLengths.Clear();
 			lock (Errors)

@@ -47,6 +47,25 @@ public abstract class BattleJobsTests : SignedInTests
 		Send(arms);
 	}
 
+	// Frames until `end` holds: each time a level of type T (re)loads and runs, by the pointer as a player plays it, the
+	// first troop row is pressed and thrown onto a cell of the player's side, `throws` times while a row is left.
+	protected void PlayByPointer<T>(Func<bool> end, int throws = 3, int maxFrames = 9000) where T : GameLevel
+	{
+		GameLevel played = null;
+		Assert.True(m_Game.Until(() =>
+		{
+			GameLevel level = MainProcedure.GetGameLevel();
+			for (int i = 0; level is T && level.IsGameRunning() && level != played && i < throws && GameDriver.Screen().Contains("/m_WarriorBase(Clone)\n"); i++)
+			{
+				GameDriver.Press(GameDriver.PathOf("m_WarriorBase(Clone)"));
+				GameDriver.Drag(GameDriver.PathOf("Matrix_" + (27 + i)), GameDriver.PathOf("Matrix_" + (27 + i)));
+			}
+			if (level is T && level.IsGameRunning())
+				played = level;
+			return end();
+		}, maxFrames), string.Join("\n", Engine.Errors));
+	}
+
 	// The active hero list (ActionHeroData OP_LIST): one level-1 hero (AI 10001) in slot 0, with the fighting
 	// attributes a server gives it (HeroInfo.unpack: 431 bits before them), none unless given.
 	protected void SendHero(Func<int, int> attribute = null)

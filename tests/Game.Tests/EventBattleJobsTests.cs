@@ -229,14 +229,6 @@ public class EventBattleJobsTests : BattleJobsTests
 		return false;
 	}
 
-	// The defence scene (its cells the host's): the formation starts before the level that reads it (script order).
-	static void DefendScene(GameLevel level)
-	{
-		level.enabled = false;
-		Engine.Tick(0.1f);
-		level.enabled = true;
-	}
-
 	[Fact]
 	public void DefenceRankingListsFloorAndTimeReached()
 	{
@@ -289,8 +281,7 @@ public class EventBattleJobsTests : BattleJobsTests
 		m_Server.Send(begun);
 		Pump(() => MainProcedure.GetGameLevel() is GameLevel_Defend);
 		GameLevel_Defend level = (GameLevel_Defend)MainProcedure.GetGameLevel();
-		DefendScene(level);
-		Pump(() => level.m_MatrixContainer.getMatrixCity().getAI(0) != null, 200);
+		Pump(() => level.m_MatrixContainer.getMatrixCity() != null && level.m_MatrixContainer.getMatrixCity().getAI(0) != null, 200);
 		return level;
 	}
 

@@ -74,10 +74,10 @@ public class PvpJobsTests : BattleJobsTests
 		Assert.IsType<GameLevel_Invade>(MainProcedure.GetGameLevel());
 		Assert.Equal(2, GameData.Invade.GetSceneID());
 
-		// The won fight's score goes out with the match state as op (18); the reply opens the report, its plunder shown.
-		GameData.Mission.InvadeMission.SetWin(true);
-		GameData.Mission.InvadeMission.SendScoreEvent();
-		Assert.NotNull(WaitFor(Protocol.CW_PVP, GDInvade.OP_LOOT_SCORE));
+		// In each of his formations (no defenders) soldiers are pressed and thrown in and take the city: the won fight's
+		// score goes out with the match state as op (18); the reply opens the report, its plunder shown.
+		PlayByPointer<GameLevel_Invade>(() => m_Game.Got(Protocol.CW_PVP, GDInvade.OP_LOOT_SCORE));
+		Assert.True(GameData.Mission.InvadeMission.getWin());
 		Send(Score(GDInvade.OP_LOOT_SCORE));
 		Assert.Equal("Caocao", GameData.Mission.InvadeMission.getPlayerName());
 		GUIBattleReport report = (GUIBattleReport)Object.FindObjectOfType(typeof(GUIBattleReport));
@@ -180,10 +180,9 @@ public class PvpJobsTests : BattleJobsTests
 		Request(Protocol.CW_PVP, GDInvade.OP_REVOLT_MATCH);
 		Attack(GDInvade.OP_REVOLT_MATCH, GDInvade.OP_REVOLT, 1);
 
-		// The revolt's score (CW_PVP 66) comes back through its own reply op: its report shows no gold or jade.
-		Engine.Run(10, 0.1f);
-		GameData.Mission.InvadeMission.SendScoreEvent();
-		Assert.NotNull(WaitFor(Protocol.CW_PVP, GDInvade.OP_REVOLT_SCORE));
+		// Played by the pointer, the revolt's score (CW_PVP 66) comes back through its own reply op: its report shows no
+		// gold or jade.
+		PlayByPointer<GameLevel_Invade>(() => m_Game.Got(Protocol.CW_PVP, GDInvade.OP_REVOLT_SCORE));
 		Send(Score(GDInvade.OP_REVOLT_SCORE));
 		Assert.Equal("Caocao", GameData.Mission.InvadeMission.getPlayerName());
 		Assert.False(((GUIReportResource)Object.FindObjectOfType(typeof(GUIReportResource))).GoldTrans.gameObject.activeSelf);
