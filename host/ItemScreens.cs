@@ -53,22 +53,29 @@ public static partial class HostMain
 		defend.Find("DefendShop").GetComponent<GUIDefendShop>();
 		defend.Find("DefendShop").gameObject.SetActive(false);
 		defend.Find("DefendScore").GetComponent<GUIDefendScore>();
-		// the opponent's screen shows his 3 formations; the PVP level's screen: its battle bar (troops, countdown, speed, retreat; its bombs in a panel of their own) and the
-		// final skills' bar; the bosses' screens the same, each bar's score form hidden; the event hero selector's rows unmarked
+		// the opponent's screen shows his 3 formations; the PVP level's screen: its battle bar (troops, countdown, speed,
+		// retreat; its bombs in a panel of their own) and the final skills' bar; the bosses' screens the same, each bar's
+		// score form and its win and lose effects hidden; the event hero selector's rows unmarked
 		Engine.PlaceholderArrayLengths["GUIFindOpponet.m_ShowDefenceInfos"] = GDInvade.MaxInvadeNum;
 		Transform invade = Prefab("GUI/GUIInvadeInLevel");
 		GUIOnBattle onInvade = invade.Find("GUIOnBattle").GetComponent<GUIOnBattle>();
 		onInvade.m_BombContrainer.parent = onInvade.transform.Find("BombPanel");
 		invade.Find("GUIExSkill").GetComponent<GUIExSkill>();
+		Engine.PlaceholderArrayLengths["OnBattleInPersonalBoss.m_NextMissionEffect"] = 2;
+		Engine.PlaceholderArrayLengths["OnBattleInWorldBoss.m_NextMissionEffect"] = 2;
 		Transform personalBoss = Prefab("GUI/GUIPersonalBossInLevel");
 		OnBattleInPersonalBoss onPersonalBoss = personalBoss.Find("OnBattleInPersonalBoss").GetComponent<OnBattleInPersonalBoss>();
 		onPersonalBoss.m_BombContrainer.parent = onPersonalBoss.transform.Find("BombPanel");
 		onPersonalBoss.m_ScoreForm.SetActive(false);
+		foreach (GameObject effect in onPersonalBoss.m_NextMissionEffect)
+			effect.SetActive(false);
 		personalBoss.Find("GUIExSkill").GetComponent<GUIExSkill>();
 		Transform worldBoss = Prefab("GUI/GUIWorldBossInLevel");
 		OnBattleInWorldBoss onWorldBoss = worldBoss.Find("OnBattleInWorldBoss").GetComponent<OnBattleInWorldBoss>();
 		onWorldBoss.m_BombContrainer.parent = onWorldBoss.transform.Find("BombPanel");
 		onWorldBoss.m_ScoreForm.SetActive(false);
+		foreach (GameObject effect in onWorldBoss.m_NextMissionEffect)
+			effect.SetActive(false);
 		worldBoss.Find("GUIExSkill").GetComponent<GUIExSkill>();
 		Transform heroes = Prefab("GUI/GUIEvent_HeroSelector").GetComponent<GUIEvent_HeroSelector>().m_List;
 		for (int i = 0; i < 9; i++)

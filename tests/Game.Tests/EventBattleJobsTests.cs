@@ -6,6 +6,9 @@ using Xunit;
 
 public class EventBattleJobsTests : BattleJobsTests
 {
+	// a hero of 10 HP who deals no damage
+	static readonly Func<int, int> Weak = i => i == 4 ? 10 : 0;
+
 	// a tab of the events screen, from the main city's events button (5 the personal boss, 6 the defence, 7 the world boss)
 	static T EventTab<T>(int tab) where T : GUIEvent_Base
 	{
@@ -35,13 +38,13 @@ public class EventBattleJobsTests : BattleJobsTests
 		Click(selector.m_StartBattle);
 		Assert.Equal(62, GameData.Message._MessageID);
 
-		// With a hero chosen, the boss starts (CW_ACT_PBOSS 0) and its reply enters scene 800.
-		SendHero();
+		// With a hero, it is chosen as the selector opens; the boss starts (CW_ACT_PBOSS 0) and its reply enters scene 800.
+		SendHero(Weak);
 		Click(selector.m_Close);
 		Pump(() => false, 2);
 		Click(start);
 		selector = (GUIEvent_HeroSelector)Object.FindObjectOfType(typeof(GUIEvent_HeroSelector));
-		Click(selector.m_List.FindChild("HeroSelector_List_0").GetComponent<UIButton>());
+		Assert.Equal(Dic.get("boss_heroselected") + "1/3", selector.m_SelectedNum.text);
 		Click(selector.m_StartBattle);
 		int boss = WaitFor(Protocol.CW_ACT_PBOSS, Event_PersonalBoss.OP_PLAY).Event.getInt(8);
 		NetEvent res = Reply(Protocol.WC_ACT_PBOSS_RES, Event_PersonalBoss.OP_PLAY, 1);
@@ -50,12 +53,12 @@ public class EventBattleJobsTests : BattleJobsTests
 		Engine.Run(10, 0.1f);
 		Assert.IsType<GameLevel_PersonalBoss>(MainProcedure.GetGameLevel());
 
-		// The won fight's score goes out (CW_ACT_PBOSS 1); a refused score shows its Message.
-		GameData.Mission.PersonalBossMission.SetWin(true);
-		GameData.Mission.PersonalBossMission.SendScoreEvent();
+		// The hero pressed and thrown in by the pointer falls to the boss's guards: the lost fight's score goes out
+		// (CW_ACT_PBOSS 1); a refused score shows its Message.
+		PlayByPointer<GameLevel_PersonalBoss>(() => m_Game.Got(Protocol.CW_ACT_PBOSS, Event_PersonalBoss.OP_SCORE));
 		GameServerStub.Request score = WaitFor(Protocol.CW_ACT_PBOSS, Event_PersonalBoss.OP_SCORE);
 		Assert.Equal(boss, score.Event.getInt(8));
-		Assert.Equal(1, score.Event.getInt(1));
+		Assert.Equal(0, score.Event.getInt(1));
 		NetEvent refused = Reply(Protocol.WC_ACT_PBOSS_RES, Event_PersonalBoss.OP_SCORE, 0);
 		refused.putInt(923, 10);
 		Send(refused);
@@ -67,7 +70,7 @@ public class EventBattleJobsTests : BattleJobsTests
 	public void WorldBossRankIsListedAndTheBossIsFoughtAndScored()
 	{
 		UserInfo(GDUserInfo.IDX_level, 50);
-		SendHero();
+		SendHero(Weak);
 		GUIEvent_WorldBoss boss = EventTab<GUIEvent_WorldBoss>(7);
 
 		// The ranking: its first page (CW_ACT_WBOSS 0, ranks 0..10).
@@ -91,7 +94,6 @@ public class EventBattleJobsTests : BattleJobsTests
 		GameData.Event.OpenHeroSelector(1, 0, 5, GameData.Event.WorldBoss.selectedHeros);
 		Pump(() => false, 2);
 		GUIEvent_HeroSelector selector = (GUIEvent_HeroSelector)Object.FindObjectOfType(typeof(GUIEvent_HeroSelector));
-		Click(selector.m_List.FindChild("HeroSelector_List_0").GetComponent<UIButton>());
 		Click(selector.m_StartBattle);
 		Assert.NotNull(WaitFor(Protocol.CW_ACT_WBOSS, Event_WorldBoss.OP_PLAY));
 		NetEvent start = Reply(Protocol.WC_ACT_WBOSS_RES, Event_WorldBoss.OP_PLAY, 1);
@@ -102,9 +104,9 @@ public class EventBattleJobsTests : BattleJobsTests
 		Engine.Run(10, 0.1f);
 		Assert.IsType<GameLevel_WorldBoss>(MainProcedure.GetGameLevel());
 
-		// The damage goes out (CW_ACT_WBOSS 3); the reply gives the player's rank.
-		GameData.Mission.WorldBossMission.SendScoreEvent();
-		Assert.NotNull(WaitFor(Protocol.CW_ACT_WBOSS, Event_WorldBoss.OP_SCORE));
+		// The hero pressed and thrown in by the pointer falls to the boss's guards: the damage goes out (CW_ACT_WBOSS 3); the reply
+		// gives the player's rank.
+		PlayByPointer<GameLevel_WorldBoss>(() => m_Game.Got(Protocol.CW_ACT_WBOSS, Event_WorldBoss.OP_SCORE));
 		NetEvent score = Reply(Protocol.WC_ACT_WBOSS_RES, Event_WorldBoss.OP_SCORE, 1);
 		score.putInt(5, 8);
 		Send(score);
@@ -349,9 +351,9 @@ public class EventBattleJobsTests : BattleJobsTests
 	MatrixObject PlaceHero(GameLevel_Defend level, GUIDefendBattle fight)
 	{
 		MatrixObject cell = level.m_MatrixContainer.getMatrixObject(3);
-		level.selectMatrixObject(cell);
+		GameDriver.Drag(GameDriver.PathOf("Matrix_03"), GameDriver.PathOf("Matrix_03"));
 		Pump(() => false, 2);
-		Item(fight.m_WarriorContainer, fight.m_WarriorBase.name + "(Clone)", 0).gameObject.SendMessage("OnPress", false, SendMessageOptions.RequireReceiver);
+		GameDriver.Press(GameDriver.PathOf(fight.m_WarriorBase.name + "(Clone)"));
 		Pump(() => cell.getAI(0) != null);
 		Assert.IsType<DefHeroAi>(cell.getAI(0));
 		return cell;
