@@ -466,23 +466,11 @@ public class LeagueJobsTests : BattleJobsTests
 		Opponent(e, 21, "zhangfei", 0, 1);
 	}
 
-	// The battle the reply begins, read in the host's frames (the level gets its scene's data as it loads): in the
-	// level of type T two soldiers are thrown in and walk to the city; until the score request (CW_LEAGUE scoreOp).
+	// The battle the reply begins, played in the host's frames by the pointer: in the level of type T soldiers are pressed
+	// and thrown in and walk to the city; until the score request (CW_LEAGUE scoreOp).
 	NetEvent Play<T>(int scoreOp) where T : GameLevel
 	{
-		GameLevel played = null;
-		Assert.True(m_Game.Until(() =>
-		{
-			GameLevel level = MainProcedure.GetGameLevel();
-			if (level is T && level.IsGameRunning() && level != played)
-			{
-				played = level;
-				level.GenUnit(new RaycastHit { point = new Vector3(20, 0, 0) }, BaseInfo.Gen(BaseInfo.TYPE_ARM, 101, 1));
-				level.GenUnit(new RaycastHit { point = new Vector3(20, 0, 5) }, BaseInfo.Gen(BaseInfo.TYPE_ARM, 102, 1));
-				level.endDispatch(true);
-			}
-			return m_Game.Got(Protocol.CW_LEAGUE, scoreOp);
-		}, 9000));
+		PlayByPointer<T>(() => m_Game.Got(Protocol.CW_LEAGUE, scoreOp));
 		return Request(Protocol.CW_LEAGUE, scoreOp);
 	}
 
@@ -528,6 +516,8 @@ public class LeagueJobsTests : BattleJobsTests
 		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 35); foreach (int[] v in new[] { new[] { 0, 3 }, new[] { 100, 7 }, new[] { 100, 7 }, new[] { 1, 3 }, new[] { 50, 32 }, new[] { 800, 32 }, new[] { 30, 32 } }) e.putInt(v[0], v[1]); });
 		Assert.Equal(800, GameData.Mission.LeagueStrike.GetGold());
 		Assert.Equal(30, GameData.Mission.LeagueStrike.GetContribute());
+		// the battle bar's score form shows them
+		Assert.Equal("800", ((GUIStrikeScore)UnityEngine.Object.FindObjectOfType(typeof(GUIStrikeScore)))._Gold.text);
 		NoErrors();
 	}
 
@@ -582,11 +572,12 @@ public class LeagueJobsTests : BattleJobsTests
 		begin.flip();
 		m_Server.Send(begin);
 		NetEvent score = Play<GameLevel_LeagueSiege>(GDLeague_Battle.OP_WAR_ATTACK_SCORE);
-		Assert.Equal(2, score.getInt(8));
+		Assert.Equal(1, score.getInt(8));		// the one kind of troop thrown in, lost
 		Assert.Equal(0, GameData.League.Battle.GetSiegeScene());
 		Assert.True(GameData.Mission.LeagueSiege.getWin());
 		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 50); foreach (int v in new int[] { 30, 200, 900 }) e.putInt(v, 32); });
 		Assert.Equal(30, GameData.Mission.LeagueSiege.GetContribute());
+		Assert.Equal("30", ((GUISiegeScore)UnityEngine.Object.FindObjectOfType(typeof(GUISiegeScore)))._Contribute.text);
 		NoErrors();
 	}
 
