@@ -54,8 +54,10 @@ public class EventBattleJobsTests : BattleJobsTests
 		Assert.IsType<GameLevel_PersonalBoss>(MainProcedure.GetGameLevel());
 
 		// The hero pressed and thrown in by the pointer falls to the boss's guards: the lost fight's score goes out
-		// (CW_ACT_PBOSS 1); a refused score shows its Message.
+		// (CW_ACT_PBOSS 1) and the battle bar shows its lose effect; a refused score shows its Message.
 		PlayByPointer<GameLevel_PersonalBoss>(() => m_Game.Got(Protocol.CW_ACT_PBOSS, Event_PersonalBoss.OP_SCORE));
+		OnBattleInPersonalBoss bar = (OnBattleInPersonalBoss)Object.FindObjectOfType(typeof(OnBattleInPersonalBoss));
+		Assert.True(bar.m_NextMissionEffect[1].activeSelf);
 		GameServerStub.Request score = WaitFor(Protocol.CW_ACT_PBOSS, Event_PersonalBoss.OP_SCORE);
 		Assert.Equal(boss, score.Event.getInt(8));
 		Assert.Equal(0, score.Event.getInt(1));
@@ -104,8 +106,8 @@ public class EventBattleJobsTests : BattleJobsTests
 		Engine.Run(10, 0.1f);
 		Assert.IsType<GameLevel_WorldBoss>(MainProcedure.GetGameLevel());
 
-		// The hero pressed and thrown in by the pointer falls to the boss's guards: the damage goes out (CW_ACT_WBOSS 3); the reply
-		// gives the player's rank.
+		// The hero pressed and thrown in by the pointer falls to the boss's guards: the damage goes out (CW_ACT_WBOSS 3);
+		// the reply gives the player's rank.
 		PlayByPointer<GameLevel_WorldBoss>(() => m_Game.Got(Protocol.CW_ACT_WBOSS, Event_WorldBoss.OP_SCORE));
 		NetEvent score = Reply(Protocol.WC_ACT_WBOSS_RES, Event_WorldBoss.OP_SCORE, 1);
 		score.putInt(5, 8);
