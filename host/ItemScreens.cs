@@ -45,17 +45,18 @@ public static partial class HostMain
 		report.BattleReport.transform.Find("ReportReturn").GetComponent<GUIReportReturn>();
 		foreach (GameObject card in report.BattleLucky.transform.Find("GUIBattleLucky").GetComponent<GUIBattleLucky>().CardList)
 			card.GetComponent<TweenRotation>().enabled = false;
-		// the defence level's screen: the battle bar (its bomb bar in a panel of its own), the shop it opens (hidden), the score
+		// the defence level's screen: the battle bar (its bomb bar in a panel of its own), the shop it opens, the score
 		Transform defend = Prefab("GUI/GUIDefendInLevel");
 		GUIDefendBattle battle = defend.Find("DefendBattle").GetComponent<GUIDefendBattle>();
 		battle._ShopForm = defend.Find("DefendShop").gameObject;
 		battle.m_BombContrainer.parent = defend.Find("DefendBattle/BombPanel");
 		defend.Find("DefendShop").GetComponent<GUIDefendShop>();
-		defend.Find("DefendShop").gameObject.SetActive(false);
 		defend.Find("DefendScore").GetComponent<GUIDefendScore>();
 		// the opponent's screen shows his 3 formations; the PVP level's screen: its battle bar (troops, countdown, speed,
 		// retreat; its bombs in a panel of their own) and the final skills' bar; the bosses' screens the same, each bar's
-		// score form and its win and lose effects hidden; the event hero selector's rows unmarked
+		// score form and its win and lose effects hidden; the event hero selector's rows unmarked; the defence's shop hidden
+		// until its button opens it
+		defend.Find("DefendShop").gameObject.SetActive(false);
 		Engine.PlaceholderArrayLengths["GUIFindOpponet.m_ShowDefenceInfos"] = GDInvade.MaxInvadeNum;
 		Transform invade = Prefab("GUI/GUIInvadeInLevel");
 		GUIOnBattle onInvade = invade.Find("GUIOnBattle").GetComponent<GUIOnBattle>();
