@@ -5,7 +5,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class BattleTests
+public class BattleTests : System.IDisposable
 {
 	CharacterContainer m_Atk;
 	CharacterContainer m_Def;
@@ -20,6 +20,13 @@ public class BattleTests
 		m_Atk = new GameObject("Atk").AddComponent<CharacterContainer>();
 		m_Def = new GameObject("Def").AddComponent<CharacterContainer>();
 		AIObject.reset(m_Atk, m_Def);
+	}
+
+	// the units these tests add go again (the army's research lists every unit of the table)
+	public void Dispose()
+	{
+		DBCManager.getSingleton().mDBCHash.Remove("Unit");
+		DBCManager.getSingleton().load("Unit", "Config/public/World/unit");
 	}
 
 	// The model is already loaded (the game's own model cache), so units are made at once.
