@@ -7,16 +7,40 @@ public static partial class HostMain
 {
 	static void ShapeBattleScreens()
 	{
+		// a stage's score screen: its 4 parts (time, kills, destroyed, total); the copy report's 4 gains and 4 items
+		foreach (string field in new[] { "GUIBattleScore.m_ScoreUnit:4", "GUIBattleScore.m_ScoreList:4", "GUIBattleScore.m_ScoreIcon:4",
+			"GUIBattleScore.m_ScoreEffect:4", "GUICopyReport.m_Gain:4", "GUICopyReport.m_item:4", "GUICopyReport.m_itemQuality:4",
+			"GUICopyReport.m_ItemTip:4", "GUICopyReport.m_ItemName:4" })
+			Engine.PlaceholderArrayLengths[field.Split(':')[0]] = int.Parse(field.Split(':')[1]);
 		// the formations' screen: 3 formations, each a panel (the first "GUIEmbattle_Selector_InWall", Task_8) holding its
 		// scene button in its icon panel (a formation not yet open hides its panel, the button's parent's parent)
 		Engine.PlaceholderArrayLengths["GUIEmbattleSelector.m_SceneSelect"] = 3;
+		Engine.PlaceholderArrayLengths["GUIEmbattleSelector.m_Powers"] = 3;
 		Transform selector = Prefab("GUI/GUIEmbattleSelector");
 		UIButton[] scenes = selector.GetComponent<GUIEmbattleSelector>().m_SceneSelect;
 		for (int i = 0; i < scenes.Length; i++)
 			scenes[i].transform.parent = selector.Find((i == 0 ? "GUIEmbattle_Selector_InWall" : "GUIEmbattle_Selector_" + i) + "/GUIembattle_Selector_Icon_Panel");
+		// each formation's panel holds its power and its 3 slots (main, 2 vice); the hero list window, hidden until a slot
+		// opens it, holds the list (its rows), the hero in the slot (his fall back) and the close button
+		GUIEmbattleSelector embattle = selector.GetComponent<GUIEmbattleSelector>();
+		for (int i = 0; i < embattle.m_SlotLists.Length; i++)
+			embattle.m_SlotLists[i].transform.parent = scenes[i / 3].transform.parent.parent;
+		for (int i = 0; i < embattle.m_Powers.Length; i++)
+			embattle.m_Powers[i].transform.parent = scenes[i].transform.parent.parent;
+		embattle.m_ListDragger.transform.parent = embattle.m_HeroListWindow.transform;
+		foreach (GameObject row in embattle.m_HeroLists)
+			row.transform.parent = embattle.m_ListDragger.transform;
+		embattle.m_HeroBeSelected.transform.parent = embattle.m_HeroListWindow.transform;
+		embattle.m_CloseList.transform.parent = embattle.m_HeroListWindow.transform;
+		embattle.m_HeroListWindow.SetActive(false);
 		// another player's formation scene holds the switch between his 3 formations
 		Engine.PlaceholderArrayLengths["GUIOtherTactic.m_EmbattleList"] = 3;
 		Prefab("GUI/GUIOtherTacticInLevel").Find("GUIOtherTactic").GetComponent<GUIOtherTactic>();
+		// and his info bar (name, head, level, power); his cities' map one row per city (the City table's 3), as the campaign map's
+		Prefab("GUI/GUIOtherTacticInLevel").Find("GUIOtherPlayerInfoBar").GetComponent<GUIOtherPlayerInfoBar>();
+		Transform otherCities = Prefab("GUI/GUIOtherCity").GetComponent<GUIOtherCity>().m_CityList;
+		for (int i = 0; i < 3; i++)
+			otherCities.Find("GUICopy_City_" + i).GetComponent<UIButton>();
 		// the campaign map: one row per city (the City table's 3); the captured/lost counts in a panel of their own (the
 		// map hides it while a city is chosen)
 		Transform map = Prefab("GUI/GUICopy");
@@ -25,6 +49,11 @@ public static partial class HostMain
 			copy.m_CityList.Find("GUICopy_City_" + i);
 		copy.m_GetCount.transform.parent = map.Find("GUICopy_Count");
 		copy.m_LostCount.transform.parent = copy.m_GetCount.transform.parent;
+		// a sweep's reward row (a hidden template; each reward a copy of it): its caption fades in, and when it has the
+		// next reward follows (the tween calls PopNext on the screen, GUIRush sets it as its receiver)
+		GUIRush rush = Prefab("GUI/GUIRush").GetComponent<GUIRush>();
+		rush._RushRewardModel.transform.Find("GUIRush_Reward_Caption").GetComponent<TweenAlpha>().callWhenFinished = "PopNext";
+		rush._RushRewardModel.SetActive(false);
 		// the battle preparation holds the friends' support window (the path Task_9 finds), hidden until the list comes
 		GUIFriendSupport support = Prefab("GUI/GUIBattle").Find("GUIBattle_FriendSupport").GetComponent<GUIFriendSupport>();
 		support.m_Window.name = "GUIBattle_FriendSupport_Window";

@@ -45,6 +45,27 @@ public static partial class HostMain
 		report.BattleReport.transform.Find("ReportReturn").GetComponent<GUIReportReturn>();
 		foreach (GameObject card in report.BattleLucky.transform.Find("GUIBattleLucky").GetComponent<GUIBattleLucky>().CardList)
 			card.GetComponent<TweenRotation>().enabled = false;
+		// the report part also holds the lost heroes and troops (a row of the list for each: its template ArmBase, hidden,
+		// with its background, icon, level and name) and the items got (ItemList/Item0..3, hidden until filled)
+		GUIReportLose lose = report.BattleReport.transform.Find("GUIReportLose").GetComponent<GUIReportLose>();
+		lose.transform.Find("ArmList").GetComponent<UIDraggablePanel>();
+		foreach (string part in new[] { "GUIWarrior_Background", "GUIWarrior_Icon" })
+			lose.ArmBase.transform.Find(part).GetComponent<UISprite>();
+		foreach (string part in new[] { "GUIWarrior_Level", "GUIWarrior_Name" })
+			lose.ArmBase.transform.Find(part).GetComponent<UILabel>();
+		lose.ArmBase.SetActive(false);
+		Transform items = report.BattleReport.transform.Find("GUIReportItem");
+		items.GetComponent<GUIReportItem>();
+		for (int i = 0; i < 4; i++)
+		{
+			Transform item = items.Find("ItemList/Item" + i);
+			item.GetComponent<UIButton>();
+			item.Find("ItemQuality").GetComponent<UISprite>();
+			item.Find("ItemIcon").GetComponent<UISprite>();
+			item.Find("ItemName").GetComponent<UILabel>();
+			item.Find("ItemNum").GetComponent<UILabel>();
+			item.gameObject.SetActive(false);
+		}
 		// the defence level's screen: the battle bar (its bomb bar in a panel of its own), the shop it opens, the score
 		Transform defend = Prefab("GUI/GUIDefendInLevel");
 		GUIDefendBattle battle = defend.Find("DefendBattle").GetComponent<GUIDefendBattle>();

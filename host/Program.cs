@@ -260,6 +260,10 @@ public static partial class HostMain
 			"GUITaskNotice.NoticeActions:3", "GUITaskNotice.NoticeDescs:3" })
 			Engine.PlaceholderArrayLengths[field.Split(':')[0]] = int.Parse(field.Split(':')[1]);
 		Prefab("GUI/GUIMainInLevel").Find("GUIMainBar").GetComponent<GUIMain>();
+		// each task row's text sits on its button (a row not shown hides its text)
+		GUITaskNotice notice = Prefab("GUI/GUIMainInLevel").Find("GUIMainBar").GetComponent<GUIMain>().m_TaskNotice;
+		for (int i = 0; i < notice.NoticeActions.Length; i++)
+			notice.NoticeDescs[i].transform.parent = notice.NoticeActions[i].transform;
 		// the formation editor's screen holds its bar GUIEmBattle (Task_8 finds ".../GUITacticInLevel(Clone)/GUIEmBattleBar"):
 		// 4 rows of a grid cell, the 8 tactics a hero learns, a main and 2 vice tactics, the troop counts of Arm1..Arm4;
 		// each tactic's name and attribute sit in a row of their own, the trap list in a panel of its own (the bar hides those)

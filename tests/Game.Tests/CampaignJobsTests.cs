@@ -222,6 +222,13 @@ public class CampaignJobsTests : BattleJobsTests
 		}
 		Send(res);
 		Assert.Equal(Dic.get("city_leftbattle").Replace("s%", "1"), rush.m_BattleLeft.text);
+		// the first shows once the bar has filled; when its caption has faded in, the second follows
+		string caption = "/GUIRush_Reward_Caption";
+		Pump(() => Shown(caption).Length > 0, 30);
+		Assert.Equal(new[] { Dic.get("city_reward").Replace("s%", "1") }, Shown(caption));
+		Pump(() => Shown(caption).Length > 1, 100);
+		Assert.Equal(new[] { Dic.get("city_reward").Replace("s%", "1"), Dic.get("city_reward").Replace("s%", "2") }, Shown(caption));
+		NoErrors();
 	}
 
 	[Fact]
@@ -407,7 +414,7 @@ public class CampaignJobsTests : BattleJobsTests
 		// The score screen: the time, all of it left (S); nothing killed or taken, so the total grade is D.
 		Assert.True(onBattle.m_ScoreForm.activeSelf);
 		GUIBattleScore score = (GUIBattleScore)UnityEngine.Object.FindObjectOfType(typeof(GUIBattleScore));
-		Assert.Equal("01:15", score.m_ScoreList[0].text);
+		Assert.Equal(new[] { "01:15", "0", "0%", "0" }, Shown("/GUIBattleScore/m_ScoreList"));	// its 4 parts, each filled
 		Assert.Equal("UI_jiangli_s", score.m_ScoreIcon[0].spriteName);
 		Assert.Equal("UI_jiangli_D", score.m_ScoreIcon[3].spriteName);
 		// Its parts come one after the other; then its confirm opens the report, in its copy form.
@@ -423,7 +430,7 @@ public class CampaignJobsTests : BattleJobsTests
 		// The copy report that it holds counts the gains up and shows the grade and the one item.
 		GUICopyReport copy = report.CopyReport.GetComponentInChildren<GUICopyReport>();
 		Pump(() => copy.m_Gain[3].text == "40", 100);
-		Assert.Equal(new[] { "10", "20", "30", "40" }, Array.ConvertAll(copy.m_Gain, g => g.text)[0..4]);
+		Assert.Equal(new[] { "10", "20", "30", "40" }, Shown("/GUICopyReport/m_Gain"));
 		Assert.Equal("UI_jiangli_D", copy.m_valucation.spriteName);
 		Assert.Equal("[ffffff]" + Dic.get("item_normal_dic_name_100001") + "[-]", copy.m_ItemName[0].text);
 		Assert.False(copy.m_item[1].gameObject.activeSelf);

@@ -217,6 +217,13 @@ public abstract class SignedInTests : IDisposable
 		return root.transform.Find(path).GetComponent<UILabel>().text;
 	}
 
+	// the texts of the labels the screen shows whose path holds that part
+	protected static string[] Shown(string part)
+	{
+		return GameDriver.Screen().Split('\n').Where(l => l.StartsWith("label ")).Select(l => l.Substring(7).Split(new[] { "  " }, 2, StringSplitOptions.None))
+			.Where(l => l[0].Contains(part)).Select(l => l[1]).ToArray();
+	}
+
 	// no exception or error logged
 	protected static void NoErrors()
 	{
