@@ -30,7 +30,7 @@ public class PvpJobsTests : BattleJobsTests
 	}
 
 	// The plunder's score as GSInvadeMission.ResScoreEvent reads it (widths in order, -1 a string): 500 gold from
-	// "Caocao", no heroes, troops or items, then the five reward cards (zeros: resources).
+	// "Caocao", no heroes, 4 of troop 101 (level 2) lost, 3 of item 100001 got, then the five reward cards (zeros: resources).
 	static NetEvent Score(int op)
 	{
 		NetEvent evt = new NetEvent(Protocol.WC_PVP_RES);
@@ -42,6 +42,19 @@ public class PvpJobsTests : BattleJobsTests
 		{
 			if (widths[i] < 0)
 				evt.putString(i == 35 ? "Caocao" : "");
+			else if (i == 21)
+			{
+				evt.putInt(1, 8);
+				evt.putInt(101, 14);
+				evt.putInt(2, 6);
+				evt.putInt(4, 16);
+			}
+			else if (i == 63)
+			{
+				evt.putInt(1, 8);
+				evt.putInt(100001, 32);
+				evt.putInt(3, 32);
+			}
 			else
 				evt.putInt(i == 24 ? 500 : 0, widths[i]);
 		}
@@ -82,6 +95,10 @@ public class PvpJobsTests : BattleJobsTests
 		Assert.Equal("Caocao", GameData.Mission.InvadeMission.getPlayerName());
 		GUIBattleReport report = (GUIBattleReport)Object.FindObjectOfType(typeof(GUIBattleReport));
 		Assert.Equal("500", Label(report.BattleReport.GetComponentInChildren<GUIReportResource>().GoldTrans.gameObject, "GoldValue"));
+		// and the troops lost (a row each: level, count) and the items got
+		Assert.Equal(new[] { "Lv2", "X4" }, Shown("/ArmList/ArmBase(Clone)/"));
+		Assert.Equal(new[] { "[ffffff]" + Dic.get("item_normal_dic_name_100001"), "3" }, Shown("/ItemList/Item0/"));
+		Assert.Empty(Shown("/ItemList/Item1/"));
 
 		// Past the report (its return), the won plunder's reward cards: one flipped (CW_PVP 19, card 2), the reply opens
 		// it and no chance is left.
