@@ -198,12 +198,17 @@ public class ArmyJobsTests : SignedInTests
 	{
 		UserInfo(GDUserInfo.IDX_nTactic, 2, GDUserInfo.IDX_nTactic0Vice, 0, GDUserInfo.IDX_level, 1, GDUserInfo.IDX_gold, 500);
 		HeroList(701, 3, 702, 5);
-		GUIEmbattleSelector selector = Open("GUIEmbattleSelector").GetComponent<GUIEmbattleSelector>();
+		GUIEmbattleSelector selector = City<GUIEmbattleSelector>(3);
 		Assert.Equal(new[] { true, false }, new[] { selector.m_SceneSelect[1], selector.m_SceneSelect[2] }.Select(b => b.transform.parent.parent.gameObject.activeSelf));	// 2 formations open
+		// their powers and slots show, the third's not; the hero list window is hidden until a slot opens it with the 2 heroes
+		Assert.Equal(new[] { Dic.get("heroatt_power") + "  0", Dic.get("heroatt_power") + "  0" }, Shown("/m_Powers_"));
+		Assert.Equal(new[] { true, false }, new[] { "/m_SlotLists_5", "/m_SlotLists_6" }.Select(GameDriver.Screen().Contains));
+		Assert.DoesNotContain("/m_HeroListWindow/", GameDriver.Screen());
 		Click(selector.m_SlotLists[0].transform);
-		Assert.True(selector.m_HeroListWindow.activeSelf);
+		Assert.Equal(new[] { 3, 5 }.Select(l => GameData.ItemQuality[0] + l + Dic.get("level") + "[-]"), Shown("/GUIEmabttle_HeroList_Level"));
 		Click(selector.m_HeroLists[1].transform.Find("GUIEmbattle_HeroList_Background"));
 		NetEvent add = WaitFor(Protocol.CW_HERO, GDUnit.OP_TACTIC).Event;
+		Assert.DoesNotContain("/m_HeroListWindow/", GameDriver.Screen());
 		Assert.Equal(new[] { 702, 0, 0 }, new[] { add.getInt(GDUnit.Bit_ServerID), add.getInt(3), add.getInt(2) });
 		NetEvent res = new NetEvent(Protocol.WC_HERO_RES);
 		res.putInt(ActionHeroData.OP_TACTIC, 8);
@@ -297,7 +302,7 @@ public class ArmyJobsTests : SignedInTests
 		m_Game.Until(() => false, 30);
 		GameLevel level = MainProcedure.GetGameLevel();
 		Assert.Equal(4, level.getMatrixObject(3).getAICount());
-		Assert.Equal("曹操", GameData.Tactic.GetOtherPlayerName());
+		Assert.Equal(new[] { "曹操", "Lv.30", "9000" }, Shown("/GUIOtherPlayerInfoBar/"));	// his name, level and power
 
 		// the level's list of his formations (3 places, 2 his): the second one chosen, scene 301 shows it (an empty one)
 		GUIOtherTactic list = (GUIOtherTactic)Object.FindObjectOfType(typeof(GUIOtherTactic));
@@ -347,6 +352,8 @@ public class ArmyJobsTests : SignedInTests
 		GUIOtherCity cities = GUISystem.getCurrentLayer().GetComponent<GUIOtherCity>();
 		Assert.Equal(Dic.get("city_geted") + "1/" + GameData.City.getCitySize(), cities.m_GetCount.text);
 		Assert.Equal(Dic.get("city_lost") + "1/" + GameData.City.getCitySize(), cities.m_LostCount.text);
+		Assert.Equal(new[] { GameData.City.getByIndex(0).GetName() }, Shown("/GUICopy_City_0/GUICopy_City_Name"));	// his cities on the map
+		Assert.Equal(new[] { GameData.City.getByIndex(1).GetName() }, Shown("/GUICopy_City_1/GUICopy_City_Name"));
 		NoErrors();
 	}
 
