@@ -81,8 +81,7 @@ public class GuideJobsTests : SignedInTests
 
 		// the first task (a hero's skill) is accepted and shown in the main city's task bar (three rows)
 		Accept(0);
-		Assert.Equal("Mission notice 0", bar.NoticeDescs[0].text);
-		Assert.False(bar.NoticeActions[1].gameObject.activeSelf);
+		Assert.Equal(new[] { "Mission notice 0" }, Shown("/m_TaskNotice/NoticeActions_"));	// the other rows hidden with their text
 
 		// its row opens the task's card; "go on" leads to the hero list
 		bar.NoticeActions[0].gameObject.SendMessage("OnClick");
@@ -98,10 +97,18 @@ public class GuideJobsTests : SignedInTests
 		Progress(0);
 		Submit(0);
 		Assert.Equal(Task.STATE_FINISH, Task.GetTask(0).state);
-		Assert.Equal("Mission name 0", (UnityEngine.Object.FindObjectOfType(typeof(GUITaskFinish)) as GUITaskFinish)._TaskName.text);
+		GUITaskFinish finish = UnityEngine.Object.FindObjectOfType(typeof(GUITaskFinish)) as GUITaskFinish;
+		Assert.Equal("Mission name 0", finish._TaskName.text);
+		// closed, and back in the main city (the hero list's back button): its row has left the bar, its text with it
+		Click(finish._OK);
+		GUISystem.Return();
+		Pump(() => false, 3);
+		Assert.NotEmpty(Shown("/GUIMainBar/"));
+		Assert.Empty(Shown("/m_TaskNotice/"));
 
 		// then the next: win a stage, then level a hero
 		Accept(1);
+		Assert.Equal(new[] { "Mission notice 1" }, Shown("/m_TaskNotice/NoticeActions_"));
 		Progress(1);
 		Submit(1);
 		Accept(2);
