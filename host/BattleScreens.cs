@@ -71,5 +71,8 @@ public static partial class HostMain
 		GameObject copyReport = Prefab("GUI/GUIBattleReport").GetComponent<GUIBattleReport>().CopyReport;
 		copyReport.transform.Find("GUICopyReport").GetComponent<GUICopyReport>();
 		copyReport.SetActive(false);
+		// its item buttons are hidden until each item comes in its turn (GUICopyReport.Update shows them)
+		foreach (UIButton tip in copyReport.transform.Find("GUICopyReport").GetComponent<GUICopyReport>().m_ItemTip)
+			tip.gameObject.SetActive(false);
 	}
 }

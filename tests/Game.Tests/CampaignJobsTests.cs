@@ -1,5 +1,6 @@
 // Campaign jobs (J29-J32, J39-J41): stages, cities, sweep, stories, battle controls, results, preparation.
 using System;
+using System.Linq;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -434,6 +435,8 @@ public class CampaignJobsTests : BattleJobsTests
 		Assert.Equal("UI_jiangli_D", copy.m_valucation.spriteName);
 		Assert.Equal("[ffffff]" + Dic.get("item_normal_dic_name_100001") + "[-]", copy.m_ItemName[0].text);
 		Assert.False(copy.m_item[1].gameObject.activeSelf);
+		Pump(() => GameDriver.Screen().Contains("/m_ItemTip_0"), 30);	// then its button, the only one
+		Assert.Equal(new[] { "/m_ItemTip_0" }, new[] { "/m_ItemTip_0", "/m_ItemTip_1" }.Where(GameDriver.Screen().Contains));
 
 		// Its return button goes back past the battle to the campaign map.
 		Assert.IsNotType<GUICopy>(GUISystem.getCurrentLayer());
