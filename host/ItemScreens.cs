@@ -45,8 +45,10 @@ public static partial class HostMain
 		report.BattleReport.transform.Find("ReportReturn").GetComponent<GUIReportReturn>();
 		foreach (GameObject card in report.BattleLucky.transform.Find("GUIBattleLucky").GetComponent<GUIBattleLucky>().CardList)
 			card.GetComponent<TweenRotation>().enabled = false;
-		// the report part also holds the lost heroes and troops (a row of the list for each: its template ArmBase, hidden,
-		// with its background, icon, level and name) and the items got (ItemList/Item0..3, hidden until filled)
+		// the report part (hidden until GUIBattleReport.Start shows it for a battle) also holds the lost heroes and troops (a
+		// row of the list for each: its template ArmBase, hidden, with its background, icon, level and name) and the items
+		// got (ItemList/Item0..3, hidden until filled)
+		report.BattleReport.SetActive(false);
 		GUIReportLose lose = report.BattleReport.transform.Find("GUIReportLose").GetComponent<GUIReportLose>();
 		lose.transform.Find("ArmList").GetComponent<UIDraggablePanel>();
 		foreach (string part in new[] { "GUIWarrior_Background", "GUIWarrior_Icon" })

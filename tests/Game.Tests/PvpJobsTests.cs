@@ -96,7 +96,7 @@ public class PvpJobsTests : BattleJobsTests
 		GUIBattleReport report = (GUIBattleReport)Object.FindObjectOfType(typeof(GUIBattleReport));
 		Assert.Equal("500", Label(report.BattleReport.GetComponentInChildren<GUIReportResource>().GoldTrans.gameObject, "GoldValue"));
 		// and the troops lost (a row each: level, count) and the items got
-		Assert.Equal(new[] { "Lv2", "X4" }, Shown("/ArmList/ArmBase(Clone)/"));
+		Assert.Equal(new[] { "Lv2", "X4" }, Shown("/ArmList/ArmBase(Clone)"));
 		Assert.Equal(new[] { "[ffffff]" + Dic.get("item_normal_dic_name_100001"), "3" }, Shown("/ItemList/Item0/"));
 		Assert.Empty(Shown("/ItemList/Item1/"));
 
