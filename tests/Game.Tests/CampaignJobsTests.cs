@@ -1,5 +1,6 @@
 // Campaign jobs (J29-J32, J39-J41): stages, cities, sweep, stories, battle controls, results, preparation.
 using System;
+using System.Linq;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -241,6 +242,12 @@ public class CampaignJobsTests : BattleJobsTests
 		}
 		Send(res);
 		Assert.Equal("City leftbattle 1", rush.m_BattleLeft.text);	// the stage's battles left today
+		// the first shows once the bar has filled; when its caption has faded in, the second follows
+		string caption = "/GUIRush_Reward_Caption";
+		Pump(() => Shown(caption).Length > 0, 30);
+		Assert.Equal(new[] { "City reward 1" }, Shown(caption));
+		Pump(() => Shown(caption).Length > 1, 100);
+		Assert.Equal(new[] { "City reward 1", "City reward 2" }, Shown(caption));
 		NoErrors();
 	}
 
@@ -426,7 +433,7 @@ public class CampaignJobsTests : BattleJobsTests
 		// The score screen: the time, all of it left (S); nothing killed or taken, so the total grade is D.
 		Assert.True(onBattle.m_ScoreForm.activeSelf);
 		GUIBattleScore score = (GUIBattleScore)UnityEngine.Object.FindObjectOfType(typeof(GUIBattleScore));
-		Assert.Equal("01:15", score.m_ScoreList[0].text);
+		Assert.Equal(new[] { "01:15", "0", "0%", "0" }, Shown("/GUIBattleScore/m_ScoreList"));	// its 4 parts, each filled
 		Assert.Equal("UI_jiangli_s", score.m_ScoreIcon[0].spriteName);
 		Assert.Equal("UI_jiangli_D", score.m_ScoreIcon[3].spriteName);
 		// Its parts come one after the other; then its confirm opens the report, in its copy form.
@@ -442,10 +449,12 @@ public class CampaignJobsTests : BattleJobsTests
 		// The copy report that it holds counts the gains up and shows the grade and the one item.
 		GUICopyReport copy = report.CopyReport.GetComponentInChildren<GUICopyReport>();
 		Pump(() => copy.m_Gain[3].text == "40", 100);
-		Assert.Equal(new[] { "10", "20", "30", "40" }, Array.ConvertAll(copy.m_Gain, g => g.text)[0..4]);
+		Assert.Equal(new[] { "10", "20", "30", "40" }, Shown("/GUICopyReport/m_Gain"));
 		Assert.Equal("UI_jiangli_D", copy.m_valucation.spriteName);
 		Assert.Equal("[ffffff]" + Dic.get("item_normal_dic_name_100001") + "[-]", copy.m_ItemName[0].text);
 		Assert.False(copy.m_item[1].gameObject.activeSelf);
+		Pump(() => GameDriver.Screen().Contains("/m_ItemTip_0"), 30);	// then its button, the only one
+		Assert.Equal(new[] { "/m_ItemTip_0" }, new[] { "/m_ItemTip_0", "/m_ItemTip_1" }.Where(GameDriver.Screen().Contains));
 
 		// Its return button goes back past the battle to the campaign map.
 		Assert.IsNotType<GUICopy>(GUISystem.getCurrentLayer());
