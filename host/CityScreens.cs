@@ -77,9 +77,24 @@ public static partial class HostMain
 		HoldIndex(combine._CombineListModel, 0, true);
 		foreach (Transform[] slots in new[] { combine.m_CombineSlots, combine.m_RebuildSlots, combine.m_InheritSlots })
 			slots[0].name = "GUICombine_HeroList_0";
-		combine.m_TweenCombine = StillTween(combine.transform.Find("m_TweenCombine"));
-		combine.m_TweenRebuild = StillTween(combine.transform.Find("m_TweenRebuild"));
-		combine.m_TweenInherit = StillTween(combine.transform.Find("m_TweenInherit"));
+		combine.m_TweenCombine = StillTween(combine.m_AlphaCombine.transform.Find("m_TweenCombine"));
+		combine.m_TweenRebuild = StillTween(combine.m_AlphaRebuild.transform.Find("m_TweenRebuild"));
+		combine.m_TweenInherit = StillTween(combine.m_AlphaInherit.transform.Find("m_TweenInherit"));
+		// each way (combine, rebuild, inherit) its slots, button, costs and effect in the panel its fade shows (ToCombine,
+		// ToRebuild, ToInherit) and hides at the end (DisableSelf); combining shown at start
+		Under(combine.m_AlphaCombine, combine.m_CombineSlots);
+		Under(combine.m_AlphaCombine, combine.m_Combine, combine.m_CostCombine, combine.m_PersentCombine, combine.m_CostCombineIcon, combine.m_Rolling);
+		Under(combine.m_AlphaRebuild, combine.m_RebuildSlots);
+		Under(combine.m_AlphaRebuild, combine.m_Attributes);
+		Under(combine.m_AlphaRebuild, combine.m_AttributeBars);
+		Under(combine.m_AlphaRebuild, combine.m_Rebuild, combine.m_AutoPutInRebuild, combine.m_CostRebuild, combine.m_CostRebuildIcon, combine.m_EffectRebuild);
+		Under(combine.m_AlphaInherit, combine.m_InheritSlots);
+		Under(combine.m_AlphaInherit, combine.m_InheritLevel);
+		Under(combine.m_AlphaInherit, combine.m_InheritNotice);
+		Under(combine.m_AlphaInherit, combine.m_CostInherit);
+		Under(combine.m_AlphaInherit, combine.m_Inherit, combine.m_EffectInherit);
+		combine.m_AlphaRebuild.gameObject.SetActive(false);
+		combine.m_AlphaInherit.gameObject.SetActive(false);
 	}
 
 	static void HoldIndex(GameObject obj, int index, bool inBag)

@@ -113,8 +113,19 @@ public static partial class HostMain
 		GUILeagueRank leagues = Prefab("GUI/GUILeagueRank").GetComponent<GUILeagueRank>();
 		Under(leagues.transform.Find("SearchPanel"), leagues.m_LeagueFound, leagues.m_SearchInput, leagues.m_Search);
 		leagues.m_LeagueFound.parent.gameObject.SetActive(false);
+		// my league's 4 tabs (members, events, army, kingdom: the ops 1x, 2x, 3x its rows set), each a tab button and its
+		// panel holding the tab's rows (6 events, 3 army, 1 kingdom), the tabs other than the members' hidden at start
+		foreach (string field in new[] { "GUILeagueMine.m_ToInterface:4", "GUILeagueMine.m_Interface:4", "GUILeagueMine.m_EventOP:6",
+			"GUILeagueMine.m_ArmyOP:3", "GUILeagueMine.m_KingdomOP:1" })
+			Engine.PlaceholderArrayLengths[field.Split(':')[0]] = int.Parse(field.Split(':')[1]);
 		GUILeagueMine mine = Prefab("GUI/GUILeagueMine").GetComponent<GUILeagueMine>();
 		Under(mine.transform.Find("LevelUpPanel"), mine.m_LevelUp, mine.m_LevelUpLevel, mine.m_LevelUpFund, mine.m_LevelUpExp);
+		Under(mine.m_Interface[0].transform, mine.m_MemberList);
+		Under(mine.m_Interface[1].transform, mine.m_EventOP);
+		Under(mine.m_Interface[2].transform, mine.m_ArmyOP);
+		Under(mine.m_Interface[3].transform, mine.m_KingdomOP);
+		for (int i = 1; i < mine.m_Interface.Length; i++)
+			mine.m_Interface[i].SetActive(false);
 		Engine.PlaceholderArrayLengths["GUILeagueSetRole.m_OPs"] = 3;
 		// the main city holds the chat (hidden until its button), whose channel list (world, league, private, speaker) tells
 		// the chat of a choice; its text input shows its text in its "Label", its nickname input shows for private lines

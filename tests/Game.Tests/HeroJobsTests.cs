@@ -330,6 +330,7 @@ public class HeroJobsTests : SignedInTests
 		Request(Protocol.CW_HERO, GDUnit.OP_SORT);
 		HeroCards(801, 4, 802, 4, 803, 4, 804, 4, 805, 5);
 		Transform list = combine.m_HeroListDragger.transform;
+		Assert.Equal(new[] { true, false, false }, Modes(combine));
 
 		// the main hero put in, four cards of its kind and quality fill the other slots
 		Drag(Item(list, "_CombineListModel", 5).gameObject, combine.m_CombineSlots[0].gameObject);
@@ -354,6 +355,7 @@ public class HeroJobsTests : SignedInTests
 		Send(card);
 		Done(ActionHeroData.OP_RESPAWN);
 		Assert.Equal("+1", combine.m_RebuildSlots[0].FindChild("GUICombine_RebuildLevel").GetComponent<UILabel>().text);
+		Assert.Equal(new[] { false, true, false }, Modes(combine));
 
 		// a lower hero's growth passed on to the main one: asked first, then sent with the share chosen (80%)
 		Click(combine.m_ToInherit);
@@ -367,7 +369,14 @@ public class HeroJobsTests : SignedInTests
 		Assert.Equal(new[] { 13, 10, 0 }, new[] { inherit.Event.getInt(8), inherit.Event.getInt(8), inherit.Event.getInt(1) });
 		Done(ActionHeroData.OP_INHERIT);
 		Assert.False(Shown(combine.m_InheritSlots[1]));
+		Assert.Equal(new[] { false, false, true }, Modes(combine));
 		NoErrors();
+	}
+
+	// whether the combining, rebuilding and inheriting slots show: only the chosen way's
+	static bool[] Modes(GUICombine combine)
+	{
+		return new[] { OnScreen(combine.m_CombineSlots[0]), OnScreen(combine.m_RebuildSlots[0]), OnScreen(combine.m_InheritSlots[0]) };
 	}
 
 	// pressed and released: once a click, twice a double click

@@ -118,6 +118,14 @@ public class LeagueJobsTests : BattleJobsTests
 		return mine;
 	}
 
+	// a row of my league's tab (1 events, 2 army, 3 kingdom), clicked where it shows once its tab is chosen
+	static void ClickOP(GUILeagueMine mine, int tab, string row)
+	{
+		Click(mine.gameObject, "m_ToInterface_" + tab);
+		GameDriver.Click(GameDriver.PathOf(row));
+		Pump(() => false, 3);
+	}
+
 	[Fact]
 	public void ManageMyLeagueAnnounceKickAndLevelUp()
 	{
@@ -128,6 +136,7 @@ public class LeagueJobsTests : BattleJobsTests
 		Assert.True(mine.m_ToApply.gameObject.activeSelf);
 		Assert.True(mine.gameObject.activeSelf);	// the members' tab: the screen shows, without the level up
 		Assert.False(OnScreen(mine.m_LevelUp));
+		Assert.False(OnScreen(mine.m_EventOP[0]));
 
 		Click(mine.gameObject, "m_Edit");	// the announcement typed and sent by Enter
 		GameDriver.Type(GameDriver.PathOf("GUILeagueMine(Clone)/m_Announce"), "for the Han!");
@@ -155,7 +164,9 @@ public class LeagueJobsTests : BattleJobsTests
 		Reply(Protocol.WC_LEAGUE_RES, e => Ok(e, 11));
 		Request(Protocol.CW_LEAGUE, GDLeague_Manager.OP_MEMBER_LIST);
 
-		Click(mine.gameObject, "m_ToInterface_1");
+		Click(mine.gameObject, "m_ToInterface_1");	// the events' tab: its 6 rows, not the members nor the army's rows
+		Assert.Equal(6, GameDriver.Screen().Split('\n').Count(l => l.Contains("/m_EventOP_")));
+		Assert.False(OnScreen(mine.m_MemberList) || OnScreen(mine.m_ArmyOP[0]));
 		GameDriver.Click(GameDriver.PathOf("m_LevelUp"));
 		Request(Protocol.CW_LEAGUE, GDLeague_Manager.OP_LEVEL_UP);
 		Reply(Protocol.WC_LEAGUE_RES, e => { e.putInt(19, 8); e.putInt(0, 1); e.putInt(60, 10); });
@@ -169,7 +180,7 @@ public class LeagueJobsTests : BattleJobsTests
 	public void BuyInTheLeagueShopAndCrackAGoldEgg()
 	{
 		GUILeagueMine mine = OpenMine();
-		Click(mine.gameObject, "m_EventOP_1");	// its benefits
+		ClickOP(mine, 1, "m_EventOP_1");	// its benefits
 		GUILeagueReward reward = GameObject.Find("GUILeagueReward(Clone)").GetComponent<GUILeagueReward>();
 		Transform unit = reward._ShopPage.Find("GUILeagueRewardShopUnit_0");
 		Assert.Equal("10", unit.Find("Cost").GetComponent<UILabel>().text);
@@ -184,7 +195,7 @@ public class LeagueJobsTests : BattleJobsTests
 
 		UserInfo(GDUserInfo.IDX_vip, 0);
 		GUISystem.Return();
-		Click(mine.gameObject, "m_EventOP_0");	// its gold
+		ClickOP(mine, 1, "m_EventOP_0");	// its gold
 		GUILeagueGold gold = GameObject.Find("GUILeagueGold(Clone)").GetComponent<GUILeagueGold>();
 		Assert.Equal("3", gold._GoldCountLabel.text);
 		Click(gold._GoldEggs[1].gameObject, "action");
@@ -199,7 +210,7 @@ public class LeagueJobsTests : BattleJobsTests
 	[Fact]
 	public void ClaimTheDailyAndWeeklyRewardsOfMyRole()
 	{
-		Click(OpenMine().gameObject, "m_EventOP_1");	// its benefits
+		ClickOP(OpenMine(), 1, "m_EventOP_1");	// its benefits
 		GameObject reward = GameObject.Find("GUILeagueReward(Clone)");
 		Click(reward, "_TabList_0");
 		Transform leader = reward.transform.Find("GUILeagueRewardUnit_0");
@@ -253,7 +264,7 @@ public class LeagueJobsTests : BattleJobsTests
 	{
 		HeroRows();
 		GUILeagueMine mine = OpenMine();
-		Click(mine.gameObject, "m_ArmyOP_1");
+		ClickOP(mine, 2, "m_ArmyOP_1");
 		Request(Protocol.CW_LEAGUE, GDLeague_Unit.OP_BOSS_LIST);
 		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 41); Boss(e, 1, 1); Boss(e, 0, 2); Boss(e, 0, 3); });
 		GUILeagueUnit_Hero boss = GameObject.Find("GUILeagueUnit_Hero(Clone)").GetComponent<GUILeagueUnit_Hero>();
@@ -292,7 +303,7 @@ public class LeagueJobsTests : BattleJobsTests
 	[Fact]
 	public void LevelUpALeagueCreepAndItsSkillUntilTheFundRunsOut()
 	{
-		Click(OpenMine().gameObject, "m_ArmyOP_0");
+		ClickOP(OpenMine(), 2, "m_ArmyOP_0");
 		GUILeagueUnit_Arm arms = GameObject.Find("GUILeagueUnit_Arm(Clone)").GetComponent<GUILeagueUnit_Arm>();
 		Request(Protocol.CW_LEAGUE, GDLeague_Unit.OP_CREEP_LIST);
 		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 40); Creeps(e, 3); });
@@ -371,7 +382,7 @@ public class LeagueJobsTests : BattleJobsTests
 	{
 		HeroRows();
 		GUILeagueMine mine = OpenMine();
-		Click(mine.gameObject, "m_ArmyOP_2");
+		ClickOP(mine, 2, "m_ArmyOP_2");
 		Formations();
 		GUILeagueTactic tactic = GameObject.Find("GUILeagueTactic(Clone)").GetComponent<GUILeagueTactic>();
 		Assert.Equal(Dic.get("league_tactic_power") + "1501", tactic.m_Power[1].text);
@@ -445,7 +456,7 @@ public class LeagueJobsTests : BattleJobsTests
 	public void KingdomMapShowsTheKingdomsAndMyTownsDefenders()
 	{
 		GUILeagueMine mine = OpenMine();
-		Click(mine.gameObject, "m_KingdomOP_0");
+		ClickOP(mine, 3, "m_KingdomOP_0");
 		Request(Protocol.CW_LEAGUE, GDLeague_Kingdom.OP_KINGDOM_LIST);
 		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 30); for (int i = 0; i < 7; i++) Kingdom(e, i, i == 1 ? 14 : 0, false); });
 		GUILeagueKingdom_World world = GameObject.Find("GUILeagueKingdom_World(Clone)").GetComponent<GUILeagueKingdom_World>();
@@ -502,7 +513,7 @@ public class LeagueJobsTests : BattleJobsTests
 	public void StrikeATownOfAnotherLeaguesKingdom()
 	{
 		UserInfo(GDUserInfo.IDX_level, 5, GDUserInfo.IDX_leadership, 20, GDUserInfo.IDX_energy, 10);
-		Click(OpenMine().gameObject, "m_KingdomOP_0");
+		ClickOP(OpenMine(), 3, "m_KingdomOP_0");
 		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 30); for (int i = 0; i < 7; i++) Kingdom(e, i, i == 2 ? 11 : 0, false); });
 		Click(GameObject.Find("GUILeagueKingdom_World(Clone)").GetComponent<GUILeagueKingdom_World>().m_Towns[2].gameObject, "");
 		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 31); Kingdom(e, 2, 11, true); });
@@ -548,7 +559,7 @@ public class LeagueJobsTests : BattleJobsTests
 	// the war (state 2) on kingdom 2, whose capital league 11 holds (level 1, its three stages); its defence info
 	GameObject SiegeView(int holder)
 	{
-		Click(OpenMine().gameObject, "m_EventOP_4");
+		ClickOP(OpenMine(), 1, "m_EventOP_4");
 		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 55); e.putInt(2, 3); e.putInt(GDLeague_Battle.STATE_WARING, 8); });
 		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 30); for (int i = 0; i < 7; i++) Kingdom(e, i, i == 2 ? holder : 0, false); });
 		Click(GameObject.Find("GUILeagueBattle_Main(Clone)"), "m_Action");
@@ -633,7 +644,7 @@ public class LeagueJobsTests : BattleJobsTests
 	public void RegisterTheLeagueForASiegeWar()
 	{
 		GUILeagueMine mine = OpenMine();
-		Click(mine.gameObject, "m_EventOP_4");
+		ClickOP(mine, 1, "m_EventOP_4");
 		Request(Protocol.CW_LEAGUE, GDLeague_Battle.OP_WAR_STATE);
 		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 55); e.putInt(2, 3); e.putInt(0, 8); });
 		Request(Protocol.CW_LEAGUE, GDLeague_Kingdom.OP_KINGDOM_LIST);
