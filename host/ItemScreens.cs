@@ -99,6 +99,8 @@ public static partial class HostMain
 		Transform heroes = Prefab("GUI/GUIEvent_HeroSelector").GetComponent<GUIEvent_HeroSelector>().m_List;
 		for (int i = 0; i < 9; i++)
 			heroes.Find("HeroSelector_List_" + i + "/Hero_Select").gameObject.SetActive(false);
+		// a battle report's loot cards lie face down as a loot box's do
+		FaceDown(Prefab("GUI/GUIBattleReport").GetComponent<GUIBattleReport>().BattleLucky.transform.Find("GUIBattleLucky").GetComponent<GUIBattleLucky>());
 	}
 
 	static T Tab<T>(Transform hub, string name) where T : Component

@@ -105,9 +105,7 @@ public static partial class HostMain
 		Under(read.transform.Find("GUIMain_MailRes_PlayerInfo"), read.m_AddFriendButton, read.m_ReturnMailButton);
 		Under(read.transform.Find("GUIMain_MailRes_SystemInfo"), read.m_GetMailItem, read.m_HavePick.transform);
 		Under(read.transform.Find("GUIMain_MailRes_SystemInfo"), read.m_ItemList);
-		foreach (GameObject card in Prefab("GUI/GUIMailLucky").GetComponent<GUIMailLucky>().CardList)
-			foreach (string part in new[] { "GUIBag_ItemNum", "GUIBag_BackK", "GUIBag_Get" })
-				card.transform.Find(part).gameObject.SetActive(false);
+		FaceDown(Prefab("GUI/GUIMailLucky").GetComponent<GUIMailLucky>());
 		// the league list's search (its input, button and the league found) in a panel of its own, hidden until searching;
 		// my league's level up (its cost) in a panel of its own, hidden on the members' tab; a member's 3 roles
 		GUILeagueRank leagues = Prefab("GUI/GUILeagueRank").GetComponent<GUILeagueRank>();
@@ -144,6 +142,14 @@ public static partial class HostMain
 		row._UIPopupList.transform.parent = row._UIPopupAction.transform;
 		row._UIPopupList2.transform.parent = row._UIPopupAction2.transform;
 		chat._ChatMessageModel.SetActive(false);
+	}
+
+	// the loot cards lie face down: each card's amount, frame and got mark hidden until it is turned
+	static void FaceDown(GUIBattleLucky lucky)
+	{
+		foreach (GameObject card in lucky.CardList)
+			foreach (string part in new[] { "GUIBag_ItemNum", "GUIBag_BackK", "GUIBag_Get" })
+				card.transform.Find(part).gameObject.SetActive(false);
 	}
 
 	// the parts sit under the panel (a prefab's child of it)

@@ -88,6 +88,7 @@ public class PvpJobsTests : BattleJobsTests
 		Click(report.BattleReport.GetComponentInChildren<GUIReportReturn>().GetComponent<UIButton>());
 		Pump(() => false, 2);
 		GUIBattleLucky lucky = report.BattleLucky.GetComponentInChildren<GUIBattleLucky>();
+		Assert.False(lucky.CardList[2].transform.Find("GUIBag_ItemNum").gameObject.activeSelf);	// face down: no amount
 		Click(lucky.CardList[2].GetComponent<UIButton>());
 		Assert.Equal(2, WaitFor(Protocol.CW_PVP, GDInvade.OP_LOOT_OPEN_BOX).Event.getInt(3));
 		NetEvent card = Reply(Protocol.WC_PVP_RES, GDInvade.OP_LOOT_OPEN_BOX, 1);
@@ -99,7 +100,9 @@ public class PvpJobsTests : BattleJobsTests
 		Pump(() => face.Find("GUIBag_Back").GetComponent<UISprite>().spriteName == "UI_BK_kapian02", 50);
 		Assert.True(face.Find("GUIBag_Name").gameObject.activeSelf);
 		Assert.Equal(Dic.get("money"), face.Find("GUIBag_Name").GetComponent<UILabel>().text);
-		Assert.True(face.Find("Get").gameObject.activeSelf);
+		Assert.True(face.Find("GUIBag_ItemNum").gameObject.activeSelf);
+		Assert.True(face.Find("GUIBag_Get").gameObject.activeSelf);
+		Assert.False(lucky.CardList[0].transform.Find("GUIBag_ItemNum").gameObject.activeSelf || lucky.CardList[0].transform.Find("GUIBag_Get").gameObject.activeSelf);
 		NoErrors();
 	}
 

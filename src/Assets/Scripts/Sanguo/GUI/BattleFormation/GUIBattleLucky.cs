@@ -172,7 +172,7 @@ public class GUIBattleLucky : MonoBehaviour
                 m_Card.Find("GUIBag_ItemNum").gameObject.SetActive(true);
                 if (m_IsGet)
                 {
-                    m_Card.Find("Get").gameObject.SetActive(true);
+                    m_Card.Find("GUIBag_Get").gameObject.SetActive(true);
                 }
             }
         }
