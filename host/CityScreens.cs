@@ -13,9 +13,11 @@ public static partial class HostMain
 		for (int id = 0; id < 10; id++)
 			Engine.AddSceneRoot("City_" + id, "Ground", typeof(CityGround));
 		// the counts a placeholder cannot know: the hero screen's 6 tabs, the 4 ways of fostering (Foster table) and their
-		// costs, a hero's 6 war souls; the promotion window's 11 attributes
+		// costs, a hero's 6 war souls; the promotion window's 11 attributes; combining's 4 aptitudes rebuilt, the 2 shares
+		// of an inheritance (each its notice and cost)
 		foreach (string field in new[] { "GUIHero.m_ToInterface:6", "GUIDevelop.m_DevelopSelect:4", "GUIDevelop.m_Cost:4",
-			"GUIWarriorSoul.m_Slots:6", "GUIHeroList_GradeUp.m_Attributes:11" })
+			"GUIWarriorSoul.m_Slots:6", "GUIHeroList_GradeUp.m_Attributes:11", "GUICombine.m_Attributes:4", "GUICombine.m_AttributeBars:4",
+			"GUICombine.m_InheritLevel:2", "GUICombine.m_InheritNotice:2", "GUICombine.m_CostInherit:2" })
 			Engine.PlaceholderArrayLengths[field.Split(':')[0]] = int.Parse(field.Split(':')[1]);
 		// the main city's screen holds the player's info bar, the system notices' icons and the buff icons (reduced
 		// revenue: safe time, anti-addiction; hidden until they apply)
