@@ -13,9 +13,11 @@ public static partial class HostMain
 		for (int id = 0; id < 10; id++)
 			Engine.AddSceneRoot("City_" + id, "Ground", typeof(CityGround));
 		// the counts a placeholder cannot know: the hero screen's 6 tabs, the 4 ways of fostering (Foster table) and their
-		// costs, a hero's 6 war souls; the promotion window's 11 attributes
+		// costs, a hero's 6 war souls; the promotion window's 11 attributes; combining's 4 aptitudes rebuilt, the 2 shares
+		// of an inheritance (each its notice and cost)
 		foreach (string field in new[] { "GUIHero.m_ToInterface:6", "GUIDevelop.m_DevelopSelect:4", "GUIDevelop.m_Cost:4",
-			"GUIWarriorSoul.m_Slots:6", "GUIHeroList_GradeUp.m_Attributes:11" })
+			"GUIWarriorSoul.m_Slots:6", "GUIHeroList_GradeUp.m_Attributes:11", "GUICombine.m_Attributes:4", "GUICombine.m_AttributeBars:4",
+			"GUICombine.m_InheritLevel:2", "GUICombine.m_InheritNotice:2", "GUICombine.m_CostInherit:2" })
 			Engine.PlaceholderArrayLengths[field.Split(':')[0]] = int.Parse(field.Split(':')[1]);
 		// the main city's screen holds the player's info bar, the system notices' icons and the buff icons (reduced
 		// revenue: safe time, anti-addiction; hidden until they apply)
@@ -77,9 +79,24 @@ public static partial class HostMain
 		HoldIndex(combine._CombineListModel, 0, true);
 		foreach (Transform[] slots in new[] { combine.m_CombineSlots, combine.m_RebuildSlots, combine.m_InheritSlots })
 			slots[0].name = "GUICombine_HeroList_0";
-		combine.m_TweenCombine = StillTween(combine.transform.Find("m_TweenCombine"));
-		combine.m_TweenRebuild = StillTween(combine.transform.Find("m_TweenRebuild"));
-		combine.m_TweenInherit = StillTween(combine.transform.Find("m_TweenInherit"));
+		combine.m_TweenCombine = StillTween(combine.m_AlphaCombine.transform.Find("m_TweenCombine"));
+		combine.m_TweenRebuild = StillTween(combine.m_AlphaRebuild.transform.Find("m_TweenRebuild"));
+		combine.m_TweenInherit = StillTween(combine.m_AlphaInherit.transform.Find("m_TweenInherit"));
+		// each way (combine, rebuild, inherit) its slots, button, costs and effect in the panel its fade shows (ToCombine,
+		// ToRebuild, ToInherit) and hides at the end (DisableSelf); combining shown at start
+		Under(combine.m_AlphaCombine, combine.m_CombineSlots);
+		Under(combine.m_AlphaCombine, combine.m_Combine, combine.m_CostCombine, combine.m_PersentCombine, combine.m_CostCombineIcon, combine.m_Rolling);
+		Under(combine.m_AlphaRebuild, combine.m_RebuildSlots);
+		Under(combine.m_AlphaRebuild, combine.m_Attributes);
+		Under(combine.m_AlphaRebuild, combine.m_AttributeBars);
+		Under(combine.m_AlphaRebuild, combine.m_Rebuild, combine.m_AutoPutInRebuild, combine.m_CostRebuild, combine.m_CostRebuildIcon, combine.m_EffectRebuild);
+		Under(combine.m_AlphaInherit, combine.m_InheritSlots);
+		Under(combine.m_AlphaInherit, combine.m_InheritLevel);
+		Under(combine.m_AlphaInherit, combine.m_InheritNotice);
+		Under(combine.m_AlphaInherit, combine.m_CostInherit);
+		Under(combine.m_AlphaInherit, combine.m_Inherit, combine.m_EffectInherit);
+		combine.m_AlphaRebuild.gameObject.SetActive(false);
+		combine.m_AlphaInherit.gameObject.SetActive(false);
 	}
 
 	static void HoldIndex(GameObject obj, int index, bool inBag)
