@@ -66,6 +66,9 @@ public class GameServerStub
 	public event Action<Request> Received;
 	// when it says true for a request, the stand-in does not answer it: the caller sends its own reply (Send)
 	public Func<Request, bool> LeaveToCaller;
+	// the world's time of day that the sign-in reply carries (today, in this machine's zone as the game reads it); none:
+	// the stand-in's own clock
+	public TimeSpan? WorldTime;
 
 	public GameServerStub(string www = null)
 	{
@@ -345,7 +348,7 @@ public class GameServerStub
 		res.putInt(1, NetEvent.Int_F1);
 		res.putInt(account.Uid, NetEvent.RoleID);
 		res.putString("passport-" + account.Uid);
-		res.putLong(DateTimeOffset.UtcNow.ToUnixTimeMilliseconds());
+		res.putLong(WorldTime.HasValue ? new DateTimeOffset(DateTime.Today.Add(WorldTime.Value)).ToUnixTimeMilliseconds() : DateTimeOffset.UtcNow.ToUnixTimeMilliseconds());
 		res.putInt(account.Nickname ? 1 : 0, NetEvent.Int_F1);	// experience done
 		res.putInt(account.Hero ? 1 : 0, NetEvent.Int_F1);		// registered
 		res.putInt(0, NetEvent.Bool);							// no battle being settled

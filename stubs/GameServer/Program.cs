@@ -1,4 +1,5 @@
 // Stand-in for the game's servers: the program. dotnet run --project stubs/GameServer -- [httpPort] [tcpPort]
+// GAME_SERVER_TIME=HH:MM in its environment: the world's time of day at sign-in (GameServerStub.WorldTime).
 // Serves until Ctrl+C; prints a line per request; sends each reply typed on its standard input
 // ("send <Protocol> <field>...", see GameServerStub.Typed).
 using System;
@@ -9,6 +10,9 @@ public static class GameServerMain
 	public static int Main(string[] args)
 	{
 		GameServerStub server = new GameServerStub();
+		string time = Environment.GetEnvironmentVariable("GAME_SERVER_TIME");
+		if (!string.IsNullOrEmpty(time))
+			server.WorldTime = TimeSpan.Parse(time);
 		server.Start(args.Length > 0 ? int.Parse(args[0]) : 18080, args.Length > 1 ? int.Parse(args[1]) : 18090);
 		System.Console.WriteLine("game server stand-in (plain, no game rules) on 127.0.0.1");
 		System.Console.WriteLine("  server list: " + server.ServerListUrl);

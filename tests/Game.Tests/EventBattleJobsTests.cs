@@ -6,9 +6,6 @@ using Xunit;
 
 public class EventBattleJobsTests : BattleJobsTests
 {
-	// a hero of 10 HP who deals no damage
-	static readonly Func<int, int> Weak = i => i == 4 ? 10 : 0;
-
 	// a tab of the events screen, from the main city's events button (5 the personal boss, 6 the defence, 7 the world boss)
 	static T EventTab<T>(int tab) where T : GUIEvent_Base
 	{
@@ -39,7 +36,7 @@ public class EventBattleJobsTests : BattleJobsTests
 		Assert.Equal(62, GameData.Message._MessageID);
 
 		// With a hero, it is chosen as the selector opens; the boss starts (CW_ACT_PBOSS 0) and its reply enters scene 800.
-		SendHero(Weak);
+		SendHero(Defender(20000));
 		Click(selector.m_Close);
 		Pump(() => false, 2);
 		Click(start);
@@ -53,14 +50,15 @@ public class EventBattleJobsTests : BattleJobsTests
 		Engine.Run(10, 0.1f);
 		Assert.IsType<GameLevel_PersonalBoss>(MainProcedure.GetGameLevel());
 
-		// The hero pressed and thrown in by the pointer falls to the boss's guards: the lost fight's score goes out
-		// (CW_ACT_PBOSS 1) and the battle bar shows its lose effect; a refused score shows its Message.
+		// The hero pressed and thrown in by the pointer kills the boss (copy 800: the boss beside the invincible city):
+		// the won fight's score goes out (CW_ACT_PBOSS 1) and the battle bar shows its win effect; a refused score shows
+		// its Message.
 		PlayByPointer<GameLevel_PersonalBoss>(() => m_Game.Got(Protocol.CW_ACT_PBOSS, Event_PersonalBoss.OP_SCORE));
 		OnBattleInPersonalBoss bar = (OnBattleInPersonalBoss)Object.FindObjectOfType(typeof(OnBattleInPersonalBoss));
-		Assert.True(bar.m_NextMissionEffect[1].activeSelf);
+		Assert.True(bar.m_NextMissionEffect[0].activeSelf);
 		GameServerStub.Request score = WaitFor(Protocol.CW_ACT_PBOSS, Event_PersonalBoss.OP_SCORE);
 		Assert.Equal(boss, score.Event.getInt(8));
-		Assert.Equal(0, score.Event.getInt(1));
+		Assert.Equal(1, score.Event.getInt(1));
 		NetEvent refused = Reply(Protocol.WC_ACT_PBOSS_RES, Event_PersonalBoss.OP_SCORE, 0);
 		refused.putInt(923, 10);
 		Send(refused);
@@ -71,8 +69,15 @@ public class EventBattleJobsTests : BattleJobsTests
 	[Fact]
 	public void WorldBossRankIsListedAndTheBossIsFoughtAndScored()
 	{
+		// Signed in again at 12:35 of the world's clock (the stand-in's sign-in reply): the boss's hours.
+		m_Server.WorldTime = new TimeSpan(12, 35, 0);
+		Click(City<GUIConfiguration>(12).m_ToInterface[3]);
+		Pump(() => Application.loadedLevelName == "Login", 100);
+		m_Game.SignIn(GameData.Config.getString("Config_UserName"), "pw");
+		Assert.True(m_Game.Until(() => GameObject.Find("Main") != null, 1000));
+		Assert.Equal(12, MainProcedure.getServerTime().Hour);
 		UserInfo(GDUserInfo.IDX_level, 50);
-		SendHero(Weak);
+		SendHero(Defender(20000));
 		GUIEvent_WorldBoss boss = EventTab<GUIEvent_WorldBoss>(7);
 
 		// The ranking: its first page (CW_ACT_WBOSS 0, ranks 0..10).
@@ -91,9 +96,11 @@ public class EventBattleJobsTests : BattleJobsTests
 		GUIEvent_WorldBoss_Rank ranks = (GUIEvent_WorldBoss_Rank)Object.FindObjectOfType(typeof(GUIEvent_WorldBoss_Rank));
 		Assert.Equal("Caocao", Item(ranks.m_List, ranks.m_RankTemplate.name, 1).Find("WorldBoss_RankList_Name").GetComponent<UILabel>().text);
 
-		// Start as the tab confirms it (ConfirmStartGame, for the boss the tab shows), choose a hero:
-		// CW_ACT_WBOSS 2; the reply enters scene 900.
-		GameData.Event.OpenHeroSelector(1, 0, 5, GameData.Event.WorldBoss.selectedHeros);
+		// The tab's boss (CW_ACT_WBOSS 5: the first, 800 of its 1000 HP left); in its hours the start button opens the
+		// hero selector, whose start sends CW_ACT_WBOSS 2; the reply enters scene 900.
+		Reply(Protocol.WC_ACT_WBOSS_RES, e => { e.putInt(Event_WorldBoss.OP_BOSSID, 8); e.putInt(0, 8); e.putInt(1000, 32); e.putInt(800, 32); });
+		Assert.Equal("HP:80%", boss.m_HP.text);
+		Click(boss.m_StartGame);
 		Pump(() => false, 2);
 		GUIEvent_HeroSelector selector = (GUIEvent_HeroSelector)Object.FindObjectOfType(typeof(GUIEvent_HeroSelector));
 		Click(selector.m_StartBattle);
@@ -106,9 +113,11 @@ public class EventBattleJobsTests : BattleJobsTests
 		Engine.Run(10, 0.1f);
 		Assert.IsType<GameLevel_WorldBoss>(MainProcedure.GetGameLevel());
 
-		// The hero pressed and thrown in by the pointer falls to the boss's guards: the damage goes out (CW_ACT_WBOSS 3);
-		// the reply gives the player's rank.
+		// The hero pressed and thrown in by the pointer kills the boss (copy 900: the boss beside the invincible city):
+		// the damage, its 800 HP, goes out with none left (CW_ACT_WBOSS 3); the reply gives the player's rank.
 		PlayByPointer<GameLevel_WorldBoss>(() => m_Game.Got(Protocol.CW_ACT_WBOSS, Event_WorldBoss.OP_SCORE));
+		NetEvent damage = WaitFor(Protocol.CW_ACT_WBOSS, Event_WorldBoss.OP_SCORE).Event;
+		Assert.Equal(new[] { 800, 0 }, new[] { damage.getInt(32), damage.getInt(32) });
 		NetEvent score = Reply(Protocol.WC_ACT_WBOSS_RES, Event_WorldBoss.OP_SCORE, 1);
 		score.putInt(5, 8);
 		Send(score);
@@ -301,6 +310,7 @@ public class EventBattleJobsTests : BattleJobsTests
 
 	public override void Dispose()
 	{
+		m_Server.WorldTime = null;
 		Daily(new[] { 22, 63 }, false, GDUserInfo.TOWER_SCORE, 0, GDUserInfo.TOWER_CURRENT_FLOOR, 0);
 		base.Dispose();
 	}
