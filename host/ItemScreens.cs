@@ -59,6 +59,8 @@ public static partial class HostMain
 		// hidden until the report returns to it
 		GUIBattleReport report = Prefab("GUI/GUIBattleReport").GetComponent<GUIBattleReport>();
 		report.BattleLucky.SetActive(false);
+		// its lucky part, named GUIBattleLucky, carries GUIInvadeLucky (its return leaves the report)
+		report.BattleLucky.transform.Find("GUIBattleLucky").GetComponent<GUIInvadeLucky>();
 		report.BattleReport.transform.Find("GUIReportResource").GetComponent<GUIReportResource>();
 		report.BattleReport.transform.Find("ReportReturn").GetComponent<GUIReportReturn>();
 		foreach (GameObject card in report.BattleLucky.transform.Find("GUIBattleLucky").GetComponent<GUIBattleLucky>().CardList)

@@ -100,6 +100,15 @@ public class PvpJobsTests : BattleJobsTests
 		Assert.True(face.Find("GUIBag_Name").gameObject.activeSelf);
 		Assert.Equal(Dic.get("money"), face.Find("GUIBag_Name").GetComponent<UILabel>().text);
 		Assert.True(face.Find("Get").gameObject.activeSelf);
+		// Its return turns the other cards over; return again (GUIInvadeLucky) leaves the report for the main city.
+		Click(lucky.returnButton);
+		Transform other = lucky.CardList[0].transform;
+		Pump(() => other.Find("GUIBag_Back").GetComponent<UISprite>().spriteName == "UI_BK_kapian02", 50);
+		Assert.True(other.Find("GUIBag_Name").gameObject.activeSelf);
+		Click(lucky.returnButton);
+		Pump(() => Application.loadedLevelName == "Main", 100);
+		Assert.Null(Object.FindObjectOfType(typeof(GUIBattleReport)));
+		Assert.Equal("Main", Application.loadedLevelName);
 		NoErrors();
 	}
 
