@@ -66,12 +66,20 @@ public static partial class HostMain
 		foreach (GameObject card in report.BattleLucky.transform.Find("GUIBattleLucky").GetComponent<GUIBattleLucky>().CardList)
 			card.GetComponent<TweenRotation>().enabled = false;
 		// the defence level's screen: the battle bar (its bomb bar in a panel of its own), the shop it opens, the score
+		// (its 3 reward rows); the bar's 4 arrange rows (a tapped cell's units) hidden until a cell shows them, the score's
+		// buttons and reward rows until the score shows them
+		Engine.PlaceholderArrayLengths["GUIDefendBattle.m_ArrangeUnits"] = 4;
+		Engine.PlaceholderArrayLengths["GUIDefendScore.m_ItemList"] = 3;
 		Transform defend = Prefab("GUI/GUIDefendInLevel");
 		GUIDefendBattle battle = defend.Find("DefendBattle").GetComponent<GUIDefendBattle>();
 		battle._ShopForm = defend.Find("DefendShop").gameObject;
 		battle.m_BombContrainer.parent = defend.Find("DefendBattle/BombPanel");
 		defend.Find("DefendShop").GetComponent<GUIDefendShop>();
-		defend.Find("DefendScore").GetComponent<GUIDefendScore>();
+		GUIDefendScore score = defend.Find("DefendScore").GetComponent<GUIDefendScore>();
+		foreach (Transform row in battle.m_ArrangeUnits)
+			row.gameObject.SetActive(false);
+		foreach (Component part in new Component[] { score.m_Return, score.m_Next, score.m_NextLose }.Concat(score.m_ItemList))
+			part.gameObject.SetActive(false);
 		// the opponent's screen shows his 3 formations; the PVP level's screen: its battle bar (troops, countdown, speed,
 		// retreat; its bombs in a panel of their own) and the final skills' bar; the bosses' screens the same, each bar's
 		// score form and its win and lose effects hidden; the event hero selector's rows unmarked; the defence's shop hidden

@@ -320,7 +320,15 @@ public class EventBattleJobsTests : BattleJobsTests
 	{
 		GameLevel_Defend level = BeginDefence();
 		GUIDefendBattle fight = (GUIDefendBattle)Object.FindObjectOfType(typeof(GUIDefendBattle));
+		// The score form's buttons and the bar's arrange rows are hidden until the score and a tapped cell show them.
+		Assert.DoesNotContain("DefendScore/m_Next", GameDriver.Screen());
+		Assert.DoesNotContain("/m_ArrangeUnits_", GameDriver.Screen());
 		MatrixObject cell = PlaceHero(level, fight);
+		// The hero's cell tapped again shows its units in the arrange rows: the hero in the first, the others hidden.
+		GameDriver.Drag(GameDriver.PathOf("Matrix_03"), GameDriver.PathOf("Matrix_03"));
+		Pump(() => false, 2);
+		Assert.Contains("DefendBattle/m_ArrangeUnits_0/GUIWarrior_Name  AI 10001\n", GameDriver.Screen());
+		Assert.DoesNotContain("/m_ArrangeUnits_1", GameDriver.Screen());
 
 		// The fight (CW_ACT_TOWER 3): the reply names the floor's waves (Config/DefendCopy/DefendCopy_1), 12 attackers
 		// in all; they come from the gates at their times, beat the hero in their way and take the city: the floor is
