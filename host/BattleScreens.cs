@@ -66,17 +66,23 @@ public static partial class HostMain
 		support.m_Window.SetActive(false);
 		// a stage's screen: the troops' bar (its bombs in a panel of their own), the final skills' bar, and the score form
 		// holding the score, hidden until the score comes; the battle report holds the stage's report, shown in its copy form
-		Transform inLevel = Prefab("GUI/GUICopyInLevel");
-		OnBattleInCopy onBattle = inLevel.Find("OnBattleInCopy").GetComponent<OnBattleInCopy>();
-		onBattle.m_BombContrainer.parent = onBattle.transform.Find("BombPanel");
+		OnBattleInCopy onBattle = BattleBar<OnBattleInCopy>("GUI/GUICopyInLevel");
 		onBattle.m_ScoreForm.transform.Find("GUIBattleScore").GetComponent<GUIBattleScore>();
 		onBattle.m_ScoreForm.SetActive(false);
-		inLevel.Find("GUIExSkill").GetComponent<GUIExSkill>();
 		GameObject copyReport = Prefab("GUI/GUIBattleReport").GetComponent<GUIBattleReport>().CopyReport;
 		copyReport.transform.Find("GUICopyReport").GetComponent<GUICopyReport>();
 		copyReport.SetActive(false);
 		// its item buttons are hidden until each item comes in its turn (GUICopyReport.Update shows them)
 		foreach (UIButton tip in copyReport.transform.Find("GUICopyReport").GetComponent<GUICopyReport>().m_ItemTip)
 			tip.gameObject.SetActive(false);
+	}
+	// a level's screen: its troops' bar (its bombs in a panel of their own) and the final skills' bar
+	static T BattleBar<T>(string screen) where T : GUIUnitSelectBase
+	{
+		Transform level = Prefab(screen);
+		T bar = level.Find(typeof(T).Name).GetComponent<T>();
+		bar.m_BombContrainer.parent = bar.transform.Find("BombPanel");
+		level.Find("GUIExSkill").GetComponent<GUIExSkill>();
+		return bar;
 	}
 }

@@ -109,26 +109,17 @@ public static partial class HostMain
 		// until its button opens it
 		defend.Find("DefendShop").gameObject.SetActive(false);
 		Engine.PlaceholderArrayLengths["GUIFindOpponet.m_ShowDefenceInfos"] = GDInvade.MaxInvadeNum;
-		Transform invade = Prefab("GUI/GUIInvadeInLevel");
-		GUIOnBattle onInvade = invade.Find("GUIOnBattle").GetComponent<GUIOnBattle>();
-		onInvade.m_BombContrainer.parent = onInvade.transform.Find("BombPanel");
-		invade.Find("GUIExSkill").GetComponent<GUIExSkill>();
+		BattleBar<GUIOnBattle>("GUI/GUIInvadeInLevel");
 		Engine.PlaceholderArrayLengths["OnBattleInPersonalBoss.m_NextMissionEffect"] = 2;
 		Engine.PlaceholderArrayLengths["OnBattleInWorldBoss.m_NextMissionEffect"] = 2;
-		Transform personalBoss = Prefab("GUI/GUIPersonalBossInLevel");
-		OnBattleInPersonalBoss onPersonalBoss = personalBoss.Find("OnBattleInPersonalBoss").GetComponent<OnBattleInPersonalBoss>();
-		onPersonalBoss.m_BombContrainer.parent = onPersonalBoss.transform.Find("BombPanel");
+		OnBattleInPersonalBoss onPersonalBoss = BattleBar<OnBattleInPersonalBoss>("GUI/GUIPersonalBossInLevel");
 		onPersonalBoss.m_ScoreForm.SetActive(false);
 		foreach (GameObject effect in onPersonalBoss.m_NextMissionEffect)
 			effect.SetActive(false);
-		personalBoss.Find("GUIExSkill").GetComponent<GUIExSkill>();
-		Transform worldBoss = Prefab("GUI/GUIWorldBossInLevel");
-		OnBattleInWorldBoss onWorldBoss = worldBoss.Find("OnBattleInWorldBoss").GetComponent<OnBattleInWorldBoss>();
-		onWorldBoss.m_BombContrainer.parent = onWorldBoss.transform.Find("BombPanel");
+		OnBattleInWorldBoss onWorldBoss = BattleBar<OnBattleInWorldBoss>("GUI/GUIWorldBossInLevel");
 		onWorldBoss.m_ScoreForm.SetActive(false);
 		foreach (GameObject effect in onWorldBoss.m_NextMissionEffect)
 			effect.SetActive(false);
-		worldBoss.Find("GUIExSkill").GetComponent<GUIExSkill>();
 		Transform heroes = Prefab("GUI/GUIEvent_HeroSelector").GetComponent<GUIEvent_HeroSelector>().m_List;
 		for (int i = 0; i < 9; i++)
 			heroes.Find("HeroSelector_List_" + i + "/Hero_Select").gameObject.SetActive(false);

@@ -42,18 +42,12 @@ public static partial class HostMain
 		battle.m_BombContrainer.parent = bar.Find("BombPanel");
 		// the strike's and the siege's screens: the battle bar (its bombs in a panel of their own) holding the score form,
 		// hidden until the score comes, and the final skills' bar
-		Transform strike = Prefab("GUI/GUILeagueStrikeInLevel");
-		GUIOnBattleInStrike onStrike = strike.Find("GUIOnBattleInStrike").GetComponent<GUIOnBattleInStrike>();
-		onStrike.m_BombContrainer.parent = onStrike.transform.Find("BombPanel");
+		GUIOnBattleInStrike onStrike = BattleBar<GUIOnBattleInStrike>("GUI/GUILeagueStrikeInLevel");
 		onStrike.m_ScoreForm.transform.Find("GUIStrikeScore").GetComponent<GUIStrikeScore>();
 		onStrike.m_ScoreForm.SetActive(false);
-		strike.Find("GUIExSkill").GetComponent<GUIExSkill>();
-		Transform siege = Prefab("GUI/GUILeagueSiegeInLevel");
-		GUIOnBattleInSiege onSiege = siege.Find("GUIOnBattleInSiege").GetComponent<GUIOnBattleInSiege>();
-		onSiege.m_BombContrainer.parent = onSiege.transform.Find("BombPanel");
+		GUIOnBattleInSiege onSiege = BattleBar<GUIOnBattleInSiege>("GUI/GUILeagueSiegeInLevel");
 		onSiege.m_ScoreForm.transform.Find("GUISiegeScore").GetComponent<GUISiegeScore>();
 		onSiege.m_ScoreForm.SetActive(false);
-		siege.Find("GUIExSkill").GetComponent<GUIExSkill>();
 
 		// the friends' lists show the rows inside their window (600 x 400); a player's actions start hidden, OPOpen shows
 		// those of the player's kind
