@@ -42,13 +42,19 @@ public static partial class HostMain
 		for (int i = 0; i < 3; i++)
 			otherCities.Find("GUICopy_City_" + i).GetComponent<UIButton>();
 		// the campaign map: one row per city (the City table's 3); the captured/lost counts in a panel of their own (the
-		// map hides it while a city is chosen)
+		// map hides it while a city is chosen); a city's 3 stages (GDCity.cityCopys), each one's mark hidden until chosen;
+		// a sweep's 2 modes (all the time, the time typed)
+		Engine.PlaceholderArrayLengths["GUICopy.m_Stage"] = 3;
+		Engine.PlaceholderArrayLengths["GUICopy.m_StageSelect"] = 3;
+		Engine.PlaceholderArrayLengths["GUIRush.m_ModeSelect"] = 2;
 		Transform map = Prefab("GUI/GUICopy");
 		GUICopy copy = map.GetComponent<GUICopy>();
 		for (int i = 0; i < 3; i++)
 			copy.m_CityList.Find("GUICopy_City_" + i);
 		copy.m_GetCount.transform.parent = map.Find("GUICopy_Count");
 		copy.m_LostCount.transform.parent = copy.m_GetCount.transform.parent;
+		foreach (UISpriteAnimation mark in copy.m_StageSelect)
+			mark.gameObject.SetActive(false);
 		// a sweep's reward row (a hidden template; each reward a copy of it): its caption fades in, and when it has the
 		// next reward follows (the tween calls PopNext on the screen, GUIRush sets it as its receiver)
 		GUIRush rush = Prefab("GUI/GUIRush").GetComponent<GUIRush>();

@@ -135,6 +135,7 @@ public class CampaignJobsTests : BattleJobsTests
 		GUICopy map = Map();
 		map.m_CityList.Find("GUICopy_City_1").gameObject.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 		Assert.True(map.m_StartBattle.gameObject.activeSelf);
+		Assert.Single(map.m_StageSelect, mark => mark.gameObject.activeSelf);	// of its 3 stages, the chosen one marked
 		Click(map.m_StartBattle);
 		Assert.Equal(923, GameData.Message._MessageID);
 		Pump(() => false, 3);
