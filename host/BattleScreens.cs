@@ -42,10 +42,14 @@ public static partial class HostMain
 		for (int i = 0; i < 3; i++)
 			otherCities.Find("GUICopy_City_" + i).GetComponent<UIButton>();
 		// the campaign map: one row per city (the City table's 3); the captured/lost counts in a panel of their own (the
-		// map hides it while a city is chosen); a city's 3 stages (GDCity.cityCopys), each one's mark hidden until chosen;
+		// map hides it while a city is chosen); a city's 3 stages (GDCity.cityCopys), each one's mark hidden until chosen,
+		// and a stage's 3 bosses (the Copy table's dic_boss0..2); a chosen city's 2 information bars (its own, a lost one);
 		// a sweep's 2 modes (all the time, the time typed)
 		Engine.PlaceholderArrayLengths["GUICopy.m_Stage"] = 3;
 		Engine.PlaceholderArrayLengths["GUICopy.m_StageSelect"] = 3;
+		Engine.PlaceholderArrayLengths["GUICopy.m_StageBackground"] = 3;
+		Engine.PlaceholderArrayLengths["GUICopy.m_DescBoss"] = 3;
+		Engine.PlaceholderArrayLengths["GUICopy.m_InfomationBar"] = 2;
 		Engine.PlaceholderArrayLengths["GUIRush.m_ModeSelect"] = 2;
 		Transform map = Prefab("GUI/GUICopy");
 		GUICopy copy = map.GetComponent<GUICopy>();
@@ -55,6 +59,19 @@ public static partial class HostMain
 		copy.m_LostCount.transform.parent = copy.m_GetCount.transform.parent;
 		foreach (UISpriteAnimation mark in copy.m_StageSelect)
 			mark.gameObject.SetActive(false);
+		// a chosen city's bars (ShowBar), hidden until one is chosen: an own city's (its stages, stamina cost and start,
+		// sweep), a lost city's (its taker; attack, bounty, ransom) and the description (the stage's gains, bosses and
+		// items, each item's icon on its button)
+		Under(copy.m_InfomationBar[0].transform, copy.m_Stage.Concat<Component>(copy.m_StageSelect).Concat(copy.m_StageBackground)
+			.Concat(new Component[] { copy.m_StartBattle, copy.m_Rush, copy.m_StaminaCost, copy.m_InfoName }).ToArray());
+		Under(copy.m_InfomationBar[1].transform, copy.m_InfoName1, copy.m_AtkAttack, copy.m_AtkWanted, copy.m_Ransom);
+		Under(copy.m_DescriptionBar.transform, copy.m_DescBoss.Concat<Component>(copy.m_DescItems).Concat(copy.m_DescItemBKs).Concat(copy.m_DescItemNames)
+			.Concat(new Component[] { copy.m_DescIcon, copy.m_DescName, copy.m_DescDesc, copy.m_DescGoldGet, copy.m_DescJadeGet,
+			copy.m_DescResourceGain, copy.m_DescResourceIcon }).ToArray());
+		for (int i = 0; i < copy.m_DescItemIcons.Length; i++)
+			copy.m_DescItemIcons[i].transform.parent = copy.m_DescItems[i].transform;
+		foreach (GameObject bar in copy.m_InfomationBar.Concat(new[] { copy.m_DescriptionBar }))
+			bar.SetActive(false);
 		// a sweep's reward row (a hidden template; each reward a copy of it): its caption fades in, and when it has the
 		// next reward follows (the tween calls PopNext on the screen, GUIRush sets it as its receiver)
 		GUIRush rush = Prefab("GUI/GUIRush").GetComponent<GUIRush>();

@@ -133,8 +133,9 @@ public class CampaignJobsTests : BattleJobsTests
 		SendCity(CopyCity.STATE_CAPTURE);
 		UserInfo(GDUserInfo.IDX_level, 5, GDUserInfo.IDX_energy, 0);
 		GUICopy map = Map();
+		Assert.False(OnScreen(map.m_StartBattle) || OnScreen(map.m_DescName) || OnScreen(map.m_Ransom));	// no city chosen: no bars
 		map.m_CityList.Find("GUICopy_City_1").gameObject.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
-		Assert.True(map.m_StartBattle.gameObject.activeSelf);
+		Assert.True(OnScreen(map.m_StartBattle) && OnScreen(map.m_DescName) && !OnScreen(map.m_Ransom));
 		Assert.Single(map.m_StageSelect, mark => mark.gameObject.activeSelf);	// of its 3 stages, the chosen one marked
 		Click(map.m_StartBattle);
 		Assert.Equal(923, GameData.Message._MessageID);
@@ -322,6 +323,7 @@ public class CampaignJobsTests : BattleJobsTests
 		// The city chosen shows who took it; its ransom (CW_COPY 9) is refused with its Message.
 		map.m_CityList.Find("GUICopy_City_0").gameObject.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 		Assert.Equal(Dic.get("copy_atker") + "Caocao", map.m_InfoName1.text);
+		Assert.True(OnScreen(map.m_Ransom) && !OnScreen(map.m_Stage[0]));	// the lost city's bar, not the stages
 		Click(map.m_Ransom);
 		Assert.Equal(city.cityID, WaitFor(Protocol.CW_COPY, GDCopy.OP_RANSOM).Event.getInt(8));
 		NetEvent refused = Reply(Protocol.WC_COPY_RES, GDCopy.OP_RANSOM, 0);
