@@ -56,8 +56,9 @@ public static partial class HostMain
 		rewards.m_ActivateInput.transform.parent = rewards._ActivatePanel.transform;
 		rewards.m_ActivateButton.transform.parent = rewards._ActivatePanel.transform;
 		// a battle's report: its resources and return in the report part, its reward cards (at rest) in the lucky part,
-		// hidden until the report returns to it
+		// hidden until the report returns to it; the copy report's return in the copy part
 		GUIBattleReport report = Prefab("GUI/GUIBattleReport").GetComponent<GUIBattleReport>();
+		report.CopyReturn.transform.parent = report.CopyReport.transform;
 		report.BattleLucky.SetActive(false);
 		// its lucky part, named GUIBattleLucky, carries GUIInvadeLucky (its return leaves the report)
 		report.BattleLucky.transform.Find("GUIBattleLucky").GetComponent<GUIInvadeLucky>();
@@ -103,12 +104,13 @@ public static partial class HostMain
 			row.gameObject.SetActive(false);
 		foreach (Component part in new Component[] { score.m_Return, score.m_Next, score.m_NextLose }.Concat(score.m_ItemList))
 			part.gameObject.SetActive(false);
-		// the opponent's screen shows his 3 formations; the PVP level's screen: its battle bar (troops, countdown, speed,
-		// retreat; its bombs in a panel of their own) and the final skills' bar; the bosses' screens the same, each bar's
-		// score form and its win and lose effects hidden; the event hero selector's rows unmarked; the defence's shop hidden
-		// until its button opens it
+		// the opponent's screen shows his 3 formations, a formation's details its 3 heroes; the PVP level's screen: its
+		// battle bar (troops, countdown, speed, retreat; its bombs in a panel of their own) and the final skills' bar; the
+		// bosses' screens the same, each bar's score form and its win and lose effects hidden; the event hero selector's
+		// rows unmarked; the defence's shop hidden until its button opens it
 		defend.Find("DefendShop").gameObject.SetActive(false);
 		Engine.PlaceholderArrayLengths["GUIFindOpponet.m_ShowDefenceInfos"] = GDInvade.MaxInvadeNum;
+		Engine.PlaceholderArrayLengths["GUIFindOpponet_Info.m_HeroNames"] = TacticInfo.MaxTacticHero;
 		BattleBar<GUIOnBattle>("GUI/GUIInvadeInLevel");
 		Engine.PlaceholderArrayLengths["OnBattleInPersonalBoss.m_NextMissionEffect"] = 2;
 		Engine.PlaceholderArrayLengths["OnBattleInWorldBoss.m_NextMissionEffect"] = 2;

@@ -461,6 +461,7 @@ public class CampaignJobsTests : BattleJobsTests
 
 		// Its return button goes back past the battle to the campaign map.
 		Assert.IsNotType<GUICopy>(GUISystem.getCurrentLayer());
+		Assert.True(OnScreen(report.CopyReturn));
 		Click(report.CopyReturn);
 		Pump(() => false, 3);
 		Assert.IsType<GUICopy>(GUISystem.getCurrentLayer());

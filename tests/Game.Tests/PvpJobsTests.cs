@@ -78,6 +78,8 @@ public class PvpJobsTests : BattleJobsTests
 		Click(opponent.m_ShowDefenceInfos[1]);
 		GUIFindOpponet_Info info = (GUIFindOpponet_Info)Object.FindObjectOfType(typeof(GUIFindOpponet_Info));
 		Assert.Equal(Dic.get("battle_power") + "1300", info.m_Power.text);
+		Assert.Equal(TacticInfo.MaxTacticHero, info.m_HeroNames.Length);	// a name per hero, none shown (no heroes)
+		Assert.DoesNotContain(info.m_HeroNames, name => OnScreen(name));
 
 		// Attack: the plunder begins (CW_PVP 16), the begin reply enters scene 500 at the last formation.
 		Click(opponent.m_Attack);
@@ -95,6 +97,7 @@ public class PvpJobsTests : BattleJobsTests
 		Assert.Equal("Caocao", GameData.Mission.InvadeMission.getPlayerName());
 		GUIBattleReport report = (GUIBattleReport)Object.FindObjectOfType(typeof(GUIBattleReport));
 		Assert.Equal("500", Label(report.BattleReport.GetComponentInChildren<GUIReportResource>().GoldTrans.gameObject, "GoldValue"));
+		Assert.False(OnScreen(report.CopyReturn));	// the copy report's return is not this report's
 		// and the troops lost (a row each: level, count) and the items got
 		Assert.Equal(new[] { "Lv2", "X4" }, Shown("/ArmList/ArmBase(Clone)"));
 		Assert.Equal(new[] { "[ffffff]" + Dic.get("item_normal_dic_name_100001"), "3" }, Shown("/ItemList/Item0/"));
