@@ -98,7 +98,15 @@ public static partial class HostMain
 		GUIDefendBattle battle = defend.Find("DefendBattle").GetComponent<GUIDefendBattle>();
 		battle._ShopForm = defend.Find("DefendShop").gameObject;
 		battle.m_BombContrainer.parent = defend.Find("DefendBattle/BombPanel");
-		defend.Find("DefendShop").GetComponent<GUIDefendShop>();
+		// the shop's 2 tabs: the arms (its arm, the template of one per arm type) and the 4 skills (each one's mark, the
+		// chosen skill's cost, text and raise), hidden until its tab is chosen
+		Engine.PlaceholderArrayLengths["GUIDefendShop.m_SkillList"] = 4;
+		Engine.PlaceholderArrayLengths["GUIDefendShop.m_SkillSelect"] = 4;
+		GUIDefendShop shop = defend.Find("DefendShop").GetComponent<GUIDefendShop>();
+		shop.m_DefendArm.transform.parent = shop.m_ArmForm.transform;
+		Under(shop.m_SkillForm.transform, shop.m_SkillList.Concat<Component>(shop.m_SkillSelect.Select(s => s.transform))
+			.Concat(new Component[] { shop.m_SkillLevelUp, shop.m_LevelUpCost, shop.m_SkillContent }).ToArray());
+		shop.m_SkillForm.SetActive(false);
 		GUIDefendScore score = defend.Find("DefendScore").GetComponent<GUIDefendScore>();
 		foreach (Transform row in battle.m_ArrangeUnits)
 			row.gameObject.SetActive(false);

@@ -407,7 +407,9 @@ public class EventBattleJobsTests : BattleJobsTests
 
 		// Skill up: the tower's level (10 points) is more than the 5 the player has (Message 3104); the first skill's
 		// (1 point) goes out (CW_ACT_TOWER 7) and its refusal shows the server's Message.
+		Assert.False(OnScreen(shop.m_SkillList[0]));	// the skills' tab hidden until chosen, then the arms' hidden
 		Click(shop.m_SkillTab);
+		Assert.True(OnScreen(shop.m_SkillList[3]) && !OnScreen(shop.m_DefendArm.transform));
 		Click(shop.m_SkillLevelUp);
 		Assert.Equal((int)Message.FixedString.SCORE_NOT_ENOUGH, GameData.Message._MessageID);
 		Click(shop.m_SkillList[1]);
