@@ -98,6 +98,18 @@ public static partial class HostMain
 		// its item buttons are hidden until each item comes in its turn (GUICopyReport.Update shows them)
 		foreach (UIButton tip in copyReport.transform.Find("GUICopyReport").GetComponent<GUICopyReport>().m_ItemTip)
 			tip.gameObject.SetActive(false);
+		// the bounties: 5 tabs (revenge, suppress, revolt, mine, all: ToInterface's 0..4), each list in the fading panel its
+		// tab shows (the 3 kinds' lists, mine, all), hidden until its tab is chosen
+		Engine.PlaceholderArrayLengths["GUIWanted.m_ToInterface"] = 5;
+		Engine.PlaceholderArrayLengths["GUIWanted.m_Lists"] = 3;
+		GUIWanted wanted = Prefab("GUI/GUIWanted").GetComponent<GUIWanted>();
+		TweenAlpha[] panels = { wanted.m_AlphaRevenge, wanted.m_AlphaSuppress, wanted.m_AlphaRevolt, wanted.m_AlphaMine, wanted.m_AlphaAll };
+		UIDraggablePanel[] lists = wanted.m_Lists.Concat(new[] { wanted.m_ListMine, wanted.m_ListAll }).ToArray();
+		for (int i = 0; i < panels.Length; i++)
+		{
+			Under(panels[i], lists[i]);
+			panels[i].gameObject.SetActive(false);
+		}
 	}
 	// a level's screen: its troops' bar (its bombs in a panel of their own) and the final skills' bar
 	static T BattleBar<T>(string screen) where T : GUIUnitSelectBase

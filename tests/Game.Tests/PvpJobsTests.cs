@@ -248,6 +248,9 @@ public class PvpJobsTests : BattleJobsTests
 
 		GUIWanted wanted = Open<GUIWanted>("GUIWanted");
 		Assert.NotNull(WaitFor(Protocol.CW_PVP, GDWanted.OP_REWARD_LIST));
+		Assert.Equal(5, wanted.m_ToInterface.Length);	// its 5 tabs, the last (all) open and only its list shown
+		Assert.True(OnScreen(wanted.m_ListAll));
+		Assert.DoesNotContain(new[] { wanted.m_Lists[0], wanted.m_Lists[1], wanted.m_Lists[2], wanted.m_ListMine }, l => OnScreen(l));
 
 		// My own bounty (6), sent out; others' bounties: one suppress bounty on Caocao.
 		NetEvent mine = new NetEvent(Protocol.WC_PVP_RES);
