@@ -110,6 +110,9 @@ public static partial class HostMain
 			Under(panels[i], lists[i]);
 			panels[i].gameObject.SetActive(false);
 		}
+		// the copy editor's scene: a copy's 3 formations (SwitchTactic 0..2) and a cell's 4 arrange rows
+		Engine.PlaceholderArrayLengths["Editor_Copy._TacticButton"] = 3;
+		Engine.PlaceholderArrayLengths["Editor_Copy._ArrangeButton"] = 4;
 	}
 	// a level's screen: its troops' bar (its bombs in a panel of their own) and the final skills' bar
 	static T BattleBar<T>(string screen) where T : GUIUnitSelectBase

@@ -428,6 +428,7 @@ public class EventBattleJobsTests : BattleJobsTests
 		GameDriver.Scene("Editor_Copy");
 		Editor_Copy editor = (Editor_Copy)Object.FindObjectOfType(typeof(Editor_Copy));
 		Pump(() => editor._SaveButton.onClick != null, 200);
+		Assert.Equal(new[] { 3, 4 }, new[] { editor._TacticButton.Length, editor._ArrangeButton.Length });	// a copy's 3 formations, a cell's 4 rows
 		GameDriver.Type(GameDriver.PathOf("_CopyNameInput"), "1");
 		GameDriver.Click(GameDriver.PathOf("_LoadButton"));
 		Pump(() => editor.getMatrixObject(6).getTacticCell() != null, 200);
