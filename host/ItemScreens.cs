@@ -56,8 +56,9 @@ public static partial class HostMain
 		rewards.m_ActivateInput.transform.parent = rewards._ActivatePanel.transform;
 		rewards.m_ActivateButton.transform.parent = rewards._ActivatePanel.transform;
 		// a battle's report: its resources and return in the report part, its reward cards (at rest) in the lucky part,
-		// hidden until the report returns to it
+		// hidden until the report returns to it; the copy report's return in the copy part
 		GUIBattleReport report = Prefab("GUI/GUIBattleReport").GetComponent<GUIBattleReport>();
+		report.CopyReturn.transform.parent = report.CopyReport.transform;
 		report.BattleLucky.SetActive(false);
 		// its lucky part, named GUIBattleLucky, carries GUIInvadeLucky (its return leaves the report)
 		report.BattleLucky.transform.Find("GUIBattleLucky").GetComponent<GUIInvadeLucky>();
@@ -97,18 +98,27 @@ public static partial class HostMain
 		GUIDefendBattle battle = defend.Find("DefendBattle").GetComponent<GUIDefendBattle>();
 		battle._ShopForm = defend.Find("DefendShop").gameObject;
 		battle.m_BombContrainer.parent = defend.Find("DefendBattle/BombPanel");
-		defend.Find("DefendShop").GetComponent<GUIDefendShop>();
+		// the shop's 2 tabs: the arms (its arm, the template of one per arm type) and the 4 skills (each one's mark, the
+		// chosen skill's cost, text and raise), hidden until its tab is chosen
+		Engine.PlaceholderArrayLengths["GUIDefendShop.m_SkillList"] = 4;
+		Engine.PlaceholderArrayLengths["GUIDefendShop.m_SkillSelect"] = 4;
+		GUIDefendShop shop = defend.Find("DefendShop").GetComponent<GUIDefendShop>();
+		shop.m_DefendArm.transform.parent = shop.m_ArmForm.transform;
+		Under(shop.m_SkillForm.transform, shop.m_SkillList.Concat<Component>(shop.m_SkillSelect.Select(s => s.transform))
+			.Concat(new Component[] { shop.m_SkillLevelUp, shop.m_LevelUpCost, shop.m_SkillContent }).ToArray());
+		shop.m_SkillForm.SetActive(false);
 		GUIDefendScore score = defend.Find("DefendScore").GetComponent<GUIDefendScore>();
 		foreach (Transform row in battle.m_ArrangeUnits)
 			row.gameObject.SetActive(false);
 		foreach (Component part in new Component[] { score.m_Return, score.m_Next, score.m_NextLose }.Concat(score.m_ItemList))
 			part.gameObject.SetActive(false);
-		// the opponent's screen shows his 3 formations; the PVP level's screen: its battle bar (troops, countdown, speed,
-		// retreat; its bombs in a panel of their own) and the final skills' bar; the bosses' screens the same, each bar's
-		// score form and its win and lose effects hidden; the event hero selector's rows unmarked; the defence's shop hidden
-		// until its button opens it
+		// the opponent's screen shows his 3 formations, a formation's details its 3 heroes; the PVP level's screen: its
+		// battle bar (troops, countdown, speed, retreat; its bombs in a panel of their own) and the final skills' bar; the
+		// bosses' screens the same, each bar's score form and its win and lose effects hidden; the event hero selector's
+		// rows unmarked; the defence's shop hidden until its button opens it
 		defend.Find("DefendShop").gameObject.SetActive(false);
 		Engine.PlaceholderArrayLengths["GUIFindOpponet.m_ShowDefenceInfos"] = GDInvade.MaxInvadeNum;
+		Engine.PlaceholderArrayLengths["GUIFindOpponet_Info.m_HeroNames"] = TacticInfo.MaxTacticHero;
 		BattleBar<GUIOnBattle>("GUI/GUIInvadeInLevel");
 		Engine.PlaceholderArrayLengths["OnBattleInPersonalBoss.m_NextMissionEffect"] = 2;
 		Engine.PlaceholderArrayLengths["OnBattleInWorldBoss.m_NextMissionEffect"] = 2;

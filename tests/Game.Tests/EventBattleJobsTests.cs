@@ -407,7 +407,9 @@ public class EventBattleJobsTests : BattleJobsTests
 
 		// Skill up: the tower's level (10 points) is more than the 5 the player has (Message 3104); the first skill's
 		// (1 point) goes out (CW_ACT_TOWER 7) and its refusal shows the server's Message.
+		Assert.False(OnScreen(shop.m_SkillList[0]));	// the skills' tab hidden until chosen, then the arms' hidden
 		Click(shop.m_SkillTab);
+		Assert.True(OnScreen(shop.m_SkillList[3]) && !OnScreen(shop.m_DefendArm.transform));
 		Click(shop.m_SkillLevelUp);
 		Assert.Equal((int)Message.FixedString.SCORE_NOT_ENOUGH, GameData.Message._MessageID);
 		Click(shop.m_SkillList[1]);
@@ -426,6 +428,7 @@ public class EventBattleJobsTests : BattleJobsTests
 		GameDriver.Scene("Editor_Copy");
 		Editor_Copy editor = (Editor_Copy)Object.FindObjectOfType(typeof(Editor_Copy));
 		Pump(() => editor._SaveButton.onClick != null, 200);
+		Assert.Equal(new[] { 3, 4 }, new[] { editor._TacticButton.Length, editor._ArrangeButton.Length });	// a copy's 3 formations, a cell's 4 rows
 		GameDriver.Type(GameDriver.PathOf("_CopyNameInput"), "1");
 		GameDriver.Click(GameDriver.PathOf("_LoadButton"));
 		Pump(() => editor.getMatrixObject(6).getTacticCell() != null, 200);
