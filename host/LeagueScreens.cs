@@ -10,11 +10,14 @@ public static partial class HostMain
 	static void ShapeLeagueScreens()
 	{
 		// the league screens: 7 kingdoms, 7 towns a kingdom, 3 formations (one a scene), 3 boss reward kinds, 4 boss skills,
-		// 4 creep kinds, 5 member actions; a loot box's 5 cards
+		// the boss screen's 2 tabs (0 rewards, 1 summon) and 4 attributes, a town's 3 formations (as the opponent's), 4 creep
+		// kinds, 5 member actions; a loot box's 5 cards
 		foreach (string field in new[] { "GUILeagueKingdom_World.m_Towns:7", "GUILeagueKingdom_Kingdom.m_Towns:7",
 			"GUILeagueDefencer_Manager.m_Towns:7", "GUILeagueBattle_Main.m_To:7", "GUILeagueTactic.m_Embattle:3",
 			"GUILeagueTactic.m_Power:3", "GUILeagueTactic.m_Population:3", "GUILeagueTactic.m_HeroIcon:3",
 			"GUILeagueTactic.m_QualityIcon:3", "GUILeagueUnit_Hero.m_Rewards:3", "GUILeagueUnit_Hero.m_Skills:4",
+			"GUILeagueUnit_Hero.m_Switch:2", "GUILeagueUnit_Hero.m_AttValues:4", "GUILeagueUnit_Hero.m_AttSliders:4",
+			"GUILeagueKingdom_View.m_ShowDefenceInfos:3",
 			"GUILeagueBattle.m_ArmNumCount:4", "GUILeagueBattle_SiegeView.m_Arms:4", "GUILeagueBattle_SiegeAdd.m_Arms:4",
 			"GUILeagueBattle_SiegeAdd.m_ArmSliders:4", "GUILeague_OP.m_OPs:5", "GUIBattleLucky.CardList:5" })
 			Engine.PlaceholderArrayLengths[field.Split(':')[0]] = int.Parse(field.Split(':')[1]);
@@ -27,6 +30,18 @@ public static partial class HostMain
 		Engine.PlaceholderArrayLengths["GUIMailNormal.m_ItemList"] = 4;
 		Prefab("GUI/GUIMain_MailRes").GetComponent<GUIMailNormal>();
 		Prefab("GUI/GUIMain_MailReport").GetComponent<GUIMailReport>();
+		// the boss screen's tabs, which RefreshSummon and RefreshReward show one at a time: the summon's skills, skill texts
+		// and attributes; the reward's hero exp, name, level, rewards and rank up; the notice when the place holds no hero;
+		// the hero's name and quality on a plate of their own (hidden with no hero)
+		GUILeagueUnit_Hero boss = Prefab("GUI/GUILeagueUnit_Hero").GetComponent<GUILeagueUnit_Hero>();
+		Under(boss.transform.Find("HeroNamePlate"), boss.m_HeroLName, boss.m_HeroQuality);
+		Under(boss.m_ISummon.transform, boss.m_Skills);
+		Under(boss.m_ISummon.transform, boss.m_SkillName, boss.m_SkillDesc, boss.m_SkillLevelUp, boss.m_SkillCost, boss.m_SkillLevelNeed, boss.m_SkillPersent);
+		Under(boss.m_ISummon.transform, boss.m_AttValues);
+		Under(boss.m_ISummon.transform, boss.m_AttSliders);
+		Under(boss.m_IReward.transform, boss.m_HeroExpBar, boss.m_HeroExp, boss.m_HeroName, boss.m_HeroLevel, boss.m_RewardDesc, boss.m_HeroRankUpPersent, boss.m_HeroRankUp);
+		Under(boss.m_IReward.transform, boss.m_Rewards);
+		Under(boss.m_INoHero.transform, boss.m_NoHeroNotice);
 		// the league shop's page sits in the grid that centres its pages (_ShopCenter) in the shop's panel, numbered 0
 		GUILeagueReward reward = Prefab("GUI/GUILeagueReward").GetComponent<GUILeagueReward>();
 		reward._ShopParent = reward._ShopCenter.transform;

@@ -269,6 +269,9 @@ public class LeagueJobsTests : BattleJobsTests
 		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 41); Boss(e, 1, 1); Boss(e, 0, 2); Boss(e, 0, 3); });
 		GUILeagueUnit_Hero boss = GameObject.Find("GUILeagueUnit_Hero(Clone)").GetComponent<GUILeagueUnit_Hero>();
 		Assert.Equal(Dic.get("league_cfund") + "500", boss.m_HeroSummonCost.text);	// 100 + 8 summoned * 50
+		Assert.True(OnScreen(boss.m_Skills[3]));	// the summon tab: the hero's skills, no reward rows or no-hero notice
+		Assert.False(OnScreen(boss.m_Rewards[0]));
+		Assert.False(OnScreen(boss.m_NoHeroNotice));
 		Click(boss.m_HeroSummon);
 		Assert.Equal(0, Request(Protocol.CW_LEAGUE, GDLeague_Unit.OP_BOSS_SUMMON).getInt(2));
 		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 63); e.putInt(2900, 32); e.putInt(1, 32); });
@@ -288,6 +291,7 @@ public class LeagueJobsTests : BattleJobsTests
 		Click(boss.m_Switch[0]);
 		Click(boss.m_ToPos[0]);
 		Assert.Equal(Dic.get("league_herolv") + "1/" + GameData.League.Unit.getSelfHero(0).GetMaxLevel(), boss.m_HeroLevel.text);
+		Assert.False(OnScreen(boss.m_SkillLevelUp));	// the reward tab: its rows, not the skills
 		Click(boss.m_Rewards[1].gameObject, "GUILeagueUnit_Hero_Reward");
 		NetEvent reward = Request(Protocol.CW_LEAGUE, GDLeague_Unit.OP_BOSS_REWARD);
 		Assert.Equal(0, reward.getInt(2));
@@ -484,6 +488,7 @@ public class LeagueJobsTests : BattleJobsTests
 		Reply(Protocol.WC_LEAGUE_RES, e => Town(e, 1, 11));
 		GUILeagueKingdom_View view = (GUILeagueKingdom_View)UnityEngine.Object.FindObjectOfType(typeof(GUILeagueKingdom_View));
 		Assert.Equal("zhangfei", view.m_OpponetName.text);
+		Assert.Single(view.m_ShowDefenceInfos, b => b.gameObject.activeSelf);	// of its 3 formations, the one the town has
 		Click(view.m_ViewReturn.gameObject, "");	// the view closed by its return, back to the defence manager
 		Assert.Null(GameObject.Find("GUILeagueBattle_View(Clone)"));
 		Assert.NotNull(GameObject.Find("GUILeagueDefencer_Manager(Clone)"));
