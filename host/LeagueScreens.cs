@@ -96,16 +96,20 @@ public static partial class HostMain
 			kind[0].gameObject.SetActive(false);
 		GUIFriendOP op = Prefab("GUI/GUIFriendOP").GetComponent<GUIFriendOP>();
 		foreach (UIButton b in new[] { op.m_OPAddFriend, op.m_OPDeleteFriend, op.m_OPAddBlack, op.m_OPDeleteBlack, op.m_OPMail,
-			op.m_OPSuppress, op.m_OPAcceptFriend, op.m_OPRejectFriend, op.m_OPToWanted, op.m_WatchTactics, op.m_WatchHeros, op.m_WatchInfo })
+			op.m_OPSuppress, op.m_OPAcceptFriend, op.m_OPRejectFriend, op.m_OPToWanted, op.m_OPPresent, op.m_WatchTactics, op.m_WatchHeros, op.m_WatchInfo })
 			b.gameObject.SetActive(false);
-		// the mail form's name, title and text are typed into its inputs, each showing its text in its label; a loot box's
-		// cards turn only when flipped
+		// the mail form's name, title and text are typed into its inputs, each showing its text in its label (the labels
+		// SendMail reads: PlayerInput/Info, TitleInput/Info, GUIMain_MailSend_Input/Label); a loot box's cards turn only when
+		// flipped
 		GUIWriteMail write = Prefab("GUI/GUIMailWrite").GetComponent<GUIWriteMail>();
-		write.playerName = write.transform.Find("PlayerInput/Info").GetComponent<UILabel>();
-		write.title = write.transform.Find("TitleInput/Info").GetComponent<UILabel>();
-		write.content = write.transform.Find("GUIMain_MailSend_Input/Label").GetComponent<UILabel>();
-		foreach (UILabel label in new[] { write.playerName, write.title, write.content })
-			label.transform.parent.gameObject.AddComponent<UIInput>().label = label;
+		string[] inputs = { "PlayerInput/Info", "TitleInput/Info", "GUIMain_MailSend_Input/Label" };
+		UILabel[] labels = { write.playerName, write.title, write.content };
+		for (int i = 0; i < labels.Length; i++)
+		{
+			labels[i].gameObject.name = inputs[i].Split('/')[1];
+			labels[i].transform.parent = write.transform.Find(inputs[i].Split('/')[0]);
+			labels[i].transform.parent.gameObject.AddComponent<UIInput>().label = labels[i];
+		}
 		foreach (GameObject card in Prefab("GUI/GUIMailLucky").GetComponent<GUIMailLucky>().CardList)
 			card.GetComponent<TweenRotation>().enabled = false;
 		// a mail read: the sender's part (add friend, reply) and the system's (its 4 items, collect, the collected mark), the
@@ -134,6 +138,19 @@ public static partial class HostMain
 		for (int i = 1; i < mine.m_Interface.Length; i++)
 			mine.m_Interface[i].SetActive(false);
 		Engine.PlaceholderArrayLengths["GUILeagueSetRole.m_OPs"] = 3;
+		// a player's page: 3 tabs (ToInterface), each a button and its panel: 0 the events, 1 the message board with its
+		// clear, 2 the message form (its tab hidden on one's own page); 1 and 2 hidden at start
+		Engine.PlaceholderArrayLengths["GUIPersonalInfo.m_ToInterfaces"] = 3;
+		Engine.PlaceholderArrayLengths["GUIPersonalInfo.m_Interfaces"] = 3;
+		GUIPersonalInfo page = Prefab("GUI/GUIPersonalInfo").GetComponent<GUIPersonalInfo>();
+		Under(page.m_Interfaces[0].transform, page.m_EventText);
+		Under(page.m_Interfaces[1].transform, page.m_MessageText, page.m_ClearMessage);
+		Under(page.m_Interfaces[2].transform, page.m_MessageSendInput, page.m_SendMessage);
+		page.m_Interfaces[1].SetActive(false);
+		page.m_Interfaces[2].SetActive(false);
+		// its sign caption is the caption (5 letters, all another player's page keeps of it, GUIPersonalInfo.Awake) and then
+		// the hint to edit one's own
+		page.m_SignCaption.text = "Sign: (tap to edit)";
 		// the main city holds the chat (hidden until its button), whose channel list (world, league, private, speaker) tells
 		// the chat of a choice; its text input shows its text in its "Label", its nickname input shows for private lines
 		GUIChat chat = Prefab("GUI/GUIMainInLevel").Find("GUIMainBar").GetComponent<GUIMain>().m_ChatUI.GetComponent<GUIChat>();

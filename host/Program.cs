@@ -310,9 +310,6 @@ public static partial class HostMain
 			emBattle.m_TacticsAttribute[i].transform.parent = emBattleBar.Find("Tactics_" + i);
 		}
 		emBattle.m_BombContrainer.parent = emBattleBar.Find("BombPanel");
-		// a player's info screen: its sign caption is the caption (5 letters, all another player's info keeps of it,
-		// GUIPersonalInfo.Awake) and then the hint to edit one's own
-		Prefab("GUI/GUIPersonalInfo").GetComponent<GUIPersonalInfo>().m_SignCaption.text = "Sign: (tap to edit)";
 		// the register and first-hero screens hold one icon per Hero_Show row
 		Engine.PlaceholderArrayLengths["GUIRegister._RegisterIcons"] = 8;
 		Engine.PlaceholderArrayLengths["GUISelectHero._HeroIcons"] = 8;

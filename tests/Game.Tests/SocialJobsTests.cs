@@ -58,6 +58,7 @@ public class SocialJobsTests : BattleJobsTests
 		Pump(() => false, 3);
 		GameObject op = GameObject.Find("GUIFriendOP(Clone)");
 		Assert.False(op.GetComponent<GUIFriendOP>().m_OPAddFriend.gameObject.activeSelf);	// a friend's actions only
+		Assert.False(op.GetComponent<GUIFriendOP>().m_OPPresent.gameObject.activeSelf);
 		Click(op, "m_OPDeleteFriend");
 		Assert.Equal(7, Request(Protocol.CW_RELATION, 4).getInt(32));
 		Reply(Protocol.WC_RELATION_RES, e => { e.putInt(4, 8); e.putInt(7, 32); });
@@ -296,7 +297,12 @@ public class SocialJobsTests : BattleJobsTests
 		Assert.Equal("peach garden", page.m_Sign.text);
 		Request(Protocol.CW_SNS, GDPersonalInfo.OP_MESSAGE_QUERY);
 		Reply(Protocol.WC_SNS_RES, e => { Ok(e, 21); e.putInt(1, 8); e.putString("guanyu"); e.putInt(0, 32); e.putString("brother"); });
-		Assert.Contains("guanyu", page.m_MessageText.text);
+		Assert.True(OnScreen(page.m_EventText));	// the events' tab; the board's shows the message; no form on one's own page
+		Assert.False(OnScreen(page.m_MessageText));
+		Assert.False(OnScreen(page.m_ToInterfaces[2]));
+		Click(page.gameObject, "m_ToInterfaces_1");
+		Assert.Contains("guanyu", Shown("m_MessageText")[0]);
+		Assert.False(OnScreen(page.m_EventText));
 
 		GameDriver.Type(GameDriver.PathOf("m_Sign"), "peach vow");	// the signature typed and sent by Enter
 		GameDriver.Submit(GameDriver.PathOf("m_Sign"));
@@ -304,10 +310,20 @@ public class SocialJobsTests : BattleJobsTests
 		Reply(Protocol.WC_SNS_RES, e => Ok(e, 10));
 		Assert.Equal(50, GameData.Message._MessageID);
 
+		// a message left on guanyu's page, opened from the friends' list, in its form's tab
+		Click(page.gameObject, "m_Close");
+		GUIFriend friends = FromCity(19, "GUIFriend").GetComponent<GUIFriend>();
+		Reply(Protocol.WC_RELATION_RES, e => { e.putInt(8, 8); e.putInt(1, 8); Player(e, 7, "guanyu", true); });
+		Click(Row(friends.m_MyFriendList, 0).gameObject, "");
+		Click(GameObject.Find("GUIFriendOP(Clone)"), "m_WatchInfo");
+		Assert.Equal(7, Request(Protocol.CW_SNS, GDPersonalInfo.OP_SITUATION_QUERY).getInt(32));
+		Reply(Protocol.WC_SNS_RES, e => { Ok(e, 11); e.putString("guanyu"); e.putInt(1, 4); e.putInt(0, 4); e.putString("brotherhood"); e.putInt(20, 8); e.putInt(900, 32); });
+		page = GameObject.Find("GUIPersonalInfo(Clone)").GetComponent<GUIPersonalInfo>();
+		Click(page.gameObject, "m_ToInterfaces_2");
 		GameDriver.Type(GameDriver.PathOf("m_MessageSendInput"), "see you");
-		Click(page.gameObject, "m_SendMessage");
+		GameDriver.Click(GameDriver.PathOf("m_SendMessage"));
 		NetEvent leave = Request(Protocol.CW_SNS, GDPersonalInfo.OP_MESSAGE_ADD);
-		Assert.Equal(GameData.Login.mUID, leave.getInt(32));
+		Assert.Equal(7, leave.getInt(32));
 		Assert.Equal("see you", leave.getString());
 		Reply(Protocol.WC_SNS_RES, e => Fail(e, 20, 60));
 		Assert.Equal(60, GameData.Message._MessageID);
@@ -363,7 +379,7 @@ public class SocialJobsTests : BattleJobsTests
 		Assert.False(OnScreen(hello.m_GetMailItem));	// nothing to collect from a player
 		GameDriver.Click(GameDriver.PathOf("m_ReturnMailButton"));
 		GameObject write = GameObject.Find("GUIMailWrite(Clone)");
-		Assert.Equal("guanyu", Label(write, "PlayerInput/Info"));
+		Assert.Equal(new[] { "guanyu", "", "" }, Shown("GUIMailWrite"));	// its inputs' labels alone
 		Click(write, "sendMail");
 		Assert.Equal(3000, GameData.Message._MessageID);
 		GameDriver.Type(GameDriver.PathOf("TitleInput"), "Re: Hello");
