@@ -16,6 +16,13 @@ public static partial class HostMain
 		// the VIP screen's next cost is hidden with its bar at the top level
 		GUIVIP vip = Prefab("GUI/GUIVIP").GetComponent<GUIVIP>();
 		vip.m_NextCost.transform.parent = vip.m_NextLevelBar.transform;
+		// its draggers drag the page's panel (a swipe turns the page: ChangePage); they lie side by side across the page,
+		// 610 wide as ChangePage turns it
+		for (int i = 0; i < vip.m_Draggers.Length; i++)
+		{
+			vip.m_Draggers[i].gameObject.AddComponent<UIDragPanelContents>().draggablePanel = vip.m_DragPanel;
+			vip.m_Draggers[i].transform.localPosition = new Vector3(610f * (i + 0.5f) / vip.m_Draggers.Length - 305f, 0f, 0f);
+		}
 		// a bag page of 21 slots: it and each slot hold their index
 		GameObject page = Prefab("GUI/GUIItemBag").GetComponent<GUIItemBag>()._BagItemModel;
 		page.AddComponent<ExtendData>().intData = new int[1];

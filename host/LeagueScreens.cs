@@ -94,6 +94,14 @@ public static partial class HostMain
 		Under(rank.m_Suppress[0], rank.m_SuppressContrainer);
 		foreach (TweenAlpha[] kind in new[] { rank.m_HeroPower, rank.m_HeroKiller, rank.m_Wins, rank.m_Suppress })
 			kind[0].gameObject.SetActive(false);
+		// each kind's rows (48 apart from 146 down, GetPosition) drag its list, which shows them in its window (600 x 400)
+		Transform[] lists = { rank.m_HonourContainer, rank.m_HeroPowerContainer, rank.m_HeroKillerContainer, rank.m_WinsContainer, rank.m_SuppressContrainer };
+		GameObject[] rows = { rank.m_HonourTemplate, rank.m_HeroPowerTemplate, rank.m_HeroKillerTemplate, rank.m_WinsTemplate, rank.m_SuppressTemplate };
+		for (int i = 0; i < lists.Length; i++)
+		{
+			lists[i].GetComponent<UIPanel>().clipRange = new Vector4(0, 0, 600, 400);
+			rows[i].AddComponent<UIDragPanelContents>().draggablePanel = lists[i].GetComponent<UIDraggablePanel>();
+		}
 		GUIFriendOP op = Prefab("GUI/GUIFriendOP").GetComponent<GUIFriendOP>();
 		foreach (UIButton b in new[] { op.m_OPAddFriend, op.m_OPDeleteFriend, op.m_OPAddBlack, op.m_OPDeleteBlack, op.m_OPMail,
 			op.m_OPSuppress, op.m_OPAcceptFriend, op.m_OPRejectFriend, op.m_OPToWanted, op.m_OPPresent, op.m_WatchTactics, op.m_WatchHeros, op.m_WatchInfo })

@@ -14,7 +14,8 @@
 //   drag <from> <to>     the pointer on a level: pressed at the first object's screen point, moved to the second's, let
 //                        go (a tap when they are one); `screen` lists the level's cells ("cell") to tap; from a
 //                        screen's button: pressed on it, held, moved and dropped on the second (NGUI's OnPress,
-//                        OnDrag, OnDrop: a hero card onto a slot, a war soul onto a hero)
+//                        OnDrag, OnDrop: a hero card onto a slot, a war soul onto a hero); from a panel's contents
+//                        (UIDragPanelContents): its panel dragged by the offset between the two (a list, a page swiped)
 //   type <path> <text>   types into the UIInput at that path as keys do (its OnInput): what it holds deleted, the text
 //   submit <path>        presses Enter on that UIInput (a new line typed: it submits)
 //   choose <path> <item> chooses that item of the popup list at that path, as a tap on it and on the item does
@@ -370,12 +371,25 @@ public static partial class HostMain
 			string[] ends = word.Length < 3 ? new[] { "" } : word[2].Split(' ');
 			if (word.Length < 2 || Resolve(word[1]) == null || Resolve(ends[0]) == null)
 				return "no such object\n";
-			if (Resolve(word[1]).GetComponents<UIButton>().Length > 0)
-				DragOnScreen(Resolve(word[1]), Resolve(ends[0]));
+			GameObject held = Resolve(word[1]);
+			if (held.GetComponents<UIDragPanelContents>().Length > 0)
+			{
+				// a panel's contents: pressed, moved by the offset between the two objects, let go (NGUI's OnPress, OnDrag,
+				// OnPress false, which its UIDragPanelContents hands to its panel), a frame after each
+				Vector2 offset = (Vector2)(Resolve(ends[0]).transform.position - held.transform.position);
+				held.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+				Frame();
+				held.SendMessage("OnDrag", offset, SendMessageOptions.DontRequireReceiver);
+				Frame();
+				held.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+				Frame();
+			}
+			else if (held.GetComponents<UIButton>().Length > 0)
+				DragOnScreen(held, Resolve(ends[0]));
 			else if (MainProcedure.GetGameLevel() == null)
 				return "no such object\n";
 			else
-				Drag(Resolve(word[1]), Resolve(ends[0]));
+				Drag(held, Resolve(ends[0]));
 			return "";
 		case "type":
 		case "submit":

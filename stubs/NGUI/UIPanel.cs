@@ -1,8 +1,10 @@
 // Replaces NGUI's scrolling panels (UIPanel, UIDraggablePanel, UIDragPanelContents, SpringPanel, UICenterOnChild),
 // written from the game's callers only. Plain: a panel's clipRange (x, y: centre, z, w: size, in the panel's own
 // space) moves against its transform, so the view stays put while the contents scroll. Dragging comes as the messages
-// OnPress/OnDrag on the contents (UIDragPanelContents); on release the panel reports the whole drag to onRestrict and
-// onRestrictByDrag and recentres its UICenterOnChild. SpringPanel eases the panel to its target, then calls back.
+// OnPress/OnDrag on the contents (UIDragPanelContents, each pointing at its panel); on release the panel moves its
+// contents back into its view, reports that move to onRestrict and onRestrictByDrag (a list dragged past its end asks
+// for more rows, a page swiped turns) and recentres its UICenterOnChild. SpringPanel eases the panel to its target,
+// then calls back.
 using System;
 using UnityEngine;
 
@@ -75,12 +77,13 @@ public class UIDraggablePanel : MonoBehaviour
 		}
 		if (!enabled || mDragged == Vector3.zero)
 			return;
-		Vector3 dragged = mDragged;
+		Vector3 back = Restrict(mDragged);
 		mDragged = Vector3.zero;
+		UIPanel.MovePanel(transform, back);
 		if (onRestrict != null)
-			onRestrict(dragged);
+			onRestrict(back);
 		if (onRestrictByDrag != null)
-			onRestrictByDrag(dragged);
+			onRestrictByDrag(back);
 		foreach (UICenterOnChild center in GetComponentsInChildren<UICenterOnChild>())
 			if (center.enabled)
 				center.Recenter();
@@ -95,6 +98,37 @@ public class UIDraggablePanel : MonoBehaviour
 		mDragged += move;
 		if (onMove != null)
 			onMove(move);
+	}
+
+	// The move that brings the contents (the active widgets below) back into the panel's view after a drag: on each axis,
+	// contents longer than the view come back so that neither end of them is left inside it; contents that fit in it (or
+	// none) go back where the press found them.
+	Vector3 Restrict(Vector3 dragged)
+	{
+		UIPanel panel = UIPanel.Of(this);
+		UIWidget[] widgets = GetComponentsInChildren<UIWidget>();
+		if (panel == null || widgets.Length == 0)
+			return -dragged;
+		Vector3 min = panel.PositionOf(widgets[0].transform), max = min;
+		foreach (UIWidget w in widgets)
+		{
+			Vector3 p = panel.PositionOf(w.transform);
+			min = new Vector3(Math.Min(min.x, p.x), Math.Min(min.y, p.y), 0f);
+			max = new Vector3(Math.Max(max.x, p.x), Math.Max(max.y, p.y), 0f);
+		}
+		Vector4 clip = panel.clipRange;
+		return new Vector3(Back(min.x, max.x, clip.x, clip.z, dragged.x), Back(min.y, max.y, clip.y, clip.w, dragged.y), 0f);
+	}
+
+	static float Back(float min, float max, float centre, float size, float dragged)
+	{
+		if (max - min <= size)
+			return -dragged;
+		if (min > centre - size / 2f)
+			return centre - size / 2f - min;
+		if (max < centre + size / 2f)
+			return centre + size / 2f - max;
+		return 0f;
 	}
 
 	// Scrolls to a fraction (0: left/top, 1: right/bottom) of the contents, measured from the widgets' positions.

@@ -135,6 +135,20 @@ public class ItemJobsTests : SignedInTests
 		NoErrors();
 	}
 
+	[Fact]
+	public void J56_TheVipScreenSwipedBackFromTheNextLevelsPageClaimsOnesOwnGift()
+	{
+		UserInfo(GDUserInfo.IDX_vip, 3, GDUserInfo.IDX_rechargeAmount, 300);
+		GUIVIP vip = City<GUIVIP>(23);
+		Click(vip.m_GetReward);	// level 4's gift: not to be claimed
+		Assert.False(m_Game.Got(Protocol.CW_BONUS));
+		GameDriver.Drag(HostMain.PathOf(vip.m_Draggers[0].transform), HostMain.PathOf(vip.m_Draggers[vip.m_Draggers.Length - 1].transform));
+		Pump(() => false, 60);	// the page turns
+		Click(vip.m_GetReward);
+		Assert.Equal(3, Request(Protocol.CW_BONUS, GDBonus.OP_VIP).getInt(4));
+		NoErrors();
+	}
+
 	static NetEvent Drawn(int op, params int[] slots)
 	{
 		NetEvent evt = new NetEvent(Protocol.WC_LOTTERY_RES);

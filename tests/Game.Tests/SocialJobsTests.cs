@@ -261,9 +261,10 @@ public class SocialJobsTests : BattleJobsTests
 		Assert.Equal(20, ask.getInt(10));
 		Reply(Protocol.WC_RANK_RES, e =>
 		{
-			e.putInt(GDRank.Type_Honour, 3); e.putInt(0, 10); e.putInt(2, 10);
-			foreach (string name in new[] { "caocao", "sunquan" })
+			e.putInt(GDRank.Type_Honour, 3); e.putInt(0, 10); e.putInt(20, 10);
+			for (int i = 0; i < 20; i++)
 			{
+				string name = i == 0 ? "caocao" : i == 1 ? "sunquan" : "p" + i;
 				e.putInt(name.Length, 32); e.putString(name); e.putInt(30, 7); e.putInt(0, 4); e.putString("wei"); e.putInt(900, 32);
 			}
 			e.putInt(57, 32);
@@ -275,6 +276,9 @@ public class SocialJobsTests : BattleJobsTests
 		NetEvent friend = Request(Protocol.CW_RELATION, GDFriend.OP_ASK);
 		friend.getInt(2);
 		Assert.Equal(7, friend.getInt(32));
+		// the list dragged up past its last row asks for the next 20 (the op: the type and the low 5 bits of the start)
+		GameDriver.Drag(HostMain.PathOf(rank.m_HonourContainer.GetChild(19)), HostMain.PathOf(rank.m_HonourContainer.GetChild(0)));
+		Request(Protocol.CW_RANK, GDRank.Type_Honour + (20 << 3));
 
 		// hero power: nobody ranked yet
 		Click(rank.gameObject, "m_SwichButtons_1");
