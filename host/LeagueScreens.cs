@@ -10,11 +10,14 @@ public static partial class HostMain
 	static void ShapeLeagueScreens()
 	{
 		// the league screens: 7 kingdoms, 7 towns a kingdom, 3 formations (one a scene), 3 boss reward kinds, 4 boss skills,
-		// 4 creep kinds, 5 member actions; a loot box's 5 cards
+		// the boss screen's 2 tabs (0 rewards, 1 summon) and 4 attributes, a town's 3 formations (as the opponent's), 4 creep
+		// kinds, 5 member actions; a loot box's 5 cards
 		foreach (string field in new[] { "GUILeagueKingdom_World.m_Towns:7", "GUILeagueKingdom_Kingdom.m_Towns:7",
 			"GUILeagueDefencer_Manager.m_Towns:7", "GUILeagueBattle_Main.m_To:7", "GUILeagueTactic.m_Embattle:3",
 			"GUILeagueTactic.m_Power:3", "GUILeagueTactic.m_Population:3", "GUILeagueTactic.m_HeroIcon:3",
 			"GUILeagueTactic.m_QualityIcon:3", "GUILeagueUnit_Hero.m_Rewards:3", "GUILeagueUnit_Hero.m_Skills:4",
+			"GUILeagueUnit_Hero.m_Switch:2", "GUILeagueUnit_Hero.m_AttValues:4", "GUILeagueUnit_Hero.m_AttSliders:4",
+			"GUILeagueKingdom_View.m_ShowDefenceInfos:3",
 			"GUILeagueBattle.m_ArmNumCount:4", "GUILeagueBattle_SiegeView.m_Arms:4", "GUILeagueBattle_SiegeAdd.m_Arms:4",
 			"GUILeagueBattle_SiegeAdd.m_ArmSliders:4", "GUILeague_OP.m_OPs:5", "GUIBattleLucky.CardList:5" })
 			Engine.PlaceholderArrayLengths[field.Split(':')[0]] = int.Parse(field.Split(':')[1]);
@@ -27,6 +30,18 @@ public static partial class HostMain
 		Engine.PlaceholderArrayLengths["GUIMailNormal.m_ItemList"] = 4;
 		Prefab("GUI/GUIMain_MailRes").GetComponent<GUIMailNormal>();
 		Prefab("GUI/GUIMain_MailReport").GetComponent<GUIMailReport>();
+		// the boss screen's tabs, which RefreshSummon and RefreshReward show one at a time: the summon's skills, skill texts
+		// and attributes; the reward's hero exp, name, level, rewards and rank up; the notice when the place holds no hero;
+		// the hero's name and quality on a plate of their own (hidden with no hero)
+		GUILeagueUnit_Hero boss = Prefab("GUI/GUILeagueUnit_Hero").GetComponent<GUILeagueUnit_Hero>();
+		Under(boss.transform.Find("HeroNamePlate"), boss.m_HeroLName, boss.m_HeroQuality);
+		Under(boss.m_ISummon.transform, boss.m_Skills);
+		Under(boss.m_ISummon.transform, boss.m_SkillName, boss.m_SkillDesc, boss.m_SkillLevelUp, boss.m_SkillCost, boss.m_SkillLevelNeed, boss.m_SkillPersent);
+		Under(boss.m_ISummon.transform, boss.m_AttValues);
+		Under(boss.m_ISummon.transform, boss.m_AttSliders);
+		Under(boss.m_IReward.transform, boss.m_HeroExpBar, boss.m_HeroExp, boss.m_HeroName, boss.m_HeroLevel, boss.m_RewardDesc, boss.m_HeroRankUpPersent, boss.m_HeroRankUp);
+		Under(boss.m_IReward.transform, boss.m_Rewards);
+		Under(boss.m_INoHero.transform, boss.m_NoHeroNotice);
 		// the league shop's page sits in the grid that centres its pages (_ShopCenter) in the shop's panel, numbered 0
 		GUILeagueReward reward = Prefab("GUI/GUILeagueReward").GetComponent<GUILeagueReward>();
 		reward._ShopParent = reward._ShopCenter.transform;
@@ -79,18 +94,30 @@ public static partial class HostMain
 		Under(rank.m_Suppress[0], rank.m_SuppressContrainer);
 		foreach (TweenAlpha[] kind in new[] { rank.m_HeroPower, rank.m_HeroKiller, rank.m_Wins, rank.m_Suppress })
 			kind[0].gameObject.SetActive(false);
+		// each kind's rows (48 apart from 146 down, GetPosition) drag its list, which shows them in its window (600 x 400)
+		Transform[] lists = { rank.m_HonourContainer, rank.m_HeroPowerContainer, rank.m_HeroKillerContainer, rank.m_WinsContainer, rank.m_SuppressContrainer };
+		GameObject[] rows = { rank.m_HonourTemplate, rank.m_HeroPowerTemplate, rank.m_HeroKillerTemplate, rank.m_WinsTemplate, rank.m_SuppressTemplate };
+		for (int i = 0; i < lists.Length; i++)
+		{
+			lists[i].GetComponent<UIPanel>().clipRange = new Vector4(0, 0, 600, 400);
+			rows[i].AddComponent<UIDragPanelContents>().draggablePanel = lists[i].GetComponent<UIDraggablePanel>();
+		}
 		GUIFriendOP op = Prefab("GUI/GUIFriendOP").GetComponent<GUIFriendOP>();
 		foreach (UIButton b in new[] { op.m_OPAddFriend, op.m_OPDeleteFriend, op.m_OPAddBlack, op.m_OPDeleteBlack, op.m_OPMail,
-			op.m_OPSuppress, op.m_OPAcceptFriend, op.m_OPRejectFriend, op.m_OPToWanted, op.m_WatchTactics, op.m_WatchHeros, op.m_WatchInfo })
+			op.m_OPSuppress, op.m_OPAcceptFriend, op.m_OPRejectFriend, op.m_OPToWanted, op.m_OPPresent, op.m_WatchTactics, op.m_WatchHeros, op.m_WatchInfo })
 			b.gameObject.SetActive(false);
-		// the mail form's name, title and text are typed into its inputs, each showing its text in its label; a loot box's
-		// cards turn only when flipped
+		// the mail form's name, title and text are typed into its inputs, each showing its text in its label (the labels
+		// SendMail reads: PlayerInput/Info, TitleInput/Info, GUIMain_MailSend_Input/Label); a loot box's cards turn only when
+		// flipped
 		GUIWriteMail write = Prefab("GUI/GUIMailWrite").GetComponent<GUIWriteMail>();
-		write.playerName = write.transform.Find("PlayerInput/Info").GetComponent<UILabel>();
-		write.title = write.transform.Find("TitleInput/Info").GetComponent<UILabel>();
-		write.content = write.transform.Find("GUIMain_MailSend_Input/Label").GetComponent<UILabel>();
-		foreach (UILabel label in new[] { write.playerName, write.title, write.content })
-			label.transform.parent.gameObject.AddComponent<UIInput>().label = label;
+		string[] inputs = { "PlayerInput/Info", "TitleInput/Info", "GUIMain_MailSend_Input/Label" };
+		UILabel[] labels = { write.playerName, write.title, write.content };
+		for (int i = 0; i < labels.Length; i++)
+		{
+			labels[i].gameObject.name = inputs[i].Split('/')[1];
+			labels[i].transform.parent = write.transform.Find(inputs[i].Split('/')[0]);
+			labels[i].transform.parent.gameObject.AddComponent<UIInput>().label = labels[i];
+		}
 		foreach (GameObject card in Prefab("GUI/GUIMailLucky").GetComponent<GUIMailLucky>().CardList)
 			card.GetComponent<TweenRotation>().enabled = false;
 		// a mail read: the sender's part (add friend, reply) and the system's (its 4 items, collect, the collected mark), the
@@ -119,6 +146,19 @@ public static partial class HostMain
 		for (int i = 1; i < mine.m_Interface.Length; i++)
 			mine.m_Interface[i].SetActive(false);
 		Engine.PlaceholderArrayLengths["GUILeagueSetRole.m_OPs"] = 3;
+		// a player's page: 3 tabs (ToInterface), each a button and its panel: 0 the events, 1 the message board with its
+		// clear, 2 the message form (its tab hidden on one's own page); 1 and 2 hidden at start
+		Engine.PlaceholderArrayLengths["GUIPersonalInfo.m_ToInterfaces"] = 3;
+		Engine.PlaceholderArrayLengths["GUIPersonalInfo.m_Interfaces"] = 3;
+		GUIPersonalInfo page = Prefab("GUI/GUIPersonalInfo").GetComponent<GUIPersonalInfo>();
+		Under(page.m_Interfaces[0].transform, page.m_EventText);
+		Under(page.m_Interfaces[1].transform, page.m_MessageText, page.m_ClearMessage);
+		Under(page.m_Interfaces[2].transform, page.m_MessageSendInput, page.m_SendMessage);
+		page.m_Interfaces[1].SetActive(false);
+		page.m_Interfaces[2].SetActive(false);
+		// its sign caption is the caption (5 letters, all another player's page keeps of it, GUIPersonalInfo.Awake) and then
+		// the hint to edit one's own
+		page.m_SignCaption.text = "Sign: (tap to edit)";
 		// the main city holds the chat (hidden until its button), whose channel list (world, league, private, speaker) tells
 		// the chat of a choice; its text input shows its text in its "Label", its nickname input shows for private lines
 		GUIChat chat = Prefab("GUI/GUIMainInLevel").Find("GUIMainBar").GetComponent<GUIMain>().m_ChatUI.GetComponent<GUIChat>();
