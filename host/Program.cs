@@ -291,7 +291,14 @@ public static partial class HostMain
 			"GUIMain.m_TopRightButtons:3", "GUIMain.m_ButtonTween:3", "GUIMain.m_Resource:3", "GUIMain.m_BattleOpenLabels:2",
 			"GUITaskNotice.NoticeActions:3", "GUITaskNotice.NoticeDescs:3" })
 			Engine.PlaceholderArrayLengths[field.Split(':')[0]] = int.Parse(field.Split(':')[1]);
-		Prefab("GUI/GUIMainInLevel").Find("GUIMainBar").GetComponent<GUIMain>();
+		GUIMain bar = Prefab("GUI/GUIMainInLevel").Find("GUIMainBar").GetComponent<GUIMain>();
+		// the guide tasks find the bar's corners by path: bottom right its extend button's turn and the row of its horizontal
+		// buttons, top right the shop's corner
+		Transform corner = bar.transform.Find("GUIMain_ButtomRight");
+		bar.m_ExtendTween.name = "GUIaffairs_Extend";
+		bar.m_ExtendTween.transform.parent = corner;
+		corner.Find("GUIAffairs_HorizontalButtonPanel/GUIAffairs_HorizontalButtons");
+		bar.transform.Find("GUIMain_TopRight");
 		// each task row's text sits on its button (a row not shown hides its text)
 		GUITaskNotice notice = Prefab("GUI/GUIMainInLevel").Find("GUIMainBar").GetComponent<GUIMain>().m_TaskNotice;
 		for (int i = 0; i < notice.NoticeActions.Length; i++)

@@ -196,7 +196,8 @@ namespace UnityEngine
 				Debug.LogError("BroadcastMessage " + methodName + " has no receiver on " + name);
 		}
 
-		// By name among active objects, or by path "a/b/c" from an active object named "a" ("/a/b": from a root).
+		// By name among active objects, or by path "a/b/c" from an active object named "a" ("/a/b": from a root). It makes
+		// nothing: where nothing stands, null (even under a placeholder).
 		public static GameObject Find(string name)
 		{
 			if (string.IsNullOrEmpty(name))
@@ -213,7 +214,7 @@ namespace UnityEngine
 						continue;
 					if (parts.Length == 1)
 						return go;
-					Transform t = go.transform.Find(parts[1]);
+					Transform t = go.transform.Find(parts[1], false);
 					if (t != null && t.gameObject.activeInHierarchy)
 						return t.gameObject;
 				}
@@ -396,7 +397,8 @@ namespace UnityEngine
 		}
 
 		// A child by name or by path "a/b/c" (".." goes up). On a placeholder-made object a missing child is made.
-		public Transform Find(string name)
+		public Transform Find(string name) { return Find(name, true); }
+		internal Transform Find(string name, bool make)
 		{
 			Transform t = this;
 			foreach (string part in name.Split('/'))
@@ -417,7 +419,7 @@ namespace UnityEngine
 						next = c;
 						break;
 					}
-				if (next == null && t.m_GameObject.m_Placeholder && !t.m_Destroyed)
+				if (next == null && make && t.m_GameObject.m_Placeholder && !t.m_Destroyed)
 					next = Placeholders.MakeChild(t.m_GameObject, part).transform;
 				if (next == null)
 					return null;

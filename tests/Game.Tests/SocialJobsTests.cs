@@ -247,6 +247,12 @@ public class SocialJobsTests : BattleJobsTests
 		Speakers(1);
 		Assert.Equal(":all hail", Say("all hail", GDChat.CHN_SPEAKER));
 		Speakers(0);
+
+		// closed: nothing stands at "Main/UICamera/GUIMainBar", so no second main bar asks the city's state again
+		int sent = m_Server.Requests.Length;
+		Click(chat._Close);
+		Assert.DoesNotContain("Main/UICamera", GameDriver.Screen());
+		Assert.Null(WaitFor(Protocol.CW_PVP, 101, 300, sent));
 		NoErrors();
 	}
 
