@@ -135,6 +135,9 @@ public static partial class HostMain
 		row._UIPopupList2.items.AddRange(s_SenderMenu);
 		row._UIPopupList.transform.parent = row._UIPopupAction.transform;
 		row._UIPopupList2.transform.parent = row._UIPopupAction2.transform;
+		// each menu takes the finger by the box over its name (which a help line or one's own private line turns off)
+		row._UIPopupBox = row._UIPopupList.gameObject.AddComponent<BoxCollider>();
+		row._UIPopupBox2 = row._UIPopupList2.gameObject.AddComponent<BoxCollider>();
 		chat._ChatMessageModel.SetActive(false);
 	}
 

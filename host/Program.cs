@@ -25,6 +25,8 @@
 //   scene <name>         loads the scene, as the Unity editor opens one (the developer tools: Editor_Copy,
 //                        Editor_Character)
 //   frames <n>           lets n frames pass before the next command
+//   (the pointer's commands refuse an object whose colliders are all turned off, as NGUI's ray passes it by; `screen`
+//   leaves out such buttons, inputs, lists and sliders)
 //   quit                 (also at the end of the input)
 //
 //   dotnet run --project host -- [httpPort of the stand-in, default 18080 or GAME_SERVER_PORT] [settings folder]
@@ -320,6 +322,8 @@ public static partial class HostMain
 		// a player's info screen: its sign caption is the caption (5 letters, all another player's info keeps of it,
 		// GUIPersonalInfo.Awake) and then the hint to edit one's own
 		Prefab("GUI/GUIPersonalInfo").GetComponent<GUIPersonalInfo>().m_SignCaption.text = "Sign: (tap to edit)";
+		// its signature takes the finger by a box of its own (another player's page turns it off)
+		Prefab("GUI/GUIPersonalInfo").GetComponent<GUIPersonalInfo>().m_Sign.gameObject.AddComponent<BoxCollider>();
 		// the register and first-hero screens hold one icon per Hero_Show row
 		Engine.PlaceholderArrayLengths["GUIRegister._RegisterIcons"] = 8;
 		Engine.PlaceholderArrayLengths["GUISelectHero._HeroIcons"] = 8;
@@ -352,6 +356,8 @@ public static partial class HostMain
 	// screen, click, type: what it prints
 	public static string Command(string[] word)
 	{
+		if (s_Pointer.Contains(word[0]) && word.Length > 1 && !Touchable(word[1]) || word[0] == "drag" && word.Length > 2 && !Touchable(word[2].Split(' ')[0]))
+			return "it takes no pointer (its collider is off)\n";
 		switch (word[0])
 		{
 		case "screen":
@@ -430,6 +436,22 @@ public static partial class HostMain
 		return Commands + "\n";
 	}
 
+	// the commands of the pointer (a finger on an object)
+	static readonly string[] s_Pointer = { "click", "press", "drag", "type", "submit", "choose", "slide" };
+
+	// whether the pointer reaches the object at that path: not when it has colliders and all are turned off (NGUI's ray
+	// passes it by); one with none, or none there, is left to the command
+	static bool Touchable(string path)
+	{
+		GameObject go = Resolve(path);
+		return go == null || Touchable(go);
+	}
+	static bool Touchable(GameObject go)
+	{
+		Collider[] colliders = go.GetComponents<Collider>();
+		return colliders.Length == 0 || colliders.Any(c => c.enabled);
+	}
+
 	public static string Screen()
 	{
 		StringBuilder sb = new StringBuilder();
@@ -437,19 +459,19 @@ public static partial class HostMain
 			foreach (UILabel l in root.transform.GetComponentsInChildren<UILabel>())
 				sb.Append("label  " + PathOf(l.transform) + "  " + l.text + "\n");
 		foreach (GameObject root in Engine.Roots().Where(r => r.activeSelf))
-			foreach (UIInput i in root.transform.GetComponentsInChildren<UIInput>())
+			foreach (UIInput i in root.transform.GetComponentsInChildren<UIInput>().Where(x => Touchable(x.gameObject)))
 				sb.Append("input  " + PathOf(i.transform) + "  " + i.text + "\n");
 		foreach (GameObject root in Engine.Roots().Where(r => r.activeSelf))
-			foreach (UIPopupList p in root.transform.GetComponentsInChildren<UIPopupList>())
+			foreach (UIPopupList p in root.transform.GetComponentsInChildren<UIPopupList>().Where(x => Touchable(x.gameObject)))
 				sb.Append("popup  " + PathOf(p.transform) + "  " + p.selection + "  (" + string.Join(" | ", p.items) + ")\n");
 		foreach (GameObject root in Engine.Roots().Where(r => r.activeSelf))
-			foreach (UIButton b in root.transform.GetComponentsInChildren<UIButton>())
+			foreach (UIButton b in root.transform.GetComponentsInChildren<UIButton>().Where(x => Touchable(x.gameObject)))
 				sb.Append("button " + PathOf(b.transform) + "\n");
 		foreach (GameObject root in Engine.Roots().Where(r => r.activeSelf))
 			foreach (MatrixObject c in root.transform.GetComponentsInChildren<MatrixObject>().Where(c => c.GetComponents<BoxCollider>().Length > 0))
 				sb.Append("cell   " + PathOf(c.transform) + "\n");
 		foreach (GameObject root in Engine.Roots().Where(r => r.activeSelf))
-			foreach (UISlider s in root.transform.GetComponentsInChildren<UISlider>())
+			foreach (UISlider s in root.transform.GetComponentsInChildren<UISlider>().Where(x => Touchable(x.gameObject)))
 				sb.Append("slider " + PathOf(s.transform) + "  " + s.sliderValue + "\n");
 		foreach (GameObject root in Engine.Roots().Where(r => r.activeSelf))
 			foreach (MainProOperate p in root.transform.GetComponentsInChildren<MainProOperate>())

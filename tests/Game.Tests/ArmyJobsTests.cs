@@ -341,7 +341,8 @@ public class ArmyJobsTests : SignedInTests
 			e.putInt(9000, 32);
 		});
 		GUIPersonalInfo info = (GUIPersonalInfo)Object.FindObjectOfType(typeof(GUIPersonalInfo));
-		Assert.Equal("Sign:", info.m_SignCaption.text);	// not his to edit
+		Assert.Equal("Sign:", info.m_SignCaption.text);	// not his to edit: his signature takes no typing
+		Assert.Throws<System.InvalidOperationException>(() => GameDriver.Type(HostMain.PathOf(info.m_Sign.transform), "mine"));
 		Click(info.m_ShowCity);
 		Assert.Equal(42, Request(Protocol.CW_VIEW, ActionViewRes.OP_VIEW_CITY).getInt(32));
 		// as GDCity.ResOtherCityList reads it: the first city his, the second taken from him

@@ -217,6 +217,7 @@ public class SocialJobsTests : BattleJobsTests
 		Assert.Equal(":hello", Say("hello", GDChat.CHN_WORLD));
 		Reply(Protocol.WC_CHAT_RES, e => { e.putInt(1, 1); e.putInt(0, 8); e.putLong(0); e.putInt(7, 32); e.putString("liubei"); e.putInt(0, 32); e.putString("hello"); });
 		Assert.Equal(2, chat._ChatPanel.transform.childCount);	// the help line and this one
+		Assert.Single(GameDriver.Screen().Split('\n'), l => l.StartsWith("popup ") && l.Contains("/_UIPopupList"));	// the help line's menu is off
 
 		// the league channel chosen: refused without a league, sent with one
 		UserInfo(GDUserInfo.IDX_leagueID, 0);
