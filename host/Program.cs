@@ -20,6 +20,7 @@
 //   choose <path> <item> chooses that item of the popup list at that path, as a tap on it and on the item does
 //   slide <path> <value> sets the UISlider at that path to the value (0..1), as a drag of its thumb does
 //   key <name>           presses the key (Escape, Home) for one frame
+//   scroll <amount>      turns the mouse wheel by the amount for one frame (Input's "Mouse ScrollWheel": the city zooms)
 //   platform <msg> [arg] sends the message to MainBehaviour with its string argument, as the phone's platform code does
 //                        (onAddictionQueryCallBack, onQuitGame, onEnterLogin)
 //   scene <name>         loads the scene, as the Unity editor opens one (the developer tools: Editor_Copy,
@@ -43,7 +44,7 @@ public static partial class HostMain
 {
 	public const float FrameTime = 1f / 30f;
 	const string Commands = "screen, click <path>, press <path>, drag <path> <path>, type <path> <text>, submit <path>, choose <path> <item>, "
-		+ "slide <path> <value>, key <name>, platform <message> [text], scene <name>, frames <n>, quit";
+		+ "slide <path> <value>, key <name>, scroll <amount>, platform <message> [text], scene <name>, frames <n>, quit";
 
 	// scene -> its roots (name, the game's script); each scene also holds MainBehaviour, which the game's
 	// MainProcedure prefab would carry (Pro_Base.Start and GameLevel.Start instantiate it in every scene)
@@ -421,6 +422,14 @@ public static partial class HostMain
 			Engine.SetKey(key, true);
 			Frame();
 			Engine.SetKey(key, false);
+			return "";
+		case "scroll":
+			float amount;
+			if (word.Length < 2 || !float.TryParse(word[1], NumberStyles.Float, CultureInfo.InvariantCulture, out amount))
+				return "no such amount\n";
+			Engine.SetAxis("Mouse ScrollWheel", amount);
+			Frame();
+			Engine.SetAxis("Mouse ScrollWheel", 0f);
 			return "";
 		case "platform":
 			if (word.Length < 2 || Resolve("MainBehaviour") == null)

@@ -77,6 +77,7 @@ public class GameDriver : IDisposable
 	public static void Drag(string from, string to) { Assert(Command("drag", from, to)); }
 	public static void Slide(string path, string value) { Assert(Command("slide", path, value)); }
 	public static void Key(string key) { Assert(Command("key", key)); }
+	public static void Scroll(string amount) { Assert(Command("scroll", amount)); }
 	public static void Platform(string message, string text) { Assert(Command("platform", message, text)); }
 	public static void Scene(string name) { Assert(Command("scene", name)); }
 

@@ -402,12 +402,9 @@ public class MainCityJobsTests : SignedInTests
 
 		// the wheel: out by 10, then far in, stopped at the city's nearest (13)
 		float distance = camera.m_Distance;
-		Engine.SetAxis("Mouse ScrollWheel", -0.5f);
-		Tick();
+		GameDriver.Scroll("-0.5");
 		Assert.Equal(distance + 10f, camera.m_Distance, 3);
-		Engine.SetAxis("Mouse ScrollWheel", 5f);
-		Tick();
-		Engine.SetAxis("Mouse ScrollWheel", 0f);
+		GameDriver.Scroll("5");
 		Assert.InRange(camera.m_Distance, 13f, 13.1f);	// then eased back a frame's step toward 15
 
 		// a drag over the ground moves the point looked at
