@@ -159,6 +159,8 @@ public static partial class HostMain
 		// its sign caption is the caption (5 letters, all another player's page keeps of it, GUIPersonalInfo.Awake) and then
 		// the hint to edit one's own
 		page.m_SignCaption.text = "Sign: (tap to edit)";
+		// its signature takes the finger by a box of its own (another player's page turns it off)
+		page.m_Sign.gameObject.AddComponent<BoxCollider>();
 		// the main city holds the chat (hidden until its button), whose channel list (world, league, private, speaker) tells
 		// the chat of a choice; its text input shows its text in its "Label", its nickname input shows for private lines
 		GUIChat chat = Prefab("GUI/GUIMainInLevel").Find("GUIMainBar").GetComponent<GUIMain>().m_ChatUI.GetComponent<GUIChat>();
@@ -175,6 +177,9 @@ public static partial class HostMain
 		row._UIPopupList2.items.AddRange(s_SenderMenu);
 		row._UIPopupList.transform.parent = row._UIPopupAction.transform;
 		row._UIPopupList2.transform.parent = row._UIPopupAction2.transform;
+		// each menu takes the finger by the box over its name (which a help line or one's own private line turns off)
+		row._UIPopupBox = row._UIPopupList.gameObject.AddComponent<BoxCollider>();
+		row._UIPopupBox2 = row._UIPopupList2.gameObject.AddComponent<BoxCollider>();
 		chat._ChatMessageModel.SetActive(false);
 	}
 

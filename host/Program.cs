@@ -21,11 +21,14 @@
 //   choose <path> <item> chooses that item of the popup list at that path, as a tap on it and on the item does
 //   slide <path> <value> sets the UISlider at that path to the value (0..1), as a drag of its thumb does
 //   key <name>           presses the key (Escape, Home) for one frame
+//   scroll <amount>      turns the mouse wheel by the amount for one frame (Input's "Mouse ScrollWheel": the city zooms)
 //   platform <msg> [arg] sends the message to MainBehaviour with its string argument, as the phone's platform code does
 //                        (onAddictionQueryCallBack, onQuitGame, onEnterLogin)
 //   scene <name>         loads the scene, as the Unity editor opens one (the developer tools: Editor_Copy,
 //                        Editor_Character)
 //   frames <n>           lets n frames pass before the next command
+//   (the pointer's commands refuse an object whose colliders are all turned off, as NGUI's ray passes it by; `screen`
+//   leaves out such buttons, inputs, lists and sliders)
 //   quit                 (also at the end of the input)
 //
 //   dotnet run --project host -- [httpPort of the stand-in, default 18080 or GAME_SERVER_PORT] [settings folder]
@@ -42,7 +45,7 @@ public static partial class HostMain
 {
 	public const float FrameTime = 1f / 30f;
 	const string Commands = "screen, click <path>, press <path>, drag <path> <path>, type <path> <text>, submit <path>, choose <path> <item>, "
-		+ "slide <path> <value>, key <name>, platform <message> [text], scene <name>, frames <n>, quit";
+		+ "slide <path> <value>, key <name>, scroll <amount>, platform <message> [text], scene <name>, frames <n>, quit";
 
 	// scene -> its roots (name, the game's script); each scene also holds MainBehaviour, which the game's
 	// MainProcedure prefab would carry (Pro_Base.Start and GameLevel.Start instantiate it in every scene)
@@ -292,7 +295,14 @@ public static partial class HostMain
 			"GUIMain.m_TopRightButtons:3", "GUIMain.m_ButtonTween:3", "GUIMain.m_Resource:3", "GUIMain.m_BattleOpenLabels:2",
 			"GUITaskNotice.NoticeActions:3", "GUITaskNotice.NoticeDescs:3" })
 			Engine.PlaceholderArrayLengths[field.Split(':')[0]] = int.Parse(field.Split(':')[1]);
-		Prefab("GUI/GUIMainInLevel").Find("GUIMainBar").GetComponent<GUIMain>();
+		GUIMain bar = Prefab("GUI/GUIMainInLevel").Find("GUIMainBar").GetComponent<GUIMain>();
+		// the guide tasks find the bar's corners by path: bottom right its extend button's turn and the row of its horizontal
+		// buttons, top right the shop's corner
+		Transform corner = bar.transform.Find("GUIMain_ButtomRight");
+		bar.m_ExtendTween.name = "GUIaffairs_Extend";
+		bar.m_ExtendTween.transform.parent = corner;
+		corner.Find("GUIAffairs_HorizontalButtonPanel/GUIAffairs_HorizontalButtons");
+		bar.transform.Find("GUIMain_TopRight");
 		// each task row's text sits on its button (a row not shown hides its text)
 		GUITaskNotice notice = Prefab("GUI/GUIMainInLevel").Find("GUIMainBar").GetComponent<GUIMain>().m_TaskNotice;
 		for (int i = 0; i < notice.NoticeActions.Length; i++)
@@ -343,6 +353,8 @@ public static partial class HostMain
 	// screen, click, type: what it prints
 	public static string Command(string[] word)
 	{
+		if (s_Pointer.Contains(word[0]) && word.Length > 1 && !Touchable(word[1]) || word[0] == "drag" && word.Length > 2 && !Touchable(word[2].Split(' ')[0]))
+			return "it takes no pointer (its collider is off)\n";
 		switch (word[0])
 		{
 		case "screen":
@@ -420,6 +432,14 @@ public static partial class HostMain
 			Frame();
 			Engine.SetKey(key, false);
 			return "";
+		case "scroll":
+			float amount;
+			if (word.Length < 2 || !float.TryParse(word[1], NumberStyles.Float, CultureInfo.InvariantCulture, out amount))
+				return "no such amount\n";
+			Engine.SetAxis("Mouse ScrollWheel", amount);
+			Frame();
+			Engine.SetAxis("Mouse ScrollWheel", 0f);
+			return "";
 		case "platform":
 			if (word.Length < 2 || Resolve("MainBehaviour") == null)
 				return "no such object\n";
@@ -434,6 +454,22 @@ public static partial class HostMain
 		return Commands + "\n";
 	}
 
+	// the commands of the pointer (a finger on an object)
+	static readonly string[] s_Pointer = { "click", "press", "drag", "type", "submit", "choose", "slide" };
+
+	// whether the pointer reaches the object at that path: not when it has colliders and all are turned off (NGUI's ray
+	// passes it by); one with none, or none there, is left to the command
+	static bool Touchable(string path)
+	{
+		GameObject go = Resolve(path);
+		return go == null || Touchable(go);
+	}
+	static bool Touchable(GameObject go)
+	{
+		Collider[] colliders = go.GetComponents<Collider>();
+		return colliders.Length == 0 || colliders.Any(c => c.enabled);
+	}
+
 	public static string Screen()
 	{
 		StringBuilder sb = new StringBuilder();
@@ -441,19 +477,19 @@ public static partial class HostMain
 			foreach (UILabel l in root.transform.GetComponentsInChildren<UILabel>())
 				sb.Append("label  " + PathOf(l.transform) + "  " + l.text + "\n");
 		foreach (GameObject root in Engine.Roots().Where(r => r.activeSelf))
-			foreach (UIInput i in root.transform.GetComponentsInChildren<UIInput>())
+			foreach (UIInput i in root.transform.GetComponentsInChildren<UIInput>().Where(x => Touchable(x.gameObject)))
 				sb.Append("input  " + PathOf(i.transform) + "  " + i.text + "\n");
 		foreach (GameObject root in Engine.Roots().Where(r => r.activeSelf))
-			foreach (UIPopupList p in root.transform.GetComponentsInChildren<UIPopupList>())
+			foreach (UIPopupList p in root.transform.GetComponentsInChildren<UIPopupList>().Where(x => Touchable(x.gameObject)))
 				sb.Append("popup  " + PathOf(p.transform) + "  " + p.selection + "  (" + string.Join(" | ", p.items) + ")\n");
 		foreach (GameObject root in Engine.Roots().Where(r => r.activeSelf))
-			foreach (UIButton b in root.transform.GetComponentsInChildren<UIButton>())
+			foreach (UIButton b in root.transform.GetComponentsInChildren<UIButton>().Where(x => Touchable(x.gameObject)))
 				sb.Append("button " + PathOf(b.transform) + "\n");
 		foreach (GameObject root in Engine.Roots().Where(r => r.activeSelf))
 			foreach (MatrixObject c in root.transform.GetComponentsInChildren<MatrixObject>().Where(c => c.GetComponents<BoxCollider>().Length > 0))
 				sb.Append("cell   " + PathOf(c.transform) + "\n");
 		foreach (GameObject root in Engine.Roots().Where(r => r.activeSelf))
-			foreach (UISlider s in root.transform.GetComponentsInChildren<UISlider>())
+			foreach (UISlider s in root.transform.GetComponentsInChildren<UISlider>().Where(x => Touchable(x.gameObject)))
 				sb.Append("slider " + PathOf(s.transform) + "  " + s.sliderValue + "\n");
 		foreach (GameObject root in Engine.Roots().Where(r => r.activeSelf))
 			foreach (MainProOperate p in root.transform.GetComponentsInChildren<MainProOperate>())

@@ -218,6 +218,7 @@ public class SocialJobsTests : BattleJobsTests
 		Assert.Equal(":hello", Say("hello", GDChat.CHN_WORLD));
 		Reply(Protocol.WC_CHAT_RES, e => { e.putInt(1, 1); e.putInt(0, 8); e.putLong(0); e.putInt(7, 32); e.putString("liubei"); e.putInt(0, 32); e.putString("hello"); });
 		Assert.Equal(2, chat._ChatPanel.transform.childCount);	// the help line and this one
+		Assert.Single(GameDriver.Screen().Split('\n'), l => l.StartsWith("popup ") && l.Contains("/_UIPopupList"));	// the help line's menu is off
 
 		// the league channel chosen: refused without a league, sent with one
 		UserInfo(GDUserInfo.IDX_leagueID, 0);
@@ -248,6 +249,12 @@ public class SocialJobsTests : BattleJobsTests
 		Speakers(1);
 		Assert.Equal(":all hail", Say("all hail", GDChat.CHN_SPEAKER));
 		Speakers(0);
+
+		// closed: nothing stands at "Main/UICamera/GUIMainBar", so no second main bar asks the city's state again
+		int sent = m_Server.Requests.Length;
+		Click(chat._Close);
+		Assert.DoesNotContain("Main/UICamera", GameDriver.Screen());
+		Assert.Null(WaitFor(Protocol.CW_PVP, 101, 300, sent));
 		NoErrors();
 	}
 
