@@ -167,6 +167,9 @@ public static partial class HostMain
 	{
 		MatrixContainer grid = level.m_MatrixContainer;
 		grid.matrixType = type;
+		// the formation scene names its container "MatirxContainer" (the guide's Task_8 finds "GameLevel_Tactic/MatirxContainer/Matrix_12")
+		if (type == MT_TYPE.MT_SELF)
+			grid.name = "MatirxContainer";
 		// the camps: the attackers "c0", the defenders "c1"; the level's is the player's side (AtkHeroAi, DefHeroAi: "c0" is one's own)
 		level.m_AtkContainer.mCamp = "c0";
 		level.m_DefContainer.mCamp = "c1";
@@ -278,13 +281,14 @@ public static partial class HostMain
 
 	// the prefabs as far as the code shows them: the GUI system's game panel is its "GameCamera" (Task_3 finds
 	// "GUISystem(Clone)/GameCamera/GUIMainInLevel(Clone)/GUIMainBar/..."); its back and base panels sit under a camera
-	// of their own, the layer GUISystem hides and shows (BasePanel.transform.parent, getUICamera); the main city's screen
+	// of their own, "UICamera", the layer GUISystem hides and shows (BasePanel.transform.parent, getUICamera; the guide
+	// tasks find "GUISystem(Clone)/UICamera/BasePanel/GUIHeroList(Clone)"...); the main city's screen
 	// holds its hub bar GUIMainBar with GUIMain; a level's story (GUIStory) holds one player per story state, in the
 	// order Story_BaseInfo.Gen numbers them
 	static void ShapePrefabs()
 	{
 		Transform gui = Prefab("GUI/Logic/GUISystem");
-		Transform camera = gui.Find("BaseCamera");
+		Transform camera = gui.Find("UICamera");
 		camera.GetComponent<Camera>();
 		gui.Find("BackPanel").parent = camera;
 		gui.Find("BasePanel").parent = camera;

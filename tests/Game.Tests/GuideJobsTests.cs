@@ -114,5 +114,6 @@ public class GuideJobsTests : SignedInTests
 		Accept(2);
 		Assert.Equal(2, Task.GetAcceptTask(0).id);
 		Assert.Equal(1, Task.GetAcceptSize());
+		NoErrors();
 	}
 }
