@@ -20,6 +20,8 @@ public static partial class HostMain
 		UIButton[] scenes = selector.GetComponent<GUIEmbattleSelector>().m_SceneSelect;
 		for (int i = 0; i < scenes.Length; i++)
 			scenes[i].transform.parent = selector.Find((i == 0 ? "GUIEmbattle_Selector_InWall" : "GUIEmbattle_Selector_" + i) + "/GUIembattle_Selector_Icon_Panel");
+		// its caption, where the guide (Task_8) hangs its label
+		selector.Find("GUIEmbattle_Caption");
 		// each formation's panel holds its power and its 3 slots (main, 2 vice); the hero list window, hidden until a slot
 		// opens it, holds the list (its rows), the hero in the slot (his fall back) and the close button
 		GUIEmbattleSelector embattle = selector.GetComponent<GUIEmbattleSelector>();

@@ -325,6 +325,9 @@ public static partial class HostMain
 			emBattle.m_TacticsAttribute[i].transform.parent = emBattleBar.Find("Tactics_" + i);
 		}
 		emBattle.m_BombContrainer.parent = emBattleBar.Find("BombPanel");
+		// the troops' bar and the arrange window, where the guide (Task_8) hangs its label and text
+		emBattleBar.Find("GUIWarriorSelectBar");
+		emBattleBar.Find("GUIWarriorArrangeBar/GUIWarriorArrange");
 		// the register and first-hero screens hold one icon per Hero_Show row
 		Engine.PlaceholderArrayLengths["GUIRegister._RegisterIcons"] = 8;
 		Engine.PlaceholderArrayLengths["GUISelectHero._HeroIcons"] = 8;
