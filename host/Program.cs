@@ -291,7 +291,15 @@ public static partial class HostMain
 			"GUIMain.m_TopRightButtons:3", "GUIMain.m_ButtonTween:3", "GUIMain.m_Resource:3", "GUIMain.m_BattleOpenLabels:2",
 			"GUITaskNotice.NoticeActions:3", "GUITaskNotice.NoticeDescs:3" })
 			Engine.PlaceholderArrayLengths[field.Split(':')[0]] = int.Parse(field.Split(':')[1]);
-		Prefab("GUI/GUIMainInLevel").Find("GUIMainBar").GetComponent<GUIMain>();
+		GUIMain bar = Prefab("GUI/GUIMainInLevel").Find("GUIMainBar").GetComponent<GUIMain>();
+		// the battle choice, hidden until the battle button shows it, holds the PVP, campaign and bounty buttons (15, 16,
+		// 18: SelectGame) and its close button; the PVP's and the bounty's "opens at level" label (UI_Limit 31, 33) each on its button
+		Under(bar.m_BattleSelect.transform, bar.m_SystemButton[15], bar.m_SystemButton[16], bar.m_SystemButton[18], bar.m_CloseBattleSelect);
+		Under(bar.m_SystemButton[15], bar.m_BattleOpenLabels[0]);
+		Under(bar.m_SystemButton[18], bar.m_BattleOpenLabels[1]);
+		bar.m_BattleOpenLabels[0].text = "Opens at level " + DBCManager.getDBC("UI_Limit").getRecord(31).get("level").strVal();
+		bar.m_BattleOpenLabels[1].text = "Opens at level " + DBCManager.getDBC("UI_Limit").getRecord(33).get("level").strVal();
+		bar.m_BattleSelect.SetActive(false);
 		// each task row's text sits on its button (a row not shown hides its text)
 		GUITaskNotice notice = Prefab("GUI/GUIMainInLevel").Find("GUIMainBar").GetComponent<GUIMain>().m_TaskNotice;
 		for (int i = 0; i < notice.NoticeActions.Length; i++)

@@ -335,6 +335,11 @@ public class MainCityJobsTests : SignedInTests
 	{
 		GUIMain main = (GUIMain)UnityEngine.Object.FindObjectOfType(typeof(GUIMain));	// the main city's hub bar
 		Assert.NotNull(WaitFor(Protocol.CW_PVP, GDWanted.OP_REWARD_CHECK));	// asked for as it shows
+		// the battle button (open at level 1) shows the battle choice, its PVP, campaign and bounty buttons hidden until then
+		UserInfo(GDUserInfo.IDX_level, 1);
+		Assert.False(OnScreen(main.m_SystemButton[15]));
+		Click(main.m_Battle.gameObject);
+		Assert.True(OnScreen(main.m_SystemButton[15]) && OnScreen(main.m_SystemButton[16]) && OnScreen(main.m_SystemButton[18]));
 		UserInfo(GDUserInfo.IDX_level, 0, GDUserInfo.IDX_gold, 1234);
 		Assert.Equal("1234", main.m_Resource[0].text);
 		Click(main.m_SystemButton[13].gameObject);
@@ -345,6 +350,7 @@ public class MainCityJobsTests : SignedInTests
 		Assert.NotNull(WaitFor(Protocol.CW_MISSION, GDResource.OP_HARVEST_INFO));
 
 		// PVP opens at level 1: before, its button says so
+		Assert.Equal(new[] { "Opens at level 1" }, Shown("m_BattleOpenLabels_0"));
 		Click(main.m_SystemButton[15].gameObject);
 		Assert.Equal(38, GameData.Message._MessageID);
 		Assert.Equal("1", GameData.Message.getParam(0));
@@ -379,11 +385,12 @@ public class MainCityJobsTests : SignedInTests
 
 		// a tap on the ground between the buildings hits nothing; on the battle building it shows the bar's battle choice;
 		// on the army's, the army screen
-		Click(main.m_CloseBattleSelect.gameObject);
 		GameDriver.Drag("Ground", "Ground");
-		Assert.False(main.m_BattleSelect.activeSelf);
+		Assert.False(OnScreen(main.m_CloseBattleSelect));
 		GameDriver.Drag(GameDriver.PathOf("BattlePro"), GameDriver.PathOf("BattlePro"));
-		Assert.True(main.m_BattleSelect.activeSelf);
+		Assert.True(OnScreen(main.m_SystemButton[16]));
+		Click(main.m_CloseBattleSelect.gameObject);
+		Assert.False(main.m_BattleSelect.activeSelf);
 		GameDriver.Drag(GameDriver.PathOf("ArmPro"), GameDriver.PathOf("ArmPro"));
 		Tick();
 		Assert.Equal("GUIArmy", GUISystem.getCurrentLayer().LayerName);

@@ -12,7 +12,9 @@ public class PvpJobsTests : BattleJobsTests
 		if (mode == GDInvade.modeMatch)
 		{
 			GUISystem.GoBackToMain();
-			Click(((GUIMain)Object.FindObjectOfType(typeof(GUIMain))).m_SystemButton[15]);
+			GUIMain main = (GUIMain)Object.FindObjectOfType(typeof(GUIMain));
+			Click(main.m_Battle);	// the battle choice holds the button
+			Click(main.m_SystemButton[15]);
 		}
 		else
 			GameData.Invade.EnterBattle(mode, 7, GDInvade.BattleType_Direct, -1, 3, 2);

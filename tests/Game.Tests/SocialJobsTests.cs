@@ -117,6 +117,7 @@ public class SocialJobsTests : BattleJobsTests
 	public void BlacklistAPlayerByNameAndTakeOneOff()
 	{
 		UserInfo(GDUserInfo.IDX_level, 5);
+		Click(((GUIMain)UnityEngine.Object.FindObjectOfType(typeof(GUIMain))).m_Battle);	// the battle choice holds the plunder's button
 		Click(FromCity(15, "GUIBattle").GetComponent<GUIBattle>().m_ShowBlackList);	// the plunder's preparation
 		Pump(() => false, 3);
 		GUIBlacklist screen = (GUIBlacklist)UnityEngine.Object.FindObjectOfType(typeof(GUIBlacklist));
