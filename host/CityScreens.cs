@@ -30,6 +30,13 @@ public static partial class HostMain
 			buff.m_Buffs[i] = buff.transform.Find("m_Buffs_" + i).GetComponent<UIButton>();
 			buff.m_Buffs[i].gameObject.SetActive(false);
 		}
+		// the notices' roll: its label rolls through the clipped panel, as wide as the screen (800: the UI is 800 x 480,
+		// GUIHud), from the panel's right edge, in a font of 24 (a line of the chat's 30 high input)
+		GUINotice notice = Prefab("GUI/GUINotice").GetComponent<GUINotice>();
+		notice._Panel.clipRange = new Vector4(0, 0, 800, 30);
+		notice._RollNotice.transform.parent = notice._Panel.transform;
+		notice._RollNotice.transform.localPosition = new Vector3(400, 0, 0);
+		notice._RollNotice.transform.localScale = new Vector3(24, 24, 1);
 		// the power effect's increment fades in and out and rises
 		GameObject increment = Prefab("GUI/Effect_Power").GetComponent<Effect_Power>().m_Increment;
 		increment.AddComponent<TweenAlpha>();

@@ -114,8 +114,11 @@ public class MainCityJobsTests : SignedInTests
 		Pump(() => (notice = UnityEngine.Object.FindObjectOfType(typeof(GUINotice)) as GUINotice) != null && notice._RollNotice.text == "董卓进京");
 		Assert.Equal("董卓进京", notice._RollNotice.text);
 		Assert.False(notice._CenterNotice.gameObject.activeSelf);
-		for (int i = 0; i < 5; i++)
-			Tick();
+		// it rolls from the clipped panel's right edge across it, 50 a second, and ends once past its left edge
+		Assert.InRange(notice._RollNotice.transform.localPosition.x, notice._Panel.clipRange.z / 2 - 5, notice._Panel.clipRange.z / 2);
+		Engine.Run(10, 1f);
+		Assert.True(notice != null && OnScreen(notice._RollNotice));
+		Engine.Run(10, 1f);
 		Assert.Null(UnityEngine.Object.FindObjectOfType(typeof(GUINotice)));
 
 		// a shake broadcast rolls too and goes into the shake event's list
