@@ -12,12 +12,15 @@ public static partial class HostMain
 		Engine.AddSceneRoot("Main", "MusicControl", typeof(MusicControl));
 		for (int id = 0; id < 10; id++)
 			Engine.AddSceneRoot("City_" + id, "Ground", typeof(CityGround));
-		// the counts a placeholder cannot know: the hero screen's 6 tabs, the 4 ways of fostering (Foster table) and their
-		// costs, a hero's 6 war souls; the promotion window's 11 attributes; combining's 4 aptitudes rebuilt, the 2 shares
-		// of an inheritance (each its notice and cost)
-		foreach (string field in new[] { "GUIHero.m_ToInterface:6", "GUIDevelop.m_DevelopSelect:4", "GUIDevelop.m_Cost:4",
-			"GUIWarriorSoul.m_Slots:6", "GUIHeroList_GradeUp.m_Attributes:11", "GUICombine.m_Attributes:4", "GUICombine.m_AttributeBars:4",
-			"GUICombine.m_InheritLevel:2", "GUICombine.m_InheritNotice:2", "GUICombine.m_CostInherit:2" })
+		// the counts a placeholder cannot know: the hero screen's 6 tabs, a hero's 4 skills (_HeroSkillInfo.avalidSkillNum),
+		// the 4 ways of fostering (Foster table) and their costs, the 4 aptitudes fostered (now and new), a hero's 6 war
+		// souls; the promotion window's 11 attributes and its 4 items needed (SetHero); combining's 4 aptitudes rebuilt, the
+		// 2 shares of an inheritance (each its notice and cost); the settings' 7 buttons (ToInterface 0-6)
+		foreach (string field in new[] { "GUIHero.m_ToInterface:6", "GUISkill.m_Skills:4", "GUIDevelop.m_DevelopSelect:4", "GUIDevelop.m_Cost:4",
+			"GUIDevelop.m_AptitudeCurrent:4", "GUIDevelop.m_AptitudeNew:4", "GUIWarriorSoul.m_Slots:6", "GUIHeroList_GradeUp.m_Attributes:11",
+			"GUIHeroList_GradeUp.m_ItemNeeds:4", "GUIHeroList_GradeUp.m_ItemNeedsNum:4", "GUIHeroList_GradeUp.m_ItemNeedsButton:4",
+			"GUIHeroList_GradeUp.m_ItemNeedBKs:4", "GUICombine.m_Attributes:4", "GUICombine.m_AttributeBars:4",
+			"GUICombine.m_InheritLevel:2", "GUICombine.m_InheritNotice:2", "GUICombine.m_CostInherit:2", "GUIConfiguration.m_ToInterface:7" })
 			Engine.PlaceholderArrayLengths[field.Split(':')[0]] = int.Parse(field.Split(':')[1]);
 		// the main city's screen holds the player's info bar, the system notices' icons and the buff icons (reduced
 		// revenue: safe time, anti-addiction; hidden until they apply)
@@ -65,6 +68,17 @@ public static partial class HostMain
 		hero.m_GUISkill.m_CostItemNum.transform.parent = cost;
 		foreach (UIButton button in new[] { hero.m_GUITactics.m_Learn, hero.m_GUITactics.m_LevelUp })
 			button.transform.parent = hero.m_GUITactics.transform.Find(button.name + "_Box");
+		// each skill's button is its row of the skill list (GUISkill_<i>: icon, mark, level)
+		for (int i = 0; i < hero.m_GUISkill.m_Skills.Length; i++)
+			hero.m_GUISkill.m_Skills[i].transform.parent = hero.m_GUISkill.m_SkillList.Find("GUISkill_" + i);
+		// the fuse-all rank is chosen among the souls' 5 qualities (SelectRank), the first one chosen
+		UIPopupList rank = hero.m_GUISoul.m_RankSelector;
+		rank.items.AddRange(Enumerable.Range(0, 5).Select(i => Dic.get("soul_quality_" + i)));
+		rank.selection = rank.items[0];
+		// the promotion window (GUIHero_GradeUp): each needed item's button sits on its icon (an item not needed hides both)
+		GUIHeroList_GradeUp gradeUp = Prefab("GUI/GUIHero_GradeUp").GetComponent<GUIHeroList_GradeUp>();
+		for (int i = 0; i < gradeUp.m_ItemNeedsButton.Length; i++)
+			gradeUp.m_ItemNeedsButton[i].transform.parent = gradeUp.m_ItemNeeds[i].transform;
 		// the slots of the bags and of the heroes hold their index and whether they lie in the bag
 		for (int i = 0; i < hero.m_GUISoul.m_Slots.Length; i++)
 			HoldIndex(hero.m_GUISoul.m_Slots[i], i, false);
@@ -86,6 +100,9 @@ public static partial class HostMain
 		HoldIndex(combine._CombineListModel, 0, true);
 		foreach (Transform[] slots in new[] { combine.m_CombineSlots, combine.m_RebuildSlots, combine.m_InheritSlots })
 			slots[0].name = "GUICombine_HeroList_0";
+		// the inheritance's two notices, with the shares the first way gives (level 0; the second gives 100: SelectInheritLevel)
+		combine.m_InheritNotice[0].text = "Level passed on: 80%";
+		combine.m_InheritNotice[1].text = "Growth passed on: 50%";
 		combine.m_TweenCombine = StillTween(combine.m_AlphaCombine.transform.Find("m_TweenCombine"));
 		combine.m_TweenRebuild = StillTween(combine.m_AlphaRebuild.transform.Find("m_TweenRebuild"));
 		combine.m_TweenInherit = StillTween(combine.m_AlphaInherit.transform.Find("m_TweenInherit"));

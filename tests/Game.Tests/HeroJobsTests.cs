@@ -66,6 +66,9 @@ public class HeroJobsTests : SignedInTests
 		GUIHeroList_GradeUp gradeUp = (GUIHeroList_GradeUp)UnityEngine.Object.FindObjectOfType(typeof(GUIHeroList_GradeUp));
 		Assert.EndsWith("5", gradeUp.m_Attributes[0].text);	// force after the promotion (Grade table)
 		Assert.StartsWith("[FF0000]", gradeUp.m_CostGold.text);	// 10 gold is not enough: shown in red
+		// 4 places for the items needed: the grade's 2 shown with their buttons, the others hidden
+		Assert.Equal(4, gradeUp.m_ItemNeedsButton.Length);
+		Assert.Equal(new[] { true, true, false, false }, gradeUp.m_ItemNeedsButton.Select(b => OnScreen(b)));
 
 		Click(gradeUp.m_GradeUp);
 		Assert.Equal(701, WaitFor(Protocol.CW_HERO, GDUnit.OP_GRADE_UP).Event.getInt(GDUnit.Bit_ServerID));
@@ -137,6 +140,7 @@ public class HeroJobsTests : SignedInTests
 	public void J15_ASkillIsLevelledAFailureIsToldAndTheSkillsAreReset()
 	{
 		GUISkill skill = HeroTab(0).m_GUISkill;
+		Assert.Equal(4, skill.m_Skills.Length);	// a hero's 4 skills
 		Click(skill.m_Skills[2]);
 		Click(skill.m_SkillLevelUp);
 		NetEvent up = WaitFor(Protocol.CW_HERO, GDUnit.OP_SKILL_LEVEL_UP).Event;
@@ -177,6 +181,7 @@ public class HeroJobsTests : SignedInTests
 		Foster(ActionHeroData.OP_FOSTER, 12, 4, 5, 6);
 		Assert.EndsWith("[00FF00]12[-]", develop.m_AptitudeNew[0].text);	// better than the 10 it has: green
 		Assert.EndsWith("[FF0000]4[-]", develop.m_AptitudeNew[1].text);		// worse: red
+		Assert.Equal(4, develop.m_AptitudeNew.Length);
 
 		Click(develop.m_Save);
 		Assert.Equal(701, WaitFor(Protocol.CW_HERO, GDUnit.OP_FOSTER_OK).Event.getInt(GDUnit.Bit_ServerID));
@@ -359,6 +364,9 @@ public class HeroJobsTests : SignedInTests
 
 		// a lower hero's growth passed on to the main one: asked first, then sent with the share chosen (80%)
 		Click(combine.m_ToInherit);
+		Click(combine.m_InheritLevel[1]);	// the second way passes all on, as its notices say
+		Assert.Equal(new[] { "Level passed on: 100%", "Growth passed on: 100%" }, combine.m_InheritNotice.Select(n => n.text));
+		Click(combine.m_InheritLevel[0]);
 		Drag(Item(list, "_CombineListModel", 5).gameObject, combine.m_InheritSlots[0].gameObject);
 		Drag(Item(list, "_CombineListModel", 1).gameObject, combine.m_InheritSlots[1].gameObject);
 		Click(combine.m_Inherit);
@@ -510,6 +518,9 @@ public class HeroJobsTests : SignedInTests
 		Assert.EndsWith(" 45", soul.m_TotalSoulValue.text);
 		Click(soul.m_FuseOneKey);
 		Assert.Equal(0, Request(Protocol.CW_BATTLE_SOUL, GDWarriorSoul.OP_FUSE_ALL).getInt(3));
+		GameDriver.Choose(HostMain.PathOf(soul.m_RankSelector.transform), Dic.get("soul_quality_1"));	// of the 5 ranks, the second
+		Click(soul.m_FuseOneKey);
+		Assert.Equal(1, Request(Protocol.CW_BATTLE_SOUL, GDWarriorSoul.OP_FUSE_ALL).getInt(3));
 		Click(soul.m_Sort);
 		Assert.Equal(GDBag.Bag_Soul, Request(Protocol.CW_ITEM, GDBag.OP_SORT).getInt(2));
 		NoErrors();

@@ -304,6 +304,7 @@ public class MainCityJobsTests : SignedInTests
 		GUISystem.Open("GUIConfiguration");
 		Tick();
 		GUIConfiguration settings = (GUIConfiguration)GUISystem.getCurrentLayer();
+		Assert.Equal(7, settings.m_ToInterface.Length);	// one per ToInterface case
 		Click(settings.m_ToInterface[0].gameObject);
 		GameDriver.Slide(GameDriver.PathOf("_MusicSlider"), "0.25");
 		GameDriver.Slide(GameDriver.PathOf("_SoundSlider"), "0.4");
