@@ -40,6 +40,9 @@ public static partial class HostMain
 			Tab<GUIEvent_Shake>(hub, "GUIEvent_Shake"), Tab<GUIEvent_Energy>(hub, "GUIEvent_Energy"), Tab<GUIEvent_TurnTable>(hub, "GUIEvent_TurnTable"),
 			Tab<GUIEvent_DailyTask>(hub, "GUIEvent_DailyTask"), Tab<GUIEvent_PersonalBoss>(hub, "GUIEvent_PersonalBoss"),
 			Tab<GUIevent_Defend>(hub, "GUIEvent_Defend"), Tab<GUIEvent_WorldBoss>(hub, "GUIEvent_WorldBoss") };
+		// the sign-in's total bar: a step from 0 to each day of the longest month (31, Sign_Reward's days) and one for each
+		// of the 3 reward points passed on the way (RefreshTotalSign): 35
+		hub.Find("GUIEvent_DailyReward").GetComponent<GUIEvent_DailyReward>().m_TotalSignBar.numberOfSteps = 35;
 		// the turntable's award window, hidden until a win; closed, it lets the wheel go on (its tween calls PopNext at either end)
 		GUITurnTable table = Prefab("GUI/GUITurnTable").GetComponent<GUITurnTable>();
 		table.m_Reward.gameObject.SetActive(false);

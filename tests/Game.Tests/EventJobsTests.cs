@@ -71,6 +71,7 @@ public class EventJobsTests : SignedInTests
 		Request(Protocol.CW_ACT_DAILYREWARD, Event_DailyReward.OP_SIGNIN);
 		Reply(Protocol.WC_ACT_DAILYREWARD_RES, e => Ok(e, 0));
 		Assert.Equal("Sign total1Day", Label(tab, "m_TotalSign"));
+		Assert.Equal(1f / 34, tab.GetComponent<GUIEvent_DailyReward>().m_TotalSignBar.sliderValue, 4);	// a step of 34
 
 		// a missed day costs money: confirm, the server signs day 3
 		Click(tab, "m_AddSign");
