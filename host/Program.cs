@@ -293,13 +293,26 @@ public static partial class HostMain
 		gui.Find("BackPanel").parent = camera;
 		gui.Find("BasePanel").parent = camera;
 		gui.Find("GamePanel").name = "GameCamera";
-		// the main city's bar: 24 system buttons, 9 across, 3 down, 3 top right (one per place the code has for them),
-		// 3 tweens, 3 resources, 2 battle labels; its task notice one row per task it notices (NoticeTasks: 3)
-		foreach (string field in new[] { "GUIMain.m_SystemButton:24", "GUIMain.m_HorizonButtons:9", "GUIMain.m_VerticalButtons:3",
-			"GUIMain.m_TopRightButtons:3", "GUIMain.m_ButtonTween:3", "GUIMain.m_Resource:3", "GUIMain.m_BattleOpenLabels:2",
+		// the main city's bar: 24 system buttons (one per place SelectGame has), 3 tweens, 3 resources, 2 battle labels; its
+		// task notice one row per task it notices (NoticeTasks: 3)
+		foreach (string field in new[] { "GUIMain.m_SystemButton:24", "GUIMain.m_HorizonButtons:0", "GUIMain.m_VerticalButtons:0",
+			"GUIMain.m_TopRightButtons:0", "GUIMain.m_ButtonTween:3", "GUIMain.m_Resource:3", "GUIMain.m_BattleOpenLabels:2",
 			"GUITaskNotice.NoticeActions:3", "GUITaskNotice.NoticeDescs:3" })
 			Engine.PlaceholderArrayLengths[field.Split(':')[0]] = int.Parse(field.Split(':')[1]);
 		GUIMain bar = Prefab("GUI/GUIMainInLevel").Find("GUIMainBar").GetComponent<GUIMain>();
+		// its rows and its mail button are system buttons, in the order CheckGUISwich shows them by their GUISwitch: across
+		// hero 0, army 2, formations 3, league 8, gacha 5, combine 1, souls 4, resource 6, bag 7; down ranks 10, friends 19;
+		// top right mall 13, events 14, rewards 17; the mail 20. Places 9, 11 and 22 are empty (Start skips an empty one)
+		bar.m_HorizonButtons = new[] { 0, 2, 3, 8, 5, 1, 4, 6, 7 }.Select(i => bar.m_SystemButton[i]).ToArray();
+		bar.m_VerticalButtons = new[] { 10, 19 }.Select(i => bar.m_SystemButton[i]).ToArray();
+		bar.m_TopRightButtons = new[] { 13, 14, 17 }.Select(i => bar.m_SystemButton[i]).ToArray();
+		UnityEngine.Object.Destroy(bar.m_Mail.gameObject);
+		bar.m_Mail = bar.m_SystemButton[20];
+		foreach (int i in new[] { 9, 11, 22 })
+		{
+			UnityEngine.Object.Destroy(bar.m_SystemButton[i].gameObject);
+			bar.m_SystemButton[i] = null;
+		}
 		// the guide tasks find the bar's corners by path: bottom right its extend button's turn and the row of its horizontal
 		// buttons, top right the shop's corner
 		Transform corner = bar.transform.Find("GUIMain_ButtomRight");

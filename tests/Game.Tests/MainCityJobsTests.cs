@@ -339,6 +339,8 @@ public class MainCityJobsTests : SignedInTests
 	{
 		GUIMain main = (GUIMain)UnityEngine.Object.FindObjectOfType(typeof(GUIMain));	// the main city's hub bar
 		Assert.NotNull(WaitFor(Protocol.CW_PVP, GDWanted.OP_REWARD_CHECK));	// asked for as it shows
+		// each button of the bar is a system's (its rows are system buttons): none that nothing handles
+		Assert.DoesNotMatch(@"GUIMainBar/(m_\w+Buttons_\d|m_SystemButton_(9|11|22)|m_Mail)\n", GameDriver.Screen());
 		// the battle button (open at level 1) shows the battle choice, its PVP, campaign and bounty buttons hidden until then
 		UserInfo(GDUserInfo.IDX_level, 1);
 		Assert.False(OnScreen(main.m_SystemButton[15]));
