@@ -106,18 +106,28 @@ public class UIDraggablePanel : MonoBehaviour
 	Vector3 Restrict(Vector3 dragged)
 	{
 		UIPanel panel = UIPanel.Of(this);
-		UIWidget[] widgets = GetComponentsInChildren<UIWidget>();
-		if (panel == null || widgets.Length == 0)
+		Vector3 min, max;
+		if (!Bounds(panel, out min, out max))
 			return -dragged;
-		Vector3 min = panel.PositionOf(widgets[0].transform), max = min;
+		Vector4 clip = panel.clipRange;
+		return new Vector3(Back(min.x, max.x, clip.x, clip.z, dragged.x), Back(min.y, max.y, clip.y, clip.w, dragged.y), 0f);
+	}
+
+	// The corners of the contents (the active widgets below) in the panel's space; false when there are none.
+	bool Bounds(UIPanel panel, out Vector3 min, out Vector3 max)
+	{
+		UIWidget[] widgets = GetComponentsInChildren<UIWidget>();
+		min = max = Vector3.zero;
+		if (panel == null || widgets.Length == 0)
+			return false;
+		min = max = panel.PositionOf(widgets[0].transform);
 		foreach (UIWidget w in widgets)
 		{
 			Vector3 p = panel.PositionOf(w.transform);
 			min = new Vector3(Math.Min(min.x, p.x), Math.Min(min.y, p.y), 0f);
 			max = new Vector3(Math.Max(max.x, p.x), Math.Max(max.y, p.y), 0f);
 		}
-		Vector4 clip = panel.clipRange;
-		return new Vector3(Back(min.x, max.x, clip.x, clip.z, dragged.x), Back(min.y, max.y, clip.y, clip.w, dragged.y), 0f);
+		return true;
 	}
 
 	static float Back(float min, float max, float centre, float size, float dragged)
@@ -135,16 +145,9 @@ public class UIDraggablePanel : MonoBehaviour
 	public void SetDragAmount(float x, float y, bool updateScrollbars)
 	{
 		UIPanel panel = UIPanel.Of(this);
-		UIWidget[] widgets = GetComponentsInChildren<UIWidget>();
-		if (panel == null || widgets.Length == 0)
+		Vector3 min, max;
+		if (!Bounds(panel, out min, out max))
 			return;
-		Vector3 min = panel.PositionOf(widgets[0].transform), max = min;
-		foreach (UIWidget w in widgets)
-		{
-			Vector3 p = panel.PositionOf(w.transform);
-			min = new Vector3(Math.Min(min.x, p.x), Math.Min(min.y, p.y), 0f);
-			max = new Vector3(Math.Max(max.x, p.x), Math.Max(max.y, p.y), 0f);
-		}
 		Vector4 clip = panel.clipRange;
 		float cx = (max.x - min.x > clip.z) ? min.x + clip.z / 2f + (max.x - min.x - clip.z) * x : clip.x;
 		float cy = (max.y - min.y > clip.w) ? max.y - clip.w / 2f - (max.y - min.y - clip.w) * y : clip.y;
