@@ -114,6 +114,30 @@ public class GuideJobsTests : SignedInTests
 		Accept(2);
 		Assert.Equal(2, Task.GetAcceptTask(0).id);
 		Assert.Equal(1, Task.GetAcceptSize());
+
+		// a guide beyond the sixth: the task before it (96) finished, the mall's Task_97 is asked for and accepted, its
+		// notice shows its count; "go on" opens the mall, where its guide leads to the mechanism tab and its first row
+		evt = Mission(GDTask.OP_UPDATE);
+		evt.putInt(0, 1);
+		evt.putInt(1, 1);
+		for (int i = 0; i < GDTask.MAX_MISSION_NUM; i++)
+			evt.putInt(i == 96 ? 1 : 0, 1);
+		evt.putInt(0, 1);
+		Send(evt);
+		Accept(97);
+		Assert.Equal(new[] { "Mission notice 2", "Mission notice 97 [FFFF00]0/1[-]" }, Shown("/m_TaskNotice/NoticeActions_"));
+		Click(bar.NoticeActions[1]);
+		Pump(() => false, 1);
+		Click(((GUITaskInfomation)UnityEngine.Object.FindObjectOfType(typeof(GUITaskInfomation))).GoOn);
+		Pump(() => false, 10);
+		GUIMall mall = (GUIMall)UnityEngine.Object.FindObjectOfType(typeof(GUIMall));
+		Assert.Equal("GUIMall", GUISystem.getCurrentLayer().LayerName);
+		Click(mall.m_ToMechanism);
+		Pump(() => false, 10);
+		Assert.Equal(2, mall.GetCurrentInterface());
+		// its thunder bought: submitted, its guide taken down
+		Progress(97);
+		Submit(97);
 		NoErrors();
 	}
 }
