@@ -65,7 +65,7 @@ public static partial class HostMain
 		// sweep), a lost city's (its taker; attack, bounty, ransom) and the description (the stage's gains, bosses and
 		// items, each item's icon on its button)
 		Under(copy.m_InfomationBar[0].transform, copy.m_Stage.Concat<Component>(copy.m_StageSelect).Concat(copy.m_StageBackground)
-			.Concat(new Component[] { copy.m_StartBattle, copy.m_Rush, copy.m_StaminaCost, copy.m_InfoName }).ToArray());
+			.Concat(new Component[] { copy.m_StaminaCost, copy.m_InfoName }).ToArray());
 		Under(copy.m_InfomationBar[1].transform, copy.m_InfoName1, copy.m_AtkAttack, copy.m_AtkWanted, copy.m_Ransom);
 		Under(copy.m_DescriptionBar.transform, copy.m_DescBoss.Concat<Component>(copy.m_DescItems).Concat(copy.m_DescItemBKs).Concat(copy.m_DescItemNames)
 			.Concat(new Component[] { copy.m_DescIcon, copy.m_DescName, copy.m_DescDesc, copy.m_DescGoldGet, copy.m_DescJadeGet,
@@ -74,6 +74,31 @@ public static partial class HostMain
 			copy.m_DescItemIcons[i].transform.parent = copy.m_DescItems[i].transform;
 		foreach (GameObject bar in copy.m_InfomationBar.Concat(new[] { copy.m_DescriptionBar }))
 			bar.SetActive(false);
+		// where the guides find them (Task_1, Task_4): the cities in the map at the lower layer's centre ("GUICopyLayerDowner/
+		// GUICopy_Center/GUICopy_Map/GUICopy_CityList/GUICopy_City_0"), the bars at the upper layer's bottom ("GUICopyLayerUpper/
+		// GUICopy_Bottom/GUICopy_InfomationBar_0"), the first two stages the camp's and the gate's, each stage holding its mark
+		// ("GUICopy_City_AtkCamp/Select"); the start and the sweep at its bottom right ("GUICopyLayerUpper/GUICopy_ButtomRight/
+		// GUICopy_StartBattle"), hidden until a chosen stage can be fought (SwitchTweenState shows them)
+		copy.m_Map.name = "GUICopy_Map";
+		copy.m_Map.parent = map.Find("GUICopyLayerDowner/GUICopy_Center");
+		copy.m_CityList.name = "GUICopy_CityList";
+		copy.m_CityList.parent = copy.m_Map;
+		for (int i = 0; i < copy.m_InfomationBar.Length; i++)
+		{
+			copy.m_InfomationBar[i].name = "GUICopy_InfomationBar_" + i;
+			copy.m_InfomationBar[i].transform.parent = map.Find("GUICopyLayerUpper/GUICopy_Bottom");
+		}
+		copy.m_Stage[0].name = "GUICopy_City_AtkCamp";
+		copy.m_Stage[1].name = "GUICopy_City_AtkGate";
+		for (int i = 0; i < copy.m_Stage.Length; i++)
+		{
+			copy.m_StageSelect[i].name = "Select";
+			copy.m_StageSelect[i].transform.parent = copy.m_Stage[i].transform;
+		}
+		Under(map.Find("GUICopyLayerUpper/GUICopy_ButtomRight"), copy.m_StartBattle, copy.m_Rush);
+		copy.m_StartBattle.name = "GUICopy_StartBattle";
+		copy.m_StartBattle.gameObject.SetActive(false);
+		copy.m_Rush.gameObject.SetActive(false);
 		// a sweep's reward row (a hidden template; each reward a copy of it): its caption fades in, and when it has the
 		// next reward follows (the tween calls PopNext on the screen, GUIRush sets it as its receiver)
 		GUIRush rush = Prefab("GUI/GUIRush").GetComponent<GUIRush>();
@@ -89,6 +114,18 @@ public static partial class HostMain
 		support.m_Comfirm.name = "GUIBattle_FriendSupport_Comfirm";
 		support.m_Close.transform.parent = support.m_Window.transform;
 		support.m_Window.SetActive(false);
+		// the battle preparation: its heroes' rows in the dragged list of its view (the guides' Task_1, Task_4 "GUIBattle_HeroList_View/
+		// GUIBattle_HeroList/GUIHeroList_0"; RefreshHeroList drags the rows' parent), its action among its buttons
+		// ("GUIBattle_Buttons/GUIBattle_Action")
+		GUIBattle battle = Prefab("GUI/GUIBattle").GetComponent<GUIBattle>();
+		Transform heroes = Prefab("GUI/GUIBattle").Find("GUIBattle_HeroList_View/GUIBattle_HeroList");
+		for (int i = 0; i < battle.m_HeroList.Length; i++)
+		{
+			battle.m_HeroList[i].name = "GUIHeroList_" + i;
+			battle.m_HeroList[i].transform.parent = heroes;
+		}
+		battle.m_BattleAction.name = "GUIBattle_Action";
+		battle.m_BattleAction.transform.parent = Prefab("GUI/GUIBattle").Find("GUIBattle_Buttons");
 		// a stage's screen: the troops' bar (its bombs in a panel of their own), the final skills' bar, and the score form
 		// holding the score, hidden until the score comes; the battle report holds the stage's report, shown in its copy form
 		OnBattleInCopy onBattle = BattleBar<OnBattleInCopy>("GUI/GUICopyInLevel");

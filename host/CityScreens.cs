@@ -70,7 +70,34 @@ public static partial class HostMain
 			button.transform.parent = hero.m_GUITactics.transform.Find(button.name + "_Box");
 		// each skill's button is its row of the skill list (GUISkill_<i>: icon, mark, level)
 		for (int i = 0; i < hero.m_GUISkill.m_Skills.Length; i++)
-			hero.m_GUISkill.m_Skills[i].transform.parent = hero.m_GUISkill.m_SkillList.Find("GUISkill_" + i);
+		{
+			hero.m_GUISkill.m_Skills[i].name = "GUISkill_" + i;
+			hero.m_GUISkill.m_Skills[i].transform.parent = hero.m_GUISkill.m_SkillList;
+		}
+		// where the guides find its parts (Task_0, Task_12): the tabs on its right, the skill's first ("GUIHero_Right/
+		// GUIHero_0_Skill") with its list ("GUISKill_SkillList/GUISkill_0") and its level-up ("GUISKill_Info/GUISKill_Need/
+		// GUISKill_LevelUp"); the tabs' switches on its back image, the skill's first ("GUIHero_BackImage/GUIHero_Switches/
+		// GUIHero_Switch_1_Skill")
+		Under(hero.transform.Find("GUIHero_Right"), tabs);
+		hero.m_GUISkill.name = "GUIHero_0_Skill";
+		hero.m_GUISkill.m_SkillList.name = "GUISKill_SkillList";
+		hero.m_GUISkill.m_SkillLevelUp.name = "GUISKill_LevelUp";
+		hero.m_GUISkill.m_SkillLevelUp.transform.parent = hero.m_GUISkill.transform.Find("GUISKill_Info/GUISKill_Need");
+		Under(hero.transform.Find("GUIHero_BackImage/GUIHero_Switches"), hero.m_ToInterface);
+		hero.m_ToInterface[0].name = "GUIHero_Switch_1_Skill";
+		// the hero list: its rows in the scrolled view of its list, as the guides find the first (Task_0 "GUIHeroList/
+		// GUIHeroList_View/GUIHeroList_HeroList_0"), its hero bag's button on its right (Task_17 "GUIHeroList_Right/
+		// GUIHeroList_ToHeroBag")
+		GUIHeroList heroList = Prefab("GUI/GUIHeroList").GetComponent<GUIHeroList>();
+		heroList.m_ListPanel.name = "GUIHeroList_View";
+		heroList.m_ListPanel.transform.parent = heroList.transform.Find("GUIHeroList");
+		for (int i = 0; i < heroList.m_HeroLists.Length; i++)
+		{
+			heroList.m_HeroLists[i].name = "GUIHeroList_HeroList_" + i;
+			heroList.m_HeroLists[i].transform.parent = heroList.m_ListPanel.transform;
+		}
+		heroList.m_ToHeroBag.name = "GUIHeroList_ToHeroBag";
+		heroList.m_ToHeroBag.transform.parent = heroList.transform.Find("GUIHeroList_Right");
 		// the fuse-all rank is chosen among the souls' 5 qualities (SelectRank), the first one chosen
 		UIPopupList rank = hero.m_GUISoul.m_RankSelector;
 		rank.items.AddRange(Enumerable.Range(0, 5).Select(i => Dic.get("soul_quality_" + i)));
@@ -121,6 +148,13 @@ public static partial class HostMain
 		Under(combine.m_AlphaInherit, combine.m_Inherit, combine.m_EffectInherit);
 		combine.m_AlphaRebuild.gameObject.SetActive(false);
 		combine.m_AlphaInherit.gameObject.SetActive(false);
+		// its caption with its background, where the guide (Task_22 "GUICombine_Caption/Background") hangs its text
+		combine.m_Caption.name = "GUICombine_Caption";
+		combine.m_Caption.transform.Find("Background").GetComponent<UISprite>();
+		// the gacha's draws in a row of buttons, as the guide (Task_16 "GUIGacha_Buttons/GUIGacha_FriendOnce") finds the friends' one
+		GUIGacha gacha = Prefab("GUI/GUIGacha").GetComponent<GUIGacha>();
+		Under(gacha.transform.Find("GUIGacha_Buttons"), gacha.GachaOnce, gacha.GachaTen, gacha.GachaFriendOnce, gacha.GachaFriendTen);
+		gacha.GachaFriendOnce.name = "GUIGacha_FriendOnce";
 	}
 
 	static void HoldIndex(GameObject obj, int index, bool inBag)

@@ -313,16 +313,38 @@ public static partial class HostMain
 			UnityEngine.Object.Destroy(bar.m_SystemButton[i].gameObject);
 			bar.m_SystemButton[i] = null;
 		}
-		// the guide tasks find the bar's corners by path: bottom right its extend button's turn and the row of its horizontal
-		// buttons, top right the shop's corner
+		// the guide tasks find the bar's parts by path: bottom right its extend button, which turns (m_ExtendTween), and the row
+		// of its horizontal buttons, each "GUIAffairs_<place>_<system>" with its icon (Task_0 "GUIAffairs_0_Hero", Task_3
+		// "GUIAffairs_1_Army/GUIMain_Button_Icon", Task_8 2_Embattle, Task_16 4_Gacha, Task_22 5_Combine, Task_7 7_Resource,
+		// Task_10 8_Bag; places 3 and 6, the league and the souls, no guide names); top right the mall's button with its icon
+		// (Task_97 "GUIMain_TopRight/GUIMain_Shop/GUIMain_Button_Icon"); bottom left the battle button (Task_1
+		// "GUIMain_ButtomLeft/GUIMain_ButtomLeft/GUIMain_Battle"), in the centre the battle choice (Task_1 "GUIMain_SelectBattle")
 		Transform corner = bar.transform.Find("GUIMain_ButtomRight");
-		bar.m_ExtendTween.name = "GUIaffairs_Extend";
-		bar.m_ExtendTween.transform.parent = corner;
-		corner.Find("GUIAffairs_HorizontalButtonPanel/GUIAffairs_HorizontalButtons");
-		bar.transform.Find("GUIMain_TopRight");
-		// the battle choice, hidden until the battle button shows it, holds the PVP, campaign and bounty buttons (15, 16,
-		// 18: SelectGame) and its close button; the PVP's and the bounty's "opens at level" label (UI_Limit 31, 33) each on its button
-		Under(bar.m_BattleSelect.transform, bar.m_SystemButton[15], bar.m_SystemButton[16], bar.m_SystemButton[18], bar.m_CloseBattleSelect);
+		UnityEngine.Object.Destroy(bar.m_ExtendTween.gameObject);
+		bar.m_ExtendTween = bar.m_Extend.gameObject.AddComponent<TweenRotation>();
+		bar.m_Extend.name = "GUIaffairs_Extend";
+		bar.m_Extend.transform.parent = corner;
+		Transform row = corner.Find("GUIAffairs_HorizontalButtonPanel/GUIAffairs_HorizontalButtons");
+		string[] systems = { "Hero", "Army", "Embattle", "League", "Gacha", "Combine", "Soul", "Resource", "Bag" };
+		for (int i = 0; i < bar.m_HorizonButtons.Length; i++)
+		{
+			bar.m_HorizonButtons[i].name = "GUIAffairs_" + i + "_" + systems[i];
+			bar.m_HorizonButtons[i].transform.parent = row;
+			bar.m_HorizonButtons[i].transform.Find("GUIMain_Button_Icon").GetComponent<UISprite>();
+		}
+		Under(bar.transform.Find("GUIMain_TopRight"), bar.m_TopRightButtons);
+		bar.m_SystemButton[13].name = "GUIMain_Shop";
+		bar.m_SystemButton[13].transform.Find("GUIMain_Button_Icon").GetComponent<UISprite>();
+		bar.m_Battle.name = "GUIMain_Battle";
+		bar.m_Battle.transform.parent = bar.transform.Find("GUIMain_ButtomLeft/GUIMain_ButtomLeft");
+		bar.m_BattleSelect.name = "GUIMain_SelectBattle";
+		bar.m_BattleSelect.transform.parent = bar.transform.Find("GUIMain_Center");
+		// the battle choice, hidden until the battle button shows it, holds its options, the PVP, campaign and bounty buttons
+		// (15, 16, 18: SelectGame; Task_1 "GUIMain_SelectBattle_OP/GUIMain_SelectBattle_PVE"), and its close button; the PVP's
+		// and the bounty's "opens at level" label (UI_Limit 31, 33) each on its button
+		Under(bar.m_BattleSelect.transform.Find("GUIMain_SelectBattle_OP"), bar.m_SystemButton[15], bar.m_SystemButton[16], bar.m_SystemButton[18]);
+		bar.m_SystemButton[16].name = "GUIMain_SelectBattle_PVE";
+		Under(bar.m_BattleSelect.transform, bar.m_CloseBattleSelect);
 		Under(bar.m_SystemButton[15], bar.m_BattleOpenLabels[0]);
 		Under(bar.m_SystemButton[18], bar.m_BattleOpenLabels[1]);
 		bar.m_BattleOpenLabels[0].text = "Opens at level " + DBCManager.getDBC("UI_Limit").getRecord(31).get("level").strVal();

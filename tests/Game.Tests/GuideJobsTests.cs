@@ -1,6 +1,7 @@
 // Job J74 (issue 20): the guide tasks, accepted, progressed and submitted through GDTask from the program's start,
 // against the server stand-in.
 using System;
+using System.Linq;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -92,6 +93,9 @@ public class GuideJobsTests : SignedInTests
 		card.GoOn.gameObject.SendMessage("OnClick");
 		Pump(() => false, 1);
 		Assert.Equal("GUIHeroList", GUISystem.getCurrentLayer().LayerName);
+		// the guide's arrow stands beside the list's first row, where the guide finds it by path (none made there)
+		GUIHeroList list = GUISystem.getCurrentLayer().GetComponent<GUIHeroList>();
+		Assert.Contains(list.m_ListPanel.transform.Cast<Transform>(), t => t.name == "GUIGuide(Clone)");
 
 		// reached: it is submitted, and the finish screen names it
 		Progress(0);

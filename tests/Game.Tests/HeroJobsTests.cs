@@ -36,10 +36,10 @@ public class HeroJobsTests : SignedInTests
 		UserInfo(GDUserInfo.IDX_nHeroActived, 4, GDUserInfo.IDX_gold, 5000);
 		HeroList(701, 3, 702, 5);
 		GameObject list = Open("GUIHeroList");
-		Assert.Equal("3", Label(list, "m_HeroLists_0/GUIHeroPanel/GUIHeroList_Level/GUIHeroList_Level"));
-		Assert.Equal("5", Label(list, "m_HeroLists_1/GUIHeroPanel/GUIHeroList_Level/GUIHeroList_Level"));
+		Assert.Equal("3", Label(list, "GUIHeroList/GUIHeroList_View/GUIHeroList_HeroList_0/GUIHeroPanel/GUIHeroList_Level/GUIHeroList_Level"));
+		Assert.Equal("5", Label(list, "GUIHeroList/GUIHeroList_View/GUIHeroList_HeroList_1/GUIHeroPanel/GUIHeroList_Level/GUIHeroList_Level"));
 
-		Click(list.transform.Find("m_HeroLists_1/GUIHeroPanel/GUIHeroLIst_Rankup"));
+		Click(list.transform.Find("GUIHeroList/GUIHeroList_View/GUIHeroList_HeroList_1/GUIHeroPanel/GUIHeroLIst_Rankup"));
 		GameData.Message.MessageOK();
 		GameServerStub.Request req = WaitFor(Protocol.CW_HERO, GDUnit.OP_LEVEL_UP);
 		Assert.Equal(702, req.Event.getInt(GDUnit.Bit_ServerID));
@@ -50,7 +50,7 @@ public class HeroJobsTests : SignedInTests
 		Assert.Equal(6, GameData.Unit.GetSelfHeroInfoBySlot(1).level);
 
 		// the second hero opened: the hero screen scrolls to it and shows it
-		Click(list.transform.Find("m_HeroLists_1"));
+		Click(list.transform.Find("GUIHeroList/GUIHeroList_View/GUIHeroList_HeroList_1"));
 		Engine.Run(20, 0.1f);
 		Assert.Equal("6", GUISystem.getCurrentLayer().GetComponent<GUIHero>().m_HeroLevel.text);
 		NoErrors();
@@ -62,7 +62,7 @@ public class HeroJobsTests : SignedInTests
 		UserInfo(GDUserInfo.IDX_nHeroActived, 4, GDUserInfo.IDX_gold, 10);
 		HeroList(701, 9, 702, 5);
 		GameObject list = Open("GUIHeroList");
-		Click(list.transform.Find("m_HeroLists_0/GUIHeroPanel/GUIHeroLIst_Rankup"));
+		Click(list.transform.Find("GUIHeroList/GUIHeroList_View/GUIHeroList_HeroList_0/GUIHeroPanel/GUIHeroLIst_Rankup"));
 		GUIHeroList_GradeUp gradeUp = (GUIHeroList_GradeUp)UnityEngine.Object.FindObjectOfType(typeof(GUIHeroList_GradeUp));
 		Assert.EndsWith("5", gradeUp.m_Attributes[0].text);	// force after the promotion (Grade table)
 		Assert.StartsWith("[FF0000]", gradeUp.m_CostGold.text);	// 10 gold is not enough: shown in red
@@ -82,7 +82,7 @@ public class HeroJobsTests : SignedInTests
 	{
 		UserInfo(GDUserInfo.IDX_nHeroActived, 4, GDUserInfo.IDX_gold, 5000, GDUserInfo.IDX_jade, 500);
 		HeroList(701, 3, 702, 5);
-		Click(Open("GUIHeroList").transform.Find("m_HeroLists_0"));
+		Click(Open("GUIHeroList").transform.Find("GUIHeroList/GUIHeroList_View/GUIHeroList_HeroList_0"));
 		GUIHero hero = GUISystem.getCurrentLayer().GetComponent<GUIHero>();
 		Engine.Run(20, 0.1f);	// the centring list picks the first hero
 		NoErrors();
