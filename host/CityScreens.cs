@@ -33,6 +33,23 @@ public static partial class HostMain
 			buff.m_Buffs[i] = buff.transform.Find("m_Buffs_" + i).GetComponent<UIButton>();
 			buff.m_Buffs[i].gameObject.SetActive(false);
 		}
+		// the new function's notice (GUINewSystem), hidden until a notice's icon shows it (GUISysNotice.cs:110); the icon of
+		// each UI_Limit system (ids 0-36 as GDGUISwitch names them) flies to the bar's button that CheckGUISwich shows for it
+		// (GUINewSystem.cs:41): 19 the battle button, 22 the mail's, 34 the defence info's. A system with no button of its
+		// own flies to the button of the screen that holds it: the hero's tabs (1-3, 5) to the heroes', combining's (7-9)
+		// to combining's, the heroes' bag (12) to the bag's, the events (23-30) to the events', the sweep (35, GUICopy) to
+		// the campaign's
+		GUINewSystem newSystem = city.Find("GUISysNotice").GetComponent<GUISysNotice>().m_NewSystem;
+		foreach (Transform blank in newSystem.m_SysButtons)
+			UnityEngine.Object.Destroy(blank.gameObject);
+		GUIMain bar = Prefab("GUI/GUIMainInLevel").Find("GUIMainBar").GetComponent<GUIMain>();
+		UIButton[] b = bar.m_SystemButton;
+		newSystem.m_SysButtons = new[] { b[0], b[0], b[0], b[0], b[4], b[0], b[1], b[1], b[1], b[1], b[6], b[7], b[7], b[5], b[19],
+			b[10], b[17], b[13], b[14], bar.m_Battle, b[2], b[3], bar.m_Mail, b[14], b[14], b[14], b[14], b[14], b[14], b[14], b[14],
+			b[15], b[16], b[18], bar.m_ShowDefenceInfo, b[16], b[8] }.Select(s => s.transform).ToArray();
+		newSystem.gameObject.SetActive(false);
+		// the tips' shortcuts: 8 (GUIAdvice.ToInterface 0-7)
+		Engine.PlaceholderArrayLengths["GUIAdvice.m_Buttons"] = 8;
 		// the notices' roll: its label rolls through the clipped panel, as wide as the screen (800: the UI is 800 x 480,
 		// GUIHud), from the panel's right edge, in a font of 24 (a line of the chat's 30 high input)
 		GUINotice notice = Prefab("GUI/GUINotice").GetComponent<GUINotice>();

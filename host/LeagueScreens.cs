@@ -29,6 +29,9 @@ public static partial class HostMain
 		Prefab("GUI/GUIBlackList").GetComponent<GUIBlacklist>();
 		Engine.PlaceholderArrayLengths["GUIMailNormal.m_ItemList"] = 4;
 		Prefab("GUI/GUIMain_MailRes").GetComponent<GUIMailNormal>();
+		// a battle report's 6 resources and 6 lines of battle info (GUIMailReport.RefreshMail fills 0-5)
+		Engine.PlaceholderArrayLengths["GUIMailReport.m_ReportResource"] = 6;
+		Engine.PlaceholderArrayLengths["GUIMailReport.m_ReportInfo"] = 6;
 		Prefab("GUI/GUIMain_MailReport").GetComponent<GUIMailReport>();
 		// the boss screen's tabs, which RefreshSummon and RefreshReward show one at a time: the summon's skills, skill texts
 		// and attributes; the reward's hero exp, name, level, rewards and rank up; the notice when the place holds no hero;
@@ -43,6 +46,8 @@ public static partial class HostMain
 		Under(boss.m_IReward.transform, boss.m_Rewards);
 		Under(boss.m_INoHero.transform, boss.m_NoHeroNotice);
 		// the league shop's page sits in the grid that centres its pages (_ShopCenter) in the shop's panel, numbered 0
+		// the league benefits' 3 tabs: 0 daily, 1 weekly, 2 the shop (SelectTab)
+		Engine.PlaceholderArrayLengths["GUILeagueReward._TabList"] = 3;
 		GUILeagueReward reward = Prefab("GUI/GUILeagueReward").GetComponent<GUILeagueReward>();
 		reward._ShopParent = reward._ShopCenter.transform;
 		reward._ShopParent.parent = reward.transform.Find("ShopPanel");
