@@ -212,6 +212,7 @@ public class LeagueJobsTests : BattleJobsTests
 	{
 		ClickOP(OpenMine(), 1, "m_EventOP_1");	// its benefits
 		GameObject reward = GameObject.Find("GUILeagueReward(Clone)");
+		Assert.DoesNotContain("_TabList_3", GameDriver.Screen());	// its 3 tabs: daily, weekly, the shop
 		Click(reward, "_TabList_0");
 		Transform leader = reward.transform.Find("GUILeagueRewardUnit_0");
 		Assert.Equal("5", leader.Find("RewardItem/Num").GetComponent<UILabel>().text);

@@ -364,13 +364,23 @@ public class MainCityJobsTests : SignedInTests
 		Assert.True(GameData.GUISwitch.CheckSwitch(31));
 		// each system the level opens waits as a "function opened" icon; tapped, it shows the system's name
 		GUISysNotice notices = (GUISysNotice)UnityEngine.Object.FindObjectOfType(typeof(GUISysNotice));	// the city's
+		Assert.False(OnScreen(notices.m_NewSystem));
 		Click(notices.m_Contrainer.GetChild(0).gameObject);
 		Assert.Equal(Dic.get("ui_limit_dic_name_0"), notices.m_NewSystem.m_SysName.text);
+		// a tap sends its icon to the system's button on the bar and closes it; so the last system's (36)
+		Click(notices.m_NewSystem.m_Mask.gameObject);
+		Pump(() => !notices.m_NewSystem.gameObject.activeSelf);
+		Click(notices.m_Contrainer.GetChild(GameData.SysNotice.noticeList.Count - 1).gameObject);
+		Assert.Equal(Dic.get("ui_limit_dic_name_36"), notices.m_NewSystem.m_SysName.text);
+		Click(notices.m_NewSystem.m_Mask.gameObject);
+		Pump(() => !notices.m_NewSystem.gameObject.activeSelf);
+		Assert.False(notices.m_NewSystem.gameObject.activeSelf);
 
 		// the tips: a random one, and shortcuts to the systems open at this level (here to combining)
 		Click(main.m_ShowAdvice.gameObject);
 		GUIAdvice advice = (GUIAdvice)UnityEngine.Object.FindObjectOfType(typeof(GUIAdvice));
 		Assert.StartsWith(Dic.get("help_head") + Dic.get("help_"), advice.m_Tip.text);
+		Assert.DoesNotContain("GUIAdvice(Clone)/m_Buttons_8", GameDriver.Screen());	// its 8 shortcuts, no blank one
 		Click(advice.m_Buttons[5].gameObject);
 		Assert.Equal("GUICombine", GUISystem.getCurrentLayer().LayerName);
 		GUISystem.Return();

@@ -444,6 +444,7 @@ public class SocialJobsTests : BattleJobsTests
 		Assert.Equal(1, read.getInt(1));
 		GameObject report = GameObject.Find("GUIMain_MailReport(Clone)");
 		Assert.True(report.GetComponent<GUIMailReport>().m_AddBlackButton.gameObject.activeSelf);
+		Assert.DoesNotMatch("m_Report(Resource|Info)_6", GameDriver.Screen());	// 6 resources, 6 lines of info: none blank
 		Click(report, "m_Close");
 
 		// its loot box: five cards; the second, flipped, shows its reward, the others stay face down
