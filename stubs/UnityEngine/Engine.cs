@@ -191,7 +191,8 @@ namespace UnityEngine
 		// Scaled by timeScale.
 		public static float deltaTime { get { return s_DeltaTime; } }
 		internal static float time { get { return s_Time; } }
-		// Seconds of all ticked frames, unscaled.
+		// Seconds of all ticked frames, unscaled, since the process started (a new world goes on counting, as the game's
+		// statics remember times of it: GDLogin's last sign-in or sign-out)
 		public static float realtimeSinceStartup { get { return s_Realtime; } }
 		internal static int frameCount { get { return s_FrameCount; } }
 		public static float timeScale
@@ -212,7 +213,6 @@ namespace UnityEngine
 		{
 			s_DeltaTime = 0f;
 			s_Time = 0f;
-			s_Realtime = 0f;
 			s_FrameCount = 0;
 			s_TimeScale = 1f;
 		}

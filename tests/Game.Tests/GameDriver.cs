@@ -16,7 +16,6 @@ public class GameDriver : IDisposable
 {
 	public const float Frame = 1f / 30f;
 	public static readonly GameServerStub Server = StartServer();
-	static float s_SignedIn = -10f;
 
 	// before any test: the settings folder of the whole run is a temp folder (the game reads it once, in statics)
 	[ModuleInitializer]
@@ -106,13 +105,11 @@ public class GameDriver : IDisposable
 	// types the name and password on the login screen and clicks the login button (GDLogin.Login waits SIGNOP_TIME)
 	public void SignIn(string name, string password)
 	{
-		if (Time.realtimeSinceStartup < s_SignedIn + GDLogin.SIGNOP_TIME + Frame)
-			Engine.Tick(s_SignedIn + GDLogin.SIGNOP_TIME + Frame - Time.realtimeSinceStartup);
+		Engine.Tick(GDLogin.SIGNOP_TIME + Frame);	// GDLogin.Login takes no sign-in within SIGNOP_TIME of the last sign-in or out
 		GameData.Login.mUID = -1;		// as at the start: the game's state outlives a test in this process
 		Type("Pro_Login/_PCAccount", name);
 		Type("Pro_Login/_PCPassword", password);
 		Click("Pro_Login/_Login");
-		s_SignedIn = Time.realtimeSinceStartup;
 	}
 
 	// the requests the stand-in got since this driver started

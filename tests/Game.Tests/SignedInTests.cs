@@ -18,10 +18,10 @@ public abstract class SignedInTests : IDisposable
 		using (GameDriver game = new GameDriver())
 		{
 			game.SignIn(name, "pw");
-			game.Until(() => GameData.Login.mUID > 0);
+			Assert.True(game.Until(() => GameData.Login.mUID > 0, 3000));	// a cold first start takes longer
 			GameData.UserInfo.RequestRegisterUser(name, 0);
 			GameData.UserInfo.RequestSelectHero(1);
-			game.Until(() => game.Got(Protocol.CW_ENTER));
+			Assert.True(game.Until(() => game.Got(Protocol.CW_ENTER), 3000));
 		}
 		m_Game = new GameDriver();
 		m_Game.SignIn(name, "pw");
