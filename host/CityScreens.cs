@@ -121,6 +121,31 @@ public static partial class HostMain
 		Under(combine.m_AlphaInherit, combine.m_Inherit, combine.m_EffectInherit);
 		combine.m_AlphaRebuild.gameObject.SetActive(false);
 		combine.m_AlphaInherit.gameObject.SetActive(false);
+		// the army screen: its 3 tabs' buttons on its page (GUIBackBorder/GUIArmy_Page/GUIWindow_To..., each its Background
+		// sprite, ToProduce and the guides' tabs); produce, disband and research panels in its centre (as Task_3 and Task_5 find
+		// them, the finish-all and level-up buttons by name), each faded by the one tween of its tab (GUIArmy switches tabs
+		// only by them: a faded panel, alpha 0, shows nothing), produce shown at start
+		foreach (string field in new[] { "GUIArmy.m_Produce:1", "GUIArmy.m_Disband:1", "GUIArmy.m_Research:1" })
+			Engine.PlaceholderArrayLengths[field.Split(':')[0]] = int.Parse(field.Split(':')[1]);
+		GUIArmy army = Prefab("GUI/GUIArmy").GetComponent<GUIArmy>();
+		UIButton[] toTabs = { army.m_ToProduce, army.m_ToDisband, army.m_ToResearch };
+		Component[] panels = { army.m_Army, army.m_ArmyManager, army.m_ArmyResearch };
+		TweenAlpha[][] fades = { army.m_Produce, army.m_Disband, army.m_Research };
+		string[] names = { "Produce", "Disband", "Research" };
+		for (int i = 0; i < names.Length; i++)
+		{
+			toTabs[i].name = "GUIWindow_To" + names[i];
+			toTabs[i].transform.parent = army.transform.Find("GUIBackBorder/GUIArmy_Page");
+			toTabs[i].transform.Find("Background").GetComponent<UISprite>();
+			panels[i].name = "GUIArmy_" + names[i];
+			panels[i].transform.parent = army.transform.Find("GUIArmy_Center");
+			panels[i].gameObject.AddComponent<UIPanel>().alpha = i == 0 ? 1f : 0f;
+			fades[i][0] = panels[i].gameObject.AddComponent<TweenAlpha>();
+			fades[i][0].from = 0f;
+			fades[i][0].duration = 0.2f;
+		}
+		army.m_Army.m_FinishAll.name = "GUIArmy_FinishAll";
+		army.m_ArmyResearch.m_LevelUp.name = "LevelUp";
 	}
 
 	static void HoldIndex(GameObject obj, int index, bool inBag)

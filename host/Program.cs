@@ -382,7 +382,7 @@ public static partial class HostMain
 	public static string Command(string[] word)
 	{
 		if (s_Pointer.Contains(word[0]) && word.Length > 1 && !Touchable(word[1]) || word[0] == "drag" && word.Length > 2 && !Touchable(word[2].Split(' ')[0]))
-			return "it takes no pointer (its collider is off)\n";
+			return "it takes no pointer (its collider is off, or its panel faded)\n";
 		switch (word[0])
 		{
 		case "screen":
@@ -486,7 +486,7 @@ public static partial class HostMain
 	static readonly string[] s_Pointer = { "click", "press", "drag", "type", "submit", "choose", "slide" };
 
 	// whether the pointer reaches the object at that path: not when it has colliders and all are turned off (NGUI's ray
-	// passes it by); one with none, or none there, is left to the command
+	// passes it by) or it lies in a faded panel; one with none, or none there, is left to the command
 	static bool Touchable(string path)
 	{
 		GameObject go = Resolve(path);
@@ -495,14 +495,20 @@ public static partial class HostMain
 	static bool Touchable(GameObject go)
 	{
 		Collider[] colliders = go.GetComponents<Collider>();
-		return colliders.Length == 0 || colliders.Any(c => c.enabled);
+		return (colliders.Length == 0 || colliders.Any(c => c.enabled)) && Drawn(go.transform);
+	}
+
+	// whether NGUI draws it: not in a panel faded out (alpha 0, as a faded tab), which its ray passes by too
+	static bool Drawn(Transform t)
+	{
+		return t == null || t.GetComponents<UIPanel>().All(p => p.alpha > 0f) && Drawn(t.parent);
 	}
 
 	public static string Screen()
 	{
 		StringBuilder sb = new StringBuilder();
 		foreach (GameObject root in Engine.Roots().Where(r => r.activeSelf))
-			foreach (UILabel l in root.transform.GetComponentsInChildren<UILabel>())
+			foreach (UILabel l in root.transform.GetComponentsInChildren<UILabel>().Where(x => Drawn(x.transform)))
 				sb.Append("label  " + PathOf(l.transform) + "  " + l.text + "\n");
 		foreach (GameObject root in Engine.Roots().Where(r => r.activeSelf))
 			foreach (UIInput i in root.transform.GetComponentsInChildren<UIInput>().Where(x => Touchable(x.gameObject)))

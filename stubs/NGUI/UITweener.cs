@@ -220,9 +220,10 @@ public class TweenAlpha : UITweener
 		}
 	}
 
+	// a fade whose from and to the prefab sets apart (a tab's panel fading in) keeps them
 	protected override void Awake()
 	{
-		if (!mSetUp)
+		if (!mSetUp && from == to)
 			from = to = alpha;
 		mSetUp = true;
 	}

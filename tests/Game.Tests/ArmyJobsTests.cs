@@ -144,6 +144,8 @@ public class ArmyJobsTests : SignedInTests
 		GUIArmy army = Open("GUIArmy").GetComponent<GUIArmy>();
 		Click(army.m_ToDisband);
 		Assert.NotNull(WaitFor(Protocol.CW_TACTIC, GDTactic.OP_UNIT));
+		Pump(() => false, 10);	// the disband tab alone shows (its fade in, the others' out)
+		Assert.Equal(new[] { "/GUIArmy_Disband/" }, new[] { "/GUIArmy_Produce/", "/GUIArmy_Disband/", "/GUIArmy_Research/" }.Where(GameDriver.Screen().Contains));
 		Arms(101, 1, 20, 104, 1, 5);
 		GUIArmyManager manager = army.m_ArmyManager;
 		Transform camp = manager.m_CampContainer.GetChild(0);
