@@ -34,25 +34,25 @@ public class HeroJobsTests : SignedInTests
 	public void J13_HeroListShowsTheHeroesAndLevelsOneUp()
 	{
 		UserInfo(GDUserInfo.IDX_nHeroActived, 4, GDUserInfo.IDX_gold, 5000);
-		HeroList(701, 3, 702, 5);
+		HeroList(701, 3, 702, 40);	// a level past 31: its row in the level table, the rest of the hero read
 		GameObject list = Open("GUIHeroList");
 		Assert.Equal("3", Label(list, "m_HeroLists_0/GUIHeroPanel/GUIHeroList_Level/GUIHeroList_Level"));
-		Assert.Equal("5", Label(list, "m_HeroLists_1/GUIHeroPanel/GUIHeroList_Level/GUIHeroList_Level"));
+		Assert.Equal("40", Label(list, "m_HeroLists_1/GUIHeroPanel/GUIHeroList_Level/GUIHeroList_Level"));
 
 		Click(list.transform.Find("m_HeroLists_1/GUIHeroPanel/GUIHeroLIst_Rankup"));
 		GameData.Message.MessageOK();
 		GameServerStub.Request req = WaitFor(Protocol.CW_HERO, GDUnit.OP_LEVEL_UP);
 		Assert.Equal(702, req.Event.getInt(GDUnit.Bit_ServerID));
 		m_Combat = 1200;	// the power rises by 200: the power effect shows "+200", the rest of the hero is read
-		HeroData(1, 702, 6);
+		HeroData(1, 702, 41);
 		Effect_Power power = (Effect_Power)UnityEngine.Object.FindObjectOfType(typeof(Effect_Power));
 		Assert.Equal(new[] { "UI_effect_shuzi2", "UI_effect_shuzi+" }, new[] { power.m_Plus[2].spriteName, power.m_Plus[3].spriteName });
-		Assert.Equal(6, GameData.Unit.GetSelfHeroInfoBySlot(1).level);
+		Assert.Equal(41, GameData.Unit.GetSelfHeroInfoBySlot(1).level);
 
 		// the second hero opened: the hero screen scrolls to it and shows it
 		Click(list.transform.Find("m_HeroLists_1"));
 		Engine.Run(20, 0.1f);
-		Assert.Equal("6", GUISystem.getCurrentLayer().GetComponent<GUIHero>().m_HeroLevel.text);
+		Assert.Equal("41", GUISystem.getCurrentLayer().GetComponent<GUIHero>().m_HeroLevel.text);
 		NoErrors();
 	}
 
