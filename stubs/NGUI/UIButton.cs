@@ -1,7 +1,7 @@
 // Replaces NGUI's UIButton, UIButtonColor and UIButtonSound (the game's locally modified NGUI 2.x is not available),
 // written from the game's callers only. A button calls its handlers (the game's own delegates OnClick, OnPress,
 // OnDrag, OnDrop from Extensions/ExternalSystem/LitJson.cs) when its GameObject gets the Unity messages "OnClick",
-// "OnPress", "OnDrag" and "OnDrop", unless isEnabled is false. Handlers and their args are not serialized, as in Unity.
+// "OnPress", "OnDrag" and "OnDrop", unless isEnabled was set false. Handlers and their args are not serialized, as in Unity.
 using System;
 using UnityEngine;
 
@@ -23,11 +23,15 @@ public class UIButton : UIButtonColor
 
 	[SerializeField] bool mEnabled = true;
 
+	// enabled by its collider, as the pointer reads it (a placeholder's is made on asking); one with none keeps the flag
 	public bool isEnabled
 	{
-		get { return mEnabled; }
+		get { Collider c = collider; return c == null ? mEnabled : c.enabled; }
 		set
 		{
+			Collider c = collider;
+			if (c != null)
+				c.enabled = value;
 			mEnabled = value;
 			UpdateColor(value, true);
 		}
