@@ -13,6 +13,10 @@ public static partial class HostMain
 			"GUITurnTable.m_TurnPanels:8", "GUIEventAward.m_Items:3", "GUIEvent_PersonalBoss_Tip.m_Items:3",
 			"GUIEvent_WorldBoss.m_Bosses:3", "GUIEvent._EventButtons:8" })
 			Engine.PlaceholderArrayLengths[field.Split(':')[0]] = int.Parse(field.Split(':')[1]);
+		// a mall row is one button (GUIMall.cs:217 gives it ClickMall) whose collider covers it: its Buy (GUIMall.cs:79)
+		// holds none, a tap on it is the row's
+		foreach (GameObject row in Prefab("GUI/GUIMall").GetComponent<GUIMall>()._MallListModels)
+			row.AddComponent<BoxCollider>();
 		// the VIP screen's next cost is hidden with its bar at the top level
 		GUIVIP vip = Prefab("GUI/GUIVIP").GetComponent<GUIVIP>();
 		vip.m_NextCost.transform.parent = vip.m_NextLevelBar.transform;

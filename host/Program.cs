@@ -9,7 +9,8 @@
 //                        level, each building of the main city to tap ("house"), each control the last OnGUI pass drew
 //                        ("OnGUI/<n>" and its text: developer tools)
 //                        (a path is "root/child/..."; "name#2" is the second sibling of that name)
-//   click <path>         sends "OnClick" to the object at that path (an OnGUI control: a click at its middle)
+//   click <path>         sends "OnClick" to the object at that path, or, when it holds no collider, to the nearest one
+//                        above it that holds one, as NGUI's ray finds (an OnGUI control: a click at its middle)
 //   press <path>         sends "OnPress" (down, then up) to it, as NGUI does for a finger on it (a battle's troop rows)
 //   drag <from> <to>     the pointer on a level: pressed at the first object's screen point, moved to the second's, let
 //                        go (a tap when they are one); `screen` lists the level's cells ("cell") to tap; from a
@@ -399,7 +400,9 @@ public static partial class HostMain
 			}
 			if (word.Length < 2 || Resolve(word[1]) == null)
 				return "no such object\n";
-			Resolve(word[1]).SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
+			if (!Touchable(Tapped(Resolve(word[1]))))
+				return "it takes no pointer (its collider is off)\n";
+			Tapped(Resolve(word[1])).SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
 			return "";
 		case "press":
 			if (word.Length < 2 || Resolve(word[1]) == null)
@@ -498,6 +501,16 @@ public static partial class HostMain
 		return colliders.Length == 0 || colliders.Any(c => c.enabled);
 	}
 
+	// what a tap on the object reaches: the object, or, when it holds no collider, the nearest one above it that holds one
+	// (NGUI's ray hits colliders only: a tap on a mall row's Buy is the row's)
+	static GameObject Tapped(GameObject go)
+	{
+		for (Transform t = go.transform; t != null; t = t.parent)
+			if (t.GetComponents<Collider>().Length > 0)
+				return t.gameObject;
+		return go;
+	}
+
 	public static string Screen()
 	{
 		StringBuilder sb = new StringBuilder();
@@ -511,7 +524,7 @@ public static partial class HostMain
 			foreach (UIPopupList p in root.transform.GetComponentsInChildren<UIPopupList>().Where(x => Touchable(x.gameObject)))
 				sb.Append("popup  " + PathOf(p.transform) + "  " + p.selection + "  (" + string.Join(" | ", p.items) + ")\n");
 		foreach (GameObject root in Engine.Roots().Where(r => r.activeSelf))
-			foreach (UIButton b in root.transform.GetComponentsInChildren<UIButton>().Where(x => Touchable(x.gameObject)))
+			foreach (UIButton b in root.transform.GetComponentsInChildren<UIButton>().Where(x => Touchable(x.gameObject) && Tapped(x.gameObject) == x.gameObject))
 				sb.Append("button " + PathOf(b.transform) + "\n");
 		foreach (GameObject root in Engine.Roots().Where(r => r.activeSelf))
 			foreach (MatrixObject c in root.transform.GetComponentsInChildren<MatrixObject>().Where(c => c.GetComponents<BoxCollider>().Length > 0))

@@ -95,7 +95,8 @@ public class ItemJobsTests : SignedInTests
 		GUIMall mall = City<GUIMall>(13);
 		Click(mall.m_ToItem);
 		Transform row = mall.m_ListItem.transform.GetChild(2);	// after the tween's blank receiver: row 2
-		Click(row.GetComponent<UIButton>());
+		GameDriver.Click(HostMain.PathOf(row.FindChild("GUIMallList_Buy")));	// a tap on its Buy is the row's
+		Pump(() => false, 1);
 		GUINumSelect select = Find<GUINumSelect>();
 		Assert.Equal("10", select.m_PriceTotal.text);
 		Click(select.m_Plus);
