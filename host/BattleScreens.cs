@@ -22,16 +22,26 @@ public static partial class HostMain
 			scenes[i].transform.parent = selector.Find((i == 0 ? "GUIEmbattle_Selector_InWall" : "GUIEmbattle_Selector_" + i) + "/GUIembattle_Selector_Icon_Panel");
 		// its caption, where the guide (Task_8) hangs its label
 		selector.Find("GUIEmbattle_Caption");
-		// each formation's panel holds its power and its 3 slots (main, 2 vice); the hero list window, hidden until a slot
-		// opens it, holds the list (its rows), the hero in the slot (his fall back) and the close button
+		// each formation's panel holds its power and its 3 slots (main, 2 vice: GUIEmbattle_Slot_0..2); the hero list window,
+		// hidden until a slot opens it, holds the list (its rows), the hero in the slot (his fall back) and the close button
+		// (Task_8 finds "GUIEmbattle_Selector_InWall/GUIEmbattle_Slot_0" and
+		// "GUIEmbattle_HeroListWindow/GUIEmbattle_Hero/GUIEmbattle_HeroList/GUIEmbattle_HeroList_0")
 		GUIEmbattleSelector embattle = selector.GetComponent<GUIEmbattleSelector>();
 		for (int i = 0; i < embattle.m_SlotLists.Length; i++)
+		{
 			embattle.m_SlotLists[i].transform.parent = scenes[i / 3].transform.parent.parent;
+			embattle.m_SlotLists[i].name = "GUIEmbattle_Slot_" + i % 3;
+		}
 		for (int i = 0; i < embattle.m_Powers.Length; i++)
 			embattle.m_Powers[i].transform.parent = scenes[i].transform.parent.parent;
-		embattle.m_ListDragger.transform.parent = embattle.m_HeroListWindow.transform;
-		foreach (GameObject row in embattle.m_HeroLists)
-			row.transform.parent = embattle.m_ListDragger.transform;
+		embattle.m_HeroListWindow.name = "GUIEmbattle_HeroListWindow";
+		embattle.m_ListDragger.name = "GUIEmbattle_HeroList";
+		embattle.m_ListDragger.transform.parent = embattle.m_HeroListWindow.transform.Find("GUIEmbattle_Hero");
+		for (int i = 0; i < embattle.m_HeroLists.Length; i++)
+		{
+			embattle.m_HeroLists[i].transform.parent = embattle.m_ListDragger.transform;
+			embattle.m_HeroLists[i].name = "GUIEmbattle_HeroList_" + i;
+		}
 		embattle.m_HeroBeSelected.transform.parent = embattle.m_HeroListWindow.transform;
 		embattle.m_CloseList.transform.parent = embattle.m_HeroListWindow.transform;
 		embattle.m_HeroListWindow.SetActive(false);

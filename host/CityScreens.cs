@@ -45,6 +45,11 @@ public static partial class HostMain
 		increment.AddComponent<TweenAlpha>();
 		increment.AddComponent<TweenAlpha>();
 		increment.AddComponent<TweenPosition>();
+		// the guide's text (GUITextGuide: its text "Panel/Label" as Task.GenTextGuide sets it, its close "Mask_right" as
+		// Task_8 and Task_22 find it) and the guide's label (LabelGuide: its "Label", Task_8)
+		Prefab("GUI/GUITextGuide").Find("Panel/Label").GetComponent<UILabel>();
+		Prefab("GUI/GUITextGuide").Find("Mask_right").GetComponent<UIButton>();
+		Prefab("GUI/LabelGuide").Find("Label").GetComponent<UILabel>();
 		// the hero screen: the heroes (numbered, 240 apart, as it scrolls to them) lie in the centring list of the scrolled
 		// panel; each tab's tween sits on its panel (skill, training, foster, souls, tactics, attributes), the first one
 		// shown; the skill's item cost sits in a box of its own, the tactics' learn and level-up buttons too (one of the two

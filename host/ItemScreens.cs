@@ -28,6 +28,29 @@ public static partial class HostMain
 		page.AddComponent<ExtendData>().intData = new int[1];
 		for (int i = 0; i < 21; i++)
 			page.transform.FindChild("GUIBag_" + i).gameObject.AddComponent<ExtendData>().intData = new int[1];
+		// the item box's tip: its prefab is "GUITooltip_ItemBox" as the guides name the tips' prefabs (Task_10 finds its clone
+		// "GUITooltip_ItemBox(Clone)"; the UI row and GDToolTip load it as GUIToolTip_ItemBox), its use button in its right part
+		GUIToolTip_ItemBox boxTip = Prefab("GUI/GUIToolTip_ItemBox").GetComponent<GUIToolTip_ItemBox>();
+		boxTip.name = "GUITooltip_ItemBox";
+		boxTip.m_Use.name = "UseButton";
+		boxTip.m_Use.transform.parent = boxTip.transform.Find("GUITipRight");
+		// the harvest screen's picks, each named by the pick ClickResource gives it (the jade and gold trees 0 and 5, the
+		// extra picks 1-4 and 6-9) in a row of that name (Task_7 finds "GUIResourceInterface/GUIResource_List_0/GUIResource_List_0")
+		GUIResource harvest = Prefab("GUI/GUIResource").GetComponent<GUIResource>();
+		Transform[] picks = harvest.m_ResA.Take(2).Concat(harvest.m_ResB.Take(8)).ToArray();
+		int[] args = { 0, 5, 1, 2, 3, 4, 6, 7, 8, 9 };
+		for (int i = 0; i < picks.Length; i++)
+		{
+			picks[i].name = "GUIResource_List_" + args[i];
+			picks[i].parent = harvest.transform.Find("GUIResourceInterface/" + picks[i].name);
+		}
+		// the mall's 3 tabs lie in its buttons' row (Task_97 finds "GUIMall_Buttons/GUIWindow_ToMechanism")
+		GUIMall mall = Prefab("GUI/GUIMall").GetComponent<GUIMall>();
+		foreach (UIButton tab in new[] { mall.m_ToResource, mall.m_ToItem, mall.m_ToMechanism })
+		{
+			tab.name = tab.name.Replace("m_", "GUIWindow_");
+			tab.transform.parent = mall.transform.Find("GUIMall_Buttons");
+		}
 		// the recruit screen shows its results in a list of its own
 		GUIGacha_HeroList drawn = Prefab("GUI/GUIGacha").Find("GUIGacha_HeroList").GetComponent<GUIGacha_HeroList>();
 		// a drawn card's tweens rest until played; its flash, hidden until the card flies in, fades its first child in (the

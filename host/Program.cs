@@ -346,9 +346,13 @@ public static partial class HostMain
 			emBattle.m_TacticsAttribute[i].transform.parent = emBattleBar.Find("Tactics_" + i);
 		}
 		emBattle.m_BombContrainer.parent = emBattleBar.Find("BombPanel");
-		// the troops' bar and the arrange window, where the guide (Task_8) hangs its label and text
-		emBattleBar.Find("GUIWarriorSelectBar");
-		emBattleBar.Find("GUIWarriorArrangeBar/GUIWarriorArrange");
+		// the troops' bar holding the troop rows, where the guide (Task_8) hangs its label; the arrange bar (its slide) holding
+		// the arrange window, where it hangs its text, and in it the cell's population, where it points; the return button
+		emBattle.m_WarriorContainer.parent = emBattleBar.Find("GUIWarriorSelectBar");
+		emBattle.m_SliderWindow.name = "GUIWarriorArrangeBar";
+		emBattle.m_PopulationLabel.name = "GUIWarriorArrange_Num";
+		emBattle.m_PopulationLabel.transform.parent = emBattle.m_SliderWindow.transform.Find("GUIWarriorArrange");
+		emBattle.m_Return.name = "GUIEmbattleTactics_Return";
 		// the register and first-hero screens hold one icon per Hero_Show row
 		Engine.PlaceholderArrayLengths["GUIRegister._RegisterIcons"] = 8;
 		Engine.PlaceholderArrayLengths["GUISelectHero._HeroIcons"] = 8;

@@ -213,13 +213,13 @@ public class ArmyJobsTests : SignedInTests
 		Assert.Equal(new[] { true, false }, new[] { selector.m_SceneSelect[1], selector.m_SceneSelect[2] }.Select(b => b.transform.parent.parent.gameObject.activeSelf));	// 2 formations open
 		// their powers and slots show, the third's not; the hero list window is hidden until a slot opens it with the 2 heroes
 		Assert.Equal(new[] { Dic.get("heroatt_power") + "  0", Dic.get("heroatt_power") + "  0" }, Shown("/m_Powers_"));
-		Assert.Equal(new[] { true, false }, new[] { "/m_SlotLists_5", "/m_SlotLists_6" }.Select(GameDriver.Screen().Contains));
-		Assert.DoesNotContain("/m_HeroListWindow/", GameDriver.Screen());
+		Assert.Equal(new[] { true, false }, new[] { "/GUIEmbattle_Selector_1/GUIEmbattle_Slot_2", "/GUIEmbattle_Selector_2/GUIEmbattle_Slot_0" }.Select(GameDriver.Screen().Contains));
+		Assert.DoesNotContain("/GUIEmbattle_HeroListWindow/", GameDriver.Screen());
 		Click(selector.m_SlotLists[0].transform);
 		Assert.Equal(new[] { 3, 5 }.Select(l => GameData.ItemQuality[0] + l + Dic.get("level") + "[-]"), Shown("/GUIEmabttle_HeroList_Level"));
 		Click(selector.m_HeroLists[1].transform.Find("GUIEmbattle_HeroList_Background"));
 		NetEvent add = WaitFor(Protocol.CW_HERO, GDUnit.OP_TACTIC).Event;
-		Assert.DoesNotContain("/m_HeroListWindow/", GameDriver.Screen());
+		Assert.DoesNotContain("/GUIEmbattle_HeroListWindow/", GameDriver.Screen());
 		Assert.Equal(new[] { 702, 0, 0 }, new[] { add.getInt(GDUnit.Bit_ServerID), add.getInt(3), add.getInt(2) });
 		NetEvent res = new NetEvent(Protocol.WC_HERO_RES);
 		res.putInt(ActionHeroData.OP_TACTIC, 8);
