@@ -396,7 +396,8 @@ namespace UnityEngine
 			return m_Children[index];
 		}
 
-		// A child by name or by path "a/b/c" (".." goes up). On a placeholder-made object a missing child is made.
+		// A child by name or by path "a/b/c" (".." goes up). On a placeholder-made object a missing child is made, unless it
+		// is a clone (a prefab holds none: only Instantiate makes one, as the guides look for a tip "GUITooltip_ItemBox(Clone)")
 		public Transform Find(string name) { return Find(name, true); }
 		internal Transform Find(string name, bool make)
 		{
@@ -419,7 +420,7 @@ namespace UnityEngine
 						next = c;
 						break;
 					}
-				if (next == null && make && t.m_GameObject.m_Placeholder && !t.m_Destroyed)
+				if (next == null && make && t.m_GameObject.m_Placeholder && !t.m_Destroyed && !part.EndsWith("(Clone)"))
 					next = Placeholders.MakeChild(t.m_GameObject, part).transform;
 				if (next == null)
 					return null;

@@ -5,7 +5,7 @@
 // An array gets ArrayLength (9, or what the host sets in Engine.PlaceholderArrayLength, or for one field in
 // Engine.PlaceholderArrayLengths["Type.field"], since a real prefab holds its own count) elements named "<field>_<i>": enough for the item rows, slots and tabs (GUIHeroList: 9) the screens
 // fill. Children made this way get their own fields filled down to MaxDepth levels; deeper, what is asked for is
-// made on demand (a real prefab would have held it): Transform.Find/FindChild make missing children (and GetChild(i)
+// made on demand (a real prefab would have held it): Transform.Find/FindChild make missing children but no clone (and GetChild(i)
 // children "Child_<n>" up to i; GameObject.Find makes none), GetComponent(InChildren)<T> adds a T when T is concrete
 // and none is there.
 // Their null serialized strings are "", as Unity's serializer leaves a prefab's unset string.
