@@ -8,10 +8,11 @@ public static partial class HostMain
 	static void ShapeItemScreens()
 	{
 		// one pay button per Money row, the gifts bonus0..bonus7 of a VIP row, a turntable slot each 45 degrees, an award's
-		// 3 entries (GUIEventAward.SetData's pos 0..2), a boss tip's 3 rewards, the world boss tab's 3 bosses
+		// 3 entries (GUIEventAward.SetData's pos 0..2), a boss tip's 3 rewards, the world boss tab's 3 bosses, the harvest's
+		// 2 trees and 8 extra picks (GUIResource.Awake)
 		foreach (string field in new[] { "GUIPay.m_Money:8", "GUIPay.m_RMB:8", "GUIPay.m_Pay:8", "GUIVIP.m_RewardItems:8",
 			"GUITurnTable.m_TurnPanels:8", "GUIEventAward.m_Items:3", "GUIEvent_PersonalBoss_Tip.m_Items:3",
-			"GUIEvent_WorldBoss.m_Bosses:3", "GUIEvent._EventButtons:8" })
+			"GUIEvent_WorldBoss.m_Bosses:3", "GUIEvent._EventButtons:8", "GUIResource.m_ResA:2", "GUIResource.m_ResB:8" })
 			Engine.PlaceholderArrayLengths[field.Split(':')[0]] = int.Parse(field.Split(':')[1]);
 		// a mall row is one button (GUIMall.cs:217 gives it ClickMall) whose collider covers it: its Buy (GUIMall.cs:79)
 		// holds none, a tap on it is the row's
@@ -41,7 +42,7 @@ public static partial class HostMain
 		// the harvest screen's picks, each named by the pick ClickResource gives it (the jade and gold trees 0 and 5, the
 		// extra picks 1-4 and 6-9) in a row of that name (Task_7 finds "GUIResourceInterface/GUIResource_List_0/GUIResource_List_0")
 		GUIResource harvest = Prefab("GUI/GUIResource").GetComponent<GUIResource>();
-		Transform[] picks = harvest.m_ResA.Take(2).Concat(harvest.m_ResB.Take(8)).ToArray();
+		Transform[] picks = harvest.m_ResA.Concat(harvest.m_ResB).ToArray();
 		int[] args = { 0, 5, 1, 2, 3, 4, 6, 7, 8, 9 };
 		for (int i = 0; i < picks.Length; i++)
 		{
