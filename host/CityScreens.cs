@@ -42,7 +42,7 @@ public static partial class HostMain
 		GUINewSystem newSystem = city.Find("GUISysNotice").GetComponent<GUISysNotice>().m_NewSystem;
 		foreach (Transform blank in newSystem.m_SysButtons)
 			UnityEngine.Object.Destroy(blank.gameObject);
-		GUIMain bar = Prefab("GUI/GUIMainInLevel").Find("GUIMainBar").GetComponent<GUIMain>();
+		GUIMain bar = city.Find("GUIMainBar").GetComponent<GUIMain>();
 		UIButton[] b = bar.m_SystemButton;
 		newSystem.m_SysButtons = new[] { b[0], b[0], b[0], b[0], b[4], b[0], b[1], b[1], b[1], b[1], b[6], b[7], b[7], b[5], b[19],
 			b[10], b[17], b[13], b[14], bar.m_Battle, b[2], b[3], bar.m_Mail, b[14], b[14], b[14], b[14], b[14], b[14], b[14], b[14],

@@ -426,9 +426,10 @@ public static partial class HostMain
 			}
 			if (word.Length < 2 || Resolve(word[1]) == null)
 				return "no such object\n";
-			if (!Touchable(Tapped(Resolve(word[1]))))
-				return "it takes no pointer (its collider is off)\n";
-			Tapped(Resolve(word[1])).SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
+			GameObject tapped = Tapped(Resolve(word[1]));
+			if (!Touchable(tapped))
+				return "it takes no pointer (its collider is off, or its panel faded)\n";
+			tapped.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
 			return "";
 		case "press":
 			if (word.Length < 2 || Resolve(word[1]) == null)
