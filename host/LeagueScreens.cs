@@ -26,6 +26,9 @@ public static partial class HostMain
 		Prefab("GUI/GUILeague_OP_0").GetComponent<GUILeague_OP>();
 		Prefab("GUI/GUILeague_OP_1").GetComponent<GUILeague_OP>();
 		Prefab("GUI/GUILeagueBattle_View").GetComponent<GUILeagueKingdom_View>();
+		// a kingdom's town popup (close, strike, view), which SelectTown fades in at the town chosen: faded out until then
+		GUILeagueKingdom_Kingdom kingdom = Prefab("GUI/GUILeagueKingdom_Kingdom").GetComponent<GUILeagueKingdom_Kingdom>();
+		FadedBy(kingdom.m_OPAlpha, 0f, kingdom.m_CloseOP, kingdom.m_ToStrike, kingdom.m_ToView);
 		Prefab("GUI/GUIBlackList").GetComponent<GUIBlacklist>();
 		Engine.PlaceholderArrayLengths["GUIMailNormal.m_ItemList"] = 4;
 		Prefab("GUI/GUIMain_MailRes").GetComponent<GUIMailNormal>();
@@ -201,5 +204,15 @@ public static partial class HostMain
 	{
 		foreach (Component part in parts)
 			part.transform.parent = panel.transform;
+	}
+
+	// the parts sit in the panel of the tween that fades them in (from 0) and out, at rest at the alpha given
+	static void FadedBy(TweenAlpha tween, float alpha, params Component[] parts)
+	{
+		Under(tween, parts);
+		tween.gameObject.AddComponent<UIPanel>().alpha = alpha;
+		tween.from = 0f;
+		tween.duration = 0.2f;
+		tween.enabled = false;
 	}
 }

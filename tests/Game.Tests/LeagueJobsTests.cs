@@ -525,9 +525,13 @@ public class LeagueJobsTests : BattleJobsTests
 		Reply(Protocol.WC_LEAGUE_RES, e => { Ok(e, 31); Kingdom(e, 2, 11, true); });
 		GUILeagueKingdom_Kingdom kingdom = GameObject.Find("GUILeagueKingdom_Kingdom(Clone)").GetComponent<GUILeagueKingdom_Kingdom>();
 
-		// its third town, to strike: the town's garrison comes as a matched opponent
+		// its third town, to strike: the town's garrison comes as a matched opponent. The strike shows only at a town chosen.
+		string toStrike = HostMain.PathOf(kingdom.m_ToStrike.transform);
+		Assert.DoesNotContain(toStrike, GameDriver.Screen());
+		Assert.Throws<InvalidOperationException>(() => GameDriver.Click(toStrike));
 		Click(kingdom.m_Towns[2].gameObject, "");
-		Click(kingdom.m_ToStrike);
+		Assert.Contains(toStrike, GameDriver.Screen());
+		GameDriver.Click(toStrike);
 		NetEvent town = Request(Protocol.CW_LEAGUE, GDLeague_Kingdom.OP_TOWN_INFO);
 		Assert.Equal(2, town.getInt(3));
 		int tid = town.getInt(7);
