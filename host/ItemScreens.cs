@@ -136,6 +136,13 @@ public static partial class HostMain
 		GUIDefendBattle battle = defend.Find("DefendBattle").GetComponent<GUIDefendBattle>();
 		battle._ShopForm = defend.Find("DefendShop").gameObject;
 		battle.m_BombContrainer.parent = defend.Find("DefendBattle/BombPanel");
+		// the bar's preparation (start, shop; the troops' row) and fight (troops left, score, floor; the bombs) each in the
+		// panel of the tween that SetTacticUI and SetFightUI fade, the fight's faded out until it begins
+		FadedBy(battle._TacticTween, 1f, battle.m_BeginFight, battle.m_Shop);
+		FadedBy(battle._WarriorTwwen, 1f, battle.m_WarriorContainer);
+		FadedBy(battle._FightTween, 0f, battle._ArmNum, battle._DefendValue, battle._DefendLevel);
+		FadedBy(battle._BombTween, 0f, battle.m_BombContrainer.parent);
+		FadedBy(battle._ExSkillTween, 0f);
 		// the shop's 2 tabs: the arms (its arm, the template of one per arm type) and the 4 skills (each one's mark, the
 		// chosen skill's cost, text and raise), hidden until its tab is chosen
 		Engine.PlaceholderArrayLengths["GUIDefendShop.m_SkillList"] = 4;

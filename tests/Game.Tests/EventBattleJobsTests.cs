@@ -320,9 +320,11 @@ public class EventBattleJobsTests : BattleJobsTests
 	{
 		GameLevel_Defend level = BeginDefence();
 		GUIDefendBattle fight = (GUIDefendBattle)Object.FindObjectOfType(typeof(GUIDefendBattle));
-		// The score form's buttons and the bar's arrange rows are hidden until the score and a tapped cell show them.
+		// The score form's buttons, the bar's arrange rows and its fight's labels are hidden until the score, a tapped cell
+		// and the fight show them.
 		Assert.DoesNotContain("DefendScore/m_Next", GameDriver.Screen());
 		Assert.DoesNotContain("/m_ArrangeUnits_", GameDriver.Screen());
+		Assert.DoesNotContain("/_ArmNum", GameDriver.Screen());
 		MatrixObject cell = PlaceHero(level, fight);
 		// The hero's cell tapped again shows its units in the arrange rows: the hero in the first, the others hidden.
 		GameDriver.Drag(GameDriver.PathOf("Matrix_03"), GameDriver.PathOf("Matrix_03"));
@@ -332,12 +334,17 @@ public class EventBattleJobsTests : BattleJobsTests
 
 		// The fight (CW_ACT_TOWER 3): the reply names the floor's waves (Config/DefendCopy/DefendCopy_1), 12 attackers
 		// in all; they come from the gates at their times, beat the hero in their way and take the city: the floor is
-		// lost and its score goes out (4).
-		Click(fight.m_BeginFight);
+		// lost and its score goes out (4). In the fight its labels show and the start and shop fade out, taking no tap.
+		GameDriver.Click(HostMain.PathOf(fight.m_BeginFight.transform));
 		Request(Protocol.CW_ACT_TOWER, GDDefend.OP_PLAY);
 		Reply(Protocol.WC_ACT_TOWER_RES, e => { Ok(e, GDDefend.OP_PLAY); e.putInt(1, 8); });
 		Assert.True(level.IsGameRunning());
 		Assert.Equal(12, GameData.Defend.GetArmNum());
+		Pump(() => false, 5);
+		Assert.Contains("/_ArmNum  12\n", GameDriver.Screen());
+		Assert.DoesNotContain("/m_Shop", GameDriver.Screen());
+		Assert.Throws<InvalidOperationException>(() => GameDriver.Click(HostMain.PathOf(fight.m_BeginFight.transform)));
+		Assert.Throws<InvalidOperationException>(() => GameDriver.Click(HostMain.PathOf(fight.m_Shop.transform)));
 		Pump(() => level.m_AtkContainer.GetCount() > 0, 200);
 		Assert.Equal(2, level.m_AtkContainer.GetCount());
 		Pump(() => level.m_AtkContainer.GetCount() > 2, 400);
@@ -363,7 +370,7 @@ public class EventBattleJobsTests : BattleJobsTests
 
 		// Floor 3, whose 9 attackers all come from the first gate (each hit takes 10% of the health), is won (4 sent as
 		// won); the reply (floor 3, won, no items) shows the floor's score (TowerReward) and the next floor is begun (1).
-		Click(fight.m_BeginFight);
+		GameDriver.Click(HostMain.PathOf(fight.m_BeginFight.transform));
 		Request(Protocol.CW_ACT_TOWER, GDDefend.OP_PLAY);
 		Reply(Protocol.WC_ACT_TOWER_RES, e => { Ok(e, GDDefend.OP_PLAY); e.putInt(3, 8); });
 		Pump(() => !level.IsGameRunning(), 6000);
