@@ -535,11 +535,13 @@ public static partial class HostMain
 	}
 
 	// what a tap on the object reaches: the object, or, when it holds no collider, the nearest one above it that holds one
-	// (NGUI's ray hits colliders only: a tap on a mall row's Buy is the row's)
+	// (NGUI's ray hits colliders only: a tap on a mall row's Buy, which the game never wires, is the row's); a button the
+	// game wires holds its own in its prefab (a hero row's Rankup, a mail row's Delete)
 	static GameObject Tapped(GameObject go)
 	{
 		for (Transform t = go.transform; t != null; t = t.parent)
-			if (t.GetComponents<Collider>().Length > 0)
+			if (t.GetComponents<Collider>().Length > 0
+				|| t.GetComponents<UIButton>().Any(b => b.onClick != null || b.onPress != null || b.onDrag != null || b.onDrop != null))
 				return t.gameObject;
 		return go;
 	}
