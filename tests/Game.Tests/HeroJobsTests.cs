@@ -39,7 +39,7 @@ public class HeroJobsTests : SignedInTests
 		Assert.Equal("3", Label(list, "GUIHeroList/GUIHeroList_View/GUIHeroList_HeroList_0/GUIHeroPanel/GUIHeroList_Level/GUIHeroList_Level"));
 		Assert.Equal("40", Label(list, "GUIHeroList/GUIHeroList_View/GUIHeroList_HeroList_1/GUIHeroPanel/GUIHeroList_Level/GUIHeroList_Level"));
 
-		Click(list.transform.Find("GUIHeroList/GUIHeroList_View/GUIHeroList_HeroList_1/GUIHeroPanel/GUIHeroLIst_Rankup"));
+		GameDriver.Click(HostMain.PathOf(list.transform.Find("GUIHeroList/GUIHeroList_View/GUIHeroList_HeroList_1/GUIHeroPanel/GUIHeroLIst_Rankup")));	// its own tap, not its row's
 		GameData.Message.MessageOK();
 		GameServerStub.Request req = WaitFor(Protocol.CW_HERO, GDUnit.OP_LEVEL_UP);
 		Assert.Equal(702, req.Event.getInt(GDUnit.Bit_ServerID));
@@ -62,7 +62,7 @@ public class HeroJobsTests : SignedInTests
 		UserInfo(GDUserInfo.IDX_nHeroActived, 4, GDUserInfo.IDX_gold, 10);
 		HeroList(701, 9, 702, 5);
 		GameObject list = Open("GUIHeroList");
-		Click(list.transform.Find("GUIHeroList/GUIHeroList_View/GUIHeroList_HeroList_0/GUIHeroPanel/GUIHeroLIst_Rankup"));
+		GameDriver.Click(HostMain.PathOf(list.transform.Find("GUIHeroList/GUIHeroList_View/GUIHeroList_HeroList_0/GUIHeroPanel/GUIHeroLIst_Rankup")));	// its own tap, not its row's
 		GUIHeroList_GradeUp gradeUp = (GUIHeroList_GradeUp)UnityEngine.Object.FindObjectOfType(typeof(GUIHeroList_GradeUp));
 		Assert.EndsWith("5", gradeUp.m_Attributes[0].text);	// force after the promotion (Grade table)
 		Assert.StartsWith("[FF0000]", gradeUp.m_CostGold.text);	// 10 gold is not enough: shown in red

@@ -407,7 +407,7 @@ public class SocialJobsTests : BattleJobsTests
 		Reply(Protocol.WC_MAIL_RES, e => { e.putInt(GDMail.OP_SEND, 8); e.putInt(1, 1); });
 		Assert.Equal(3003, GameData.Message._MessageID);
 
-		Click(mail.m_MailList.GetChild(0).gameObject, "GUIMain_Mail_Delete");
+		GameDriver.Click(HostMain.PathOf(mail.m_MailList.GetChild(0).Find("GUIMain_Mail_Delete")));
 		Assert.Equal(42, Request(Protocol.CW_MAIL, GDMail.OP_MAILREMOVE).getInt(32));
 		Reply(Protocol.WC_MAIL_RES, e => { e.putInt(GDMail.OP_MAILREMOVE, 8); e.putInt(1, 1); e.putInt(42, 32); });
 		Assert.Single(GameData.Mail.getNormalMail());
@@ -415,12 +415,15 @@ public class SocialJobsTests : BattleJobsTests
 	}
 
 	// a defence report as GDMail.ResDefReport reads it (widths in order; 0 an empty string, -1 the attacker's name):
-	// a plunder (mode 0) I held off, unread, its loot box not yet taken
-	static void Report(NetEvent e, int id, string from)
+	// a plunder (mode 0) I held off (or lost: a revenge offered), unread, its loot box not yet taken
+	static void Report(NetEvent e, int id, string from, int lost)
 	{
 		e.putInt(id, 32);
 		e.putString("2026-12-10 12:30:00");
-		foreach (int w in new[] { 4, 4, 1, 32, 32, 32, 32, 4, 32, 0, 4, 4, 32, -1, 4, 8, 32, 32, 8, 8, 8, 32, 32, 32, 32, 32, 32, 32, 32, 32,
+		e.putInt(0, 4);
+		e.putInt(0, 4);
+		e.putInt(lost, 1);
+		foreach (int w in new[] { 32, 32, 32, 32, 4, 32, 0, 4, 4, 32, -1, 4, 8, 32, 32, 8, 8, 8, 32, 32, 32, 32, 32, 32, 32, 32, 32,
 			1, 1, 32, 0, 4, 32, 32, 32, 32, 32, 32, 32, 32, 32, 8, 8, 8, 32, 32, 32, 32, 32, 32, 32, 32, 32, 1, 1, 1, 1, 1 })
 		{
 			if (w > 0)
@@ -433,7 +436,7 @@ public class SocialJobsTests : BattleJobsTests
 	[Fact]
 	public void ADefenceReportIsReadAndItsLootBoxShowsTheFlippedCard()
 	{
-		Reply(Protocol.WC_REPORT_RES, e => { e.putInt(GDMail.OP_LIST_DEFENCE, 8); e.putInt(1, 8); Report(e, 51, "caocao"); });
+		Reply(Protocol.WC_REPORT_RES, e => { e.putInt(GDMail.OP_LIST_DEFENCE, 8); e.putInt(2, 8); Report(e, 52, "sunquan", 1); Report(e, 51, "caocao", 0); });
 		GUIMail mail = FromCity(20, "GUIMail").GetComponent<GUIMail>();
 		Click(mail.gameObject, "m_OptionButton_0");
 		Transform row = mail.m_MailList.GetChild(0);
@@ -448,7 +451,7 @@ public class SocialJobsTests : BattleJobsTests
 		Click(report, "m_Close");
 
 		// its loot box: five cards; the second, flipped, shows its reward, the others stay face down
-		Click(row.gameObject, "GUIMain_Mail_Avenge");
+		GameDriver.Click(HostMain.PathOf(row.Find("GUIMain_Mail_Avenge")));	// the row's buttons by the pointer: their own taps
 		Assert.Equal(51, Request(Protocol.CW_REPORT, GDMail.OP_BOX_QUERY).getInt(32));
 		Reply(Protocol.WC_REPORT_RES, e => { e.putInt(GDMail.OP_BOX_QUERY, 8); e.putInt(1, 1); e.putInt(51, 32); for (int i = 0; i < 25; i++) e.putInt(0, 8); });
 		GUIMailLucky box = GameObject.Find("GUIMailLucky(Clone)").GetComponent<GUIMailLucky>();
@@ -460,6 +463,13 @@ public class SocialJobsTests : BattleJobsTests
 		Assert.True(box.CardList[1].transform.Find("GUIBag_Icon").gameObject.activeSelf);
 		Assert.True(box.CardList[1].transform.Find("GUIBag_ItemNum").gameObject.activeSelf);
 		Assert.False(box.CardList[0].transform.Find("GUIBag_Icon").gameObject.activeSelf);
+
+		// the report deleted; the lost one's revenge opens the battle against him
+		GameDriver.Click(HostMain.PathOf(row.Find("GUIMain_Mail_Delete")));
+		Assert.Equal(51, Request(Protocol.CW_REPORT, GDMail.OP_REMOVE).getInt(32));
+		GameDriver.Click(HostMain.PathOf(mail.m_MailList.GetChild(1).Find("GUIMain_Mail_UnKnown")));
+		Pump(() => false, 3);
+		Assert.NotNull(GameObject.Find("GUIBattle(Clone)"));
 		NoErrors();
 	}
 }
