@@ -67,6 +67,8 @@ public static partial class HostMain
 		Prefab("GUI/GUITextGuide").Find("Panel/Label").GetComponent<UILabel>();
 		Prefab("GUI/GUITextGuide").Find("Mask_right").GetComponent<UIButton>();
 		Prefab("GUI/LabelGuide").Find("Label").GetComponent<UILabel>();
+		// the guide's arrow (GUIGuide) is saved hidden: a guide shows the one it points with (Task.ShowGuideIcon; Task_5, Task_7)
+		Prefab("GUI/GUIGuide").gameObject.SetActive(false);
 		// the hero screen: the heroes (numbered, 240 apart, as it scrolls to them) lie in the centring list of the scrolled
 		// panel; each tab's tween sits on its panel (skill, training, foster, souls, tactics, attributes), the first one
 		// shown; the skill's item cost sits in a box of its own, the tactics' learn and level-up buttons too (one of the two
