@@ -39,6 +39,11 @@ public static partial class HostMain
 		boxTip.name = "GUITooltip_ItemBox";
 		boxTip.m_Use.name = "UseButton";
 		boxTip.m_Use.transform.parent = boxTip.transform.Find("GUITipRight");
+		// the hero's tip likewise "GUITooltip_Hero" (Task_17 finds its clone), its activate button in its info's actions
+		GUIToolTip_Hero heroTip = Prefab("GUI/GUIToolTip_Hero").GetComponent<GUIToolTip_Hero>();
+		heroTip.name = "GUITooltip_Hero";
+		heroTip.m_Active.name = "ActiveAction";
+		heroTip.m_Active.transform.parent = heroTip.transform.Find("GUITipInfo/Action");
 		// the harvest screen's picks, each named by the pick ClickResource gives it (the jade and gold trees 0 and 5, the
 		// extra picks 1-4 and 6-9) in a row of that name (Task_7 finds "GUIResourceInterface/GUIResource_List_0/GUIResource_List_0")
 		GUIResource harvest = Prefab("GUI/GUIResource").GetComponent<GUIResource>();
