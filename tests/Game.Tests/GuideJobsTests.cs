@@ -142,6 +142,36 @@ public class GuideJobsTests : SignedInTests
 		// its thunder bought: submitted, its guide taken down
 		Progress(97);
 		Submit(97);
+		Accept(98);
+
+		// Task_17 (16 finished): in the hero bag, a card tapped shows its tip, the guide's arrow on its activate action; a
+		// tap on it activates that card (CW_HERO 48, its bag index) and hides the tip
+		UserInfo(GDUserInfo.IDX_nHeroCard, 15);
+		HeroCards(801, 4, 802, 7);
+		evt = Mission(GDTask.OP_UPDATE);
+		evt.putInt(0, 1);
+		evt.putInt(1, 1);
+		for (int i = 0; i < GDTask.MAX_MISSION_NUM; i++)
+			evt.putInt(i == 16 || i == 96 ? 1 : 0, 1);
+		evt.putInt(0, 1);
+		Send(evt);
+		Accept(17);
+		GUISystem.Return();
+		Pump(() => false, 3);
+		Click(bar.NoticeActions[2]);
+		Pump(() => false, 1);
+		Click(((GUITaskInfomation)UnityEngine.Object.FindObjectOfType(typeof(GUITaskInfomation))).GoOn);
+		Pump(() => false, 10);
+		GameDriver.Click("GUISystem(Clone)/UICamera/BasePanel/GUIHeroList(Clone)/GUIHeroList_Right/GUIHeroList_ToHeroBag");
+		Pump(() => false, 10);
+		GameDriver.Press("GUISystem(Clone)/UICamera/BasePanel/GUIHeroBag(Clone)/m_BagContainer/_HeroBagModel(Clone)/GUIBag_1");
+		Pump(() => false, 10);
+		string action = "GUISystem(Clone)/PopupPanel/GUITooltip_Hero(Clone)/GUITipInfo/Action/";
+		Assert.NotNull(GameDriver.Find(action + "GUIGuide(Clone)"));
+		GameDriver.Click(action + "ActiveAction");
+		Assert.Equal(1, Request(Protocol.CW_HERO, GDUnit.OP_ACTIVE).getInt(8));
+		Pump(() => false, 3);
+		Assert.Null(GameDriver.Find("GUISystem(Clone)/PopupPanel/GUITooltip_Hero(Clone)"));
 		NoErrors();
 	}
 }

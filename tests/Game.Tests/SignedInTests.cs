@@ -297,6 +297,22 @@ public abstract class SignedInTests : IDisposable
 		Send(evt);
 	}
 
+	// WC_HERO_RES OP_LIST of the bag: hero cards (sid, level) in slots 9, 10... as ResSelfHeroInfoList and unpackCard read them
+	protected void HeroCards(params int[] sidLevel)
+	{
+		NetEvent evt = new NetEvent(Protocol.WC_HERO_RES);
+		evt.putInt(ActionHeroData.OP_LIST, 8);
+		evt.putInt(0, 1);
+		for (int i = GDUnit.MaxActiveHero; i < GDUnit.MaxHeroCount; i++)
+		{
+			int n = (i - GDUnit.MaxActiveHero) * 2;
+			evt.putInt(n < sidLevel.Length ? 1 : 0, 1);
+			if (n < sidLevel.Length)
+				PutCard(evt, sidLevel[n], sidLevel[n + 1], 1, 0);
+		}
+		Send(evt);
+	}
+
 	// the player's active heroes (WC_HERO_RES OP_LIST): server id and level of each
 	protected void HeroList(params int[] sidLevel)
 	{
