@@ -48,15 +48,16 @@ public static partial class HostMain
 		// another player's formation scene holds the switch between his 3 formations
 		Engine.PlaceholderArrayLengths["GUIOtherTactic.m_EmbattleList"] = 3;
 		Prefab("GUI/GUIOtherTacticInLevel").Find("GUIOtherTactic").GetComponent<GUIOtherTactic>();
-		// and his info bar (name, head, level, power); his cities' map one row per city (the City table's 3), as the campaign map's
+		// and his info bar (name, head, level, power); his cities' map one row per city (the City table's rows), as the campaign map's
 		Prefab("GUI/GUIOtherTacticInLevel").Find("GUIOtherPlayerInfoBar").GetComponent<GUIOtherPlayerInfoBar>();
 		Transform otherCities = Prefab("GUI/GUIOtherCity").GetComponent<GUIOtherCity>().m_CityList;
-		for (int i = 0; i < 3; i++)
+		int cities = DBCManager.getDBC("City").getRecordCount();
+		for (int i = 0; i < cities; i++)
 			otherCities.Find("GUICopy_City_" + i).GetComponent<UIButton>();
-		// the campaign map: one row per city (the City table's 3); the captured/lost counts in a panel of their own (the
-		// map hides it while a city is chosen); a city's 3 stages (GDCity.cityCopys), each one's mark hidden until chosen,
-		// and a stage's 3 bosses (the Copy table's dic_boss0..2); a chosen city's 2 information bars (its own, a lost one);
-		// a sweep's 2 modes (all the time, the time typed)
+		// the campaign map: one row per city (the City table's rows), each one's mark hidden until chosen; the captured/lost
+		// counts in a panel of their own (the map hides it while a city is chosen); a city's 3 stages (GDCity.cityCopys),
+		// each one's mark hidden until chosen, and a stage's 3 bosses (the Copy table's dic_boss0..2); a chosen city's 2
+		// information bars (its own, a lost one); a sweep's 2 modes (all the time, the time typed)
 		Engine.PlaceholderArrayLengths["GUICopy.m_Stage"] = 3;
 		Engine.PlaceholderArrayLengths["GUICopy.m_StageSelect"] = 3;
 		Engine.PlaceholderArrayLengths["GUICopy.m_StageBackground"] = 3;
@@ -65,8 +66,8 @@ public static partial class HostMain
 		Engine.PlaceholderArrayLengths["GUIRush.m_ModeSelect"] = 2;
 		Transform map = Prefab("GUI/GUICopy");
 		GUICopy copy = map.GetComponent<GUICopy>();
-		for (int i = 0; i < 3; i++)
-			copy.m_CityList.Find("GUICopy_City_" + i);
+		for (int i = 0; i < cities; i++)
+			copy.m_CityList.Find("GUICopy_City_" + i + "/GUICopy_City_BeSelected").gameObject.SetActive(false);
 		copy.m_GetCount.transform.parent = map.Find("GUICopy_Count");
 		copy.m_LostCount.transform.parent = copy.m_GetCount.transform.parent;
 		foreach (UISpriteAnimation mark in copy.m_StageSelect)
