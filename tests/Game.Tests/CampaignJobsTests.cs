@@ -204,11 +204,15 @@ public class CampaignJobsTests : BattleJobsTests
 	[Fact]
 	public void ClearedStageIsSweptForItsRewards()
 	{
-		// A city of ours chosen on the map: its sweep asks for the cool-down (CW_COPY 7); the reply (10 minutes left) opens
-		// the sweep screen of its first stage with it.
+		// The map opened by Task_81's "go on" (a skip to city 10's first stage) shows that city's bar; a city of ours chosen
+		// then, its mark alone shown: its sweep asks for the cool-down (CW_COPY 7); the reply (10 minutes left) opens the
+		// sweep screen of its first stage with it.
 		CopyCity city = SendCity(CopyCity.STATE_CAPTURE);
+		GameData.SceneSkip.Skip("GUICopy", new System.Collections.ArrayList { 10, 0 });
 		GUICopy map = Map();
+		Assert.Equal(Dic.get("city_city") + GameData.City.getByIndex(10).GetName(), map.m_InfoName.text);
 		map.m_CityList.Find("GUICopy_City_0").gameObject.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+		Assert.Single(map.m_CityList.Cast<Transform>(), c => c.Find("GUICopy_City_BeSelected").gameObject.activeSelf);
 		Click(map.m_Rush);
 		Assert.NotNull(WaitFor(Protocol.CW_COPY, GDCopy.OP_RUSH));
 		Reply(Protocol.WC_COPY_RES, e =>
