@@ -147,7 +147,6 @@ public static partial class HostMain
 		FadedBy(battle._WarriorTwwen, 1f, battle.m_WarriorContainer);
 		FadedBy(battle._FightTween, 0f, battle._ArmNum, battle._DefendValue, battle._DefendLevel);
 		FadedBy(battle._BombTween, 0f, battle.m_BombContrainer.parent);
-		FadedBy(battle._ExSkillTween, 0f);
 		// the shop's 2 tabs: the arms (its arm, the template of one per arm type) and the 4 skills (each one's mark, the
 		// chosen skill's cost, text and raise), hidden until its tab is chosen
 		Engine.PlaceholderArrayLengths["GUIDefendShop.m_SkillList"] = 4;
