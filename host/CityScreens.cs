@@ -48,6 +48,24 @@ public static partial class HostMain
 			b[10], b[17], b[13], b[14], bar.m_Battle, b[2], b[3], bar.m_Mail, b[14], b[14], b[14], b[14], b[14], b[14], b[14], b[14],
 			b[15], b[16], b[18], bar.m_ShowDefenceInfo, b[16], b[8] }.Select(s => s.transform).ToArray();
 		newSystem.gameObject.SetActive(false);
+		// the defence quick view (GUIMainSlider: a row per formation, each holding the parts _EmbattleInfo finds) and its
+		// hide button slide with m_DefenceTween into the bar's clipped panel and out of it (at rest); each of the show and
+		// hide buttons holds its own collider (m_ShowDefenceCollider, m_HideDefenceCollider, the hide one off at rest)
+		Engine.PlaceholderArrayLengths["GUIMainSlider.m_EmbattleList"] = 3;
+		Transform defence = bar.m_DefenceTween.transform;
+		defence.parent = bar.transform.Find("GUIMain_Deffence");
+		defence.parent.gameObject.AddComponent<UIPanel>().clipRange = new Vector4(0, 0, 400, 480);
+		bar.m_DefenceTween.to = Vector3.zero;
+		bar.m_DefenceTween.duration = 0.2f;
+		bar.m_DefenceTween.enabled = false;
+		defence.GetComponent<GUIMainSlider>();
+		bar.m_HideDefenceInfo.transform.parent = defence;
+		defence.localPosition = bar.m_DefenceTween.from = new Vector3(-400, 0, 0);
+		UnityEngine.Object.Destroy(bar.m_ShowDefenceCollider.gameObject);
+		UnityEngine.Object.Destroy(bar.m_HideDefenceCollider.gameObject);
+		bar.m_ShowDefenceCollider = bar.m_ShowDefenceInfo.gameObject.AddComponent<BoxCollider>();
+		bar.m_HideDefenceCollider = bar.m_HideDefenceInfo.gameObject.AddComponent<BoxCollider>();
+		bar.m_HideDefenceCollider.enabled = false;
 		// the tips' shortcuts: 8 (GUIAdvice.ToInterface 0-7)
 		Engine.PlaceholderArrayLengths["GUIAdvice.m_Buttons"] = 8;
 		// the notices' roll: its label rolls through the clipped panel, as wide as the screen (800: the UI is 800 x 480,

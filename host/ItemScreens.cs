@@ -83,6 +83,9 @@ public static partial class HostMain
 		// the sign-in's total bar: a step from 0 to each day of the longest month (31, Sign_Reward's days) and one for each
 		// of the 3 reward points passed on the way (RefreshTotalSign): 35
 		hub.Find("GUIEvent_DailyReward").GetComponent<GUIEvent_DailyReward>().m_TotalSignBar.numberOfSteps = 35;
+		// the shake's award holds its item in a holder of its own in the window, which Set hides when no item is won
+		GUIEvent_Shake_Award shakeAward = Prefab("GUI/GUIEvent_Shake_Award").GetComponent<GUIEvent_Shake_Award>();
+		shakeAward.m_Item.parent = shakeAward.m_TweenWindow.Find("GUIEvent_Shake_Award_Item");
 		// the turntable's award window, hidden until a win; closed, it lets the wheel go on (its tween calls PopNext at either end)
 		GUITurnTable table = Prefab("GUI/GUITurnTable").GetComponent<GUITurnTable>();
 		table.m_Reward.gameObject.SetActive(false);
@@ -161,6 +164,10 @@ public static partial class HostMain
 			row.gameObject.SetActive(false);
 		foreach (Component part in new Component[] { score.m_Return, score.m_Next, score.m_NextLose }.Concat(score.m_ItemList))
 			part.gameObject.SetActive(false);
+		// the score form's parts in the panel of its tween, faded out until the score fades it in (DEFEND_OPEN_SCORE) and
+		// again once the next floor's preparation begins (GAMELEVEL_DEFEND_STARTTACTIC)
+		FadedBy(score.m_Tween, 0f, new Component[] { score.m_Exp, score.m_Friend, score.m_DefendScore, score.m_Time, score.m_Title,
+			score.m_Return, score.m_Next, score.m_NextLose }.Concat(score.m_ItemList).ToArray());
 		// the opponent's screen shows his 3 formations, a formation's details its 3 heroes; the PVP level's screen: its
 		// battle bar (troops, countdown, speed, retreat; its bombs in a panel of their own) and the final skills' bar; the
 		// bosses' screens the same, each bar's score form and its win and lose effects hidden; the event hero selector's

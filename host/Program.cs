@@ -409,7 +409,7 @@ public static partial class HostMain
 	public static string Command(string[] word)
 	{
 		if (s_Pointer.Contains(word[0]) && word.Length > 1 && !Touchable(word[1]) || word[0] == "drag" && word.Length > 2 && !Touchable(word[2].Split(' ')[0]))
-			return "it takes no pointer (its collider is off, or its panel faded)\n";
+			return "it takes no pointer (its collider is off, or its panel faded or clips it)\n";
 		switch (word[0])
 		{
 		case "screen":
@@ -428,7 +428,7 @@ public static partial class HostMain
 				return "no such object\n";
 			GameObject tapped = Tapped(Resolve(word[1]));
 			if (!Touchable(tapped))
-				return "it takes no pointer (its collider is off, or its panel faded)\n";
+				return "it takes no pointer (its collider is off, or its panel faded or clips it)\n";
 			tapped.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
 			return "";
 		case "press":
@@ -528,10 +528,20 @@ public static partial class HostMain
 		return (colliders.Length == 0 || colliders.Any(c => c.enabled)) && Drawn(go.transform);
 	}
 
-	// whether NGUI draws it: not in a panel faded out (alpha 0, as a faded tab), which its ray passes by too
+	// whether NGUI draws it: not in a panel faded out (alpha 0, as a faded tab) nor outside the view of a panel that clips
+	// (clipRange: centre and size in the panel's space; a view slid away), which its ray passes by too
 	static bool Drawn(Transform t)
 	{
-		return t == null || t.GetComponents<UIPanel>().All(p => p.alpha > 0f) && Drawn(t.parent);
+		Vector3 at = Vector3.zero;
+		for (Transform p = t; p != null; p = p.parent)
+		{
+			foreach (UIPanel panel in p.GetComponents<UIPanel>())
+				if (panel.alpha <= 0f || p != t && panel.clipRange.z > 0f && panel.clipRange.w > 0f
+					&& (Mathf.Abs(at.x - panel.clipRange.x) > panel.clipRange.z / 2f || Mathf.Abs(at.y - panel.clipRange.y) > panel.clipRange.w / 2f))
+					return false;
+			at = new Vector3(at.x * p.localScale.x, at.y * p.localScale.y, at.z * p.localScale.z) + p.localPosition;
+		}
+		return true;
 	}
 
 	// what a tap on the object reaches: the object, or, when it holds no collider, the nearest one above it that holds one

@@ -116,9 +116,10 @@ public class TweenPosition : UITweener
 	public Vector3 from;
 	public Vector3 to;
 
+	// a slide whose from and to the prefab sets apart (a view sliding in) keeps them
 	protected override void Awake()
 	{
-		if (!mSetUp)
+		if (!mSetUp && from == to)
 			from = to = transform.localPosition;
 		mSetUp = true;
 	}

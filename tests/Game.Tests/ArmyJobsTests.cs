@@ -242,6 +242,31 @@ public class ArmyJobsTests : SignedInTests
 		Click(selector.m_SlotLists[1].transform);
 		GameData.Message.MessageOK();
 		Assert.Equal(0, WaitFor(Protocol.CW_LIMIT, 6).Event.getInt(3));
+
+		// back in the city, its quick view slides in by the show button: the 2 open formations' power, tactic and heroes (the
+		// first's hero, the second's empty slot, as its reply of the start has it); the empty one's editor is refused
+		// (Message 46), its row shows its city; the hide button slides the view away, the first's editor opens by its row
+		Reply(Protocol.WC_TACTIC_RES, e => Put(e, ActionTacticRes.OP_REQUEST, 8, 1, 3, 1700, 32, 0, 1, 0, 1, 0, 1, 0, 8, 0, 4, 0, 1, 0, 7));
+		GameDriver.Click(GameDriver.PathOf("BackState_0(Clone)/_Return"));
+		GUIMain bar = (GUIMain)Object.FindObjectOfType(typeof(GUIMain));
+		Assert.DoesNotContain("/GUIMain_Deffence", GameDriver.Screen());
+		GameDriver.Click(HostMain.PathOf(bar.m_ShowDefenceInfo.transform));
+		Pump(() => false, 10);
+		Assert.Equal(new[] { Dic.get("battle_power") + "1500", Dic.get("battle_power") + "1700" }, Shown("/GUIMain_Deffence_Power"));
+		Assert.Equal(new[] { "Lv.5" }, Shown("/GUIMain_Deffence_Hero_Level"));
+		Assert.DoesNotContain("/m_EmbattleList_2", GameDriver.Screen());
+		GameDriver.Click(GameDriver.PathOf("m_EmbattleList_1/GUIMain_Deffence_Embattle"));
+		Assert.Equal(46, GameData.Message._MessageID);
+		GameDriver.Click(GameDriver.PathOf("m_EmbattleList_1"));
+		Assert.Equal(1, MainProcedure.GetGameLevel().m_SceneID);
+		GameDriver.Click(HostMain.PathOf(bar.m_HideDefenceInfo.transform));
+		Pump(() => false, 10);
+		Assert.DoesNotContain("/GUIMain_Deffence", GameDriver.Screen());
+		Assert.Throws<System.InvalidOperationException>(() => GameDriver.Click(HostMain.PathOf(bar.m_HideDefenceInfo.transform)));
+		GameDriver.Click(HostMain.PathOf(bar.m_ShowDefenceInfo.transform));
+		Pump(() => false, 10);
+		GameDriver.Click(GameDriver.PathOf("m_EmbattleList_0/GUIMain_Deffence_Embattle"));
+		Assert.True(m_Game.Until(() => MainProcedure.GetGameLevel() is GameLevel_Tactic));
 		NoErrors();
 	}
 

@@ -320,9 +320,9 @@ public class EventBattleJobsTests : BattleJobsTests
 	{
 		GameLevel_Defend level = BeginDefence();
 		GUIDefendBattle fight = (GUIDefendBattle)Object.FindObjectOfType(typeof(GUIDefendBattle));
-		// The score form's buttons, the bar's arrange rows and its fight's labels are hidden until the score, a tapped cell
-		// and the fight show them.
-		Assert.DoesNotContain("DefendScore/m_Next", GameDriver.Screen());
+		// The score form, the bar's arrange rows and its fight's labels are hidden until the score, a tapped cell and the
+		// fight show them.
+		Assert.DoesNotContain("DefendScore/m_Tween/", GameDriver.Screen());
 		Assert.DoesNotContain("/m_ArrangeUnits_", GameDriver.Screen());
 		Assert.DoesNotContain("/_ArmNum", GameDriver.Screen());
 		MatrixObject cell = PlaceHero(level, fight);
@@ -354,16 +354,20 @@ public class EventBattleJobsTests : BattleJobsTests
 		Assert.Equal(0, Request(Protocol.CW_ACT_TOWER, GDDefend.OP_SCORE).getInt(1));
 		Reply(Protocol.WC_ACT_TOWER_RES, e => { Ok(e, GDDefend.OP_SCORE); e.putInt(1, 8); e.putInt(0, 1); e.putInt(0, 32); });
 		GUIDefendScore score = (GUIDefendScore)Object.FindObjectOfType(typeof(GUIDefendScore));
-		Assert.True(score.m_NextLose.gameObject.activeSelf);
-		Assert.Equal("0", score.m_DefendScore.text);
+		Pump(() => false, 20);
+		Assert.Equal("0", Shown("DefendScore/m_Tween/m_DefendScore")[0]);
 
 		// The floor again (the score's next, CW_ACT_TOWER 1): in the same scene the attackers go and the formation as it
 		// was before the fight comes back, its hero now one that always hits and is never hit (dodge and hit 20000: 2).
+		// The form fades out as the preparation begins: its next takes no second tap.
 		SendHero(Defender(20000));
-		Click(score.m_NextLose);
+		GameDriver.Click(HostMain.PathOf(score.m_NextLose.transform));
 		Request(Protocol.CW_ACT_TOWER, GDDefend.OP_START);
 		Reply(Protocol.WC_ACT_TOWER_RES, e => Ok(e, GDDefend.OP_START));
 		Pump(() => cell.getAI(0) != null);
+		Pump(() => false, 20);
+		Assert.DoesNotContain("DefendScore/m_Tween/", GameDriver.Screen());
+		Assert.Throws<InvalidOperationException>(() => GameDriver.Click(HostMain.PathOf(score.m_NextLose.transform)));
 		Assert.Same(level, MainProcedure.GetGameLevel());
 		Assert.Equal(0, level.m_AtkContainer.GetCount());
 		Assert.IsType<DefHeroAi>(cell.getAI(0));

@@ -140,10 +140,16 @@ public class EventJobsTests : SignedInTests
 		Click(tab, "m_Shake");
 		Request(Protocol.CW_ACT_SHAKE);
 		Reply(Protocol.WC_ACT_SHAKE_RES, e => { e.putInt(1, 1); e.putInt(200, 32); e.putInt(1, 1); e.putInt(100001, 32); e.putInt(2, 8); });
-		Assert.NotNull(GameObject.Find("GUIEvent_Shake_Award(Clone)"));
 		Assert.Equal("Shake msg1 200 [ffffff]Item Normal 100001[-]x2", Label(tab, "m_Message"));	// the player's own line: the jade and the item won
+		Assert.Equal(new[] { "200", "[ffffff]Item Normal 100001[-]", "x2" }, Shown("GUIEvent_Shake_Award(Clone)/"));
 		Reply(Protocol.WC_NOTICE, e => { e.putInt(GDNotice.TYPE_SHAKE, 4); e.putInt(0, 3); e.putString("zhangfei won 500"); });
 		Assert.EndsWith("\nzhangfei won 500", Label(tab, "m_Message"));
+		// jade alone: the award shows its jade and no item slot
+		GameDriver.Click(GameDriver.PathOf("GUIEvent_Shake_Award(Clone)/m_Close"));
+		Click(tab, "m_Shake");
+		Request(Protocol.CW_ACT_SHAKE);
+		Reply(Protocol.WC_ACT_SHAKE_RES, e => { e.putInt(1, 1); e.putInt(300, 32); e.putInt(0, 1); });
+		Assert.Equal(new[] { "300" }, Shown("GUIEvent_Shake_Award(Clone)/"));
 
 		// the free shakes are used up: the next one costs money, after a confirmation
 		Daily(-1, GDUserInfo.DAILY_NUM_SHAKETIME, 3);

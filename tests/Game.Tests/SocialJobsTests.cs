@@ -284,8 +284,11 @@ public class SocialJobsTests : BattleJobsTests
 		NetEvent friend = Request(Protocol.CW_RELATION, GDFriend.OP_ASK);
 		friend.getInt(2);
 		Assert.Equal(7, friend.getInt(32));
-		// the list dragged up past its last row asks for the next 20 (the op: the type and the low 5 bits of the start)
-		GameDriver.Drag(HostMain.PathOf(rank.m_HonourContainer.GetChild(19)), HostMain.PathOf(rank.m_HonourContainer.GetChild(0)));
+		// the list dragged up past its last row asks for the next 20 (the op: the type and the low 5 bits of the start); its
+		// window shows 7 rows, each drag from the bottom of the window to its top
+		Assert.Throws<InvalidOperationException>(() => GameDriver.Drag(HostMain.PathOf(rank.m_HonourContainer.GetChild(19)), HostMain.PathOf(rank.m_HonourContainer.GetChild(0))));
+		for (int i = 0; i < 18; i += 6)
+			GameDriver.Drag(HostMain.PathOf(rank.m_HonourContainer.GetChild(i + 6)), HostMain.PathOf(rank.m_HonourContainer.GetChild(i)));
 		Request(Protocol.CW_RANK, GDRank.Type_Honour + (20 << 3));
 
 		// hero power: nobody ranked yet
