@@ -255,6 +255,7 @@ public class ArmyJobsTests : SignedInTests
 		Assert.Equal(new[] { Dic.get("battle_power") + "1500", Dic.get("battle_power") + "1700" }, Shown("/GUIMain_Deffence_Power"));
 		Assert.Equal(new[] { "Lv.5" }, Shown("/GUIMain_Deffence_Hero_Level"));
 		Assert.DoesNotContain("/m_EmbattleList_2", GameDriver.Screen());
+		Assert.Throws<System.InvalidOperationException>(() => GameDriver.Click(HostMain.PathOf(bar.m_ShowDefenceInfo.transform)));
 		GameDriver.Click(GameDriver.PathOf("m_EmbattleList_1/GUIMain_Deffence_Embattle"));
 		Assert.Equal(46, GameData.Message._MessageID);
 		GameDriver.Click(GameDriver.PathOf("m_EmbattleList_1"));
