@@ -532,15 +532,14 @@ public static partial class HostMain
 	// (clipRange: centre and size in the panel's space; a view slid away), which its ray passes by too
 	static bool Drawn(Transform t)
 	{
-		Vector3 at = Vector3.zero;
 		for (Transform p = t; p != null; p = p.parent)
-		{
 			foreach (UIPanel panel in p.GetComponents<UIPanel>())
-				if (panel.alpha <= 0f || p != t && panel.clipRange.z > 0f && panel.clipRange.w > 0f
-					&& (Mathf.Abs(at.x - panel.clipRange.x) > panel.clipRange.z / 2f || Mathf.Abs(at.y - panel.clipRange.y) > panel.clipRange.w / 2f))
+			{
+				Vector4 clip = panel.clipRange;
+				Vector3 at = panel.PositionOf(t);
+				if (panel.alpha <= 0f || p != t && clip.z > 0f && clip.w > 0f && (Mathf.Abs(at.x - clip.x) > clip.z / 2f || Mathf.Abs(at.y - clip.y) > clip.w / 2f))
 					return false;
-			at = new Vector3(at.x * p.localScale.x, at.y * p.localScale.y, at.z * p.localScale.z) + p.localPosition;
-		}
+			}
 		return true;
 	}
 

@@ -28,7 +28,7 @@ public class UIPanel : MonoBehaviour
 	}
 
 	// Position of t (a transform below the panel) in the panel's own space.
-	internal Vector3 PositionOf(Transform t)
+	public Vector3 PositionOf(Transform t)
 	{
 		Vector3 p = Vector3.zero;
 		for (; t != null && t != transform; t = t.parent)
