@@ -844,6 +844,10 @@ public class GUICombine : GUIBase
 		if (_CombineSlots[0].info == null)
 			return;
 		HeroInfo info = _CombineSlots[0].info;
+		for (int j = 1; j < _CombineSlots.Length; ++j)
+		{
+			_CombineSlots[j].Reset(null);
+		}
 		int count = 1;
 		for (int i = 0;i < GameData.UserInfo.getInt(GDUserInfo.IDX_nHeroCard);++i)
 		{
