@@ -69,6 +69,7 @@ public class LeagueShopUnit
 		else
 		{
 			_CanBuy = true;
+			_Buy.isEnabled = true;
 			_Cost.text = _Rec.get("currency_value").intVal().ToString();
 			_Cost.transform.localPosition = new Vector3(30, -18, -20);
 			_Buy.onClick = Buy;
