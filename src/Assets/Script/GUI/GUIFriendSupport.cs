@@ -41,7 +41,7 @@ public class GUIFriendSupport : MonoBehaviour
                 RefreshHeroList();
                 if (_HeroInfos.Count != 0)
                 {
-                    if (_HeroInfos[0] != null)
+                    if (_HeroInfos[0] != null && _HeroInfos[0].info != null)
                     {
                         SelectHero(_HeroInfos[0]);
                     }
@@ -159,6 +159,7 @@ public class GUIFriendSupport : MonoBehaviour
         public void Reset(SupportHeroInfo info)
         {
             this.info = info;
+            obj.SetActive(info != null);
             if (info != null)
             {
                 icon.spriteNameEx = info.info.GetIcon();
