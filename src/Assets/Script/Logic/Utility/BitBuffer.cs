@@ -156,7 +156,7 @@ public class BitBuffer
 
     public void bitput(byte[] bits)
     {
-        bitput(bits, 0, bits.Length);
+        bitput(bits, 0, bits.Length << 3);
     }
 
 
@@ -182,7 +182,7 @@ public class BitBuffer
 
     public void bitget(byte[] bits)
     {
-        bitget(bits, 0, bits.Length);
+        bitget(bits, 0, bits.Length << 3);
     }
 
 
