@@ -33,7 +33,12 @@ public class CycleBuffer
 
     public void putByte(byte v)
     {
-        data[tail++] = v;
+        if (length + 1 > capacity)
+        {
+            throw new Exception("CycleBuffer overflow!!!");
+        }
+        data[tail] = v;
+        tail = (tail + 1) % capacity;
         length++;
     }
 
@@ -63,19 +68,22 @@ public class CycleBuffer
         {
             System.Array.Copy(v, offset, data, 0, len);
             head = 0;
-            tail = len;
+            tail = len % capacity;
         }
         else
         {
-            System.Array.Copy(v, offset, data, head, len);
+            System.Array.Copy(v, offset, data, tail, len);
+            tail += len;
         }
         length += len;
     }
 
     public byte getByte()
     {
+        byte b = data[head];
+        head = (head + 1) % capacity;
         length--;
-        return data[head++];
+        return b;
     }
 
     public void getBytes(byte[] o, int offset, int len)
@@ -91,16 +99,18 @@ public class CycleBuffer
         }
         else if (head == tail)
         {
-            System.Array.Copy(data, head, o, offset, capacity - head);
-            System.Array.Copy(data, 0, o, offset + (capacity - head), tail);
+            int h = Math.Min(len, capacity - head);
+            System.Array.Copy(data, head, o, offset, h);
+            System.Array.Copy(data, 0, o, offset + h, len - h);
+            head = (head + len) % capacity;
         }
         else
         {
-            int h = len - tail;
+            int h = Math.Min(len, capacity - head);
             int t = len - h;
-            System.Array.Copy(data, tail, o, offset, h);
+            System.Array.Copy(data, head, o, offset, h);
             System.Array.Copy(data, 0, o, offset + h, t);
-            head = t;
+            head = (head + len) % capacity;
         }
         length -= len;
     }
