@@ -146,7 +146,7 @@ public class NetEvent
         {
             throw new NetException("bad frame length " + length);
         }
-        if (count < FRAME_HEAD + length)
+        if (count - FRAME_HEAD < length)
         {
             return null;
         }
