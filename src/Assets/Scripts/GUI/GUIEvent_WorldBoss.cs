@@ -462,8 +462,7 @@ public class GUIEvent_WorldBoss : GUIEvent_Base
         {
             m_StartGame.onClick = MessageNotGeted;
         }
-
-        if (GameData.Event.WorldBoss.IsEnd())
+        else if (GameData.Event.WorldBoss.IsEnd())
         {
             m_StartGame.onClick = BossKilled;
             m_StartGame.transform.FindChild("Background").GetComponent<UISprite>().spriteName = "UI_CTRL_fuanniu_hui";
