@@ -203,6 +203,7 @@ public class GUIResource : GUIBase
     {
         if (!_IsStart || (_GoldTimer >= _MaxTime && _SoulTimer >= _MaxTime))
         {
+            _UpdateTimer = Time.realtimeSinceStartup;
             return;
         }
         float timeDif = Time.realtimeSinceStartup - _UpdateTimer;
