@@ -444,6 +444,8 @@ public class GameLevel_PersonalBoss : GameLevel
         if (_EventTime != -1)
         {
             //event走起
+            _EventTime = -1;
+            _BeginTime = -1;
             onTimeOver();
         }
         _BeginTime = Time.realtimeSinceStartup;
