@@ -543,7 +543,7 @@ public class GameLevel_Tactic : GameLevel
 						{
 							if (units[j].info.getTag() == 1 && ((ArmInfo)units[j].info).getArmType() != 0)
 							{
-								break;
+								continue;
 							}
                             switch (units[j].info.GetType().ToString())
                             {
