@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 public abstract class DBCCell
 {
@@ -108,11 +109,11 @@ public abstract class DBCCell
 		}
 		case 4:
 		{
-			return new TFloat(float.Parse(v));
+			return new TFloat(float.Parse(v, CultureInfo.InvariantCulture));
 		}
 		case 5:
 		{
-			return new TDouble(double.Parse(v));
+			return new TDouble(double.Parse(v, CultureInfo.InvariantCulture));
 		}
 		case 6:
 		{
@@ -738,12 +739,12 @@ public class TString : DBCCell
 
 	public override float floatVal()
 	{
-		return float.Parse(this.val);
+		return float.Parse(this.val, CultureInfo.InvariantCulture);
 	}
 
 	public override double doubleVal()
 	{
-		return double.Parse(this.val);
+		return double.Parse(this.val, CultureInfo.InvariantCulture);
 	}
 
 	public override string strVal()
