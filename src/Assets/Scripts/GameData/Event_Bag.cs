@@ -541,7 +541,8 @@ public class GDBag : GDBase
 		Item src = get(pos1);
 		Item des = get(pos2);
 
-        Item temp = Item.Gen(des.id, des.code, des.tile);
+        Item temp = des == null ? null : Item.Gen(des.id, des.code, des.tile);
+        if (des == null) { AddItemNum(pos2); }
 
         set(pos2, src);
         set(pos1, temp);
