@@ -834,7 +834,6 @@ public abstract class GameLevel : MonoBehaviour {
 	{
         ArrayList data = new ArrayList();
         data.Add(ai);
-        EventSystem.PushEvent("ONBATTLE_HERO_REMOVE", data);
 
 		if (mCamp != m_AtkContainer.mCamp)
         {
