@@ -54,6 +54,10 @@ public class Impact_0033:ImpactObject
     public override void ResetDamage()
     {
         damage = INT(0);
+        if(SkillLevel!=-1)
+        {
+            damage += Mathf.FloorToInt(damageBaseGrow * SkillLevel);
+        }
     }
 
     public void CountSkillDamage()
