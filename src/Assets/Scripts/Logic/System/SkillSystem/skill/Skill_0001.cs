@@ -80,7 +80,7 @@ public class Skill_0001 : Skill
 
     void genBullet()
     {
-        if (caster != null)
+        if (caster != null && caster.getTarget() != null)
         {
             AIObject target = caster.getTarget();
 
