@@ -56,7 +56,7 @@ public class Skill_0004 : Skill
             GameObject aiObj = null;
 
             AIObject ai;
-            for (int i = 0; i < findList.Count; i++)
+            for (int i = 0; findList.Count > 0; i++)
             {
                 if (currentHit == TargetNum || findList.Count == 0)
                 {
