@@ -43,6 +43,7 @@ public class Skill_0006 : Skill
 
     void reset()
 	{
+		tickTime = 0;
 	}
 
 	void playAction()
