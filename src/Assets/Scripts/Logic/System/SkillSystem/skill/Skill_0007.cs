@@ -86,6 +86,8 @@ public class Skill_0007 : Skill
 
     void hitTarget()
     {
+        if (caster.target == null)
+            return;
         ArrayList aiList = caster.findFoeObject(caster.target.getPosition(), getRange());
         foreach (GameObject aiObj in aiList)
         {
