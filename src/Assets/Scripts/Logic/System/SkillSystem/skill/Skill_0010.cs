@@ -15,6 +15,7 @@ public class Skill_0010 : Skill
 
     public override void onActive()
     {
+        reset();
         ImpactObject im = ImpactObject.NewImpact(caster, caster, impactID, lvl);
     }
 
