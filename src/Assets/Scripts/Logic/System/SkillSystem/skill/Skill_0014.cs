@@ -42,6 +42,7 @@ public class Skill_0014 : Skill
             return;
         }
         TickTime += Time.deltaTime;
+        TickTime2 += Time.deltaTime;
         if (TickTime >= PreTime)
         {
             for (int i = 0; i < BulletNum; i++)
