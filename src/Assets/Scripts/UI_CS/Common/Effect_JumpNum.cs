@@ -23,9 +23,10 @@ public class Effect_JumpNum : MonoBehaviour {
     }
     
     public void SetNum(int num) {        
+        int prevNum = _Num;
         _Num = num;
         if(enabled) {
-            _OriginValue = num;                
+            _OriginValue = prevNum;                
             _StartJump = true;
             _JumpCount = 0;               
             _JumpValue = (num - _OriginValue)/m_JumpTime;            
@@ -36,7 +37,7 @@ public class Effect_JumpNum : MonoBehaviour {
     
     void RefreshPlus() {        
         _OriginValue += _JumpValue;        
-        m_Num.text = _OriginValue.ToString();
+        m_Num.text = Mathf.RoundToInt(_OriginValue).ToString();
     }
     
     void Update() {      
