@@ -9,7 +9,7 @@ public class GDConfig : ConfigFile
     {
         fillDefault();
 
-        UIButtonSound.volume = getFloat( "Config_UIVolume" );
+        _UIVolume = getFloat( "Config_UIVolume" );
         setUIVolume( _UIVolume );
     }
 
