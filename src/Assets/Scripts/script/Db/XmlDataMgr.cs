@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml;
 
 public class Story_BaseInfo
@@ -13,7 +14,7 @@ public class Story_BaseInfo
         Story_BaseInfo info = null;
 
         string text = node.Attributes["state"].Value;
-        string eventt = node.Attributes["endEvent"].Value;
+        string eventt = node.Attributes["endEvent"] != null ? node.Attributes["endEvent"].Value : null;
         int state_ = 0;
         switch(text)
         {
@@ -68,7 +69,7 @@ public class Story_IntradaInfo : Story_BaseInfo
     public Story_IntradaInfo (XmlNode node)
     {
         info = node.Attributes["info"].Value;
-        lock_time = float.Parse(node.Attributes["lock_time"].Value);
+        lock_time = float.Parse(node.Attributes["lock_time"].Value, CultureInfo.InvariantCulture);
     }
 }
 
