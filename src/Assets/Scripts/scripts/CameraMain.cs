@@ -154,7 +154,14 @@ public class CameraMain : MonoBehaviour
 				count++;
 			}
 			
-			if(count == 2)
+			m_Distance += (m_PoseDistance - m_Distance) * m_PoseSpeed;
+			if(Mathf.Abs(m_Distance - m_PoseDistance) < 0.001f)
+			{
+				m_Distance = m_PoseDistance;
+				count++;
+			}
+			
+			if(count == 3)
 			{
 				m_MoveingPose = false;
 			}
@@ -234,8 +241,8 @@ public class CameraMain : MonoBehaviour
 		{
 			return;
 		}
-		m_Pitch = m_Pitch % 3.14f;
-		m_Direction = m_Direction % 3.14f;
+		m_Pitch = m_Pitch % (Mathf.PI * 2f);
+		m_Direction = m_Direction % (Mathf.PI * 2f);
 
 		m_PosePitch = pitch;
 		m_PoseDirection = dir;
