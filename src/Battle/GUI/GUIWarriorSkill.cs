@@ -244,7 +244,7 @@ public class GUIWarriorSkill : GUIEquipBag
 
     private void RefreshValueNeed(bool show)
     {
-        if (show)
+        if (show && _CurrentItem != null)
         {
             int levelup = (_CurrentItem.item as Item_Equip).getLevelUpNeed();
             if (levelup == 0)
