@@ -85,6 +85,7 @@ public class GUIOtherCity : GUIBase
     {
         m_Map.transform.localPosition = _OrginPos;
         RefreshCities();
+        RefreshCount();
     }
 
     void MoveMap(object arg, Vector2 moved)
