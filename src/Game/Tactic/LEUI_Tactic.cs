@@ -126,7 +126,7 @@ public class TacticCell
     {
         int cnt = this.GetUnitCount();
         evt.putInt(cnt, 3);
-        for (int i = 0; i < cnt; ++i)
+        for (int i = 0; i < MaxUintSize; ++i)
         {
             if (null == this.units[i])
             {
