@@ -607,7 +607,7 @@ public class HeroInfo : BaseInfo
                 else
                 {
                     items[i] = Item.Gen(id, code, tile);
-                    items[i].pos = slot;
+                    items[i].pos = i;
                 }
             }
             else

@@ -26,7 +26,7 @@ public class GUIToolTip_Train : MonoBehaviour
         m_Desc.text = _Train.GetDesc().Replace("\\n", "\n");
         m_Level.text = _Train.GetLevel() + "/" + _Train.GetMaxLevel();
         m_Icon.spriteName = _Train.GetIcon();
-        m_Train.isEnabled = _Train.CanLevelUp();
+        m_Train.isEnabled = _Train.CanLevelUp() && _Train.GetLevel() < _Train.GetMaxLevel();
     }
 
     private void Train(object arg)
