@@ -339,7 +339,8 @@ public class GameLevel_WorldBoss : GameLevel
         if (GameData.Mission.Now == null)
             return;
 
-        GameData.Mission.WorldBossMission.SetWorldBossHp(_WorldBoss.attribute.HP);
+        if (_WorldBoss != null)
+            GameData.Mission.WorldBossMission.SetWorldBossHp(_WorldBoss.attribute.HP);
         GameData.Mission.Now.LoseMission();
 
                     
@@ -388,6 +389,8 @@ public class GameLevel_WorldBoss : GameLevel
     {
         if (_EventTime != -1)
         {
+            _EventTime = -1;
+            _BeginTime = -1;
             onTimeOver();
         }
         _BeginTime = Time.realtimeSinceStartup;
