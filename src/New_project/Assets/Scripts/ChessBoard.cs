@@ -118,7 +118,7 @@ public class ChessBoard
     /// </summary>
     private int calH(Vector3 pos)
     {
-        return (int)(pos.x - _start.x) / _horizontal + 1;
+        return (int)((pos.x - _start.x) / (_area.x / _horizontal));
     }
 
     /// <summary>
@@ -126,6 +126,6 @@ public class ChessBoard
     /// </summary>
     private int calV(Vector3 pos)
     {
-        return (int)(pos.z - _start.y) / _vertical + 1;
+        return (int)((pos.z - _start.y) / (_area.y / _vertical));
     }
 }
