@@ -82,10 +82,13 @@ public class ResourceNode
 			MainBehaviour.mainBehaviour.StartCoroutine(DownLoad.load(streamingPath,w=>{
 
 				//将下载好的内容替换本地资源包中的同名资源项
+				if(w.error==null)
+				{
 				Logger.LogInfo("Replace Local Resource by stream assets ["+name+"]");
 				ReplaceLocalRes(name,w.bytes);		
 				//改变资源包版本状态
 				ResourceManager.getSingleton().WriteVersion(name,version);
+				}
 				state = RS_PERSISTENT;
 				
 				ResourceManager.getSingleton().onStreamNodeLoaded();
@@ -100,11 +103,14 @@ public class ResourceNode
 			MainBehaviour.mainBehaviour.StartCoroutine(DownLoad.load(serverPath,w=>{
 
 				//将下载好的内容替换本地资源包中的同名资源项
+				if(w.error==null)
+				{
 				Logger.LogInfo("Replace Local Resource by server assets ["+name+"]");
 				ReplaceLocalRes(name,w.bytes);
 
 				//改变资源包版本状态
 				ResourceManager.getSingleton().WriteVersion(name,version);
+				}
 				state=RS_PERSISTENT;
 				
 				ResourceManager.getSingleton().onServerNodeLoaded();
@@ -128,7 +134,7 @@ public class ResourceNode
 				MainBehaviour.mainBehaviour.StartCoroutine(DownLoad.load(serverPath,w=>{
 
 
-				ReplaceLocalRes(name,w.bytes);
+				if(w.error==null) ReplaceLocalRes(name,w.bytes);
 				_loadPersistent(fun);
 				}));
 				
@@ -141,7 +147,7 @@ public class ResourceNode
 				MainBehaviour.mainBehaviour.StartCoroutine(DownLoad.load(serverPath,w=>{
 				
 
-				ReplaceLocalRes(name,w.bytes);	
+				if(w.error==null) ReplaceLocalRes(name,w.bytes);	
 				_loadPersistent(fun);
 
 				
