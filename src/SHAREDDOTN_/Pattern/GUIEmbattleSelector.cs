@@ -42,12 +42,16 @@ public class GUIEmbattleSelector : GUIBase
 		int scenes = GameData.UserInfo.getInt(GDUserInfo.IDX_nTactic);
 		for(int i =0; i < m_SceneSelect.Length; i++)
 		{
-			m_SceneSelect[i].onClick += new OnClick(SelectScene);
+			m_SceneSelect[i].onClick = new OnClick(SelectScene);
 			m_SceneSelect[i].onClickArg = (int)i;
 			if(i + 1 > scenes)
 			{
 				// No open
 				m_SceneSelect[i].transform.parent.parent.gameObject.SetActive(false);
+			}
+			else
+			{
+				m_SceneSelect[i].transform.parent.parent.gameObject.SetActive(true);
 			}
 		}
 		_HeroStateHash.Clear();
