@@ -143,7 +143,7 @@ public class Pro_Login : Pro_Base {
         {
             _SelectedWorldName.text = selectedWorld.name;
             _SelectedWorldState.text = selectedWorld.getState();
-            _Login.gameObject.SetActive(true);
+            _Login.gameObject.SetActive(!(GameData.Login.NeedUpdateVersion && !GameData.Login.CanSkipUpdate));
             GameData.Config.setLastServer(selectedWorld.name);
         }
     }
