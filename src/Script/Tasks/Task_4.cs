@@ -71,7 +71,7 @@ public class Task_4:Task{
 		{
 			if(GameData.Invade.battleMode == 4)
 			{
-				if(CitySelect.activeSelf)
+				if(CitySelect != null && CitySelect.activeSelf)
 				{
 					HeroInfo info = GameData.Unit.GetSelfHeroInfoBySlot(0);
 					if(info != null && info.isInvade())
