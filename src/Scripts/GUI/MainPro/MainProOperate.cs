@@ -15,6 +15,7 @@ public class MainProOperate : MonoBehaviour {
 	void OnEvent(string evtStr, ArrayList args) {
 		switch (evtStr) {
 		case "GUI_GUISWITCH_REFRESH":
+			Refresh();
 			break;
 		}
 	}
