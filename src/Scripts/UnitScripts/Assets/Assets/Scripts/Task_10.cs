@@ -182,7 +182,7 @@ public class Task_10 : Task {
 					if(item.code==140000)
 					{
 						itemPage = j / 21;
-						ItemPos = (j+1) % 21 -1;
+						ItemPos = j % 21;
 						ItemMainPos = j;
 						
 						break;
