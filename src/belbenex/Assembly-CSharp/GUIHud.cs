@@ -48,6 +48,7 @@ public class GUIHud : MonoBehaviour {
 			Length = m_Character.m_HudLenght;
 			if( Length <= 0 )
 			{
+				m_Object = null;
 				destroy();
 				return;
 			}
