@@ -230,12 +230,14 @@ public class GUISystem : MonoBehaviour
 						if (_obj == null)
 						{
 							obj (null);
+							GameData.Loading.CloseLoading ();
 							return;
 						}
 						_base = _obj.GetComponent<GUIBase> ();
 						if (_base == null)
 						{
 							obj (null);
+							GameData.Loading.CloseLoading ();
 							return;
 						}
 						_base.LayerName = name;
