@@ -691,10 +691,13 @@ public class GDMail : GDBase
                 {
                     if (mail.id == id)
                     {
-                        _UnReadCount[0]--;
-                        if (_UnReadCount[0] == 0)
+                        if (!mail.isRead)
                         {
-                            GameData.NewEvent.CloseNewEvent(12);
+                            _UnReadCount[0]--;
+                            if (_UnReadCount[0] == 0)
+                            {
+                                GameData.NewEvent.CloseNewEvent(12);
+                            }
                         }
                         temp = mail;
                         break;
@@ -710,10 +713,13 @@ public class GDMail : GDBase
                 {
                     if (mail.id == id)
                     {
-                        _UnReadCount[1]--;
-                        if (_UnReadCount[1] == 0)
+                        if (!mail.isRead)
                         {
-                            GameData.NewEvent.CloseNewEvent(13);
+                            _UnReadCount[1]--;
+                            if (_UnReadCount[1] == 0)
+                            {
+                                GameData.NewEvent.CloseNewEvent(13);
+                            }
                         }
                         temp = mail;
                         break;
