@@ -452,6 +452,7 @@ public class GDLeague_Manager
 	public void ResRequestList(NetEvent evt){
 		if(evt.getInt(1) == 1){
 			int count = evt.getInt(8);
+			applyList.Clear();
 			for(int i = 0; i < count; ++i){
 				LeagueApplyInfo info = new LeagueApplyInfo();
 				info.Unpack(evt);
