@@ -92,7 +92,7 @@ public class GUISliderAttributes : MonoBehaviour
 		{
 			for (int i = 0; i < 3; i++)
 			{
-				SkillID[i] = DBCManager.getDBC("AI").findValue("defaultSkill_" + i, "id", info.getClientID().ToString()).intVal() + info.skillLevels[0];
+				SkillID[i] = DBCManager.getDBC("AI").findValue("defaultSkill_" + i, "id", info.getClientID().ToString()).intVal() + info.skillLevels[i];
 			}
 			for (int j = 0; j < 3; j++)
 			{
