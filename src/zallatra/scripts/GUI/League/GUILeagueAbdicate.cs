@@ -105,6 +105,8 @@ public class GUILeagueAbdicate : MonoBehaviour
     }
     void Abdicate(object arg)
     {
+        if (_LastSelect == null)
+            return;
 		GameData.Message.OpenMessage(2118, new System.Collections.ArrayList(){_LastSelect.info.name}, ConfirmAbdicate, CancelAbdicate);
     }
     void CancelAbdicate()
