@@ -31,6 +31,7 @@ public class GUILeagueBattle_Rank : GUIBase
 				obj.gameObject.SetActive(false);
 				return;
 			}
+            obj.gameObject.SetActive(true);
             rank++;
             this.rank.text = rank.ToString();
             if (rank == 1)
