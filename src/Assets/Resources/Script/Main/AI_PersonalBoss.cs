@@ -94,6 +94,11 @@ public class AI_PersonalBoss : AIObject
 				if(Vector2.Distance(getPosition() , des) < 0.1f)
 				{
 					path.pop();
+					if (path.size () == 0)
+					{
+						ai_state = AI_THINK;
+						return ;
+					}
 					des = path[0] ;
 				}
 				startMove( des );
