@@ -320,6 +320,8 @@ public class GameLevel_Copy : GameLevel
     {
         if (_EventTime != -1)
         {
+            _EventTime = -1;
+            _BeginTime = -1;
             onTimeOver();
         }
         _BeginTime = Time.realtimeSinceStartup;
