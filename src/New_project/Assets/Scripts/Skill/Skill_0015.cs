@@ -38,6 +38,7 @@ public class Skill_0015 : Skill
         {
             caster.playAction(ActionID, 0f);
         }
+        tickTime = 0;
     }
 
     public override void onTick()
