@@ -223,8 +223,8 @@ public class GUISkill : MonoBehaviour
 
             // 将基础基数与成长基数读取出来，计算共计的加成效果
             string[] strModel = strDesc.Substring( leftIndex + 2, rightIndex - leftIndex - 2 ).Split('|');
-            double baseValue = double.Parse( strModel[0] );
-            double growValue = double.Parse( strModel[1] );
+            double baseValue = double.Parse( strModel[0], System.Globalization.CultureInfo.InvariantCulture);
+            double growValue = double.Parse( strModel[1], System.Globalization.CultureInfo.InvariantCulture);
             strDesc = strDesc.Remove( leftIndex , rightIndex -leftIndex + 2 );
 
             if( level == 0 )

@@ -141,7 +141,7 @@ public abstract class ImpactObject {
         if(param_str == string.Empty){
             return 0.0f;
         }
-        return float.Parse(param_str);
+        return float.Parse(param_str, System.Globalization.CultureInfo.InvariantCulture);
     }
 
     public string STRING(int index){

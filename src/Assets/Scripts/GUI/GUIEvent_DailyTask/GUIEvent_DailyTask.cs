@@ -323,7 +323,7 @@ public class GUIEvent_DailyTask : GUIEvent_Base {
 				
 				int type = int.Parse(rewardString[0]);
 				int baseNum = int.Parse(rewardString[1]);
-				float levelFactor = float.Parse(rewardString[2]);
+				float levelFactor = float.Parse(rewardString[2], System.Globalization.CultureInfo.InvariantCulture);
 				
 				switch (type)
 				{

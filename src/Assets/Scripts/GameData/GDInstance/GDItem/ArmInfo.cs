@@ -52,7 +52,7 @@ public class ArmInfo : BaseInfo
         vals = str.Split(new char[] { ' ' }, System.StringSplitOptions.RemoveEmptyEntries);
         for (int i = 0; i < vals.Length; i++)
         {
-            produceTimes.Add(float.Parse(vals[i]));
+            produceTimes.Add(float.Parse(vals[i], System.Globalization.CultureInfo.InvariantCulture));
         }
 
         str = armInfo.get("army_level").strVal();

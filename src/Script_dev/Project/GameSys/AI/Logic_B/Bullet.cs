@@ -85,7 +85,7 @@ public abstract class Bullet : MonoBehaviour
 			return 0f;
 		}
 		string str = string.Concat("param", index);
-		return float.Parse(this.info.get(str).strVal());
+		return float.Parse(this.info.get(str).strVal(), System.Globalization.CultureInfo.InvariantCulture);
 	}
 
 	public int INT(int index)

@@ -155,7 +155,7 @@ public abstract class Skill
             return 0;
         }
         string key = "param" + index;
-        return float.Parse(info.get(key).strVal());
+        return float.Parse(info.get(key).strVal(), System.Globalization.CultureInfo.InvariantCulture);
     }
 
     public string STRING(int index)
