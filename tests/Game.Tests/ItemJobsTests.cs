@@ -362,6 +362,10 @@ public class ItemJobsTests : SignedInTests
 		Send(evt);
 		Assert.Equal(100001, GameData.Bag.getMain(1).code);
 		Assert.Null(GameData.Bag.getMain(3));
+		Reply(Protocol.WC_ITEM_RES, e => { e.putInt(ActionItemData.OP_SWAP, 8); e.putInt(1, 10); e.putInt(3, 10); });	// moved into an empty slot
+		Assert.Equal(new[] { false, true }, new[] { Suffix(bag, 1).gameObject.activeSelf, Suffix(bag, 3).gameObject.activeSelf });
+		Assert.Equal("x3", Suffix(bag, 3).text);
+		Assert.Equal("2 / 20", bag.m_BagNum.text);
 
 		// the slots past the 20 open ones are locked; opening the next five needs level 10 and its price
 		Click(bag.GetCurrentPageItemTrans(0, 20).GetComponent<UIButton>());
