@@ -195,6 +195,28 @@ public class SocialJobsTests : BattleJobsTests
 		NoErrors();
 	}
 
+	[Fact]
+	public void ASupportListThatComesBackEmptyLeavesNoHeroToPickAndTheCopyStartsAlone()
+	{
+		UserInfo(GDUserInfo.IDX_level, 5, GDUserInfo.IDX_leadership, 20, GDUserInfo.IDX_energy, 10);
+		GameData.Copy.GoCopy(1, 0);
+		Pump(() => false, 10);
+		SendArms(10);
+		GUIFriendSupport window = (GUIFriendSupport)UnityEngine.Object.FindObjectOfType(typeof(GUIFriendSupport));
+		UIButton battle = ((GUIBattle)UnityEngine.Object.FindObjectOfType(typeof(GUIBattle))).m_BattleAction;
+		Click(battle);
+		Request(Protocol.CW_RELATION, GDFriend.OP_PUSH_HERO);
+		Reply(Protocol.WC_RELATION_RES, e => { e.putInt(14, 8); e.putInt(1, 8); Support(e, 7, "guanyu", 701); });
+		Click(window.m_Close);
+		Click(battle);
+		Request(Protocol.CW_RELATION, GDFriend.OP_PUSH_HERO);
+		Reply(Protocol.WC_RELATION_RES, e => { e.putInt(14, 8); e.putInt(0, 8); });
+		Assert.False(window.m_HeroList.GetChild(0).gameObject.activeSelf);	// guanyu's slot no longer shows
+		GameDriver.Click(GameDriver.PathOf("GUIBattle_FriendSupport_Comfirm"));
+		Assert.NotNull(WaitFor(Protocol.CW_COPY, GDCopy.OP_COPY_PLAY));
+		NoErrors();
+	}
+
 	// WC_ITEM_RES OP_UPDATE: the bag's first slot holds that many speakers (item 100010), or nothing
 	void Speakers(int n)
 	{
