@@ -272,6 +272,19 @@ public class ArmyJobsTests : SignedInTests
 	}
 
 	[Fact]
+	public void J26_AFormationOpenedSinceTheSelectorWasLastShownShowsWhenItOpensAgain()
+	{
+		UserInfo(GDUserInfo.IDX_nTactic, 1);
+		GUIEmbattleSelector selector = City<GUIEmbattleSelector>(3);
+		Assert.False(selector.m_SceneSelect[1].transform.parent.parent.gameObject.activeSelf);
+		GameDriver.Click(GameDriver.PathOf("BackState_0(Clone)/_Return"));
+		UserInfo(GDUserInfo.IDX_nTactic, 2);
+		Assert.Same(selector, City<GUIEmbattleSelector>(3));
+		Assert.True(selector.m_SceneSelect[1].transform.parent.parent.gameObject.activeSelf);
+		NoErrors();
+	}
+
+	[Fact]
 	public void J27_ATroopIsPlacedOnTheGridAndTheFormationSaved()
 	{
 		UserInfo(GDUserInfo.IDX_nTactic, 3, GDUserInfo.IDX_level, 10);
