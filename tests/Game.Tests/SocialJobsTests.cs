@@ -169,15 +169,21 @@ public class SocialJobsTests : BattleJobsTests
 		e.putInt(900, 32);
 	}
 
-	[Fact]
-	public void BorrowAFriendsHeroBeforeACopyBattle()
+	// a copy stage's preparation (as the campaign map opens it) with 10 troops, and its friend support window
+	GUIFriendSupport CopyPreparation()
 	{
-		// a copy stage's preparation (as the campaign map opens it) with 10 troops; to battle asks for the friends' heroes
 		UserInfo(GDUserInfo.IDX_level, 5, GDUserInfo.IDX_leadership, 20, GDUserInfo.IDX_energy, 10);
 		GameData.Copy.GoCopy(1, 0);
 		Pump(() => false, 10);
 		SendArms(10);
-		GUIFriendSupport window = (GUIFriendSupport)UnityEngine.Object.FindObjectOfType(typeof(GUIFriendSupport));
+		return (GUIFriendSupport)UnityEngine.Object.FindObjectOfType(typeof(GUIFriendSupport));
+	}
+
+	[Fact]
+	public void BorrowAFriendsHeroBeforeACopyBattle()
+	{
+		// to battle asks for the friends' heroes
+		GUIFriendSupport window = CopyPreparation();
 		Assert.False(window.m_Window.activeSelf);
 		Assert.False(OnScreen(window.m_Comfirm));	// the window's buttons only with it
 		Click(((GUIBattle)UnityEngine.Object.FindObjectOfType(typeof(GUIBattle))).m_BattleAction);
@@ -198,11 +204,7 @@ public class SocialJobsTests : BattleJobsTests
 	[Fact]
 	public void ASupportListThatComesBackEmptyLeavesNoHeroToPickAndTheCopyStartsAlone()
 	{
-		UserInfo(GDUserInfo.IDX_level, 5, GDUserInfo.IDX_leadership, 20, GDUserInfo.IDX_energy, 10);
-		GameData.Copy.GoCopy(1, 0);
-		Pump(() => false, 10);
-		SendArms(10);
-		GUIFriendSupport window = (GUIFriendSupport)UnityEngine.Object.FindObjectOfType(typeof(GUIFriendSupport));
+		GUIFriendSupport window = CopyPreparation();
 		UIButton battle = ((GUIBattle)UnityEngine.Object.FindObjectOfType(typeof(GUIBattle))).m_BattleAction;
 		Click(battle);
 		Request(Protocol.CW_RELATION, GDFriend.OP_PUSH_HERO);
