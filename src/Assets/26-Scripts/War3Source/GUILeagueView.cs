@@ -68,7 +68,6 @@ public class GUILeagueView : GUIBase {
     }
 
     public void Refresh() {
-        _Info = _Info;
         m_LName.text = Dic.get("league_name") + _Info.name;
         m_Master.text = Dic.get("league_master") + _Info.mastername;
         m_Num.text = Dic.get("league_num") + _Info.num.ToString() + "/" + DBCManager.getDBC("League_Level").getRecord(_Info.level).get("member_num").strVal();

@@ -21,7 +21,6 @@ public class GUITactics : MonoBehaviour
 
 		public _TacticsList(Transform[] trans)
 		{
-			_MaxTactics = _MaxTactics;
 			names = new UILabel[_MaxTactics];
 			backgrounds = new UISprite[_MaxTactics];
 			buttons = new UIButton[_MaxTactics];
