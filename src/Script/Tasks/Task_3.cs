@@ -34,7 +34,7 @@ public class Task_3:Task{
 
 	protected override void onRefreshTask()
 	{
-		finishIndex = (int)getByte(0);
+		finishIndex = getByte(0);
 		this.CheckSubmit();
 
 		if(this.IsTaskFinish())

@@ -20,7 +20,7 @@ public class Task_30:Task{
 
 	protected override void onRefreshTask()
 	{
-		killSize = (int)getByte(0);
+		killSize = getByte(0);
 		this.CheckSubmit();
 	}
 

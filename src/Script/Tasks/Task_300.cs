@@ -23,7 +23,7 @@ public class Task_300:Task{
 
 	protected override void onRefreshTask()
 	{
-		heroLevel = (int)getByte(0);
+		heroLevel = getByte(0);
 		this.CheckSubmit();
 	}
 

@@ -19,7 +19,7 @@ public class Task_303:Task{
 
 	protected override void onRefreshTask()
 	{
-		finishIndex = (int)getByte(0);
+		finishIndex = getByte(0);
 		this.CheckSubmit();
 	}
 

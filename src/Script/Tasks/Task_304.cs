@@ -20,7 +20,7 @@ public class Task_304:Task{
 	
 	protected override void onRefreshTask()
 	{
-		finishIndex = (int)getByte(0);
+		finishIndex = getByte(0);
 		this.CheckSubmit();
 	}
 	

@@ -20,7 +20,7 @@ public class Task_305:Task{
 	
 	protected override void onRefreshTask()
 	{
-		finishIndex = (int)getShort(0);
+		finishIndex = getShort(0);
 		this.CheckSubmit();
 	}
 	

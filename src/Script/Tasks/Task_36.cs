@@ -20,7 +20,7 @@ public class Task_36:Task{
 
 	protected override void onRefreshTask()
 	{
-		killSize = (int)getShort(0);
+		killSize = getShort(0);
 		this.CheckSubmit();
 	}
 

@@ -19,8 +19,8 @@ public class Task_39:Task{
 
 	protected override void onRefreshTask()
 	{
-		gold = (int)getShort(0);
-		jade = (int)getShort(1);
+		gold = getShort(0);
+		jade = getShort(1);
 		this.CheckSubmit();
 	}
 

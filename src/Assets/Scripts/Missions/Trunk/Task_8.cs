@@ -49,7 +49,7 @@ public class Task_8 : Task
 
 	protected override void onRefreshTask ()
 	{
-		heroSize = (int)getByte(0);
+		heroSize = getByte(0);
 
 		CheckSubmit ();
 	}

@@ -62,7 +62,7 @@ public class Task_98 :  Task
 		
 		ArrayList list;
 		ArrayList temp = new ArrayList();
-		temp.Add((int)0);
+		temp.Add(0);
 		temp.Add(4);
 		list = temp;
 		GameData.SceneSkip.Skip("GUIHero",list);		

@@ -15,7 +15,7 @@ public class Task_225 : Task
 
     protected override void onRefreshTask()
     {
-        finishIndex		= (int)this.getShort(0);
+        finishIndex		= this.getShort(0);
 		CheckSubmit();
     }
 

@@ -51,7 +51,7 @@ public class Task_62 : Task
         GameData.Invade.battleMode = GDInvade.modeCopy;
         System.Collections.ArrayList stack = new System.Collections.ArrayList();
         stack.Add(8);
-        stack.Add((int)0);
+        stack.Add(0);
         GameData.SceneSkip.Skip("GUICopy", stack);
     }
 }
