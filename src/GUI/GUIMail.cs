@@ -97,22 +97,22 @@ public class GUIMail : GUIBase {
             switch (i)
             {
                 case 0:
-                    GameData.NewEvent.CloseNewEvent((int)GDNewEvent.eventDefMail);
+                    GameData.NewEvent.CloseNewEvent(GDNewEvent.eventDefMail);
                     m_ClearButton.transform.localPosition = new Vector3(-19.4f, -185f, -20f);
                     m_WriteMailButton.gameObject.SetActive(false);
                     break;
                 case 1:
-                    GameData.NewEvent.CloseNewEvent((int)GDNewEvent.eventAtkMail);
+                    GameData.NewEvent.CloseNewEvent(GDNewEvent.eventAtkMail);
                     m_ClearButton.transform.localPosition = new Vector3(-19.4f, -185f, -20f);
                     m_WriteMailButton.gameObject.SetActive(false);
                     break;
                 case 2:
-                    GameData.NewEvent.CloseNewEvent((int)GDNewEvent.eventNorMail);
+                    GameData.NewEvent.CloseNewEvent(GDNewEvent.eventNorMail);
                     m_ClearButton.transform.localPosition = new Vector3(-92.2f, -185f, -20f);
                     m_WriteMailButton.gameObject.SetActive(true);
                     break;
                 case 3:
-                    GameData.NewEvent.CloseNewEvent((int)GDNewEvent.eventAsisMail);
+                    GameData.NewEvent.CloseNewEvent(GDNewEvent.eventAsisMail);
                     m_ClearButton.transform.localPosition = new Vector3(-19.4f, -185f, -20f);
                     m_WriteMailButton.gameObject.SetActive(false);
                     break;
@@ -509,7 +509,7 @@ public class GUIMail : GUIBase {
                 m_MailBack.color = Color.white;
             m_Date.text = m.ResDate;
             m_Time.text = m.ResTime;
-            m_Icon.spriteNameEx = GameData.HeadIcon[(int)m.MailIcon];
+            m_Icon.spriteNameEx = GameData.HeadIcon[m.MailIcon];
             m_PlayerLevel.text = "lv." + m.Playerlevel.ToString();
 
             MailState = state;
@@ -526,7 +526,7 @@ public class GUIMail : GUIBase {
             m_Title.gameObject.SetActive(false);
             m_PlayerName.text = info.invName;
             m_PlayerLevel.gameObject.SetActive(false);
-            m_Icon.spriteName = GameData.HeadIcon[(int)info.invIcon];
+            m_Icon.spriteName = GameData.HeadIcon[info.invIcon];
             m_MailContent.text = Dic.get("Mail_Help") + info.tagName;
 
             DateTime d = info.time;
@@ -624,7 +624,7 @@ public class GUIMail : GUIBase {
 
     private void CheckEvent()
     {
-        if (GameData.NewEvent.CheckNewEvent((int)GDNewEvent.eventNorMail))
+        if (GameData.NewEvent.CheckNewEvent(GDNewEvent.eventNorMail))
         {
             m_EventNormal.Reset();
             m_EventNormal.gameObject.SetActive(true);
@@ -632,7 +632,7 @@ public class GUIMail : GUIBase {
         else
             m_EventNormal.gameObject.SetActive(false);
 
-        if (GameData.NewEvent.CheckNewEvent((int)GDNewEvent.eventDefMail))
+        if (GameData.NewEvent.CheckNewEvent(GDNewEvent.eventDefMail))
         {
             m_EventDefence.Reset();
             m_EventDefence.gameObject.SetActive(true);
@@ -640,7 +640,7 @@ public class GUIMail : GUIBase {
         else
             m_EventDefence.gameObject.SetActive(false);
 
-        if (GameData.NewEvent.CheckNewEvent((int)GDNewEvent.eventAsisMail))
+        if (GameData.NewEvent.CheckNewEvent(GDNewEvent.eventAsisMail))
         {
             m_EventAssis.Reset();
             m_EventAssis.gameObject.SetActive(true);

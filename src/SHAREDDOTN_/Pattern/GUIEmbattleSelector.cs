@@ -43,7 +43,7 @@ public class GUIEmbattleSelector : GUIBase
 		for(int i =0; i < m_SceneSelect.Length; i++)
 		{
 			m_SceneSelect[i].onClick = new OnClick(SelectScene);
-			m_SceneSelect[i].onClickArg = (int)i;
+			m_SceneSelect[i].onClickArg = i;
 			if(i + 1 > scenes)
 			{
 				// No open
@@ -83,8 +83,8 @@ public class GUIEmbattleSelector : GUIBase
 		for(int i = 0; i < 9; i++)
 		{
 			_SlotInfo si = new _SlotInfo(_HeroStateHash, m_SlotLists[i].transform);
-			si.scene = (int)i / 3;
-			si.type = (int)i % 3;
+			si.scene = i / 3;
+			si.type = i % 3;
 			_Slots.Add(si);
 			if( i % 3 != 0)
 			{

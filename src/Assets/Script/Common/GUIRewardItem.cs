@@ -84,7 +84,7 @@ public class GUIRewardItem : MonoBehaviour {
                         break;
                 }
 				_Item.quality.gameObject.SetActive (false);
-				_Item.suffix.text = "x" + (data[2] < 100000 ? data[2].ToString() : ((int)(data[2] / 10000)).ToString () + Dic.get ("resource_wan"));
+				_Item.suffix.text = "x" + (data[2] < 100000 ? data[2].ToString() : (data[2] / 10000).ToString () + Dic.get ("resource_wan"));
 				_Item.tip.onClickArg = null;
                 break;
             case 1:

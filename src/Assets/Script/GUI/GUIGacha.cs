@@ -59,7 +59,7 @@ public class GUIGacha : GUIBase {
         else
         {
             m_ToCombine.onClick = NotOpen;
-            m_ToCombine.onClickArg = (int)GameData.GUISwitch.GetNeedLevel(GDGUISwitch.UI_Combine);
+            m_ToCombine.onClickArg = GameData.GUISwitch.GetNeedLevel(GDGUISwitch.UI_Combine);
         }
         EventSystem.NotifyEvent("GUI_GACHA_HEROADD", new EventDelegate(OnEvent));
         EventSystem.NotifyEvent("GUI_GACHA_SHOWHERO", new EventDelegate(OnEvent));

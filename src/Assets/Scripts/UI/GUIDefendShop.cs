@@ -128,7 +128,7 @@ public class GUIDefendShop : MonoBehaviour
 			m_SkillInfos.Add(info);
         }
 
-        for (int i = 0; i < (int)GDDefend.DEFEND_ARMTYPE_SIZE; i++)
+        for (int i = 0; i < GDDefend.DEFEND_ARMTYPE_SIZE; i++)
         {
             DefendArmUI obj = new DefendArmUI((Instantiate(m_DefendArm) as GameObject).transform, i);
             obj.m_Trans.parent = m_DefendArm.transform.parent;

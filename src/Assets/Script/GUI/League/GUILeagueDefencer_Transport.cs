@@ -72,7 +72,7 @@ public class GUILeagueDefencer_Transport : GUIBase
     void RefreshChance()
     {
         int cNum = DBCManager.getDBC("Conf").findValue("value", "name", "num_league_trans_num").intVal();
-        this.m_LeftChance.text = Dic.get("turntable_left") + (cNum - (int)GameData.UserInfo.getByteNum(GDUserInfo.DAILY_LEAGUE_TRANSPORT_NUM)).ToString();
+        this.m_LeftChance.text = Dic.get("turntable_left") + (cNum - GameData.UserInfo.getByteNum(GDUserInfo.DAILY_LEAGUE_TRANSPORT_NUM)).ToString();
     }
     void Update()
     {

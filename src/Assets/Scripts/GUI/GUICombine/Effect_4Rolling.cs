@@ -23,7 +23,7 @@ public class Effect_4Rolling : MonoBehaviour
 	public void SetHero(HeroInfo info)
 	{
 		this.m_Icon.spriteNameEx = info.GetIcon();
-		this.m_IconBackground.spriteNameEx = GameData.QualityIcon[(int)info.quality];
+		this.m_IconBackground.spriteNameEx = GameData.QualityIcon[info.quality];
 		this.m_Level.text = "Lv." + info.level.ToString();
 	}
 
