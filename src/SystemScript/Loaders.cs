@@ -140,7 +140,7 @@ public class ArmLoader : BaseLoader
 
     public override float getProcess()
     {
-        return (float)(FinishPercent / MaxPercent) * m_ProcessPercent;
+        return (FinishPercent / MaxPercent) * m_ProcessPercent;
     }
 }
 

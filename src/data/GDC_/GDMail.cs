@@ -358,7 +358,7 @@ public class GDMail : GDBase
             mail.deadArmyNum = num4;
             for (int j = 0; j < num4; ++j)
             {
-                mail.AddArmy((int)evt.getInt(Global.NUM_ARMIES_UID_BITS),
+                mail.AddArmy(evt.getInt(Global.NUM_ARMIES_UID_BITS),
                     evt.getInt(Global.NUM_ARMIES_LEVEL_BITS),
                     evt.getInt(Global.NUM_ARMIES_AMOUNT_BITS));
             }
@@ -367,7 +367,7 @@ public class GDMail : GDBase
             mail.deadArmyNum += num5;
             for (int j = 0; j < num5; ++j)
             {
-                mail.AddArmy((int)evt.getInt(Global.NUM_ARMIES_UID_BITS),
+                mail.AddArmy(evt.getInt(Global.NUM_ARMIES_UID_BITS),
                     evt.getInt(Global.NUM_ARMIES_LEVEL_BITS),
                     evt.getInt(Global.NUM_ARMIES_AMOUNT_BITS));
             }
@@ -531,7 +531,7 @@ public class GDMail : GDBase
             mail.deadArmyNum = num4;
             for (int j = 0; j < num4; ++j)
             {
-                mail.AddArmy((int)evt.getInt(Global.NUM_ARMIES_UID_BITS),
+                mail.AddArmy(evt.getInt(Global.NUM_ARMIES_UID_BITS),
                     evt.getInt(Global.NUM_ARMIES_LEVEL_BITS),
                     evt.getInt(Global.NUM_ARMIES_AMOUNT_BITS));
             }
@@ -540,7 +540,7 @@ public class GDMail : GDBase
             mail.deadArmyNum += num5;
             for (int j = 0; j < num5; ++j)
             {
-                mail.AddArmy((int)evt.getInt(Global.NUM_ARMIES_UID_BITS),
+                mail.AddArmy(evt.getInt(Global.NUM_ARMIES_UID_BITS),
                     evt.getInt(Global.NUM_ARMIES_LEVEL_BITS),
                     evt.getInt(Global.NUM_ARMIES_AMOUNT_BITS));
             }

@@ -11,7 +11,7 @@ public class EffectItem
 	public float BeginSinceAction = (float)0;
 	public float TickTime = (float)0;
 	public float LastTime = (float)0;
-	public int Actived = (int)0;
+	public int Actived = 0;
 	public float EffectSpeed = 1;
 	
 	public EffectItem(Transform parent)

@@ -202,9 +202,9 @@ public class GDRank : GDBase
         }
 
         NetEvent evt = new NetEvent(Protocol.CW_RANK);
-        evt.putInt((int)type, 3);
-        evt.putInt((int)start, 10);
-        evt.putInt((int)num, 10);
+        evt.putInt(type, 3);
+        evt.putInt(start, 10);
+        evt.putInt(num, 10);
         evt.flip();
         NetWork.sendWorldEvent(evt);
     }

@@ -120,7 +120,7 @@ public class GSInvadeMission : GSMission
 	}
 	public override void onGeneratorDefAI(AIObject ai)
 	{
-		ImpactObject.NewImpact(ai, ai, (int)getCurrentMissionData()._TacticInfo.getBuffID(), -1);
+		ImpactObject.NewImpact(ai, ai, getCurrentMissionData()._TacticInfo.getBuffID(), -1);
 		if(secondBuffID != -1)
 		{
 			ImpactObject.NewImpact(ai, ai, secondBuffID, -1);
@@ -142,7 +142,7 @@ public class GSInvadeMission : GSMission
 		{
 			evt.putInt(0, 1);
 		}
-		evt.putInt(Mathf.FloorToInt((float)(GSMission.MissionTime[_CurrentSceneCount - 1] - _missionCoolTime)), 32);
+		evt.putInt(Mathf.FloorToInt(GSMission.MissionTime[_CurrentSceneCount - 1] - _missionCoolTime), 32);
 		evt.putInt(_DestroyBuild, 3);
 		evt.putInt(_Atk_HeroThrow.Count, 8);
 		foreach(HeroInfo it in _Atk_HeroThrow)

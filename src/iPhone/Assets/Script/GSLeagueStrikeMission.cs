@@ -106,7 +106,7 @@ public class GSLeagueStrikeMission : GSMission
 	
 	public override void onGeneratorDefAI(AIObject ai)
 	{
-		ImpactObject.NewImpact(ai, ai, (int)getCurrentMissionData()._TacticInfo.getBuffID(), -1);
+		ImpactObject.NewImpact(ai, ai, getCurrentMissionData()._TacticInfo.getBuffID(), -1);
 		if(secondBuffID != -1)
 		{
 			ImpactObject.NewImpact(ai, ai, secondBuffID, -1);

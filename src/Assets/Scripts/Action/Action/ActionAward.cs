@@ -10,13 +10,13 @@ public class ActionAward : Action
 		int op = evt.getInt((int)ACTION_FIELD.OP);
 		switch(op)
 		{
-		case (int)ActionAward.OP_HARVEST_INFO:
+		case ActionAward.OP_HARVEST_INFO:
 			GameData.Resource.ResResourceInfo(evt);
 			break;
-		case (int)ActionAward.OP_HARVEST_GOLD:
+		case ActionAward.OP_HARVEST_GOLD:
 			GameData.Resource.ResGetGold(evt);
 			break;		
-		case (int)ActionAward.OP_HARVEST_JADE:
+		case ActionAward.OP_HARVEST_JADE:
 			GameData.Resource.ResGetSoul(evt);
 			break;			
 		case (int)ACTION_AWARD_OP.ACCEPT:

@@ -604,7 +604,7 @@ public class TFloat : DBCCell
 
 	public override void floatVal(float v)
 	{
-		this.val = (float)v;
+		this.val = v;
 	}
 
 	public override void doubleVal(double v)
