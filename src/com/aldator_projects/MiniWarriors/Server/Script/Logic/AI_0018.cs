@@ -13,7 +13,7 @@ public class AI_0018 : AIObject
     public override void onCreate()
     {
         //攻击状态
-        ai_state = 2;
+        ai_state = AI_THINK;
     }
 
     public override void onDead()
@@ -31,15 +31,15 @@ public class AI_0018 : AIObject
         {
             return;
         }
-        switch ((int)ai_state)
+        switch (ai_state)
         {
-            case 2:
+            case AI_THINK:
                 Think();
                 break;
-            case 3:
+            case AI_STAY:
                 Stay();
                 break;
-            case 0:
+            case AI_ATTACK:
                 Attack();
                 break;
             default:
@@ -54,11 +54,11 @@ public class AI_0018 : AIObject
         {
             target = ai;
             useNorSkill();
-            ai_state = 0;
+            ai_state = AI_ATTACK;
         }
         else
         {
-            ai_state = 3;
+            ai_state = AI_STAY;
         }
     }
     //攻击状态
@@ -66,7 +66,7 @@ public class AI_0018 : AIObject
     {
         if (target == null || Vector2.Distance(target.getPosition(), getPosition()) > readySkill().getRange() + target.GetComponent<CharacterController>().radius || target.getDeath())
         {
-            ai_state = 2;
+            ai_state = AI_THINK;
         }
         else
         {

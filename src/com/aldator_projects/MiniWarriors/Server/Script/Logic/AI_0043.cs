@@ -15,7 +15,7 @@ public class AI_0043 : AIObject
     public override void onCreate()
     {
         //不攻击状态      
-        ai_state = 2;
+        ai_state = AI_THINK;
 
         Generator.ModelInfo modelInfo = new Generator.ModelInfo();
         modelInfo.mPosition = Vector3.zero;
@@ -48,15 +48,15 @@ public class AI_0043 : AIObject
             return;
         }
 
-        switch ((int)ai_state)
+        switch (ai_state)
         {
-            case 2:
+            case AI_THINK:
                 Think();
                 break;
-            case 3:
+            case AI_STAY:
                 Stay();
                 break;
-            case 0:
+            case AI_ATTACK:
                 Attack();
                 break;
             default:
@@ -72,11 +72,11 @@ public class AI_0043 : AIObject
             target = ai;
             //攻击
             useNorSkill();
-            ai_state = 0;
+            ai_state = AI_ATTACK;
         }
         else
         {
-            ai_state = 3;
+            ai_state = AI_STAY;
         }
     }
     //攻击状态
@@ -84,7 +84,7 @@ public class AI_0043 : AIObject
     {
         if (target == null || Vector2.Distance(target.getPosition(), getPosition()) > readySkill().getRange() + target.GetComponent<CharacterController>().radius || target.getDeath())
         {
-            ai_state = 2;
+            ai_state = AI_THINK;
         }
         else
         {
