@@ -263,12 +263,9 @@ public class Task_1 : Task
 	{
 		GameData.Invade.battleMode = 4;
 
-		ArrayList arrayList;
-			
-		ArrayList arrayList2 = new ArrayList();
-		arrayList2.Add(0);
-		arrayList2.Add(0);
-		arrayList = arrayList2;
+		ArrayList arrayList = new ArrayList();
+		arrayList.Add(0);
+		arrayList.Add(0);
 		
 		GameData.SceneSkip.Skip ("GUICopy", arrayList);
 

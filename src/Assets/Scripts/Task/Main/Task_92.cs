@@ -65,11 +65,9 @@ public class Task_92 :  Task
 	{
 		GameData.Invade.battleMode = 4;
 		
-		ArrayList list;
-		ArrayList temp = new ArrayList();
-		temp.Add(13);
-		temp.Add(2);
-		list = temp;
+		ArrayList list = new ArrayList();
+		list.Add(13);
+		list.Add(2);
 		GameData.SceneSkip.Skip("GUICopy",list);		
 	}
 	

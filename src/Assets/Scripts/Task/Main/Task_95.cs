@@ -66,11 +66,9 @@ public class Task_95 :  Task
 	{
 		GameData.Invade.battleMode = 4;
 		
-		ArrayList list;
-		ArrayList temp = new ArrayList();
-		temp.Add(13);
-		temp.Add(0);
-		list = temp;
+		ArrayList list = new ArrayList();
+		list.Add(13);
+		list.Add(0);
 		GameData.SceneSkip.Skip("GUICopy",list);		
 	}
 	

@@ -60,11 +60,9 @@ public class Task_98 :  Task
 	public override void GoOn ()
 	{
 		
-		ArrayList list;
-		ArrayList temp = new ArrayList();
-		temp.Add(0);
-		temp.Add(4);
-		list = temp;
+		ArrayList list = new ArrayList();
+		list.Add(0);
+		list.Add(4);
 		GameData.SceneSkip.Skip("GUIHero",list);		
 	}
 	
