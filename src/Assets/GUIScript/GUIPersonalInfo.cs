@@ -140,7 +140,7 @@ public class GUIPersonalInfo : MonoBehaviour
 	}
 	void ToCopy( object arg )
 	{
-		GameData.Invade.battleMode = 4;
+		GameData.Invade.battleMode = GDInvade.modeCopy;
 		GUISystem.Open("GUICopy");
 		KillSelf(0);
 	}

@@ -47,7 +47,7 @@ public class Task_30:Task{
 	
 	public override void GoOn()
 	{
-		GameData.Invade.battleMode = 4;
+		GameData.Invade.battleMode = GDInvade.modeCopy;
 		ArrayList argv = new ArrayList(){3,0};
 		GameData.SceneSkip.Skip("GUICopy",argv);
 	}

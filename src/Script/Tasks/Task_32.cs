@@ -47,7 +47,7 @@ public class Task_32:Task{
 	
 	public override void GoOn()
 	{
-		GameData.Invade.battleMode = 4;
+		GameData.Invade.battleMode = GDInvade.modeCopy;
 
 		ArrayList argv = new ArrayList(){4,1};
 		GameData.SceneSkip.Skip("GUICopy",argv);

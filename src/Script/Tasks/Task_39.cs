@@ -48,7 +48,7 @@ public class Task_39:Task{
 	
 	public override void GoOn()
 	{
-		GameData.Invade.battleMode = 0;
+		GameData.Invade.battleMode = GDInvade.modeMatch;
 		GUISystem.Open("GUIBattle");
 	}
 }

@@ -69,7 +69,7 @@ public class Task_4:Task{
 		}
 		else if(GuideState == "GUIBattle")
 		{
-			if(GameData.Invade.battleMode == 4)
+			if(GameData.Invade.battleMode == GDInvade.modeCopy)
 			{
 				if(CitySelect != null && CitySelect.activeSelf)
 				{
@@ -253,7 +253,7 @@ public class Task_4:Task{
 
 	public override void GoOn()
 	{
-		GameData.Invade.battleMode = 4;
+		GameData.Invade.battleMode = GDInvade.modeCopy;
 		ArrayList argv = new ArrayList(){0,1};
 		GameData.SceneSkip.Skip("GUICopy",argv);
 	}

@@ -580,7 +580,7 @@ public class GUICopy : GUIBase
     {
         GameData.Invade.targetUID = _CityInfos[_CurrentCity].city.cityAtkerUID;
         GameData.Invade.cityID = _CityInfos[_CurrentCity].city.cityID;
-        GameData.Invade.battleMode = 3;
+        GameData.Invade.battleMode = GDInvade.modeRevolt;
         GUISystem.Open("GUIBattle");
     }
 

@@ -258,11 +258,11 @@ public class GUIMain : UnityEngine.MonoBehaviour
 			GUISystem.Open("GUIEvent");
 			break;
 		case 15:
-			GameData.Invade.battleMode = 0;
+			GameData.Invade.battleMode = GDInvade.modeMatch;
 			GUISystem.Open("GUIBattle");
 			break;
 		case 16:
-			GameData.Invade.battleMode = 4;
+			GameData.Invade.battleMode = GDInvade.modeCopy;
 			GUISystem.Open("GUICopy");
 			break;
 		case 17:

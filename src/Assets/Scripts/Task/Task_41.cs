@@ -43,7 +43,7 @@ public class Task_41 : Task
 
 	public override void GoOn()
 	{
-		GameData.Invade.battleMode = 4;
+		GameData.Invade.battleMode = GDInvade.modeCopy;
 		ArrayList param = new ArrayList { 5, 2 };
 		GameData.SceneSkip.Skip("GUICopy", param);		
 	}

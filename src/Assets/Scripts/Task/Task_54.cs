@@ -43,7 +43,7 @@ public class Task_54 : Task
 
 	public override void GoOn()
 	{
-		GameData.Invade.battleMode = 4;
+		GameData.Invade.battleMode = GDInvade.modeCopy;
 		ArrayList param = new ArrayList { 7, 0 };
 		GameData.SceneSkip.Skip("GUICopy", param);		
 	}

@@ -34,7 +34,7 @@ public class Task_57 : Task
 
 	public override void GoOn()
 	{
-		GameData.Invade.battleMode = 4;
+		GameData.Invade.battleMode = GDInvade.modeCopy;
 		ArrayList param = new ArrayList { 7, 2 };
 		GameData.SceneSkip.Skip("GUICopy", param);		
 	}

@@ -34,7 +34,7 @@ public class Task_6 : Task
 
 	public override void GoOn()
 	{
-		GameData.Invade.battleMode = 4;
+		GameData.Invade.battleMode = GDInvade.modeCopy;
 		ArrayList param = new ArrayList { 0, 2 };
 		GameData.SceneSkip.Skip("GUICopy", param);		
 	}

@@ -59,7 +59,7 @@ public class GUILeagueKingdom_Kingdom : GUIBase {
                 }
                 else
                 {
-                    GameData.Invade.battleMode = 5;
+                    GameData.Invade.battleMode = GDInvade.modeStrike;
                     GUISystem.Open("GUIBattle");
                 }
                 break;

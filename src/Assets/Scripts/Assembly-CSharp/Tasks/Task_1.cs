@@ -68,7 +68,7 @@ public class Task_1 : Task
 		} 
 		else if (GuideState == "GUIBattle") 
 		{
-			if(GameData.Invade.battleMode == 4 && CitySelect != null && CitySelect.activeSelf)
+			if(GameData.Invade.battleMode == GDInvade.modeCopy && CitySelect != null && CitySelect.activeSelf)
 			{//当前是攻关
 				HeroInfo hinfo= GameData.Unit.GetSelfHeroInfoBySlot(0);
 				if(hinfo!=null && hinfo.isInvade())
@@ -261,7 +261,7 @@ public class Task_1 : Task
 
 	public override void GoOn()
 	{
-		GameData.Invade.battleMode = 4;
+		GameData.Invade.battleMode = GDInvade.modeCopy;
 
 		ArrayList arrayList = new ArrayList();
 		arrayList.Add(0);

@@ -63,7 +63,7 @@ public class Task_91 :  Task
 	// Jump
 	public override void GoOn ()
 	{
-		GameData.Invade.battleMode = 4;
+		GameData.Invade.battleMode = GDInvade.modeCopy;
 		
 		ArrayList list = new ArrayList();
 		list.Add(13);

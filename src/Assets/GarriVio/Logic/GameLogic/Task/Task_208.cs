@@ -38,7 +38,7 @@ public class Task_208 : Task
 	
 	public override void GoOn ()
 	{
-		GameData.Invade.battleMode			= 4 ;
+		GameData.Invade.battleMode			= GDInvade.modeCopy ;
 		ArrayList list = new System.Collections.ArrayList();
 		list.Add(21);
 		list.Add(1);

@@ -41,7 +41,7 @@ public class Task_215 : Task
 	
 	public override void GoOn ()
 	{
-		GameData.Invade.battleMode			= 4 ;
+		GameData.Invade.battleMode			= GDInvade.modeCopy ;
 		ArrayList list = new System.Collections.ArrayList();
 		list.Add(22);
 		list.Add(0);

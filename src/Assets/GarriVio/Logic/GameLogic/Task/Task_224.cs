@@ -41,7 +41,7 @@ public class Task_224 : Task
 	
 	public override void GoOn ()
 	{
-		GameData.Invade.battleMode			= 4 ;
+		GameData.Invade.battleMode			= GDInvade.modeCopy ;
 		ArrayList list = new System.Collections.ArrayList();
 		list.Add(23);
 		list.Add(2);

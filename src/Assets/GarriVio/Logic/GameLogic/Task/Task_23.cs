@@ -28,7 +28,7 @@ public class Task_23 : Task
 
     public override void GoOn()
     {
-        GameData.Invade.battleMode			= 0;
+        GameData.Invade.battleMode			= GDInvade.modeMatch;
         GUISystem.Open("GUIBattle");
     }
 }

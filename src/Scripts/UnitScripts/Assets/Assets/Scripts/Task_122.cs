@@ -70,7 +70,7 @@ public class Task_122 : Task {
 
 	public override void GoOn ()
 	{
-		GameData.Invade.battleMode = 4;
+		GameData.Invade.battleMode = GDInvade.modeCopy;
 		ArrayList parameters;
 		
 		parameters = new ArrayList ();

@@ -69,7 +69,7 @@ public class Task_125 : Task {
 
 	public override void GoOn ()
 	{
-		GameData.Invade.battleMode = 4;
+		GameData.Invade.battleMode = GDInvade.modeCopy;
 		ArrayList parameters;
 		
 		parameters = new ArrayList ();
