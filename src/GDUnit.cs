@@ -517,7 +517,7 @@ public class GDUnit :GDBase
 			
 			EventSystem.PushEvent("GUI_BAG_HEROINITIALIZE");
 			if (GetSelfCardHeroCount() == GameData.UserInfo.getInt(22))
-				GameData.NewEvent.OpenNewEvent(11);
+				GameData.NewEvent.OpenNewEvent(GDNewEvent.eventHeroBag);
 			  
 		}
 	}
@@ -576,7 +576,7 @@ public class GDUnit :GDBase
 		EventSystem.PushEvent("GUI_BAG_REFRESHHERO", alist);
 		EventSystem.PushEvent("GUI_HERO_UPDATEINFO",alist);
 		if( slot >= GDUnit.MaxActiveHero && GetSelfCardHeroCount() == GameData.UserInfo.getInt(22) )
-			GameData.NewEvent.OpenNewEvent(11);
+			GameData.NewEvent.OpenNewEvent(GDNewEvent.eventHeroBag);
 		
 	}
 	

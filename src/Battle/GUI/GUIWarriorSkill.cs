@@ -202,7 +202,7 @@ public class GUIWarriorSkill : GUIEquipBag
         EventSystem.RemoveEvent("GUI_BAG_REFRESHEQUIP", OnEvent);
         EventSystem.RemoveEvent("GUI_WARRIORSKILL_REFRESHSLOT", OnEvent);
         EventSystem.RemoveEvent("GUI_BAG_SALEEQUIP", OnEvent);
-        GameData.NewEvent.CloseNewEvent(4);
+        GameData.NewEvent.CloseNewEvent(GDNewEvent.eventEquip);
     }
 
     protected override void OnEvent(string evtStr, System.Collections.ArrayList args)

@@ -88,7 +88,7 @@ public class GUIWarriorSoul : GUIEquipBag
         EventSystem.RemoveEvent("GUI_USERINFO_REFRESH", OnEvent);
         EventSystem.RemoveEvent("GUI_BAG_SALESOUL", OnEvent);
         EventSystem.RemoveEvent("GUI_HERO_UPDATEINFO", OnEvent);
-        GameData.NewEvent.CloseNewEvent(3);
+        GameData.NewEvent.CloseNewEvent(GDNewEvent.eventSoul);
     }
 
     protected override void CancelPress(Vector3 relative)

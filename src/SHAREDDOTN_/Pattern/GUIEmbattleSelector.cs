@@ -99,7 +99,7 @@ public class GUIEmbattleSelector : GUIBase
 
 	void OnDisable()
 	{
-		GameData.NewEvent.CloseNewEvent(2);
+		GameData.NewEvent.CloseNewEvent(GDNewEvent.eventEmbattle);
 		EventSystem.RemoveEvent("GUI_EMBATTLE_REFRESHSLOT", new EventDelegate(OnEvent));
 		EventSystem.RemoveEvent("GUI_USERINFO_REFRESH", new EventDelegate(OnEvent));
 	}

@@ -53,7 +53,7 @@ public class GUIItemBag : GUIBagBase
 		EventSystem.RemoveEvent("GUI_BAG_REFRESHMAIN", OnEvent);
 		EventSystem.RemoveEvent("GUI_BAG_SALEMAIN", OnEvent);
 		
-		GameData.NewEvent.CloseNewEvent(6);
+		GameData.NewEvent.CloseNewEvent(GDNewEvent.eventMainBag);
 	}
 	
 	protected override void OnEvent(string evtStr, ArrayList args)

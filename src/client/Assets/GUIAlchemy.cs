@@ -130,7 +130,7 @@ public class GUIAlchemy : GUIBagBase
 
         _StartCount = false;
         _IsAlcheOneKey = false;
-        GameData.NewEvent.CloseNewEvent(10);
+        GameData.NewEvent.CloseNewEvent(GDNewEvent.eventStove);
     }
 
     private void ActiveFurnace()

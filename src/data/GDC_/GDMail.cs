@@ -201,7 +201,7 @@ public class GDMail : GDBase
             else
             {
                 mail.isRead = false;
-                GameData.NewEvent.OpenNewEvent(14);
+                GameData.NewEvent.OpenNewEvent(GDNewEvent.eventNorMail);
                 _UnReadCount[2]++;
             }
             
@@ -284,7 +284,7 @@ public class GDMail : GDBase
         else
         {
             mail.isRead = false;
-            GameData.NewEvent.OpenNewEvent(14);
+            GameData.NewEvent.OpenNewEvent(GDNewEvent.eventNorMail);
             _UnReadCount[2]++;
         }
         mail.isPick = evt.getBoolean();
@@ -443,7 +443,7 @@ public class GDMail : GDBase
 
             if (!mail.isRead)
             {
-                GameData.NewEvent.OpenNewEvent(12);
+                GameData.NewEvent.OpenNewEvent(GDNewEvent.eventAtkMail);
                 _UnReadCount[0]++;
             }
             bool isHave = false;
@@ -612,7 +612,7 @@ public class GDMail : GDBase
 
             if (!mail.isRead)
             {
-                GameData.NewEvent.OpenNewEvent(13);
+                GameData.NewEvent.OpenNewEvent(GDNewEvent.eventDefMail);
                 _UnReadCount[1]++;
             }
             evt.getBoolean(); //标记是否厌恨该武将
@@ -655,7 +655,7 @@ public class GDMail : GDBase
                         _UnReadCount[2]--;
                         if (_UnReadCount[2] == 0)
                         {
-                            GameData.NewEvent.CloseNewEvent(14);
+                            GameData.NewEvent.CloseNewEvent(GDNewEvent.eventNorMail);
                         }
                     }
                     temp = mail;
@@ -696,7 +696,7 @@ public class GDMail : GDBase
                             _UnReadCount[0]--;
                             if (_UnReadCount[0] == 0)
                             {
-                                GameData.NewEvent.CloseNewEvent(12);
+                                GameData.NewEvent.CloseNewEvent(GDNewEvent.eventAtkMail);
                             }
                         }
                         temp = mail;
@@ -718,7 +718,7 @@ public class GDMail : GDBase
                             _UnReadCount[1]--;
                             if (_UnReadCount[1] == 0)
                             {
-                                GameData.NewEvent.CloseNewEvent(13);
+                                GameData.NewEvent.CloseNewEvent(GDNewEvent.eventDefMail);
                             }
                         }
                         temp = mail;
@@ -878,7 +878,7 @@ public class GDMail : GDBase
             _UnReadCount[0]--;
             if (_UnReadCount[0] == 0)
             {
-                GameData.NewEvent.CloseNewEvent(12);
+                GameData.NewEvent.CloseNewEvent(GDNewEvent.eventAtkMail);
             }
         }
         if (type == 1)
@@ -892,7 +892,7 @@ public class GDMail : GDBase
             _UnReadCount[1]--;
             if (_UnReadCount[1] == 0)
             {
-                GameData.NewEvent.CloseNewEvent(13);
+                GameData.NewEvent.CloseNewEvent(GDNewEvent.eventDefMail);
             }
         }
         if (type == 2)
@@ -905,7 +905,7 @@ public class GDMail : GDBase
             _UnReadCount[2]--;
             if (_UnReadCount[2] == 0)
             {
-                GameData.NewEvent.CloseNewEvent(14);
+                GameData.NewEvent.CloseNewEvent(GDNewEvent.eventNorMail);
             }
         }
     }

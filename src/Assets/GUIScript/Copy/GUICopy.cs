@@ -133,7 +133,7 @@ public class GUICopy : GUIBase
         RefreshStamina();
         RefreshCities();
 
-        if (GameData.NewEvent.CheckNewEvent(9))
+        if (GameData.NewEvent.CheckNewEvent(GDNewEvent.eventCity))
         {
             m_EventCity.Reset();
             m_EventCity.gameObject.SetActive(true);
@@ -208,7 +208,7 @@ public class GUICopy : GUIBase
                             CreateFly(_CityInfos[i]);
                     }
                     m_EventCity.gameObject.SetActive(false);
-                    GameData.NewEvent.CloseNewEvent(9);
+                    GameData.NewEvent.CloseNewEvent(GDNewEvent.eventCity);
                     NGUITools.PlaySound(m_AudioGetResource, GameData.Config.getUIVolume());
                 }
                 else if (_OPType == 3)

@@ -541,7 +541,7 @@ public class GUIMain : UnityEngine.MonoBehaviour
 		}
 
 		// 活动一个一个显示
-		if (GameData.NewEvent.CheckNewEvent(2) && GameData.GUISwitch.CheckSwitch(21))
+		if (GameData.NewEvent.CheckNewEvent(GDNewEvent.eventEmbattle) && GameData.GUISwitch.CheckSwitch(21))
 		{
 			flagExtend = true;
 			m_Events[2].Reset();
@@ -551,7 +551,7 @@ public class GUIMain : UnityEngine.MonoBehaviour
 			m_Events[2].gameObject.SetActive(false);
 
 		// 邮件事件按邮件分类
-		if (GameData.NewEvent.CheckNewEvent(14) || GameData.NewEvent.CheckNewEvent(13) || GameData.NewEvent.CheckNewEvent(18))
+		if (GameData.NewEvent.CheckNewEvent(GDNewEvent.eventNorMail) || GameData.NewEvent.CheckNewEvent(GDNewEvent.eventDefMail) || GameData.NewEvent.CheckNewEvent(GDNewEvent.eventAsisMail))
 		{
 			m_EventMail.Reset();
 			m_EventMail.gameObject.SetActive(true);
@@ -560,7 +560,7 @@ public class GUIMain : UnityEngine.MonoBehaviour
 			m_EventMail.gameObject.SetActive(false);
 
 		// 日常任务
-		if (GameData.NewEvent.CheckNewEvent(3) || GameData.NewEvent.CheckNewEvent(10))
+		if (GameData.NewEvent.CheckNewEvent(GDNewEvent.eventSoul) || GameData.NewEvent.CheckNewEvent(GDNewEvent.eventStove))
 		{
 			if (GameData.GUISwitch.CheckSwitch(4))
 			{
@@ -574,7 +574,7 @@ public class GUIMain : UnityEngine.MonoBehaviour
 		else
 			m_Events[3].gameObject.SetActive(false);
 
-		if (GameData.NewEvent.CheckNewEvent(6))
+		if (GameData.NewEvent.CheckNewEvent(GDNewEvent.eventMainBag))
 		{
 			flagExtend = true;
 			m_Events[6].Reset();
@@ -584,7 +584,7 @@ public class GUIMain : UnityEngine.MonoBehaviour
 			m_Events[6].gameObject.SetActive(false);
 		
 		// 统一战斗GUI事件
-		if (GameData.NewEvent.CheckNewEvent(9) || GameData.NewEvent.CheckNewEvent(16))
+		if (GameData.NewEvent.CheckNewEvent(GDNewEvent.eventCity) || GameData.NewEvent.CheckNewEvent(GDNewEvent.eventWanted))
 		{
 			m_EventBattle.Reset();
 			m_EventBattle.gameObject.SetActive(true);
@@ -593,7 +593,7 @@ public class GUIMain : UnityEngine.MonoBehaviour
 			m_EventBattle.gameObject.SetActive(false);
 
 		// 统一宝箱GUI事件
-		if (GameData.NewEvent.CheckNewEvent(17))
+		if (GameData.NewEvent.CheckNewEvent(GDNewEvent.eventDailyMission))
 		{
 			m_EventEvent.Reset();
 			m_EventEvent.gameObject.SetActive(true);
@@ -602,7 +602,7 @@ public class GUIMain : UnityEngine.MonoBehaviour
 			m_EventEvent.gameObject.SetActive(false);
 		
 		// 统一好友GUI事件
-		if (GameData.NewEvent.CheckNewEvent(15))
+		if (GameData.NewEvent.CheckNewEvent(GDNewEvent.eventFriend))
 		{
 			flagExtend = true;
 			m_EventFriend.Reset();
@@ -612,7 +612,7 @@ public class GUIMain : UnityEngine.MonoBehaviour
 			m_EventFriend.gameObject.SetActive(false);
 		
 		// 悬赏通缉邮件有事件
-		if (GameData.NewEvent.CheckNewEvent(16))
+		if (GameData.NewEvent.CheckNewEvent(GDNewEvent.eventWanted))
 		{
 			m_EventWanted.Reset();
 			m_EventWanted.gameObject.SetActive(true);

@@ -499,7 +499,7 @@ public class GDBag : GDBase
 
 			if (m_MainBag.Count() == GameData.UserInfo.getInt(17) || isInc)
 			{
-				GameData.NewEvent.OpenNewEvent(6);
+				GameData.NewEvent.OpenNewEvent(GDNewEvent.eventMainBag);
 			}
 		}
 		else if (pos >= SoulOffset && pos < EquipOffset) 
@@ -510,7 +510,7 @@ public class GDBag : GDBase
 
 			if (m_SoulBag.Count() == GameData.UserInfo.getInt(18) || isInc)
 			{
-				GameData.NewEvent.OpenNewEvent(3);
+				GameData.NewEvent.OpenNewEvent(GDNewEvent.eventSoul);
 			}
 		}
 		else if (pos >= EquipOffset && pos < TempOffset) 
@@ -521,7 +521,7 @@ public class GDBag : GDBase
 
 			if (m_EquipBag.Count() == GameData.UserInfo.getInt(19) || isInc)
 			{
-				GameData.NewEvent.OpenNewEvent(4);
+				GameData.NewEvent.OpenNewEvent(GDNewEvent.eventEquip);
 			}
 		}
 		else if (pos >= TempOffset) 
@@ -784,7 +784,7 @@ public class GDBag : GDBase
 				EventSystem.PushEvent("GUI_BAG_EQUIPCHANGE", args);
 				if (m_SoulBag.Count() == GameData.UserInfo.getInt(18))
 				{
-					GameData.NewEvent.OpenNewEvent(3);
+					GameData.NewEvent.OpenNewEvent(GDNewEvent.eventSoul);
 				}
 			}
 			else
@@ -868,7 +868,7 @@ public class GDBag : GDBase
 
 				if (m_EquipBag.Count() == GameData.UserInfo.getInt(19))
 				{
-					GameData.NewEvent.OpenNewEvent(4);
+					GameData.NewEvent.OpenNewEvent(GDNewEvent.eventEquip);
 				}
 			}
 			else

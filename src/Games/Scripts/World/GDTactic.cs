@@ -267,7 +267,7 @@ public class GDTactic : GDBase
         {
             if (_SelfTactics[i].units[0] == null)
             {
-                GameData.NewEvent.OpenNewEvent(2);
+                GameData.NewEvent.OpenNewEvent(GDNewEvent.eventEmbattle);
             }
         }
     }

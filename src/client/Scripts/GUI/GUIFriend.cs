@@ -237,7 +237,7 @@ public class GUIFriend : GUIBase
 			RefreshInterface();
 			if(_CurrentInterface == 2)
 			{
-				GameData.NewEvent.CloseNewEvent(15);
+				GameData.NewEvent.CloseNewEvent(GDNewEvent.eventFriend);
 			}
 			break;
 		case "GUI_FRIEND_REFRESHSEARCH":
@@ -294,7 +294,7 @@ public class GUIFriend : GUIBase
 	//检测申请新消息
 	private void CheckNewEvent()
 	{
-		if(GameData.NewEvent.CheckNewEvent(15))
+		if(GameData.NewEvent.CheckNewEvent(GDNewEvent.eventFriend))
 		{
 			m_NewEvent.gameObject.SetActive(true);
 		}
@@ -352,7 +352,7 @@ public class GUIFriend : GUIBase
 			_LastToButton = m_ToRequestFriend;
 			RefreshList(m_RequestFriendList,_RequestFriend,GameData.Friend.requestFriendList);
 			m_RequestListNum.text = Dic.get("friend_requesetnum") + GameData.Friend.requestFriendList.Count + "/30";
-            GameData.NewEvent.CloseNewEvent(15);
+            GameData.NewEvent.CloseNewEvent(GDNewEvent.eventFriend);
             RefreshInterface();
             break;
 		case 3:

@@ -201,7 +201,7 @@ public class GDUserInfo : GDBase
 						if ((temp == 4 && level == 5) || (temp == 9 && level == 10) || (temp == 19 && level == 20)
 							|| (temp == 39 && level == 40))
 						{
-							GameData.NewEvent.OpenNewEvent(2);
+							GameData.NewEvent.OpenNewEvent(GDNewEvent.eventEmbattle);
 						}
 						this._Infos[i] = level;
 						EventSystem.PushEvent("GUI_TASK_REFRESH");
@@ -217,7 +217,7 @@ public class GDUserInfo : GDBase
 						}
 						if (bounsRecord != null && bounsRecord.get("level").intVal() != 95 && level >= bounsRecord.get("level").intVal())
 						{
-							GameData.NewEvent.OpenNewEvent(8);
+							GameData.NewEvent.OpenNewEvent(GDNewEvent.eventAward);
 						}
 						this.CheckEventReward();
 						GameData.GUISwitch.RefreshSwitchByLevel();
@@ -236,11 +236,11 @@ public class GDUserInfo : GDBase
 						{
 							if ((int)this._Infos[i] == 4)
 							{
-								GameData.NewEvent.OpenNewEvent(10);
+								GameData.NewEvent.OpenNewEvent(GDNewEvent.eventStove);
 							}
 							else
 							{
-								GameData.NewEvent.CloseNewEvent(10);
+								GameData.NewEvent.CloseNewEvent(GDNewEvent.eventStove);
 							}
 						}
 						if (i == 36)
@@ -428,11 +428,11 @@ public class GDUserInfo : GDBase
 		}
 		if (show)
 		{
-			GameData.NewEvent.OpenNewEvent(8);
+			GameData.NewEvent.OpenNewEvent(GDNewEvent.eventAward);
 		}
 		else
 		{
-			GameData.NewEvent.CloseNewEvent(8);
+			GameData.NewEvent.CloseNewEvent(GDNewEvent.eventAward);
 		}
 	}
 
@@ -454,11 +454,11 @@ public class GDUserInfo : GDBase
 		}
 		if (show)
 		{
-			GameData.NewEvent.OpenNewEvent(17);
+			GameData.NewEvent.OpenNewEvent(GDNewEvent.eventDailyMission);
 		}
 		else
 		{
-			GameData.NewEvent.CloseNewEvent(17);
+			GameData.NewEvent.CloseNewEvent(GDNewEvent.eventDailyMission);
 		}
 	}
 

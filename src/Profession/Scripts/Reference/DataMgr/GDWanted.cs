@@ -193,11 +193,11 @@ public class GDWanted : GDBase
 		}
 		if (this.assistMeList.Count == 0)
 		{
-			GameData.NewEvent.CloseNewEvent(18);
+			GameData.NewEvent.CloseNewEvent(GDNewEvent.eventAsisMail);
 		}
 		else
 		{
-			GameData.NewEvent.OpenNewEvent(18);
+			GameData.NewEvent.OpenNewEvent(GDNewEvent.eventAsisMail);
 		}
 	}
 
@@ -218,11 +218,11 @@ public class GDWanted : GDBase
 		this.assistMeList.Add(assist);
 		if (this.assistMeList.Count == 0)
 		{
-			GameData.NewEvent.CloseNewEvent(18);
+			GameData.NewEvent.CloseNewEvent(GDNewEvent.eventAsisMail);
 		}
 		else
 		{
-			GameData.NewEvent.OpenNewEvent(18);
+			GameData.NewEvent.OpenNewEvent(GDNewEvent.eventAsisMail);
 		}
 		EventSystem.PushEvent("GUI_MAIL_REFURBISH", (ArrayList)null);
 	}
@@ -366,11 +366,11 @@ public class GDWanted : GDBase
 	{
 		if (evt.getInt(1) == 1)
 		{
-			GameData.NewEvent.OpenNewEvent(16);
+			GameData.NewEvent.OpenNewEvent(GDNewEvent.eventWanted);
 		}
 		else
 		{
-			GameData.NewEvent.CloseNewEvent(16);
+			GameData.NewEvent.CloseNewEvent(GDNewEvent.eventWanted);
 		}
 	}
 }

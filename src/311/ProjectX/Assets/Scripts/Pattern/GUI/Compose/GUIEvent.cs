@@ -74,7 +74,7 @@ public class GUIEvent : GUIBase
 
 	private void CheckEvent()
 	{
-		if (GameData.NewEvent.CheckNewEvent(17))
+		if (GameData.NewEvent.CheckNewEvent(GDNewEvent.eventDailyMission))
 		{
 			m_EventDailyMission.gameObject.SetActive(true);
 		}
