@@ -216,11 +216,11 @@ public class GUICombine : GUIBase
 
     void Start()
     {
-        if(GameData.GUISwitch.CheckSwitch(7))
+        if(GameData.GUISwitch.CheckSwitch(GDGUISwitch.UI_Combine_Combine))
         {
             ToCombine(0);
         }
-        if(!GameData.GUISwitch.CheckSwitch(7) && GameData.GUISwitch.CheckSwitch(8))
+        if(!GameData.GUISwitch.CheckSwitch(GDGUISwitch.UI_Combine_Combine) && GameData.GUISwitch.CheckSwitch(GDGUISwitch.UI_Combine_Rebuild))
         {
             ToRebuild(0);
         }
@@ -358,32 +358,32 @@ public class GUICombine : GUIBase
 
 	void CheckGUISwitch()
 	{
-		if(GameData.GUISwitch.CheckSwitch(7))
+		if(GameData.GUISwitch.CheckSwitch(GDGUISwitch.UI_Combine_Combine))
         {
 			m_ToCombine.onClick = ToCombine;
         }
 		else
         {
 			m_ToCombine.onClick = PopNotOpenMsg;
-			m_ToCombine.onClickArg = GameData.GUISwitch.GetNeedLevel(7);
+			m_ToCombine.onClickArg = GameData.GUISwitch.GetNeedLevel(GDGUISwitch.UI_Combine_Combine);
         }
-		if (GameData.GUISwitch.CheckSwitch(8))
+		if (GameData.GUISwitch.CheckSwitch(GDGUISwitch.UI_Combine_Rebuild))
 		{
 			m_ToRebuild.onClick = ToRebuild;
 		}
 		else
 		{
 			m_ToRebuild.onClick = PopNotOpenMsg;
-			m_ToRebuild.onClickArg = GameData.GUISwitch.GetNeedLevel(8);
+			m_ToRebuild.onClickArg = GameData.GUISwitch.GetNeedLevel(GDGUISwitch.UI_Combine_Rebuild);
 		}
-		if (GameData.GUISwitch.CheckSwitch(9))
+		if (GameData.GUISwitch.CheckSwitch(GDGUISwitch.UI_Combine_Inherit))
 		{
 			m_ToInherit.onClick = ToInherit;
 		}
 		else
 		{
 			m_ToInherit.onClick = PopNotOpenMsg;
-			m_ToInherit.onClickArg = GameData.GUISwitch.GetNeedLevel(9);
+			m_ToInherit.onClickArg = GameData.GUISwitch.GetNeedLevel(GDGUISwitch.UI_Combine_Inherit);
 		}
 	}
 

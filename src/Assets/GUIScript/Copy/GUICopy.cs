@@ -598,14 +598,14 @@ public class GUICopy : GUIBase
 
     void ToRush(object arg)
     {
-        if (GameData.GUISwitch.CheckSwitch(35))
+        if (GameData.GUISwitch.CheckSwitch(GDGUISwitch.UI_Rush))
         {
             GameData.Copy.RequestRushCD();
         }
         else
         {
             GameData.Message.OpenMessage(38,
-                new System.Collections.ArrayList { GameData.GUISwitch.GetNeedLevel(35).ToString() } );
+                new System.Collections.ArrayList { GameData.GUISwitch.GetNeedLevel(GDGUISwitch.UI_Rush).ToString() } );
         }
     }
 

@@ -34,7 +34,7 @@ public class GUIAdvice : MonoBehaviour
 
     void CheckSwitch()
     {
-        if (GameData.GUISwitch.CheckSwitch(0))
+        if (GameData.GUISwitch.CheckSwitch(GDGUISwitch.UI_Hero))
         {
             m_Buttons[0].gameObject.SetActive(true);
         }
@@ -43,7 +43,7 @@ public class GUIAdvice : MonoBehaviour
             m_Buttons[0].gameObject.SetActive(false);
         }
 
-        if (GameData.GUISwitch.CheckSwitch(1))
+        if (GameData.GUISwitch.CheckSwitch(GDGUISwitch.UI_Hero_Skill))
         {
             m_Buttons[1].gameObject.SetActive(true);
         }
@@ -52,7 +52,7 @@ public class GUIAdvice : MonoBehaviour
             m_Buttons[1].gameObject.SetActive(false);
         }
 
-        if (GameData.GUISwitch.CheckSwitch(2))
+        if (GameData.GUISwitch.CheckSwitch(GDGUISwitch.UI_Hero_Train))
         {
             m_Buttons[2].gameObject.SetActive(true);
         }
@@ -70,7 +70,7 @@ public class GUIAdvice : MonoBehaviour
             m_Buttons[3].gameObject.SetActive(false);
         }
 
-        if (GameData.GUISwitch.CheckSwitch(4))
+        if (GameData.GUISwitch.CheckSwitch(GDGUISwitch.UI_Hero_Soul))
         {
             m_Buttons[4].gameObject.SetActive(true);
         }
@@ -79,7 +79,7 @@ public class GUIAdvice : MonoBehaviour
             m_Buttons[4].gameObject.SetActive(false);
         }
 
-        if (GameData.GUISwitch.CheckSwitch(6))
+        if (GameData.GUISwitch.CheckSwitch(GDGUISwitch.UI_Combine))
         {
             m_Buttons[5].gameObject.SetActive(true);
         }
@@ -88,7 +88,7 @@ public class GUIAdvice : MonoBehaviour
             m_Buttons[5].gameObject.SetActive(false);
         }
 
-        if (GameData.GUISwitch.CheckSwitch(20))
+        if (GameData.GUISwitch.CheckSwitch(GDGUISwitch.UI_Army))
         {
             m_Buttons[6].gameObject.SetActive(true);
         }

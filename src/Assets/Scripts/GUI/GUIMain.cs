@@ -367,23 +367,23 @@ public class GUIMain : UnityEngine.MonoBehaviour
 	private void CheckGUISwich()
 	{
 		// 横向按钮
-		if (GameData.GUISwitch.CheckSwitch(0))
+		if (GameData.GUISwitch.CheckSwitch(GDGUISwitch.UI_Hero))
 			m_HorizonButtons[0].gameObject.SetActive(true);
-		if (GameData.GUISwitch.CheckSwitch(20))
+		if (GameData.GUISwitch.CheckSwitch(GDGUISwitch.UI_Army))
 			m_HorizonButtons[1].gameObject.SetActive(true);
-		if (GameData.GUISwitch.CheckSwitch(21))
+		if (GameData.GUISwitch.CheckSwitch(GDGUISwitch.UI_Embattle))
 			m_HorizonButtons[2].gameObject.SetActive(true);
-		if (GameData.GUISwitch.CheckSwitch(4))
+		if (GameData.GUISwitch.CheckSwitch(GDGUISwitch.UI_Hero_Soul))
 			m_HorizonButtons[6].gameObject.SetActive(true);
-		if (GameData.GUISwitch.CheckSwitch(13))
+		if (GameData.GUISwitch.CheckSwitch(GDGUISwitch.UI_Gacha))
 			m_HorizonButtons[4].gameObject.SetActive(true);
-		if (GameData.GUISwitch.CheckSwitch(10))
+		if (GameData.GUISwitch.CheckSwitch(GDGUISwitch.UI_Resource))
 			m_HorizonButtons[7].gameObject.SetActive(true);
-		if (GameData.GUISwitch.CheckSwitch(6))
+		if (GameData.GUISwitch.CheckSwitch(GDGUISwitch.UI_Combine))
 			m_HorizonButtons[5].gameObject.SetActive(true);
-		if (GameData.GUISwitch.CheckSwitch(11))
+		if (GameData.GUISwitch.CheckSwitch(GDGUISwitch.UI_Bag_Main))
 			m_HorizonButtons[8].gameObject.SetActive(true);
-		if (GameData.GUISwitch.CheckSwitch(36))
+		if (GameData.GUISwitch.CheckSwitch(GDGUISwitch.UI_League))
 			m_HorizonButtons[3].gameObject.SetActive(true);
 		
 		int count = 0;
@@ -398,9 +398,9 @@ public class GUIMain : UnityEngine.MonoBehaviour
 		m_ButtonTween[0].to.x = 680 - count * 66;
 		
 		// 竖向按钮
-		if (GameData.GUISwitch.CheckSwitch(15))
+		if (GameData.GUISwitch.CheckSwitch(GDGUISwitch.UI_Rank))
 			m_VerticalButtons[0].gameObject.SetActive(true);
-		if (GameData.GUISwitch.CheckSwitch(14))
+		if (GameData.GUISwitch.CheckSwitch(GDGUISwitch.UI_Friend))
 			m_VerticalButtons[1].gameObject.SetActive(true);
 		
 		count = 0;
@@ -415,11 +415,11 @@ public class GUIMain : UnityEngine.MonoBehaviour
 		m_ButtonTween[1].to.y = count * 78 - 310;
 
 		// 右上按钮
-		if (GameData.GUISwitch.CheckSwitch(18))
+		if (GameData.GUISwitch.CheckSwitch(GDGUISwitch.UI_Event))
 			m_TopRightButtons[1].gameObject.SetActive(true);
-		if (GameData.GUISwitch.CheckSwitch(17))
+		if (GameData.GUISwitch.CheckSwitch(GDGUISwitch.UI_Mall))
 			m_TopRightButtons[0].gameObject.SetActive(true);
-		if (GameData.GUISwitch.CheckSwitch(16))
+		if (GameData.GUISwitch.CheckSwitch(GDGUISwitch.UI_Reward))
 			m_TopRightButtons[2].gameObject.SetActive(true);
 
 		count = 0;
@@ -432,13 +432,13 @@ public class GUIMain : UnityEngine.MonoBehaviour
 			}
 		}
 
-		if (GameData.GUISwitch.CheckSwitch(19))
+		if (GameData.GUISwitch.CheckSwitch(GDGUISwitch.UI_Battle))
 			m_Battle.gameObject.SetActive(true);
 		else
 			m_Battle.gameObject.SetActive(false);
 
 		// 其他按钮
-		if (GameData.GUISwitch.CheckSwitch(31))
+		if (GameData.GUISwitch.CheckSwitch(GDGUISwitch.UI_Battle_PVP))
 		{
 			var spriteBg = m_SystemButton[15].transform.FindChild("Background").GetComponent<UISprite>();
 			spriteBg.color = UnityEngine.Color.white;
@@ -451,10 +451,10 @@ public class GUIMain : UnityEngine.MonoBehaviour
 			var spriteBg = m_SystemButton[15].transform.FindChild("Background").GetComponent<UISprite>();
 			spriteBg.color = UnityEngine.Color.gray;
 			m_SystemButton[15].onClick = NotOpen;
-			m_SystemButton[15].onClickArg = GameData.GUISwitch.GetNeedLevel(31);
+			m_SystemButton[15].onClickArg = GameData.GUISwitch.GetNeedLevel(GDGUISwitch.UI_Battle_PVP);
 			m_BattleOpenLabels[0].gameObject.SetActive(true);
 		}
-		if (GameData.GUISwitch.CheckSwitch(32))
+		if (GameData.GUISwitch.CheckSwitch(GDGUISwitch.UI_Battle_PVE))
 		{
 			var spriteBg = m_SystemButton[16].transform.FindChild("Background").GetComponent<UISprite>();
 			spriteBg.color = UnityEngine.Color.white;
@@ -466,9 +466,9 @@ public class GUIMain : UnityEngine.MonoBehaviour
 			var spriteBg = m_SystemButton[16].transform.FindChild("Background").GetComponent<UISprite>();
 			spriteBg.color = UnityEngine.Color.gray;
 			m_SystemButton[16].onClick = NotOpen;
-			m_SystemButton[16].onClickArg = GameData.GUISwitch.GetNeedLevel(32);
+			m_SystemButton[16].onClickArg = GameData.GUISwitch.GetNeedLevel(GDGUISwitch.UI_Battle_PVE);
 		}
-		if (GameData.GUISwitch.CheckSwitch(33))
+		if (GameData.GUISwitch.CheckSwitch(GDGUISwitch.UI_Battle_Wanted))
 		{
 			var spriteBg = m_SystemButton[18].transform.FindChild("Background").GetComponent<UISprite>();
 			spriteBg.color = UnityEngine.Color.white;
@@ -481,16 +481,16 @@ public class GUIMain : UnityEngine.MonoBehaviour
 			var spriteBg = m_SystemButton[18].transform.FindChild("Background").GetComponent<UISprite>();
 			spriteBg.color = UnityEngine.Color.gray;
 			m_SystemButton[18].onClick = NotOpen;
-			m_SystemButton[18].onClickArg = GameData.GUISwitch.GetNeedLevel(33);
+			m_SystemButton[18].onClickArg = GameData.GUISwitch.GetNeedLevel(GDGUISwitch.UI_Battle_Wanted);
 			m_BattleOpenLabels[1].gameObject.SetActive(true);
 		}
 
-		if (GameData.GUISwitch.CheckSwitch(22))
+		if (GameData.GUISwitch.CheckSwitch(GDGUISwitch.UI_Mail))
 			m_Mail.gameObject.SetActive(true);
 		else
 			m_Mail.gameObject.SetActive(false);
 
-		if (GameData.GUISwitch.CheckSwitch(34))
+		if (GameData.GUISwitch.CheckSwitch(GDGUISwitch.UI_Main_SliderBar))
 			m_ShowDefenceInfo.gameObject.SetActive(true);
 		else
 			m_ShowDefenceInfo.gameObject.SetActive(false);
@@ -541,7 +541,7 @@ public class GUIMain : UnityEngine.MonoBehaviour
 		}
 
 		// 活动一个一个显示
-		if (GameData.NewEvent.CheckNewEvent(GDNewEvent.eventEmbattle) && GameData.GUISwitch.CheckSwitch(21))
+		if (GameData.NewEvent.CheckNewEvent(GDNewEvent.eventEmbattle) && GameData.GUISwitch.CheckSwitch(GDGUISwitch.UI_Embattle))
 		{
 			flagExtend = true;
 			m_Events[2].Reset();
@@ -562,7 +562,7 @@ public class GUIMain : UnityEngine.MonoBehaviour
 		// 日常任务
 		if (GameData.NewEvent.CheckNewEvent(GDNewEvent.eventSoul) || GameData.NewEvent.CheckNewEvent(GDNewEvent.eventStove))
 		{
-			if (GameData.GUISwitch.CheckSwitch(4))
+			if (GameData.GUISwitch.CheckSwitch(GDGUISwitch.UI_Hero_Soul))
 			{
 				flagExtend = true;
 				m_Events[3].Reset();

@@ -48,17 +48,17 @@ public class MainProOperate : MonoBehaviour {
 		}
 	}
 	void Refresh() {
-		if (GameData.GUISwitch.CheckSwitch(18))		{transform.FindChild("ActivityPro").gameObject.SetActive(true);}			else	{transform.FindChild("ActivityPro").gameObject.SetActive(false);}
-		if (GameData.GUISwitch.CheckSwitch(20))		{transform.FindChild("ArmPro").gameObject.SetActive(true);}					else	{transform.FindChild("ArmPro").gameObject.SetActive(false);}
-		if (GameData.GUISwitch.CheckSwitch(15))		{transform.FindChild("RankPro").gameObject.SetActive(true);}				else	{transform.FindChild("RankPro").gameObject.SetActive(false);}				
-		if (GameData.GUISwitch.CheckSwitch(16))		{transform.FindChild("RewardPro").gameObject.SetActive(true);}				else	{transform.FindChild("RewardPro").gameObject.SetActive(false);}				
-		if (GameData.GUISwitch.CheckSwitch(19))		{transform.FindChild("BattlePro").gameObject.SetActive(true);}				else	{transform.FindChild("BattlePro").gameObject.SetActive(false);}				
-		if (GameData.GUISwitch.CheckSwitch(4))		{transform.FindChild("SoulPro").gameObject.SetActive(true);}				else	{transform.FindChild("SoulPro").gameObject.SetActive(false);}				
+		if (GameData.GUISwitch.CheckSwitch(GDGUISwitch.UI_Event))		{transform.FindChild("ActivityPro").gameObject.SetActive(true);}			else	{transform.FindChild("ActivityPro").gameObject.SetActive(false);}
+		if (GameData.GUISwitch.CheckSwitch(GDGUISwitch.UI_Army))		{transform.FindChild("ArmPro").gameObject.SetActive(true);}					else	{transform.FindChild("ArmPro").gameObject.SetActive(false);}
+		if (GameData.GUISwitch.CheckSwitch(GDGUISwitch.UI_Rank))		{transform.FindChild("RankPro").gameObject.SetActive(true);}				else	{transform.FindChild("RankPro").gameObject.SetActive(false);}				
+		if (GameData.GUISwitch.CheckSwitch(GDGUISwitch.UI_Reward))		{transform.FindChild("RewardPro").gameObject.SetActive(true);}				else	{transform.FindChild("RewardPro").gameObject.SetActive(false);}				
+		if (GameData.GUISwitch.CheckSwitch(GDGUISwitch.UI_Battle))		{transform.FindChild("BattlePro").gameObject.SetActive(true);}				else	{transform.FindChild("BattlePro").gameObject.SetActive(false);}				
+		if (GameData.GUISwitch.CheckSwitch(GDGUISwitch.UI_Hero_Soul))		{transform.FindChild("SoulPro").gameObject.SetActive(true);}				else	{transform.FindChild("SoulPro").gameObject.SetActive(false);}				
 																						
 		transform.FindChild("ChallengePro").gameObject.SetActive(false);
 																						
-		if (GameData.GUISwitch.CheckSwitch(6))		{transform.FindChild("CombinePro").gameObject.SetActive(true);}				else	{transform.FindChild("CombinePro").gameObject.SetActive(false);}				
-		if (GameData.GUISwitch.CheckSwitch(13))		{transform.FindChild("GachaPro").gameObject.SetActive(true);}				else	{transform.FindChild("GachaPro").gameObject.SetActive(false);}				
-		if (GameData.GUISwitch.CheckSwitch(10))		{transform.FindChild("ResourcePro").gameObject.SetActive(true);}			else	{transform.FindChild("ResourcePro").gameObject.SetActive(false);}				
+		if (GameData.GUISwitch.CheckSwitch(GDGUISwitch.UI_Combine))		{transform.FindChild("CombinePro").gameObject.SetActive(true);}				else	{transform.FindChild("CombinePro").gameObject.SetActive(false);}				
+		if (GameData.GUISwitch.CheckSwitch(GDGUISwitch.UI_Gacha))		{transform.FindChild("GachaPro").gameObject.SetActive(true);}				else	{transform.FindChild("GachaPro").gameObject.SetActive(false);}				
+		if (GameData.GUISwitch.CheckSwitch(GDGUISwitch.UI_Resource))		{transform.FindChild("ResourcePro").gameObject.SetActive(true);}			else	{transform.FindChild("ResourcePro").gameObject.SetActive(false);}				
 	}
 }

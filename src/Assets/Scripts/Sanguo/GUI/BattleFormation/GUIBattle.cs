@@ -419,7 +419,7 @@ public class GUIBattle : GUIArmyBase
         switch (GameData.Invade.battleMode)
         {
             case GDInvade.modeCopy:
-                if (GameData.GUISwitch.CheckSwitch(14))
+                if (GameData.GUISwitch.CheckSwitch(GDGUISwitch.UI_Friend))
                 {
                     EventSystem.PushEvent("GUI_FRIENDSUPPORT_GET");
                 }
