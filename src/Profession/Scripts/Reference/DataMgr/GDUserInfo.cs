@@ -41,7 +41,7 @@ public class GDUserInfo : GDBase
 	public const int IDX_vipExpireTime = 35;
 	public const int IDX_leagueID = 36;
 	public const int IDX_MAX_NUM = 37;
-	private object[] _Infos = new object[37];
+	private object[] _Infos = new object[IDX_MAX_NUM];
 
 	public const int DAILY_NUM_MATCH = 0;
 	public const int DAILY_NUM_WIN = 1;
@@ -148,10 +148,10 @@ public class GDUserInfo : GDBase
 	public const int INT_OFFSET = 146;
 	public const int MAX_INT_NUM = 50;
 	public const int DIRTY_NUM = 198;
-	BitArray dirtyMarks = new BitArray(198);
-	BitArray marks = new BitArray(128);
-	byte[] byteVars = new byte[20];
-	int[] intVars = new int[50];
+	BitArray dirtyMarks = new BitArray(DIRTY_NUM);
+	BitArray marks = new BitArray(MAX_MARK_NUM);
+	byte[] byteVars = new byte[MAX_BYTE_NUM];
+	int[] intVars = new int[MAX_INT_NUM];
 
 	public const int OP_EXTEND_ITEM_MAIN = 0;
 	public const int OP_EXTEND_ITEM_SOUL = 1;
@@ -185,16 +185,16 @@ public class GDUserInfo : GDBase
 	{
 		if (evt.getInt(1) == 1)
 		{
-			BitArray marks = new BitArray(37);
-			for (int i = 0; i < 37; i++)
+			BitArray marks = new BitArray(IDX_MAX_NUM);
+			for (int i = 0; i < IDX_MAX_NUM; i++)
 			{
 				marks.Set(i, evt.getBoolean());
 			}
-			for (int i = 0; i < 37; i++)
+			for (int i = 0; i < IDX_MAX_NUM; i++)
 			{
 				if (marks.Get(i))
 				{
-					if (i == 3)
+					if (i == IDX_level)
 					{
 						int level = evt.getInt(32);
 						int temp = this._Infos[i] == null ? 0 : (int)this._Infos[i];
@@ -224,7 +224,7 @@ public class GDUserInfo : GDBase
 					}
 					else
 					{
-						if (i == 1)
+						if (i == IDX_nickname)
 						{
 							this._Infos[i] = evt.getString();
 						}
@@ -232,7 +232,7 @@ public class GDUserInfo : GDBase
 						{
 							this._Infos[i] = evt.getInt(32);
 						}
-						if (i == 28)
+						if (i == IDX_stove)
 						{
 							if ((int)this._Infos[i] == 4)
 							{
@@ -243,7 +243,7 @@ public class GDUserInfo : GDBase
 								GameData.NewEvent.CloseNewEvent(GDNewEvent.eventStove);
 							}
 						}
-						if (i == 36)
+						if (i == IDX_leagueID)
 						{
 							EventSystem.PushEvent("GUI_LEAGUE_REFRESH");
 						}
@@ -256,7 +256,7 @@ public class GDUserInfo : GDBase
 
 	public int GetBuffRemainTime(int type)
 	{
-		if (type == 32 || type == 31)
+		if (type == IDX_buffsafe || type == IDX_buffsafesys)
 		{
 			return (int)(MainProcedure.ConvertTime(this.getInt(type) * 1000L) - MainProcedure.getServerTime()).TotalSeconds;
 		}
@@ -265,12 +265,12 @@ public class GDUserInfo : GDBase
 
 	public int getMaxExp()
 	{
-		return DBCManager.getDBC("UserLevel").findValue("lvupexp", "level", Convert.ToString(this.getInt(3))).intVal();
+		return DBCManager.getDBC("UserLevel").findValue("lvupexp", "level", Convert.ToString(this.getInt(IDX_level))).intVal();
 	}
 
 	public int getInt(int type)
 	{
-		if (type < 0 || type >= 37 || this._Infos[type] == null)
+		if (type < 0 || type >= IDX_MAX_NUM || this._Infos[type] == null)
 		{
 			return 0;
 		}
@@ -279,7 +279,7 @@ public class GDUserInfo : GDBase
 
 	public string getString(int type)
 	{
-		if (type < 0 || type >= 37 || this._Infos[type] == null)
+		if (type < 0 || type >= IDX_MAX_NUM || this._Infos[type] == null)
 		{
 			return string.Empty;
 		}
@@ -289,7 +289,7 @@ public class GDUserInfo : GDBase
 	public float getExpPercent()
 	{
 		float maxExp = (float)this.getMaxExp();
-		float exp = (float)this.getInt(4);
+		float exp = (float)this.getInt(IDX_exp);
 		float percent = exp / maxExp;
 		return percent;
 	}
@@ -303,7 +303,7 @@ public class GDUserInfo : GDBase
 
 	public void setNickName(string name)
 	{
-		this._Infos[1] = name;
+		this._Infos[IDX_nickname] = name;
 	}
 
 	public void RequestGetLevelBouns(int levellevel)
@@ -327,27 +327,27 @@ public class GDUserInfo : GDBase
 	{
 		if (evt.getBoolean())
 		{
-			for (int i = 0; i < 198; i++)
+			for (int i = 0; i < DIRTY_NUM; i++)
 			{
 				this.dirtyMarks.Set(i, evt.getBoolean());
 			}
-			for (int i = 0; i < 128; i++)
+			for (int i = 0; i < MAX_MARK_NUM; i++)
 			{
-				if (this.dirtyMarks.Get(0 + i))
+				if (this.dirtyMarks.Get(MARK_OFFSET + i))
 				{
 					this.marks.Set(i, evt.getBoolean());
 				}
 			}
-			for (int i = 0; i < 20; i++)
+			for (int i = 0; i < MAX_BYTE_NUM; i++)
 			{
-				if (this.dirtyMarks.Get(127 + i))
+				if (this.dirtyMarks.Get(BYTE_OFFSET + i))
 				{
 					this.byteVars[i] = (byte)evt.getInt(8);
 				}
 			}
-			for (int i = 0; i < 50; i++)
+			for (int i = 0; i < MAX_INT_NUM; i++)
 			{
-				if (this.dirtyMarks.Get(146 + i))
+				if (this.dirtyMarks.Get(INT_OFFSET + i))
 				{
 					this.intVars[i] = evt.getInt(32);
 				}
@@ -371,7 +371,7 @@ public class GDUserInfo : GDBase
 
 	public int getIntNum(int index)
 	{
-		if (index < 0 || index >= 47)
+		if (index < 0 || index >= DAILY_NUM_SIZE)
 		{
 			return 0;
 		}
@@ -380,7 +380,7 @@ public class GDUserInfo : GDBase
 
 	public int getByteNum(int index)
 	{
-		if (index < 0 || index >= 19)
+		if (index < 0 || index >= DAILY_BYTE_SIZE)
 		{
 			return 0;
 		}
@@ -443,7 +443,7 @@ public class GDUserInfo : GDBase
 		for (int i = 0; i < item.getRecordCount(); i++)
 		{
 			DBCRecord rd = item.getRecord(i);
-			if (rd.get("level_limit").intVal() > this.getInt(3))
+			if (rd.get("level_limit").intVal() > this.getInt(IDX_level))
 				continue;
 			int curnum = this.getIntNum(rd.get("target_count").intVal());
 			int target = rd.get("target").intVal();
@@ -501,22 +501,22 @@ public class GDUserInfo : GDBase
 			int errcode = evt.getInt(8);
 			switch (errcode)
 			{
-			case 0:
+			case ERR_UNKNOWN:
 				GameData.Message.OpenMessage(1007);
 				break;
-			case 1:
+			case ERR_NICKNAME_IS_NULL:
 				GameData.Message.OpenMessage(1008);
 				break;
-			case 3:
+			case ERR_NICKNAME_TOO_LONG:
 				GameData.Message.OpenMessage(1009);
 				break;
-			case 2:
+			case ERR_NICKNAME_INVALID:
 				GameData.Message.OpenMessage(1010);
 				break;
-			case 4:
+			case ERR_NICKNAME_EXIST:
 				GameData.Message.OpenMessage(1011);
 				break;
-			case 5:
+			case ERR_ICON_IS_NULL:
 				GameData.Message.OpenMessage(1012);
 				break;
 			}
@@ -527,7 +527,7 @@ public class GDUserInfo : GDBase
 	public void RequestSelectHero(int code)
 	{
 		NetEvent evt = new NetEvent(Protocol.CW_SETTING);
-		evt.putInt(5, 8);
+		evt.putInt(OP_SELECTHERO, 8);
 		evt.putInt(code, 32);
 		evt.flip();
 		NetWork.sendWorldEvent(evt);
