@@ -516,7 +516,7 @@ public class GDUnit :GDBase
 			}
 			
 			EventSystem.PushEvent("GUI_BAG_HEROINITIALIZE");
-			if (GetSelfCardHeroCount() == GameData.UserInfo.getInt(22))
+			if (GetSelfCardHeroCount() == GameData.UserInfo.getInt(GDUserInfo.IDX_nHeroCard))
 				GameData.NewEvent.OpenNewEvent(GDNewEvent.eventHeroBag);
 			  
 		}
@@ -575,7 +575,7 @@ public class GDUnit :GDBase
 		EventSystem.PushEvent("GUI_BAG_UPDATENUM");
 		EventSystem.PushEvent("GUI_BAG_REFRESHHERO", alist);
 		EventSystem.PushEvent("GUI_HERO_UPDATEINFO",alist);
-		if( slot >= GDUnit.MaxActiveHero && GetSelfCardHeroCount() == GameData.UserInfo.getInt(22) )
+		if( slot >= GDUnit.MaxActiveHero && GetSelfCardHeroCount() == GameData.UserInfo.getInt(GDUserInfo.IDX_nHeroCard) )
 			GameData.NewEvent.OpenNewEvent(GDNewEvent.eventHeroBag);
 		
 	}
@@ -740,7 +740,7 @@ public class GDUnit :GDBase
 			
 			EventSystem.PushEvent("GUI_BAG_EQUIPCHANGE", alist);
 			EventSystem.PushEvent("GUI_BAG_UPDATENUM");
-			if (GetSelfCardHeroCount() == GameData.UserInfo.getInt(22) )
+			if (GetSelfCardHeroCount() == GameData.UserInfo.getInt(GDUserInfo.IDX_nHeroCard) )
 				GameData.NewEvent.OpenNewEvent(6);
 			
 			if( slotD < GDUnit.MaxActiveHero )

@@ -76,7 +76,7 @@ public class GUIBuff : MonoBehaviour
 
     void CheckSafe()
     {
-        int time = GameData.UserInfo.GetBuffRemainTime(31);
+        int time = GameData.UserInfo.GetBuffRemainTime(GDUserInfo.IDX_buffsafesys);
         if (time > 0)
         {
             ArrayList arr = new ArrayList();

@@ -101,7 +101,7 @@ public class GDGUISwitch : GDBase
 		var vipinfo = DBCManager.getDBC("UI_Limit");
 		for (int i = 0; i < Switch_Max; ++i)
 		{
-            if (vipinfo.getRecord(i).get("level").intVal() > GameData.UserInfo.getInt(3))
+            if (vipinfo.getRecord(i).get("level").intVal() > GameData.UserInfo.getInt(GDUserInfo.IDX_level))
             {
                 _GUISwitches[i] = false;
             }

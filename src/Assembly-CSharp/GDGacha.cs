@@ -235,7 +235,7 @@ public class GDGacha : GDBase
 		
 		int usedTimes = GameData.UserInfo.getByteNum(15);
 		int freeTimes = DBCManager.getDBC("Conf").findValue("value", "name", "num_turntable_free").intVal();
-		int vipFreeTimes = DBCManager.getDBC("VIP").findValue("turntable_free", "vip_lv", GameData.UserInfo.getInt(34).ToString()).intVal();
+		int vipFreeTimes = DBCManager.getDBC("VIP").findValue("turntable_free", "vip_lv", GameData.UserInfo.getInt(GDUserInfo.IDX_vip).ToString()).intVal();
 		if (usedTimes < (freeTimes + vipFreeTimes))
 		{
 			GUISystem.Open("GUITurnTable");

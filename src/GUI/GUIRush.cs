@@ -381,8 +381,8 @@ public class GUIRush : GUIBase
 
 	private void RefreshStamina()
 	{
-		m_Stamina.text = GameData.UserInfo.getInt(12) + "/" + GameData.UserInfo.getInt(13);
-		_MaxTime = GameData.UserInfo.getInt(12) / _City.GetStaminaCost(_Level);
+		m_Stamina.text = GameData.UserInfo.getInt(GDUserInfo.IDX_energy) + "/" + GameData.UserInfo.getInt(GDUserInfo.IDX_maxenergy);
+		_MaxTime = GameData.UserInfo.getInt(GDUserInfo.IDX_energy) / _City.GetStaminaCost(_Level);
 		m_Turn.text = _MaxTime.ToString();
 		SelectMode(_Mode);
 	}
@@ -483,7 +483,7 @@ public class GUIRush : GUIBase
 			return;
 		}
 		float secondsPerCost = 300f;
-		if (DBCManager.getDBC("VIP").getRecord(GameData.UserInfo.getInt(34)).get("rush").intVal() == 1)
+		if (DBCManager.getDBC("VIP").getRecord(GameData.UserInfo.getInt(GDUserInfo.IDX_vip)).get("rush").intVal() == 1)
 		{
 			secondsPerCost = 600f;
 		}

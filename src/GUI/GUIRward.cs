@@ -354,14 +354,14 @@ public class GUIRward : GUIBase
 		switch (index)
 		{
 		case 0:
-			return GameData.UserInfo.getInt(3);
+			return GameData.UserInfo.getInt(GDUserInfo.IDX_level);
 		case 1:
-			return GameData.UserInfo.getInt(33);
+			return GameData.UserInfo.getInt(GDUserInfo.IDX_rechargeAmount);
 		case 2:
-			return GameData.UserInfo.getInt(30);
+			return GameData.UserInfo.getInt(GDUserInfo.IDX_totallogin);
 		case 3:
 		{
-			int day = GameData.UserInfo.getInt(29);
+			int day = GameData.UserInfo.getInt(GDUserInfo.IDX_continuous);
 			if (day < 1)
 			{
 				day = 1;
@@ -383,7 +383,7 @@ public class GUIRward : GUIBase
 		switch (index)
 		{
 		case 0:
-			step = GameData.UserInfo.getInt(29);
+			step = GameData.UserInfo.getInt(GDUserInfo.IDX_continuous);
 			if (step > 6)
 			{
 				step = 6;
@@ -395,7 +395,7 @@ public class GUIRward : GUIBase
 			id += step * 100;
 			break;
 		case 1:
-			step = GameData.UserInfo.getInt(34);
+			step = GameData.UserInfo.getInt(GDUserInfo.IDX_vip);
 			if (step > 15)
 			{
 				step = 15;

@@ -24,7 +24,7 @@ public class GUIArmyManager : GUIArmyBase
 	void OnEnable(){
 		GameData.Unit.RequestSelfArmInfo();
 		EventSystem.NotifyEvent( "GUI_BATTLE_REFRESHARM" , OnEvent );
-		_PopulationMax = DBCManager.getDBC("UserLevel").findValue("max_unit_num","level",GameData.UserInfo.getInt(3).ToString()).intVal();
+		_PopulationMax = DBCManager.getDBC("UserLevel").findValue("max_unit_num","level",GameData.UserInfo.getInt(GDUserInfo.IDX_level).ToString()).intVal();
 	}
 
 	void OnDisable(){

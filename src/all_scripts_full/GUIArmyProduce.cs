@@ -41,7 +41,7 @@ public class GUIArmyProduce : GUIArmyBase
 	}
 	
 	void OnEnable(){
-		_PopulationMax = DBCManager.getDBC("UserLevel").findValue("max_unit_num","level",GameData.UserInfo.getInt(3).ToString()).intVal();
+		_PopulationMax = DBCManager.getDBC("UserLevel").findValue("max_unit_num","level",GameData.UserInfo.getInt(GDUserInfo.IDX_level).ToString()).intVal();
 		GameData.Barrack.RequestProduceList();
 		_LastRecordTimer = Time.realtimeSinceStartup;
 	}
@@ -146,8 +146,8 @@ public class GUIArmyProduce : GUIArmyBase
 			if( si != null ){
 				int temp = GameData.Barrack.getBarrackItem(i).num + _SumNum;
 				if( GameData.Barrack.getTotalPopulation()+_SumNum*_CampInfos[_CurrrentButton].info.getPopCost() >= _PopulationMax ||
-					_CampInfos[_CurrrentButton].info.getGoldCost()*_SumNum >= GameData.UserInfo.getInt(7) ||
-					_CampInfos[_CurrrentButton].info.getSoulCost()*_SumNum >= GameData.UserInfo.getInt(8)){
+					_CampInfos[_CurrrentButton].info.getGoldCost()*_SumNum >= GameData.UserInfo.getInt(GDUserInfo.IDX_gold) ||
+					_CampInfos[_CurrrentButton].info.getSoulCost()*_SumNum >= GameData.UserInfo.getInt(GDUserInfo.IDX_jade)){
 					_BePressed = false;
 					AddSoldier();
 				}else{

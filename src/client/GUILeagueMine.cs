@@ -156,8 +156,8 @@ public class GUILeagueMine : GUIBase
         RefreshMy();
 
         GameData.League.Manager.RequestMyInfo();
-        GameData.League.Manager.RequestLeagueInfo(GameData.UserInfo.getInt(36));
-		GameData.League.Manager.RequestMemberList(GameData.UserInfo.getInt(36), 0);
+        GameData.League.Manager.RequestLeagueInfo(GameData.UserInfo.getInt(GDUserInfo.IDX_leagueID));
+		GameData.League.Manager.RequestMemberList(GameData.UserInfo.getInt(GDUserInfo.IDX_leagueID), 0);
 
         EventSystem.NotifyEvent("GUI_LEAGUE_REFRESHMYMEMBER_0", OnEvent);
         EventSystem.NotifyEvent("GUI_LEAGUE_REFRESHMYLEAGUE", OnEvent);
@@ -420,11 +420,11 @@ public class GUILeagueMine : GUIBase
     {
         if (direction.y > 32)
         {
-			GameData.League.Manager.RequestMemberListUpper(GameData.UserInfo.getInt(36), 0);
+			GameData.League.Manager.RequestMemberListUpper(GameData.UserInfo.getInt(GDUserInfo.IDX_leagueID), 0);
         }
         else if (direction.y < -32)
         {
-			GameData.League.Manager.RequestMemberListDowner(GameData.UserInfo.getInt(36), 0);
+			GameData.League.Manager.RequestMemberListDowner(GameData.UserInfo.getInt(GDUserInfo.IDX_leagueID), 0);
         }
     }
 
@@ -436,7 +436,7 @@ public class GUILeagueMine : GUIBase
 	private void ToAbdicate(object arg)
 	{
 		ShowOP(false);
-		GameData.League.Manager.RequestMemberList(GameData.UserInfo.getInt(36), 1);
+		GameData.League.Manager.RequestMemberList(GameData.UserInfo.getInt(GDUserInfo.IDX_leagueID), 1);
 	}
 
 	private void ToDismiss(object arg)

@@ -77,7 +77,7 @@ public class GUILeagueRank : GUIBase
 
         public void Check()
         {
-            if (GameData.UserInfo.getInt(36) != 0)
+            if (GameData.UserInfo.getInt(GDUserInfo.IDX_leagueID) != 0)
             {
                 ask.gameObject.SetActive(false);
             }
@@ -195,7 +195,7 @@ public class GUILeagueRank : GUIBase
 
     void RefreshButton()
     {
-        if (GameData.UserInfo.getInt(36) == 0)
+        if (GameData.UserInfo.getInt(GDUserInfo.IDX_leagueID) == 0)
         {
             m_Action0.onClick = ToCreate;
             m_Action0.transform.FindChild("Label").GetComponent<UILabel>().text = Dic.get("league_create");
@@ -251,7 +251,7 @@ public class GUILeagueRank : GUIBase
     private void ToMine(object arg)
     {
         GameData.League.Manager.RequestMyInfo();
-        GameData.League.Manager.RequestLeagueInfo(GameData.UserInfo.getInt(36));
+        GameData.League.Manager.RequestLeagueInfo(GameData.UserInfo.getInt(GDUserInfo.IDX_leagueID));
     }
 
     private void Search(object arg)

@@ -21,8 +21,8 @@ public class GUIPlayerInfoBar : MonoBehaviour
 	
 	void Start()
 	{
-		m_PlayerHead.spriteNameEx = GameData.HeadIcon[GameData.UserInfo.getInt(2)];		
-		m_PlayerName.text = GameData.UserInfo.getString(1);
+		m_PlayerHead.spriteNameEx = GameData.HeadIcon[GameData.UserInfo.getInt(GDUserInfo.IDX_icon)];		
+		m_PlayerName.text = GameData.UserInfo.getString(GDUserInfo.IDX_nickname);
 		m_PlayerHeadAction.onClick += HeadAction;
 		m_ShowNum.onClick = ShowNum;
 		m_ToVIP.onClick = ToVIP;
@@ -56,12 +56,12 @@ public class GUIPlayerInfoBar : MonoBehaviour
 	
 	void Refresh()
 	{
-		m_Level.text = 	GameData.UserInfo.getInt(3).ToString();
+		m_Level.text = 	GameData.UserInfo.getInt(GDUserInfo.IDX_level).ToString();
 		m_Cup.text = 	GameData.UserInfo.getInt(14).ToString();
-		m_VIP.SetLevel(GameData.UserInfo.getInt(34));
+		m_VIP.SetLevel(GameData.UserInfo.getInt(GDUserInfo.IDX_vip));
 		m_ExpPersent.text = (Mathf.Ceil(GameData.UserInfo.getExpPercent()*10000.0f)/100.0f).ToString() + "%"; 
 		m_ExpSlider.sliderValue = GameData.UserInfo.getExpPercent();
-		m_StaminaSlider.sliderValue = (float)GameData.UserInfo.getInt(12)/(float)GameData.UserInfo.getInt(13);
+		m_StaminaSlider.sliderValue = (float)GameData.UserInfo.getInt(GDUserInfo.IDX_energy)/(float)GameData.UserInfo.getInt(GDUserInfo.IDX_maxenergy);
 	}
 	
 	void ToVIP( object arg )
@@ -71,8 +71,8 @@ public class GUIPlayerInfoBar : MonoBehaviour
 	
 	void ShowNum( object arg )
 	{
-		m_Exp.text = Dic.get("exp_s") + GameData.UserInfo.getInt(4);
-		m_Stamina.text = Dic.get("stm_s") + GameData.UserInfo.getInt(12) + "/" + GameData.UserInfo.getInt(13);
+		m_Exp.text = Dic.get("exp_s") + GameData.UserInfo.getInt(GDUserInfo.IDX_exp);
+		m_Stamina.text = Dic.get("stm_s") + GameData.UserInfo.getInt(GDUserInfo.IDX_energy) + "/" + GameData.UserInfo.getInt(GDUserInfo.IDX_maxenergy);
 		m_NumObj.SetActive(true);
 	}
 	

@@ -40,7 +40,7 @@ public class Task_37:Task{
 	public override string GetNotice()
 	{
 		string name = string.Empty;
-		name = notice.Replace("[T0]","[FFFF00]" + GameData.UserInfo.getInt(3) + "/20[-]");
+		name = notice.Replace("[T0]","[FFFF00]" + GameData.UserInfo.getInt(GDUserInfo.IDX_level) + "/20[-]");
 		return name;
 	}
 	

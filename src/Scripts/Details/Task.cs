@@ -271,7 +271,7 @@ public abstract class Task
     private bool CanAccept()
     {
         // Level is enough
-        if (GameData.UserInfo.getInt(3) >= needLevel)
+        if (GameData.UserInfo.getInt(GDUserInfo.IDX_level) >= needLevel)
         {
             // not need other task first
             if (needTask < 0)

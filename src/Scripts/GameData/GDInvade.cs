@@ -186,7 +186,7 @@ public class GDInvade : GDBase
 	{
 		if(_LockPlay) return;
 
-		if(GameData.UserInfo.getInt(36) != 0 ){
+		if(GameData.UserInfo.getInt(GDUserInfo.IDX_leagueID) != 0 ){
 			GameData.League.Unit.RequestHeroList();
 		}
 

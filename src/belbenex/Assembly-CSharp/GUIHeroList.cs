@@ -346,7 +346,7 @@ public class GUIHeroList : GUIBase {
 			}
 		}
 		
-		int sloted = GameData.UserInfo.getInt(21);
+		int sloted = GameData.UserInfo.getInt(GDUserInfo.IDX_nHeroActived);
 		if (sloted <= 4)
 		{
 			m_ListPanel.GetComponent<UIDraggablePanel>().enabled = false;

@@ -50,11 +50,11 @@ public class GUIHeroList_GradeUp : MonoBehaviour {
 
 		m_CostGold.text = info.GetLevelUpGold().ToString();
 		m_CostJade.text = info.GetLevelUpSoul().ToString();
-		if (GameData.UserInfo.getInt(7) < info.GetLevelUpGold())
+		if (GameData.UserInfo.getInt(GDUserInfo.IDX_gold) < info.GetLevelUpGold())
 		{
 			m_CostGold.text = "[FF0000]" + m_CostGold.text + "[-]";
 		}
-		if (GameData.UserInfo.getInt(8) < info.GetLevelUpSoul())
+		if (GameData.UserInfo.getInt(GDUserInfo.IDX_jade) < info.GetLevelUpSoul())
 		{
 			m_CostJade.text = "[FF0000]" + m_CostJade.text + "[-]";
 		}

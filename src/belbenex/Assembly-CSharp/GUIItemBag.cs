@@ -13,7 +13,7 @@ public class GUIItemBag : GUIBagBase
 		_NewPageOffset = 640f;
 		PageSize           = 21;
 		_BagType		   = 0;
-		_OpenBag		   = GameData.UserInfo.getInt(17);
+		_OpenBag		   = GameData.UserInfo.getInt(GDUserInfo.IDX_nItemMain);
 		
 		base.Initialize ();
 		_OpenBagOP = 0;
@@ -96,7 +96,7 @@ public class GUIItemBag : GUIBagBase
 	protected override void ResetBagNum()
 	{
 		int totalNum = GameData.Bag.getMainCount();
-		m_BagNum.text = totalNum + " / " + GameData.UserInfo.getInt(17);
+		m_BagNum.text = totalNum + " / " + GameData.UserInfo.getInt(GDUserInfo.IDX_nItemMain);
 	}
 	
 	

@@ -85,7 +85,7 @@ public class GUIAlchemy : GUIBagBase
     {
         for (int i = 0; i < _Furnaces.Length; i++)
         {
-            if (i == GameData.UserInfo.getInt(28))
+            if (i == GameData.UserInfo.getInt(GDUserInfo.IDX_stove))
             {
                 if (i == 4) 
                 {
@@ -190,7 +190,7 @@ public class GUIAlchemy : GUIBagBase
             }
             else
             {
-                RefreshFurnace(GameData.UserInfo.getInt(28));
+                RefreshFurnace(GameData.UserInfo.getInt(GDUserInfo.IDX_stove));
                 _StartCount = false;
             }
         }
@@ -302,7 +302,7 @@ public class GUIAlchemy : GUIBagBase
 
     private void Alche(object arg)
     {
-        if (GameData.UserInfo.getInt(8) < GameData.WarriorSoul.GetJadeCost(GameData.UserInfo.getInt(28)))
+        if (GameData.UserInfo.getInt(GDUserInfo.IDX_jade) < GameData.WarriorSoul.GetJadeCost(GameData.UserInfo.getInt(GDUserInfo.IDX_stove)))
         {
             GameData.Message.OpenMessage(303);
             EnableButtons();
@@ -322,7 +322,7 @@ public class GUIAlchemy : GUIBagBase
 
     private void AlcheOneKey(object arg)
     {
-        if (GameData.UserInfo.getInt(8) < GameData.WarriorSoul.GetJadeCost(GameData.UserInfo.getInt(28)))
+        if (GameData.UserInfo.getInt(GDUserInfo.IDX_jade) < GameData.WarriorSoul.GetJadeCost(GameData.UserInfo.getInt(GDUserInfo.IDX_stove)))
         {
             GameData.Message.OpenMessage(303);
             return;

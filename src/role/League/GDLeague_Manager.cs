@@ -97,7 +97,7 @@ public class GDLeague_Manager
 	}
 	
 	public void RequestMemberListUpper(int id, int type){
-		if(id == GameData.UserInfo.getInt(36)){
+		if(id == GameData.UserInfo.getInt(GDUserInfo.IDX_leagueID)){
 			if(_MemberStart == 0) return;
 			RequestMemberList(id, type, _MemberStart - MemberSize);
 		}
@@ -108,7 +108,7 @@ public class GDLeague_Manager
 	}
 	
 	public void RequestMemberListDowner(int id, int type){
-		if(id == GameData.UserInfo.getInt(36))
+		if(id == GameData.UserInfo.getInt(GDUserInfo.IDX_leagueID))
 			RequestMemberList(id, type, _MemberStart + MemberSize);
 		else
 			RequestMemberList(id, type, _OtherMemberStart + MemberSize);
@@ -306,7 +306,7 @@ public class GDLeague_Manager
 				member.Unpack(evt);
 				members.Add(member);
 			}
-			if(id == GameData.UserInfo.getInt(36)){
+			if(id == GameData.UserInfo.getInt(GDUserInfo.IDX_leagueID)){
 				if(type == 1) {
 					abdicateList = members;
 					GUISystem.Open("GUILeagueAbdicate");
@@ -333,7 +333,7 @@ public class GDLeague_Manager
 		if(evt.getInt(1) == 1){
 			LeagueInfo info = new LeagueInfo();
 			info.Unpack(evt);
-			if(info.id == GameData.UserInfo.getInt(36)){
+			if(info.id == GameData.UserInfo.getInt(GDUserInfo.IDX_leagueID)){
 				myLeague = info;
 				GUIBase currentLayer = GUISystem.getCurrentLayer();
 				if(currentLayer == null || currentLayer.LayerName == "GUILeagueRank")
@@ -412,7 +412,7 @@ public class GDLeague_Manager
 	
 	public void ResKick(NetEvent evt){
 		if(evt.getInt(1) == 1){
-			RequestMemberList(GameData.UserInfo.getInt(36), 0);
+			RequestMemberList(GameData.UserInfo.getInt(GDUserInfo.IDX_leagueID), 0);
 		}
 		else GameData.Message.OpenMessage(evt.getInt(10));
 	}
@@ -475,7 +475,7 @@ public class GDLeague_Manager
 			int uid = evt.getInt(32);
 			bool accept = evt.getBoolean();
 			if(accept){// 刷新成员列表
-				RequestMemberList(GameData.UserInfo.getInt(36), 0);
+				RequestMemberList(GameData.UserInfo.getInt(GDUserInfo.IDX_leagueID), 0);
 			}
 		}
 		else GameData.Message.OpenMessage(evt.getInt(10));

@@ -503,7 +503,7 @@ public class GUICopy : GUIBase
 
     void RefreshStamina()
     {
-        m_Stamina.text = GameData.UserInfo.getInt(12).ToString() + "/" + GameData.UserInfo.getInt(13).ToString();
+        m_Stamina.text = GameData.UserInfo.getInt(GDUserInfo.IDX_energy).ToString() + "/" + GameData.UserInfo.getInt(GDUserInfo.IDX_maxenergy).ToString();
     }
 
     void RefreshCount()
@@ -567,7 +567,7 @@ public class GUICopy : GUIBase
 
     void ToCopy(object arg)
     {
-        if (GameData.UserInfo.getInt(12) < _CityInfos[_CurrentCity].city.GetStaminaCost(_CurrentStage))
+        if (GameData.UserInfo.getInt(GDUserInfo.IDX_energy) < _CityInfos[_CurrentCity].city.GetStaminaCost(_CurrentStage))
         {
             GameData.Message.OpenMessage(923);
             GUISystem.Open("GUIBuyStamina");
@@ -629,7 +629,7 @@ public class GUICopy : GUIBase
     }
     void ToLeagueWorld(object arg)
     {
-        if (GameData.UserInfo.getInt(36) == 0)
+        if (GameData.UserInfo.getInt(GDUserInfo.IDX_leagueID) == 0)
         {
             GameData.Message.OpenMessage(726);
         }

@@ -50,7 +50,7 @@ public class GUIVIP : GUIBase {
         UIPanel.ScrollTo(m_DragPanel.GetComponent < UIPanel>(), new Vector3(0, 44, -108));
         m_SpringPanel.enabled = false;
         //计算经过度
-        int vipLevel = GameData.UserInfo.getInt(34);
+        int vipLevel = GameData.UserInfo.getInt(GDUserInfo.IDX_vip);
         _CurrentPage = vipLevel == _MaxLevel ? vipLevel - 1 : vipLevel;
 
         RefreshButtom();
@@ -64,7 +64,7 @@ public class GUIVIP : GUIBase {
             m_MaxLevel.gameObject.SetActive(false);
 
             DBCRecord record = _VIPData.getRecord(vipLevel);
-            int cost = _VIPData.getRecord(vipLevel + 1).get("total_recharge").intVal() - GameData.UserInfo.getInt(33);
+            int cost = _VIPData.getRecord(vipLevel + 1).get("total_recharge").intVal() - GameData.UserInfo.getInt(GDUserInfo.IDX_rechargeAmount);
             m_NextLevelBar.sliderValue = 1 - cost / record.get("lvup_recharge").floatVal();
             m_NextCost.text = Dic.get("vip_next_cost") + cost;
             m_NextLevel.SetLevel(vipLevel + 1);
@@ -135,7 +135,7 @@ public class GUIVIP : GUIBase {
         for(int i = 0; i < m_RewardItems.Length; ++i) {
             m_RewardItems[i].SetData(record.get("bonus" + i).strVal());
         }
-        if (GameData.UserInfo.getInt(34) < _CurrentPage + 1) {
+        if (GameData.UserInfo.getInt(GDUserInfo.IDX_vip) < _CurrentPage + 1) {
             m_GetReward.transform.FindChild("Background").GetComponent<UISprite>().spriteName = "UI_CTRL_fuanniu_hui";
             m_GetReward.onClick = null;
         } else {

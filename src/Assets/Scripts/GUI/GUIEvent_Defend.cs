@@ -255,7 +255,7 @@ public class GUIevent_Defend : GUIEvent_Base
         }
 
         int serviceDone = GameData.UserInfo.getIntNum(46);
-        int lastFree = GameData.UserInfo.getInt(34);
+        int lastFree = GameData.UserInfo.getInt(GDUserInfo.IDX_vip);
         int serverChance = DBCManager.getDBC("Conf").findValue("value", "name", "num_tower_dailytimes").intVal();
         int localChance = DBCManager.getDBC("VIP").findValue("tower_daily_times", "vip_lv", lastFree.ToString()).intVal();
         m_LastChance.text = (serverChance + localChance - serviceDone).ToString();

@@ -236,7 +236,7 @@ public class GUIMain : UnityEngine.MonoBehaviour
 			GUISystem.Open("GUIItemBag");
 			break;
 		case 8:
-			int iLeagueID = GameData.UserInfo.getInt(36);
+			int iLeagueID = GameData.UserInfo.getInt(GDUserInfo.IDX_leagueID);
 			if (iLeagueID != 0)
 			{
 				GameData.League.Manager.RequestMyInfo();

@@ -68,8 +68,8 @@ public class GUITurnTable : MonoBehaviour
         _Conf = DBCManager.getDBC("Conf");
         m_Reward.SetData(0, null);
         m_Reward.SetData(2, null);
-        _FreeTime = _Conf.findValue("value", "name", "num_turntable_free").intVal() + DBCManager.getDBC("VIP").findValue("turntable_free", "vip_lv", GameData.UserInfo.getInt(34).ToString()).intVal();
-        _MaxTime = _Conf.getRecord("name", "num_turntable_total").get("value").intVal() + DBCManager.getDBC("VIP").findValue("turntable_total", "vip_lv", GameData.UserInfo.getInt(34).ToString()).intVal();
+        _FreeTime = _Conf.findValue("value", "name", "num_turntable_free").intVal() + DBCManager.getDBC("VIP").findValue("turntable_free", "vip_lv", GameData.UserInfo.getInt(GDUserInfo.IDX_vip).ToString()).intVal();
+        _MaxTime = _Conf.getRecord("name", "num_turntable_total").get("value").intVal() + DBCManager.getDBC("VIP").findValue("turntable_total", "vip_lv", GameData.UserInfo.getInt(GDUserInfo.IDX_vip).ToString()).intVal();
 
 
         _TurnPanels = new _TurnPanel[m_TurnPanels.Length];

@@ -497,7 +497,7 @@ public class GDBag : GDBase
 			args.Add(pos);
 			EventSystem.PushEvent("GUI_BAG_REFRESHMAIN", args);
 
-			if (m_MainBag.Count() == GameData.UserInfo.getInt(17) || isInc)
+			if (m_MainBag.Count() == GameData.UserInfo.getInt(GDUserInfo.IDX_nItemMain) || isInc)
 			{
 				GameData.NewEvent.OpenNewEvent(GDNewEvent.eventMainBag);
 			}
@@ -508,7 +508,7 @@ public class GDBag : GDBase
 			args.Add(pos - SoulOffset);
 			EventSystem.PushEvent("GUI_BAG_REFRESHSOUL", args);
 
-			if (m_SoulBag.Count() == GameData.UserInfo.getInt(18) || isInc)
+			if (m_SoulBag.Count() == GameData.UserInfo.getInt(GDUserInfo.IDX_nItemSoul) || isInc)
 			{
 				GameData.NewEvent.OpenNewEvent(GDNewEvent.eventSoul);
 			}
@@ -519,7 +519,7 @@ public class GDBag : GDBase
 			args.Add(pos - EquipOffset);
 			EventSystem.PushEvent("GUI_BAG_REFRESHEQUIP", args);
 
-			if (m_EquipBag.Count() == GameData.UserInfo.getInt(19) || isInc)
+			if (m_EquipBag.Count() == GameData.UserInfo.getInt(GDUserInfo.IDX_nItemEquip) || isInc)
 			{
 				GameData.NewEvent.OpenNewEvent(GDNewEvent.eventEquip);
 			}
@@ -782,7 +782,7 @@ public class GDBag : GDBase
 				args.Add(getSoulPos(soul));
 				args.Add(srcPos);
 				EventSystem.PushEvent("GUI_BAG_EQUIPCHANGE", args);
-				if (m_SoulBag.Count() == GameData.UserInfo.getInt(18))
+				if (m_SoulBag.Count() == GameData.UserInfo.getInt(GDUserInfo.IDX_nItemSoul))
 				{
 					GameData.NewEvent.OpenNewEvent(GDNewEvent.eventSoul);
 				}
@@ -866,7 +866,7 @@ public class GDBag : GDBase
 				EventSystem.PushEvent("GUI_BAG_EQUIPCHANGE", args);
 				EventSystem.PushEvent("GUI_BAG_UPDATENUM");
 
-				if (m_EquipBag.Count() == GameData.UserInfo.getInt(19))
+				if (m_EquipBag.Count() == GameData.UserInfo.getInt(GDUserInfo.IDX_nItemEquip))
 				{
 					GameData.NewEvent.OpenNewEvent(GDNewEvent.eventEquip);
 				}

@@ -73,7 +73,7 @@ public class Story_Dailogue : Story_Base
 
 			if(info.getIcon(_DialogueIndex) == "ME")
 			{
-				m_DialogueSpeeker.GetComponent<UISprite>().spriteNameEx = GameData.HeadIcon[GameData.UserInfo.getInt(2)];
+				m_DialogueSpeeker.GetComponent<UISprite>().spriteNameEx = GameData.HeadIcon[GameData.UserInfo.getInt(GDUserInfo.IDX_icon)];
 			}else{
 				m_DialogueSpeeker.GetComponent<UISprite>().spriteNameEx = info.getIcon(_DialogueIndex);
 			}

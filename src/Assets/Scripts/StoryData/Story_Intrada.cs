@@ -25,7 +25,7 @@ public class Story_Intrada : Story_Base
 
 		_InfoText = info.info;
 
-		_InfoText = _InfoText.Replace("XXX", GameData.UserInfo.getString(1));
+		_InfoText = _InfoText.Replace("XXX", GameData.UserInfo.getString(GDUserInfo.IDX_nickname));
 
 		_InfoLabel.text = _InfoText;
 

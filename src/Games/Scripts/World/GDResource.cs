@@ -101,7 +101,7 @@ public class GDResource : GDBase
     {
         DBCRecord record = DBCManager.getDBC("Bonus_Daily").getRecord("id", "harvest_gold1");
 
-        int level = GameData.UserInfo.getInt(3);
+        int level = GameData.UserInfo.getInt(GDUserInfo.IDX_level);
         return (record.get("val2").floatVal() + record.get("val3").floatVal() * level) * 60f;
     }
 }

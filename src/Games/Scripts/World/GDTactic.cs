@@ -250,7 +250,7 @@ public class GDTactic : GDBase
         TacticInfo info = _SelfTactics[scene];
         info.scene = scene;
         info.atk = evt.getInt(32);
-        info.userlevel = GameData.UserInfo.getInt(3);
+        info.userlevel = GameData.UserInfo.getInt(GDUserInfo.IDX_level);
         info.ResHeros(evt);
         info.ResTactic(evt);
         info.ResCells(evt);
@@ -263,7 +263,7 @@ public class GDTactic : GDBase
             }
         }
 
-        for (int i = 0; i < GameData.UserInfo.getInt(23); i++)
+        for (int i = 0; i < GameData.UserInfo.getInt(GDUserInfo.IDX_nTactic); i++)
         {
             if (_SelfTactics[i].units[0] == null)
             {

@@ -75,7 +75,7 @@ public class GDPersonalInfo : GDBase
 			
 		_SendMessageInfo = new MsgInfo();
 		_SendMessageInfo.msg = msg;
-		_SendMessageInfo.name = GameData.UserInfo.getString(1);
+		_SendMessageInfo.name = GameData.UserInfo.getString(GDUserInfo.IDX_nickname);
 		_SendMessageInfo.time = MainProcedure.getServerTime();
     }
 

@@ -21,7 +21,7 @@ public class GUIEvent_DailyTask : GUIEvent_Base {
 	
 	private void OnEnable()
 	{
-		_CurrentLevel = GameData.UserInfo.getInt(3);
+		_CurrentLevel = GameData.UserInfo.getInt(GDUserInfo.IDX_level);
 		
 		RefreshTask();
 		
@@ -46,9 +46,9 @@ public class GUIEvent_DailyTask : GUIEvent_Base {
 			break;
 			
 		case "GUI_USERINFO_REFRESH":
-			if (_CurrentLevel != GameData.UserInfo.getInt(3))
+			if (_CurrentLevel != GameData.UserInfo.getInt(GDUserInfo.IDX_level))
 			{
-				_CurrentLevel = GameData.UserInfo.getInt(3);
+				_CurrentLevel = GameData.UserInfo.getInt(GDUserInfo.IDX_level);
 				RefreshTask();
 			}
 			break;
@@ -86,7 +86,7 @@ public class GUIEvent_DailyTask : GUIEvent_Base {
 		{
 			DBCRecord record = taskDbc.getRecord(i);
 			
-			if (record.get("level_limit").intVal() > GameData.UserInfo.getInt(3))
+			if (record.get("level_limit").intVal() > GameData.UserInfo.getInt(GDUserInfo.IDX_level))
 			{
 				continue;
 			}
@@ -115,7 +115,7 @@ public class GUIEvent_DailyTask : GUIEvent_Base {
 		}
 		
 		int numOfCanAccept = DBCManager.getDBC("Conf").findValue("value", "name", "num_accept_daily_task").intVal();
-		int numOfExtra = DBCManager.getDBC("VIP").getRecord(GameData.UserInfo.getInt(34)).get("daily_task").intVal();
+		int numOfExtra = DBCManager.getDBC("VIP").getRecord(GameData.UserInfo.getInt(GDUserInfo.IDX_vip)).get("daily_task").intVal();
 		
 		m_TaskCount.text = Dic.get("task_count") + count + "/" + (numOfCanAccept + numOfExtra);
 		
@@ -329,15 +329,15 @@ public class GUIEvent_DailyTask : GUIEvent_Base {
 				{
 				case 0:
 					icon.spriteNameEx = "UI_juwai_yuanbao";
-					reward.text = (baseNum + Mathf.FloorToInt(levelFactor * GameData.UserInfo.getInt(3))).ToString();
+					reward.text = (baseNum + Mathf.FloorToInt(levelFactor * GameData.UserInfo.getInt(GDUserInfo.IDX_level))).ToString();
 					break;
 				case 1:
 					icon.spriteNameEx = "UI_shangcheng_jinqian";
-					reward.text = (baseNum + Mathf.FloorToInt(levelFactor * GameData.UserInfo.getInt(3))).ToString();
+					reward.text = (baseNum + Mathf.FloorToInt(levelFactor * GameData.UserInfo.getInt(GDUserInfo.IDX_level))).ToString();
 					break;
 				case 2:
 					icon.spriteNameEx = "UI_juwai_yu";
-					reward.text = (baseNum + Mathf.FloorToInt(levelFactor * GameData.UserInfo.getInt(3))).ToString();
+					reward.text = (baseNum + Mathf.FloorToInt(levelFactor * GameData.UserInfo.getInt(GDUserInfo.IDX_level))).ToString();
 					break;
 				case 3:
 					icon.spriteNameEx = "UI_ICON_Exp";
@@ -345,7 +345,7 @@ public class GUIEvent_DailyTask : GUIEvent_Base {
 					break;
 				case 4:
 					icon.spriteNameEx = "UI_juwai_youqing";
-					reward.text = (baseNum + Mathf.FloorToInt(levelFactor * GameData.UserInfo.getInt(3))).ToString();
+					reward.text = (baseNum + Mathf.FloorToInt(levelFactor * GameData.UserInfo.getInt(GDUserInfo.IDX_level))).ToString();
 					break;
 				}
 				return true;

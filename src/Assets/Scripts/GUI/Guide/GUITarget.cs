@@ -20,7 +20,7 @@ public class GUITarget : MonoBehaviour {
     private void Awake()
     {
         //初次启动,且为使用目标按钮者需要关闭
-        if (GameData.UserInfo.getInt(3) < 10)
+        if (GameData.UserInfo.getInt(GDUserInfo.IDX_level) < 10)
         {
             gameObject.SetActive(false);
             return;
@@ -58,7 +58,7 @@ public class GUITarget : MonoBehaviour {
     //刷新目标
     void RefreshTarget()
     {
-        int level = GameData.UserInfo.getInt(3);
+        int level = GameData.UserInfo.getInt(GDUserInfo.IDX_level);
         if (level >= 42)
             m_Buttons[0].gameObject.SetActive(false);
         else

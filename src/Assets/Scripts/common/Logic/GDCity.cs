@@ -139,7 +139,7 @@ public class CopyCity
 
         CopyCity prevCity = GameData.City.getByID(iPrevCityID);
         if (cityState != STATE_DEFAULT 
-            || (cityInfo.get("need_level").intVal() <= GameData.UserInfo.getInt(3)
+            || (cityInfo.get("need_level").intVal() <= GameData.UserInfo.getInt(GDUserInfo.IDX_level)
             && (prevCity.cityState == STATE_CAPTURE || prevCity.cityState == STATE_LOSE_BACK))
             )
             return true;

@@ -27,9 +27,9 @@ public class GUIMainSlider : MonoBehaviour
     {
         for (int i = 0; i < m_EmbattleList.Length; i++)
         {
-            if (i < GameData.UserInfo.getInt(23))
+            if (i < GameData.UserInfo.getInt(GDUserInfo.IDX_nTactic))
             {
-                _EmbattleInfos[i].Reset(GameData.Tactic.GetTacticInfo(i), GameData.UserInfo.getInt(24 + i) + 1);
+                _EmbattleInfos[i].Reset(GameData.Tactic.GetTacticInfo(i), GameData.UserInfo.getInt(GDUserInfo.IDX_nTactic0Vice + i) + 1);
             }
             else
             {

@@ -370,7 +370,7 @@ public class GUIBattle : GUIArmyBase
 
     private void CheckSafe()
     {
-        if (GameData.UserInfo.GetBuffRemainTime(31) > 0)
+        if (GameData.UserInfo.GetBuffRemainTime(GDUserInfo.IDX_buffsafesys) > 0)
         {
             if (GameData.Invade.battleMode == GDInvade.modeMatch)
             {

@@ -57,7 +57,7 @@ public class GUIEvent_Energy : GUIEvent_Base {
 
 	private void RequestAction(object arg)
 	{
-		if (GameData.UserInfo.getInt(12) == GameData.UserInfo.getInt(13))
+		if (GameData.UserInfo.getInt(GDUserInfo.IDX_energy) == GameData.UserInfo.getInt(GDUserInfo.IDX_maxenergy))
 		{
 			GameData.Message.OpenMessage(929);
 			return;

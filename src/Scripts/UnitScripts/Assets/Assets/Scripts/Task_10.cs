@@ -172,7 +172,7 @@ public class Task_10 : Task {
 				
 				UnityEngine.Object.Destroy(ItemGuide);
 
-				for (int i=GameData.UserInfo.getInt(17),j=0;j<i;j++)
+				for (int i=GameData.UserInfo.getInt(GDUserInfo.IDX_nItemMain),j=0;j<i;j++)
 				{
 					Item item=GameData.Bag.getMain(j);
 					
@@ -253,7 +253,7 @@ public class Task_10 : Task {
 						ItemGuide=null;
 					}
 					
-					for (int i=GameData.UserInfo.getInt(17),j=0;j<i;j++)
+					for (int i=GameData.UserInfo.getInt(GDUserInfo.IDX_nItemMain),j=0;j<i;j++)
 					{
 						Item item=GameData.Bag.getMain(j);
 						

@@ -98,7 +98,7 @@ public class Task_17 : Task {
 					HeroPos = -1;
 					HeroSlotPos = -1;
 					UnityEngine.Object.Destroy(HeroGuide);
-					int count = GameData.UserInfo.getInt(22);
+					int count = GameData.UserInfo.getInt(GDUserInfo.IDX_nHeroCard);
 					for (int i = 0; i < count; i ++) {
 						if (GameData.Unit.GetSelfHeroInfoBySlot(9 + i) != null) {
 							HeroPageNum = i / 15;
@@ -169,7 +169,7 @@ public class Task_17 : Task {
 			if (BagUI == null) {
 				BagUI = _Obj.GetComponent<GUIHeroBag>();
 			}
-			int count = GameData.UserInfo.getInt(22);
+			int count = GameData.UserInfo.getInt(GDUserInfo.IDX_nHeroCard);
 			for (int i = 0; i < count; i ++) {
 				if (GameData.Unit.GetSelfHeroInfoBySlot(9 + i) != null) {
 					HeroPageNum = i / 15;
