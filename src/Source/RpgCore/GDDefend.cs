@@ -97,7 +97,7 @@ public class DefendArmList
     {
         for (int i = 0; i < GDDefend.DEFEND_ARMTYPE_SIZE; ++i)
         {
-            m_List[i].SetArmNum(GameData.UserInfo.getIntNum(26 + i));
+            m_List[i].SetArmNum(GameData.UserInfo.getIntNum(GDUserInfo.TOWER_ARM_START + i));
         }
     }
 
@@ -181,7 +181,7 @@ public class GDDefend:GDBase
 
     public bool HasNext()
     {
-        return (GameData.UserInfo.getIntNum(24) != DEFEND_MAXFLOOR);
+        return (GameData.UserInfo.getIntNum(GDUserInfo.TOWER_CURRENT_FLOOR) != DEFEND_MAXFLOOR);
     }
     public string GetScene()
     {

@@ -166,7 +166,7 @@ public class GUIevent_Defend : GUIEvent_Base
 
     void ActivateDefend(object arg)
     {
-        int serverDone = GameData.UserInfo.getIntNum(46);
+        int serverDone = GameData.UserInfo.getIntNum(GDUserInfo.TOWER_DAILY_TIMES);
         int serverCost = DBCManager.getDBC("Time_Cost").findValue("tower", "time", serverDone.ToString()).intVal();
         int last = int.Parse(m_LastChance.text);
 
@@ -200,7 +200,7 @@ public class GUIevent_Defend : GUIEvent_Base
 
     void RushDefend(object arg)
     {
-        int serverLevel = GameData.UserInfo.getIntNum(25);
+        int serverLevel = GameData.UserInfo.getIntNum(GDUserInfo.TOWER_MAX_FLOOR);
         int localCost = DBCManager.getDBC("TowerReward").findValue("cost", "level", serverLevel.ToString()).intVal();
 
         if (localCost > 0)
@@ -221,7 +221,7 @@ public class GUIevent_Defend : GUIEvent_Base
 
     void RefreshLabel()
     {
-        int curLevel = GameData.UserInfo.getIntNum(24);
+        int curLevel = GameData.UserInfo.getIntNum(GDUserInfo.TOWER_CURRENT_FLOOR);
         m_CurrentLevel.text = curLevel.ToString();
         int activatedLevel = curLevel;
 
@@ -254,13 +254,13 @@ public class GUIevent_Defend : GUIEvent_Base
             m_BeginDefend.transform.Find("Label").GetComponent<UILabel>().text = Dic.get("defend_begin");
         }
 
-        int serviceDone = GameData.UserInfo.getIntNum(46);
+        int serviceDone = GameData.UserInfo.getIntNum(GDUserInfo.TOWER_DAILY_TIMES);
         int lastFree = GameData.UserInfo.getInt(GDUserInfo.IDX_vip);
         int serverChance = DBCManager.getDBC("Conf").findValue("value", "name", "num_tower_dailytimes").intVal();
         int localChance = DBCManager.getDBC("VIP").findValue("tower_daily_times", "vip_lv", lastFree.ToString()).intVal();
         m_LastChance.text = (serverChance + localChance - serviceDone).ToString();
 
-        curLevel = GameData.UserInfo.getIntNum(25);
+        curLevel = GameData.UserInfo.getIntNum(GDUserInfo.TOWER_MAX_FLOOR);
         m_MaxLevel.text = curLevel.ToString();
 
         if (activatedLevel == curLevel || (GameData.UserInfo.checkDaily(63) == false))

@@ -271,7 +271,7 @@ public class GUIEvent_WorldBoss : GUIEvent_Base
         {
             return;
         }
-        long lService = GameData.UserInfo.getIntNum(12) + _Bosses[_CurrentBoss].record.get("cd").intVal();
+        long lService = GameData.UserInfo.getIntNum(GDUserInfo.DAILY_NUM_WBOSSTIME) + _Bosses[_CurrentBoss].record.get("cd").intVal();
         TimeSpan time = MainProcedure.ConvertTime(lService * 1000) - MainProcedure.getServerTime();
         _TotalTime = (float)time.TotalSeconds;
         if (_TotalTime > 0)
@@ -359,7 +359,7 @@ public class GUIEvent_WorldBoss : GUIEvent_Base
 
         if (_IsAccess && GameData.UserInfo.checkDaily(22))
         {
-            m_MyDamage.text = GameData.UserInfo.getIntNum(13).ToString();
+            m_MyDamage.text = GameData.UserInfo.getIntNum(GDUserInfo.DAILY_NUM_WBOSSBLOOD).ToString();
         }
         else
         {
@@ -369,7 +369,7 @@ public class GUIEvent_WorldBoss : GUIEvent_Base
 
     void CheckAccess()
     {
-        double lTime = (MainProcedure.getServerTime() - MainProcedure.ConvertTime(GameData.UserInfo.getIntNum(12) * 1000L)).TotalHours;
+        double lTime = (MainProcedure.getServerTime() - MainProcedure.ConvertTime(GameData.UserInfo.getIntNum(GDUserInfo.DAILY_NUM_WBOSSTIME) * 1000L)).TotalHours;
 
         if (lTime < 7)
         {

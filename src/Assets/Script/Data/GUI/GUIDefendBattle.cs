@@ -222,7 +222,7 @@ public class GUIDefendBattle : GUIUnitSelectBase {
     }
 
     void RefreshDefendScore() {
-        _DefendValue.text = GameData.UserInfo.getIntNum(23).ToString();
+        _DefendValue.text = GameData.UserInfo.getIntNum(GDUserInfo.TOWER_SCORE).ToString();
     }
 
     void RefreshUnit() {

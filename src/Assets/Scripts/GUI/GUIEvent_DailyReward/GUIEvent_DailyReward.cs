@@ -168,7 +168,7 @@ public class GUIEvent_DailyReward : GUIEvent_Base {
 	
 	private void RefreshSign()
 	{
-		int sign = GameData.UserInfo.getIntNum(14);
+		int sign = GameData.UserInfo.getIntNum(GDUserInfo.DAILY_NUM_SIGNINSTATE);
 		for (int i = _IndexOfFisrtDay, j = 0; i < _DaysOfMonth + _IndexOfFisrtDay; ++i, ++j)
 		{
 			if ((sign & (1 << j)) != 0)
