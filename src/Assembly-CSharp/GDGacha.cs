@@ -233,7 +233,7 @@ public class GDGacha : GDBase
 			return ;
 		}
 		
-		int usedTimes = GameData.UserInfo.getByteNum(15);
+		int usedTimes = GameData.UserInfo.getByteNum(GDUserInfo.DAILY_TURNTABLE_FREE);
 		int freeTimes = DBCManager.getDBC("Conf").findValue("value", "name", "num_turntable_free").intVal();
 		int vipFreeTimes = DBCManager.getDBC("VIP").findValue("turntable_free", "vip_lv", GameData.UserInfo.getInt(GDUserInfo.IDX_vip).ToString()).intVal();
 		if (usedTimes < (freeTimes + vipFreeTimes))

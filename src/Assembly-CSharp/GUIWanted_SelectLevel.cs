@@ -41,13 +41,13 @@ public class GUIWanted_SelectLevel : MonoBehaviour
 			this.m_Level[this._CurrentLevel].transform.FindChild("Select").gameObject.SetActive(false);
 			this._CurrentLevel = -1;
 		}
-		this.m_LeftChance.text = Dic.@get("wanted_leftchance") + (10 - GameData.UserInfo.getByteNum(13)).ToString();
+		this.m_LeftChance.text = Dic.@get("wanted_leftchance") + (10 - GameData.UserInfo.getByteNum(GDUserInfo.DAILY_REWARD_NUM)).ToString();
 		this.m_Confirm.isEnabled = false;
 	}
 
 	private void CheckChance()
 	{
-		if (GameData.UserInfo.getByteNum(13) == 10)
+		if (GameData.UserInfo.getByteNum(GDUserInfo.DAILY_REWARD_NUM) == 10)
 		{
 			this.m_Confirm.isEnabled = false;
 		}

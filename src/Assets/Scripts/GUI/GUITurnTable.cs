@@ -190,7 +190,7 @@ public class GUITurnTable : MonoBehaviour
 
         _CurrentType = 0;
         RefreshTurnPanels(0);
-        RefreshCost(0, GameData.UserInfo.getByteNum(15));
+        RefreshCost(0, GameData.UserInfo.getByteNum(GDUserInfo.DAILY_TURNTABLE_FREE));
     }
 
     void ToType1(object arg)
@@ -240,7 +240,7 @@ public class GUITurnTable : MonoBehaviour
 
     void RefreshTime()
     {
-        m_LeftChance.text = Dic.get("turntable_left") + (_MaxTime - GameData.UserInfo.getByteNum(16)).ToString();
+        m_LeftChance.text = Dic.get("turntable_left") + (_MaxTime - GameData.UserInfo.getByteNum(GDUserInfo.DAILY_TURNTABLE_TOTAL)).ToString();
     }
     void RefreshTime(int type,int free, int total)
     {

@@ -222,7 +222,7 @@ public class GUIEvent_DailyReward : GUIEvent_Base {
 	
 	private void RefreshRewardItemState()
 	{
-		int getFlag = GameData.UserInfo.getByteNum(10);
+		int getFlag = GameData.UserInfo.getByteNum(GDUserInfo.DAILY_BYTE_SIGNINREWARD);
 		for (int i = 0; i < 4; ++i)
 		{
 			DBCRecord record = DBCManager.getDBC("Sign_Package").getRecord(i);
@@ -249,7 +249,7 @@ public class GUIEvent_DailyReward : GUIEvent_Base {
 	
 	private void RefreshCost()
 	{
-		int addNum = GameData.UserInfo.getByteNum(11);
+		int addNum = GameData.UserInfo.getByteNum(GDUserInfo.DAILY_BYTE_ADDSIGNTIME);
 		m_Cost.text = DBCManager.getDBC("Sign_Reward").getRecord(addNum + 1).get("cost_money").strVal();
 	}
 	
