@@ -448,7 +448,7 @@ public class GUIRward : GUIBase
 		case 2:
 			return GameData.UserInfo.checkDaily(9, param);
 		case 3:
-			return GameData.UserInfo.checkDaily(55 + param);
+			return GameData.UserInfo.checkDaily(GDUserInfo.PRIZE_LOGIN_DAYS_1 + param);
 		default:
 			return false;
 		}

@@ -140,7 +140,7 @@ public class GUIVIP : GUIBase {
             m_GetReward.onClick = null;
         } else {
             m_GetReward.onClick = GetReward;
-            if (GameData.UserInfo.checkDaily(31 + _CurrentPage)) {
+            if (GameData.UserInfo.checkDaily(GDUserInfo.VIP_PRIZE_GETED_START + _CurrentPage)) {
                 m_GetReward.transform.FindChild("Background").GetComponent<UISprite>().spriteName = "UI_CTRL_fuanniu_hui";
             } else {
                 m_GetReward.transform.FindChild("Background").GetComponent<UISprite>().spriteName = "UI_CTRL_fuanniu_lv";

@@ -176,7 +176,7 @@ public class GUIevent_Defend : GUIEvent_Base
 			return;
 		}
 
-        if (serverCost > 0 && !GameData.UserInfo.checkDaily(63))
+        if (serverCost > 0 && !GameData.UserInfo.checkDaily(GDUserInfo.START_TOWERGAME))
         {
             ArrayList args = new ArrayList();
             args.Add(serverCost);
@@ -234,7 +234,7 @@ public class GUIevent_Defend : GUIEvent_Base
             m_GiveUp.gameObject.SetActive(true);
         }
 
-        if (GameData.UserInfo.checkDaily(63))
+        if (GameData.UserInfo.checkDaily(GDUserInfo.START_TOWERGAME))
         {
             m_BeginDefend.onClick = BeginDefend;
             if (activatedLevel == 0)
@@ -263,7 +263,7 @@ public class GUIevent_Defend : GUIEvent_Base
         curLevel = GameData.UserInfo.getIntNum(GDUserInfo.TOWER_MAX_FLOOR);
         m_MaxLevel.text = curLevel.ToString();
 
-        if (activatedLevel == curLevel || (GameData.UserInfo.checkDaily(63) == false))
+        if (activatedLevel == curLevel || (GameData.UserInfo.checkDaily(GDUserInfo.START_TOWERGAME) == false))
         {
             m_Rush.isEnabled = false;
         }

@@ -340,7 +340,7 @@ public class GUIEvent_WorldBoss : GUIEvent_Base
             return;
         }
 
-        if (_IsAccess && GameData.UserInfo.checkDaily(22))
+        if (_IsAccess && GameData.UserInfo.checkDaily(GDUserInfo.DAILY_ACT_WBOSSREWARD))
         {
             m_MyRank.text = _CurrentRank == 100 ? Dic.get("boss_after100") : (_CurrentRank + 1).ToString();
         }
@@ -357,7 +357,7 @@ public class GUIEvent_WorldBoss : GUIEvent_Base
             return;
         }
 
-        if (_IsAccess && GameData.UserInfo.checkDaily(22))
+        if (_IsAccess && GameData.UserInfo.checkDaily(GDUserInfo.DAILY_ACT_WBOSSREWARD))
         {
             m_MyDamage.text = GameData.UserInfo.getIntNum(GDUserInfo.DAILY_NUM_WBOSSBLOOD).ToString();
         }
@@ -444,7 +444,7 @@ public class GUIEvent_WorldBoss : GUIEvent_Base
             m_StartGame.transform.FindChild("Background").GetComponent<UISprite>().spriteName = "UI_CTRL_fuanniu_hui";
         }
 
-        if (GameData.UserInfo.checkDaily(22))
+        if (GameData.UserInfo.checkDaily(GDUserInfo.DAILY_ACT_WBOSSREWARD))
         {
             m_GetReward.onClick = GetReward;
             m_GetReward.transform.FindChild("Background").GetComponent<UISprite>().spriteName = "UI_CTRL_fuanniu_lv";
@@ -458,7 +458,7 @@ public class GUIEvent_WorldBoss : GUIEvent_Base
 
     void Begin()
     {
-        if (GameData.UserInfo.checkDaily(22) && _IsAccess == false)
+        if (GameData.UserInfo.checkDaily(GDUserInfo.DAILY_ACT_WBOSSREWARD) && _IsAccess == false)
         {
             m_StartGame.onClick = MessageNotGeted;
         }

@@ -72,7 +72,7 @@ public class GUIEvent_Energy : GUIEvent_Base {
 
 		if (time.Hour == 12)
 		{
-			if (GameData.UserInfo.checkDaily(20))
+			if (GameData.UserInfo.checkDaily(GDUserInfo.DAILY_ACT_ENERGY1))
 			{
 				UnActive();
 				_Time_0.text = Dic.get("energy_geted");
@@ -85,7 +85,7 @@ public class GUIEvent_Energy : GUIEvent_Base {
 		}
 		else if (time.Hour == 18)
 		{
-			if (GameData.UserInfo.checkDaily(21))
+			if (GameData.UserInfo.checkDaily(GDUserInfo.DAILY_ACT_ENERGY2))
 			{
 				UnActive();
 				_Time_1.text = Dic.get("energy_geted");
@@ -99,7 +99,7 @@ public class GUIEvent_Energy : GUIEvent_Base {
 		else
 		{
 			UnActive();
-			if (GameData.UserInfo.checkDaily(20))
+			if (GameData.UserInfo.checkDaily(GDUserInfo.DAILY_ACT_ENERGY1))
 			{
 				_Time_0.text = Dic.get("energy_geted");
 			}
@@ -108,7 +108,7 @@ public class GUIEvent_Energy : GUIEvent_Base {
 				_Time_0.text = Dic.get("energy_notintime");
 			}
 			
-			if (GameData.UserInfo.checkDaily(21))
+			if (GameData.UserInfo.checkDaily(GDUserInfo.DAILY_ACT_ENERGY2))
 			{
 				_Time_1.text = Dic.get("energy_geted");
 			}
