@@ -1,6 +1,6 @@
 // Replaces NGUI's UIButton, UIButtonColor and UIButtonSound (the game's locally modified NGUI 2.x is not available),
 // written from the game's callers only. A button calls its handlers (the game's own delegates OnClick, OnPress,
-// OnDrag, OnDrop from Extensions/ExternalSystem/LitJson.cs) when its GameObject gets the Unity messages "OnClick",
+// OnDrag, OnDrop from Extensions/ExternalSystem/Delegates.cs) when its GameObject gets the Unity messages "OnClick",
 // "OnPress", "OnDrag" and "OnDrop", unless isEnabled was set false. Handlers and their args are not serialized, as in Unity.
 using System;
 using UnityEngine;
