@@ -95,6 +95,13 @@ public class EventBattleJobsTests : BattleJobsTests
 		Assert.Equal(2, GameData.Event.WorldBoss.rankList[1].rank);
 		GUIEvent_WorldBoss_Rank ranks = (GUIEvent_WorldBoss_Rank)Object.FindObjectOfType(typeof(GUIEvent_WorldBoss_Rank));
 		Assert.Equal("Caocao", Item(ranks.m_List, ranks.m_RankTemplate.name, 1).Find("WorldBoss_RankList_Name").GetComponent<UILabel>().text);
+		list = Reply(Protocol.WC_ACT_WBOSS_RES, Event_WorldBoss.OP_LIST, 1);	// a page that comes while the ranking is open
+		list.putInt(10, 8);
+		list.putInt(1, 8);
+		list.putString("Sunquan");
+		list.putInt(700, 32);
+		Send(list);
+		Assert.Equal("Sunquan", Item(ranks.m_List, ranks.m_RankTemplate.name, 0).Find("WorldBoss_RankList_Name").GetComponent<UILabel>().text);
 
 		// The tab's boss (CW_ACT_WBOSS 5: the first, 800 of its 1000 HP left); in its hours the start button opens the
 		// hero selector, whose start sends CW_ACT_WBOSS 2; the reply enters scene 900.

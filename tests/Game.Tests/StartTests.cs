@@ -25,6 +25,20 @@ public class StartTests
 	}
 
 	[Fact]
+	public void J01_ABundleMissingFromTheDeviceIsFetchedAgainAndTheStartGoesOn()
+	{
+		new GameDriver().Dispose();
+		string bundle = Path.Combine(Application.persistentDataPath, "Res", "ui_icon_1.data");
+		File.Delete(bundle);	// its version is still recorded: the start loads it from the device, fails, fetches it
+		typeof(Pro_Login).GetField("_IsResDownLoad", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);	// as a new process
+		using (GameDriver game = new GameDriver())
+		{
+			Assert.Null(GameDriver.Find("Pro_Login/_SplashPro"));
+			Assert.True(File.Exists(bundle));
+		}
+	}
+
+	[Fact]
 	public void J02_ChosenWorldIsKeptAndAWorldInMaintenanceIsRefused()
 	{
 		using (GameDriver game = new GameDriver())

@@ -70,12 +70,14 @@ public class GUIEvent_WorldBoss_Rank : MonoBehaviour
 	private void OnEnable()
 	{
 		GameData.Event.WorldBoss.rankShowed = true;
+		EventSystem.NotifyEvent(GUIEvent_WorldBoss.GUI_WORLDBOSS_REFRESHRANK, OnEvent);
 		Refresh();
 	}
 	
 	private void OnDisable()
 	{
 		GameData.Event.WorldBoss.rankShowed = false;
+		EventSystem.RemoveEvent(GUIEvent_WorldBoss.GUI_WORLDBOSS_REFRESHRANK, OnEvent);
 	}
 	
 	private void OnEvent(string evtStr, ArrayList args)

@@ -179,10 +179,6 @@ public class GUIGacha_HeroList : MonoBehaviour
 
     void UnLockA(UITweener tweener)
     {
-        if (_LockB)
-        {
-            return;
-        }
         _LockA = false;
         CheckLock();
     }

@@ -125,9 +125,8 @@ public class GUIHero : GUIBase
         }
         UIPanel.ScrollTo(m_HeroListPanel, new Vector3(240 * GameData.Unit.heroSelected, 0, 0));
         m_HeroDragCenter.Recenter();
-        if (checkSkip())
-            return;
-        ToInterface((_CurrentInterface == -1) ? 0 : _CurrentInterface);
+        if (!checkSkip())
+            ToInterface((_CurrentInterface == -1) ? 0 : _CurrentInterface);
 
         EventSystem.NotifyEvent("GUI_SKIP_ENTERINTERFACE", new EventDelegate(OnEvent));
     }

@@ -10,8 +10,8 @@ public class ImpactSystem : MonoBehaviour {
     }
 
     public void onTick(){
-        CleanDestroyList();
         AddWaitHash();
+        CleanDestroyList();
         foreach(DictionaryEntry pair in mImpactHash){
             ArrayList tmpList = (ArrayList)pair.Value;
             foreach(ImpactObject obj in tmpList){

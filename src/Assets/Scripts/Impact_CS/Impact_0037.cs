@@ -8,7 +8,7 @@ public class Impact_0037:ImpactObject
     {
         maxHpRate = FLOAT(0) / 10000 + FLOAT(1) / 10000 * SkillLevel;
         target.getAtt().MaxHP += Mathf.FloorToInt(maxHpRate * target.getAtt().MaxHP);
-        maxHp = INT(1) + INT(2) * SkillLevel;
+        maxHp = INT(2) + INT(3) * SkillLevel;
         target.getAtt().MaxHP += Mathf.FloorToInt(maxHpRate) + maxHp;
         target.getAtt().HP = target.getAtt().MaxHP;
     }

@@ -192,7 +192,7 @@ public class ResourceNode
 				Logger.LogInfo("fail load resource node ["+name+"]");
 				Logger.LogInfo(w.error);
 				state =RS_SERVER;
-				DownLoadNode();
+				LoadNode(fun);
 			}
 
 		}));

@@ -311,13 +311,13 @@ public class GUIDefendBattle : GUIUnitSelectBase {
     }
 
     protected override void BePressed(object arg, bool isPress) {
-        _CurrentButton = (_WarriorInfo)arg;
         _BePressed = isPress;
         if (MainProcedure.GetGameLevel().IsGameRunning()) {
             if (isPress)
                 Select(arg);
             return;
         }
+        _CurrentButton = (_WarriorInfo)arg;
 
         if (!isPress) {
             if (_BeDrag) {

@@ -28,6 +28,9 @@ public class Bullet_0009 : Bullet
 	public override void onCreate()
 	{
 		this.Direct = base.transform.position - this.caster.transform.position;
+		this.LastTime = this.FLOAT(1);
+		this.Speed = this.getSpeed();
+		this.radius = this.info.get("againstRadius").floatVal();
 	}
 
 	public override void onDestroy()

@@ -63,7 +63,7 @@ public class Skill_0014 : Skill
 
     void GenBullet()
     {
-        Vector2 pos = new Vector2(r.Next(-raduis,raduis)/100.0f, r.Next(-raduis,raduis)/100.0f);
+        Vector2 pos = caster.getPosition() + new Vector2(r.Next(-raduis,raduis)/100.0f, r.Next(-raduis,raduis)/100.0f);
         Bullet.NewBullet( caster, BulletId, pos, lvl, (bu) =>
         {
         });
